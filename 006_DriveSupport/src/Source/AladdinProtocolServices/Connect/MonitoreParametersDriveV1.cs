@@ -1,0 +1,50 @@
+using ArchitectureLayer.Services;
+using DD = DistributedDevice;
+
+namespace AladdinProtocolServices.Connect
+{
+    /// <summary>
+    /// MonitoreParametersDrive.
+    /// </summary>
+    public class MonitoreParametersDriveV1 : SynchronousService
+    {
+        const string SERVICE_ID = "Monitoring";
+
+        private readonly DD.ProtMgr.Architecture.IProtocolsManagerPort protocolsManager = null;
+
+      private DD.SysDev.Architecture.IDeviceBrick _deviceBrick = null;
+   
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="MonitoreParametersDriveV1"/> class.
+        /// </summary>
+        /// <param name="serviceOwner">Owner object.</param>
+        public MonitoreParametersDriveV1(DD.SysDev.Architecture.IDeviceBrick serviceOwner) : 
+            base(SERVICE_ID, serviceOwner)
+        {
+            _deviceBrick = serviceOwner;
+
+            protocolsManager = _deviceBrick.ProtocolsManager;
+        }
+
+        /// <summary>
+        /// Before execute.
+        /// </summary>
+        /// <returns>true if execution is ok; false otherwise.</returns>
+        public override bool BeforeExecute()
+        {
+          return true;
+        }
+
+      /// <summary>
+      /// Execution part of the service.<br />
+      /// Should be overrided by clients.
+      /// </summary>
+      /// <param name="arguments">arguments</param>
+      protected override object[] DoExecute(params object[] arguments)
+        {
+            // return the result as a boolean in communicationok attribute
+            return new object[] { !protocolsManager.IsInTimeout() }; // verify if a timeout occurs
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace AladdinSystemServices.Common
+{
+   public class SummaryFileInfo
+    {
+        public string FileName { get; set; }
+        public byte[] FileData { get; set; }
+        public string SlotId { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace ArchitectureLayer.Architecture.Attributes
+{
+    [AttributeUsage(AttributeTargets.Field, Inherited = false, AllowMultiple = false)]
+    public class ConsumedPort : FunctionalPortAttribute
+    {
+        private bool initializationRequired;
+
+        public ConsumedPort(string publishedPortId, InitializationRequired initializationIsRequired)
+            : base(publishedPortId)
+        {
+            initializationRequired = initializationIsRequired.Equals(InitializationRequired.YES);
+        }
+
+        public bool InitializationIsRequired
+        {
+            get
+            {
+                return initializationRequired;
+            }
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace ArchitectureLayer.Architecture.Constants
+{
+    internal class Strings
+    {
+        public const string _FULLIDENTIFIER_SEPARATOR = "#";
+    }
+}

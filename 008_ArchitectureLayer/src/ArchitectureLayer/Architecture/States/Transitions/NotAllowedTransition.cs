@@ -1,0 +1,9 @@
+namespace ArchitectureLayer.Architecture.States.Transitions
+{
+    public class NotAllowedTransition:Transition
+    {
+        public NotAllowedTransition():base("NotAllowed")
+        {
+        }
+    }
+}

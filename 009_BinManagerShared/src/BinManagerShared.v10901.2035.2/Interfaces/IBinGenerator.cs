@@ -1,0 +1,7 @@
+namespace BinManagerShared.Interfaces
+{
+    interface IBinGenerator
+    {
+        bool GenerateBinary();
+    }
+}

@@ -1,0 +1,16 @@
+using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Tools;
+using GUILibraryInterfaces.UIPresenter;
+using KernelInterfaces.Techno;
+
+namespace CommonFmkBusinessLib.CauseRemedy
+{
+    public abstract class CauseRemedyBusinessPresenter : FunctionalBusinessPresenter
+    {
+        #region Treat requests
+
+        public abstract override UiResponseMessage TreatCurrentRequest(UiRequestMessage request); 
+
+        #endregion Treat requests
+    }
+}

@@ -1,0 +1,81 @@
+using GUILibraryInterfaces.Common.PropertyModel;
+
+namespace DtmCommonPanels.Settings
+{
+    partial class SettingsGroupInfoView2
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.panel = new System.Windows.Forms.Panel();
+            this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
+            this.panel.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // panel
+            // 
+            this.panel.Controls.Add(this.flowLayoutPanel1);
+            this.panel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.panel.Location = new System.Drawing.Point(0, 0);
+            this.panel.Name = "panel";
+            this.panel.Size = new System.Drawing.Size(900, 413);
+            this.panel.TabIndex = 0;
+            // 
+            // flowLayoutPanel1
+            // 
+            this.flowLayoutPanel1.AutoSize = true;
+            this.flowLayoutPanel1.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel1.Location = new System.Drawing.Point(70, 15);
+            this.flowLayoutPanel1.Name = "flowLayoutPanel1";
+            this.flowLayoutPanel1.Size = new System.Drawing.Size(537, 313);
+            this.flowLayoutPanel1.TabIndex = 0;
+            // 
+            // SettingsGroupInfoView2
+            // 
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
+            this.Controls.Add(this.panel);
+            this.Name = "SettingsGroupInfoView2";
+            this.PSBackColor.AttributeName = "";
+            this.PSBackColor.AttributeType = "";
+            this.PSBackColor.Operation = default(OperationValue);
+            this.PSVisible.AttributeName = "";
+            this.PSVisible.AttributeType = "";
+            this.PSVisible.Operation = default(OperationValue);
+            this.PSWidgetIdentifer.AttributeName = "";
+            this.PSWidgetIdentifer.AttributeType = "";
+            this.PSWidgetIdentifer.Operation = default(OperationValue);
+            this.Size = new System.Drawing.Size(900, 413);
+            this.panel.ResumeLayout(false);
+            this.panel.PerformLayout();
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+
+        private System.Windows.Forms.Panel panel;
+        private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace DtmCommonShared.Model
+{
+	public class FirmwareSyncEventArgs : EventArgs
+	{
+		public bool SyncSuccessful { get; set; }
+		public string SyncException { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace DevicesDomainTechnoInterfaces.Techno.Comm.CANopen
+{
+    public class TechnoCANopenServices
+    {
+        public const string OnEDSFileChanged = "OnEDSFileChanged";
+    }
+}

@@ -1,0 +1,8 @@
+namespace Tools.EIP {
+  public enum TransportType
+  {
+    ExclusiveOwner = 0,
+    InputOnly = 1,
+    ListenOnly = 2
+  }
+}

@@ -1,0 +1,6 @@
+namespace Tools {
+  public enum State {
+    Start = 0,
+    Stop  = 1
+  }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace GUILibraryInterfaces.DataObjects.FlatGridModel
+{
+    [Serializable]
+    public enum DeleteActions
+    {
+        Delete, Clear
+    }
+}

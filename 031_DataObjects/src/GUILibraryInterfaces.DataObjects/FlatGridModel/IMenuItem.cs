@@ -1,0 +1,11 @@
+namespace GUILibraryInterfaces.DataObjects.FlatGridModel
+{
+    public interface IMenuItem
+    {
+        MenuElementType Type
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GUILibraryInterfaces.DataObjects.FlatGridModel
+{
+    public enum MenuElementType
+    {
+        Item, Separator
+    }
+}

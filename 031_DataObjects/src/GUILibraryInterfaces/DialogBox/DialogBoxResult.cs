@@ -1,0 +1,9 @@
+namespace GUILibraryInterfaces.DialogBox
+{
+	public enum DialogBoxResult
+	{
+		CancelOrNo,
+		YesOrOK,
+		Help
+    }
+}

@@ -1,0 +1,14 @@
+namespace GUILibraryInterfaces.DialogBox
+{
+
+	public enum DialogBoxStyle
+	{
+		Ok,
+		OkHelp,
+		OkCancelHelp,
+		OkCancel,
+		YesNo,
+		YesNoHelp
+    }
+
+}

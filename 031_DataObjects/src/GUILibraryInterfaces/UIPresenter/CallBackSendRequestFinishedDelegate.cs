@@ -1,0 +1,4 @@
+namespace GUILibraryInterfaces.UIPresenter
+{
+    public delegate void CallBackSendRequestFinishedDelegate(object[] args);
+}

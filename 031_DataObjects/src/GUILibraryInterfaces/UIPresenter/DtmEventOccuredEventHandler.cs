@@ -1,0 +1,6 @@
+using KernelInterfaces.Techno;
+
+namespace GUILibraryInterfaces.UIPresenter
+{
+	public delegate void DtmEventOccuredEventHandler ( UiEventMessage[] eventMessages );
+}

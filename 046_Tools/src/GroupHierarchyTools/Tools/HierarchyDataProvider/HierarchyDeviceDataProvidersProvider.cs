@@ -1,0 +1,7 @@
+namespace GroupHierarchyTools.Tools
+{
+    public interface IHierarchyDeviceDataProvidersProvider
+    {
+        IHierarchyDeviceDataProvider GetDeviceDataProvider(string deviceId);
+    }
+}

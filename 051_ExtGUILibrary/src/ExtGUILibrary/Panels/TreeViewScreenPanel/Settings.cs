@@ -1,0 +1,47 @@
+using ExtGUILibrary.Common;
+using ParametersManager.Valorizations;
+using ParametersManager.Valorizations.Model;
+using ParametersManager.Valorizations.Parameters;
+using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Configurations;
+
+namespace ExtGUILibrary.Panels.TreeViewScreenPanelSettings
+{
+    /// <summary>
+    /// Filter setting: describes a filter clause for filtering of correct / incorrect instances 
+    ///                 browsed through a specific link.
+    /// </summary>
+    public sealed class FilterSetting
+    {
+        #region Interface
+
+        public FilterSetting(string linkId, string filterAttributeId, string filterValue)
+        {
+            LinkId = linkId;
+            FilterAttributeId = filterAttributeId;
+            FilterValue = filterValue;
+        }
+
+        public string FilterAttributeId { get; private set; }    // filter attribute to consider
+        public string FilterValue { get; private set; }          // to evaluate with filter attribute
+        public string LinkId { get; private set; }               // link to which the attribute filter is applied
+
+        //--
+        public override bool Equals(object obj)
+        {
+            return ((obj != null)
+                    && (obj is FilterSetting)
+                    && (((FilterSetting)obj).LinkId == LinkId)
+                    && (((FilterSetting)obj).FilterAttributeId == FilterAttributeId)
+                    && (((FilterSetting)obj).FilterValue == FilterValue));
+        }
+
+        //--
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        #endregion
+    } // FilterSetting
+}

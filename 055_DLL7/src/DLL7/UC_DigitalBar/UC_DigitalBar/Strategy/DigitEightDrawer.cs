@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace GUILibrary.Controls.Monitoring.DigitalDisplay.Strategy
+{
+    public class DigitEightDrawer : DefaultDigitDrawer
+    {
+        public DigitEightDrawer(int segmentThickness, int segmentInactiveAlpha, int segmentSpaceWidth, DrawDigitMode drawMode, Color segmentColor)
+            : base(segmentThickness, segmentInactiveAlpha, segmentSpaceWidth, drawMode, segmentColor)
+        {
+        }
+
+        public override Bitmap GetBitmap()
+        {
+            return DrawEIGTH();
+        }
+
+        private Bitmap DrawEIGTH()
+        {
+            IList<String> activeSegment = new List<String>();
+            activeSegment.Add("A");
+            activeSegment.Add("B");
+            activeSegment.Add("C");
+            activeSegment.Add("D");
+            activeSegment.Add("E");
+            activeSegment.Add("F");
+            activeSegment.Add("G");
+            return this.DrawCustom(activeSegment);
+        }
+    }
+}

@@ -1,0 +1,3 @@
+namespace BinManager.IPCLNG {
+	public struct Declarations { public const string SchemaVersion = ""; }
+}

@@ -1,0 +1,7 @@
+namespace Linker
+{
+    public interface ILinkerOwner
+    {
+        void NotificationLinkedDataHasChanged(object objectId, object newValue);
+    }
+}

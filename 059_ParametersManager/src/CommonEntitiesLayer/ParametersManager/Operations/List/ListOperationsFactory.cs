@@ -1,0 +1,13 @@
+namespace ParametersManager.Operations.List
+{
+    public sealed class ListOperationsFactory : OperationFactory
+    {
+        public ListOperationsFactory()
+        {
+            AddSignatures(new AddToListOperation());
+            AddSignatures(new InsertIntoListOperation());
+            AddSignatures(new ContainedIntoListOperation());
+            AddSignatures(new RemoveItemFromListOperation());
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using ParametersManager.Descriptors;
+
+
+namespace ParametersManager.Descriptors.DataTypes
+{
+	internal class DataTypes
+		: DescriptorsList<IDataType>
+	{
+	}
+}

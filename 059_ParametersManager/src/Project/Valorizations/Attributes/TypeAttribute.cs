@@ -1,0 +1,147 @@
+using System;
+using System.Text;
+using ParametersManager.Descriptors.DataTypes;
+using ParametersManager.Descriptors.Properties;
+using ParametersManager.Valorizations.Parameters;
+
+namespace ParametersManager.Valorizations.Attributes
+{
+    public sealed class TypeAttribute : Attribute
+    {
+        #region Constructors
+
+        public TypeAttribute(IDataType myDataType, string myId, bool asConstant, string myInitialValue)
+            : base(myDataType, myId, asConstant, myInitialValue)
+        {
+            typeType = (TypeType)myDataType;
+        }
+
+        #endregion //Constructors
+
+        #region Getters-Setters
+
+        public IDataType EmbeddedType
+        {
+            get
+            {
+                return this.embeddedType;
+            }
+
+            set
+            {
+                this.embeddedType = value;
+                this.InitialValue = this.embeddedType.Id;
+            }
+        }
+
+        private TypeType TYpeType
+        {
+            get
+            {
+                lock (this)
+                {
+                    return this.typeType;
+                }
+            }
+
+            set
+            {
+                lock (this)
+                {
+                    this.typeType = value;
+                }
+            }
+        }
+
+        #endregion //Getters-Setters
+
+        #region Public Methods
+
+        public override string AsHexString()
+        {
+            byte[] bStrMsg = System.Text.Encoding.Unicode.GetBytes(this.InitialValue);
+            StringBuilder sb = new StringBuilder();
+
+            foreach (byte b in bStrMsg)
+            {
+                sb.Append(b.ToString("X2"));
+            }
+
+            return sb.ToString();
+        }
+
+        public override string AsString()
+        {
+            return EmbeddedType.Id;
+        }
+
+        public override object AsObject()
+        {
+            return EmbeddedType;
+        }
+
+        protected override bool From(object sender, object value)
+        {
+            bool retValue = false;
+
+            if (typeof(IDataType).IsInstanceOfType(value))
+            {
+                this.ChangeValue(sender, (IDataType)value);
+                retValue = true;
+            }
+
+            return retValue;
+        }
+
+        private void ChangeValue(object sender, IDataType newValue)
+        {
+            if ((object)this.EmbeddedType != (object)newValue)
+            {
+                this.EmbeddedType = newValue;
+                this.NotifyValueChanged(sender);
+            }
+        }
+
+        protected override bool FromString(object sender, string value)
+        {
+            bool retValue = false;
+            retValue = this.TYpeType.DataTypeFactoriesManager.HasFactory(value);
+            if (retValue)
+            {
+                ChangeValue(sender, TYpeType.DataTypeFactoriesManager[value].InstantiateDataType(value));
+            }
+
+            return retValue;
+        }
+
+        protected override bool FromHexString(object sender, string value)
+        {
+            bool boolRes;
+            try
+            {
+                byte[] strMsg = new byte[value.Length / 2];
+                for (int i = 0; i < value.Length - 1; i = i + 2)
+                {
+                    strMsg[i / 2] = Convert.ToByte(value.Substring(i, 2), 16);
+                }
+
+                boolRes = this.FromString(sender, System.Text.Encoding.Unicode.GetString(strMsg));
+            }
+            catch
+            {
+                boolRes = false;
+            }
+
+            return boolRes;
+        }
+
+        #endregion //Public Methods
+
+        #region private fields
+
+        private TypeType typeType;
+        private IDataType embeddedType;
+
+        #endregion //private fields
+    }
+}

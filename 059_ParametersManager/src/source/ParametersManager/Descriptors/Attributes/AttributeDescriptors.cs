@@ -1,0 +1,4 @@
+namespace ParametersManager.Descriptors.Attributes
+{
+    internal sealed class AttributeDescriptors : DescriptorsList<IExtendedAttributeDescriptor> { }
+}

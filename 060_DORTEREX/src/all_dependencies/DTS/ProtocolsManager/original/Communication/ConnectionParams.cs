@@ -1,0 +1,9 @@
+namespace RENLAVO.ProtMgr.Communication
+{
+    /// <summary>
+    /// Base class for connection parameters
+    /// </summary>
+    public abstract class ConnectionParams
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ScopeGUI
+{
+    public class InvalidScopeConfigFileException : Exception
+    {
+        public InvalidScopeConfigFileException()
+        { 
+        }
+    }
+}

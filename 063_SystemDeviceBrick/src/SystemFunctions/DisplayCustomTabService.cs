@@ -1,0 +1,20 @@
+using ArchitectureLayer.Architecture;
+using RENLAVO.SysDev.Architecture;
+using KernelClasses;
+using ArchitectureLayer.Services;
+
+namespace RENLAVO.SysDev.System
+{
+    public class DisplayCustomTabService : SynchronousService
+    {
+        private const string _ServiceID = "DisplayCustomTabService";
+
+        protected readonly DeviceBrick systemDevice;
+
+        public DisplayCustomTabService(IArchitectureElement serviceOwner)
+            : base(_ServiceID, serviceOwner as IServiceOwner)
+        {
+            systemDevice = serviceOwner as DeviceBrick;
+        }
+    }
+}
