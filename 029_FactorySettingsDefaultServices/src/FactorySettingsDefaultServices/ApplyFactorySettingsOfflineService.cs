@@ -2,7 +2,6 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using DeviceDomain.Architecture;
 using ParametersManager.Architecture;
 using ParametersManager.Tools;
 using ParametersManager.Valorizations;
@@ -15,7 +14,6 @@ using System;
 using System.Globalization;
 using System.Xml;
 using Tools.Xml;
-using Tools.Xml.CustomNodeReader;
 
 namespace DeviceDomain.FactorySettingsDefaultServices.Services
 {

@@ -2,15 +2,11 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using DeviceDomain.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using System;
-using Tools.Dtm;
 using Tools.Xml;
-using Tools.Xml.CustomEventReader;
-using Tools.Xml.CustomNodeReader;
 
 namespace DeviceDomain.FactorySettingsDefaultServices.Services
 {

@@ -152,6 +152,11 @@ namespace ArchitectureLayer.Architecture
         /// </summary>
         void NotifyArchitectureUpdated();
 
+        /// <summary>
+        /// Raised when the domain architecture has been modified.
+        /// </summary>
+        event ArchitectureUpdatedHandler ArchitectureUpdated;
+
         #endregion
 
         #region On fly settings page

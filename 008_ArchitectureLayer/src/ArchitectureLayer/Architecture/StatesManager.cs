@@ -121,7 +121,7 @@ namespace ArchitectureLayer.Architecture
         private void BuildStates()
         {
             this.states.Add(States.States.NotAllowed, State._NotAllowed);
-            this.upState = new State(States.States.UP, new Functions[] { Functions.ArchiLayer_GetInformationProvider });
+            this.upState = new State(States.States.UP, new Functions[] { Functions.ArchiLayer_Initialize, Functions.ArchiLayer_GetInformationProvider });
             this.AddState(States.States.UP, this.upState);
             this.runningState = new State(States.States.RUNNING,
                                           new Functions[]

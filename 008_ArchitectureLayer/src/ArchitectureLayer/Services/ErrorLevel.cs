@@ -24,5 +24,18 @@ namespace ArchitectureLayer.Services
         /// Critical error, no save is done
         /// </summary>
         FatalError,
+        Fatal = FatalError,
+
+        Info,
+        Information = Info,
+        Error,
+        ERROR = Error,
+        UserError,
+        Arg_Error,
+        Exception,
+        Important,
+        ErrorLevelMajor,
+        Critical,
+        Blocking,
     }
 }

@@ -30,7 +30,7 @@ namespace ArchitectureLayer.Services
             {
                 System.Diagnostics.Trace.WriteLine(
                     "Error while executing service " + id + ". Exception=" + e.Message + " Stack Trace=" + e.StackTrace);
-                KernelInterfaces.Architecture.ErrorLevel errorLevel = KernelInterfaces.Architecture.ErrorLevel.Warning;
+                ErrorLevel errorLevel = ErrorLevel.Warning;
                 kernel.ServicesManager.NotifyError(
                     errorLevel,
                     "Error while executing service '" + id + "' with arguments '" + arguments + "' : " + GetExceptionMessage(e));

@@ -26,6 +26,11 @@ namespace JaldeMex.DownloadBrick {
         /// Download remote file if there is no local file or if the local file has
         /// a different signature (sha256-checksum)
         /// </summary>
-		OverrideOnSignatureConflict
+		OverrideOnSignatureConflict,
+
+        /// <summary>
+        /// Always download the remote file, without checking the local file against the server (same as AlwaysOverride)
+        /// </summary>
+		OverwriteDiscardingCheckAgainstServer = AlwaysOverride
 	}
 }

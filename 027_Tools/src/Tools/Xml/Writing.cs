@@ -26,7 +26,7 @@ namespace Tools.Xml
             writer.Close();
         }
 
-        public static void StartBuffer(XmlWriter writer, string rootName, string documentNameSpace, params KeyValuePair<string, string>[] namespaces)
+        public static void StartBuffer(XmlWriter writer, string rootName, string documentNameSpace = null, params KeyValuePair<string, string>[] namespaces)
         {
             writer.WriteStartDocument();
             writer.WriteStartElement(rootName, documentNameSpace);

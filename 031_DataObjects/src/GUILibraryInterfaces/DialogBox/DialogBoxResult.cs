@@ -4,6 +4,13 @@ namespace GUILibraryInterfaces.DialogBox
 	{
 		CancelOrNo,
 		YesOrOK,
-		Help
+		Help,
+		Cancel = CancelOrNo,
+		CANCEL = CancelOrNo,
+		Canceled = CancelOrNo,
+		Yes = YesOrOK,
+		Ok = YesOrOK,
+		OK = YesOrOK,
+		FILEDLG_OK = YesOrOK
     }
 }

@@ -8,7 +8,12 @@ namespace GUILibraryInterfaces.DialogBox
 		OkCancelHelp,
 		OkCancel,
 		YesNo,
-		YesNoHelp
+		YesNoHelp,
+		RoundedDialogBox,
+		textOk = Ok,
+		textOkHelp = OkHelp,
+		textOkCancelHelp = OkCancelHelp,
+		textOkCancel = OkCancel
     }
 
 }

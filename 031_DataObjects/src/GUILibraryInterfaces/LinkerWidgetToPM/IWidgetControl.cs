@@ -14,7 +14,7 @@ namespace GUILibraryInterfaces.LinkerWidgetToPM
         /// Returns pm properties mapping to operate the widget 
         /// </summary>
         /// <returns> the mapping list event</returns>
-        Dictionary<string, Common.PropertyModel> GetAttributesPropertiesList();
+        Dictionary<string, Common.PropertyModel.PropertyModel> GetAttributesPropertiesList();
 
         /// <summary>
         /// Updates widget 's proprty 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GUILibraryInterfaces.Common;
+using GUILibraryInterfaces.Common.PropertyModel;
 
 namespace GUILibraryInterfaces.UIPresenter
 {

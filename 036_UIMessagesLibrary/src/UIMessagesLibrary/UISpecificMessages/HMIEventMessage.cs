@@ -6,6 +6,11 @@ namespace UIMessagesLibrary.UISpecificMessages
     [System.Serializable()]
     public class HMIEventMessage : UIDtmEventMessage
     {
+        /// <summary>
+        /// Event enabling or disabling the panel (see HMIPresenter.SetMessagesFromExternal)
+        /// </summary>
+        public const string HMI_ENABLED = "Enabled";
+
         public HMIEventMessage(string panelId, string hmiEvent, object value)
             : base(panelId)
         {

@@ -13,6 +13,12 @@ namespace UIMessagesLibrary.UISpecificMessages
     [Serializable]
     public class GetInfoRqst : UIDtmRequestMessage
     {
+        public enum InfoType
+        {
+            IsOnline,
+            IsPS3FDT
+        }
+
         public string InfoId { get; set; } 
         public object[] arguments;
         public GetInfoRqst(string panelId)

@@ -6,7 +6,9 @@ namespace UIMessagesLibrary.UISpecificMessages
         public enum StatusType
         {
             Text,
-            Progress
+            Progress,
+            IconLabel = Text,
+            ProgressBar = Progress
         }
 
         /// <summary>

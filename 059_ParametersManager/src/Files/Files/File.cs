@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
-using KernelInterfaces.Common;
 using KernelInterfaces.Techno;
 using ParametersManager.Descriptors;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using KernelInterfaces.Common;
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.Groups;
 using ParametersManager.Valorizations.Attributes;

@@ -3,10 +3,8 @@ using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.Attributes;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Properties;
 using ParametersManager.Descriptors.Properties;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Valorizations.Loggers;
 using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
 namespace ParametersManager.Valorizators

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.Attributes;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Properties;
 using ParametersManager.Descriptors.Properties;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations;
 using ParametersManager.Descriptors.RemoteAccess;
 using ParametersManager.Valorizations.RemoteAccess;
-using ParametersManager.Valorizations.Loggers;
 using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
 namespace ParametersManager.Valorizators

@@ -11,7 +11,6 @@ using IParameter = ParametersManager.Valorizations.Parameters.IParameter;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Properties;
 
 namespace ParametersManager.Valorizators
 {

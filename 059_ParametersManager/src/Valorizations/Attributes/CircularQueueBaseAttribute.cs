@@ -1,5 +1,4 @@
 using System;
-using KernelInterfaces.Common;
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.DataTypes;
 

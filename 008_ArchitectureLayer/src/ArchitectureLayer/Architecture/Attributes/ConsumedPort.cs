@@ -7,6 +7,11 @@ namespace ArchitectureLayer.Architecture.Attributes
     {
         private bool initializationRequired;
 
+        public ConsumedPort(string publishedPortId)
+            : this(publishedPortId, InitializationRequired.NO)
+        {
+        }
+
         public ConsumedPort(string publishedPortId, InitializationRequired initializationIsRequired)
             : base(publishedPortId)
         {

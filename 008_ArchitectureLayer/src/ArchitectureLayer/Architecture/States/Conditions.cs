@@ -7,5 +7,6 @@ namespace ArchitectureLayer.Architecture.States
         RELEASE_REQUESTED,
         SAVE_REQUESTED,
         TOPOLOGY_CHANGE_REQUESTED,
+        SaveRequested = SAVE_REQUESTED,
     }
 }

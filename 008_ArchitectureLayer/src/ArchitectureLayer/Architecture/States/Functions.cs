@@ -11,6 +11,7 @@ namespace ArchitectureLayer.Architecture.States
         ArchiLayer_UpdateDynamicModules,
         IInternalServicesProvider_ExecuteInternalService,
         IInternalServicesProvider_GetGraphicalServiceScreen,
-        IServicesManager_StartDomainAction
+        IServicesManager_StartDomainAction,
+        Save = ArchiLayer_GetDataToSave
     }
 }

@@ -9,5 +9,6 @@ namespace ArchitectureLayer.Architecture.States
         SAVING,
         RELEASING,
         RELEASED,
+        Normal = RUNNING,
     }
 }

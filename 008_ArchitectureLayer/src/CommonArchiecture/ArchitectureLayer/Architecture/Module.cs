@@ -295,11 +295,11 @@ namespace ArchitectureLayer.Architecture
             {
                 brickConsumedPorts[architectureElementId] = new Dictionary<string, TargetPortInformation>();
             }
-            var brickConsumedPorts = this.brickConsumedPorts[architectureElementId];
-            if (!brickConsumedPorts.ContainsKey(consumedPortId))
+            var consumedPorts = this.brickConsumedPorts[architectureElementId];
+            if (!consumedPorts.ContainsKey(consumedPortId))
             {
                 var portInformation = new TargetPortInformation(architectureElementId, consumedPortId, consumedportType);
-                brickConsumedPorts.Add(consumedPortId, portInformation);
+                consumedPorts.Add(consumedPortId, portInformation);
             }
         }
 
@@ -309,10 +309,10 @@ namespace ArchitectureLayer.Architecture
             {
                 brickProvidedPorts[architectureElementId] = new Dictionary<string, IFunctionalPort>();
             }
-            var brickProvidedPorts = this.brickProvidedPorts[architectureElementId];
-            if (!brickProvidedPorts.ContainsKey(providedPortId))
+            var providedPorts = this.brickProvidedPorts[architectureElementId];
+            if (!providedPorts.ContainsKey(providedPortId))
             {
-                brickProvidedPorts.Add(providedPortId, providedPort);
+                providedPorts.Add(providedPortId, providedPort);
             }
         }
 

@@ -46,7 +46,7 @@ namespace JaldeMex.DownloadBrick
         {
             bool correct = false;
 
-            remoteFileInfo = RemoteFileExplorer.GetRemoteFileInfo(downloadUri, retryCountMax: 0, networkCredential: networkCredential);
+            remoteFileInfo = RemoteFileExplorer.GetRemoteFileInfo(downloadUri, networkCredential: networkCredential);
 
             if (remoteFileInfo.IsValid)
             {
@@ -153,7 +153,7 @@ namespace JaldeMex.DownloadBrick
             string signatureFilePath = downloadUri.ToString() + ".signature";
             Uri signatureUri = new Uri(signatureFilePath);
 
-            RemoteFileInfo remoteInfo = RemoteFileExplorer.GetRemoteFileInfo(signatureUri, retryCountMax: 0, networkCredential:networkCredential);
+            RemoteFileInfo remoteInfo = RemoteFileExplorer.GetRemoteFileInfo(signatureUri, networkCredential:networkCredential);
             exceptionFromGetRemoteFileInfo = remoteInfo.ExceptionCaughtDuringLastRetrieval;
 
             return remoteInfo.IsValid;

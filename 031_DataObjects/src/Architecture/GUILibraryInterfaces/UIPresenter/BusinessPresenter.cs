@@ -5,9 +5,9 @@ using GUILibraryInterfaces.Architecture;
 using Linker;
 using UIMessagesLibrary.UISpecificMessages;
 using KernelInterfaces;
-using KernelInterfaces.DataModel;
 using KernelInterfaces.Techno;
 using GUILibraryInterfaces.Common;
+using GUILibraryInterfaces.Common.PropertyModel;
 
 namespace GUILibraryInterfaces.UIPresenter
 {
@@ -40,7 +40,7 @@ namespace GUILibraryInterfaces.UIPresenter
         public event DtmEventOccuredEventHandler BusinessEventOccured;
         public event DtmEventOccuredSynchroEventHandler SynchroBusinessEventOccured;
 
-        public bool NotifyHMIEventOccured(UiEventMessage[] eventMessages)
+        public bool NotifyHMIEventOccured(params UiEventMessage[] eventMessages)
         {
             var result = true;
             try

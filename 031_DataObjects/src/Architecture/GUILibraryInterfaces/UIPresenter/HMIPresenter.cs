@@ -305,7 +305,7 @@ namespace GUILibraryInterfaces.UIPresenter
         public event ISendUIRequestHandler SendUIRequestHandler;
         public event ISendSyncUIRequestHandler SendSyncUIRequestHandler;
 
-        protected KernelInterfaces.Techno.UiResponseMessage[] SendRequestsSync(UiRequestMessage[] requests)
+        protected KernelInterfaces.Techno.UiResponseMessage[] SendRequestsSync(params UiRequestMessage[] requests)
         {
             return SendRequestsSync(requests, false);
         }
@@ -334,7 +334,7 @@ namespace GUILibraryInterfaces.UIPresenter
             return myResponses;
         }
 
-        protected void SendRequestAsync(KernelInterfaces.Techno.UiRequestMessage[] requests)
+        protected void SendRequestAsync(params KernelInterfaces.Techno.UiRequestMessage[] requests)
         {
             if (requests != null)
             {

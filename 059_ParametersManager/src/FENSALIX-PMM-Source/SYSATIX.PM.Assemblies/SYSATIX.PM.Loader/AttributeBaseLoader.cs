@@ -1,6 +1,5 @@
 using ParametersManager.Descriptors.Attributes;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Descriptors.Exception;
 using ParametersManager.Valorizations;
 using System;
 using System.Xml;

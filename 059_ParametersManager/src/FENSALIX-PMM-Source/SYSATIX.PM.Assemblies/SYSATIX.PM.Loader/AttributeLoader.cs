@@ -1,5 +1,4 @@
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Descriptors.Exception;
 using System;
 
 namespace ParametersManager.Descriptors.Loaders

@@ -1,7 +1,5 @@
 using ParametersManager.Descriptors.Attributes;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Descriptors.Exception;
-using ParametersManager.Descriptors.Models;
 using System;
 using System.Xml;
 

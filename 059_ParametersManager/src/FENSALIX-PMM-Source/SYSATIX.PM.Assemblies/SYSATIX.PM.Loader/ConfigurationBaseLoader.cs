@@ -1,7 +1,6 @@
 using ParametersManager.Descriptors.Attributes;
 using ParametersManager.Descriptors.Configurations;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Descriptors.Exception;
 using ParametersManager.Descriptors.Parameters;
 using ParametersManager.Descriptors.RemoteAccess;
 using ParametersManager.Valorizations;

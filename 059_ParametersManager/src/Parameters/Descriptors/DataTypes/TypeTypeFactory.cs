@@ -14,7 +14,7 @@ namespace ParametersManager.Descriptors.DataTypes
 		: DataTypeFactory
 	{
 		public TypeDataTypeFactory(DataTypeFactoriesManager dataTypeFactoriesManager)
-			: base(TypeType._MyId)
+			: base(TypeDataTypeFactoryConstants._TypeType)
 		{
 			this.dataTypeFactoriesManager = dataTypeFactoriesManager;
 		}

@@ -3,7 +3,6 @@ namespace ParametersManager.Valorizations
     using System;
     using ArchitectureLayer.Architecture;
     using ArchitectureLayer.Architecture.ElementsProvider;
-    using ArchitectureLayer.Debugs;
     using ParametersManager.Architecture;
     using Attributes;
 

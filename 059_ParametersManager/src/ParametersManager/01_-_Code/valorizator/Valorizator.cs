@@ -3,7 +3,6 @@ namespace ParametersManager.Valorizators
     using System;
     using System.Collections.Generic;
     using ArchitectureLayer.Architecture;
-    using ArchitectureLayer.Debugs;
     using ArchitectureLayer.Informations;
     using ArchitectureLayer.Services;
     using Architecture;

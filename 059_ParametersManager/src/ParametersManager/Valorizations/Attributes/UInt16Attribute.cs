@@ -1,4 +1,3 @@
-using ParametersManager.Descriptions;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Attributes.Ranges;
 using ParametersManager.Valorizations.Parameters;

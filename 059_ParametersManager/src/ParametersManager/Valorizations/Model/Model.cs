@@ -4,13 +4,13 @@ using System.Diagnostics;
 
 using Tools.Collection;
 
-using KernelInterfaces.Kernel;
 using KernelInterfaces.Techno;
 
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.Model;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.Configurations;
+using ParametersManager.Descriptors.Groups;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Groups;

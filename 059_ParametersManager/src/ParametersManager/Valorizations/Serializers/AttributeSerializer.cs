@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using Tools.Serializer;
 
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;

@@ -20,6 +20,17 @@ namespace ParametersManager.Operations
     }
 
     internal static readonly ListType _ListType = new ListType();
+
+    // A signature-only type: it stands for any list, so it parses no value and instantiates no attribute itself.
+    public override bool CanParse(string value)
+    {
+      return false;
+    }
+
+    public override Valorizations.Attributes.Attribute InstantiateAttribute(string attributeId, bool asConstant, string initialValue)
+    {
+      throw new NotSupportedException(Id);
+    }
   }
 
   class RegisterType : GenericRegisterType
@@ -30,6 +41,17 @@ namespace ParametersManager.Operations
     }
 
     internal static readonly RegisterType _RegisterType = new RegisterType();
+
+    // A signature-only type: it stands for any register, so it parses no value and instantiates no attribute itself.
+    public override bool CanParse(string value)
+    {
+      return false;
+    }
+
+    public override Valorizations.Attributes.Attribute InstantiateAttribute(string attributeId, bool asConstant, string initialValue)
+    {
+      throw new NotSupportedException(Id);
+    }
   }
 
   public abstract class OperationSignatureBase : OperationSignature

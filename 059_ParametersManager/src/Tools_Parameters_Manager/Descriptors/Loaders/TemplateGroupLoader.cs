@@ -1,8 +1,6 @@
-using Tools.Debug;
 
 using ParametersManager.Valorizations;
 
-using ParametersManager.Descriptors.Loaders.Group ;
 
 namespace ParametersManager.Descriptors.Loaders
 {

@@ -18,7 +18,6 @@ using ProductDatabaseAccess;
 
 using CommonTools;
 using CommonTools.IO;
-using CommonTools.Permission;
 using ArchitectureLayer.Messages;
 
 namespace ArchitectureLayer.Architecture
@@ -684,7 +683,7 @@ namespace ArchitectureLayer.Architecture
         /// <summary>
         /// Internal managers
         /// </summary>
-        private States.StatesManager statesManager;
+        private StatesManager statesManager;
         private Services.ServicesManager servicesManager;
         private Informations.InformationsManager informationsManager;
         private ModulesManager modulesManager;

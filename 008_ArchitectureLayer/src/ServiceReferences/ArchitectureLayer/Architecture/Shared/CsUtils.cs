@@ -64,7 +64,7 @@ namespace ArchitectureLayer.Architecture.Shared
                     assemblyLocation = string.Empty;
                 }
 
-                if (assemblyLocation == assemblyPath)
+                if (assemblyLocation == Path.GetFullPath(assemblyPath))
                 {
                     moduleAssembly = loadedAssembly;
                     break;

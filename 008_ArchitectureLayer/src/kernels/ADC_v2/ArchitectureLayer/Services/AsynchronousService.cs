@@ -1,6 +1,5 @@
 using System.Threading;
 using KernelInterfaces.Architecture;
-using KernelInterfaces.Plugin;
 namespace ArchitectureLayer.Services {
     public abstract class AsynchronousService : Service {
         protected ManualResetEvent stopRequiredEvent;

@@ -1,4 +1,3 @@
-using KernelInterfaces.Plugin;
 namespace ArchitectureLayer.Services {
     public abstract class AsynchronousServiceSingle : AsynchronousService {
         protected AsynchronousServiceSingle(string serviceId, IServiceOwner serviceOwner)

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Runtime.Remoting;
 using System.Globalization;
 using ArchitectureLayer.Architecture;
-using KernelInterfaces.Conversation;
 
 namespace ArchitectureLayer.Services {
     internal class AsynchronousServiceThread {

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ArchitectureLayer.HMI;
-using KernelInterfaces.Plugin;
 namespace ArchitectureLayer.Services {
     public abstract class GraphicalService : Service {
         private IDomainScreen screen;

@@ -1,6 +1,4 @@
 using KernelInterfaces.Architecture;
-using KernelInterfaces.Plugin;
-using KernelInterfaces.Plugin.Services;
 using ArchitectureLayer.Architecture;
 namespace ArchitectureLayer.Services {
     public abstract class Service {

@@ -36,4 +36,29 @@ namespace ParametersManager.Operations.Conversions.FromMixed
         internal static readonly InternalMixedInt16Type _Type = new InternalMixedInt16Type();
         #endregion
     }
+
+    internal sealed class FromMixedToInt16 : ConvertToNumericOperationSignature
+    {
+        #region Constants
+        private const string OPERATION_NAME = "ConvertToInt16";
+        #endregion
+
+        #region Constructor
+        public FromMixedToInt16()
+            : base(InternalMixedInt16Type._Type, Int16TypeFactory._Int16Type, OPERATION_NAME)
+        { }
+        #endregion
+
+        #region Public methods
+        public override Operation NewOperation()
+        {
+            return new ConvertToInt16();
+        }
+
+        public override System.IConvertible Convert(IAttribute sourceOperand)
+        {
+            return (System.IConvertible)sourceOperand.AsObject();
+        }
+        #endregion
+    }
 }

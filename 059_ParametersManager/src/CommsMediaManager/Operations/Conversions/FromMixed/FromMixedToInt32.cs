@@ -36,4 +36,29 @@ namespace ParametersManager.Operations.Conversions.FromMixed
         internal static readonly InternalMixedInt32Type _Type = new InternalMixedInt32Type();
         #endregion
     }
+
+    internal sealed class FromMixedToInt32 : ConvertToNumericOperationSignature
+    {
+        #region Constants
+        private const string OPERATION_NAME = "ConvertToInt32";
+        #endregion
+
+        #region Constructor
+        public FromMixedToInt32()
+            : base(InternalMixedInt32Type._Type, Int32TypeFactory._Int32Type, OPERATION_NAME)
+        { }
+        #endregion
+
+        #region Public methods
+        public override Operation NewOperation()
+        {
+            return new ConvertToInt32();
+        }
+
+        public override System.IConvertible Convert(IAttribute sourceOperand)
+        {
+            return (System.IConvertible)sourceOperand.AsObject();
+        }
+        #endregion
+    }
 }

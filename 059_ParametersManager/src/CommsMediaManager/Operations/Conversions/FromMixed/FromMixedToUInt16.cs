@@ -36,4 +36,29 @@ namespace ParametersManager.Operations.Conversions.FromMixed
         internal static readonly InternalMixedUInt16Type _Type = new InternalMixedUInt16Type();
         #endregion
     }
+
+    internal sealed class FromMixedToUInt16 : ConvertToNumericOperationSignature
+    {
+        #region Constants
+        private const string OPERATION_NAME = "ConvertToUInt16";
+        #endregion
+
+        #region Constructor
+        public FromMixedToUInt16()
+            : base(InternalMixedUInt16Type._Type, UInt16TypeFactory._UInt16Type, OPERATION_NAME)
+        { }
+        #endregion
+
+        #region Public methods
+        public override Operation NewOperation()
+        {
+            return new ConvertToUInt16();
+        }
+
+        public override System.IConvertible Convert(IAttribute sourceOperand)
+        {
+            return (System.IConvertible)sourceOperand.AsObject();
+        }
+        #endregion
+    }
 }

@@ -1,7 +1,6 @@
 using System;
 
 using Tools;
-using Tools.Debug;
 
 using ParametersManager.Descriptors.DataTypes ;
 using ParametersManager.Valorizations;

@@ -1,8 +1,8 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using JetBrains.Annotations;
 using Tools;
-using Tools.Debug;
 
 using ParametersManager.Descriptors.DataTypes;
 

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Tools;
-using Tools.Debug;
 
 using ParametersManager.Valorizations;
 using ParametersManager.Descriptors.DataTypes;

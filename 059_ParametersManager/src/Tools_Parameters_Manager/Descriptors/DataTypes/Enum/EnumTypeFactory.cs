@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Tools;
-using Tools.Debug;
 
 using ParametersManager.Valorizations;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Tools;
-using Tools.Debug;
 
 using ParametersManager.Descriptors.DataTypes;
 

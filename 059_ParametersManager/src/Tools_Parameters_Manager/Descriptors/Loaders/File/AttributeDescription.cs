@@ -3,7 +3,6 @@ using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Model ;
 
 using Tools;
-using Tools.Debug ;
 
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;

@@ -2,7 +2,6 @@ using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Model ;
 
 using Tools;
-using Tools.Debug ;
 
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Configurations;

@@ -6,8 +6,6 @@ using System.Xml;
 using ArchitectureLayer.Architecture;
 
 using Tools;
-using Tools.Debug;
-using Tools.Exceptions;
 using Tools.Collection;
 using Tools.Xml;
 
@@ -19,14 +17,12 @@ using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.Attributes;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.Loaders;
-using ParametersManager.Descriptors.Loaders.Attribute;
 using ParametersManager.Descriptors.File;
 
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Model;
 
-using ParametersManager.Configurations;
 
 
 namespace ParametersManager.Descriptors.Loaders.File

@@ -2,8 +2,6 @@ using System.IO;
 using System.Xml;
 
 using Tools;
-using Tools.Debug;
-using Tools.Exceptions;
 using Tools.Xml;
 
 

@@ -3,7 +3,6 @@ using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using Tools.Debug;
 
 namespace ParametersManager.Descriptors.Loaders.File
 {

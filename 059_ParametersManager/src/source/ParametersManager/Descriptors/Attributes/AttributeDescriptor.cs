@@ -2,7 +2,6 @@ using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.Properties;
 using ParametersManager.Valorizators;
 using System.Collections.Generic;
-using UtilityInterfaces;
 
 namespace ParametersManager.Descriptors.Attributes
 {

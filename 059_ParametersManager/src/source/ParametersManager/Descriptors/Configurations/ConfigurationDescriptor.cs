@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UtilityInterfaces;
 using ParametersManager.Descriptors.Attributes;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.Parameters;

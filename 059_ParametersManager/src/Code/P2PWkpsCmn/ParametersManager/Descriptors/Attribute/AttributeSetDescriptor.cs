@@ -560,7 +560,7 @@ namespace ParametersManager.Descriptors.Attributes
                     if(attributeDescriptor == null) {
                         return;
                     }
-                    IPropertyDescriptor propertyDescriptor              = attributeDescriptor.GetPropertyDescriptor(propertyId);
+                    Properties.IAttributeDescriptor propertyDescriptor              = attributeDescriptor.GetPropertyDescriptor(propertyId);
 
                     if(propertyDescriptor == null){
                         return;
@@ -599,7 +599,7 @@ namespace ParametersManager.Descriptors.Attributes
                     if(theAttributeDescriptor == null){
                         return;
                     }
-                    IPropertyDescriptor         theProperty             = theAttributeDescriptor.GetPropertyDescriptor(propertyId);
+                    Properties.IAttributeDescriptor theProperty             = theAttributeDescriptor.GetPropertyDescriptor(propertyId);
 
                     if(theProperty == null){
                         return;

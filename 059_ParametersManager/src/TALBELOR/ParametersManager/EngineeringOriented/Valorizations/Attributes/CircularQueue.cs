@@ -4,12 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.Exceptions;
-using ParametersManager.Interfaces.ObjectModelElements;
-using ParametersManager.Validations.ValidationResults.ValidationResult;
-using ParametersManager.Validations.Validators.Base.Validator;
 using ParametersManager.Valorizations.Attributes.Ranges;
-using ParametersManager.Valorizations.Serializations;
 
 namespace ParametersManager.Valorizations.Attributes
 {
@@ -1097,6 +1092,37 @@ namespace ParametersManager.Valorizations.Attributes
         protected override bool FromHexString(object sender, string value, bool applyToPersistedValue)
         {
             return FromHexString(sender, value);
+        }
+
+        // A monitoring queue keeps no separate persisted value: it is never modified, the persisted value is the current one.
+        public override bool Modified
+        {
+            get { return false; }
+        }
+
+        public override bool ApplyChanges()
+        {
+            return true;
+        }
+
+        public override bool CancelChanges()
+        {
+            return true;
+        }
+
+        public override string PersistedValueAsString()
+        {
+            return AsString();
+        }
+
+        public override object PersistedValueAsObject()
+        {
+            return AsObject();
+        }
+
+        public override string PersistedValueAsHexString()
+        {
+            return AsHexString();
         }
         #endregion
 

@@ -1,5 +1,3 @@
-using Tools.Bits;
-
 namespace FMP.FileTransfert
 {
     /// <summary>

@@ -5,6 +5,7 @@ namespace ParametersManager.Descriptors.DataTypes.Enums
     using System.Xml;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Attributes.Ranges;
+    using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
     /// <summary>Represents an enumeration data type.
     /// As a specificity enumeration type have no range, but an internal type (numeric or string).</summary>

@@ -2,6 +2,7 @@ namespace ParametersManager.Descriptors.DataTypes.Mixed
 {
     using System;
     using System.Xml;
+    using ParametersManager.Valorizations.Attributes;
 
     /// <summary>Represents a mixed type.</summary>
     /// <typeparam name="BaseType">Base type of the mixed type.</typeparam>

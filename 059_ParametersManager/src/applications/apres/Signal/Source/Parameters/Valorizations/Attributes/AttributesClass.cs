@@ -6,8 +6,6 @@ using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes.Ranges;
 
-using CommunicationManager.Consumers.Classes.DataConsumers.Bags;
-using KernelInterfaces.Operations.OperationInterfaces;
 
 
 namespace ParametersManager.Valorizations.Attributes

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Parameters;
-using KernelInterfaces.Operations.OperationInterfaces;
 
 
 namespace ParametersManager.Valorizations.Attributes

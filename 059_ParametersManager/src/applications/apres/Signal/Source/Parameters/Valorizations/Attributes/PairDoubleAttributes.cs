@@ -6,7 +6,6 @@ using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes.Ranges;
 
-using KernelInterfaces.Operations.OperationInterfaces;
 
 
 namespace ParametersManager.Valorizations.Attributes

@@ -1,0 +1,15 @@
+namespace KernelInterfaces.Architecture
+{
+    /// <summary>
+    /// Mode of the DTM
+    /// </summary>
+    public enum DtmMode
+    {
+        StandardDtmMode,
+        Direct,
+        DirectMode = Direct,
+        BlockedMode,
+        IDTM,
+        PARAMETERIZATION,
+    }
+}

@@ -1,0 +1,4 @@
+namespace KernelInterfaces.Techno
+{
+    public delegate void DtmEventOccuredEventHandler(UiEventMessage[] eventMessages);
+}

@@ -1,0 +1,12 @@
+namespace BinManager.Helpers
+{
+    using System;
+
+    public class BinManagerException : Exception
+    {
+        public BinManagerException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace ParametersManager.Architecture
+{
+    public delegate void ParametersManagerReleasingHandler(IParametersManagerPort parametersManagerPort);
+}

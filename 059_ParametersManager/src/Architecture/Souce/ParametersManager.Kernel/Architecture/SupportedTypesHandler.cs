@@ -1,0 +1,6 @@
+namespace ParametersManager.Architecture
+{
+    using System.Collections.Generic;
+
+    public delegate void SupportedTypesHandler(IParametersManagerPort parametersManagerPort, IList<string> dataTypes);
+}

@@ -1,0 +1,6 @@
+namespace ParametersManager.Valorizations.Files
+{
+    public interface IFile
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace ParametersManager.Valorizations.Attributes
+{
+    public delegate void IAttributeValueChangedHandler(object sender, IAttribute attribute);
+}

@@ -1,0 +1,11 @@
+namespace ParametersManager.Valorizations.Groups
+{
+    public enum GroupModificationType
+    {
+        ParametersAdded,
+        ParameterRemoved,
+        SubGroupAdded,
+        SubGroupRemoved,
+        GroupCleared
+    }
+}

@@ -1,0 +1,4 @@
+namespace ParametersManager.Valorizations.Groups
+{
+    public delegate void NotifyGroupModified(IGroup group, bool modified);
+}

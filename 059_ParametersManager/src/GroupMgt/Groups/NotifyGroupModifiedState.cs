@@ -1,0 +1,4 @@
+namespace ParametersManager.Valorizations.Groups
+{
+    public delegate void NotifyGroupModifiedState(IGroup group, bool modified);
+}

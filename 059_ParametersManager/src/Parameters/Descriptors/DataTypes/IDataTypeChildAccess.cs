@@ -1,0 +1,9 @@
+using ParametersManager.Valorizations.Attributes;
+
+namespace ParametersManager.Descriptors.DataTypes
+{
+    public interface IDataTypeChildAccess
+    {
+        IAttribute GetInnerAttribute(string attributeId);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ParametersManager.Descriptors.DataTypes
+{
+    public interface IDataTypeFactory : IIdentifiable
+    {
+        IDataType InstantiateDataType(string dataTypeId);
+    }
+}

@@ -1,0 +1,6 @@
+namespace ParametersManager.Valorizations.Attributes.Ranges
+{
+    public interface INumericRange
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ParametersManager.Valorizations.Attributes.Ranges
+{
+    public interface ISetRange
+    {
+        List<object> Values { get; }
+    }
+}

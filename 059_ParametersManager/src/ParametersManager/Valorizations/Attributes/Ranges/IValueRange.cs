@@ -1,0 +1,7 @@
+namespace ParametersManager.Valorizations.Attributes.Ranges
+{
+    public interface IValueRange
+    {
+        bool IsInRange(object valueToCheck);
+    }
+}

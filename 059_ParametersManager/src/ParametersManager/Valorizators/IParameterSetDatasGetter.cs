@@ -1,0 +1,6 @@
+namespace ParametersManager.Valorizators
+{
+    public interface IParameterSetDatasGetter
+    {
+    }
+}

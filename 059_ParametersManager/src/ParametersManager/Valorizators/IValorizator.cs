@@ -1,0 +1,9 @@
+using ArchitectureLayer.Services;
+
+namespace ParametersManager.Valorizators
+{
+    public interface IValorizator
+    {
+        IServicesManager ServicesManager { get; }
+    }
+}

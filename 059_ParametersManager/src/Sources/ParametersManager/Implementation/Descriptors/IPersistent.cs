@@ -1,0 +1,7 @@
+namespace ParametersManager.Descriptors
+{
+    public interface IPersistent
+    {
+        bool IsPersistent { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ParametersManager.Descriptors.Properties
+{
+    public interface IPropertyDescriptors
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ParametersManager.Valorizations.Attributes.Enum
+{
+    public interface IEnumAttribute
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ParametersManager.Valorizations.Attributes.Enum
+{
+    public interface IEnumerableAttribute
+    {
+        string GetDisplayedValueFromCode(string code);
+    }
+}

@@ -1,0 +1,11 @@
+// Plain stand-in for the FDT interop assemblies (COM interop part of the FDT 1.2 frame interfaces): called members only.
+using System;
+
+namespace Jigfdt.COMInterop
+{
+	public interface UCOMIPropertyBag
+	{
+		void Read(string pszPropName, out object pVar, UCOMIErrorLog pErrorLog);
+		void Write(string pszPropName, ref object pVar);
+	}
+}

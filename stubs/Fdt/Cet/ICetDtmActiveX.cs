@@ -1,0 +1,9 @@
+// Plain stand-in for the FDT interop assemblies (JaldeMex CET frame/DTM extension interop): called members only.
+using System;
+
+namespace JaldeMex.Cet.FrameDtm
+{
+	public interface ICetDtmActiveX
+	{
+	}
+}

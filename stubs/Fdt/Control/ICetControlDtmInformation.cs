@@ -1,0 +1,9 @@
+// Plain stand-in for the FDT interop assemblies (Zallanex private control interface interop): called members only.
+using System;
+
+namespace ZallanexPrivateControlInterface.Interop
+{
+	public interface ICetControlDtmInformation
+	{
+	}
+}

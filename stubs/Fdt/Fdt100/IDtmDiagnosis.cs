@@ -1,0 +1,13 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IDtmDiagnosis
+	{
+		bool Verify();
+		bool InitCompare(string toCompareSystemTag);
+		bool ReleaseCompare();
+		bool Compare();
+	}
+}

@@ -1,0 +1,11 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IDtmImportExport
+	{
+		bool Import(System.Runtime.InteropServices.UCOMIStream stream);
+		bool Export(System.Runtime.InteropServices.UCOMIStream stream);
+	}
+}

@@ -1,0 +1,13 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IDtmSingleDeviceDataAccess
+	{
+		bool CancelRequest(string invokeId);
+		void ItemListRequest(string invokeId);
+		void ReadRequest(string invokeId, string itemSelectionList);
+		void WriteRequest(string invokeId, string itemList);
+	}
+}

@@ -1,0 +1,12 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IDtmSingleInstanceDataAccess
+	{
+		string GetItemList();
+		string Read(string itemSelectionList);
+		string Write(string itemList);
+	}
+}

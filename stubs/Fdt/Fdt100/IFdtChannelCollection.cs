@@ -1,0 +1,11 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IFdtChannelCollection
+	{
+		int Count { get; }
+		IFdtChannel get_Item(ref object pvarIndex);
+	}
+}

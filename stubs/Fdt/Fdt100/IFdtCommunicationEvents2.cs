@@ -1,0 +1,10 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IFdtCommunicationEvents2
+	{
+		void OnConnectResponse2(string invokeId, string parentInformation, string response);
+	}
+}

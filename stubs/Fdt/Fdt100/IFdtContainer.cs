@@ -1,0 +1,12 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IFdtContainer
+	{
+		bool SaveRequest(string systemTag);
+		bool LockDataSet(string systemTag);
+		bool UnlockDataSet(string systemTag);
+	}
+}

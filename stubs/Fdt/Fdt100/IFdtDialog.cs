@@ -1,0 +1,10 @@
+// Plain stand-in for the FDT interop assemblies (FDT 1.2 "FDT100" typelib interop): called members only.
+using System;
+
+namespace Jigfdt.Fdt100
+{
+	public interface IFdtDialog
+	{
+		string UserDialog(string systemTag, string userDialog);
+	}
+}

@@ -1,0 +1,166 @@
+// Plain stand-in for an FDT frame application: starts the product's DTM the way a frame does.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Windows.Forms;
+using System.Xml;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using TechnologicalKernel.DtmCore;
+
+namespace FdtFrame
+{
+	/// <summary>
+	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE]
+	/// Creates the DTM, InitNew or Load (from FILE), Environment, InitNew (device type), SetLanguage, lists GetFunctions in
+	/// the Functions menu, invokes the function named (InvokeFunctionRequest) and shows its screen, then on closing Saves
+	/// (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
+	/// </summary>
+	public static class Program
+	{
+		private const string SystemTag = "DTM1";
+
+		private const string DeviceType =
+			"<FDT xmlns=\"x-schema:DTMDeviceTypesSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDeviceType>" +
+			"<fdt:VersionInformation name=\"Drive\" vendor=\"Zallanex Electric\" version=\"1.0\" date=\"2026-12-10\"/>" +
+			"</DtmDeviceType></FDT>";
+
+		[STAThread]
+		public static int Main(string[] args)
+		{
+			Dictionary<string, string> options = new Dictionary<string, string>();
+			for (int i = 0; i + 1 < args.Length; i += 2)
+			{
+				options[args[i]] = args[i + 1];
+			}
+
+			Form window = new Form();
+			window.Text = "FDT frame stand-in";
+			window.Size = new Size(900, 650);
+			Panel host = new Panel();
+			host.Dock = DockStyle.Fill;
+			MenuStrip menu = new MenuStrip();
+			ToolStripMenuItem functionsMenu = new ToolStripMenuItem("Functions");
+			menu.Items.Add(functionsMenu);
+			window.Controls.Add(host);
+			window.Controls.Add(menu);
+			window.MainMenuStrip = menu;
+
+			ProductDtm dtm = new ProductDtm();
+			IDtm idtm = dtm;
+			Frame frame = new Frame(idtm, host);
+
+			if (options.ContainsKey("--load"))
+			{
+				((UCOMIPersistPropertyBag)dtm).Load(FilePropertyBag.FromFile(options["--load"]), null);
+			}
+			else
+			{
+				((UCOMIPersistPropertyBag)dtm).InitNew();
+			}
+
+			bool started = Report("Environment", idtm.Environment(SystemTag, frame));
+			if (started && !options.ContainsKey("--load"))
+			{
+				started = Report("InitNew", idtm.InitNew(DeviceType));
+			}
+			if (!started)
+			{
+				return 1;
+			}
+			Report("SetLanguage", idtm.SetLanguage(1033));
+
+			string functions = idtm.GetFunctions(string.Empty);
+			Console.WriteLine("frame: GetFunctions " + functions);
+			foreach (KeyValuePair<string, string> function in ReadFunctions(functions))
+			{
+				string functionId = function.Key;
+				functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
+			}
+
+			if (options.ContainsKey("--function"))
+			{
+				InvokeFunction(idtm, frame, options["--function"]);
+			}
+
+			if (options.ContainsKey("--screenshot"))
+			{
+				string screenshot = options["--screenshot"];
+				Timer timer = new Timer();
+				timer.Interval = 2000;
+				timer.Tick += delegate
+				{
+					timer.Stop();
+					using (Bitmap bitmap = new Bitmap(window.Width, window.Height))
+					using (Graphics graphics = Graphics.FromImage(bitmap))
+					{
+						graphics.CopyFromScreen(window.Location, Point.Empty, window.Size);
+						bitmap.Save(screenshot, ImageFormat.Png);
+					}
+					Console.WriteLine("frame: screenshot " + screenshot);
+					window.Close();
+				};
+				window.Shown += delegate { timer.Start(); };
+			}
+
+			Application.Run(window);
+			frame.CloseDtmScreen();
+
+			if (options.ContainsKey("--save"))
+			{
+				FilePropertyBag bag = new FilePropertyBag();
+				((UCOMIPersistPropertyBag)dtm).Save(bag, true, true);
+				bag.ToFile(options["--save"]);
+				Console.WriteLine("frame: saved to " + options["--save"]);
+			}
+
+			Report("PrepareToRelease", idtm.PrepareToRelease());
+			return 0;
+		}
+
+		private static bool Report(string call, bool result)
+		{
+			Console.WriteLine("frame: " + call + " " + result);
+			return result;
+		}
+
+		/// <summary>
+		/// Invokes a function of the DTM and shows its screen, as a frame does for a function picked by the user.
+		/// </summary>
+		private static void InvokeFunction(IDtm dtm, Frame frame, string functionId)
+		{
+			string functionCall =
+				"<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+				"<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+			Report("InvokeFunctionRequest " + functionId, dtm.InvokeFunctionRequest(frame.NextInvokeId(), functionCall));
+			frame.ShowDtmScreen(functionCall);
+		}
+
+		/// <summary>
+		/// Reads the functions of an FDT function list (DTMFunctionsSchema): their id and name.
+		/// </summary>
+		private static List<KeyValuePair<string, string>> ReadFunctions(string functions)
+		{
+			List<KeyValuePair<string, string>> result = new List<KeyValuePair<string, string>>();
+			if (string.IsNullOrEmpty(functions))
+			{
+				return result;
+			}
+			XmlDocument document = new XmlDocument();
+			document.LoadXml(functions);
+			foreach (XmlElement element in document.GetElementsByTagName("*"))
+			{
+				foreach (XmlAttribute attribute in element.Attributes)
+				{
+					if (attribute.LocalName == "functionId")
+					{
+						string name = element.GetAttribute("name");
+						result.Add(new KeyValuePair<string, string>(attribute.Value, string.IsNullOrEmpty(name) ? attribute.Value : name));
+					}
+				}
+			}
+			return result;
+		}
+	}
+}
