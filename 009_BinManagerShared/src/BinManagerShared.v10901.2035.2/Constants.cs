@@ -94,5 +94,9 @@ namespace BinManager.Helpers
         PTK_Generic = 202,
         IPCL_NG = 203,
         M580_CPU_RIO_Safety = 204,
+        M580_FIRMWARE = 205,
+        BMENOP0300_KEYFILE = 206,
+        UNKNOWN = Unknown,
+        IPCLNG_FIRMWARE = IPCL_NG,
     }
 }

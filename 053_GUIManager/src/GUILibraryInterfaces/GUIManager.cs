@@ -1,5 +1,4 @@
 using System;
-using Tools.Extensions;
 
 namespace GUIManager.Common
 {

@@ -9,6 +9,7 @@ using System.Drawing.Drawing2D;
 
 using GUILibraryInterfaces.Architecture;
 using GUILibraryInterfaces.Common;
+using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 
 namespace GUILibrary.Controls.Monitoring

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ParametersManager.Valorizations.Attributes;
-using DtmCommonResources;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Parameters;
 

@@ -4,8 +4,6 @@ namespace AladdinParametersManager
     using System.Linq;
     using ArchitectureLayer.Architecture;
     using ArchitectureLayer.Architecture.ElementsProvider;
-    using ArchitectureLayer.Architecture.Events;
-    using ArchitectureLayer.Architecture.Repositories;
     using DtmCommonShared;
     using DtmCommonShared.Common;
     using DtmCommonShared.ReferenceFiltering;

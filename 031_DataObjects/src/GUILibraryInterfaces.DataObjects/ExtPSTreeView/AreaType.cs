@@ -15,7 +15,10 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSTreeView
         /// <summary>
         /// The type of the area will be a picture only
         /// </summary>
-        Bitmap
+        Bitmap,
+        AreaTypeText = Text, Label = Text,
+        AreaTypeBitmap = Bitmap, Image = Bitmap,
+        None
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ namespace GUILibraryInterfaces.DataObjects.FlatGridModel
 {
     public enum MenuElementType
     {
-        Item, Separator
+        Item, Separator,
+        Seperator = Separator
     }
 }

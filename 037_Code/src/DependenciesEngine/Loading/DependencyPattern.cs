@@ -1,4 +1,5 @@
 using DependenciesEngine.Runtime;
+using Action = DependenciesEngine.Runtime.Action;
 using System;
 using System.Collections;
 using System.Collections.Generic;

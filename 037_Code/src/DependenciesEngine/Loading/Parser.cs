@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Schema;
 using ArchitectureLayer.Architecture;
 using DependenciesEngine.Runtime;
+using Action = DependenciesEngine.Runtime.Action;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Attributes;
 

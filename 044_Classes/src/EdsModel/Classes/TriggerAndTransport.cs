@@ -10,7 +10,7 @@ namespace EthernetIpEdsManager.EdsModel.Classes
         private int rawValue; // as in signed long: 0x81000000, but can also be positive value
         private StringBuilder binaryString = new StringBuilder();
 
-        public TriggerAndTransport(int value)
+        public TriggerAndTransport(int value = 0)
         {
             this.rawValue = value;
             string hexValue = Convert.ToString(value, 2);
@@ -155,7 +155,11 @@ namespace EthernetIpEdsManager.EdsModel.Classes
         	TransportTypeListenOnly,
         	TransportTypeInputOnly,
         	TransportTypeExclusiveOwner,
-        	TransportTypeRedundantOwner
+        	TransportTypeRedundantOwner,
+        	PointToPoint,
+        	Multicast,
+        	MultiCast = Multicast,
+        	ClientServer
         }
 
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DeviceView.ControlPanel.BaseZone;
 using GUILibraryInterfaces.UIPresenter;
 using DeviceView.ControlPanel.Properties;
-using ParametersManager.Object.Type;
 
 namespace DeviceView.ControlPanel.ATVZones
 {

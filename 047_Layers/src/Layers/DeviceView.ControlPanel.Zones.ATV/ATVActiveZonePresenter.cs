@@ -1,6 +1,5 @@
 using System;
 using DeviceView.ControlPanel.BaseZone;
-using GUILibraryInterfaces.GeneralType;
 using KernelInterfaces.Techno;
 using UIMessagesLibrary;
 using UIMessagesLibrary.UISpecificMessages;

@@ -1,21 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using KernelInterfaces.ToolBox;
-using ApplicationTemplate.Attributes;
 using ArchitectureLayer.HMI;
-using CSTools.Memory;
-using CSTools.Messages;
-using CSTools.Messages.ResponseMessages;
-using CSTools.Messages.RequestMessages;
-using CSTools.Extensions;
 using DependenciesEngine;
-using GUILibraryInterfaces.UIBusiness;
 using ParametersManager.Architecture;
 using System.Windows.Forms;
-using CSTools;
 using UIMessagesLibrary;
-using UIMessagesLibrary.ApplicationMessages;
 using UIMessagesLibrary.UISpecificMessages;
 using GUIManager.Architecture;
 using GUIManager.Informations;
@@ -26,9 +16,6 @@ using System.Xml;
 using Tools;
 using Tools.Extensions;
 using KernelInterfaces.Techno;
-using HMI.Service.Partition;
-using Linker.Services;
-using ArchitectureLayer.Services.Constants;
 using GUILibraryInterfaces.UIPresenter;
 
 namespace GUIManager.Manager
@@ -394,6 +381,11 @@ namespace GUIManager.Manager
             {
                 AttributeValue = _attributeVal ?? ""
             };
+        }
+
+        public UiResponseMessage GetHelpContextByPanelId(UiRequestMessage request)
+        {
+            return new GetHelpContextByPanelIdRsp(request.PanelId) { HelpContext = guiManagerBrick.GetHelpContextByPanelId(request.PanelId) };
         }
 
         public UiResponseMessage SetDialogResult(SetDialogResultRqst request)

@@ -5,14 +5,11 @@ using System.Windows.Forms;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.HMI;
 using ArchitectureLayer.Services;
-using CSTools.Extensions;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUIManager.Manager;
-using HMI.Service.Partition;
 using KernelInterfaces;
 using KernelInterfaces.Techno;
 using UIMessagesLibrary;
-using UIMessagesLibrary.ApplicationMessages;
 
 
 #endregion

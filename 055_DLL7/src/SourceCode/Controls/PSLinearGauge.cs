@@ -13,6 +13,7 @@ namespace GUILibrary.Controls.Monitoring {
 	using GUILibraryInterfaces.LinkerWidgetToPM;
 	using GUILibraryInterfaces.Architecture;
 	using GUILibraryInterfaces.Common;
+	using GUILibraryInterfaces.Common.PropertyModel;
 
 	public class PSLinearGauge : Control, IWidgetControl {
 		#region Constant

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.XPath;
 
-using Kernel.Standard.Diagnostics;
 using HMIManager.Manager;
 
 using GUILibraryInterfaces.LinkerWidgetToPM;
@@ -11,8 +10,6 @@ using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.FieldEditor;
 using GUILibraryInterfaces.FunctionalPanel;
-using GUILibraryInterfaces.PresentationManager;
-using GUILibraryInterfaces.UIState.File;
 
 using GUILibraryInterfaces.UIPresenter;
 using GUILibraryInterfaces.Architecture;

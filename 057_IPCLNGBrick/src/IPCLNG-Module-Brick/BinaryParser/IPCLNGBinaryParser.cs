@@ -1,4 +1,5 @@
 using BinManager.Helpers;
+using BinManager.IPCLNG.BinarySections;
 using BinManagerShared;
 using BinManagerShared.BinarySections;
 using BinManagerShared.Interfaces;
@@ -163,6 +164,32 @@ namespace BinManager.IPCLNG
             Array.Copy(binaryModel, (int)section.SectionOffset, sectionBytes, 0, (int)section.SectionSize);
 
             return sectionBytes;
+        }
+
+        public Mx80BinarySection GetDecodedSection(string sectionId)
+        {
+            byte[] sectionBytes = GetSectionBytes(sectionId);
+            if (sectionBytes == null)
+                return null;
+
+            ulong offset = (sectionMap[sectionId] as M580BinarySectionInfo).SectionOffset;
+            switch (sectionId)
+            {
+                case Constants.SectionName.ST_MBSERVER: return new ModbusServerSection(sectionBytes, offset);
+                case Constants.SectionName.ST_NETCFG: return new NetworkConfigSection(sectionBytes, offset);
+                case Constants.SectionName.ST_SERCONFIG: return new ServiceConfigSection(sectionBytes, offset);
+                case Constants.SectionName.ST_VLAN: return new VLANPortSection(sectionBytes, offset);
+                case Constants.SectionName.ST_QOS: return new QosSection(sectionBytes, offset);
+                case Constants.SectionName.ST_SYSLOG: return new SysLogSection(sectionBytes, offset);
+                case Constants.SectionName.ST_IPSEC: return new IPSecSection(sectionBytes, offset);
+                case Constants.SectionName.ST_EIPDEVICES: return new EthernetIpSection(sectionBytes, offset);
+                case Constants.SectionName.ST_FDRCLIENT: return new FDRClientSection(sectionBytes, offset);
+                case Constants.SectionName.ST_IPTABLE: return new IPTableSection(sectionBytes, offset);
+                case Constants.SectionName.ST_DNSCLIENT: return new DNSClientSection(sectionBytes, offset);
+                case Constants.SectionName.ST_COMM_SCANNER: return new CommonScannerSection(sectionBytes, offset);
+                case Constants.SectionName.ST_CIPSAFETY: return new CIPSafetySection(sectionBytes, offset);
+                default: return null;
+            }
         }
 
         public M580BinarySectionInfo GetSectionInfo()

@@ -348,7 +348,7 @@ namespace RENLAVO.EtherNetIPProtocol
         /// <param name="modbusFrame">The modbus frame.</param>
         /// <param name="timeOut">The time out.</param>
         /// <returns></returns>
-        static private string EncodeDataExchangeRequest(string connectionId, byte[] modbusFrame, int timeOut)
+        static internal string EncodeDataExchangeRequest(string connectionId, byte[] modbusFrame, int timeOut)
         {
             StringBuilder result = new StringBuilder();
             XmlWriter xmlWriter = Writing.CreateXmlWriter(true, true, result);
@@ -375,7 +375,7 @@ namespace RENLAVO.EtherNetIPProtocol
         /// </summary>
         /// <param name="response">The response.</param>
         /// <returns></returns>
-        static private byte[] DecodeDataExchangeRequest(string response)
+        static internal byte[] DecodeDataExchangeRequest(string response)
         {
             byte[] receivedFrame;
             if (string.IsNullOrEmpty(response))

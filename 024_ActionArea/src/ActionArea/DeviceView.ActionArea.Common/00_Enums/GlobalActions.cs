@@ -6,10 +6,20 @@ namespace DeviceView.ActionArea.Common
 
         OK = 1,
 
+        Ok = OK,
+
+        OKAction = OK,
+
         Cancel = 2,
+
+        CancelAction = Cancel,
 
         Apply = 3,
 
+        ApplyAction = Apply,
+
         Help = 4,
+
+        HelpAction = Help,
     }
 }

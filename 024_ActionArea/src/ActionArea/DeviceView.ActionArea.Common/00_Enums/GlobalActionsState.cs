@@ -5,8 +5,18 @@ namespace DeviceView.ActionArea.Common
     {
         None = 0,
 
+        NONE = None,
+
         Enable = 1,
 
+        Value = Enable,
+
+        CHECKED = Enable,
+
         Visible = 2,
+
+        Visibility = Visible,
+
+        ENABLED = Visible,
     }
 }

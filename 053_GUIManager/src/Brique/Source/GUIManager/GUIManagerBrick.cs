@@ -40,7 +40,7 @@ namespace GUIManager.Architecture
         /// <summary>
         /// GUIManager No owner specified for the HMI
         /// </summary>
-        public const string NO_USER_OWNER = null;
+        public const IArchitectureElement NO_USER_OWNER = null;
 		private TimeSpan totalDuration;
         #endregion Constants Properties
 
@@ -1081,7 +1081,7 @@ namespace GUIManager.Architecture
 				panelData.Visible = visible;
 				if (panelData.Presenter != null)
 				{
-					panelData.Presenter.NotifyHMIEventOccured(new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId,"Visible", visible));
+					panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId,"Visible", visible) });
 				}
 			}
 		}
@@ -1098,7 +1098,7 @@ namespace GUIManager.Architecture
 				panelData.IsEnabled = enable;
 				if (panelData.Presenter != null)
 				{
-					panelData.Presenter.NotifyHMIEventOccured(new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelData.Id, "Enabled", panelData.IsEnabled));
+					panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelData.Id, "Enabled", panelData.IsEnabled) });
 				}
 			}
 		}
@@ -1169,7 +1169,7 @@ namespace GUIManager.Architecture
 			if (panelData != null)
 			{
 				panelData.CanBeClosed = canBeClosed;
-				panelData.Presenter.NotifyHMIEventOccured(new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "CanBeClosed", canBeClosed));
+				panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "CanBeClosed", canBeClosed) });
 			}
 		}
 
@@ -1200,7 +1200,7 @@ namespace GUIManager.Architecture
 			if (panelData != null)
 			{
 				panelData.DisplayWarningBeforeClosing = displayWarningBeforeClosing;
-				panelData.Presenter.NotifyHMIEventOccured(new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "DisplayWarningBeforeClosing", displayWarningBeforeClosing));
+				panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "DisplayWarningBeforeClosing", displayWarningBeforeClosing) });
 			}
 		}
 

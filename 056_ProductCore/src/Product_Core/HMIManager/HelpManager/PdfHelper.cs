@@ -67,7 +67,7 @@ namespace HMIManager.HelpManager
             {
                 Microsoft.Win32.RegistryKey regAdobe = null;
 
-                string softwareReg = ApplicationInformation.Is64Bit() ? "SOFTWARE\\Wow6432Node" : "SOFTWARE\\";
+                string softwareReg = ProductDatabaseAccess.ProductDataBaseAccess.Is64Bit() ? "SOFTWARE\\Wow6432Node" : "SOFTWARE\\";
                 Microsoft.Win32.RegistryKey regSoftware = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(softwareReg);
 
                 if (regSoftware != null)

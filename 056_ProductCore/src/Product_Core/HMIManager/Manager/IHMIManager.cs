@@ -1,4 +1,3 @@
-using CommonDomain.GUIManager;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 

@@ -3,22 +3,12 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Architecture.Kernel;
 using ArchitectureLayer.Architecture.ElementsProvider;
-using DtmCommonResources;
 using DtmCommonShared;
-using DtmCommonShared.Institutionals;
-using DtmCommonShared.Patterns.Observer;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Compilation;
-using ParametersManager.Valorizations.Interpretation;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.ParametersObjects;
-using ParametersManager.Valorizations.ParametersObjects.Structures;
-using SystemDevice;
-using Stub.FunctionsManager.Operators.MetaDatas;
 
 namespace AladdinParametersManager
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
-using DtmCommonResources;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.ParametersObjects.Structures;
 using ParametersManager.Valorizations.Parameters;
 
 namespace AladdinParametersManager

@@ -1,23 +1,13 @@
 using ArchitectureLayer.Architecture;
 using DtmCommonShared;
-using Functions;
-using Functions.CredentialManager;
-using Functions.DataProvider.CdiDataProvider;
-using Functions.UtilitiesProvider;
-using Kernel.BusinessApi;
 using ParametersManager;
 using ParametersManager.Architecture;
-using ParametersManager.Data;
-using ParametersManager.Diagnostics;
-using ParametersManager.Processing;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Configurations;
-using SystemDevice;
-using SystemDevice.Event.ArgsEvent;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -432,7 +422,7 @@ namespace AladdinParametersManager
 
                 if (widthGrp != null)
                 {
-                    IParameter[] widthParameters = widthGrp.GetParameters();
+                    IList<IParameter> widthParameters = widthGrp.GetParameters();
 
                     foreach (IParameter parameter in widthParameters)
                     {
@@ -450,7 +440,7 @@ namespace AladdinParametersManager
 
                 if (weightGrp != null)
                 {
-                    IParameter[] weightParameters = weightGrp.GetParameters();
+                    IList<IParameter> weightParameters = weightGrp.GetParameters();
 
                     foreach (IParameter parameter in weightParameters)
                     {
@@ -468,7 +458,7 @@ namespace AladdinParametersManager
 
                 if (heatGrp != null)
                 {
-                    IParameter[] heatParameters = heatGrp.GetParameters();
+                    IList<IParameter> heatParameters = heatGrp.GetParameters();
 
                     foreach (IParameter parameter in heatParameters)
                     {
@@ -486,7 +476,7 @@ namespace AladdinParametersManager
 
                 if (electricalGrp != null)
                 {
-                    IParameter[] electricalParameters = electricalGrp.GetParameters();
+                    IList<IParameter> electricalParameters = electricalGrp.GetParameters();
 
                     foreach (IParameter parameter in electricalParameters)
                     {

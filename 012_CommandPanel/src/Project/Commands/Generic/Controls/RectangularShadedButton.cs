@@ -13,6 +13,11 @@ namespace DeviceView.CommandPanel.Commands.Generic.Controls
     {
         private bool clickEventTriggered;
         private bool wasPressed;
+
+        /// <summary>
+        /// Raised when the global button state is changed: every shaded button then updates its appearance.
+        /// </summary>
+        public static event EventHandler ButtonChanged;
         
         /// <summary>
         /// Control's constructor.

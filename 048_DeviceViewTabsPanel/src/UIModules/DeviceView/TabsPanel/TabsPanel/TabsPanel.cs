@@ -2,6 +2,7 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.Common;
+using PropertyModel = GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.FunctionalPanel;
 using GUIManager.Architecture;
 using Newtonsoft.Json;

@@ -163,7 +163,7 @@ namespace RENLAVO.ProtMgr.Architecture
 
 						if (!CsUtils.CheckAssemblySignature(assemblyTmp))
 						{
-							return protocolList;
+							continue;
 						}
 					}
 

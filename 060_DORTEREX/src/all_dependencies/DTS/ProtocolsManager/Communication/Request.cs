@@ -121,6 +121,26 @@ namespace RENLAVO.ProtMgr.Communication
 		public abstract object[] DecodePS3Format(string response);
 
         /// <summary>
+        /// A physical request travels in PS3 format: it has no native frame to encapsulate
+        /// </summary>
+        /// <param name="arguments">Arguments for this request</param>
+        /// <returns>No encoded data</returns>
+        public override Byte[] EncodeInNativeFormat(params object[] arguments)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// A physical request travels in PS3 format: there is no native response to decode
+        /// </summary>
+        /// <param name="response">The response</param>
+        /// <returns>No decoded response</returns>
+        public override Object[] DecodeFromNativeFormat(byte[] response)
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Create a physical request
         /// </summary>
         /// <param name="id">Request identifier</param>

@@ -8,17 +8,10 @@ using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Attributes.Values;
 using ParametersManager.Architecture;
 using ParametersManager.Services;
-using ParametersManager.Valorizations.Serialization;
-using ParametersManager.Protocols.Ethernet;
-using ParametersManager.Protocols.Ethernet.Attributes;
-using ParametersManager.BrickParameterExtensions;
 using DtmCommonShared;
 using ParametersManager.Valorizations.Parameters;
-using DtmCommonShared.Safety;
-using ParametersManager.ExtractedIdCreator;
 using DtmCommonShared.ReferenceFiltering;
 
 namespace AladdinParametersManager

@@ -5,6 +5,7 @@ namespace GUILibraryInterfaces.DataObjects.FlatGridModel
     [Serializable]
     public enum ColumnDisplayType
     {
-        Bitmap, Text, Boolean, Command
+        Bitmap, Text, Boolean, Command,
+        StatusImage = Bitmap, TextBox = Text, CheckBox = Boolean, Button = Command
     }
 }

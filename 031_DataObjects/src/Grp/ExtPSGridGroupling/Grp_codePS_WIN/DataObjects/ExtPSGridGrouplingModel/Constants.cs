@@ -57,7 +57,9 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
     /// </summary>
     public enum eElementType
     {
-        Property, Attribute
+        Property, Attribute,
+        PROPERTY = Property, ATTRIBUTE = Attribute,
+        AttributeProperty, Text, BitMap
     }
 
     /// <summary>
@@ -65,7 +67,9 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
     /// </summary>
     public enum eSearchWay
     {
-        Next, Previous
+        Next, Previous,
+        DOWN = Next, UP = Previous,
+        Contains
     }
     
     /// <summary>
@@ -85,20 +89,24 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
     {
         None = 0x00,
         CSValid = 0x01, CSReadOnly = 0x02,
-        CSSelected = 0x04, CSEdited = 0x08
+        CSSelected = 0x04, CSEdited = 0x08,
+        Valid = CSValid, ReadOnly = CSReadOnly, eReadOnlyState = CSReadOnly,
+        Selected = CSSelected, Edited = CSEdited, eEdited = CSEdited, Edit = CSEdited,
+        Evaluated = 0x10, eDisplayPresent = 0x20
     }
 
     /// <summary>
     /// Type of the mode of the grid.
     /// </summary>
-    public enum eGridMode { Uninitialized = -1, Flat = 0, Hierarchized = 1 }
+    public enum eGridMode { Uninitialized = -1, Flat = 0, Hierarchized = 1, UNDEFINED = Uninitialized, NONE = Flat, m_NONE = Flat, HIERARCHICAL = Hierarchized, PRINT = 2 }
 
     /// <summary>
     /// Content of the displayed Column's area.
     /// </summary>
     public enum eColumnDisplayType
     {
-        Bitmap_XOR_Text, Bitmap_OR_Text, CheckBox
+        Bitmap_XOR_Text, Bitmap_OR_Text, CheckBox,
+        Display, Edit, Value, String, Numeric, Bit, Bitmap, Leaf, InnerColumn, PER_BACK_COLOR
     }
     
     /// <summary>
@@ -106,6 +114,7 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
     /// </summary>
     public enum eColumnSortDirection
     {
-        None, Ascending, Descending
+        None, Ascending, Descending,
+        NO_SORT = None, NoSort = None, ASCENDING = Ascending
     }
 }

@@ -10,6 +10,7 @@ using GUILibrary.Controls.Monitoring.DigitalDisplay.Context;
 using GUILibrary.Controls.Monitoring.DigitalDisplay.Strategy;
 using GUILibraryInterfaces.Architecture;
 using GUILibraryInterfaces.Common;
+using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 
 namespace GUILibrary.Controls.Monitoring

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using GUILibraryInterfaces.Architecture;
 using GUILibraryInterfaces.Common;
+using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 
 namespace GUILibrary.Controls.Monitoring

@@ -12,7 +12,6 @@ using System.Linq;
 using System.Xml;
 using DtmCommonShared.ReferenceFiltering;
 using ArchitectureLayer.Architecture;
-using DtmCommonShared.Logger;
 
 namespace AladdinParametersManager
 {
@@ -213,7 +212,7 @@ namespace AladdinParametersManager
                 IrFLaDependencyManagement();
                 if (irFlaParameter != null && deviceReferenceAttribute != null)
                 {
-                    UpdateIrFlaMinMaxValue(deviceReferenceAttribute.AsString());
+                    UpdateIrFlaMinMaxValue(deviceReferenceAttribute.AsString(), false);
                 }
             }
             // Specific Aladdin Request
@@ -235,9 +234,9 @@ namespace AladdinParametersManager
                     if (!"S001".Equals(av.ID))
                     {
                         string avPath = String.Format(PARAMETER_BRICK_PATH, av.SlotId);
-                        if (elementOwner.kernel.ElementsProvider != null && elementOwner.kernel.ElementsProvider.ContainsElement(avPath))
+                        if (kernel.ElementsProvider != null && kernel.ElementsProvider.ContainsElement(avPath))
                         {
-                            IModel avModel = elementOwner.kernel.ElementsProvider.GetElement<ParametersManagerBrick>(avPath)?.GetModel(DevicePMModelId);
+                            IModel avModel = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(avPath)?.GetModel(DevicePMModelId);
                             if (avModel != null)
                             {
                                 IAttribute d67Attribute = avModel.GetChild("CFG#IDENTIFICATION|PRM#D67|ATB#Value") as IAttribute;

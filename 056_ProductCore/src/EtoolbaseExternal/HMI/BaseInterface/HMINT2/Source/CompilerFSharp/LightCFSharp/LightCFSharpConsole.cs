@@ -293,12 +293,12 @@ namespace HMIManager.Manager {
 		public void Release() {
 			bool bOk = false;
 			this.isReleaseMode = true;
-			foreach (var entry in screensCollection) {
+			foreach (KeyValuePair<string, ScreenData> entry in screensCollection) {
 				bOk = true;
 				ReleaseMultiProcPanel(entry.Key, entry.Value);
 			}
 
-			foreach (var entry in screensCollection) {
+			foreach (KeyValuePair<string, ScreenData> entry in screensCollection) {
 				entry.Value.Dispose();
 			}
 			if (bOk) {
@@ -583,7 +583,7 @@ namespace HMIManager.Manager {
 		/// <param name="widget"></param>
 		void SubscribePropertiesToAttributes(ScreenData rootPanel, GUILibraryInterfaces.LinkerWidgetToPM.IWidgetControl widget) {
 			widget.SetPropertiesSubscriber(rootPanel);
-			foreach (KeyValuePair<string, GUILibraryInterfaces.Common.PropertyModel> kvp in widget.GetAttributesPropertiesList()) {
+			foreach (KeyValuePair<string, GUILibraryInterfaces.Common.PropertyModel.PropertyModel> kvp in widget.GetAttributesPropertiesList()) {
 				string propPmName = kvp.Value.AttributeName;
 				if (!string.IsNullOrEmpty(propPmName)) {
 					propPmName = propPmName.Replace("{moduleId}", rootPanel.OwnerUIModule)

@@ -9,7 +9,6 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using RENLAVO.SysDev.Constants;
 using ArchitectureLayer.Services;
 
 namespace DeviceView.ActionArea.Business

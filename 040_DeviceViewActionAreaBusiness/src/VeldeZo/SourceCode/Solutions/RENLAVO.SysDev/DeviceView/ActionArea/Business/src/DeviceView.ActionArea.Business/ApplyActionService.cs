@@ -5,13 +5,10 @@ using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Definitions;
-using RENLAVO.SysDev.Constants;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Services;
 using DeviceView.ActionArea.Common;
-using KernelInterfaces.Services;
 
 namespace DeviceView.ActionArea.Business
 {
@@ -26,7 +23,7 @@ namespace DeviceView.ActionArea.Business
         private string cFunctionManagerBrickPath = String.Empty;
         private DeviceBrick systemDevice;
         private ParametersManagerBrick extraDataSystemDevice;
-        DD.FM.Architecture.FunctionsManagerBrick functionManager;
+        RENLAVO.FM.Architecture.FunctionsManagerBrick functionManager;
 
         /// <summary>
         /// Constructor, operates initializations.

@@ -9,10 +9,8 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Constants;
 using DeviceView.ActionArea.Common;
-using DD.FM;
-using KernelInterfaces.Services;
+using RENLAVO.FM;
 
 namespace DeviceView.ActionArea.Business
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Constants;
 using DeviceView.ActionArea.Common;
 using GUILibraryInterfaces.UIPresenter;
 using KernelInterfaces.Techno;
@@ -332,7 +331,7 @@ namespace DeviceView.ActionArea.Business
                 // notify the view with the new state of the attribute
                 var eventInfo = new EventInfo(panelId)
                 {
-                    InfoId = SoMoveBlockMode ? GlobalActionsProperties.SetOkActionState : GlobalActionsProperties.SetApplyActionState,
+                    InfoId = SoMoveBlockMode ? Constants.SetOkActionState : Constants.SetApplyActionState,
                     Value = attribute.AsBoolean()
                 };
 

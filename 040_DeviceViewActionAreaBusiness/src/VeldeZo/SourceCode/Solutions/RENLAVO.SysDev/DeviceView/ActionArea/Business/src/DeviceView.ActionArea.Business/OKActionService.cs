@@ -1,15 +1,13 @@
 using System.Collections.Generic;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Constants;
 using KernelInterfaces;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using DeviceView.ActionArea.Common;
-using DD.FM;
-using KernelInterfaces.Services;
+using RENLAVO.FM;
 
 namespace DeviceView.ActionArea.Business.Services
 {

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Architecture.Attributes;
+using CommonDomain.WizardManager.Architecture;
+using CommonTools.IO;
+using DependenciesEngine;
+using DriveDtm.Tests.ArchitectureLayer;
+using GUIManager.Architecture;
+using KernelInterfaces.Architecture;
+using Microsoft.Win32;
+using ParametersManager.Architecture;
+using Xunit;
+
+namespace DriveDtm.Tests.GUIManager
+{
+    /// <summary>
+    /// The GUI module of a kernel installed for a test application (as PmTestKernel does for one brick): the GUI manager
+    /// and the wizard manager (053 and 020, with the ports and links the product's module configuration gives them), a
+    /// parameters manager, a dependencies engine standing in for 037's (which does not build yet) and the Host test brick.
+    /// </summary>
+    public sealed class GuiTestKernel : IDisposable
+    {
+        private const string ApplicationsKey = @"SOFTWARE\Zallanex Electric\";
+        private const string Module = "GUIModule";
+        private const string ArchitectureSchema =
+            "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='{0}'><xs:complexType><xs:sequence>" +
+            "<xs:any processContents='lax' minOccurs='0' maxOccurs='unbounded'/></xs:sequence><xs:anyAttribute processContents='lax'/>" +
+            "</xs:complexType></xs:element></xs:schema>";
+
+        /// <summary>Bricks: id, class, and the links "provider.port>consumer.port" they are wired by</summary>
+        private static readonly Dictionary<string, Type> Bricks = new Dictionary<string, Type>
+        {
+            { "GUIModule.CD.ParameterModel", typeof(ParametersManagerBrick) },
+            { "GUIModule.CD.DependenciesEngine", typeof(DependenciesEngineTestBrick) },
+            { "GUIModule.CD.GUIManager", typeof(GUIManagerBrick) },
+            { "GUIModule.CD.WizardManager", typeof(WizardManagerBrick) },
+            { "Host", typeof(ProviderTestBrick) }
+        };
+        private static readonly string[] Links =
+        {
+            "GUIModule.CD.ParameterModel.ParametersManager>GUIModule.CD.GUIManager.ParametersManager",
+            "GUIModule.CD.DependenciesEngine.DependenciesEngine>GUIModule.CD.GUIManager.DependenciesEngine",
+            "GUIModule.CD.ParameterModel.ParametersManager>GUIModule.CD.WizardManager.ParametersManager",
+            "GUIModule.CD.DependenciesEngine.DependenciesEngine>GUIModule.CD.WizardManager.DependenciesEngine",
+            "GUIModule.CD.GUIManager.GUIManagerPort>GUIModule.CD.WizardManager.GUIManagerPort"
+        };
+
+        private readonly string appId = "GuiTest" + Guid.NewGuid().ToString("N");
+        public readonly string BinFolder;
+        public readonly RecordingTechnoLayer TechnoLayer = new RecordingTechnoLayer();
+        public readonly IArchiLayer Kernel;
+
+        /// <summary>The shipped data folder of the GUI manager (053_GUIManager/data)</summary>
+        public static readonly string ShippedData = Path.GetFullPath(Path.Combine(
+            Path.GetDirectoryName(typeof(GuiTestKernel).Assembly.Location), "../../../../053_GUIManager/data"));
+
+        public GuiTestKernel()
+        {
+            string testBin = Path.GetDirectoryName(typeof(GuiTestKernel).Assembly.Location);
+            BinFolder = Path.Combine(testBin, appId);
+            Directory.CreateDirectory(Path.Combine(BinFolder, Module));
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ApplicationsKey + appId))
+            {
+                key.SetValue("Bin", BinFolder);
+                key.SetValue("Data", BinFolder);
+            }
+            Write("kernel.config",
+                "<StaticTopology name='TestDomain' savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'>" +
+                "<Modules><Module id='" + Module + "' module.config='" + Module + "/module.config'/></Modules></StaticTopology>");
+            StringBuilder context = new StringBuilder("<Context name='TestDomain'><ModuleContext moduleId='" + Module + "'>");
+            StringBuilder module = new StringBuilder("<ModuleDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'><Bricks>");
+            foreach (KeyValuePair<string, Type> brick in Bricks)
+            {
+                context.Append("<BrickContext brickId='" + brick.Key + "'><" + brick.Value.Name + "/></BrickContext>");
+                module.Append("<Brick id='" + brick.Key + "' brick.config='" + brick.Value.Name + ".config'/>");
+                Write(Module + "/" + brick.Value.Name + ".config",
+                    "<BrickDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'>" +
+                    "<LoadedFrom type='" + brick.Value.FullName + "' assemblyPath='../" + Path.GetFileName(brick.Value.Assembly.Location) + "'/></BrickDefinition>");
+            }
+            module.Append("</Bricks><Links>");
+            foreach (string link in Links)
+            {
+                string[] ends = link.Split('>');
+                module.Append("<Link><InternalProvidedPort ownerId='" + Owner(ends[0]) + "' functionalPortId='" + Port(ends[0]) + "'/>" +
+                    "<InternalConsumedPort ownerId='" + Owner(ends[1]) + "' functionalPortId='" + Port(ends[1]) + "'/></Link>");
+            }
+            Write(Module + "/module.config", module.Append("</Links></ModuleDefinition>").ToString());
+            Write("kernel.context", context.Append("</ModuleContext></Context>").ToString());
+
+            Directory.CreateDirectory(Path.Combine(BinFolder, "data/Schemas/CommonFmk/ArchitectureLayer"));
+            Write("data/Schemas/CommonFmk/ArchitectureLayer/modules.config.xsd", string.Format(ArchitectureSchema, "BrickDefinition"));
+            Write("data/Schemas/CommonFmk/ArchitectureLayer/SavedData.xsd", string.Format(ArchitectureSchema, "BrickData"));
+            CopySchemas(Path.Combine(ShippedData, "../../059_ParametersManager/data"), "Schemas/CommonFmk/CommonDomain/ParametersManager");
+            CopySchemas(ShippedData, "Schemas/CommonFmk/CommonDomain/GUIManager");
+
+            Kernel = new Kernel();
+            Assert.True(Kernel.Initialize(TechnoLayer, TechnoLayer, appId, new FilesManager(appId)), string.Join(Environment.NewLine, TechnoLayer.Messages));
+        }
+
+        private static string Owner(string end)
+        {
+            return end.Substring(0, end.LastIndexOf('.'));
+        }
+
+        private static string Port(string end)
+        {
+            return end.Substring(end.LastIndexOf('.') + 1);
+        }
+
+        private void CopySchemas(string dataFolder, string schemas)
+        {
+            Directory.CreateDirectory(Path.Combine(BinFolder, "data", schemas));
+            foreach (string schema in Directory.GetFiles(Path.Combine(dataFolder, schemas)))
+            {
+                File.Copy(schema, Path.Combine(BinFolder, "data", schemas, Path.GetFileName(schema)));
+            }
+        }
+
+        public T Brick<T>(string brickId)
+        {
+            return (T)(object)((IKernel)Kernel).ElementsProvider.GetElement("TestDomain#" + Module + "#" + brickId);
+        }
+
+        public GUIManagerBrick GuiManager
+        {
+            get { return Brick<GUIManagerBrick>("GUIModule.CD.GUIManager"); }
+        }
+
+        public IParametersManagerPort ParametersManager
+        {
+            get { return Brick<ParametersManagerBrick>("GUIModule.CD.ParameterModel").parameterManagerPort; }
+        }
+
+        private void Write(string relativePath, string content)
+        {
+            File.WriteAllText(Path.Combine(BinFolder, relativePath), content);
+        }
+
+        public void Dispose()
+        {
+            Kernel.PrepareToRelease();
+            Registry.LocalMachine.DeleteSubKeyTree(ApplicationsKey + appId);
+            Directory.Delete(BinFolder, true);
+        }
+    }
+
+    /// <summary>Provides the "DependenciesEngine" port in place of 037's engine: keeps the attribute providers registered to it.</summary>
+    public class DependenciesEngineTestBrick : TestBrick
+    {
+        [ProvidedPort("DependenciesEngine")]
+        public EnginePort enginePort;
+
+        protected override void Loading(System.Xml.XmlDocument architectureElementConfiguration)
+        {
+            enginePort = new EnginePort(this);
+        }
+
+        public class EnginePort : FunctionalPort, IDependenciesEngine
+        {
+            public readonly List<IParametersManagerPort> Providers = new List<IParametersManagerPort>();
+
+            public EnginePort(IArchitectureElement owner) : base(owner) { }
+            protected override void DoRelease() { }
+            public void RegisterAttributeProvider(IParametersManagerPort attributesProvider) { Providers.Add(attributesProvider); }
+            public void UnregisterAttributeProvider(IParametersManagerPort attributesProvider) { Providers.Remove(attributesProvider); }
+            public void LoadDependencies(string dependencies, bool enable) { }
+            public void LoadDependencies(string moduleId, string dependenciesFilePath, bool enable, string groupId) { }
+            public void LoadDependencies(string dependencies, bool enable, string groupId) { }
+            public void EnableDependencies(string groupName) { }
+            public void DisableDependencies(string groupName) { }
+            public void Pause() { }
+            public void Resume() { }
+            public bool GroupExists(string groupName) { return false; }
+            public void UnloadDependenciesFromGroup(string groupName) { }
+            public void LoadDependenciesFile(string dependenciesPath, bool enable) { }
+            public void LoadDependenciesFile(string dependenciesPath, bool enable, string groupId) { }
+        }
+    }
+}

@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Services;
+using CommonTools.IO;
+using DriveDtm.Tests.ArchitectureLayer;
+using KernelInterfaces.Architecture;
+using Microsoft.Win32;
+using ProductDatabaseAccess;
+using RENLAVO.ProtMgr.Architecture;
+using Xunit;
+
+namespace DriveDtm.Tests.ProtocolsManager
+{
+    /// <summary>
+    /// The protocols manager brick in a kernel installed for a test application, with the EtherNet/IP protocol (021) chained
+    /// from the product database. Its ComRequests go, as the frame would carry them, to a device listening on 127.0.0.1.
+    /// </summary>
+    public sealed class ProtocolsManagerBrickTests : IDisposable
+    {
+        private const string ApplicationsKey = @"SOFTWARE\Zallanex Electric\";
+        private const string EtherNetIpId = "6cd80f51-019d-4e60-aeac-b10144943b4b";
+        private readonly string appId = "ProtMgrTest" + Guid.NewGuid().ToString("N");
+        private readonly string binFolder;
+        private readonly string ps3dbFile = Path.GetTempFileName();
+        private readonly Device device = new Device();
+        private readonly IArchiLayer kernel;
+        private readonly ProtocolsManagerPort port;
+
+        public ProtocolsManagerBrickTests()
+        {
+            string testBin = Path.GetDirectoryName(typeof(ProtocolsManagerBrickTests).Assembly.Location);
+            binFolder = Path.Combine(testBin, appId);
+            Directory.CreateDirectory(Path.Combine(binFolder, "Module"));
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ApplicationsKey + appId))
+            {
+                key.SetValue("Bin", binFolder);
+                key.SetValue("Data", binFolder);
+            }
+            // The product database names the chain and the address of the device: this machine.
+            string root = @"Components\Dtms\" + appId + @"\Protocols\";
+            File.WriteAllText(ps3dbFile,
+                root + "Chains=<Chains><Chain><Protocol id='" + EtherNetIpId + "'/></Chain></Chains>\n" +
+                root + @"Configuration\" + EtherNetIpId + @"\defaultExtendedId=127.0.0.1" + "\n");
+            new ProductDataBaseAccess().AddPropertiesFromFile(ps3dbFile);
+
+            Write("kernel.config",
+                "<StaticTopology name='TestDomain' savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'>" +
+                "<Modules><Module id='Module' module.config='Module/module.config'/></Modules></StaticTopology>");
+            Write("kernel.context",
+                "<Context name='TestDomain'><ModuleContext moduleId='Module'>" +
+                "<BrickContext brickId='ProtocolsManager'><ProtocolsManager/></BrickContext></ModuleContext></Context>");
+            Write("Module/module.config",
+                "<ModuleDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'><Bricks>" +
+                "<Brick id='ProtocolsManager' brick.config='protocolsmanager.config'/></Bricks></ModuleDefinition>");
+            // The protocols are in the product's own assembly, beside which the test application's Bin folder stands.
+            Write("Module/protocolsmanager.config",
+                "<BrickDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'>" +
+                "<LoadedFrom type='" + typeof(ProtocolsManagerBrick).FullName + "' assemblyPath='../" +
+                Path.GetFileName(typeof(ProtocolsManagerBrick).Assembly.Location) + "'/><LoadProtocolFolder folder='..'/></BrickDefinition>");
+            CopySchemas(Path.Combine(testBin, "../../../../008_ArchitectureLayer/data/Schemas"));
+            CopySchemas(Path.Combine(testBin, "../../../../060_DORTEREX/data/Schemas"));
+
+            kernel = new Kernel();
+            Assert.True(kernel.Initialize(device, new RecordingTechnoLayer(), appId, new FilesManager(appId)), string.Join(Environment.NewLine, device.Errors));
+            port = ((ProtocolsManagerBrick)(object)((IKernel)kernel).ElementsProvider.GetElement("TestDomain#Module#ProtocolsManager")).protocolsManagerPort;
+        }
+
+        private void Write(string relativePath, string content)
+        {
+            File.WriteAllText(Path.Combine(binFolder, relativePath), content);
+        }
+
+        private void CopySchemas(string shippedSchemas)
+        {
+            foreach (string schema in Directory.GetFiles(shippedSchemas, "*.xsd", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(binFolder, "data/Schemas", schema.Substring(shippedSchemas.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(schema, target);
+            }
+        }
+
+        public void Dispose()
+        {
+            kernel.PrepareToRelease();
+            device.Dispose();
+            new ProductDataBaseAccess().RemovePropertiesFromFile(ps3dbFile);
+            File.Delete(ps3dbFile);
+            Registry.LocalMachine.DeleteSubKeyTree(ApplicationsKey + appId);
+            Directory.Delete(binFolder, true);
+        }
+
+        [Fact]
+        public void AFrameSentThroughEtherNetIpComesBackFromTheDevice()
+        {
+            Assert.Equal(new[] { EtherNetIpId }, port.GetPhysicalProtocolsList().ToArray());
+            Assert.True(port.SetWorkingPhysicalProtocol(EtherNetIpId));
+
+            object[] connection = port.Connect(port.GetUserConnectionInfoAsObjects());
+            Assert.Equal(new object[] { "7" }, connection);
+            object[] answer = port.ExecutePhysicalRequest("EIP_DataExchange", connection[0], new byte[] { 0x03, 0x00, 0x10 }, 1000);
+
+            Assert.Equal(new byte[] { 0x10, 0x00, 0x03 }, (byte[])answer[0]);
+            Assert.Contains("communicationReference=\"7\"", device.Requests.Last());
+        }
+
+        [Fact]
+        public void NoRequestGoesOutBeforeAConnection()
+        {
+            port.SetWorkingPhysicalProtocol(EtherNetIpId);
+
+            Assert.Null(port.ExecutePhysicalRequest("EIP_DataExchange", "7", new byte[] { 1 }, 1000));
+            Assert.Empty(device.Requests);
+        }
+
+        [Fact]
+        public void AnErrorAnsweredByTheDeviceIsKeptAsTheLastError()
+        {
+            port.SetWorkingPhysicalProtocol(EtherNetIpId);
+
+            Assert.Null(port.Connect("10.0.0.9", 1000));
+            Assert.Equal("unknownDevice", port.GetLastErrorCode());
+            Assert.Contains("no device at 10.0.0.9", port.GetLastError());
+        }
+
+        /// <summary>
+        /// The frame's part (ComRequest to the device, over TCP to 127.0.0.1) and an EtherNet/IP device listening there:
+        /// it opens connections to its own address and answers a data exchange with the frame reversed.
+        /// </summary>
+        private sealed class Device : ITechnoLayer, IDisposable
+        {
+            private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            private readonly Thread thread;
+            public readonly System.Collections.Generic.List<string> Requests = new System.Collections.Generic.List<string>();
+            public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+
+            public Device()
+            {
+                listener.Start();
+                thread = new Thread(Serve) { IsBackground = true };
+                thread.Start();
+            }
+
+            private void Serve()
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using (TcpClient client = listener.AcceptTcpClient())
+                        using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.UTF8))
+                        using (StreamWriter writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)))
+                        {
+                            writer.WriteLine(Answer(reader.ReadLine()));
+                            writer.Flush();
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+            }
+
+            private static string Answer(string request)
+            {
+                XmlElement element = ReadElement(request);
+                switch (element.Name)
+                {
+                    case "EIPConnectRequest":
+                        string address = element.GetAttribute("extendedIdentifier");
+                        return address == "127.0.0.1"
+                            ? "<EIPConnectResponse communicationReference=\"7\"/>"
+                            : "<ComError errorType=\"unknownDevice\" description=\"no device at " + address + "\"/>";
+                    case "EIPDataExchangeRequest":
+                        string frame = element.GetAttribute("byteArray");
+                        string reversed = string.Concat(Enumerable.Range(0, frame.Length / 2).Reverse().Select(i => frame.Substring(2 * i, 2)));
+                        return "<EIPDataExchangeResponse byteArray=\"" + reversed + "\"/>";
+                    default:
+                        return "<ComError errorType=\"unknownRequest\"/>";
+                }
+            }
+
+            private static XmlElement ReadElement(string xml)
+            {
+                XmlDocument document = new XmlDocument();
+                document.LoadXml(xml);
+                return document.DocumentElement;
+            }
+
+            public string ExecuteExternalService(string serviceId, string arguments)
+            {
+                Assert.Equal("ComRequest", serviceId);
+                Requests.Add(arguments);
+                using (TcpClient client = new TcpClient())
+                {
+                    client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+                    StreamWriter writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false));
+                    writer.WriteLine(arguments.Replace("\r", "").Replace("\n", ""));
+                    writer.Flush();
+                    return new StreamReader(client.GetStream(), Encoding.UTF8).ReadLine();
+                }
+            }
+
+            public object[] ExecuteExternalService(string serviceId, object[] arguments) { return null; }
+            public void NotifyError(ErrorLevel errorLevel, string errorMessage) { Errors.Add(errorMessage); }
+            public void OnEvent(string eventId, string eventsArgs) { }
+
+            public void Dispose()
+            {
+                listener.Stop();
+                thread.Join(1000);
+            }
+        }
+    }
+}
