@@ -6,7 +6,7 @@ using UIMessagesLibrary.UISpecificMessages;
 
 namespace MelvoVex.MyIsland
 {
-    public class MyIslandPanelPresenter : DtmCommonPresenter
+    public class MyIslandPanelPresenter : DtmCommonPanels.DtmCommonPresenter
     {
         private readonly MyIslandPanel panel;
 

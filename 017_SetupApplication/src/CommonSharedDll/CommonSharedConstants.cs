@@ -450,6 +450,9 @@ namespace DtmCommonShared
 
                 /// <summary> Help </summary>
                 Help,
+
+                /// <summary> ValidateImport </summary>
+                ValidateImport,
             }
         }
 

@@ -213,7 +213,7 @@ namespace DeviceDomain.FactorySettingsDefaultServices.Services
 
 				string factorySettingId = GetAttributeValue(_NodeFactorySettingsIdAttributeName);
 
-				IGroup factorySettingGroup = Context.MyParametersManagerModel.GetGroup(factorySettingId);
+				IGroup factorySettingGroup = factorySettingId != null ? Context.MyParametersManagerModel.GetGroup(factorySettingId) : null;
 				if (IsSelected && factorySettingGroup != null)
 				{
 					IAttribute sourceAttributeId = factorySettingGroup.GetAttribute(_FactorySettingsSourceAttributeIdParametersManagerId);

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using DD.FM;
+using RENLAVO.FM;
 using GUILibraryInterfaces.UIPresenter;
 using KernelInterfaces.Architecture;
 using KernelInterfaces.Techno;
@@ -51,7 +51,7 @@ namespace ScopeGUI
         /// <summary>
         /// The function manager.
         /// </summary>
-        private DD.FM.Architecture.IFunctionsProvider functionManager;
+        private RENLAVO.FM.Architecture.IFunctionsProvider functionManager;
 
         /// <summary>
         /// Indicates if it is the first trace.

@@ -12,6 +12,11 @@ namespace ArchitectureLayer.Services
         Rejected,
         Cancelled,
         Accepted,
+        ServiceRejected = Rejected,
+        ServiceAccepted = Accepted,
+        DONE_LAUNCHED = Accepted,
+        DONE_NOT_LAUNCHED = Rejected,
+        ServiceAskolline,
     }
 
     public interface IServicesManager

@@ -5,12 +5,9 @@ using System.Linq;
 using System.Windows.Forms;
 using DtmCommonPanels.Common;
 using DtmCommonShared.Diagnostics;
-using DtmCommonShared.Local;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.FunctionalPanel;
-using GUILibraryInterfaces.UIMessages;
-using GUILibraryInterfaces.UIMessages.AlarmManagerOperation;
 using GUILibraryInterfaces.UIPresenter;
 
 namespace DtmCommonPanels.Diagnostics

@@ -2,7 +2,6 @@ namespace DtmCommonPanels.Diagnostics
 {
     using GarneVik.CustomControls;
     using GarneVik.src.CustomControls;
-    using DtmCommonPanels.Run;
     using GUILibraryInterfaces.Common.PropertyModel;
     using System.ComponentModel;
     using System.Windows.Forms;

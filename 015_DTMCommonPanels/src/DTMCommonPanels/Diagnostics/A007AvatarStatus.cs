@@ -4,7 +4,6 @@ namespace DtmCommonPanels.Diagnostics
     using GarneVik.src.CustomControls;
     using DtmCommonPanels.Common;
     using DtmCommonPanels.Properties;
-    using DtmCommonPanels.Run;
     using DtmCommonShared.Diagnostics;
     using GUILibraryInterfaces.BaseClassContainer;
     using GUILibraryInterfaces.Common.PropertyModel;

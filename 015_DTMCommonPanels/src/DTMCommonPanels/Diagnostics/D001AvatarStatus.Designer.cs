@@ -1,5 +1,6 @@
 using DtmCommonShared.Diagnostics;
 using GUILibraryInterfaces.Common;
+using PropertyModel = GUILibraryInterfaces.Common.PropertyModel;
 
 namespace DtmCommonPanels.Diagnostics
 {

@@ -1,6 +1,5 @@
 using GarneVik.src.CustomControls;
 using DtmCommonPanels.Common;
-using DtmCommonPanels.InterfaceFileIO;
 using DtmCommonPanels.Properties;
 using DtmCommonShared.Diagnostics;
 using GUILibraryInterfaces.UIPresenter;

@@ -10,7 +10,6 @@ using GarneVik.CustomControls;
 using DtmCommonPanels.Common;
 using DtmCommonPanels.Properties;
 using DtmCommonShared.Diagnostics;
-using GUILibraryInterfaces.UIView;
 #endregion
 
 namespace DtmCommonPanels.Diagnostics

@@ -7,9 +7,6 @@ using GarneVik;
 using DtmCommonPanels.Common;
 using DtmCommonPanels.Properties;
 using DtmCommonShared.Common;
-using KernelInterfaces.UI;
-using KernelInterfaces.UI.Enums;
-using KernelInterfaces.UI.EventArguments;
 
 namespace DtmCommonPanels.Diagnostics
 {

@@ -4,13 +4,8 @@ using DtmCommonPanels.Properties;
 using System.Drawing;
 using GarneVik;
 using System.Collections.Generic;
-using KernelInterfaces.UI;
-using KernelInterfaces.UI.Enums;
-using KernelInterfaces.UI.EventArguments;
 using DtmCommonShared.Common;
-using UIMessagesLibrary.MessageUtility.CommonMessageRelated;
 using System;
-using GUILibrary.Utilities;
 
 namespace DtmCommonPanels.Diagnostics
 {

@@ -2,14 +2,10 @@ using System.Windows.Forms;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.Common.ValueObjects;
-using GUILibraryInterfaces.InteractionInterfaces;
-using GUIDeviceLibrary.InteractionInterfaces;
 using DtmCommonPanels.Common;
 
 using System.Windows;
 using Color = System.Drawing.Color;
-using HMIDeviceLibrary.Interfaces.Comunication;
 using HMIDeviceLibrary;
 using KernelInterfaces;
 using DtmCommonPanels;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using GarneVik.Common;
-using FunctionsManager;
 using GUILibraryInterfaces;
 using KernelInterfaces;
 using DtmCommonShared.Common;

@@ -11,7 +11,6 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Model;
-using SystemDevice;
 
 namespace DtmCommonShared
 {

@@ -7,7 +7,6 @@ using System.IO;
 using System;
 using System.Xml;
 using System.Xml.Serialization;
-using ArchitectureLayer.Architecture.DataFlow;
 using DtmCommonShared.Common;
 
 namespace DtmCommonShared

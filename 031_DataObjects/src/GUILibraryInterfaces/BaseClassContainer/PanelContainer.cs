@@ -111,6 +111,16 @@ namespace GUILibraryInterfaces.BaseClassContainer
             propertiesValues[propertyName] = propertyValue;
         }
 
+        /// <summary>
+        /// Sets a property of the panel; a source id (the owner or the data source of the panel) is handed to its presenter too
+        /// </summary>
+        public virtual void SetPropertyValue(string propertyName, object propertyValue, bool isSourceId)
+        {
+            SetPropertyValue(propertyName, propertyValue);
+            if (isSourceId && hmiPresenter != null)
+                hmiPresenter.SetInfo(propertyName, propertyValue);
+        }
+
         public virtual void ApplyProperty(string propertyName, object propertyValue)
         {
             SetPropertyValue(propertyName, propertyValue);

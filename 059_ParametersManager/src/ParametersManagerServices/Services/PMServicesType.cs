@@ -39,14 +39,8 @@ namespace ParametersManager.Services
         GetEditModeIncrementedValue,
         GetEditModeValueFromRawValue,
         GetEditModeValueOfAttribute,
-        GetEditionAttributeDisplayModeValue,
-        GetEditionAttributeEditModeDecrementedValue,
-        GetEditionAttributeEditModeIncrementedValue,
-        GetEditionAttributeEditModeValue,
-        GetEditionAttributeValues,
         GetListOfModifiedParameters,
         GetListOfModifiedParametersInfo,
-        GetParametersManagerServices,
         GetPercentageModeValueOfAttribute,
         GetPossibleValuesOfEditionAttribute,
         GetRawValueFromDisplayModeValue,
@@ -56,7 +50,6 @@ namespace ParametersManager.Services
         GetValueOfAttribute,
         IS_VALUE_IN_RANGE_OF_EDITED_VALUE,
         InternalServiceGetConvertParamPMValueToString,
-        IsEditionAttributeValueInRange,
         IsValueInRangeOfAttribute,
         MDL_ACTIVE_Parameters,
         NotifyContainerOnParameterChange,
@@ -85,6 +78,15 @@ namespace ParametersManager.Services
         ValidateModification,
         WRITE_EDIT_MODE_VALUE_OF_EDITION_ATTRIBUTE,
         WriteEditModeValueToAttribute,
-        WriteEditionAttributeEditModeValue
+
+        // Other spellings of the same services
+        GetEditionAttributeDisplayModeValue = GetDisplayModeValueOfAttribute,
+        GetEditionAttributeEditModeDecrementedValue = GetEditModeDecrementedValue,
+        GetEditionAttributeEditModeIncrementedValue = GetEditModeIncrementedValue,
+        GetEditionAttributeEditModeValue = GetEditModeValueOfAttribute,
+        GetEditionAttributeValues = GetPossibleValuesOfEditionAttribute,
+        GetParametersManagerServices = GetServiceInstance,
+        IsEditionAttributeValueInRange = IsValueInRangeOfAttribute,
+        WriteEditionAttributeEditModeValue = WriteEditModeValueToAttribute
     }
 }

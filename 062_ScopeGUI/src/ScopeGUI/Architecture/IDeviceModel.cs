@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Dimensions;
 using ParametersManager.Valorizations.Parameters;
 using ScopeCommon;
 using ScopeGUI.Services;

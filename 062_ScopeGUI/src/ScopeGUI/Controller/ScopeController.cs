@@ -16,9 +16,7 @@ using KernelInterfaces.Techno;
 using System.Globalization;
 using System.Drawing;
 using ScopeGUI.Architecture;
-using DD.FM;
-using KernelInterfaces.Techno.Sampling;
-using KernelInterfaces.Techno.Activation;
+using RENLAVO.FM;
 
 namespace ScopeGUI.Controller
 {

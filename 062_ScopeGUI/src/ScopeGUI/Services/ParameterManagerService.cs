@@ -76,6 +76,14 @@ namespace ScopeGUI.Services
 
         #region methods
         /// <summary>
+        /// Returns the kernel services manager's ExecuteInternalService (called when the service is first needed).
+        /// </summary>
+        private ServicesManagerExecuteInternalService GetServicesManagerExecuteInternalService()
+        {
+            return this.kernel.ServicesManager.ExecuteInternalService;
+        }
+
+        /// <summary>
         /// returns the display value of an attributeinside a given list either from the display value or from the raw value
         /// </summary>
         /// <param name="editAttrib">Attribute which can be read</param>

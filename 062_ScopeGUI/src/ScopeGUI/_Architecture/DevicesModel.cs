@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ParametersManager.Architecture;
+using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Lists;
 using ParametersManager.Valorizations.Parameters;
 using ScopeCommon;
 using ScopeGUI.Architecture.ScopeModel;
@@ -278,6 +278,25 @@ namespace ScopeGUI.Architecture
         }
 
         /// <summary>
+        /// Loads the capture settings of the device: supported flag, maximum count and the parameters that can be captured.
+        /// </summary>
+        public bool LoadFromModel(IParametersManagerPort parametersManagerPort, ServiceManager servicesManager)
+        {
+            var group = Utility._GetGroupFromModel(parametersManagerPort, scopeType == ScopeType.Slow ? _GrpSlowCaptureParameters : _GrpFastCaptureParameters);
+            if (group == null)
+            {
+                return false;
+            }
+
+            IAttribute supported = group.GetAttribute(_CaptureDataSupported);
+            dataCaptureSupported = supported != null && supported.AsBoolean();
+            IAttribute maxCount = group.GetAttribute(_MaxCaptureDataSupported);
+            dataCaptureCount = maxCount != null ? int.Parse(maxCount.AsString()) : 0;
+            Utility._AddParameterInfosFromGroup(captureDataParameters, group, deviceName, scopeMapping, (id, parameter) => new CaptureDataParameterInfo(id, parameter, scopeMapping));
+            return true;
+        }
+
+        /// <summary>
         /// Gets or sets the maximum number of capture data
         /// </summary>
         public int MaxDataCapture
@@ -411,6 +430,60 @@ namespace ScopeGUI.Architecture
         public int MaxChannels
         {
             get { return maxChannels; }
+        }
+
+        /// <summary>
+        /// Loads the channel settings of the device: channel parameters, rates, durations, presets, rate/duration
+        /// compatibilities and maximum number of channels.
+        /// </summary>
+        public bool LoadFromModel(IParametersManagerPort parametersManagerPort, ServiceManager servicesManager)
+        {
+            bool slow = scopeType == ScopeType.Slow;
+            var parametersGroup = Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowChannelParameters : _GrpFastChannelParameters);
+            if (parametersGroup == null)
+            {
+                return false;
+            }
+
+            Utility._AddParameterInfosFromGroup(channelParameters, parametersGroup, deviceName, scopeMapping, (id, parameter) => new ChannelParameterInfo(id, parameter, scopeMapping));
+            supportedRates.AddRange(Utility._GetRateDurationsFromGroup(Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowRate : _GrpFastRate)));
+            supportedDurations.AddRange(Utility._GetRateDurationsFromGroup(Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowDuration : _GrpFastDuration)));
+
+            var presetsGroup = Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowPresets : _GrpFastPresets);
+            if (presetsGroup != null)
+            {
+                foreach (var preset in presetsGroup.GetSubgroups())
+                {
+                    supportedPresets.Add(Utility.GetPresetFromGroup(preset));
+                }
+            }
+
+            var compatibilitiesGroup = Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowRateDuration : _GrpFastRateDuration);
+            if (compatibilitiesGroup != null)
+            {
+                foreach (var compatibility in compatibilitiesGroup.GetSubgroups())
+                {
+                    RateDuration rate = null;
+                    var durations = new List<RateDuration>();
+                    foreach (var item in compatibility.GetSubgroups())
+                    {
+                        if (((IElement)item).Id.Contains(_Rate))
+                        {
+                            rate = Utility.GetRateDurationFromGroup(item);
+                        }
+                        else
+                        {
+                            durations.Add(Utility.GetRateDurationFromGroup(item));
+                        }
+                    }
+                    supportedRateDurationCompatibilities.Add(new Rdc(rate, durations));
+                }
+            }
+
+            var samplingGroup = Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowSampling : _GrpFastSampling);
+            IAttribute max = samplingGroup != null ? samplingGroup.GetAttribute(_MaxSupportedChannels) : null;
+            maxChannels = max != null ? int.Parse(max.AsString()) : 0;
+            return true;
         }
 
         #endregion

@@ -2,17 +2,12 @@
 using System;
 using System.Windows.Forms;
 
-using GUILibrary.BaseClassContainer;
-using GUILibrary.UIPresenter;
 
 using GUILibraryInterfaces.Common.PropertyModel;
 
 using KernelInterfaces;
 using DtmCommonPanels.Common;
 using DtmCommonShared.Common;
-using GUILibraryInterfaces.DataTypes;
-using DtmCommonShared.DtmInterface;
-using DtmCommonShared.Common.Utils;
 #endregion
 
 namespace DtmCommonPanels.Settings

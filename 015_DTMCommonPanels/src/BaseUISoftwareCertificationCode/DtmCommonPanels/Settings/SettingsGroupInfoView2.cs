@@ -4,12 +4,7 @@ using System;
 using System.Windows.Forms;
 using DtmCommonPanels.Common;
 using DtmCommonShared.Common;
-using DtmCommonShared.Common.Utils;
-using DtmCommonShared.DtmInterface;
-using GUILibrary.BaseClassContainer;
-using GUILibrary.UIPresenter;
 using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.DataTypes;
 using KernelInterfaces;
 #endregion
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Drawing;
 using DtmCommonPanels.Common;
 using GUILibraryInterfaces.BaseClassContainer;
-using KernelInterfaces.TheDTMEngine;
 using DtmCommonShared.Common;
 using GUILibraryInterfaces.FunctionalPanel;
 

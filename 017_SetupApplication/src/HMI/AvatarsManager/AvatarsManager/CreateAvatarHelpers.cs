@@ -1,5 +1,4 @@
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Architecture.DataFlow;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;

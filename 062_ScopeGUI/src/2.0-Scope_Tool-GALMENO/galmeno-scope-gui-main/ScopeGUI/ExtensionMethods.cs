@@ -5,7 +5,7 @@ namespace ScopeGUI
     public static class ExtensionMethods
     {
 
-        public static double ToDouble(string value)
+        public static double ToDouble(this string value)
         {
             double i;
             double.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out i);

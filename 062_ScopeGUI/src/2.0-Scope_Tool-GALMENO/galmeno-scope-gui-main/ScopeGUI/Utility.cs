@@ -4,18 +4,18 @@ namespace ScopeGUI
 
     using ScopeCommon;
 
-    using DD.FM.Architecture;
+    using RENLAVO.FM.Architecture;
 
     using GUILibraryInterfaces.DialogBox;
 
     using ParametersManager.Valorizations;
+    using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
+    using ParametersManager.Valorizations.Attributes.Enum;
+    using ParametersManager.Valorizations.Model;
     using ParametersManager.Valorizations.Groups;
     using ParametersManager.Valorizations.Parameters;
-    using ParametersManager.Valorizations.UserInterfaces;
-    using ParametersManager.Valorizations.Values;
 
-    using ScopeCommon.ConfigDataManagement;
 
     using System;
     using System.Collections.Generic;
@@ -204,6 +204,73 @@ namespace ScopeGUI
         /// <param name="parameter">The parameter.</param>
         /// <param name="scopeMapping">The scope mapping.</param>
         /// <returns>T</returns>
+        /// <summary>
+        /// Gets a group of the device's parameter models by its id.
+        /// </summary>
+        /// <param name="deviceParameterProvider">The device's parameters manager.</param>
+        /// <param name="groupId">The group id.</param>
+        /// <returns>The group, null if no model of the device holds it.</returns>
+        internal static IGroup _GetGroupFromModel(IParametersManagerPort deviceParameterProvider, string groupId)
+        {
+            foreach (IModel model in deviceParameterProvider.GetModels())
+            {
+                IGroup group = model.GetGroup(groupId);
+                if (group != null)
+                {
+                    return group;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Gets the items of a group of rates, durations, delays or filters.
+        /// </summary>
+        internal static List<RateDuration> _GetRateDurationsFromGroup(IGroup group)
+        {
+            List<RateDuration> list = new List<RateDuration>();
+            if (group != null)
+            {
+                foreach (IGroup item in group.GetSubgroups())
+                {
+                    list.Add(GetRateDurationFromGroup(item));
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// Gets the scope parameter information of the parameters of a group of the device.
+        /// </summary>
+        internal static void _AddParameterInfosFromGroup<T>(IList<IParameterInfo> list, IGroup group, string deviceName, DeviceScopeAttributeMapping scopeMapping, Func<string, IParameter, T> create) where T : ParameterInfo
+        {
+            if (group == null)
+            {
+                return;
+            }
+            foreach (IParameter parameter in group.GetParameters())
+            {
+                list.Add(_GetParameterInfoFromModel(create(((IElement)parameter).Id, parameter), deviceName, parameter, scopeMapping));
+            }
+        }
+
+        /// <summary>
+        /// Gets the items of an enumerated attribute: code value and displayed value.
+        /// </summary>
+        internal static List<EnumDataObject> _GetEnumDataObjects(IAttribute attribute)
+        {
+            List<EnumDataObject> list = new List<EnumDataObject>();
+            UInt32EnumAttribute enumAttribute = attribute as UInt32EnumAttribute;
+            if (enumAttribute != null)
+            {
+                foreach (string displayedValue in enumAttribute.GetPossibleDisplayedValues())
+                {
+                    list.Add(new EnumDataObject(enumAttribute.GetCodeValueFromDisplayedValue(displayedValue), displayedValue));
+                }
+            }
+            return list;
+        }
+
         internal static T _GetParameterInfoFromModel<T>(T info, string deviceName, IParameter parameter, DeviceScopeAttributeMapping scopeMapping) where T : ParameterInfo
         {
             info.DeviceName = deviceName;
@@ -674,7 +741,7 @@ namespace ScopeGUI
                     List<string> messageLines = new List<string>();
                     string msg = string.Format(Properties.Resources.Scope_WrongExtension, fileDialogSettings.SelectedFile, string.Join("/", allowedExtensions.ToArray()));
                     messageLines.Add(msg);
-                    if (DialogService.DisplayMessageDialogBox(new DD.FM.MsgConf(DD.FM.MsgIco.Error, DD.FM.MsgStyle.Single, DD.FM.MsgBt.OKButton, Properties.Resources.Message_Title_Info), kernel, messageLines) == DD.FM.MsgBt.OKButton)
+                    if (DialogService.DisplayMessageDialogBox(new RENLAVO.FM.MsgConf(RENLAVO.FM.MsgIco.Error, RENLAVO.FM.MsgStyle.Single, RENLAVO.FM.MsgBt.OKButton, Properties.Resources.Message_Title_Info), kernel, messageLines) == RENLAVO.FM.MsgBt.OKButton)
                     {
                         acknowledged = false;
                     }

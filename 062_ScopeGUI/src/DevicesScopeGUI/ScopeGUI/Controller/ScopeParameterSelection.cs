@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using ParametersManager.Architecture;
-using ParametersManager.Locations;
 using ParametersManager.Valorizations;
 using ScopeGUI.Services;
 using ScopeCommon;
-using DD.FM;
+using RENLAVO.FM;
 using ScopeGUI.Properties;
 
 namespace ScopeGUI

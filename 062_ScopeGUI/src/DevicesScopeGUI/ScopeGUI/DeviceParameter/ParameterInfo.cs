@@ -1,11 +1,8 @@
 using System;
 using System.Drawing;
-using DD.LK;
 using ParametersManager.Architecture;
-using ParametersManager.Locations;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Interfaces;
 using ParametersManager.Valorizations.Parameters;
 using ScopeCommon;
 using ScopeGUI.Architecture.ScopeModel;
@@ -52,7 +49,7 @@ namespace ScopeGUI
                 {
                    string currentValue = customeParameter.GetAttributeValue(scopeMapping.UnitLabel);
                    this._Unit = currentValue;
-                    INotifyAttributeChanged iataCustomParameter = (INotifyAttributeChanged)customeParameter;
+                    ICustomParameter iataCustomParameter = customeParameter;
                     iataCustomParameter.AttributeChanged -= OnCustomParameter_AttributeChanged;
                     iataCustomParameter.AttributeChanged += OnCustomParameter_AttributeChanged;
                 }

@@ -2,7 +2,7 @@ namespace ScopeGUI.Architecture
 {
     #region Using Directives
 
-    using DD.FM;
+    using RENLAVO.FM;
 
     using ScopeCommon;
 
@@ -12,7 +12,6 @@ namespace ScopeGUI.Architecture
     using ArchitectureLayer.Architecture;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Attributes.Enum;
-    using ParametersManager.Valorizations.Attributes.Structures;
     using KernelInterfaces.Architecture;
 
     using System;

@@ -12,7 +12,6 @@ namespace ScopeGUI.Architecture
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Attributes.Enum;
-    using ParametersManager.Valorizations.Attributes.Structures;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Model;
 
@@ -93,6 +92,37 @@ namespace ScopeGUI.Architecture
                 this.LoadFromModel(modelProvider, servicesManager);
             }
         }
+        #endregion
+
+        #region LoadFromModel
+
+        /// <summary>
+        /// Loads the scope settings of the device for the scope type: whether the scope type and the remaining
+        /// recording time are supported, the configurable parameters, and the channel, capture and trigger settings.
+        /// </summary>
+        public bool LoadFromModel(IParametersManagerPort parametersManagerPort, ServiceManager servicesManager)
+        {
+            var settingsGroup = Utility._GetGroupFromModel(parametersManagerPort, this.scopeType == ScopeType.Slow ? _GrpSlowSettingsParameter : _GrpFastSettingsParameter);
+            if (settingsGroup != null)
+            {
+                IAttribute typeSupported = settingsGroup.GetAttribute(_ScopeTypeSupported);
+                this.scopeTypeSupported = typeSupported != null && typeSupported.AsBoolean();
+                IAttribute timeSupported = settingsGroup.GetAttribute(_RemainingRecordingTimeSupported);
+                this.remainingTimeSupported = timeSupported != null && timeSupported.AsBoolean();
+                IAttribute timeUnit = settingsGroup.GetAttribute(_RamainingRecordingTimeType);
+                this.remainingTimeUnit = timeUnit != null ? timeUnit.AsString() : null;
+                Utility._AddParameterInfosFromGroup(this.configurableParameters, settingsGroup, this.deviceName, this.scopeMapping, (id, parameter) => new SettingParameterInfo(id, parameter, this.scopeMapping));
+            }
+
+            this.channels = new ChannelSettings(this.scopeType, this.deviceName, this.scopeMapping);
+            this.dataCapture = new CaptureSettings(this.scopeType, this.deviceName, this.scopeMapping);
+            this.triggers = new TriggerSettings(this.scopeType, this.deviceName, this.scopeMapping);
+            bool channelsLoaded = this.channels.LoadFromModel(parametersManagerPort, servicesManager);
+            this.dataCapture.LoadFromModel(parametersManagerPort, servicesManager);
+            this.triggers.LoadFromModel(parametersManagerPort, servicesManager);
+            return settingsGroup != null && channelsLoaded;
+        }
+
         #endregion
 
         #region RemainingTimeSupported

@@ -5,11 +5,11 @@ namespace ScopeGUI.Architecture
     using global::ScopeCommon;
 
     using ScopeGUI.Architecture.ScopeModel;
+    using ScopeGUI.Services;
 
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Attributes.Enum;
-    using ParametersManager.Valorizations.Attributes.Structures;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Model;
 
@@ -146,6 +146,46 @@ namespace ScopeGUI.Architecture
             {
                 return this.supportedModes;
             }
+        }
+
+        #endregion
+
+        #region LoadFromModel
+
+        /// <summary>
+        /// Loads the trigger settings of the device: supported modes, types, conditions, delays and filters, the
+        /// supported features and the parameters that can trigger.
+        /// </summary>
+        public bool LoadFromModel(IParametersManagerPort parametersManagerPort, ServiceManager servicesManager)
+        {
+            bool slow = this.scopeType == ScopeType.Slow;
+            var triggerGroup = Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowTrigger : _GrpFastTrigger);
+            if (triggerGroup == null)
+            {
+                return false;
+            }
+
+            this.supportedModes = Utility._GetEnumDataObjects(triggerGroup.GetAttribute(_AttrMode));
+            this.supportedTypes = Utility._GetEnumDataObjects(triggerGroup.GetAttribute(_AttrType));
+            this.supportedConditions = Utility._GetEnumDataObjects(triggerGroup.GetAttribute(_AttrCondition));
+            this.isForceTriggerSupported = GetBoolean(triggerGroup.GetAttribute(_AttrForceTrigger));
+            this.isTriggerDisableSupported = GetBoolean(triggerGroup.GetAttribute(_AttrTriggerDisable));
+            this.multiConditionSupported = GetBoolean(triggerGroup.GetAttribute(_AttrMultiConditionSupported));
+
+            this.supportedDelayList.AddRange(Utility._GetRateDurationsFromGroup(Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowDelay : _GrpFastDelay)));
+            this.supportedFilters.AddRange(Utility._GetRateDurationsFromGroup(Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowFilter : _GrpFastFilter)));
+            Utility._AddParameterInfosFromGroup(
+                this.triggerParameters,
+                Utility._GetGroupFromModel(parametersManagerPort, slow ? _GrpSlowTriggerParameters : _GrpFastTriggerParameters),
+                this.deviceName,
+                this.scopeMapping,
+                (id, parameter) => new TriggerParameterInfo(id, parameter, this.scopeMapping));
+            return true;
+        }
+
+        private static bool GetBoolean(IAttribute attribute)
+        {
+            return attribute != null && attribute.AsBoolean();
         }
 
         #endregion

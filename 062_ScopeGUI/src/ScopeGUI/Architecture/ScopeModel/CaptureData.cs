@@ -6,7 +6,8 @@ namespace ScopeGUI.Architecture.ScopeModel
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations;
     using ParametersManager.Valorizations.Attributes;
-    using ParametersManager.Valorizations.Common;
+    using ParametersManager.Valorizations.Configurations;
+    using ParametersManager.Valorizations.Model;
 
     using ScopeCommon;
 
@@ -184,6 +185,23 @@ namespace ScopeGUI.Architecture.ScopeModel
 
         #region Public Methods
 
+        /// <summary>
+        /// Loads the model: the scope's "CaptureData" configuration (enable flag, device names, paths and values of
+        /// the captured parameters); the values are followed.
+        /// </summary>
+        private void LoadFromModel()
+        {
+            IModel scopeModel = this.scopeParameter.GetModel("ScopeDataPM");
+            IConfiguration capture = scopeModel.GetConfiguration(this.scopeType == ScopeType.Slow ? "Slow" : "Fast").GetSubConfiguration("CaptureData");
+
+            this.captureEnableAttribute = (BooleanAttribute)capture.GetAttribute("CaptureDataEnable");
+            this.captureEnable = this.captureEnableAttribute.AsBoolean();
+            this.modelParameterDeviceNamesList = (ListOfStringsAttribute)capture.GetAttribute("ParameterDeviceNamesList");
+            this.modelParametersList = (ListOfStringsAttribute)capture.GetAttribute("ParametersList");
+            this.modelParametersValues = (ListOfStringsAttribute)capture.GetAttribute("ParametersValues");
+            this.modelParametersValues.ValueChanged += this.modelParameterValue_ValueChanged;
+        }
+
 
         /// <summary>
         /// Update parameters List
@@ -221,7 +239,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                             deviceParameters.RootDeviceModel, 
                             this.scopeType, 
                             deviceName, 
-                            path);
+                            path) as CaptureDataParameterInfo;
 
                     if (paramInfoTmp != null)
                     {
@@ -267,7 +285,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 {
                 }
 
-                var paramInfoTmp = Utility.GetParameterInfoFromDeviceModel<CaptureDataParameterInfo>(deviceParameters.RootDeviceModel, type, deviceName, path);
+                var paramInfoTmp = Utility.GetParameterInfoFromDeviceModel<CaptureDataParameterInfo>(deviceParameters.RootDeviceModel, type, deviceName, path) as CaptureDataParameterInfo;
 
                 if (paramInfoTmp != null)
                 {

@@ -165,7 +165,7 @@ namespace ScopeGUI.Architecture.ScopeModel
             triggers = new Triggers(scopeType, scopeParameter, servicesManager);
 
             // channels load
-            IConfiguration scopeConfiguration = scopemodel.GetConfiguration(scopeType.ToString());
+            IConfiguration scopeConfiguration = scopemodel.GetConfiguration(scopeType == ScopeType.Lent ? "Slow" : "Fast");
             IList<IParameter> channelsList;
             if (scopeType == ScopeType.Lent)
             {

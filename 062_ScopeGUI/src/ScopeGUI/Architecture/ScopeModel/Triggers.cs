@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Configurations;
+using ParametersManager.Valorizations.Model;
 using ScopeCommon;
 using ScopeGUI.Services;
 #endregion
@@ -87,6 +89,20 @@ namespace ScopeGUI.Architecture.ScopeModel
         #endregion
 
         #region Triggers_methods
+        /// <summary>
+        /// Loads the model: the scope's triggers configuration (selected display, standard and expert triggers).
+        /// </summary>
+        private void LoadModel()
+        {
+            string scopeName = scopeType == ScopeType.Slow ? "Slow" : "Fast";
+            IModel scopeModel = scopeParameter.GetModel("ScopeDataPM");
+            IConfiguration triggersConfiguration = scopeModel.GetConfiguration(scopeName).GetSubConfiguration(scopeName + "Triggers");
+
+            modelSelectedDisplay = (StringAttribute)triggersConfiguration.GetAttribute("SelectedDisplay");
+            standardTrigger = new StandardExpertTrigger(scopeType, "Standard", triggersConfiguration, serviceManager);
+            expertTrigger = new StandardExpertTrigger(scopeType, "Expert", triggersConfiguration, serviceManager);
+        }
+
         /// <summary>
         /// Gets a list of ParamControlInfo from the selected conditions.
         /// </summary>

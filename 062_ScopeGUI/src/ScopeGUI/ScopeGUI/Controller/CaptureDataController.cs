@@ -3,6 +3,7 @@ using ScopeGUI.Architecture;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.IView;
 using ScopeGUI.ScopeData;
+using CaptureData = ScopeGUI.ScopeData.CaptureData;
 using ScopeGUI.Services;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
 using ScopeGUI.ScopeData;
+using CaptureData = ScopeGUI.ScopeData.CaptureData;
 
 namespace ScopeGUI.IView
 {

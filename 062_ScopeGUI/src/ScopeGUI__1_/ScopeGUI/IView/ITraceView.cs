@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ScopeGUI.Controller;
 using ScopeGUI.Architecture.ScopeModel;
-using ParametersManager.Valorizations.Attributes.Numeric;
 using System.Drawing;
 using ScopeCommon;
 

@@ -1,8 +1,8 @@
 using ParametersManager;
-using ParametersManager.Valorizations.Units.Default;
 using ScopeGUI.Controller;
 using ScopeGUI.ScopeData;
 using ScopeGUI.Architecture.ScopeModel;
+using TriggerData = ScopeGUI.ScopeData.TriggerData;
 
 namespace ScopeGUI.IView
 {

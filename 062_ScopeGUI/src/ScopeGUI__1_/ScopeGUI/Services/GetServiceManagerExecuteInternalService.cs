@@ -1,4 +1,3 @@
-using KernelInterfaces.Services;
 
 namespace ScopeGUI.Services
 {

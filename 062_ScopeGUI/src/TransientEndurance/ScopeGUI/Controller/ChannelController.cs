@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DD.Kernel.Agent;
-using DD.FM;
-using GU.WF;
+using RENLAVO.FM;
 
 using ScopeCommon;
 using ScopeGUI.Architecture;
-using ScopeGUI.DeviceAccess;
 using ScopeGUI.IView;
 using ScopeGUI.Properties;
 using ScopeGUI.Services;
@@ -443,7 +440,7 @@ namespace ScopeGUI.Controller
                     totalDuration = iScopeConfiguration.ActiveScope.Sampling.Duration / 1000;
                 }
 
-                SendInfoToHMI("SetTraceSamplingWindow", samplingDurationMS, totalDuration);
+                SendInfoToHMI("SetTraceSamplingWindow", new object[] { samplingDurationMS, totalDuration });
             }
         }
 

@@ -7,11 +7,7 @@ using System.Xml;
 using ScopeCommon;
 using ScopeGUI.Architecture.ScopeModel;
 using Syncfusion.XlsIO;
-using DOM.ParametersManagement;
-using DOM;
 using System.Linq;
-using DOM.GUIInterfaces;
-using DOM.GuiCore;
 
 namespace ScopeGUI
 {

@@ -1,9 +1,6 @@
 using DtmCommonPanels.Common;
-using DtmCommonShared.BaseClassContainer.UserCommon;
 using DtmCommonShared.Common;
-using DtmCommonShared.GlobalObjects;
 using GUILibraryInterfaces.BaseClassContainer;
-using HMIDeviceLibrary.BaseClassContainer.Common;
 using System;
 using System.Windows.Forms;
 

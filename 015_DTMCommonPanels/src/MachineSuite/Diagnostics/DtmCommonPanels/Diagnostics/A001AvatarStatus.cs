@@ -1,6 +1,5 @@
 using DtmCommonPanels.Common;
 using DtmCommonShared.Diagnostics;
-using GUILibrary.Containers;
 using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.UIPresenter;
 using System;

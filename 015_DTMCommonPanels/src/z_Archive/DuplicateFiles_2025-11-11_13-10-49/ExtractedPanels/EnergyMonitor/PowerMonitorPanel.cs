@@ -7,7 +7,6 @@ using GarneVik.CustomControls;
 using DtmCommonPanels.Common;
 using DtmCommonPanels.Properties;
 using DtmCommonShared.Common;
-using DtmCommonShared.Utilities;
 using GUILibraryInterfaces.UIPresenter;
 
 namespace DtmCommonPanels.EnergyMonitor

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DtmCommonPanels.Common;
 using DtmCommonPanels.Properties;
-using DtmCommonShared.Utilities;
 using GUILibraryInterfaces.UIPresenter;
 
 namespace DtmCommonPanels.EnergyMonitor

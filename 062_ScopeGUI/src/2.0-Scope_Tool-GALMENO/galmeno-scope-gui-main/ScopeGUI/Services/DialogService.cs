@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using ArchitectureLayer.Architecture;
-using DD.FM;
+using RENLAVO.FM;
 using ScopeGUI.Properties;
 
 namespace ScopeGUI.Services
@@ -16,16 +16,16 @@ namespace ScopeGUI.Services
         /// <returns>Object[]</returns>
         public static object[] ShowDialog(string panelId, IKernel kernel, params object[] userData)
         {
-            return kernel.ElementsProvider.GetElements<DD.FM.Architecture.FunctionsManagerBrick>()[0].DisplayComplexDialogBox(panelId, userData);
+            return kernel.ElementsProvider.GetElements<RENLAVO.FM.Architecture.FunctionsManagerBrick>()[0].DisplayComplexDialogBox(panelId, userData);
         }
 
         /// <summary>
         /// Display a message dialog box.
         /// </summary>
         /// <param name="settings"></param>
-        public static DD.FM.MsgBt DisplayMessageDialogBox(MsgConf settings, IKernel kernel, List<string> textLinesList)
+        public static RENLAVO.FM.MsgBt DisplayMessageDialogBox(MsgConf settings, IKernel kernel, List<string> textLinesList)
         {
-            return kernel.ElementsProvider.GetElements<DD.FM.Architecture.FunctionsManagerBrick>()[0].DisplayMessageDialogBox(settings, textLinesList);
+            return kernel.ElementsProvider.GetElements<RENLAVO.FM.Architecture.FunctionsManagerBrick>()[0].DisplayMessageDialogBox(settings, textLinesList);
         }
 
         public static void SetResource(IKernel kernel)

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using DtmCommonPanels.Common;
 using UIMessagesLibrary;
 using UIMessagesLibrary.UISpecificMessages;
-using KernelInterfaces.UI;
 using KernelInterfaces.Techno;
-using UIMessagesLibrary.ExternalMessages;
-using KernelInterfaces.UI.Exceptions;
 
 namespace DtmCommonPanels
 {

@@ -1,6 +1,5 @@
 using GarneVik.CustomControls;
 using DtmCommonShared.Diagnostics;
-using DtmCommonShared.Helpers;
 using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.UIPresenter;
 using System;

@@ -16,7 +16,7 @@ namespace DtmCommonPanels.Diagnostics
     /// <summary>
     /// Class of L011 avatar diagnostic status panel.
     /// </summary>
-    public class L011AvatarStatus : DtmCommonPanel
+    public partial class L011AvatarStatus : DtmCommonPanel
     {
         private DtmCommonPanel motorOverheatPanel;
         private DtmCommonPanel motorThermalCapacityPanel;

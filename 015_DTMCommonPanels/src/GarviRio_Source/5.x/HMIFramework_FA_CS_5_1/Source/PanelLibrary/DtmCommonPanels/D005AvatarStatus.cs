@@ -1,4 +1,3 @@
-using GarneVik.UserMessage;
 using DtmCommonPanels.Common;
 using DtmCommonShared;
 using DtmCommonShared.Common;
@@ -6,12 +5,7 @@ using DtmCommonShared.Diagnostics;
 using GUILibrary;
 using GUILibraryInterfaces;
 using GUILibraryInterfaces.Common;
-using GUILibraryInterfaces.GUIDevice;
-using GUILibraryInterfaces.HMIPanel;
 using GUILibraryInterfaces.UIPresenter;
-using KernelInterfaces.Common;
-using KernelInterfaces.Kernel;
-using Siemens.GUILibraryInterfaces.DDModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -90,12 +90,12 @@ namespace DtmCommonPanels.EnergyMonitor
 
         private void WidgetReactiveEnergy_OnResetClicked(object sender, System.EventArgs e)
         {
-            hmiPresenter.SendPerformActionRequest(PerformActions.ResetTotalReactiveEnergy, null);
+            hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.ResetTotalReactiveEnergy, null);
         }
 
         private void WidgetActiveEnergy_OnResetClicked(object sender, System.EventArgs e)
         {
-            hmiPresenter.SendPerformActionRequest(PerformActions.ResetTotalActiveEnergy, null);
+            hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.ResetTotalActiveEnergy, null);
         }
 
         private void UpdateButtonState()

@@ -1,6 +1,5 @@
 namespace DtmCommonPanels.Diagnostics
 {
-    using GUILibraryInterfaces.Common.EventArgument;
     using GUILibraryInterfaces.Common.PropertyModel;
     using System;
     using System.Drawing;
@@ -9,12 +8,9 @@ namespace DtmCommonPanels.Diagnostics
     using System.Windows.Forms;
     using DtmCommonPanels.Common;
     using GUILibraryInterfaces.BaseClassContainer;
-    using GUILibraryInterfaces.BaseControlInterface;
     using GUILibraryInterfaces.UIPresenter;
     using KernelInterfaces;
-    using KernelInterfaces.Data;
     using UIMessagesLibrary;
-    using UIMessagesLibrary.Messages;
 
     /// <summary>
     /// Compare view panel holding the avatar and device compare views.

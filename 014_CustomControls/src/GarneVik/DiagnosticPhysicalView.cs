@@ -1,0 +1,85 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+namespace GarneVik
+{
+    /// <summary>
+    /// A device of the island in its physical view: its picture, its position, its reference and its status.
+    /// Clicking it (or SelectDevice) raises OnControlClicked.
+    /// </summary>
+    public class DiagnosticPhysicalView : UserControl
+    {
+        private readonly PictureBox pictureBox = new PictureBox();
+        private readonly Label positionLabel = new Label();
+        private readonly Label referenceLabel = new Label();
+        private readonly Label statusLabel = new Label();
+        private string imagePath;
+
+        public event EventHandler OnControlClicked;
+
+        public DiagnosticPhysicalView()
+        {
+            this.SuspendLayout();
+            this.positionLabel.Dock = DockStyle.Top;
+            this.positionLabel.TextAlign = ContentAlignment.MiddleCenter;
+            this.pictureBox.Dock = DockStyle.Fill;
+            this.pictureBox.SizeMode = PictureBoxSizeMode.Zoom;
+            this.referenceLabel.Dock = DockStyle.Bottom;
+            this.referenceLabel.TextAlign = ContentAlignment.MiddleCenter;
+            this.statusLabel.Dock = DockStyle.Bottom;
+            this.statusLabel.TextAlign = ContentAlignment.MiddleCenter;
+            this.Controls.Add(this.pictureBox);
+            this.Controls.Add(this.referenceLabel);
+            this.Controls.Add(this.statusLabel);
+            this.Controls.Add(this.positionLabel);
+            foreach (Control control in this.Controls)
+            {
+                control.Click += (sender, e) => SelectDevice();
+            }
+            this.Click += (sender, e) => SelectDevice();
+            this.Size = new Size(80, 160);
+            this.ResumeLayout(false);
+        }
+
+        public string Position
+        {
+            get { return positionLabel.Text; }
+            set { positionLabel.Text = value; }
+        }
+
+        public string Reference
+        {
+            get { return referenceLabel.Text; }
+            set { referenceLabel.Text = value; }
+        }
+
+        public string DeviceStatus
+        {
+            get { return statusLabel.Text; }
+            set { statusLabel.Text = value; }
+        }
+
+        /// <summary>
+        /// The file of the device picture; a missing file shows no picture.
+        /// </summary>
+        public string ImagePath
+        {
+            get { return imagePath; }
+            set
+            {
+                imagePath = value;
+                pictureBox.Image = !string.IsNullOrEmpty(value) && File.Exists(value) ? Image.FromFile(value) : null;
+            }
+        }
+
+        /// <summary>
+        /// Selects the device, as a click on it does.
+        /// </summary>
+        public void SelectDevice()
+        {
+            OnControlClicked?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

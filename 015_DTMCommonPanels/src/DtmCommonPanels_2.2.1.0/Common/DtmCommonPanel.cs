@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DtmCommonShared;
+using DtmCommonShared.Common;
+using GUILibraryInterfaces.UIPresenter;
+
+namespace DtmCommonPanels.Common
+{
+    /// <summary>
+    /// Base of the DTM common panels: links its parameter controls to the device parameters through its presenter,
+    /// shows the values and the online state the presenter sends, and follows the modification and test modes
+    /// </summary>
+    public class DtmCommonPanel : GUILibraryInterfaces.FunctionalPanel.FunctionalPanel
+    {
+        protected bool isOnline;
+
+        protected bool testModeActive;
+
+        protected bool isTooltipNeeded;
+
+        protected bool showParameterAlways;
+
+        protected new DtmCommonPresenter hmiPresenter
+        {
+            get { return base.hmiPresenter as DtmCommonPresenter; }
+            set { base.hmiPresenter = value; }
+        }
+
+        /// <summary>
+        /// The parameter controls of the panel, its child controls included
+        /// </summary>
+        public IEnumerable<DtmParameterUserControl> SketchviewControls
+        {
+            get { return GetParameterControls(Controls); }
+        }
+
+        public override HMIPresenter CreateHMIPresenter(string id)
+        {
+            return hmiPresenter ?? (hmiPresenter = new DtmCommonPresenter(id, this));
+        }
+
+        /// <summary>
+        /// Links the parameter controls to their parameters: the presenter then sends their values
+        /// </summary>
+        public override void BuildLayout(string context)
+        {
+            base.BuildLayout(context);
+            var controlsInfo = new Dictionary<string, ParameterControlInfo>();
+            foreach (DtmParameterUserControl control in SketchviewControls.Where(control => !string.IsNullOrEmpty(control.LinkedParameterFullPath)))
+            {
+                controlsInfo[control.Name] = new ParameterControlInfo
+                {
+                    Id = control.Name,
+                    ParameterCode = control.LinkedParameterName,
+                    FullPath = control.LinkedParameterFullPath,
+                    ValueControlType = control.ValueControlType,
+                    Value = control.Value,
+                    ValueControlVisible = control.Visible
+                };
+            }
+
+            if (hmiPresenter != null)
+                hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.Initialize, controlsInfo);
+        }
+
+        public override void DestroyLayout()
+        {
+            if (hmiPresenter != null)
+                hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.UnregisterLinker, null);
+            base.DestroyLayout();
+        }
+
+        /// <summary>
+        /// Receives a value from the presenter
+        /// </summary>
+        public virtual void SetInfo(string infoId, object newValue)
+        {
+            if (MessageIds.Event.SetControlValue.Equals(infoId) && newValue is ParameterControlInfo)
+                SetControlValue((ParameterControlInfo)newValue);
+            else if (MessageIds.Event.IsOnline.Equals(infoId) && newValue is bool)
+                SynchronizedStateChanged((bool)newValue);
+        }
+
+        /// <summary>
+        /// Shows the value of a parameter in the controls linked to it
+        /// </summary>
+        public virtual void SetControlValue(ParameterControlInfo controlInfo)
+        {
+            if (controlInfo == null)
+                return;
+
+            foreach (DtmParameterUserControl control in SketchviewControls)
+            {
+                if (control.Name == controlInfo.Id
+                    || (!string.IsNullOrEmpty(controlInfo.FullPath) && controlInfo.FullPath == control.LinkedParameterFullPath))
+                {
+                    control.Value = controlInfo.Value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The DTM went online (connected to the device) or offline
+        /// </summary>
+        public virtual void SynchronizedStateChanged(bool online)
+        {
+            isOnline = online;
+        }
+
+        /// <summary>
+        /// The device entered or left its test mode
+        /// </summary>
+        public virtual void SetTestModeValue(bool testModeValue)
+        {
+            testModeActive = testModeValue;
+        }
+
+        /// <summary>
+        /// Reads an image file without keeping it locked
+        /// </summary>
+        public Image GetImageFromFile(string path)
+        {
+            Image image = null;
+            if (File.Exists(path))
+            {
+                using (var stream = new MemoryStream(File.ReadAllBytes(path)))
+                {
+                    image = new Bitmap(Image.FromStream(stream));
+                }
+            }
+
+            return image;
+        }
+
+        private static IEnumerable<DtmParameterUserControl> GetParameterControls(Control.ControlCollection controls)
+        {
+            foreach (Control control in controls)
+            {
+                var parameterControl = control as DtmParameterUserControl;
+                if (parameterControl != null)
+                    yield return parameterControl;
+                else
+                    foreach (DtmParameterUserControl childControl in GetParameterControls(control.Controls))
+                        yield return childControl;
+            }
+        }
+    }
+}

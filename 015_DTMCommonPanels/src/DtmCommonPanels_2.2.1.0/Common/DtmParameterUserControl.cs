@@ -1,0 +1,287 @@
+using System.Collections.ObjectModel;
+using System.Drawing;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using DtmCommonShared.Common;
+
+namespace DtmCommonPanels.Common
+{
+    /// <summary>
+    /// A parameter as a panel shows it: its label, its value in the control its value control type names, and its unit
+    /// </summary>
+    public class DtmParameterUserControl : UserControl
+    {
+        private readonly Label titleLabel = new Label { AutoSize = false, TextAlign = ContentAlignment.MiddleLeft };
+        private readonly Label unitLabel = new Label { AutoSize = true, TextAlign = ContentAlignment.MiddleLeft };
+        private readonly ToolTip toolTip = new ToolTip();
+        private Control valueControl;
+        private ValueControlType valueControlType;
+        private Collection<string> enumItems = new Collection<string>();
+        private float labelWidth = 150;
+        private float valueControlWidth = 100;
+        private ContentAlignment valueLabelContentAlignment = ContentAlignment.MiddleLeft;
+        private bool valueControlReadOnly;
+
+        public DtmParameterUserControl()
+        {
+            ValidateChars = new Regex(@"[\/\\%&<>'""*?|:$\-`~,#^+‘“]");
+            Controls.Add(titleLabel);
+            Controls.Add(unitLabel);
+            ValueControlType = ValueControlType.TextBox;
+        }
+
+        public string LinkedParameterName { get; set; }
+
+        public string LinkedParameterFullPath { get; set; }
+
+        public LinkParameterType LinkParameterType { get; set; }
+
+        public string GroupName { get; set; }
+
+        public string MaxValue { get; set; }
+
+        public string MinValue { get; set; }
+
+        public bool CreatedDynamically { get; set; }
+
+        public bool IsAcceptDiscard { get; set; }
+
+        public bool HideModifySymbol { get; set; }
+
+        public bool ShowHelpSymbol { get; set; }
+
+        public bool ShowParameter { get; set; }
+
+        /// <summary>
+        /// Typed characters matching ValidateChars are refused when set
+        /// </summary>
+        public bool ExcludeSpecialChars { get; set; }
+
+        /// <summary>
+        /// The special characters refused when ExcludeSpecialChars is set
+        /// </summary>
+        public Regex ValidateChars { get; set; }
+
+        /// <summary>
+        /// The warning shown for the parameter (a warning level of the panel's model)
+        /// </summary>
+        public object Warning { get; set; }
+
+        public ValueControlType ValueControlType
+        {
+            get { return valueControlType; }
+            set
+            {
+                valueControlType = value;
+                CreateValueControl();
+            }
+        }
+
+        public string Value
+        {
+            get { return valueControl.Text; }
+            set
+            {
+                var comboBox = valueControl as ComboBox;
+                if (comboBox != null && comboBox.DropDownStyle == ComboBoxStyle.DropDownList)
+                {
+                    if (value != null && !comboBox.Items.Contains(value))
+                        comboBox.Items.Add(value);
+                    comboBox.SelectedItem = value;
+                }
+                else
+                {
+                    valueControl.Text = value;
+                }
+            }
+        }
+
+        public string LabelText
+        {
+            get { return titleLabel.Text; }
+            set { titleLabel.Text = value; }
+        }
+
+        public string Unit
+        {
+            get { return unitLabel.Text; }
+            set
+            {
+                unitLabel.Text = value;
+                LayoutParts();
+            }
+        }
+
+        public string WTooltipText
+        {
+            get { return toolTip.GetToolTip(valueControl); }
+            set { toolTip.SetToolTip(valueControl, value); }
+        }
+
+        public Collection<string> EnumItems
+        {
+            get { return enumItems; }
+            set
+            {
+                enumItems = value ?? new Collection<string>();
+                FillEnumItems();
+            }
+        }
+
+        public float LabelWidth
+        {
+            get { return labelWidth; }
+            set
+            {
+                labelWidth = value;
+                LayoutParts();
+            }
+        }
+
+        public float ValueControlWidth
+        {
+            get { return valueControlWidth; }
+            set
+            {
+                valueControlWidth = value;
+                LayoutParts();
+            }
+        }
+
+        public ContentAlignment TitleLabelContentAlignment
+        {
+            get { return titleLabel.TextAlign; }
+            set { titleLabel.TextAlign = value; }
+        }
+
+        public ContentAlignment ValueLabelContentAlignment
+        {
+            get { return valueLabelContentAlignment; }
+            set
+            {
+                valueLabelContentAlignment = value;
+                var label = valueControl as Label;
+                if (label != null)
+                    label.TextAlign = value;
+            }
+        }
+
+        public bool HideLongLabel
+        {
+            get { return !titleLabel.Visible; }
+            set
+            {
+                titleLabel.Visible = !value;
+                LayoutParts();
+            }
+        }
+
+        public bool VisibleEx
+        {
+            get { return Visible; }
+            set { Visible = value; }
+        }
+
+        public bool ValueControlEnabled
+        {
+            get { return valueControl.Enabled; }
+            set { valueControl.Enabled = value; }
+        }
+
+        public bool ValueControlReadOly
+        {
+            get { return valueControlReadOnly; }
+            set
+            {
+                valueControlReadOnly = value;
+                var textBox = valueControl as TextBox;
+                if (textBox != null)
+                    textBox.ReadOnly = value;
+            }
+        }
+
+        protected override void OnResize(System.EventArgs e)
+        {
+            base.OnResize(e);
+            LayoutParts();
+        }
+
+        private void CreateValueControl()
+        {
+            string text = valueControl != null ? valueControl.Text : string.Empty;
+            bool enabled = valueControl == null || valueControl.Enabled;
+            if (valueControl != null)
+            {
+                Controls.Remove(valueControl);
+                valueControl.Dispose();
+            }
+
+            switch (valueControlType)
+            {
+                case ValueControlType.Label:
+                    valueControl = new Label { AutoSize = false, TextAlign = valueLabelContentAlignment };
+                    break;
+                case ValueControlType.ComboBox:
+                case ValueControlType.Combobox_Editable:
+                    valueControl = new ComboBox { DropDownStyle = valueControlType == ValueControlType.ComboBox ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
+                    break;
+                case ValueControlType.ValueControlCheckbox:
+                    valueControl = new CheckBox();
+                    break;
+                case ValueControlType.Button:
+                    valueControl = new Button();
+                    break;
+                default:
+                    var textBox = new TextBox { Multiline = valueControlType == ValueControlType.MultiLineTextBox, ReadOnly = valueControlReadOnly };
+                    textBox.TextChanged += ValueTextChanged;
+                    valueControl = textBox;
+                    break;
+            }
+
+            valueControl.Enabled = enabled;
+            Controls.Add(valueControl);
+            FillEnumItems();
+            Value = text;
+            LayoutParts();
+        }
+
+        private void FillEnumItems()
+        {
+            var comboBox = valueControl as ComboBox;
+            if (comboBox != null)
+            {
+                comboBox.Items.Clear();
+                foreach (string item in enumItems)
+                    comboBox.Items.Add(item);
+            }
+        }
+
+        private void ValueTextChanged(object sender, System.EventArgs e)
+        {
+            var textBox = (TextBox)sender;
+            if (ExcludeSpecialChars && ValidateChars != null && ValidateChars.IsMatch(textBox.Text))
+            {
+                int caret = textBox.SelectionStart;
+                string text = textBox.Text;
+                textBox.Text = ValidateChars.Replace(text, string.Empty);
+                textBox.SelectionStart = System.Math.Max(0, caret - (text.Length - textBox.Text.Length));
+            }
+        }
+
+        private void LayoutParts()
+        {
+            if (valueControl == null)
+                return;
+
+            int left = 0;
+            if (titleLabel.Visible)
+            {
+                titleLabel.SetBounds(0, 0, (int)labelWidth, Height);
+                left = (int)labelWidth;
+            }
+
+            valueControl.SetBounds(left, 0, (int)valueControlWidth, valueControlType == ValueControlType.MultiLineTextBox ? Height : valueControl.Height);
+            unitLabel.Location = new Point(left + (int)valueControlWidth + 3, 3);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace DtmCommonPanels
+{
+    /// <summary>
+    /// Fault status shown beside a parameter control
+    /// </summary>
+    public enum FaultStatus
+    {
+        /// <summary> No fault </summary>
+        None,
+    }
+}

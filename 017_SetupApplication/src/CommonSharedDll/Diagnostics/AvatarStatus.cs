@@ -1,0 +1,18 @@
+namespace DtmCommonShared.Diagnostics
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Status of an avatar: its devices and its image.
+    /// </summary>
+    [Serializable]
+    public class AvatarStatus
+    {
+        /// <summary> Gets or sets the devices of the avatar. </summary>
+        public List<Device> Devices { get; set; }
+
+        /// <summary> Gets or sets the path of the image of the avatar. </summary>
+        public string AvatarImageFilePath { get; set; }
+    }
+}
