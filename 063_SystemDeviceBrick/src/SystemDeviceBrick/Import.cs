@@ -5,7 +5,7 @@ using System.Xml;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
-using DD.FM;
+using RENLAVO.FM;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Properties;
 using Tools.Xml;
@@ -67,7 +67,7 @@ namespace RENLAVO.SysDev.System
           string buffer = (string)parameters[0];
           try
           {
-            XmlReader reader = Reading.CreateXmlReader(buffer);
+            XmlReader reader = Reading.CreateXmlReader(buffer, false, false, false);
 
             reader.Read(); // Move to the root node.
             if (reader.Name == "ImportArg")

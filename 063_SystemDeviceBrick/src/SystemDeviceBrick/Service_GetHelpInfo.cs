@@ -33,7 +33,7 @@ namespace RENLAVO.SysDev.System
       StringBuilder buffer = new StringBuilder();
       XmlWriter writer = Writing.CreateXmlWriter(true, true, buffer);
       Writing.StartBuffer(writer, _RootElementName);
-      string[] subPropertiesLanguages = kernel.GetPS3DBSubPropertiesKeys(@"Languages");
+      string[] subPropertiesLanguages = kernel.GetPS3DBSubPropertiesKeys(@"Languages").ToArray();
       foreach (string element in subPropertiesLanguages)
       {
         string[] keys = element.Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries);
@@ -51,7 +51,7 @@ namespace RENLAVO.SysDev.System
 
     private void AppendHelpDocumentNode(XmlWriter outputWriter, string helpBuffer, string languageId)
     {
-      XmlReader inputReader = Reading.CreateXmlReader(helpBuffer);
+      XmlReader inputReader = Reading.CreateXmlReader(helpBuffer, false, false, false);
       while (inputReader.ReadToFollowing("FileItem"))
       {
         outputWriter.WriteStartElement("HelpDocument");

@@ -5,7 +5,6 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using RENLAVO.FM.Architecture;
 using GUILibraryInterfaces.BaseClassContainer;
-using KernelClasses;
 
 namespace RENLAVO.SysDev.System
 {

@@ -1,11 +1,10 @@
 using ArchitectureLayer.Architecture;
 using RENLAVO.SysDev.Architecture;
-using KernelClasses;
 using ArchitectureLayer.Services;
 
 namespace RENLAVO.SysDev.System
 {
-    public class DisplayCustomTabService : SynchronousService
+    public abstract class DisplayCustomTabService : SynchronousService
     {
         private const string _ServiceID = "DisplayCustomTabService";
 

@@ -8,8 +8,6 @@ using ArchitectureLayer.Architecture.Attributes;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations;
-using FilesManager.Architecture;
-using KernelClasses;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Properties;
 using RENLAVO.FM;

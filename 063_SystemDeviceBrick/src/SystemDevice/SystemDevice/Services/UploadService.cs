@@ -9,7 +9,6 @@ namespace RENLAVO.SysDev.System
     using ArchitectureLayer.Services;
     using RENLAVO.SysDev.Architecture;
     using Tools.Xml;
-    using Architecture.Service;
     using RENLAVO.SysDev.Properties;
 
     #region Services

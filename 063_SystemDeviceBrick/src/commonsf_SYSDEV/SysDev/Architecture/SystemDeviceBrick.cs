@@ -14,50 +14,15 @@ using System.Threading;
 
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Xml;
 using ArchitectureLayer.Tools;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Informations;
-using ArchitectureLayer.Informations.Services;
-using ArchitectureLayer.Windows;
 
 using Tools;
 using CommonTools;
 using CommonTools.IO;
 
-using KernelInterfaces.Arguments;
-using KernelInterfaces.Inputs;
 using KernelInterfaces.Architecture;
-using KernelInterfaces.Services;
-using KernelInterfaces.Exceptions;
-using KernelInterfaces.UserParameters;
-using KernelInterfaces.UserParameters.Controls;
-using KernelInterfaces.UserParameters.Inputs;
-using KernelInterfaces.Settings;
-using KernelInterfaces.Settings.Controls;
-using KernelInterfaces.Settings.Inputs;
-using KernelInterfaces.DDLight;
-using KernelInterfaces.Parameters;
-using KernelInterfaces.Parameters.Attributes;
-using KernelInterfaces.Parameters.Attributes.Scalar;
-using KernelInterfaces.Parameters.Attributes.StructTemplates;
-using KernelInterfaces.Parameters.Attributes.LookupTemplates;
-using KernelInterfaces.Parameters.Attributes.LookupTemplates.Categories.Bit;
-using KernelInterfaces.Parameters.Attributes.LookupTemplates.Categories.Enum;
-using KernelInterfaces.Parameters.Attributes.LookupTemplates.Inputs;
-using KernelInterfaces.Parameters.Attributes.StructTemplates.Inputs.Readers;
-using KernelInterfaces.Parameters.Attributes.Scalar.Inputs;
-using KernelInterfaces.Parameters.Categories;
-using KernelInterfaces.Parameters.Categories.Standard;
-using KernelInterfaces.Parameters.Categories.ListControls;
-using KernelInterfaces.Parameters.Categories.MethodControls;
-using KernelInterfaces.Parameters.Domains;
-using KernelInterfaces.Parameters.WYSIWYG.ParameterEditor;
-using KernelInterfaces.OperatingSystem;
-using KernelInterfaces.Hart.Parameters;
-using KernelInterfaces.Trace;
-using KernelInterfaces.Trace.TraceClasses;
-using KernelInterfaces.Printables;
 
 using GroupHierarchyTools;
 using GroupHierarchyTools.Architecture;
@@ -65,71 +30,26 @@ using GroupHierarchyTools.Architecture;
 using GUIManager.Architecture;
 
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.Panels;
-using GUILibraryInterfaces.Presenter;
-using GUILibraryInterfaces.XMLPanelLanguage;
-using GUILibraryInterfaces.XMLPanelLanguage.Components;
-using GUILibraryInterfaces.XMLPanelLanguage.Containers;
-using GUILibraryInterfaces.XMLPanelLanguage.Controls;
-using GUILibraryInterfaces.XMLPanelLanguage.Controls.Advanced;
-using GUILibraryInterfaces.XMLPanelLanguage.Controls.PropertiesControls;
-using GUILibraryInterfaces.XMLPanelLanguage.DefaultHelper;
-using GUILibraryInterfaces.XMLPanelLanguage.Dock;
-using GUILibraryInterfaces.XMLPanelLanguage.HelpSystem;
-using GUILibraryInterfaces.XMLPanelLanguage.PanelsManager;
-using GUILibraryInterfaces.XMLPanelLanguage.Selector;
-using GUILibraryInterfaces.XMLPanelLanguage.Inputs;
-using GUILibraryInterfaces.XMLPanelLanguage.Validation;
-using GUILibraryInterfaces.XMLPanelLanguage.XmlDocument;
-using GUILibraryInterfaces.XMLPanelLanguage.Styles;
-using GUILibraryInterfaces.XMLPanelLanguage.Containers.XMLPanelWindow;
-using GUILibraryInterfaces.Semaphores;
 
 using ParametersManager.Architecture;
-using ParametersManager.Constants;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Categories;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
-using ParametersManager.Valorizations.Attributes.Scalar.Boolean;
-using ParametersManager.Valorizations.Attributes.Scalar.Float;
-using ParametersManager.Valorizations.Attributes.Scalar.IntegerSigned;
-using ParametersManager.Valorizations.Attributes.Scalar.IntegerUnsigned;
-using ParametersManager.Valorizations.Attributes.Struct;
-using ParametersManager.Valorizations.Attributes.Scalar.String;
-using ParametersManager.Valorizations.Attributes.BitsEnum;
-using ParametersManager.Workspace.Services;
 using ParametersManager.Tools;
-using ParametersManager.Valorizations.Parameters.MethodGroup;
 using CD.PrintManager.Tools;
 
 using CommonDomain.WizardManager.Services;
 
 using ScopeGUI.Architecture;
 
-using DependenciesEngine.Architecture;
 
-using ExtGUILibrary.Tools.ControlPatterns;
-using ExtGUILibrary.Controls.Inputs.Trees;
-using ExtGUILibrary.Pattern;
 
-using EDDL;
 
-using RENLAVO.SysDev.Tools.SystemTags;
-using RENLAVO.SysDev.ControlReconcile;
-using RENLAVO.SysDev.Devices;
-using RENLAVO.SysDev.Informations;
 using RENLAVO.SysDev.System;
-using RENLAVO.SysDev.UserConnection;
 using RENLAVO.SysDev.Scope;
-using RENLAVO.SysDev.Scope.UserGraphic;
-using RENLAVO.SysDev.Scope.System;
-using RENLAVO.SysDev.SystemTools;
-using RENLAVO.SysDev.LinkManager;
-using RENLAVO.SysDev.Trace;
 
 #endregion
 
@@ -719,7 +639,7 @@ namespace RENLAVO.SysDev.Architecture
             // -- 
 
             // Initialisation du commandPanelDisplayService.
-            this.commandPanelDisplayService.Initialize(null, this.functionManager);
+            this.commandPanelDisplayService.Initialize(null, this.functionManager.functionsProvider);
 
             // Service command panel display.
             this.functionManager.RegisterFunctionService(
@@ -1262,7 +1182,7 @@ namespace RENLAVO.SysDev.Architecture
             {
                 // Register attribute providers
                 if (this.parametersManager != null)
-                    this.dependenciesEngine.RegisterAttributeProvider(this.parametersManager as IAttributeProvider);
+                    this.dependenciesEngine.RegisterAttributeProvider(this.parametersManager);
 
                 // Inform Dependencies engine of value grid
                 for (int i = 0, count = this.topologyFiles.dependenciesFiles.Count; i < count; ++i)
@@ -1499,7 +1419,7 @@ namespace RENLAVO.SysDev.Architecture
                     "MDL#Topology|CFG#System_Current") as IConfiguration;
                 if (tmpConfiguration != null)
                 {
-                    List<IConfiguration> subConfigurations = tmpConfiguration.GetSubConfigurations();
+                    IList<IConfiguration> subConfigurations = tmpConfiguration.GetSubConfigurations();
                     foreach (IConfiguration subConfiguration in subConfigurations)
                     {
                         this.CleanCurrentConfiguration(subConfiguration);
@@ -1581,7 +1501,7 @@ namespace RENLAVO.SysDev.Architecture
         private void CleanCurrentConfiguration(IConfiguration configuration)
         {
             // Clear parameters values.
-            List<IParameter> parameters = configuration.GetParameters();
+            IList<IParameter> parameters = configuration.GetParameters();
             foreach (IParameter parameter in parameters)
             {
                 Dictionary<string, IExtendedAttribute> attributes = parameter.GetAttributes();
@@ -1599,7 +1519,7 @@ namespace RENLAVO.SysDev.Architecture
             ((IAttribute)configuration.GetAttribute("AdditionalModulesToLoad")).ChangeFromString(this, "{}", true);
             
             // Recursive operations.
-            List<IConfiguration> subConfigurations = configuration.GetSubConfigurations();
+            IList<IConfiguration> subConfigurations = configuration.GetSubConfigurations();
             foreach (IConfiguration subConfiguration in subConfigurations)
             {
                 this.CleanCurrentConfiguration(subConfiguration);

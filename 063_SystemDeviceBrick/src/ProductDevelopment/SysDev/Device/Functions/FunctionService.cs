@@ -2,15 +2,8 @@ using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
-using RENLAVO.SysDev.ApplicationEditor;
-using RENLAVO.SysDev.Components;
-using KernelInterfaces.Exceptions;
-using KernelInterfaces.GUI;
-using KernelInterfaces.PersistenceLayers.MLGenericElement;
 using GUIManager;
 using RENLAVO.SysDev.Architecture;
-using KernelInterfaces.Parameters;
-using FunctionsManager;
 
 namespace RENLAVO.SysDev.Device
 {

@@ -1,4 +1,4 @@
-using DD.FM;
+using RENLAVO.FM;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;

@@ -1,5 +1,5 @@
 using System.Xml;
-using DD.FM;
+using RENLAVO.FM;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
@@ -20,7 +20,7 @@ namespace RENLAVO.SysDev.System
 
         protected override object[] DecodeParameters(object[] parameters)
         {
-            XmlReader reader = Tools.Xml.Reading.CreateXmlReader((string)parameters[0]);
+            XmlReader reader = Tools.Xml.Reading.CreateXmlReader((string)parameters[0], false, false, false);
             Tools.Xml.Reading.ReadToMandatoryElement(reader, "DownloadArgs");
             invokeId = reader.GetAttribute("invokeId");
 

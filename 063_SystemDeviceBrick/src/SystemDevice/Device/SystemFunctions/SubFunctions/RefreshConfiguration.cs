@@ -1,5 +1,5 @@
 using System;
-using DD.FM;
+using RENLAVO.FM;
 using ArchitectureLayer.Services;
 using ParametersManager.Valorizations.Attributes;
 using RENLAVO.SysDev.Architecture;

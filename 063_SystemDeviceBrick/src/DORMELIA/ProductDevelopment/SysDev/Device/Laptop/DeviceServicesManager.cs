@@ -94,8 +94,8 @@ namespace RENLAVO.SysDev.DeviceServices
 
                 if (isFonctionAsynchronous || isFonctionSynchronous)
                 {
-                    //No abstract class
-                    if (!serviceType.IsAbstract)
+                    //No abstract class, and only the services created for a device
+                    if (!serviceType.IsAbstract && serviceType.GetConstructor(new Type[] { associatedDevice.GetType() }) != null)
                     {
                         Service service = (Service)serviceAssembly.CreateInstance(serviceType.FullName,
                                                                            false,

@@ -64,7 +64,7 @@ namespace RENLAVO.SysDev.System
             xslTransform.Transform(savedModelNode, null, swModelResource);
 
             // Load the Model from the resource (Warning: if it already exists, it will be updated)
-            systemDevice.deviceConversionPMPort.LoadModelFromResource(swModelResource.ToString());
+            systemDevice.deviceConversionPMPort.LoadModelFromResource(swModelResource.ToString(), null);
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace RENLAVO.SysDev.Device
                 StartWritingConfigNode(writer, _XmlFormatVersion, configEnumerator.Current.ConfigName);
 
                 //loop on all files
-                List<KeyValuePair<string, string>>.Enumerator enumerator = configEnumerator.Current.ConfigFiles.GetEnumerator();
+                Dictionary<string, string>.Enumerator enumerator = configEnumerator.Current.ConfigFiles.GetEnumerator();
                 KeyValuePair<string, string> pair;
                 while (enumerator.MoveNext())
                 {

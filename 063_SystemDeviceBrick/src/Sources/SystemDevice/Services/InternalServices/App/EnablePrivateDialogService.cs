@@ -8,10 +8,8 @@ using ArchitectureLayer.Architecture.Attributes;
 
 using RENLAVO.SysDev.Architecture;
 
-using Tools.RemotingHelp;
 using Tools.Xml;
 
-using FilesManager.Architecture;
 
 
 namespace RENLAVO.SysDev.System

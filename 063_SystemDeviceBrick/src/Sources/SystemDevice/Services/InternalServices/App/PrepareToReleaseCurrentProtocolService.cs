@@ -9,7 +9,6 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 
-using ConsistencyLayer.Architecture;
 
 using RENLAVO.FM;
 using RENLAVO.ProtMgr.Architecture;
@@ -19,7 +18,6 @@ using RENLAVO.SysDev.Properties;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Parameters;
 
-using Tools.RemotingHelp;
 using Tools.Xml;
 
 

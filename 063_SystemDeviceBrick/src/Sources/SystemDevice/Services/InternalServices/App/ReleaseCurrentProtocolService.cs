@@ -6,7 +6,6 @@ using RENLAVO.SysDev.Architecture;
 
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
-using Tools.RemotingHelp;
 
 
 

@@ -11,11 +11,9 @@ using RENLAVO.FM;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Properties;
 
-using FilesManager.Architecture;
 
 using ParametersManager.Valorizations.Parameters;
 
-using Tools.RemotingHelp;
 
 namespace RENLAVO.SysDev.System
 {

@@ -9,7 +9,6 @@ using RENLAVO.SysDev.Properties;
 
 using ParametersManager.Valorizations.Parameters;
 
-using Tools.RemotingHelp;
 using Tools.Xml;
 using System.Xml;
 

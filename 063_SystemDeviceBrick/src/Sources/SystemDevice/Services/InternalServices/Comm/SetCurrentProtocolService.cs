@@ -12,11 +12,9 @@ using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Properties;
 
-using FilesManager.Architecture;
 
 using ParametersManager.Valorizations.Parameters;
 
-using Tools.RemotingHelp;
 
 namespace RENLAVO.SysDev.System
 {

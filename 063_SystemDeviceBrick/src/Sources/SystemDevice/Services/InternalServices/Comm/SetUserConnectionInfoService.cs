@@ -4,7 +4,6 @@ using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 
-using Tools.RemotingHelp;
 
 
 

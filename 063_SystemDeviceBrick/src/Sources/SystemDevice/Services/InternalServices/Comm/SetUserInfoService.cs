@@ -8,21 +8,18 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 
-using ConsistencyLayer.Architecture;
 
 using RENLAVO.FM;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Properties;
 
-using FilesManager.Architecture;
 
 using ParametersManager.Architecture;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
 
-using Tools.RemotingHelp;
 
 namespace RENLAVO.SysDev.System
 {

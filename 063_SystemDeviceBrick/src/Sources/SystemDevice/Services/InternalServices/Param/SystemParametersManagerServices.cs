@@ -4,26 +4,17 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 
-using ConsistencyLayer.Services;
-using ConsistencyLayer.Services.Args;
 
 using RENLAVO.FM;
-using RENLAVO.GUIManager.Architecture;
-using RENLAVO.GUIManager.GUI;
-using RENLAVO.GUIManager.MdiManager;
-using RENLAVO.HM.Backup.Architecture;
+using GUIManager.Architecture;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Environment;
 using RENLAVO.SysDev.Properties;
 
 using ParametersManager.Architecture;
-using ParametersManager.Architecture.Transactions;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
 
-using Tools.Bts;
-using Tools.RemotingHelp;
 using Tools.Xml;
 
 namespace RENLAVO.SysDev.System

@@ -6,28 +6,20 @@ using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 
-using RENLAVO.GUIManager.Architecture;
-using RENLAVO.GUIManager.MdiManager;
-using RENLAVO.GUIManager.GUI;
+using GUIManager.Architecture;
 using RENLAVO.FM;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Properties;
 
 using ExtGUILibrary;
 
-using FilesManager.Architecture;
 
 using ParametersManager.Architecture;
-using ParametersManager.Architecture.Transactions;
-using ParametersManager.Management;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Services.Args;
 
 using Tools;
-using Tools.Bts;
 using Tools.Xml;
-using Tools.Log;
 
 
 namespace RENLAVO.SysDev.System

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using ConsistencyLayer.Architecture;
 using RENLAVO.FM;
-using RENLAVO.GUIManager.Architecture;
+using GUIManager.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Environment;
 using RENLAVO.SysDev.Properties;
 using ParametersManager.Architecture;
 

@@ -1,9 +1,7 @@
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
-using RENLAVO.SysDev.Architecture.Attributes;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
-using RENLAVO.SysDev.Protocol;
 using Tools.Xml;
 using System.Xml.Serialization;
 

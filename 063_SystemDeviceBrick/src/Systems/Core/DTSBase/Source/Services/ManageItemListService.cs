@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Device.SessionServices;
 using ArchitectureLayer.Architecture.Attributes;
 using RENLAVO.SysDev.Architecture;
 using Tools.Xml;

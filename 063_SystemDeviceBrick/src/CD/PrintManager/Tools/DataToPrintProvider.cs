@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace CD.PrintManager.Tools
+{
+    /// <summary>
+    /// The functions a device gives the print manager to build its data to print, by data source id ("Topology", …).
+    /// </summary>
+    public class DataToPrintProvider
+    {
+        public delegate string GetDataToPrintFunction(string title, string dataSourceId, string representationId, Dictionary<string, string> filters);
+
+        private readonly Dictionary<string, GetDataToPrintFunction> providers = new Dictionary<string, GetDataToPrintFunction>();
+
+        public void RegisterProvider(string dataSourceId, GetDataToPrintFunction getDataToPrintFunction)
+        {
+            this.providers[dataSourceId] = getDataToPrintFunction;
+        }
+    }
+}

@@ -1,0 +1,474 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Architecture.Attributes;
+using ArchitectureLayer.Services;
+using GUIManager.Architecture;
+
+namespace RENLAVO.FM.Architecture
+{
+    /// <summary>
+    /// The functions manager: the DTM functions the bricks register (a function of a group started by a service),
+    /// their states, the function list the frame asks for (GetFunctions) and the execution of the function the user
+    /// picks (InvokeFunctionRequest); it also shows the message dialog boxes of the bricks.
+    /// </summary>
+    public class FunctionsManagerBrick : Brick, IAsynchronousServiceLauncher
+    {
+        private const string _StatusEnabled = "Status.enabled";
+        private const string _StatusHidden = "Status.hidden";
+        private const string _StatusChecked = "Status.checked";
+
+        private const string _FunctionsListChangedEventId = "FunctionsListChanged";
+        private const string _FunctionFinishedEventId = "FunctionFinished";
+        private const string _OpenScreenServiceId = "OpenScreenInEmbbeddedWindow";
+        private const string _OpenModalScreenServiceId = "OpenScreenInModalWindow";
+
+        private class Function
+        {
+            public int Index;
+            public string GroupId;
+            public string Id;
+            public string ServiceId;
+            public bool Enabled = true;
+            public bool Hidden;
+            public bool Checked;
+        }
+
+        [ProvidedPort("FunctionsManager")]
+        public IFunctionsProvider functionsProvider;
+
+        [ConsumedPort("GUIManager", InitializationRequired.No)]
+        public IGUIManagerPort guiManager;
+
+        private readonly List<Function> functions = new List<Function>();
+        private bool notificationsEnabled = true;
+        private bool functionsListChanged;
+        private bool allFunctionsProhibited;
+        private bool allFunctionsSuspended;
+
+        #region Functions registration and list
+
+        public void RegisterFunctionService(string functionGroupId, string functionId, string serviceId)
+        {
+            Function function = Find(functionGroupId, functionId);
+            if (function == null)
+            {
+                function = new Function();
+                function.Index = this.functions.Count + 1;
+                function.GroupId = functionGroupId;
+                function.Id = functionId;
+                this.functions.Add(function);
+            }
+            function.ServiceId = serviceId;
+            this.FunctionsListChanged();
+        }
+
+        /// <summary>
+        /// The functions shown to the user (DTMFunctionsSchema): every function not hidden, with its state.
+        /// </summary>
+        public string GetFunctionsList(string operationPhase)
+        {
+            StringBuilder buffer = new StringBuilder();
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.OmitXmlDeclaration = true;
+            using (XmlWriter writer = XmlWriter.Create(buffer, settings))
+            {
+                writer.WriteStartElement("FDT", "x-schema:DTMFunctionsSchema.xml");
+                writer.WriteStartElement("DtmFunctions", "x-schema:DTMFunctionsSchema.xml");
+                lock (this.functions)
+                {
+                    foreach (Function function in this.functions)
+                    {
+                        if (function.Hidden)
+                        {
+                            continue;
+                        }
+                        writer.WriteStartElement("Function", "x-schema:DTMFunctionsSchema.xml");
+                        writer.WriteAttributeString("functionId", function.Index.ToString(CultureInfo.InvariantCulture));
+                        writer.WriteAttributeString("name", function.Id);
+                        writer.WriteAttributeString("enabled", this.IsEnabled(function) ? "true" : "false");
+                        writer.WriteAttributeString("checked", function.Checked ? "true" : "false");
+                        if (!string.IsNullOrEmpty(operationPhase))
+                        {
+                            writer.WriteAttributeString("operationPhase", operationPhase);
+                        }
+                        writer.WriteEndElement();
+                    }
+                }
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+            }
+            return buffer.ToString();
+        }
+
+        public string GetFunctionService(int functionId)
+        {
+            Function function = Find(functionId);
+            return function != null ? function.ServiceId : null;
+        }
+
+        /// <summary>
+        /// Starts the service of the function the frame invokes (InvokeFunctionRequestRet started="…").
+        /// </summary>
+        public string RequestFunctionExecution(int functionId, string operationPhase)
+        {
+            Function function = Find(functionId);
+            bool started = false;
+            if (function != null && this.IsEnabled(function))
+            {
+                started = this.StartFunction(function, operationPhase);
+            }
+            return "<InvokeFunctionRequestRet started=\"" + (started ? "true" : "false") + "\"/>";
+        }
+
+        public bool ExecuteFunctionId(string functionId, IAsynchronousServiceLauncher launcher)
+        {
+            ServiceResult result;
+            return this.ExecuteFunctionId(functionId, launcher, out result);
+        }
+
+        public bool ExecuteFunctionId(string functionId, IAsynchronousServiceLauncher launcher, out ServiceResult result)
+        {
+            result = ServiceResult.Rejected;
+            Function function = Find(null, functionId);
+            if (function == null || !this.IsEnabled(function))
+            {
+                return false;
+            }
+            return this.kernel.ServicesManager.Start(function.ServiceId, launcher, out result);
+        }
+
+        private bool StartFunction(Function function, string operationPhase)
+        {
+            IServicesManager servicesManager = this.kernel.ServicesManager;
+            if (servicesManager.AsynchronousServiceRegistered(function.ServiceId))
+            {
+                return servicesManager.Start(function.ServiceId, this);
+            }
+            if (servicesManager.SynchronousServiceRegistered(function.ServiceId))
+            {
+                servicesManager.ExecuteInternalService(function.ServiceId);
+                this.NotifyFunctionFinished(function, true);
+                return true;
+            }
+            if (servicesManager.GraphicalServiceRegistered(function.ServiceId))
+            {
+                servicesManager.ExecuteExternalService(_OpenScreenServiceId,
+                    "<OpenScreenInEmbbeddedWindowArgs functionId=\"" + function.Index.ToString(CultureInfo.InvariantCulture) +
+                    "\" operationPhase=\"" + operationPhase + "\"/>");
+                return true;
+            }
+            return false;
+        }
+
+        public void NotifyAsynchronousServiceExecutionFinished(string serviceId, IServiceOwner serviceOwner, object[] result)
+        {
+            Function function = this.functions.Find(f => f.ServiceId == serviceId);
+            if (function != null)
+            {
+                this.NotifyFunctionFinished(function, result != null && result.Length > 0 && result[0] is bool && (bool)result[0]);
+            }
+        }
+
+        private void NotifyFunctionFinished(Function function, bool success)
+        {
+            this.kernel.ServicesManager.NotifyEvent(_FunctionFinishedEventId,
+                "<FunctionFinishedArgs functionId=\"" + function.Index.ToString(CultureInfo.InvariantCulture) + "\" success=\"" + (success ? "true" : "false") + "\"/>");
+        }
+
+        #endregion
+
+        #region Functions states
+
+        public void EnableNotifications(bool enable)
+        {
+            this.notificationsEnabled = enable;
+            if (enable && this.functionsListChanged)
+            {
+                this.FunctionsListChanged();
+            }
+        }
+
+        public void EnableFunctions(params string[] functionIds)
+        {
+            this.SetState(functionIds, f => f.Enabled = true);
+        }
+
+        public void DisableFunctions(params string[] functionIds)
+        {
+            this.SetState(functionIds, f => f.Enabled = false);
+        }
+
+        public void ShowFunctions(params string[] functionIds)
+        {
+            this.SetState(functionIds, f => f.Hidden = false);
+        }
+
+        public void HideFunctions(params string[] functionIds)
+        {
+            this.SetState(functionIds, f => f.Hidden = true);
+        }
+
+        public void DisableAllFunctions()
+        {
+            this.functions.ForEach(f => f.Enabled = false);
+            this.FunctionsListChanged();
+        }
+
+        /// <summary>
+        /// No function may run until RestoreAllFunctions (their own states are kept).
+        /// </summary>
+        public void ProhibitAllFunctions()
+        {
+            this.allFunctionsProhibited = true;
+            this.FunctionsListChanged();
+        }
+
+        public void SuspendAllFunctions()
+        {
+            this.allFunctionsSuspended = true;
+            this.FunctionsListChanged();
+        }
+
+        public void RestoreAllFunctions()
+        {
+            this.allFunctionsProhibited = false;
+            this.allFunctionsSuspended = false;
+            this.FunctionsListChanged();
+        }
+
+        public void ChangeFunctionState(string functionGroupId, string functionId, string stateId, string stateValue)
+        {
+            Function function = Find(functionGroupId, functionId);
+            if (function == null)
+            {
+                return;
+            }
+            bool value = bool.Parse(stateValue);
+            switch (stateId)
+            {
+                case _StatusEnabled:
+                    function.Enabled = value;
+                    break;
+                case _StatusHidden:
+                    function.Hidden = value;
+                    break;
+                case _StatusChecked:
+                    function.Checked = value;
+                    break;
+                default:
+                    throw new ArgumentException("Unknown function state '" + stateId + "'.");
+            }
+            this.FunctionsListChanged();
+        }
+
+        public object GetFunctionState(string functionGroupId, string functionId, string stateId)
+        {
+            Function function = Find(functionGroupId, functionId);
+            if (function == null)
+            {
+                return null;
+            }
+            switch (stateId)
+            {
+                case _StatusEnabled:
+                    return function.Enabled;
+                case _StatusHidden:
+                    return function.Hidden;
+                case _StatusChecked:
+                    return function.Checked;
+                default:
+                    throw new ArgumentException("Unknown function state '" + stateId + "'.");
+            }
+        }
+
+        private bool IsEnabled(Function function)
+        {
+            return function.Enabled && !this.allFunctionsProhibited && !this.allFunctionsSuspended;
+        }
+
+        private void SetState(string[] functionIds, Action<Function> change)
+        {
+            foreach (string functionId in functionIds)
+            {
+                this.functions.FindAll(f => f.Id == functionId).ForEach(change);
+            }
+            this.FunctionsListChanged();
+        }
+
+        private Function Find(string functionGroupId, string functionId)
+        {
+            return this.functions.Find(f => f.Id == functionId && (functionGroupId == null || f.GroupId == functionGroupId));
+        }
+
+        private Function Find(int functionIndex)
+        {
+            return this.functions.Find(f => f.Index == functionIndex);
+        }
+
+        private void FunctionsListChanged()
+        {
+            this.functionsListChanged = true;
+            if (this.notificationsEnabled && this.kernel != null)
+            {
+                this.functionsListChanged = false;
+                this.kernel.ServicesManager.NotifyEvent(_FunctionsListChangedEventId, string.Empty);
+            }
+        }
+
+        #endregion
+
+        #region Dialog boxes
+
+        /// <summary>
+        /// Shows a dialog panel of the GUI manager in a modal window of the frame, handing it the given data, and
+        /// returns what the panel answered.
+        /// </summary>
+        public object[] DisplayComplexDialogBox(string panelId, params object[] userData)
+        {
+            this.guiManager.SetUserDataToDialogBox(panelId, userData);
+            this.kernel.ServicesManager.ExecuteExternalService(_OpenModalScreenServiceId,
+                "<OpenScreenInModalWindowArgs functionId=\"" + panelId + "\"/>");
+            return this.guiManager.GetDialogBoxResult(panelId);
+        }
+
+        /// <summary>
+        /// Same as DisplayComplexDialogBox, for a dialog panel drawn without the window border.
+        /// </summary>
+        public object[] DisplayComplexDialogBoxNoBorder(string panelId, params object[] userData)
+        {
+            return this.DisplayComplexDialogBox(panelId, userData);
+        }
+
+        /// <summary>
+        /// Shows a message box with the given lines, and returns the button pressed.
+        /// </summary>
+        public MsgBt DisplayMessageDialogBox(MsgConf settings, List<string> textLinesList)
+        {
+            MessageBoxButtons buttons = MessageBoxButtons.OK;
+            if ((settings.buttonsList & MsgStyle.YesNoCancel) == MsgStyle.YesNoCancel)
+            {
+                buttons = MessageBoxButtons.YesNoCancel;
+            }
+            else if ((settings.buttonsList & MsgStyle.YesNo) == MsgStyle.YesNo)
+            {
+                buttons = MessageBoxButtons.YesNo;
+            }
+            else if ((settings.buttonsList & MsgStyle.OkCancel) == MsgStyle.OkCancel)
+            {
+                buttons = MessageBoxButtons.OKCancel;
+            }
+
+            MessageBoxIcon icon;
+            switch (settings.iconType)
+            {
+                case MsgIco.Error:
+                    icon = MessageBoxIcon.Error;
+                    break;
+                case MsgIco.Warning:
+                    icon = MessageBoxIcon.Warning;
+                    break;
+                case MsgIco.Question:
+                    icon = MessageBoxIcon.Question;
+                    break;
+                default:
+                    icon = MessageBoxIcon.Information;
+                    break;
+            }
+
+            MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1;
+            if ((settings.defaultResultButton == MsgBt.No && buttons != MessageBoxButtons.OK) ||
+                (settings.defaultResultButton == MsgBt.Cancel && buttons == MessageBoxButtons.OKCancel))
+            {
+                defaultButton = MessageBoxDefaultButton.Button2;
+            }
+            else if (settings.defaultResultButton == MsgBt.Cancel && buttons == MessageBoxButtons.YesNoCancel)
+            {
+                defaultButton = MessageBoxDefaultButton.Button3;
+            }
+
+            string text = textLinesList != null ? string.Join(Environment.NewLine, textLinesList.ToArray()) : string.Empty;
+            switch (MessageBox.Show(text, settings.title, buttons, icon, defaultButton))
+            {
+                case DialogResult.Yes:
+                    return MsgBt.Yes;
+                case DialogResult.No:
+                    return MsgBt.No;
+                case DialogResult.Cancel:
+                    return MsgBt.Cancel;
+                case DialogResult.OK:
+                    return MsgBt.Ok;
+                default:
+                    return MsgBt.None;
+            }
+        }
+
+        #endregion
+
+        #region Brick
+
+        protected override void Loading(XmlDocument architectureElementConfiguration)
+        {
+            this.functionsProvider = new FunctionsManagerPort(this);
+        }
+
+        protected override void Initializing()
+        {
+        }
+
+        protected override void LoadingData(XmlElement dataElement)
+        {
+        }
+
+        protected override void Releasing()
+        {
+            this.functions.Clear();
+        }
+
+        protected override void Saving(XmlElement savedDataElement)
+        {
+        }
+
+        protected override void PortReleasing(string consumedPortId, IFunctionalPort releasingFunctionalPort)
+        {
+        }
+
+        protected override void PortInitialized(string consumedPortId, IFunctionalPort initializedFunctionalPort)
+        {
+        }
+
+        protected override void DomainInformationsListChanged(string domainId, List<string> addedInformations, List<string> removedInformations)
+        {
+        }
+
+        protected override void RemoteDomainAdded(string addedRemoteDomainId, List<string> addedRemoteDomainInformationsList)
+        {
+        }
+
+        protected override void RemoteDomainRemoved(string removedRemoteDomainId)
+        {
+        }
+
+        protected override void OnLoadContext(XmlElement elementContext)
+        {
+        }
+
+        public override void BeforeRelease()
+        {
+        }
+
+        public override void Start()
+        {
+        }
+
+        public override void Stop()
+        {
+        }
+
+        #endregion
+    }
+}
