@@ -355,11 +355,15 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     }
 
     /// <summary>The grouping grid: a table control showing the engine's table, and the grid's table-control events.</summary>
-    public class GridGroupingControl : Control
+    public class GridGroupingControl : Control, ISupportInitialize
     {
         private object dataSource;
         private GridTable table;
         private int updateDepth;
+
+        /// <summary>Layout is held from BeginInit until EndInit.</summary>
+        public void BeginInit() => SuspendLayout();
+        public void EndInit() => ResumeLayout();
 
         public GridGroupingControl()
         {
@@ -369,6 +373,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
             TableDescriptor.Changed += (s, e) => ListChanged();
             Engine.SourceListSet.Changed += (s, e) => { ResetTable(); };
             HookTableControl();
+            ResetTable();
         }
 
         public GridEngine Engine { get; }

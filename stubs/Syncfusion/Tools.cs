@@ -159,7 +159,7 @@ namespace Syncfusion.Windows.Forms.Tools
     }
 
     /// <summary>A tree of <see cref="TreeNodeAdv"/> nodes drawn by the control itself.</summary>
-    public class TreeViewAdv : Control
+    public class TreeViewAdv : Control, ISupportInitialize
     {
         private TreeNodeAdv activeNode;
         private int scroll;
@@ -175,6 +175,10 @@ namespace Syncfusion.Windows.Forms.Tools
             Controls.Add(vScroll);
             vScroll.ValueChanged += (s, e) => { scroll = vScroll.Value; Invalidate(); };
         }
+
+        /// <summary>Layout is held from BeginInit until EndInit.</summary>
+        public void BeginInit() => SuspendLayout();
+        public void EndInit() => ResumeLayout();
 
         public TreeNodeAdv Root { get; }
         public TreeNodeAdvCollection Nodes => Root.Nodes;

@@ -1,5 +1,7 @@
 using System;
 using ParametersManager.Valorizations.Attributes;
+using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
+using StyleDefinitionSetting = CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style.StyleDefinitionSetting;
 
 
 

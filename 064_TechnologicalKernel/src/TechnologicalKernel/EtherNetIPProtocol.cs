@@ -5,12 +5,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml;
 using Tools.Xml;
-using TechnologicalKernel.Member;
 using TechnologicalKernel.Shared;
 using KernelInterfaces.Architecture;
 
 namespace TechnologicalKernel.Communication.Protocols
 {
+    using CommonTools = TechnologicalKernel.Shared.CommonTools;
+
     internal class EtherNetIPProtocol : Protocol
     {
         private delegate string ComRequestExecutor(string argument);

@@ -7,7 +7,7 @@ namespace KernelInterfaces.Techno
     /// Base of every request a panel sends to its business presenter (Request/Response Model)
     /// </summary>
     [Serializable]
-    public abstract class UiRequestMessage : ISerializable
+    public abstract class UiRequestMessage : IUiMessage, ISerializable
     {
         /// <summary>
         /// Id of the panel the request comes from and is routed to

@@ -1,5 +1,4 @@
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Tools;
 using GUILibraryInterfaces.UIPresenter;
 using KernelInterfaces.Techno;
 

@@ -5,7 +5,6 @@ using System.Xml;
 using ArchitectureLayer.Services;
 using CommonFmkMessages;
 using GUILibraryInterfaces.UIPresenter;
-using KernelInterfaces.Kernel;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;

@@ -23,6 +23,11 @@ namespace DtmCommonPanels.Common
 
         protected bool showParameterAlways;
 
+        /// <summary>
+        /// Whether BuildLayout has run and DestroyLayout not since
+        /// </summary>
+        protected bool layoutBuilt;
+
         protected new DtmCommonPresenter hmiPresenter
         {
             get { return base.hmiPresenter as DtmCommonPresenter; }
@@ -64,12 +69,14 @@ namespace DtmCommonPanels.Common
 
             if (hmiPresenter != null)
                 hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.Initialize, controlsInfo);
+            layoutBuilt = true;
         }
 
         public override void DestroyLayout()
         {
             if (hmiPresenter != null)
                 hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.UnregisterLinker, null);
+            layoutBuilt = false;
             base.DestroyLayout();
         }
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using GUILibrary.Panels;
 using HMIDeviceLibrary.Properties;
-using KernelInterfaces.ArchitectureLayer.InitializationLayer;
 
 namespace HMIDeviceLibrary.Monitoring
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using GUILibraryInterfaces.LinkerWidgetToPM;
-using GUILibraryInterfaces.SpecificationTrace;
 using HMIDeviceLibrary.Properties;
 using UIMessagesLibrary.UISpecificMessages;
 

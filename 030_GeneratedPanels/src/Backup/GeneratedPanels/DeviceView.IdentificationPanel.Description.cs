@@ -6,10 +6,7 @@ using GUILibrary.Controls.WindowsForms;
 using GUILibrary;
 using System.Xml.Serialization;
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.GUILibraryModel;
-using GUILibraryInterfaces.Common.Commands;
 using GUILibraryInterfaces.Common;
-using GUILibraryInterfaces.IPrimaMirageLibraryInterfaces;
 using GUILibraryInterfaces.Common.PropertyModel;
 using System.Resources;
 

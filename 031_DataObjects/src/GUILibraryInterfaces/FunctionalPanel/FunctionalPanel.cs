@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using GUILibraryInterfaces.BaseClassContainer;
+using UIMessagesLibrary.UISpecificMessages;
 
 namespace GUILibraryInterfaces.FunctionalPanel
 {
@@ -28,9 +31,45 @@ namespace GUILibraryInterfaces.FunctionalPanel
 
         public IGUITool GUITool { get; private set; }
 
+        private readonly Dictionary<string, Action<object[]>> propertySubscribers = new Dictionary<string, Action<object[]>>();
+
+        /// <summary>
+        /// Calls the handler with the values each time the property is set on the panel
+        /// </summary>
+        public void SubscribeProperty(string propertyName, Action<object[]> handler)
+        {
+            Action<object[]> handlers;
+            propertySubscribers.TryGetValue(propertyName, out handlers);
+            propertySubscribers[propertyName] = handlers - handler + handler;
+        }
+
+        public override void SetPropertyValue(string propertyName, object propertyValue)
+        {
+            base.SetPropertyValue(propertyName, propertyValue);
+            Action<object[]> handlers;
+            if (propertySubscribers.TryGetValue(propertyName, out handlers) && handlers != null)
+                handlers(propertyValue as object[] ?? new[] { propertyValue });
+        }
+
         public void SetGUITool(IGUITool guiTool)
         {
             GUITool = guiTool;
+        }
+
+        /// <summary>
+        /// The panel of the given id, as the GUI tool of the HMI manager gives it
+        /// </summary>
+        public IPanelContainer GetPanel(string thePanelId)
+        {
+            return GUITool != null ? GUITool.GetPanel(thePanelId) : null;
+        }
+
+        /// <summary>
+        /// Shows the help page the help context names
+        /// </summary>
+        public void ShowHelp(HelpContext helpContext)
+        {
+            Help.ShowHelp(this, helpContext.FilePath, (HelpNavigator)helpContext.NavigationType, helpContext.Context);
         }
 
         public void GetReferencedPanel(string uiOwner, ReferencedPanelContainer referencedPanelContainer)

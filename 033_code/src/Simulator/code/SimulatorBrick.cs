@@ -44,7 +44,7 @@ namespace Simulator
                                               "<Panels>" +
                                                 "<Panel " +
                                                   "id=\"" + panelId + "\" " +
-                                                  "assembly=\"Simulator.dll\" " +
+                                                  "assembly=\"DriveDtm.dll\" " +
                          "className=\"Simulator.SimulatorFunctionalPanel\" " +
                                                   "isDialogBox=\"false\"/>" +
                                               "</Panels>" +
@@ -162,6 +162,24 @@ namespace Simulator
             return kernel.ElementsProvider.GetElement(moduleFunctionsDefinitionDataId) as Brick;
         }
 
+        private IFunctionalPort GetFunctionMangerFunctionalPort()
+        {
+            IFunctionalPort functionalPort = null;
+
+            if (functionManagerBrick != null)
+            {
+                // Get the provided port of the function manager brick with reflection
+                Dictionary<string, IFunctionalPort> providedPorts = (Dictionary<string, IFunctionalPort>)typeof(Brick).GetField("providedPorts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(functionManagerBrick);
+                foreach (IFunctionalPort providedPort in providedPorts.Values)
+                {
+                    functionalPort = providedPort;
+                    break;
+                }
+            }
+
+            return functionalPort;
+        }
+
         private IGUIManagerPort GetGUIManagerFunctionalPort()
         {
             IGUIManagerPort guiManagerPort = null;
@@ -269,7 +287,7 @@ namespace Simulator
             // Get private field with reflection
 
             // Kernel
-            Kernel kernel = base.Kernel;
+            Kernel kernel = (Kernel)base.Kernel;
             
             // Get ModulesManager
             object ModulesManager = kernel.GetType().InvokeMember("modulesManager", fieldBindingFlags, null, kernel, new object[] {});

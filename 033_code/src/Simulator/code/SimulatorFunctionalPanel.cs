@@ -4,7 +4,6 @@ namespace Simulator
 
     using ArchitectureLayer.Services;
     using GUILibraryInterfaces.BaseClassContainer;
-    using GUILibraryInterfaces.Common.ModelInterface;
     using GUILibraryInterfaces.FunctionalPanel;
     using ModelViewerControl;
     using ParametersManager.Architecture;

@@ -7,9 +7,9 @@ using GUILibraryInterfaces.UIPresenter;
 using GUILibraryInterfaces.FunctionalPanel;
 using UIMessagesLibrary.UISpecificMessages;
 using KernelInterfaces.Techno;
-using UIMessagesLibrary.GenericMessages;
 using GUILibraryInterfaces.DataObjects.ExtPSTreeView;
 using GUILibraryInterfaces.DataObjects.TreeViewScreenPanel;
+using FilterSetting = ExtGUILibrary.Panels.TreeViewScreenPanelSettings.FilterSetting;
 
 
 namespace CommonFmkHmiLib.TreeViewScreenPanel {

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.DialogBox;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using GUIDeviceLibrary.Properties;
 
 namespace GUIDeviceLibrary.SafetyPopup

@@ -19,9 +19,9 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// The FirstActivationDangerScreen constructor
         /// </summary>
         public FirstActivationDangerScreen() :
-            base(DD.FM.Architecture.SafetyParams.eSafetyType.DANGER_SAFETY,
+            base(RENLAVO.FM.Architecture.SafetyParams.eSafetyType.DANGER_SAFETY,
                  Resources.Message_DangerTitle,
-                 DD.FM.Architecture.SafetyParams.ePopupButtonType.OKCANCEL_OPTION)
+                 RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType.OKCANCEL_OPTION)
         {
             this.InitializeComponent();
             // Clear the default SafetyTitle as message bar already has one

@@ -5,7 +5,7 @@ using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.DialogBox;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using SafetyMessages;
 
 namespace GUIDeviceLibrary.SafetyPopup
@@ -36,7 +36,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// <param name="type">Safety type</param>
         /// <param name="title">Safety title</param>
         /// <param name="buttonType">Safety button type</param>
-        public GenericSafetyDialogBox(DD.FM.Architecture.SafetyParams.eSafetyType type, string title, DD.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
+        public GenericSafetyDialogBox(RENLAVO.FM.Architecture.SafetyParams.eSafetyType type, string title, RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
         {
             this.InitializeComponent();
             this.InitializeSafetyControl();
@@ -48,7 +48,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// </summary>
         /// <param name="safetyParam">Safety parameter</param>
         /// <param name="buttonType">Safety button type</param>
-        public GenericSafetyDialogBox(SafetyParameter safetyParam, DD.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
+        public GenericSafetyDialogBox(SafetyParameter safetyParam, RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
         {
             this.InitializeComponent();
             this.InitializeSafetyControl();
@@ -106,7 +106,7 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// <param name="type">Safety type</param>
         /// <param name="title">Safety title</param>
         /// <param name="buttonType">Safety button type</param>
-        private void InitializeSafetyPopup(DD.FM.Architecture.SafetyParams.eSafetyType type, string title, DD.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
+        private void InitializeSafetyPopup(RENLAVO.FM.Architecture.SafetyParams.eSafetyType type, string title, RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
         {
             if (buttonType == SafetyParams.ePopupButtonType.OKCANCEL_OPTION)
             {
@@ -123,10 +123,10 @@ namespace GUIDeviceLibrary.SafetyPopup
         /// </summary>
         /// <param name="safetyParam">Safety param</param>
         /// <param name="buttonType">Safety button type</param>
-        private void InitializeSafetyPopup(SafetyParameter safetyParam, DD.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
+        private void InitializeSafetyPopup(SafetyParameter safetyParam, RENLAVO.FM.Architecture.SafetyParams.ePopupButtonType buttonType)
         {
             // set default values
-            this.InitializeSafetyPopup(DD.FM.Architecture.SafetyParams.eSafetyType.DANGER_SAFETY, string.Empty, buttonType);
+            this.InitializeSafetyPopup(RENLAVO.FM.Architecture.SafetyParams.eSafetyType.DANGER_SAFETY, string.Empty, buttonType);
 
             if (safetyParam != null)
             {
@@ -274,9 +274,9 @@ namespace GUIDeviceLibrary.SafetyPopup
         public override void SetUserData(params object[] userData)
         {
             // set also the properties passed from the GUILinker
-            if ((userData != null) && (userData.Length == 1) && (userData[0] is DD.FM.Architecture.SafetyParams))
+            if ((userData != null) && (userData.Length == 1) && (userData[0] is RENLAVO.FM.Architecture.SafetyParams))
             {
-                DD.FM.Architecture.SafetyParams safetyParams = (DD.FM.Architecture.SafetyParams)userData[0];
+                RENLAVO.FM.Architecture.SafetyParams safetyParams = (RENLAVO.FM.Architecture.SafetyParams)userData[0];
 
                 this.InitializeSafetyPopup(safetyParams.SafetyType, safetyParams.Title, safetyParams.PopupButtonType);
                 this.StatementOfHazard = safetyParams.StatementOfHazard;

@@ -10,7 +10,6 @@ using System.Xml;
 using Jigfdt.Fdt100;
 using Tools.Xml;
 using System.IO;
-using Tools.Architecture;
 
 namespace TechnologicalKernel.Communication
 {

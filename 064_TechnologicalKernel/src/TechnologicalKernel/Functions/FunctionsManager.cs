@@ -11,12 +11,9 @@ using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using FdtFunctionsManager = Zallanex.DataDictionnary.TechnologicalKernel.Shared.FDT.FunctionsManager;
-using Policies;
 using KernelInterfaces.Techno;
 using KernelInterfaces.Architecture;
 using TechnologicalKernel.DtmCore;
-using TechnologicalKernel.Policies;
 
 namespace TechnologicalKernel.Functions
 {

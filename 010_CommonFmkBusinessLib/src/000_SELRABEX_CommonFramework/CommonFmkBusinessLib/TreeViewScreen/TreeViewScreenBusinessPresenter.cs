@@ -1,3 +1,4 @@
+using FilterSetting = ExtGUILibrary.Panels.TreeViewScreenPanelSettings.FilterSetting;
 namespace CommonFmkBusinessLib.TreeViewScreen
 {
     using System;
@@ -288,7 +289,7 @@ namespace CommonFmkBusinessLib.TreeViewScreen
 
                                         if ((linkedPropertyValue != null) && (this.kernel != null))
                                         {
-                                            Linker.ILinker linker = new Linker.Linker(this, this.kernel);
+                                            ILinker linker = new Linker(this, this.kernel);
                                             linker.RegisterLink(linkerId, linkedPropertyValue.PMId + "|" + linkedPropertyValue.Path);
                                             response.IsSuccessful = true;
                                         }

@@ -3,11 +3,9 @@ using System.Collections.Specialized;
 using System.Globalization;
 
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Tools;
 using ArchitectureLayer.Services;
 
 using ParametersManager.Services;
-using ParametersManager.StringId;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Model;

@@ -1,5 +1,4 @@
 using ArchitectureLayer.Services;
-using UIMessagesLibrary.UIContext;
 
 namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model
 {

@@ -2,7 +2,6 @@ using System;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.UIPresenter;
 using KernelInterfaces.Techno;
-using KernelInterfaces.UI;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace HMIDeviceLibrary.SketchView

@@ -7,13 +7,10 @@ namespace HMIDeviceLibrary.DeviceView
 
     using KernelInterfaces.Techno;
 
-    using Linker.TopologyCreation;
 
-    using ParametersManagerLib.ParamMgtEnum;
 
     using UIMessagesLibrary.UISpecificMessages;
 
-    using UIMessagesUtilities;
     using GUILibraryInterfaces.BaseClassContainer;
 
     /// <summary>

@@ -4,13 +4,9 @@ namespace HMIDeviceLibrary.IdentifyPanel
     using System.Linq;
     using System.Windows.Forms;
     using GUILibraryInterfaces.DialogBox;
-    using Linker.TopologyCreation;
     using UIMessagesLibrary.UISpecificMessages;
     using KernelInterfaces.Techno;
-    using UIMessagesUtilities;
     using GUILibrary.Controls.Syncfusion;
-    using GUILibrary.Controls.Tabs;
-    using GUILibrary.Controls.TableLayout;
     using GUILibrary.Controls.WindowsForms;
     using GUILibraryInterfaces.UIPresenter;
     using HMIDeviceLibrary.Properties;

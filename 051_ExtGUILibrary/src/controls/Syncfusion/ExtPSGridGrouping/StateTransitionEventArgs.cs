@@ -1,5 +1,6 @@
 using System;
 using ParametersManager.Valorizations.Attributes;
+using CellStates = GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel.eCellStates;
 
 namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
 {

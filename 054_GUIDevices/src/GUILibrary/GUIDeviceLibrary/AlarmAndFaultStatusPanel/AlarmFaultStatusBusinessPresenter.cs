@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 using KernelInterfaces.Techno;
 
-using GUILibraryInterfaces.UIManager;
 using GUILibraryInterfaces.UIPresenter;
-using GUILibraryInterfaces.UIInitializer;
 
 using UIMessagesLibrary.UISpecificMessages;
 
@@ -13,10 +11,8 @@ using SystemDevice;
 using SystemDevice.StatesValidator;
 
 using Syncfusion.Windows.Forms.Grid.Grouping;
-using KernelInterfaces.Renderer;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using KernelInterfaces.Log;
 
 namespace GUIDeviceLibrary.AlarmAndFaultStatusPanel
 {

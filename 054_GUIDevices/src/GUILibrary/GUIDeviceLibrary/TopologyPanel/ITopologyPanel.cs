@@ -21,6 +21,8 @@ namespace GUIDeviceLibrary.TopologyPanel
         /// <remarks>@pre sender is not null.</remarks>
         void ApplyTopology(object sender);
 
+        void SetOKButtonState(bool state);
+
         #endregion Properties
 
         #region Event handlers

@@ -3,16 +3,10 @@ using System.Collections.Generic;
 using TechnologicalKernel.Communication;
 using KernelInterfaces.Architecture;
 using System.Xml;
-using TechnologicalKernel.Enums;
-using TechnologicalKernel.Exceptions;
-using TechnologicalKernel.FilesManager;
-using UIMessages;
 using ArchitectureLayer;
 using System.Windows.Forms;
 using TechnologicalKernel.Shared;
 using Jigfdt;
-using TechnologicalKernel.Language;
-using Jigfdt.Enums;
 using ErrorStack=IDTMUIMessaging.ErrorStack;
 using MessengerStack=IDTMUIMessaging.MessengerStack;
 using WarningStack = IDTMUIMessaging.WarningStack;
@@ -21,6 +15,8 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace TechnologicalKernel.Communication.Protocols
 {
+    using CommonTools = TechnologicalKernel.Shared.CommonTools;
+
     class ModbusTCPProtocol : Protocol
     {
         #region Constant values

@@ -9,12 +9,9 @@ using System.Threading;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using CommonTools;
-using Tools.FDT;
 
 using Jigfdt.Fdt100;
 using TechnologicalKernel.DtmCore;
-using Zallanex.DataDictionnary.TechnologicalKernel.Shared;
-using Zallanex.DataDictionnary.TechnologicalKernel.Shared.FDT;
 using KernelInterfaces.Techno;
 using KernelInterfaces.Architecture;
 using JaldeMex.Cet.FrameDtm;
@@ -192,7 +189,8 @@ namespace TechnologicalKernel.Functions
 
 		private string ResolveNameToLoad()
 		{
-			Assembly assembly_HMIManager = Assembly.LoadFrom(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\HMIManager.dll");
+			// HMIManager (056) is built into the same assembly as the Technological kernel.
+			Assembly assembly_HMIManager = Assembly.GetExecutingAssembly();
 			return assembly_HMIManager.FullName;
 		}
 
@@ -508,6 +506,20 @@ namespace TechnologicalKernel.Functions
 		#region Thread management
 
 		private delegate bool ReleasingDelegate();
+
+		/// <summary>
+		/// Asks the embedded screen to release itself.
+		/// </summary>
+		/// <returns>true if the screen is released, false if it refuses.</returns>
+		private bool ReleaseScreen()
+		{
+			bool ret = true;
+			if (this.embeddedScreen != null)
+			{
+				ret = ((IScreen)this.embeddedScreen).Releasing();
+			}
+			return ret;
+		}
 
 		#endregion
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using ParametersManager.Valorizations.Parameters;
-using ArchitectureLayer.Tools;
 using GUILibraryInterfaces.DataObjects.Common;
 using ParametersManager.Valorizations.Attributes;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Globalization;
 using GUILibraryInterfaces.DataObjects.Common;
 using ParametersManager.Valorizations.Parameters;
-using ArchitectureLayer.Tools;
 using ParametersManager.Valorizations.Attributes;
 
 namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style

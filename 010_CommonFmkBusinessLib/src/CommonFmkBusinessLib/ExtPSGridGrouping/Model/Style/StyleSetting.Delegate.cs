@@ -1,6 +1,5 @@
 using System;
 using ArchitectureLayer.Services;
-using UIMessagesLibrary.UIContext;
 
 namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style
 {

@@ -8,12 +8,8 @@ using System.IO;
 using System.Xml;
 
 
-using Kernel = KernelInterfaces.Techno.Kernel;
 
-using KernelInterfaces.System;
-using KernelInterfaces.Exceptions;
 using KernelInterfaces.Techno;
-using KernelInterfaces.Alarms;
 
 using GUILibraryInterfaces.UIPresenter;
 using GUILibraryInterfaces.DataObjects;
@@ -30,9 +26,7 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
-using ParametersManager.Setup;
 
-using KernelInterfaces.Hmi;
 
 using CommonFmkBusinessLib.ExtPSGridGrouping.Model;
 using CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style;
@@ -915,6 +909,14 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
                 }
             }
 
+        }
+
+        /// <summary>
+        /// Gives the cells the kernel's service executor, to reach the parameters manager services.
+        /// </summary>
+        private CommonFmkBusinessLib.ExtPSGridGrouping.Model.ServicesManagerExecuteInternalService GetServicesManagerExecuteInternalService()
+        {
+            return kernel.ServicesManager.ExecuteInternalService;
         }
 
         private void PopulateStyleDefinationSettingInfo()

@@ -12,6 +12,7 @@ using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Parameters;
 using GUILibraryInterfaces.DataObjects.Common;
 using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
+using StyleDefinitionSetting = CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style.StyleDefinitionSetting;
 
 namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model
 {

@@ -8,11 +8,10 @@ namespace CommonFmkHmiLib.FlatGridPanel
   using System.IO;
   using System.Threading;
   using System.Windows.Forms;
-  using DD.FM;
-  using DD.FM.Architecture;
+  using RENLAVO.FM;
+  using RENLAVO.FM.Architecture;
   using GUILibraryInterfaces.Common.PropertyModel;
   using GUILibraryInterfaces.DataObjects.FlatGridModel;
-  using GUILibraryInterfaces.DataObjects.GridModel;
   using GUILibraryInterfaces.FunctionalPanel;
   using GUILibraryInterfaces.UIPresenter;
   using Button = System.Windows.Forms.Button;
@@ -951,6 +950,13 @@ namespace CommonFmkHmiLib.FlatGridPanel
     /// The e.
     /// </param>
     public delegate void CellContentClickedDelegate(object sender, DataGridViewCellEventArgs e);
+
+    /// <summary>
+    /// Event delegate for a row selection.
+    /// </summary>
+    /// <param name="sender">Event sender.</param>
+    /// <param name="e">Event arguments.</param>
+    public delegate void RowSelected(object sender, RowSelectedEventArgs e);
 
     /// <summary>
     /// Event delegate for Enter Key press.

@@ -6,6 +6,9 @@ using System.ComponentModel;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 using ExtGUILibrary.Common;
+using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
+using StyleDefinitionSetting = CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style.StyleDefinitionSetting;
+using eStyleType = GUILibraryInterfaces.DataObjects.Common.eStyleType;
 
 namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 {
@@ -31,7 +34,8 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 			/// <summary>Maybe used to have 1 column per column</summary>
 			Bitmap_OR_Text,
 			/// <summary>Use this type when the value display type is a check box.</summary>
-			CheckBox
+			CheckBox,
+			Normal, DataConverter
 		};
 		#region constants defining a default value
 		private const int _DEFAULT_WIDTH = -1;
@@ -56,7 +60,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 		private string m_strStyleElementName = string.Empty;
 		private int m_iDefaultWidth = _DEFAULT_WIDTH;
 		private bool m_bFixedWidth;
-		private ExtGUILibrary.Common.eElementType m_eStyleElementType;
+		private eElementType m_eStyleElementType;
 		private String m_strReadOnlyPropertyName = string.Empty;
 		private String m_strReadOnlyAttributeName = string.Empty;
 		private eElementType m_eHideRowElementType;
@@ -83,13 +87,13 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 
             foreach (StyleApplicationSetting styleAppSetting in styleAppSettingDict.Values)
 			{
-                if (styleAppSetting.Type == StyleApplicationSetting.LinkedToType.Column && styleAppSetting.ColumnId == m_strId)
+                if (styleAppSetting.Type == StyleApplicationSetting.eStyleApplicationType.CellStyleApplication && styleAppSetting.ColumnId == m_strId)
 				{
                     if (m_ElementValueStyleDict.ContainsKey(styleAppSetting.StyleElementValue))
                         m_ElementValueStyleDict.Remove(styleAppSetting.StyleElementValue);
                     m_ElementValueStyleDict.Add(styleAppSetting.StyleElementValue, styleAppSetting.Style);
 
-                    if (styleAppSetting.Style.Type == StyleDefinitionSetting.eStyleType.BmpStyle)
+                    if (styleAppSetting.Style.Type == eStyleType.BmpStyle)
 						m_bFixedWidth = true;
                     m_styleType = styleAppSetting.Style.Type;
 				}
@@ -316,8 +320,8 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
             //                                      there is no properties...
             if ((false == string.IsNullOrEmpty(m_strStyleElementName))
                 && (eColumnDisplayType.Bitmap_XOR_Text == m_eColumnDisplayType)
-                && (StyleDefinitionSetting.eStyleType.BmpStyle == m_styleType)
-                && (ExtGUILibrary.Common.eElementType.Attribute == m_eStyleElementType)
+                && (eStyleType.BmpStyle == m_styleType)
+                && (eElementType.Attribute == m_eStyleElementType)
                 && (m_strStyleElementName != m_strEditParamAttribName)
                 )
             {
@@ -415,7 +419,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
                 {
                     foreach (StyleDefinitionSetting styleSetting in m_ElementValueStyleDict.Values)
                     {
-                        if (styleSetting.Type == StyleDefinitionSetting.eStyleType.BmpStyle)
+                        if (styleSetting.Type == eStyleType.BmpStyle)
                         {
                             m_iDefaultWidth = Math.Max(m_iDefaultWidth, styleSetting.BitmapDisplayWidth);
                         }
@@ -628,7 +632,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 			get { return m_bFixedWidth; }
 		}
 		///<summary>Tells the style type used by this column.</summary>
-		public StyleDefinitionSetting.eStyleType StyleType
+		public eStyleType StyleType
 		{
 			get { return m_styleType; }
 		}
@@ -672,7 +676,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 				}
 			}
 		}
-		private StyleDefinitionSetting.eStyleType m_styleType;
+		private eStyleType m_styleType;
 		private ListSortDirection m_SortDirection;
 		private int m_SortOrder;
 		private IAttribute attribSortOrder;

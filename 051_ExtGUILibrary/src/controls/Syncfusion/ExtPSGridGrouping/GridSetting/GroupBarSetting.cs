@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
 using ExtGUILibrary.Common;
+using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
+using StyleDefinitionSetting = CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style.StyleDefinitionSetting;
 
 namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 {

@@ -12,6 +12,8 @@ using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
 using ExtGUILibrary.Common;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.Dictionaries;
+using StyleDefinitionSetting = CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style.StyleDefinitionSetting;
+using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
 
 namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 {

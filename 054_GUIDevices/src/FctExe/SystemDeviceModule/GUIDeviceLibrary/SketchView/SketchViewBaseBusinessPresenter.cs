@@ -1,7 +1,5 @@
 using System;
 using RENLAVO.SysDev.Architecture;
-using GUILibrary.HelperMessages;
-using GUILibrary.GUIViewsManager;
 using UIMessagesLibrary.UISpecificMessages;
 using GUILibraryInterfaces.UIPresenter;
 using GUILibrary;

@@ -1,18 +1,14 @@
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Kernel;
 using DependenciesEngine;
 
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 
 using RENLAVO.SysDev.Architecture;
 
-using FilesManager;
 
-using GUILibrary.GUIViewsManager;
 
 using GUILibraryInterfaces;
 using GUILibraryInterfaces.DataObjects;
-using GUILibraryInterfaces.HelperTools.GUIManagementMessages;
 using GUILibraryInterfaces.UIPresenter;
 
 using KernelInterfaces.Techno;
@@ -27,7 +23,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Drawing;
 

@@ -1,9 +1,7 @@
 using ArchitectureLayer.Architecture;
 using DependenciesEngine;
 
-using FilesManager;
 
-using GUILibrary.GUIViewsManager;
 
 using GUILibraryInterfaces.DataObjects;
 using GUILibraryInterfaces.UIPresenter;

@@ -7,7 +7,7 @@ using System.Globalization;
 using System.Resources;
 using System.Windows.Forms;
 using GUILibrary.Controls.WindowsForms;
-using Framework.GUIManager;
+using GUILibrary.Controls.Syncfusion;
 
 namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
 {

@@ -10,6 +10,8 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         /// To create a new topology 
         /// </summary>
         Creation,
+        Create = Creation,
+        CREATION = Creation,
         /// <summary>
         /// To modify an existing topology.
         /// You cannot edit all parameters.

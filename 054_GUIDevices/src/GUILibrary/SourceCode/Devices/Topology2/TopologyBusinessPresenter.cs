@@ -10,17 +10,12 @@ using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 
 using KernelInterfaces.Techno;
-using KernelInterfaces.Device;
-using KernelInterfaces.Kernel;
-using KernelInterfaces.ElementState;
-using KernelInterfaces.Multilanguage;
 
 
 using GUILibraryInterfaces.UIPresenter;
 
 using UIMessagesLibrary.UISpecificMessages;
 
-using UIMessagesLibrary.UIEventMessages;
 
 namespace GUIDeviceLibrary.TopologyPanel2
 {

@@ -1,6 +1,5 @@
 using System;
 
-using ParametersManager.ModelDef;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using ParametersManager.Valorizations.Model;
-using CommonFmkBusinessLib.Tools;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;

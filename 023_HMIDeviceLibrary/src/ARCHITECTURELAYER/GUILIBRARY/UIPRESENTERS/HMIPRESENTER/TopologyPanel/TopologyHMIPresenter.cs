@@ -2,7 +2,7 @@ using GUILibraryInterfaces.UIPresenter;
 using HMIDeviceLibrary;
 using UIMessagesLibrary.UISpecificMessages;
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.Common.TopologyModel;
+using GUIDeviceLibrary.TopologyPanel;
 using GUILibraryInterfaces;
 using HMIDeviceLibrary.TopologyPanel;
 using KernelInterfaces.Techno;

@@ -2,7 +2,6 @@ using UIMessagesLibrary.UISpecificMessages;
 using KernelInterfaces.Techno;
 using GUILibraryInterfaces.UIPresenter;
 using GUILibraryInterfaces.BaseClassContainer;
-using UIMessagesLibrary.CommonObjects;
 
 
 

@@ -2,7 +2,6 @@ using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using Syncfusion.Diagnostics;
-using Syncfusion.Resources;
 
 namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels
 {

@@ -1,4 +1,3 @@
-using ExtGUILibrary.Attributes;
 using System;
 using System.Windows.Forms;
 using System.Runtime.Serialization;

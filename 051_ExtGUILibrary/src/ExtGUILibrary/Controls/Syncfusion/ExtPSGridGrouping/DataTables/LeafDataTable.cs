@@ -5,7 +5,6 @@ using Syncfusion.Grouping;
 using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
 using Syncfusion.Windows.Forms.Grid.Grouping;
-using Syncfusion.Windows.Forms.TreeView;
 
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.Dictionaries;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;

@@ -1,7 +1,6 @@
 using System.Data;
 using Syncfusion.Grouping;
 using Syncfusion.Windows.Forms;
-using Syncfusion.Windows.Forms.TreeView;
 using Syncfusion.Windows.Forms.Grid.Grouping;
 
 namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.DataTables

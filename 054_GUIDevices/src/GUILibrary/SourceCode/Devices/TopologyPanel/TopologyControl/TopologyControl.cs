@@ -8,7 +8,6 @@ using GUILibrary.Controls.WindowsForms;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.LinkerWidgetToPM;
-using KernelInterfaces.Multilanguage;
 
 
 namespace GUIDeviceLibrary.TopologyPanel.TopologyControl

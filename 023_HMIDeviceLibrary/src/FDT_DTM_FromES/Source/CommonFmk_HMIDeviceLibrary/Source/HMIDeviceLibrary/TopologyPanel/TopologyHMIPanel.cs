@@ -6,6 +6,7 @@ using GUILibrary.Controls.Syncfusion;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.DialogBox;
 using GUILibraryInterfaces.UIPresenter;
+using GUIDeviceLibrary.TopologyPanel;
 
 namespace HMIDeviceLibrary.TopologyPanel
 {
@@ -33,7 +34,7 @@ namespace HMIDeviceLibrary.TopologyPanel
         protected const string WIZARD_BUTTON_PRESSED_EVENT = "ButtonPressed";
         protected const string WIZARD_BUTTON_OK = "OK";
         
-        protected TopologyControl.TopologyEditionMode currentTopologyMode = TopologyControl.TopologyEditionMode.Creation;
+        protected GUIDeviceLibrary.TopologyPanel.TopologyControl.TopologyEditionMode currentTopologyMode = GUIDeviceLibrary.TopologyPanel.TopologyControl.TopologyEditionMode.Creation;
         protected bool creationModeActivated;
         protected bool useWizards = false;
 
@@ -92,8 +93,8 @@ namespace HMIDeviceLibrary.TopologyPanel
             psButtonOK.Visible = !isPS3FDT || !creationModeActivated;
             
             this.EditionMode = creationModeActivated ?
-                    TopologyControl.TopologyEditionMode.Creation :
-                    TopologyControl.TopologyEditionMode.Modification;
+                    GUIDeviceLibrary.TopologyPanel.TopologyControl.TopologyEditionMode.Creation :
+                    GUIDeviceLibrary.TopologyPanel.TopologyControl.TopologyEditionMode.Modification;
             
         }
 
@@ -269,7 +270,7 @@ namespace HMIDeviceLibrary.TopologyPanel
         [Browsable(true),
         DesignerSerializationVisibility(DesignerSerializationVisibility.Visible),
         Category(TOPOLOGY_SETTINGS_CATEGORY_NAME)]
-        public TopologyControl.TopologyEditionMode EditionMode
+        public GUIDeviceLibrary.TopologyPanel.TopologyControl.TopologyEditionMode EditionMode
         {
             get
             {
@@ -285,7 +286,7 @@ namespace HMIDeviceLibrary.TopologyPanel
 
         protected virtual void ApplyTopologyMode()
         {
-            if ((currentTopologyMode == TopologyControl.TopologyEditionMode.Modification) || (!isPS3FDT) || (!useWizards))
+            if ((currentTopologyMode == GUIDeviceLibrary.TopologyPanel.TopologyControl.TopologyEditionMode.Modification) || (!isPS3FDT) || (!useWizards))
             {
                 panelTopologyActions.Visible = true;
             }
@@ -294,7 +295,7 @@ namespace HMIDeviceLibrary.TopologyPanel
                 panelTopologyActions.Visible = false;
             }
 
-            if (!isPS3FDT && (currentTopologyMode == TopologyControl.TopologyEditionMode.Creation))
+            if (!isPS3FDT && (currentTopologyMode == GUIDeviceLibrary.TopologyPanel.TopologyControl.TopologyEditionMode.Creation))
             {
                 BorderStyle = BorderStyle.Fixed3D;
             }

@@ -5,17 +5,13 @@ using System.Globalization;
 using System.Xml;
 
 using Tools.Xml;
-using Tools.Checking;
-using Tools.Diagnostics;
 
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Architecture.DateRepository;
 using ArchitectureLayer.Services;
 
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
-using RENLAVO.SysDev.Services;
 
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
@@ -24,7 +20,6 @@ using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Xml;
 using ParametersManager.Tools;
 
 namespace DeviceDomain.MacroConfigurationsDefaultServices.Services

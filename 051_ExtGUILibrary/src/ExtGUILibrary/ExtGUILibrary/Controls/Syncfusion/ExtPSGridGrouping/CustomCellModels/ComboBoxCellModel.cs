@@ -1,4 +1,4 @@
-using ExtGUILibrary.Attributes;
+using ICellConversion = CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels.ICellConversion;
 using System;
 using System.Windows.Forms;
 using System.Runtime.Serialization;

@@ -1,4 +1,4 @@
-using ExtGUILibrary.Attributes;
+using ICellConversion = CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels.ICellConversion;
 using System;
 using System.Windows.Forms;
 using System.Runtime.Serialization;
@@ -39,7 +39,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
 
         protected override void OnInitialize( int rowIndex, int colIndex )
         {
-            NumericUpDown numericUpdown = base.Control as NumericUpDown;
+            TextBox numericUpdown = base.Control;
 
             base.OnInitialize( rowIndex, colIndex );
 
@@ -50,7 +50,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
             {
                 m_cell = base.Grid.Model[rowIndex, colIndex].Tag as ICellConversion;
             }
-            numericUpdown = base.Control as NumericUpDown;
+            numericUpdown = base.Control;
         }
 
         public override bool ProcessMouseWheel( MouseEventArgs e )

@@ -1,4 +1,4 @@
-using ExtGUILibrary.Attributes;
+using ICellConversion = CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels.ICellConversion;
 using ExtGUILibrary.Controls;
 using System;
 using System.Windows.Forms;

@@ -33,6 +33,7 @@ using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
 using Syncfusion.Windows.Forms.Grid.Grouping;
 using Syncfusion.Windows.Forms.Tools;
+using Element = Syncfusion.Grouping.Element;
 namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
 {
     /// <summary>

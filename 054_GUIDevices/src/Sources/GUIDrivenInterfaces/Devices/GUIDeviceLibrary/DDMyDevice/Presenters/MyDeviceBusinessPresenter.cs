@@ -6,7 +6,7 @@ namespace GUIDeviceLibrary.MyDevice
   using ArchitectureLayer.Services;
   using UIMessagesLibrary.UISpecificMessages;
   using GUILibraryInterfaces.UIPresenter;
-  using DD.FM.Architecture;
+  using RENLAVO.FM.Architecture;
   using RENLAVO.SysDev.Architecture;
 
   /// <summary>

@@ -24,6 +24,7 @@ using JaldeMex.Cet.FrameDtm;
 using TechnologicalKernel.Shared;
 using ZallanexPrivateControlInterface.Interop;
 using ArchitectureLayer.Messages;
+using ArchitectureLayer.Services;
 using TechnologicalKernel.Information;
 
 
@@ -223,6 +224,7 @@ namespace TechnologicalKernel.DtmCore
 			allowedDtmFunctions[ (int) DtmState.Running, (int) DtmFunctions.GetFunctions] = DtmState.Running;
 			allowedDtmFunctions[ (int) DtmState.Running, (int) DtmFunctions.PrivateDialogEnabled] = DtmState.Running;
 			allowedDtmFunctions[ (int) DtmState.Running, (int) DtmFunctions.ComSave] = DtmState.Running;
+			allowedDtmFunctions[ (int) DtmState.Running, (int) DtmFunctions.PrepareToRelease] = DtmState.Zombie;
 			
 			// Configured
 			allowedDtmFunctions[ (int) DtmState.Configured, (int) DtmFunctions.SetCommunication] = DtmState.Configured;
@@ -938,6 +940,79 @@ namespace TechnologicalKernel.DtmCore
 				res = this.coreManager.Config(userInfo);
 				ApplyNewStateFromDtmFunction(DtmFunctions.Config);
 			}
+			return (res);
+		}
+
+		/// <summary>
+		/// <para>The FDT hands the DTM its system tag and its container (FDT 1.2.0 frames).</para>
+		/// <para>Loads the Technological kernel configuration, creates the managers and starts the architecture layer.</para>
+		/// </summary>
+		/// <param name="systemTag">The systemTag representing this Dtm.</param>
+		/// <param name="container">The root container object.</param>
+		/// <returns>True if the DTM is ready; False otherwise.</returns>
+		public bool Environment(string systemTag, IFdtContainer container)
+		{
+			return this.Environment(systemTag, container, new FdtDtmVersion(1, 2, 0, 0));
+		}
+
+		/// <summary>
+		/// <para>The FDT hands the DTM its system tag, its container and its DTMEnvironmentSchema frame information (FDT 1.2.1 frames).</para>
+		/// </summary>
+		/// <param name="systemTag">The systemTag representing this Dtm.</param>
+		/// <param name="container">The root container object.</param>
+		/// <param name="frameInfo">The frame information (DTMEnvironmentSchema).</param>
+		/// <returns>True if the DTM is ready; False otherwise.</returns>
+		public bool Environment2(string systemTag, IFdtContainer container, string frameInfo)
+		{
+			return this.Environment(systemTag, container, GetFdtVersionFromDTMEnvironmentSchema(frameInfo));
+		}
+
+		private bool Environment(string systemTag, IFdtContainer container, FdtDtmVersion fdtVersion)
+		{
+			// An existing instance (Load) starts its offline operation here; a new one (InitNew) becomes enabled.
+			DtmFunctions transition = (this.currentState == DtmState.ExistingCreated) ? DtmFunctions.StartOfflineOperation : DtmFunctions.Environment;
+			bool res = CanLaunchFunction(transition);
+
+			if (res)
+			{
+				this.systemTag = systemTag;
+				this.fdtContainer = container;
+				this.dtmEvents = container as IDtmEvents;
+				this.dtmEvents2 = container as IDtmEvents2;
+
+				this.LoadConfigFile();
+				this.InstanciateManagers(systemTag, container, fdtVersion);
+
+				this.archiLayer = this.LoadAKByReflection();
+				this.archiLayer.SetSystemTag(systemTag);
+				res = this.archiLayer.Initialize(this, this.informationManager, GetAppId(), this.filesManager);
+
+				if (res)
+				{
+					this.archiLayer.ArchitectureUpdated += new ArchitectureUpdatedHandler(OnArchitectureUpdated);
+					this.servicesProvider = this.archiLayer.GetServiceProvider();
+					this.informationsProvider = this.archiLayer.GetInformationProvider();
+					this.uiMessenger = this.archiLayer.GetUIMessengerProvider();
+					if (this.uiMessenger != null)
+					{
+						this.uiMessenger.DtmSpecificEventOccured += this.OnEventMessagesOccured;
+					}
+
+					MessageExecutor messageExecutor = new MessageExecutor();
+					messageExecutor.Start();
+					this.akMessager = messageExecutor;
+
+					foreach (FdtDtmInterfaceManager curManager in this.managers)
+					{
+						curManager.SetIntServicesProvider(this.servicesProvider);
+						curManager.SetAKMessnger(this.akMessager);
+					}
+					this.informationManager.SetInformationsProvider(this.informationsProvider);
+
+					ApplyNewStateFromDtmFunction(transition);
+				}
+			}
+
 			return (res);
 		}
 
@@ -2015,6 +2090,45 @@ namespace TechnologicalKernel.DtmCore
             return (res);
         }
 
+		/// <summary>
+		/// The communication responses reaching the DTM itself are handed to the protocol in use.
+		/// </summary>
+		public void OnAbort(string communicationReference)
+		{
+			IFdtCommunicationEvents protocol = this.communicationManager.CurrentProtocol;
+			if (protocol != null)
+			{
+				protocol.OnAbort(communicationReference);
+			}
+		}
+
+		public void OnConnectResponse(string invokeId, string response)
+		{
+			IFdtCommunicationEvents protocol = this.communicationManager.CurrentProtocol;
+			if (protocol != null)
+			{
+				protocol.OnConnectResponse(invokeId, response);
+			}
+		}
+
+		public void OnDisconnectResponse(string invokeId, string response)
+		{
+			IFdtCommunicationEvents protocol = this.communicationManager.CurrentProtocol;
+			if (protocol != null)
+			{
+				protocol.OnDisconnectResponse(invokeId, response);
+			}
+		}
+
+		public void OnTransactionResponse(string invokeId, string response)
+		{
+			IFdtCommunicationEvents protocol = this.communicationManager.CurrentProtocol;
+			if (protocol != null)
+			{
+				protocol.OnTransactionResponse(invokeId, response);
+			}
+		}
+
 		#endregion FDT Callbacks
 
 		#region FDT Dtm Interface
@@ -2440,7 +2554,7 @@ namespace TechnologicalKernel.DtmCore
 			}
 			for(ushort i=0; i<messages.Length; i++)
 			{
-				IUiMessage deserializedObject = comRequests[i].Deserialize();
+				IUiMessage deserializedObject = (IUiMessage)comRequests[i].Deserialize();
 				UiRequestMessage message = (UiRequestMessage)deserializedObject;
 				messages[i] = message;
 			}

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace GUILibrary.Controls.WindowsForms
+{
+    /// <summary>
+    /// Parameter Studio group box.
+    /// </summary>
+    public class PSGroupBox : GroupBox
+    {
+    }
+}
