@@ -7,6 +7,7 @@ using System.Xml;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
+using GUILibraryInterfaces.DialogBox;
 using GUIManager.Architecture;
 
 namespace RENLAVO.FM.Architecture
@@ -190,6 +191,28 @@ namespace RENLAVO.FM.Architecture
             if (enable && this.functionsListChanged)
             {
                 this.FunctionsListChanged();
+            }
+        }
+
+        /// <summary>
+        /// Shows the open or save file dialog the settings name; answers { FILEDLG_OK, the settings with the chosen
+        /// file and the 0-based index of the chosen filter } or { Cancel }.
+        /// </summary>
+        public object[] DisplayFileDialogBox(FileDialogSettings settings)
+        {
+            using (FileDialog dialog = settings.DialogType == "SaveFileDialog" ? (FileDialog)new SaveFileDialog() : new OpenFileDialog { Multiselect = settings.Multiselect })
+            {
+                dialog.InitialDirectory = settings.Folder;
+                dialog.FileName = settings.FileName;
+                dialog.Filter = settings.Filter;
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return new object[] { DialogBoxResult.Cancel };
+                }
+
+                settings.SelectedFile = dialog.FileName;
+                settings.FilterIndex = dialog.FilterIndex - 1;
+                return new object[] { DialogBoxResult.FILEDLG_OK, settings };
             }
         }
 

@@ -1,5 +1,6 @@
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
+using GUILibraryInterfaces.DialogBox;
 
 namespace RENLAVO.FM.Architecture
 {
@@ -43,6 +44,16 @@ namespace RENLAVO.FM.Architecture
         public bool ExecuteFunctionId(string functionId, IAsynchronousServiceLauncher launcher)
         {
             return this.functionsManager.ExecuteFunctionId(functionId, launcher);
+        }
+
+        public void EnableNotifications(bool enable)
+        {
+            this.functionsManager.EnableNotifications(enable);
+        }
+
+        public object[] DisplayFileDialogBox(FileDialogSettings settings)
+        {
+            return this.functionsManager.DisplayFileDialogBox(settings);
         }
     }
 }

@@ -1,5 +1,6 @@
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
+using GUILibraryInterfaces.DialogBox;
 
 namespace RENLAVO.FM.Architecture
 {
@@ -19,5 +20,9 @@ namespace RENLAVO.FM.Architecture
         object GetFunctionState(string functionGroupId, string functionId, string stateId);
 
         bool ExecuteFunctionId(string functionId, IAsynchronousServiceLauncher launcher);
+
+        void EnableNotifications(bool enable);
+
+        object[] DisplayFileDialogBox(FileDialogSettings settings);
     }
 }
