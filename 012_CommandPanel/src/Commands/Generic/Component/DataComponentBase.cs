@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using DeviceView.CommandPanel.Commands.Generic.DataManagement;
 
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;

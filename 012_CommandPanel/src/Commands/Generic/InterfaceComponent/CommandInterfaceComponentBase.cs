@@ -5,7 +5,6 @@ using System.Xml;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 
-using ParametersManager.FunctionsResult;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 

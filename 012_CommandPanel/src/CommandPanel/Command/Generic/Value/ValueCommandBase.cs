@@ -5,9 +5,8 @@ using ArchitectureLayer.Architecture;
 
 using ParametersManager.Valorizations.Attributes;
 
-using FMK;
 
-using Tools.Xml.CustomNodeReader;
+using static Tools.Xml.CustomNodeReader;
 
 using DeviceView.CommandPanel.Commands.Generic.InterfaceComponent;
 

@@ -11,7 +11,6 @@ using Tools.Xml;
 using ArchitectureLayer.Architecture;
 
 using GUILibraryInterfaces.BaseClassContainer;
-using GUILibraryInterfaces.MenuContainer;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.FunctionalPanel;
 
@@ -22,7 +21,7 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 
-using FunctionsManager;
+using KernelInterfaces.Architecture;
 
 namespace DeviceView.CommandPanel.Panels.Generic
 {

@@ -4,7 +4,8 @@ using ArchitectureLayer.Architecture;
 using DeviceView.CommandPanel.Panels.Generic;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using Tools.Xml.CustomNodeReader;
+using Tools.Xml;
+using static Tools.Xml.CustomNodeReader;
 using System.Xml;
 
 namespace DeviceView.CommandPanel.Commands.Generic.Component

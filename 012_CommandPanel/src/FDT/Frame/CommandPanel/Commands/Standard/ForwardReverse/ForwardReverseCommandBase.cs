@@ -7,7 +7,6 @@ namespace DeviceView.CommandPanel.Commands.Standard.ForwardReverse
 	using DeviceView.CommandPanel.Commands.Generic.Switch;
 	using DeviceView.CommandPanel.Commands.Generic.Commutator.GraphicalInterface;
 	using ArchitectureLayer.Architecture;
-	using ArchitectureLayer.Architecture.Interfaces;
 	using Drawing = System.Drawing;
     
 	#region ForwardReverseCommandBase

@@ -7,7 +7,6 @@ namespace DeviceView.CommandPanel.Commands.Standard.Reset
 	using DeviceView.CommandPanel.Commands.Generic.Trigger.GraphicalInterface;
 	using DeviceView.CommandPanel.Properties;
 	using ArchitectureLayer.Architecture;
-	using ArchitectureLayer.Architecture.Interfaces;
 	using Drawing = System.Drawing;
 
 	#region ResetCommandBase

@@ -6,9 +6,8 @@ namespace DeviceView.CommandPanel.Commands.Standard.RunStop
 	using DeviceView.CommandPanel.Commands.Generic;
 	using DeviceView.CommandPanel.Commands.Generic.Switch;
 	using DeviceView.CommandPanel.Commands.Generic.Switch.GraphicalInterface;
-	using DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel.ActivateCommandPanelCommandBase;
+	using static DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel.ActivateCommandPanelCommandBase;
 	using ArchitectureLayer.Architecture;
-	using ArchitectureLayer.Architecture.Interfaces;
 	using ArchitectureLayer.Services;
 	using DeviceView.CommandPanel.Properties;
 	using Drawing = System.Drawing;

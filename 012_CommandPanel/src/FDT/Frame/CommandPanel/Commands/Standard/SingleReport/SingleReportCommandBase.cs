@@ -1,9 +1,8 @@
 namespace DeviceView.CommandPanel.Commands.Standard.SingleReport
 {
 	using Tools;
+	using DeviceView.CommandPanel.Commands.Generic;
 	using ArchitectureLayer.Architecture;
-	using ArchitectureLayer.Architecture.FormulaIdentifier;
-	using ArchitectureLayer.Architecture.Interfaces;
 	using ArchitectureLayer.Services;
 	using DeviceView.CommandPanel.Commands.Generic.InterfaceComponent;
 	using DeviceView.CommandPanel.Commands.Generic.TextDisplay;

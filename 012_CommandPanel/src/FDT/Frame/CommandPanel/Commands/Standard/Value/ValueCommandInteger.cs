@@ -6,9 +6,8 @@ namespace DeviceView.CommandPanel.Commands.Standard.Value
 	using DeviceView.CommandPanel.Commands.Generic.InterfaceComponent;
 	using DeviceView.CommandPanel.Commands.Generic.Value;
 	using DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface;
+	using DeviceView.CommandPanel.Commands.Generic;
 	using ArchitectureLayer.Architecture;
-	using ArchitectureLayer.Architecture.FormulaIdentifier;
-	using ArchitectureLayer.Architecture.Interfaces;
 	using ArchitectureLayer.Services;
     using Tools;
 
