@@ -19,12 +19,15 @@ namespace DriveDtm.Tests.GUIManager
     /// <summary>
     /// The GUI module of a kernel installed for a test application (as PmTestKernel does for one brick): the GUI manager
     /// and the wizard manager (053 and 020, with the ports and links the product's module configuration gives them), a
-    /// parameters manager, a dependencies engine standing in for 037's (which does not build yet) and the Host test brick.
+    /// parameters manager, a dependencies engine standing in for 037's (which does not build yet) and the Host test brick;
+    /// on request also the system device module's extra-data parameters manager (the id the grid presenters look up).
     /// </summary>
     public sealed class GuiTestKernel : IDisposable
     {
         private const string ApplicationsKey = @"SOFTWARE\Zallanex Electric\";
         private const string Module = "GUIModule";
+        private const string ExtraDataModule = "SystemDeviceModule";
+        public const string ExtraDataPmBrickId = "SystemDeviceModule.CD.ExtraData.ParameterModel";
         private const string ArchitectureSchema =
             "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='{0}'><xs:complexType><xs:sequence>" +
             "<xs:any processContents='lax' minOccurs='0' maxOccurs='unbounded'/></xs:sequence><xs:anyAttribute processContents='lax'/>" +
@@ -57,7 +60,7 @@ namespace DriveDtm.Tests.GUIManager
         public static readonly string ShippedData = Path.GetFullPath(Path.Combine(
             Path.GetDirectoryName(typeof(GuiTestKernel).Assembly.Location), "../../../../053_GUIManager/data"));
 
-        public GuiTestKernel()
+        public GuiTestKernel(bool withExtraDataPm = false)
         {
             string testBin = Path.GetDirectoryName(typeof(GuiTestKernel).Assembly.Location);
             BinFolder = Path.Combine(testBin, appId);
@@ -69,16 +72,15 @@ namespace DriveDtm.Tests.GUIManager
             }
             Write("kernel.config",
                 "<StaticTopology name='TestDomain' savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'>" +
-                "<Modules><Module id='" + Module + "' module.config='" + Module + "/module.config'/></Modules></StaticTopology>");
+                "<Modules><Module id='" + Module + "' module.config='" + Module + "/module.config'/>" +
+                (withExtraDataPm ? "<Module id='" + ExtraDataModule + "' module.config='" + ExtraDataModule + "/module.config'/>" : "") + "</Modules></StaticTopology>");
             StringBuilder context = new StringBuilder("<Context name='TestDomain'><ModuleContext moduleId='" + Module + "'>");
             StringBuilder module = new StringBuilder("<ModuleDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'><Bricks>");
             foreach (KeyValuePair<string, Type> brick in Bricks)
             {
                 context.Append("<BrickContext brickId='" + brick.Key + "'><" + brick.Value.Name + "/></BrickContext>");
                 module.Append("<Brick id='" + brick.Key + "' brick.config='" + brick.Value.Name + ".config'/>");
-                Write(Module + "/" + brick.Value.Name + ".config",
-                    "<BrickDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'>" +
-                    "<LoadedFrom type='" + brick.Value.FullName + "' assemblyPath='../" + Path.GetFileName(brick.Value.Assembly.Location) + "'/></BrickDefinition>");
+                Write(Module + "/" + brick.Value.Name + ".config", BrickConfig(brick.Value));
             }
             module.Append("</Bricks><Links>");
             foreach (string link in Links)
@@ -88,7 +90,16 @@ namespace DriveDtm.Tests.GUIManager
                     "<InternalConsumedPort ownerId='" + Owner(ends[1]) + "' functionalPortId='" + Port(ends[1]) + "'/></Link>");
             }
             Write(Module + "/module.config", module.Append("</Links></ModuleDefinition>").ToString());
-            Write("kernel.context", context.Append("</ModuleContext></Context>").ToString());
+            context.Append("</ModuleContext>");
+            if (withExtraDataPm)
+            {
+                Directory.CreateDirectory(Path.Combine(BinFolder, ExtraDataModule));
+                context.Append("<ModuleContext moduleId='" + ExtraDataModule + "'><BrickContext brickId='" + ExtraDataPmBrickId + "'><ParametersManager/></BrickContext></ModuleContext>");
+                Write(ExtraDataModule + "/module.config", "<ModuleDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'><Bricks>" +
+                    "<Brick id='" + ExtraDataPmBrickId + "' brick.config='pm.config'/></Bricks></ModuleDefinition>");
+                Write(ExtraDataModule + "/pm.config", BrickConfig(typeof(ParametersManagerBrick)));
+            }
+            Write("kernel.context", context.Append("</Context>").ToString());
 
             Directory.CreateDirectory(Path.Combine(BinFolder, "data/Schemas/CommonFmk/ArchitectureLayer"));
             Write("data/Schemas/CommonFmk/ArchitectureLayer/modules.config.xsd", string.Format(ArchitectureSchema, "BrickDefinition"));
@@ -98,6 +109,12 @@ namespace DriveDtm.Tests.GUIManager
 
             Kernel = new Kernel();
             Assert.True(Kernel.Initialize(TechnoLayer, TechnoLayer, appId, new FilesManager(appId)), string.Join(Environment.NewLine, TechnoLayer.Messages));
+        }
+
+        private static string BrickConfig(Type brickType)
+        {
+            return "<BrickDefinition savedFormatVersion='1.0.0.0' savedElementVersion='1.0.0.0'>" +
+                "<LoadedFrom type='" + brickType.FullName + "' assemblyPath='../" + Path.GetFileName(brickType.Assembly.Location) + "'/></BrickDefinition>";
         }
 
         private static string Owner(string end)
@@ -132,6 +149,12 @@ namespace DriveDtm.Tests.GUIManager
         public IParametersManagerPort ParametersManager
         {
             get { return Brick<ParametersManagerBrick>("GUIModule.CD.ParameterModel").parameterManagerPort; }
+        }
+
+        /// <summary>The extra-data parameters manager (when the kernel was made with it)</summary>
+        public IParametersManagerPort ExtraDataParametersManager
+        {
+            get { return ((ParametersManagerBrick)((IKernel)Kernel).ElementsProvider.GetElement("TestDomain#" + ExtraDataModule + "#" + ExtraDataPmBrickId)).parameterManagerPort; }
         }
 
         private void Write(string relativePath, string content)
