@@ -21,10 +21,9 @@ namespace DriveDtm.Tests.ArchitectureLayer
         [Fact]
         public void TheKernelRunsFromTheShippedConfiguration()
         {
-            // The product database names the protocols chain, as the installer's .ps3db file does.
-            string ps3dbFile = Path.GetTempFileName();
-            File.WriteAllText(ps3dbFile, @"Components\Dtms\DriveDtm\Protocols\Chains=<Chains><Chain><Protocol id='6cd80f51-019d-4e60-aeac-b10144943b4b'/></Chain></Chains>");
-            new ProductDataBaseAccess().AddPropertiesFromFile(ps3dbFile);
+            // The product database names the protocols chain, as the DTM's installer adds it.
+            string testBin = Path.GetDirectoryName(typeof(ShippedConfigurationTests).Assembly.Location);
+            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
             RecordingTechnoLayer technoLayer = new RecordingTechnoLayer();
             IArchiLayer kernel = new Kernel();
             try
@@ -43,8 +42,6 @@ namespace DriveDtm.Tests.ArchitectureLayer
             finally
             {
                 kernel.PrepareToRelease();
-                new ProductDataBaseAccess().RemovePropertiesFromFile(ps3dbFile);
-                File.Delete(ps3dbFile);
             }
         }
     }

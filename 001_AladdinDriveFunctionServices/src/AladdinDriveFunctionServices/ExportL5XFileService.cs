@@ -1,6 +1,6 @@
 using ArchitectureLayer.Architecture;
-using DD.FM;
-using DD.FM.Architecture;
+using RENLAVO.FM;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;

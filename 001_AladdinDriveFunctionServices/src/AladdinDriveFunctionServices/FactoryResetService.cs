@@ -1,11 +1,12 @@
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using DD.FM;
-using DD.FM.Architecture;
+using RENLAVO.FM;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using DtmCommonShared.Common;
+using GUILibraryInterfaces.DialogBox;
 using ParametersManager.Valorizations.Attributes;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using AladdinDriveFunctionServices.Properties;
 using ArchitectureLayer.Architecture;
-using DD.FM;
-using DD.FM.Architecture;
+using RENLAVO.FM;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;

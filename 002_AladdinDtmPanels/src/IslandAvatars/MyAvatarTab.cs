@@ -9,7 +9,6 @@ using DtmCommonPanels.src.Dialogs;
 using DtmCommonShared.Common;
 using GUILibraryInterfaces.UIPresenter;
 using GUILibraryInterfaces.Common.PropertyModel;
-using KernelInterfaces.PubSubAgent;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Text.RegularExpressions;

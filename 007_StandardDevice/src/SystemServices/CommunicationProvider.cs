@@ -766,7 +766,7 @@ namespace AladdinSystemServices.Common
                 }
                 else if (valueDataType is StringType)
                 {
-                    byte[] convertedBytes = Utilities.HexStringToByteArray(hexString);
+                    byte[] convertedBytes = ByteConverterHelper.HexStringToByteArray(hexString);
                     result = System.Text.Encoding.ASCII.GetString(convertedBytes).Trim('\0');
                 }
             }
@@ -789,7 +789,7 @@ namespace AladdinSystemServices.Common
                     var maxNumberOfByteToWrite = maxDataSize / 8;
                     byte[] bytes = new byte[Math.Max(maxNumberOfByteToWrite, 0)];
                     Array.Copy(byteString, bytes, Math.Min(byteString.Length, bytes.Length));
-                    hexString = Utilities.ByteArrayToHexString(bytes);
+                    hexString = ByteConverterHelper.ByteArrayToHexString(bytes, 0, bytes.Length);
                 }
                 else
                 {

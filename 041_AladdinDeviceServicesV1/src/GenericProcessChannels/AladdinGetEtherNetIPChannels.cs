@@ -1,15 +1,10 @@
 using System;
-using System.Net;
 using ArchitectureLayer;
-using ArchitectureLayer.Architecture.DatabaseCacheProvider;
 using ArchitectureLayer.Architecture.ElementsProvider;
-using ArchitectureLayer.ArchitectureManagement;
-using ArchitectureLayer.Model;
 using ArchitectureLayer.Services;
 using DtmCommonShared;
+using DtmCommonShared.Common;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Architecture.DaliBusExpedition;
-using RENLAVO.SysDev.DeviceProvider;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;

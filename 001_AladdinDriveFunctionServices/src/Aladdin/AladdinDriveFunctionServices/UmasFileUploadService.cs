@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Shared;
-using DD.FM;
-using DD.FM.Architecture;
+using RENLAVO.FM;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using DtmCommonShared.Common;

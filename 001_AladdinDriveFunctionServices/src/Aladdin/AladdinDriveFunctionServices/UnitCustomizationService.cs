@@ -1,9 +1,8 @@
 using System;
 using ArchitectureLayer.Architecture;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
-using ArchitectureLayer.Shared;
 
 namespace AladdinDriveFunctionServices
 {

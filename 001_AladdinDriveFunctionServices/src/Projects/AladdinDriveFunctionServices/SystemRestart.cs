@@ -1,7 +1,7 @@
 using AladdinSystemServices.Common;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
 using DtmCommonShared.Commands;
@@ -20,7 +20,7 @@ namespace AladdinDriveFunctionServices
 
         private const string SYSTEM_RESTART_WARNING_DIALOG = "SystemRestartWarningDialog";
 
-        private readonly DD.FM.Architecture.FunctionsManagerBrick functionManager;
+        private readonly RENLAVO.FM.Architecture.FunctionsManagerBrick functionManager;
 
         private readonly DeviceBrick deviceBrick;
 
@@ -81,7 +81,7 @@ namespace AladdinDriveFunctionServices
             {
                 systemDeviceBrick.ExecuteAsynchronousDeviceService("Disconnect", this);       
                 functionManager.ExecuteFunctionId("Disconnect", this);
-                systemDeviceBrick.Kernel.ServicesManager.NotifyEvent("OnReadyToReleaseProtocol");               
+                systemDeviceBrick.Kernel.ServicesManager.NotifyEvent("OnReadyToReleaseProtocol", null);               
             }                
         }
 

@@ -1,13 +1,9 @@
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Bricks;
 using DtmCommonShared;
-using DtmCommonShared.ErrorCollectionAndDisplay.EnhancedConsole;
 using EthernetIpEdsManager.EdsModel;
 using EthernetIpEdsManager.EdsModel.Classes;
 using EthernetIpEdsManager.EdsModel.Classes.Sections;
 using EthernetIpEdsManager.EdsModel.Helpers;
-using Functions.Metier;
-using FunctionsManager;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;

@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Xml;
-using Zallanex.SIM.Application.ArchitectureLayer;
-using Zallanex.SIM.Application.ArchitectureLayer.Architecture;
-using Zallanex.SIM.Application.DtmCommonShared;
-using Zallanex.SIM.Application.DtmCommonShared.Common;
-using ParaValorization = Zallanex.SIM.Application.ParametersManager.Valorizations;
-using ParametersManager = Zallanex.SIM.Application.ParametersManager;
+using ArchitectureLayer;
+using ArchitectureLayer.Architecture;
+using DtmCommonShared;
+using DtmCommonShared.Common;
+using ParaValorization = ParametersManager.Valorizations;
 using System.ComponentModel;
-using Zallanex.SIM.Application.ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Attributes;
 
 namespace AladdinDriveFunctionServices.AML
 {

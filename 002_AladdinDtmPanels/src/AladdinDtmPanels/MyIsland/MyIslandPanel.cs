@@ -8,7 +8,6 @@ using DtmCommonShared;
 using DtmCommonShared.Common;
 using DtmCommonPanels.Common;
 using DtmCommonPanels.Utility;
-using UIMessages;
 
 namespace MelvoVex.MyIsland
 {

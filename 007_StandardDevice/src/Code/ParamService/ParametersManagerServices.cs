@@ -1,12 +1,11 @@
 using AladdinParametersManager;
-using DD.FM;
-using DD.FM.Architecture;
+using RENLAVO.FM;
+using RENLAVO.FM.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using DtmCommonShared;
 using DtmCommonShared.Common;
 using DtmParameterTemplate;
-using FilesManager;
 using GUILibraryInterfaces.DialogBox;
 using KernelInterfaces.Techno;
 using Newtonsoft.Json;

@@ -17,6 +17,9 @@ namespace ArchitectureLayer.Services
         DONE_LAUNCHED = Accepted,
         DONE_NOT_LAUNCHED = Rejected,
         ServiceAskolline,
+        Refused = Rejected,
+        Authorized = Accepted,
+        RefusedByAutodetection = 4,
     }
 
     public interface IServicesManager

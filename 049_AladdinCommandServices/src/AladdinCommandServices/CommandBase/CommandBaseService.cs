@@ -2,14 +2,12 @@ using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using DtmCommonShared;
 using DtmCommonShared.Diagnostics;
-using DtmCommonShared.License;
-using DtmCommonShared.Protocols;
 using System.Windows;
 using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using AladdinSystemServices.Common;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using DtmCommonShared.Common;
 
 namespace AladdinCommandServices.Commands

@@ -1,9 +1,6 @@
 using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Common;
-using ArchitectureLayer.Exceptions;
 using ArchitectureLayer.Services;
-using DtmCommonShared.Protocols;
 using System.Diagnostics;
 
 namespace AladdinCommandServices.Commands

@@ -1,7 +1,7 @@
 using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using DD.FM;
+using RENLAVO.FM;
 using DtmCommonShared;
 using System;
 using System.Collections;

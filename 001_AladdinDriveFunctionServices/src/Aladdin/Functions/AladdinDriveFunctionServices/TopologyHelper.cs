@@ -6,7 +6,6 @@ using AladdinSystemServices.Common;
 using RENLAVO.SysDev.Architecture;
 using DtmCommonShared;
 using DtmCommonShared.Common;
-using DtmCommonShared.ProductCatalog;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;

@@ -314,17 +314,17 @@ namespace AladdinDriveFunctionServices.EDS
                     }
 
                     // if one or more devices are found they are added here - avatarInfo holds all the data as boolean flags
-                    foreach (AvatarDevice device in avatarInfo.Devices)
+                    foreach (AvatarDevice avatarDevice in avatarInfo.Devices)
                     {
 
-                        IModel deviceBrickParameters = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(string.Format(PARAMETER_BRICK_PATH,device.SlotId))?.GetModel("DeviceParameters");
+                        IModel deviceBrickParameters = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(string.Format(PARAMETER_BRICK_PATH,avatarDevice.SlotId))?.GetModel("DeviceParameters");
 
                         string deviceSerialNumber = (deviceBrickParameters?.GetChild("CFG#INFORMATION|PRM#D498|ATB#Value") as IAttribute)?.AsString();
                         IGroup deviceInputOutputGroup = deviceBrickParameters?.GetGroup("InputOutput");
 
                         DeviceData deviceData = new DeviceData()
                         {
-                            Position = device.Position,
+                            Position = avatarDevice.Position,
                             DeviceTag = deviceSerialNumber
                         };
 

@@ -5,8 +5,8 @@ namespace AladdinDriveFunctionServices
     using System.IO;
     using AladdinSystemServices.Common;
     using ArchitectureLayer.Architecture;
-    using DD.FM;
-    using DD.FM.Architecture;
+    using RENLAVO.FM;
+    using RENLAVO.FM.Architecture;
     using RENLAVO.SysDev.Architecture;
     using RENLAVO.SysDev.Device;
     using DtmCommonShared;

@@ -1,6 +1,6 @@
 using System;
 using ArchitectureLayer.Services;
-using DD = DistributedDevice;
+using DD = RENLAVO;
 using ParametersManager.Valorizations.Attributes;
 using AladdinSystemServices.Common;
 using KernelInterfaces.Architecture;
@@ -130,6 +130,18 @@ namespace AladdinProtocolServices.Connect
             connectedAttr.ChangeFrom(this, (UInt32)ConnectedStatus.NotConnected);
             UpdateTestModeStatus();
             return new object[] { };
+        }
+
+        /// <summary>
+        /// Once disconnected the device is no longer in test mode: clear its test mode status.
+        /// </summary>
+        private void UpdateTestModeStatus()
+        {
+            IAttribute testModeAttr = currentDevice?.ParametersManager?.GetElement(TEST_MODE_PATH) as IAttribute;
+            if (testModeAttr != null && testModeAttr.AsBoolean())
+            {
+                testModeAttr.ChangeFrom(this, false);
+            }
         }
 
         #region "Private Variables"

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ArchitectureLayer.Services;
-using DD = DistributedDevice;
+using DD = RENLAVO;
 using ParametersManager.Valorizations.Attributes;
 using AladdinSystemServices.Common;
 using ArchitectureLayer.Architecture.ElementsProvider;

@@ -1,5 +1,5 @@
 using ArchitectureLayer.Services;
-using DD = DistributedDevice;
+using DD = RENLAVO;
 using ParametersManager.Valorizations.Attributes;
 using ArchitectureLayer.Architecture.ElementsProvider;
 using System;

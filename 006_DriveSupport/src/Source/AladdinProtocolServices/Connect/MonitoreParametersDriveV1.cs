@@ -1,5 +1,5 @@
 using ArchitectureLayer.Services;
-using DD = DistributedDevice;
+using DD = RENLAVO;
 
 namespace AladdinProtocolServices.Connect
 {

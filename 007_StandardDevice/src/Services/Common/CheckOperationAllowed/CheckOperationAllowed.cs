@@ -1,5 +1,4 @@
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Executables;
 using ArchitectureLayer.Architecture.ElementsProvider;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture.Attributes;

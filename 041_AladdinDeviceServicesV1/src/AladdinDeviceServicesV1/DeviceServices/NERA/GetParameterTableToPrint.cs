@@ -2,9 +2,7 @@ using System;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Device;
-using ParametersManager.Valorizations.Views;
 using ParametersManager.Valorizations.Attributes;
-using DtmCommonShared.Files;
 
 namespace AladdinDeviceServicesV1.Print
 {

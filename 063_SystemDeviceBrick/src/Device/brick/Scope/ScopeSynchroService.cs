@@ -10,7 +10,6 @@ using ParametersManager.Services;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Attributes.Validation;
 using ParametersManager.Architecture;
 
 using RENLAVO.SysDev.Architecture;

@@ -17,6 +17,7 @@ using ParametersManager.Valorizations.Parameters;
 using RENLAVO.FM.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.DeviceServices;
+using RENLAVO.SysDev.Scope.ScopeInterface;
 using ScopeGUI;
 using ScopeGUI.tools;
 
@@ -165,6 +166,8 @@ namespace RENLAVO.SysDev.Architecture
         {
             get { return this.devicePMTree; }
         }
+
+        public ScopeInterfaceAttributes ScopeInterface { get; set; }
 
         protected DataToPrintProvider MyDatasToPrintProvider
         {

@@ -4,6 +4,7 @@ using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using ParametersManager.Architecture;
 using RENLAVO.ProtMgr.Architecture;
+using RENLAVO.SysDev.Scope.ScopeInterface;
 using ScopeGUI.tools;
 
 namespace RENLAVO.SysDev.Architecture
@@ -33,6 +34,8 @@ namespace RENLAVO.SysDev.Architecture
         bool ScopeSupported { get; }
 
         ITreeElement DevicePMTree { get; }
+
+        ScopeInterfaceAttributes ScopeInterface { get; set; }
 
         IDeviceBrick GetRootDevice();
 

@@ -3,7 +3,6 @@ using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.System;
-using KernelInterfaces.Services;
 using System;
 using System.Collections.Generic;
 

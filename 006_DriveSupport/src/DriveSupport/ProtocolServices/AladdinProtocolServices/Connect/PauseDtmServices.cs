@@ -3,7 +3,6 @@ using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.System;
-using KernelInterfaces.Services;
 using System.Collections.Generic;
 
 namespace BelroRa.Connect

@@ -1,5 +1,4 @@
 using AladdinSystemServices.Common;
-using AladdinSystemServices.CommonValues.Enumerations;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Services;
@@ -8,22 +7,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using KernelInterfaces;
-using AladdinSystemServices.CommonValues.Others;
 using DtmCommonShared;
-using ProtocolsManager.Protocols.Communication;
-using ProtocolsManager.Protocols.Formats.Snmp.Requests;
-using ProtocolsManager.Protocols.Formats.Snmp.Listeners;
-using ProtocolsManager.Protocols.Formats.Snmp;
-using ProtocolsManager.Net.OsiLayersSettings;
-using ProtocolsManager.Net.EndPoints;
-using ProtocolsManager.Protocols.Formats.Common;
-using ProtocolsManager.Protocols.Communication.Requests;
-using ProtocolsManager.Protocols.Formats.Snmp.Requests.ConfigDownload;
 using System.Xml.Serialization;
-using ProtocolsManager.Services;
-using ProtocolsManager.Services.Time;
-using ProtocolsManager.Services.Time.Messages;
-using FunctionsManager.Functions;
 
 namespace AladdinProtocolServices.SummaryFileHash
 {

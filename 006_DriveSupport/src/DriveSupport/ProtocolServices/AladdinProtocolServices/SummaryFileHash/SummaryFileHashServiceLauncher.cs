@@ -1,7 +1,5 @@
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using KernelInterfaces.Services;
-using AladdinSystemServices.CommonValues.Others;
 
 namespace AladdinProtocolServices.SummaryFileHash
 {

@@ -6,19 +6,14 @@ using RENLAVO.ProtMgr.Architecture;
 using Newtonsoft.Json;
 using RENLAVO.ProtMgr;
 using AladdinSystemServices.Common;
-using AladdinSystemServices.Uploading;
 using DtmCommonShared;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using ParametersManager.Valorizations.Model;
 using AladdinDriveFunctionServices;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Enums;
 using ParametersManager.Valorizations.Files;
-using ParametersManager.Valorizations.Files.Base;
-using ParametersManager.Valorizations.TYPES;
 using ParametersManager.Services;
 using ParametersManager.Architecture;
-using AladdinProtocolServices.Common;
 using AladdinProtocolServices.Properties;
 
 namespace AladdinProtocolServices.Diagnostics

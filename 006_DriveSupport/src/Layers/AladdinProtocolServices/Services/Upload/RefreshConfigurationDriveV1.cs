@@ -7,7 +7,7 @@ using ArchitectureLayer.Services;
 using AladdinProtocolServices.Common;
 using AladdinProtocolServices.Properties;
 using AladdinSystemServices.Common;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using DtmCommonShared;
@@ -18,7 +18,6 @@ using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Model;
 using AladdinDriveFunctionServices;
-using DtmCommonShared.Attributes;
 using ParametersManager.Valorizations.Parameters;
 
 namespace AladdinProtocolServices.Upload
@@ -130,7 +129,7 @@ namespace AladdinProtocolServices.Upload
 
 			try
 			{
-				fileTransferInProgressAttribute?.ChangeFrom(this, true, forceChange: true);
+				fileTransferInProgressAttribute?.ChangeFrom(this, true, true);
 				refreshSuccessed = RefreshConfiguration();
 			}
 			catch (Exception ex)
@@ -143,8 +142,8 @@ namespace AladdinProtocolServices.Upload
 				{
 					avatarTopology.UpdateUnitIdMapping();
 				}
-				needCollectionUpdateAttribute?.ChangeFrom(this, true, forceChange: true);
-				fileTransferInProgressAttribute?.ChangeFrom(this, false, forceChange: true);
+				needCollectionUpdateAttribute?.ChangeFrom(this, true, true);
+				fileTransferInProgressAttribute?.ChangeFrom(this, false, true);
 			}
 
 			return new object[] { refreshSuccessed };
@@ -352,7 +351,7 @@ namespace AladdinProtocolServices.Upload
 					}
 				}
 				// Hide confirmation dialog box
-				systemDeviceBrick.ExtraDataParametersManager.GetAttribute(contextFileExistsAtbPath)?.ChangeFrom(this, false, forceChange: true);
+				systemDeviceBrick.ExtraDataParametersManager.GetAttribute(contextFileExistsAtbPath)?.ChangeFrom(this, false, true);
 				(systemDeviceBrick as SystemDeviceBrick)?.ApplyTopology(false);
 			}
 		}

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using AladdinParametersManager;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using DD.FM;
-using DD.FM.Architecture;
+using RENLAVO.FM;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.System;
 using DtmCommonShared;
 using ParametersManager.Valorizations.Attributes;
@@ -122,7 +122,7 @@ namespace AladdinSystemServices.Common
             {
                 if (this.aladdinParameterManagerPort == null && this.kernel != null && this.kernel.ElementsProvider.ContainsElement(this.kernel.DomainId + SystemDeviceAladdinConstants.FUNCTION_DRIVE_MODULE))
                 {
-                    this.aladdinParameterManagerPort = this.kernel.ElementsProvider.GetElement<ParametersManager.Architecture.ParametersManagerBrick>(SystemDeviceAladdinConstants.FUNCTION_DRIVE_MODULE).parameterManagerPort as IDtmCommonParametersManagerPort;
+                    this.aladdinParameterManagerPort = this.kernel.ElementsProvider.GetElement<ParametersManager.Architecture.ParametersManagerBrick>(this.kernel.DomainId + SystemDeviceAladdinConstants.FUNCTION_DRIVE_MODULE).parameterManagerPort as IDtmCommonParametersManagerPort;
                 }
 
                 return this.aladdinParameterManagerPort;

@@ -4,7 +4,6 @@ namespace AladdinProtocolServices.Diagnostics
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Diagnostics;
-	using ArchitectureLayer.Common;
 	using ArchitectureLayer.Services;
 	using RENLAVO.SysDev.Architecture;
 	using RENLAVO.ProtMgr.Architecture;
@@ -14,8 +13,6 @@ namespace AladdinProtocolServices.Diagnostics
 	using ParametersManager.Valorizations.Groups;
 	using ParametersManager.Valorizations.Model;
 	using ParametersManager.Valorizations.Parameters;
-	using ParametersManager.Valorizations.Values;
-	using KernelInterfaces.Interfaces;
 	using ParametersManager.Valorizations.Attributes;
 	using AladdinSystemServices.Common;
 	using DtmCommonShared;

@@ -1,0 +1,14 @@
+using ArchitectureLayer.Architecture.Attributes;
+using RENLAVO.SysDev.Architecture;
+
+namespace RENLAVO.SysDev.Scope
+{
+    [DefaultService(true)]
+    public class SystemStartAcquisition : SystemScopeService
+    {
+        public SystemStartAcquisition(IDeviceBrick serviceOwner)
+            : base("SystemStartAcquisition", "DeviceStartAcquisition", serviceOwner)
+        {
+        }
+    }
+}

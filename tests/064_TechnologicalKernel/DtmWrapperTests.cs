@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.IO;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using ProductDatabaseAccess;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace DriveDtm.Tests.TechnologicalKernel
+{
+    public class DtmWrapperTests
+    {
+        /// <summary>The frame's side as the DTM sees it: its container and its events.</summary>
+        private class Frame : IFdtContainer, IDtmEvents
+        {
+            public readonly List<string> Errors = new List<string>();
+            public bool SaveRequest(string systemTag) { return true; }
+            public bool LockDataSet(string systemTag) { return true; }
+            public bool UnlockDataSet(string systemTag) { return true; }
+            public void OnFunctionChanged(string systemTag) { }
+            public void OnParameterChanged(string systemTag, string parameter) { }
+            public void OnErrorMessage(string systemTag, string errorMessage) { Errors.Add(errorMessage); }
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public void OnInvokedFunctionFinished(string invokeId, bool success) { }
+            public void OnApplicationClosed(string invokeId) { }
+            public void OnUploadFinished(string invokeId, bool success) { }
+            public void OnDownloadFinished(string invokeId, bool success) { }
+        }
+
+        /// <summary>The frame's store of a saved DTM instance.</summary>
+        private class PropertyBag : UCOMIPropertyBag
+        {
+            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+            public void Read(string name, out object value, UCOMIErrorLog errorLog) { Values.TryGetValue(name, out value); }
+            public void Write(string name, ref object value) { Values[name] = value; }
+        }
+
+        private const string FunctionCall =
+            "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+            "<FDTFunctionCall fct:functionId=\"1\"/></FDT>";
+
+        private const string DeviceType =
+            "<FDT xmlns=\"x-schema:DTMDeviceTypesSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDeviceType>" +
+            "<fdt:VersionInformation name=\"Drive\" vendor=\"Zallanex Electric\" version=\"1.0\" date=\"2026-12-10\"/>" +
+            "</DtmDeviceType></FDT>";
+
+        static DtmWrapperTests()
+        {
+            // The DTM's entries in the product database, as its installer adds them.
+            string testBin = Path.GetDirectoryName(typeof(DtmWrapperTests).Assembly.Location);
+            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
+        }
+
+        private static ProductDtm StartedDtm()
+        {
+            ProductDtm dtm = new ProductDtm();
+            ((UCOMIPersistPropertyBag)dtm).InitNew();
+            Assert.True(dtm.Environment("DTM1", new Frame()));
+            Assert.True(dtm.InitNew(DeviceType));
+            return dtm;
+        }
+
+        [Fact]
+        public void FrameStartsTheDtmAndGetsItsFunctions()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            string functions = dtm.GetFunctions("");
+
+            Assert.NotEqual("<FDT/>", functions);
+            Assert.False(string.IsNullOrEmpty(functions));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void FunctionsAreRefusedBeforeTheDtmIsStarted()
+        {
+            ProductDtm dtm = new ProductDtm();
+            ((UCOMIPersistPropertyBag)dtm).InitNew();
+
+            Assert.False(dtm.InvokeFunctionRequest("1", FunctionCall));
+            Assert.Equal("<FDT/>", dtm.GetFunctions(""));
+            Assert.Equal(string.Empty, dtm.GetActiveXGuid(FunctionCall));
+        }
+
+        [Fact]
+        public void ASecondPrepareToReleaseIsRefused()
+        {
+            PropertyBag savedInstance = new PropertyBag();
+            savedInstance.Values["DtmConfiguration"] = string.Empty;
+            ProductDtm dtm = new ProductDtm();
+            ((UCOMIPersistPropertyBag)dtm).Load(savedInstance, null);
+            Assert.True(dtm.Environment("DTM1", new Frame()));
+
+            Assert.True(dtm.PrepareToRelease());
+            Assert.False(dtm.PrepareToRelease());
+        }
+    }
+}
