@@ -6,7 +6,6 @@ using UIMessagesLibrary.UISpecificMessages;
 using KernelInterfaces.Techno;
 using DtmCommonPresenter.Common;
 using DtmCommonShared;
-using DtmCommonShared.DataLink;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Architecture;

@@ -1,17 +1,12 @@
 #region Using directives
 
 using System.Collections.Generic;
-using UIManager.Helper;
-using CommonClasses;
 using UIMessagesLibrary.UISpecificMessages;
 using KernelInterfaces.Techno;
-using ModelInterfaces.Tools;
 using DtmCommonPresenter.Common;
 using DtmCommonShared;
-using DtmCommonShared.DataLink;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
-using GUIDeviceLibrary.GUIPanel;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Model;

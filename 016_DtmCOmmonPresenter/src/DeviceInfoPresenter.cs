@@ -1,17 +1,14 @@
 #region Using directives
 
-using CommonClasses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UIMessagesLibrary.UISpecificMessages;
-using ModelInterfaces.Tools;
 using DtmCommonPresenter.Common;
 using DtmCommonShared;
 using DtmCommonShared.Common;
 using DtmCommonPresenter.Properties;
-using DtmCommonShared.DataLink;
 using KernelInterfaces.Techno;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;

@@ -9,9 +9,7 @@ using DtmCommonShared;
 using GUILibraryInterfaces;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
-using ParametersManager.Managers;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Attributes.UnitAttributes;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Model;
 
@@ -19,9 +17,7 @@ using UIMessagesLibrary.UISpecificMessages;
 using Color = System.Drawing.Color;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using System.Windows.Media;
 using System.Net.NetworkInformation;
-using GUILibraryInterfaces.GUIManager;
 
 using System.Windows;
 
@@ -107,14 +103,14 @@ namespace DtmCommonPresenter
                         {
                             DisplayInformationMessageBox(Resources.Message_Title_ExportEventLog,
                                             new List<String> { String.Format(Resources.Message_ExportedEventLog, folder) },
-                                            DD.FM.MsgStyle.MsgOkButtons, DD.FM.MsgBt.MsgBt1);
+                                            RENLAVO.FM.MsgStyle.MsgOkButtons, RENLAVO.FM.MsgBt.MsgBt1);
                         }
                         else
                         {
 
                             DisplayInformationMessageBox(Resources.Message_Title_ExportEventLog,
                                             new List<String> { Resources.Message_FailedToExport },
-                                            DD.FM.MsgStyle.MsgOkButtons, DD.FM.MsgBt.MsgBt1);
+                                            RENLAVO.FM.MsgStyle.MsgOkButtons, RENLAVO.FM.MsgBt.MsgBt1);
                         }
                         result = new PerformActionRspExt(panelId)
                         {

@@ -1,30 +1,19 @@
-using DD.FM;
+using RENLAVO.FM;
 
-using Common.Logging;
 
 using DtmCommonPresenter.Common;
 using DtmCommonShared;
 using DtmCommonShared.Common;
-using DtmCommonShared.ExploreAndNavigate;
-using DtmUnity;
 
 using GUILibraryInterfaces;
-using GUILibraryInterfaces.Display;
-using GUILibraryInterfaces.GUIManager;
 
 using KernelInterfaces.Techno;
 
 using ParametersManager.Architecture;
-using ParametersManager.Managers;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Attributes.UnitAttributes;
-using ParametersManager.Valorizations.Commands;
 
-using PopupNoticeLibrary;
 
-using ProtocolsLibrary.MasterManager;
-using ProtocolsLibrary.Slave.Dav;
 
 using UIMessagesLibrary;
 using UIMessagesLibrary.UISpecificMessages;
@@ -36,7 +25,6 @@ using System.Collections.Generic;
 using System.Timers;
 
 using Color = System.Drawing.Color;
-using Color3ds = SharpDX.Color;
 
 namespace DtmCommonPresenter
 {

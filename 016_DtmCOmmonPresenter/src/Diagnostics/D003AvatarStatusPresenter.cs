@@ -1,4 +1,3 @@
-using DtmCommonPresenter.DeclareBase;
 using DtmCommonShared.Common;
 using DtmCommonShared.Diagnostics;
 using ParametersManager.Valorizations.Attributes;

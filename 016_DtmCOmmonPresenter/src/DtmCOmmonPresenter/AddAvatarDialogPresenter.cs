@@ -1,5 +1,5 @@
-using DD.FM;
-using DD.FM.Architecture;
+using RENLAVO.FM;
+using RENLAVO.FM.Architecture;
 using DtmCommonPresenter.Common;
 using DtmCommonPresenter.Properties;
 using DtmCommonShared;

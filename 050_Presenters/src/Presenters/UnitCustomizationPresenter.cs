@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using UIMessagesLibrary.UISpecificMessages;
-using UIMessagesLibrary.UIViewMessages;
 using UIMessagesLibrary.UIBaseMessages;
+using KernelInterfaces.Techno;
 using GUILibraryInterfaces.UIPresenter;
 
 namespace AladdinDrivePanelPresenters

@@ -378,7 +378,7 @@ namespace AladdinDtmKernelPresenters.MyIsland
                     key = ((Object[])propertyValue)[0].ToString();
                     if (!"System".Equals(key))
                     {
-                        BillOfMaterialMapping billOfMaterialMapping = bomMappings?.FirstOrDefault(a => a.Value.ParentSlotId == key)?.Value;
+                        BillOfMaterialMapping billOfMaterialMapping = bomMappings?.FirstOrDefault(a => a.Value.ParentSlotId == key).Value;
                         if (billOfMaterialMapping != null)
                         {
                             foreach (ParametersManager.Valorizations.Attributes.IAttribute avatarAttribute
@@ -404,7 +404,7 @@ namespace AladdinDtmKernelPresenters.MyIsland
                         }
                         else
                         {
-                            billOfMaterialMapping = bomMappings?.FirstOrDefault(a => a.Value.SlotId == key)?.Value;
+                            billOfMaterialMapping = bomMappings?.FirstOrDefault(a => a.Value.SlotId == key).Value;
                             if (billOfMaterialMapping != null)
                             {
                                 foreach (ParametersManager.Valorizations.Attributes.IAttribute avatarAttribute

@@ -6,6 +6,7 @@ using KernelInterfaces.Techno;
 using Newtonsoft.Json;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using KernelInterfaces;
 using KernelInterfaces.Techno;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using DtmCommonPresenter.Common;
 using DtmCommonShared.Common;
 using ParametersManager.Architecture;

@@ -10,11 +10,9 @@ using DtmCommonShared.Diagnostics;
 using KernelInterfaces;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
-using ParametersManager.Helpers.Techno;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using UIMessagesLibrary.MessagesStructures.Input;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace DtmCommonPresenter.Diagnostics

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using KernelInterfaces.Techno;
 using UIMessagesLibrary.UISpecificMessages;
 using AladdinSystemServices.Common;
-using AladdinSystemServices.Presenters;
 using GUILibraryInterfaces.UIPresenter;
 using System.Diagnostics;
 using Ionic.Zip;
@@ -16,9 +15,9 @@ using GUILibraryInterfaces.DialogBox;
 using DtmCommonShared;
 using DtmCommonShared.Model;
 using ParametersManager.Valorizations.Attributes;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
-using DD.FM;
+using RENLAVO.FM;
 
 namespace AladdinDrivePanelPresenters
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using KernelInterfaces.Data;
-using KernelInterfaces.Presentation;
 using KernelInterfaces.Techno;
 using AladdinSystemServices;
 using DtmCommonPresenter;

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using KernelInterfaces.CoreIoC;
 using DtmCommonShared.Common;
 using DtmCommonShared.Diagnostics;
-using ParametersManager.Constraints.Values;
 using UIMessagesLibrary.UISpecificMessages;
-using DtmParameterTemplate.Presenting;
-using DtmParameterTemplate.Presenting.ValueConnectors;
 using KernelInterfaces.Techno;
 using ParametersManager.Valorizations.Attributes;
 

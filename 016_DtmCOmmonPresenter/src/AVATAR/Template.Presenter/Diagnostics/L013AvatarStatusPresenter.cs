@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using KernelInterfaces.CoreIoC;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using DtmCommonShared.Common;
 using DtmCommonShared.Diagnostics;
-using ParametersManager.Constraints.Values;
 using UIMessagesLibrary.UISpecificMessages;
-using DtmParameterTemplate.Presenting;
-using DtmParameterTemplate.Presenting.ValueConnectors;
 using KernelInterfaces.Techno;
-using KernelInterfaces.Helpers;
-using UIMessagesLibrary.Specific.ServicePanel;
 
 namespace DtmCommonPresenter.Diagnostics
 {

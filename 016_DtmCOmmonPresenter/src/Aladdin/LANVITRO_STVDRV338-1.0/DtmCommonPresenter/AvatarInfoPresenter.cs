@@ -18,7 +18,7 @@ using System.Globalization;
 using System.Linq;
 using UIMessagesLibrary.UISpecificMessages;
 using DtmCommonPresenter.Properties;
-using DtmCommonShared.MessageIds;
+using static DtmCommonShared.MessageIds;
 
 namespace DtmCommonPresenter
 {

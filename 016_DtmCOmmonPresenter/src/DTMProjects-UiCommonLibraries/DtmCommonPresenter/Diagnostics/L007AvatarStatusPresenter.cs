@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DtmCommonShared.Common;
 using KernelInterfaces.Techno;
-using KernelInterfaces.ValuesManagement;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using UIMessagesLibrary.UISpecificMessages;

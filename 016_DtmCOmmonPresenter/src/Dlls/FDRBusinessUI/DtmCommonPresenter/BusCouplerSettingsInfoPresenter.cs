@@ -5,7 +5,6 @@ using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 using System;
 using System.Collections.Generic;
-using UIMessagesLibrary.UIEvents;
 using UIMessagesLibrary.UISpecificMessages;
 
 

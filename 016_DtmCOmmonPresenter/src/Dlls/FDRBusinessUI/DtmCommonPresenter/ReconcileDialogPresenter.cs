@@ -4,7 +4,6 @@ using KernelInterfaces.Techno;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
-using UIMessagesLibrary.UIEvents;
 using UIMessagesLibrary.UISpecificMessages;
 namespace DtmCommonPresenter
 {

@@ -6,11 +6,9 @@ using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Records;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UIMessagesLibrary.UIEvents;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace DtmCommonPresenter

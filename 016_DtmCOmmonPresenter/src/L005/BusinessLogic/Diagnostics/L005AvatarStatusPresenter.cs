@@ -4,15 +4,10 @@ using ParametersManager.Valorizations;
 using DtmCommonShared.Diagnostics;
 using DtmCommonShared.Common;
 using DtmCommonPresenter.Common;
-using FunctionsManager;
-using GuiDeviceLibrary.StandardGui;
 using ParametersManager.Valorizations.Attributes;
 using UIMessagesLibrary;
 using KernelInterfaces.Techno;
-using DtmCommonPresenter.Common.UIMessagesExt.UISpecificMessages.BusinessMode;
-using ParametersManager.Enumerations;
 using UIMessagesLibrary.UISpecificMessages;
-using AladdinParametersManager.Valorizations;
 
 namespace DtmCommonPresenter.Diagnostics
 {

@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using ArchitectureLayer.Interfaces;
 using DtmCommonPresenter.Properties;
 using DtmCommonShared.Common;
 using DtmCommonShared.Diagnostics;
-using FunctionsManager.Services.CommandExecution.Specific;
-using GUIDeviceLibrary.Devices;
 using KernelInterfaces.Techno;
-using Linker.Config.TreeConfig;
 using ParametersManager.Valorizations.Attributes;
-using UIMessagesLibrary.Properties;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace DtmCommonPresenter.Diagnostics

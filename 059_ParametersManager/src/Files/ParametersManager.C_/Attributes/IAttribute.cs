@@ -44,7 +44,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         bool ChangeFrom(object sender, object value);
 
-        bool ChangeFrom(object sender, object value, bool applyToPersistedValue);
+        bool ChangeFrom(object sender, object value, bool forceChange);
 
         bool ChangeFromString(object sender, string value);
 

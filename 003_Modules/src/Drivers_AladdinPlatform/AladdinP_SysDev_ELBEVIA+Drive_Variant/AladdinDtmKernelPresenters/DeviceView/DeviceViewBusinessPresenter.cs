@@ -1,6 +1,5 @@
 using System;
 using RENLAVO.SysDev.Architecture;
-using DD.System.Architecture;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
@@ -8,7 +7,6 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using KernelInterfaces.Techno;
 using UIMessagesLibrary.UISpecificMessages;
-using FilesManager.Services;
 
 namespace AladdinDtmKernelPresenters.DeviceView
 {

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using AladdinDtmKernelPresenters.Properties;
-using DD.FM;
+using RENLAVO.FM;
 using DtmCommonPresenter.Common;
-using DtmCommonPresenter.CommunicationInterface;
 using DtmCommonShared.Common;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using AladdinDtmKernelPresenters.Properties;
-using DD.FM;
+using RENLAVO.FM;
 using DtmCommonPresenter.Common;
 using DtmCommonShared;
 using KernelInterfaces.Techno;

@@ -1,13 +1,11 @@
 using DtmCommonShared.Common;
 using DtmCommonShared.Diagnostics;
-using GuiManager.Views.UI.Panels;
 using KernelInterfaces.Techno;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UIMessagesLibrary.UIGenericMessages;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace DtmCommonPresenter.Diagnostics

@@ -13,7 +13,7 @@ using UIMessagesLibrary.UISpecificMessages;
 using DtmCommonPresenter.Common;
 using DtmCommonShared;
 using DtmCommonShared.Common;
-using DD.FM;
+using RENLAVO.FM;
 using static DtmCommonPresenter.Properties.Resources;
 using System.Linq;
 using Linker;

@@ -2,11 +2,9 @@ namespace DtmCommonPresenter.Ethernet
 {
     using System;
     using System.Collections.Generic;
-    using AladdinSystemServices.Architecture;
     using DtmCommonPresenter.Common;
     using DtmCommonShared.Common;
     using GUILibraryInterfaces;
-    using KernelInterfaces.Errors;
     using KernelInterfaces.Techno;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations;

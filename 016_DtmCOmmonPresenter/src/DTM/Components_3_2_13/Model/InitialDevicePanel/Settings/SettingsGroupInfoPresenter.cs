@@ -46,7 +46,7 @@ namespace DtmCommonPresenter.Settings
         protected IModel GetDeviceModel()
         {
             IModel retVal = null;
-            var clientOwnerId = this.GetPropertyValue(CommonConstants.Property.CLIENT_OWNER_ID) as string;
+            var clientOwnerId = this.GetPropertyValue(UIPropertyTypes.CLIENT_OWNER_ID) as string;
             if (!string.IsNullOrEmpty(clientOwnerId))
             {
                 string paramBrickId = string.Format(PARAMETER_BRICK_PATH, clientOwnerId);
@@ -68,7 +68,7 @@ namespace DtmCommonPresenter.Settings
         private IList<ParameterControlInfo> GetSubGroupParameter()
         {
             IList<ParameterControlInfo> retVal = null;
-            var gId = this.GetPropertyValue(CommonConstants.Property.DATA_SOURCE_ID) as string;
+            var gId = this.GetPropertyValue(UIPropertyTypes.DATA_SOURCE_ID) as string;
             this.deviceModel = this.GetDeviceModel();
             if (this.deviceModel != null && !string.IsNullOrEmpty(gId))
             {

@@ -40,8 +40,8 @@ namespace DtmCommonPresenter.Settings
         private ProtectionGroup GetSetingsSubGroups()
         {
             
-            var clientOwnerId = this.GetPropertyValue(CommonConstants.Property.CLIENT_OWNER_ID) as string;
-            var dataSourceId = this.GetPropertyValue(CommonConstants.Property.DATA_SOURCE_ID) as string;
+            var clientOwnerId = this.GetPropertyValue(UIPropertyTypes.CLIENT_OWNER_ID) as string;
+            var dataSourceId = this.GetPropertyValue(UIPropertyTypes.DATA_SOURCE_ID) as string;
             ProtectionGroup datagrp = new ProtectionGroup
             {
                 Name = dataSourceId

@@ -6,7 +6,6 @@ using AladdinSystemServices.Common;
 using DtmCommonPresenter.Common;
 using DtmCommonPresenter.Properties;
 using DtmCommonShared;
-using FunctionsManager.Functions;
 using KernelInterfaces;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
@@ -16,7 +15,6 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using UIMessagesLibrary.BusinessMessages;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace DtmCommonPresenter.Diagnostics

@@ -2,7 +2,6 @@ using DtmCommonPresenter.Common;
 using DtmCommonShared;
 using DtmCommonShared.Common;
 using DtmCommonShared.Model;
-using GUILibraryInterfaces.Techno.UiEnvironment;
 using GUIManager;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;

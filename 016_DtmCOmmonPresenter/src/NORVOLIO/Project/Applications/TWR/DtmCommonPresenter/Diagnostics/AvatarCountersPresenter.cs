@@ -8,14 +8,11 @@ using DtmCommonShared.Common;
 using DtmCommonShared.Commands;
 using DtmCommonShared.Model;
 using DtmParameterTemplate;
-using ParametersManager.ValorizationsParser;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Groups;
-using ParametersManager.Valorizations.CustomTypes;
-using ParametersManager.Valorizations.CompositeElements;
 
 namespace DtmCommonPresenter.Diagnostics
 {

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DtmCommonShared.Common;
-using DtmCommonShared.Converters.Diagnostics.AvatarStatus;
 using DtmCommonShared.Diagnostics;
 using KernelInterfaces.Techno;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.ValorizationsRepository.Event;
 using UIMessagesLibrary.UISpecificMessages;
 using DevValAttribute = ParametersManager.Valorizations.Attributes.IAttribute;
 

@@ -4,8 +4,6 @@ using DtmCommonShared.Common;
 using DtmCommonShared.Diagnostics;
 using KernelInterfaces.Techno;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Presenter;
-using ParametersManager.Valorizations.ValorizationsRepository.Event;
 using UIMessagesLibrary.UISpecificMessages;
 using DevValAttribute = ParametersManager.Valorizations.Attributes.IAttribute;
 
