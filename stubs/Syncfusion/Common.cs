@@ -113,10 +113,10 @@ namespace Syncfusion.Windows.Forms
 {
     using Syncfusion.ComponentModel;
 
-    public enum GridVisualStyles { SystemTheme, Office2003, Office2007Blue, Office2007Black, Office2007Silver, Office2007 = Office2007Blue, Office2010Blue }
+    public enum GridVisualStyles { SystemTheme, Office2003, Office2007Blue, Office2007Black, Office2007Silver, Office2010Blue, Office2007 = Office2007Blue }
     public enum Office2007ColorScheme { Blue, Silver, Black, Managed }
     public enum AccelerateScrollingBehavior { None, Immediate, UseOsSettings }
-    public enum ButtonAppearance { Classic, Office2000, Office2003, Office2007, ThemesOffice2007 = Office2007, Metro }
+    public enum ButtonAppearance { Classic, Office2000, Office2003, Office2007, Metro, ThemesOffice2007 = Office2007 }
 
     public static class ExceptionManager
     {

@@ -16,7 +16,7 @@ namespace Syncfusion.Windows.Forms.Grid.Grouping
     public enum GridTableCellType
     {
         EmptyCell, TopLeftHeaderCell, CaptionCell, ColumnHeaderCell, RecordRowHeaderCell, RecordFieldCell,
-        AlternateRecordFieldCell, RecordField = RecordFieldCell, RecordFieldCaption = ColumnHeaderCell, IndentCell
+        AlternateRecordFieldCell, IndentCell, RecordField = RecordFieldCell, RecordFieldCaption = ColumnHeaderCell
     }
     public enum GridQueryAllowDragColumnReason { HitTest, MouseDown, MouseMove, MouseUp }
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
 using DtmCommonShared.Common;
 using DtmCommonShared.Model;

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Forms;
 using AladdinParametersManager;
 using AladdinSystemServices.Common;
 using DtmCommonShared;
 using DtmCommonShared.Common;
+using GUILibraryInterfaces.DialogBox;
 using GUILibraryInterfaces.UIPresenter;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
@@ -439,11 +439,14 @@ namespace DtmCommonPresenter.Common
         protected string ShowSaveFileDialog(string defaultFileName = null)
         {
             string selectedPath = null;
-            using (var dialog = new SaveFileDialog { FileName = defaultFileName ?? string.Empty })
+            string functionsManagerId = string.Format(FUNCTIONS_MANAGER_BRICK_PATH, this.kernel?.DomainId);
+            if (this.kernel?.ElementsProvider != null && this.kernel.ElementsProvider.ContainsElement(functionsManagerId))
             {
-                if (dialog.ShowDialog() == DialogResult.OK)
+                object[] result = this.kernel.ElementsProvider.GetElement<FunctionsManagerBrick>(functionsManagerId)
+                    .DisplayFileDialogBox(new FileDialogSettings("SaveFileDialog", null, defaultFileName ?? string.Empty, null));
+                if (result != null && result.Length > 1 && DialogBoxResult.FILEDLG_OK.Equals(result[0]))
                 {
-                    selectedPath = dialog.FileName;
+                    selectedPath = ((FileDialogSettings)result[1]).SelectedFile;
                 }
             }
 

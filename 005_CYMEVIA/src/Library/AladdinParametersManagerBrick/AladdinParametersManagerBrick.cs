@@ -14,7 +14,7 @@ using static ParametersManager.Valorizations.Attributes.IAttribute;
 using ParametersManager.Architecture;
 using System.Xml.Linq;
 using System.Windows.Forms.VisualStyles;
-using DD.FM.Architecture;
+using RENLAVO.FM.Architecture;
 using System.Security.Cryptography;
 using static System.Collections.Specialized.BitVector32;
 using System.Collections.Specialized;

@@ -7,7 +7,7 @@ namespace AladdinParametersManager
     using DtmCommonShared;
     using DtmCommonShared.Common;
     using DtmCommonShared.ReferenceFiltering;
-    using DD.FM.Architecture;
+    using RENLAVO.FM.Architecture;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Parameters;

@@ -12,14 +12,14 @@ namespace ArchitectureLayer.Services
         Rejected,
         Cancelled,
         Accepted,
+        ServiceAskolline,
+        RefusedByAutodetection,
         ServiceRejected = Rejected,
         ServiceAccepted = Accepted,
         DONE_LAUNCHED = Accepted,
         DONE_NOT_LAUNCHED = Rejected,
-        ServiceAskolline,
         Refused = Rejected,
         Authorized = Accepted,
-        RefusedByAutodetection = 4,
     }
 
     public interface IServicesManager

@@ -16,5 +16,11 @@ namespace DtmCommonShared.Common
 
         /// <summary> VIM </summary>
         VIM,
+
+        /// <summary> Not available </summary>
+        NONE = NA,
+
+        /// <summary> Avatar </summary>
+        DEVICE = Avatar,
     }
 }

@@ -16,11 +16,57 @@ namespace DtmCommonShared.Common
         }
 
         /// <summary>
+        /// Converts an IP address in its dotted form "a.b.c.d" to a uint (first byte in the most significant byte).
+        /// </summary>
+        public static uint IpStringToUint(this string ipAddress)
+        {
+            uint result = 0;
+            foreach (string part in ipAddress.Split('.'))
+            {
+                result = (result << 8) | byte.Parse(part, System.Globalization.CultureInfo.InvariantCulture);
+            }
+
+            return result;
+        }
+
+        /// <summary>
         /// Gets the bit of the value at the given position (0 the least significant): 1 when it is set, else 0.
         /// </summary>
         public static int IsBitSet(this ushort value, int bit)
         {
             return (value >> bit) & 1;
+        }
+
+        /// <summary>
+        /// Gets the value with the bit at the given position (0 the least significant) set to 1 when state is true, else to 0.
+        /// </summary>
+        public static ushort SetBit(this ushort value, int bit, bool state)
+        {
+            return state ? (ushort)(value | (1 << bit)) : (ushort)(value & ~(1 << bit));
+        }
+
+        /// <summary>
+        /// Converts a uint from network byte order (big-endian) to the byte order of this machine.
+        /// </summary>
+        public static uint NetworkToHostOrder(this uint value)
+        {
+            return (uint)System.Net.IPAddress.NetworkToHostOrder((int)value);
+        }
+
+        /// <summary>
+        /// Converts the decimal text of a number to a uint.
+        /// </summary>
+        public static uint ToUInt(this string value)
+        {
+            return System.Convert.ToUInt32(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Converts the decimal text of a number to an int.
+        /// </summary>
+        public static int ToInt(this string value)
+        {
+            return System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

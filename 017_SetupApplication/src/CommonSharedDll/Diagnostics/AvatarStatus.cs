@@ -9,6 +9,9 @@ namespace DtmCommonShared.Diagnostics
     [Serializable]
     public class AvatarStatus
     {
+        /// <summary> Gets or sets the slot id of the avatar. </summary>
+        public string SlotId { get; set; }
+
         /// <summary> Gets or sets the devices of the avatar. </summary>
         public List<Device> Devices { get; set; }
 

@@ -8,6 +8,9 @@ namespace DtmCommonShared.Diagnostics
     [Serializable]
     public class Device
     {
+        /// <summary> Gets or sets the slot id of the device. </summary>
+        public string SlotId { get; set; }
+
         /// <summary> Gets or sets the name tag of the device. </summary>
         public string NameTag { get; set; }
 

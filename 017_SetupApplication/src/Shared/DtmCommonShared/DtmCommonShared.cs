@@ -84,6 +84,11 @@ namespace DtmCommonShared
     /// </summary>
     public class AvatarInformation : IAccessible
     {
+        /// <summary>
+        /// id under which the avatar information is registered in the ElementsProvider
+        /// </summary>
+        public const string elementId = "AvatarInformation";
+
         public AvatarInformation()
         {
             AvatarNameAttributes = new Dictionary<string, IAttribute>();

@@ -9,6 +9,7 @@ using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using GUILibraryInterfaces.DialogBox;
 using GUIManager.Architecture;
+using ParametersManager.Architecture;
 
 namespace RENLAVO.FM.Architecture
 {
@@ -44,6 +45,12 @@ namespace RENLAVO.FM.Architecture
 
         [ConsumedPort("GUIManager", InitializationRequired.No)]
         public IGUIManagerPort guiManager;
+
+        /// <summary>
+        /// The parameters manager of the functions' data (FunctionModule.CD.ParameterModel).
+        /// </summary>
+        [ConsumedPort("ParametersManager", InitializationRequired.No)]
+        public IParametersManagerPort parametersManager;
 
         private readonly List<Function> functions = new List<Function>();
         private bool notificationsEnabled = true;
@@ -234,6 +241,21 @@ namespace RENLAVO.FM.Architecture
         public void HideFunctions(params string[] functionIds)
         {
             this.SetState(functionIds, f => f.Hidden = true);
+        }
+
+        /// <summary>
+        /// Sets how the functions with the given id show in the function list: enabled, disabled or hidden.
+        /// </summary>
+        public void SetFunctionState(string operationId, FunctionViewState state)
+        {
+            this.SetState(new string[] { operationId }, f =>
+            {
+                f.Hidden = state == FunctionViewState.Hidden;
+                if (state != FunctionViewState.Hidden)
+                {
+                    f.Enabled = state == FunctionViewState.Enabled;
+                }
+            });
         }
 
         public void DisableAllFunctions()

@@ -6,6 +6,7 @@ using UIMessagesLibrary.UISpecificMessages;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using KernelInterfaces.Techno;
+using Techno = KernelInterfaces.Techno;
 
 namespace AladdinDtmKernelPresenters.SynchronizationStatus
 {

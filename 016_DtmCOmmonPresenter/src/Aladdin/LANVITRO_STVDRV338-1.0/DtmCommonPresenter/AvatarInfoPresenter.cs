@@ -1214,7 +1214,7 @@ namespace DtmCommonPresenter
                                 if (controlInfoItem.Value.FullPath == refParameter.Key)
                                 {
                                     var updatedVal = GetReference(controlInfoItem.Value.Value, controlInfo.Value);
-                                    controlInfoItem.Value.Value = updatedVal;
+                                    controlInfoItem.Value.Value = (string)updatedVal;
                                     base.WriteEditModeValue(controlInfoItem.Value, forceWrite, isWritable);
                                 }
                             }

@@ -426,7 +426,7 @@ namespace DtmCommonPresenter.Settings
                 int index = Array.IndexOf<string>(this.triggerModififedValues, str2);
                 if (index > -1)
                     str1 = this.triggerDefaultValues[index];
-                controlInfo.Value = (object)str1;
+                controlInfo.Value = str1;
             }
             return base.WriteEditModeValue(controlInfo, forceWrite, isWritable);
         }

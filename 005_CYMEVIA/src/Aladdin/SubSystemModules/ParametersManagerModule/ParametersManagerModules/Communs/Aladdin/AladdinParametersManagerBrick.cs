@@ -96,7 +96,7 @@ namespace AladdinParametersManager
         private List<IAttribute> deviceWeightAttributes;
         private List<IAttribute> deviceHeatAttributes;
         private List<IAttribute> deviceEnergyConsumptionAttributes;
-        private DD.FM.Architecture.FunctionsManagerBrick functionManager;
+        private RENLAVO.FM.Architecture.FunctionsManagerBrick functionManager;
         private AvatarTopology avatarTopology;
         private List<IParameter> requiredParameters;
         private bool isLoading;
