@@ -22,7 +22,7 @@ namespace DriveDtm.Tests.SystemDevice
 
             Assert.Contains("name=\"Connect\"", list);
             Assert.DoesNotContain("Disconnect", list);
-            Assert.Equal("Disconnect", functions.GetFunctionService(2));
+            Assert.Equal("<GetServiceIdRet serviceId=\"Disconnect\"/>", functions.GetFunctionService(2));
         }
 
         [Fact]

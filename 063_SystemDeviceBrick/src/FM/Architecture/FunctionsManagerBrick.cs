@@ -116,7 +116,7 @@ namespace RENLAVO.FM.Architecture
         public string GetFunctionService(int functionId)
         {
             Function function = Find(functionId);
-            return function != null ? function.ServiceId : null;
+            return function != null ? "<GetServiceIdRet serviceId=\"" + function.ServiceId + "\"/>" : null;
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace RENLAVO.SysDev.Architecture
         [ConsumedPort("ProtocolsManager", InitializationRequired.No)]
         public IProtocolsManagerPort protocolsManager;
 
-        [ConsumedPort("GUIManager", InitializationRequired.No)]
+        [ConsumedPort("GUIManager", InitializationRequired.Yes)]
         public IGUIManagerPort guiManager;
 
         [ConsumedPort("DependenciesEngine", InitializationRequired.No)]
