@@ -1,94 +1,87 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using CommonTools.IO;
 using DeviceView.ActionArea.Common;
 using DeviceView.ActionArea.UI;
 using DeviceView.ActionArea.UI.ActionControls;
+using DriveDtm.Tests.ArchitectureLayer;
+using GUILibraryInterfaces.LinkerWidgetToPM;
+using GUIManager.Architecture;
+using KernelInterfaces.Architecture;
 using KernelInterfaces.Techno;
+using ProductDatabaseAccess;
+using RENLAVO.SysDev.Architecture;
 using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
 
 namespace DriveDtm.Tests.DeviceViewActionAreaUI
 {
     /// <summary>
-    /// The OK/Cancel/Apply strip of the action area (011) talks to the global actions business presenter (040) in
-    /// the enum spellings 040 writes (OKAction, ENABLED, CHECKED...). The request handler is wired as the HMI
-    /// manager wires it and answers as GlobalActionsBusinessPresenter does.
+    /// The OK/Cancel/Apply strip of the action area (011) in the kernel started from the shipped configuration: its panel is
+    /// registered with the GUI manager together with 040's GlobalActionsBusinessPresenter, as the HMI manager registers a view,
+    /// and its requests reach that presenter.
     /// </summary>
     public class GlobalActionControlTests
     {
         private const string PanelId = "GlobalActions";
+
+        private const string Views = "<GUIModule><Panels><Panel id='" + PanelId + "' assembly='DriveDtm.dll' className='DeviceView.ActionArea.UI.GlobalActionControl' " +
+            "presenterAssemblyName='DriveDtm.dll' presenterClassName='DeviceView.ActionArea.Business.GlobalActionsBusinessPresenter' isDialogBox='false'/></Panels><Views/></GUIModule>";
 
         private static Button Find(Control panel, string name)
         {
             return (Button)panel.Controls.Find(name, true).Single();
         }
 
-        private static GlobalActionsPresenter CreatePresenter(GlobalActionControl control, List<PerformActionRqst> actions, PerformActionRspExt actionAnswer)
+        [Fact]
+        public void OkCancelApplyReachTheBusinessPresenterAndApplyWithoutItsServiceIsRefused()
         {
-            var presenter = (GlobalActionsPresenter)control.CreateHMIPresenter(PanelId);
-            presenter.SendSyncUIRequestHandler += (sender, requests) =>
+            string testBin = Path.GetDirectoryName(typeof(GlobalActionControlTests).Assembly.Location);
+            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
+            RecordingTechnoLayer technoLayer = new RecordingTechnoLayer();
+            IArchiLayer kernel = new Kernel();
+            try
             {
-                var info = requests[0] as GetInfoRqst;
-                if (info != null)
-                {
-                    object value = false;
-                    if (info.InfoId == Constants.GetInitialStateOfActions)
-                    {
-                        // non-blocked mode, not editing: as GlobalActionsBusinessPresenter.GetInitialStateOfActions
-                        value = new Dictionary<GlobalActions, GlobalActionsState>
-                        {
-                            { GlobalActions.ApplyAction, GlobalActionsState.ENABLED },
-                            { GlobalActions.OKAction, GlobalActionsState.ENABLED | GlobalActionsState.CHECKED },
-                            { GlobalActions.CancelAction, GlobalActionsState.ENABLED | GlobalActionsState.CHECKED },
-                        };
-                    }
+                Assert.True(kernel.Initialize(technoLayer, technoLayer, "DriveDtm", new FilesManager("DriveDtm")), string.Join(Environment.NewLine, technoLayer.Messages));
+                IKernel elements = (IKernel)kernel;
+                GUIManagerPort port = ((GUIManagerBrick)elements.ElementsProvider.GetElement(elements.DomainId + "#GUIModule#GUIModule.CD.GUIManager")).guiManagerPort;
+                DeviceBrick systemDevice = (DeviceBrick)elements.ElementsProvider.GetElement(elements.DomainId + "#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice");
+                Assert.True(port.LoadGraphicalViews(new OwnerUI(systemDevice, "SystemDevice"), Views));
+                IAKUIMessaging messaging = port.GetBusinessUiMessaging();
 
-                    return new UiResponseMessage[] { new GetInfoRsp(PanelId) { InfoId = info.InfoId, Value = value } };
+                RegisterViewRsp view = (RegisterViewRsp)messaging.SendMessages(new UiRequestMessage[] { new RegisterViewRqst(PanelId, -1) })[0];
+                var control = (GlobalActionControl)typeof(GlobalActionControl).Assembly.CreateInstance(view.PanelFullNameType);
+                var presenter = (GlobalActionsPresenter)control.CreateHMIPresenter(view.PanelId);
+                presenter.SendSyncUIRequestHandler += (sender, requests) => messaging.SendMessages(requests);
+                presenter.Initialize(new Dictionary<WidgetProperty, string>());
+
+                using (var form = new Form())
+                {
+                    form.Controls.Add(control);
+                    control.BuildLayout("");
+                    form.Show();
+
+                    // Not editing, not a PS3 FDT: OK and Cancel enabled, Apply shown but disabled until a value is edited
+                    Assert.True(Find(control, "btnOK").Visible && Find(control, "btnOK").Enabled);
+                    Assert.True(Find(control, "btnApply").Visible);
+                    Assert.False(Find(control, "btnApply").Enabled);
+                    Find(control, "btnOK").PerformClick();
+                    Find(control, "btnCancel").PerformClick();
                 }
 
-                actions.Add((PerformActionRqst)requests[0]);
-                return new UiResponseMessage[] { actionAnswer };
-            };
-            return presenter;
-        }
-
-        [Fact]
-        public void OkCancelApplyReachThePresenterAndItsStateComesBackOnTheButtons()
-        {
-            var actions = new List<PerformActionRqst>();
-            using (var form = new Form())
-            {
-                var control = new GlobalActionControl();
-                var presenter = CreatePresenter(control, actions, new PerformActionRspExt(PanelId) { Success = true });
-                form.Controls.Add(control);
-                control.BuildLayout("");
-                form.Show();
-
-                Assert.True(Find(control, "btnOK").Visible && Find(control, "btnOK").Enabled);
-                Assert.True(Find(control, "btnApply").Visible);
-                Assert.False(Find(control, "btnApply").Enabled);
-                presenter.SetMessagesFromExternal(new UiEventMessage[] { new EventInfo(PanelId) { InfoId = Constants.SetApplyActionState, Value = true } });
-                Assert.True(Find(control, "btnApply").Enabled);
-
-                Find(control, "btnOK").PerformClick();
-                Find(control, "btnCancel").PerformClick();
-                Find(control, "btnApply").PerformClick();
+                Assert.Equal(new object[] { true, null }, presenter.ExecuteAction(GlobalActions.OKAction));
+                Assert.Equal(new object[] { true, null }, presenter.ExecuteAction(GlobalActions.CancelAction));
+                // No ApplyActionService is registered to the system device: the business presenter refuses Apply
+                Assert.Equal(new object[] { false, null }, presenter.ExecuteAction(GlobalActions.ApplyAction));
             }
-
-            Assert.All(actions, a => Assert.Equal(Constants.ExecuteGlobalAction, a.ActionId));
-            Assert.Equal(new object[] { GlobalActions.OKAction, GlobalActions.CancelAction, GlobalActions.ApplyAction }, actions.Select(a => a.Arguments));
-        }
-
-        [Fact]
-        public void RefusedActionReturnsTheReasonTheBusinessPresenterGave()
-        {
-            var control = new GlobalActionControl();
-            var presenter = CreatePresenter(control, new List<PerformActionRqst>(), new PerformActionRspExt(PanelId) { Success = false, Result = "Motor running" });
-
-            var result = presenter.ExecuteAction(GlobalActions.Cancel);
-
-            Assert.Equal(new object[] { false, "Motor running" }, result);
+            finally
+            {
+                kernel.PrepareToRelease();
+            }
         }
     }
 }
