@@ -20,10 +20,6 @@ namespace DriveDtm.Tests.HelpManager
         private const string ApplicationsKey = @"SOFTWARE\Zallanex Electric\";
         private const string Module = "SystemDeviceModule";
         public const string PmBrickId = "SystemDeviceModule.CD.ExtraData.ParameterModel";
-        private const string ArchitectureSchema =
-            "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='{0}'><xs:complexType><xs:sequence>" +
-            "<xs:any processContents='lax' minOccurs='0' maxOccurs='unbounded'/></xs:sequence><xs:anyAttribute processContents='lax'/>" +
-            "</xs:complexType></xs:element></xs:schema>";
 
         private readonly string appId = "CdTest" + Guid.NewGuid().ToString("N");
         public readonly string BinFolder;
@@ -36,7 +32,6 @@ namespace DriveDtm.Tests.HelpManager
         public PmTestKernel(string brickId, Type brickType, string consumedPortId)
         {
             string testBin = Path.GetDirectoryName(typeof(PmTestKernel).Assembly.Location);
-            string shippedData = Path.GetFullPath(Path.Combine(testBin, "../../../../059_ParametersManager/data"));
             BinFolder = Path.Combine(testBin, appId);
             Directory.CreateDirectory(Path.Combine(BinFolder, Module));
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ApplicationsKey + appId))
@@ -65,14 +60,14 @@ namespace DriveDtm.Tests.HelpManager
                 WriteBrickConfig("brick.config", brickType);
             }
 
-            Directory.CreateDirectory(Path.Combine(BinFolder, "data/Schemas/CommonFmk/ArchitectureLayer"));
-            Write("data/Schemas/CommonFmk/ArchitectureLayer/modules.config.xsd", string.Format(ArchitectureSchema, "BrickDefinition"));
-            Write("data/Schemas/CommonFmk/ArchitectureLayer/SavedData.xsd", string.Format(ArchitectureSchema, "BrickData"));
-            string pmSchemas = "data/Schemas/CommonFmk/CommonDomain/ParametersManager";
-            Directory.CreateDirectory(Path.Combine(BinFolder, pmSchemas));
-            foreach (string schema in Directory.GetFiles(Path.Combine(shippedData, "Schemas/CommonFmk/CommonDomain/ParametersManager")))
+            // The architecture layer's and the parameters manager's schemas, as shipped (copied beside the tests).
+            foreach (string schemas in new[] { "data/Schemas/CommonFmk/ArchitectureLayer", "data/Schemas/CommonFmk/CommonDomain/ParametersManager" })
             {
-                File.Copy(schema, Path.Combine(BinFolder, pmSchemas, Path.GetFileName(schema)));
+                Directory.CreateDirectory(Path.Combine(BinFolder, schemas));
+                foreach (string schema in Directory.GetFiles(Path.Combine(testBin, schemas)))
+                {
+                    File.Copy(schema, Path.Combine(BinFolder, schemas, Path.GetFileName(schema)));
+                }
             }
 
             Kernel = new Kernel();

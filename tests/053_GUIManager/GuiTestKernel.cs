@@ -19,7 +19,7 @@ namespace DriveDtm.Tests.GUIManager
     /// <summary>
     /// The GUI module of a kernel installed for a test application (as PmTestKernel does for one brick): the GUI manager
     /// and the wizard manager (053 and 020, with the ports and links the product's module configuration gives them), a
-    /// parameters manager, a dependencies engine standing in for 037's (which does not build yet) and the Host test brick;
+    /// parameters manager, 037's dependencies engine and the Host test brick;
     /// on request also the system device module's extra-data parameters manager (the id the grid presenters look up).
     /// </summary>
     public sealed class GuiTestKernel : IDisposable
@@ -28,16 +28,12 @@ namespace DriveDtm.Tests.GUIManager
         private const string Module = "GUIModule";
         private const string ExtraDataModule = "SystemDeviceModule";
         public const string ExtraDataPmBrickId = "SystemDeviceModule.CD.ExtraData.ParameterModel";
-        private const string ArchitectureSchema =
-            "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='{0}'><xs:complexType><xs:sequence>" +
-            "<xs:any processContents='lax' minOccurs='0' maxOccurs='unbounded'/></xs:sequence><xs:anyAttribute processContents='lax'/>" +
-            "</xs:complexType></xs:element></xs:schema>";
 
         /// <summary>Bricks: id, class, and the links "provider.port>consumer.port" they are wired by</summary>
         private static readonly Dictionary<string, Type> Bricks = new Dictionary<string, Type>
         {
             { "GUIModule.CD.ParameterModel", typeof(ParametersManagerBrick) },
-            { "GUIModule.CD.DependenciesEngine", typeof(DependenciesEngineTestBrick) },
+            { "GUIModule.CD.DependenciesEngine", typeof(DependencyEngineBrick) },
             { "GUIModule.CD.GUIManager", typeof(GUIManagerBrick) },
             { "GUIModule.CD.WizardManager", typeof(WizardManagerBrick) },
             { "Host", typeof(ProviderTestBrick) }
@@ -101,9 +97,7 @@ namespace DriveDtm.Tests.GUIManager
             }
             Write("kernel.context", context.Append("</Context>").ToString());
 
-            Directory.CreateDirectory(Path.Combine(BinFolder, "data/Schemas/CommonFmk/ArchitectureLayer"));
-            Write("data/Schemas/CommonFmk/ArchitectureLayer/modules.config.xsd", string.Format(ArchitectureSchema, "BrickDefinition"));
-            Write("data/Schemas/CommonFmk/ArchitectureLayer/SavedData.xsd", string.Format(ArchitectureSchema, "BrickData"));
+            CopySchemas(Path.Combine(ShippedData, "../../008_ArchitectureLayer/data"), "Schemas/CommonFmk/ArchitectureLayer");
             CopySchemas(Path.Combine(ShippedData, "../../059_ParametersManager/data"), "Schemas/CommonFmk/CommonDomain/ParametersManager");
             CopySchemas(ShippedData, "Schemas/CommonFmk/CommonDomain/GUIManager");
 
@@ -167,39 +161,6 @@ namespace DriveDtm.Tests.GUIManager
             Kernel.PrepareToRelease();
             Registry.LocalMachine.DeleteSubKeyTree(ApplicationsKey + appId);
             Directory.Delete(BinFolder, true);
-        }
-    }
-
-    /// <summary>Provides the "DependenciesEngine" port in place of 037's engine: keeps the attribute providers registered to it.</summary>
-    public class DependenciesEngineTestBrick : TestBrick
-    {
-        [ProvidedPort("DependenciesEngine")]
-        public EnginePort enginePort;
-
-        protected override void Loading(System.Xml.XmlDocument architectureElementConfiguration)
-        {
-            enginePort = new EnginePort(this);
-        }
-
-        public class EnginePort : FunctionalPort, IDependenciesEngine
-        {
-            public readonly List<IParametersManagerPort> Providers = new List<IParametersManagerPort>();
-
-            public EnginePort(IArchitectureElement owner) : base(owner) { }
-            protected override void DoRelease() { }
-            public void RegisterAttributeProvider(IParametersManagerPort attributesProvider) { Providers.Add(attributesProvider); }
-            public void UnregisterAttributeProvider(IParametersManagerPort attributesProvider) { Providers.Remove(attributesProvider); }
-            public void LoadDependencies(string dependencies, bool enable) { }
-            public void LoadDependencies(string moduleId, string dependenciesFilePath, bool enable, string groupId) { }
-            public void LoadDependencies(string dependencies, bool enable, string groupId) { }
-            public void EnableDependencies(string groupName) { }
-            public void DisableDependencies(string groupName) { }
-            public void Pause() { }
-            public void Resume() { }
-            public bool GroupExists(string groupName) { return false; }
-            public void UnloadDependenciesFromGroup(string groupName) { }
-            public void LoadDependenciesFile(string dependenciesPath, bool enable) { }
-            public void LoadDependenciesFile(string dependenciesPath, bool enable, string groupId) { }
         }
     }
 }

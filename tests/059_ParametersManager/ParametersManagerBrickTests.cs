@@ -25,10 +25,6 @@ namespace DriveDtm.Tests.ParametersManager
     public class ParametersManagerBrickTests : IDisposable
     {
         private const string ApplicationsKey = @"SOFTWARE\Zallanex Electric\";
-        private const string ArchitectureSchema =
-            "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='{0}'><xs:complexType><xs:sequence>" +
-            "<xs:any processContents='lax' minOccurs='0' maxOccurs='unbounded'/></xs:sequence><xs:anyAttribute processContents='lax'/>" +
-            "</xs:complexType></xs:element></xs:schema>";
 
         private readonly string appId = "PmTest" + Guid.NewGuid().ToString("N");
         private readonly string binFolder;
@@ -66,15 +62,14 @@ namespace DriveDtm.Tests.ParametersManager
                 "<LoadedFrom type='" + typeof(ProviderTestBrick).FullName + "' assemblyPath='../" +
                 Path.GetFileName(typeof(ProviderTestBrick).Assembly.Location) + "'/></BrickDefinition>");
 
-            // The architecture layer's schemas, in their plainest form; the parameters manager's ones are shipped by 059.
-            Directory.CreateDirectory(Path.Combine(binFolder, "data/Schemas/CommonFmk/ArchitectureLayer"));
-            Write("data/Schemas/CommonFmk/ArchitectureLayer/modules.config.xsd", string.Format(ArchitectureSchema, "BrickDefinition"));
-            Write("data/Schemas/CommonFmk/ArchitectureLayer/SavedData.xsd", string.Format(ArchitectureSchema, "BrickData"));
-            string pmSchemas = "data/Schemas/CommonFmk/CommonDomain/ParametersManager";
-            Directory.CreateDirectory(Path.Combine(binFolder, pmSchemas));
-            foreach (string schema in Directory.GetFiles(Path.Combine(shippedData, "Schemas/CommonFmk/CommonDomain/ParametersManager")))
+            // The architecture layer's and the parameters manager's schemas, as shipped (copied beside the tests).
+            foreach (string schemas in new[] { "data/Schemas/CommonFmk/ArchitectureLayer", "data/Schemas/CommonFmk/CommonDomain/ParametersManager" })
             {
-                File.Copy(schema, Path.Combine(binFolder, pmSchemas, Path.GetFileName(schema)));
+                Directory.CreateDirectory(Path.Combine(binFolder, schemas));
+                foreach (string schema in Directory.GetFiles(Path.Combine(testBin, schemas)))
+                {
+                    File.Copy(schema, Path.Combine(binFolder, schemas, Path.GetFileName(schema)));
+                }
             }
         }
 
