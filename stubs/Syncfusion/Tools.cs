@@ -452,8 +452,11 @@ namespace Syncfusion.Windows.Forms.Tools
     }
 
     /// <summary>A tab control whose pages are <see cref="TabPageAdv"/>.</summary>
-    public class TabControlAdv : TabControl
+    public class TabControlAdv : TabControl, ISupportInitialize
     {
+        /// <summary>Layout is held from BeginInit until EndInit.</summary>
+        public void BeginInit() => SuspendLayout();
+        public void EndInit() => ResumeLayout();
         public bool ThemesEnabled { get; set; }
         public Color ActiveTabColor { get; set; }
         public Color TabPanelBackColor { get; set; }

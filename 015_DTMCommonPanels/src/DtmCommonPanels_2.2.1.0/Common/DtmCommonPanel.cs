@@ -126,6 +126,20 @@ namespace DtmCommonPanels.Common
         }
 
         /// <summary>
+        /// Gives the labels of the parameter controls one width, the width of the longest label text
+        /// </summary>
+        public virtual void SetControlLabelWidth()
+        {
+            var controls = SketchviewControls.ToList();
+            if (controls.Count == 0)
+                return;
+
+            int width = controls.Max(control => TextRenderer.MeasureText(control.LabelText ?? string.Empty, control.Font).Width);
+            foreach (DtmParameterUserControl control in controls)
+                control.LabelWidth = width;
+        }
+
+        /// <summary>
         /// Reads an image file without keeping it locked
         /// </summary>
         public Image GetImageFromFile(string path)

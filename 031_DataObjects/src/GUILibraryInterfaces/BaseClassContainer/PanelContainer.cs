@@ -6,17 +6,21 @@ using GUILibraryInterfaces.Architecture;
 using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 using GUILibraryInterfaces.UIPresenter;
+using Linker;
 
 namespace GUILibraryInterfaces.BaseClassContainer
 {
     /// <summary>
     /// Base of every panel: a user control with its HMI presenter, its properties and the properties read from its presenter
     /// </summary>
-    public class PanelContainer : UserControl, IPanelContainer, IUICulture
+    public class PanelContainer : UserControl, IPanelContainer, IUICulture, ILinkerOwner
     {
         protected string panelId;
         protected HMIPresenter hmiPresenter;
         protected IKernel kernel;
+        protected bool isCustomized;
+        protected List<string> publishedproperties = new List<string>();
+        private ILinker linker;
         private readonly Dictionary<string, object> propertiesValues = new Dictionary<string, object>();
         private readonly Dictionary<string, string> presenterProperties = new Dictionary<string, string>();
 
@@ -44,6 +48,14 @@ namespace GUILibraryInterfaces.BaseClassContainer
         public bool AllowModification { get; set; }
 
         public IPanelContainerOwner PanelContainerOwner { get; set; }
+
+        /// <summary>
+        /// Links the panel's widgets to parameters manager data; made on first use, with the panel's kernel
+        /// </summary>
+        protected ILinker Linker
+        {
+            get { return linker ?? (linker = new Linker.Linker(this, kernel)); }
+        }
 
         #endregion
 

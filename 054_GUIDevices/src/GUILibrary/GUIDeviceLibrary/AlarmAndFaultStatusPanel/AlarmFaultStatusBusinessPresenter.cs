@@ -7,9 +7,6 @@ using GUILibraryInterfaces.UIPresenter;
 
 using UIMessagesLibrary.UISpecificMessages;
 
-using SystemDevice;
-using SystemDevice.StatesValidator;
-
 using Syncfusion.Windows.Forms.Grid.Grouping;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;

@@ -9,21 +9,21 @@ using System.Text;
 using System.Xml;
 using ArchitectureLayer.Services;
 using ExtGUILibrary.Common;
-using ExtGUILibrary.Controls.Common;
+using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridDescriptor;
 using ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting;
 using GUIManager;
-using ParametersManager.Schedulings;
 using ParametersManager.Services;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Blocks;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using RENLAVO.SysDev.Architecture;
+using StyleDefinitionSetting = CommonFmkBusinessLib.ExtPSGridGrouping.Model.Style.StyleDefinitionSetting;
+using eStyleType = GUILibraryInterfaces.DataObjects.Common.eStyleType;
 
 #endregion
 
@@ -111,7 +111,7 @@ namespace RENLAVO.SysDev.Device
 
 						if (!String.IsNullOrEmpty(colSetting.StyleElementName) && 
 							colSetting.ColumnDisplayType == ColumnSetting.eColumnDisplayType.Edit && 
-							colSetting.StyleType == StyleDefinitionSetting.eStyleType.BitmapWithVariable &&
+							colSetting.StyleType == eStyleType.BitmapWithVariable &&
 							colSetting.StyleElementType == eElementType.DynamicProperty)
 						{
 							IAttribute pssX = ((IExtendedAttribute)attributeX).GetProperty(colSetting.StyleElementName);
@@ -128,7 +128,7 @@ namespace RENLAVO.SysDev.Device
 
 						int sortFactor = 1;
 
-						if (colSetting.SortDirection == System.ComponentModel.ListSortDirection.Descending)
+						if (colSetting.SortDirection == global::System.ComponentModel.ListSortDirection.Descending)
 						{
 							sortFactor = -sortFactor;
 						}
@@ -255,6 +255,12 @@ namespace RENLAVO.SysDev.Device
 		#endregion
 
 		public delegate Object[] ServicesManagerExecuteInternalService(String serviceId, params Object[] arguments);
+
+		/// <summary>Sorts the printed parameters as the columns of the table setting are sorted.</summary>
+		protected virtual Comparer<IParameter> ParameterComparer
+		{
+			get { return new IParameterComparer(m_tableSetting, kernel.ServicesManager.ExecuteInternalService); }
+		}
 		#region CONSTRUCTORS
 
 		protected GetParameterTableToPrint(DeviceBrick serviceOwner)
@@ -406,7 +412,7 @@ namespace RENLAVO.SysDev.Device
 							{
 								StyleDefinitionSetting styleSetting = null;
 								IAttribute styleElement = null;
-								if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BitmapWithVariable)
+								if (colSetting.StyleType == eStyleType.BitmapWithVariable)
 								{
 									if (colSetting.StyleElementType == eElementType.DynamicProperty)
 									{
@@ -429,7 +435,7 @@ namespace RENLAVO.SysDev.Device
 										}
 									}
 								}
-								else if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BackgroundColor)
+								else if (colSetting.StyleType == eStyleType.BackgroundColor)
 								{
 									if (colSetting.StyleElementType == eElementType.DynamicProperty)
 									{
@@ -453,14 +459,14 @@ namespace RENLAVO.SysDev.Device
 									}
 								}
 
-								if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BitmapWithVariable && styleSetting != null)
+								if (colSetting.StyleType == eStyleType.BitmapWithVariable && styleSetting != null)
 								{
 									String bitmapFullPath = kernel.GetFullAbsoluteBitmapsPath(styleSetting.BitmapPath);
 									bitmapFullPath = new Uri(bitmapFullPath).AbsoluteUri;
 									xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_BMPPATH, bitmapFullPath);
 									xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_VALUE, styleElement.AsString());
 								}
-								else if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BackgroundColor || colSetting.ColumnDisplayType == ColumnSetting.eColumnDisplayType.Display)
+								else if (colSetting.StyleType == eStyleType.BackgroundColor || colSetting.ColumnDisplayType == ColumnSetting.eColumnDisplayType.Display)
 								{
 									String value = extendedAttribute.AsDisplayedValue();
 									if (kernel.ServicesManager.SynchronousServiceRegistered("ParametersManagerServices"))
@@ -488,7 +494,7 @@ namespace RENLAVO.SysDev.Device
 									}
 									xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_VALUE, value);
 
-									if (styleSetting != null && colSetting.StyleType == StyleDefinitionSetting.eStyleType.BackgroundColor)
+									if (styleSetting != null && colSetting.StyleType == eStyleType.BackgroundColor)
 									{
 										if (!styleSetting.BackColor.IsEmpty)
 										{
@@ -505,7 +511,7 @@ namespace RENLAVO.SysDev.Device
 							{
 								StyleDefinitionSetting styleSetting = null;
 								IAttribute styleElement = null;
-								if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BitmapWithVariable)
+								if (colSetting.StyleType == eStyleType.BitmapWithVariable)
 								{
 									if (colSetting.StyleElementType == eElementType.StaticProperty)
 									{
@@ -524,7 +530,7 @@ namespace RENLAVO.SysDev.Device
 										}
 									}
 								}
-								else if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BackgroundColor)
+								else if (colSetting.StyleType == eStyleType.BackgroundColor)
 								{
 									if (colSetting.StyleElementType == eElementType.StaticProperty)
 									{
@@ -544,18 +550,18 @@ namespace RENLAVO.SysDev.Device
 									}
 								}
 
-								if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BitmapWithVariable && styleSetting != null)
+								if (colSetting.StyleType == eStyleType.BitmapWithVariable && styleSetting != null)
 								{
 									String bitmapFullPath = kernel.GetFullAbsoluteBitmapsPath(styleSetting.BitmapPath);
 									bitmapFullPath = new Uri(bitmapFullPath).AbsoluteUri;
 									xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_BMPPATH, bitmapFullPath);
 									xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_VALUE, styleElement.AsString());
 								}
-								else if (colSetting.StyleType == StyleDefinitionSetting.eStyleType.BackgroundColor || colSetting.ColumnDisplayType == ColumnSetting.eColumnDisplayType.Display)
+								else if (colSetting.StyleType == eStyleType.BackgroundColor || colSetting.ColumnDisplayType == ColumnSetting.eColumnDisplayType.Display)
 								{
 									xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_VALUE, customAttributeValue);
 
-									if (styleSetting != null && colSetting.StyleType == StyleDefinitionSetting.eStyleType.BackgroundColor)
+									if (styleSetting != null && colSetting.StyleType == eStyleType.BackgroundColor)
 									{
 										if (!styleSetting.BackColor.IsEmpty)
 										{
@@ -842,7 +848,7 @@ namespace RENLAVO.SysDev.Device
 
 			if (columnStyle != null)
 			{
-				if (columnStyle.StyleType == StyleDefinitionSetting.eStyleType.BitmapWithVariable)
+				if (columnStyle.StyleType == eStyleType.BitmapWithVariable)
 				{
 					align = _ALIGN_CENTER;
 				}
@@ -851,7 +857,8 @@ namespace RENLAVO.SysDev.Device
 			return align;
 		}
 
-		protected enum eFdtDocVariable { FdtDocVar_Name, FdtDocVar_Descriptor, FdtDocVar_Display, FdtDocVar_Unit, FdtDocVar_LowerRange, FdtDocVar_UpperRange, FdtDocVar_StatusFlag };
+		protected enum eFdtDocVariable { FdtDocVar_Name, FdtDocVar_Descriptor, FdtDocVar_Display, FdtDocVar_Unit, FdtDocVar_LowerRange, FdtDocVar_UpperRange, FdtDocVar_StatusFlag,
+			eName = FdtDocVar_Name, eLongLabel = FdtDocVar_Descriptor, eCurrentValue = FdtDocVar_Display, eUnit = FdtDocVar_Unit, eMinValue = FdtDocVar_LowerRange, eMaxValue = FdtDocVar_UpperRange };
 
 		protected virtual String GetFdtDocumentVariableMapping(eFdtDocVariable fdtDocVariable)
 		{

@@ -9,6 +9,7 @@ namespace Tools.EIP {
     Class3 = 0x00000008,
     Class4 = 0x00000010,
     Class5 = 0x00000020,
-    Class6 = 0x00000040
+    Class6 = 0x00000040,
+    MsgEip = Class1 // cyclic I/O message of EtherNet/IP (041): transport class 1
   }
 }

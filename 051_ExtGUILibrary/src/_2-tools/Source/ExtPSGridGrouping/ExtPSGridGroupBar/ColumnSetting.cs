@@ -35,7 +35,11 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 			Bitmap_OR_Text,
 			/// <summary>Use this type when the value display type is a check box.</summary>
 			CheckBox,
-			Normal, DataConverter
+			Normal, DataConverter,
+			/// <summary>The column shows the edited value of the parameter.</summary>
+			Edit,
+			/// <summary>The column shows the displayed value of the parameter.</summary>
+			Display
 		};
 		#region constants defining a default value
 		private const int _DEFAULT_WIDTH = -1;

@@ -31,6 +31,8 @@ namespace GUIDeviceLibrary.Monitoring
         private const String MonitoringWidgetlistGroup = "MonitoringWidgetList";
         private const String PshiddenPropertyName = "PSHidden";
         private const string ParameterManagerBrickPath = "DEV#Drive#DeviceModule.CD.ParameterModel";
+        private const string DeviceModelId = "DeviceParameters";
+        private const string RamConfigurationId = "RAM";
 
         private readonly IDictionary<String, IAttribute> _linkRegisterAttribute = new Dictionary<string, IAttribute>();
         private Linker.ILinker _linker;
@@ -63,6 +65,25 @@ namespace GUIDeviceLibrary.Monitoring
             InitializeModel();
 
             return true;
+        }
+
+        /// <summary>
+        /// Gets the device model, its RAM configuration and the kernel's service executor.
+        /// </summary>
+        private void InitializeModel()
+        {
+            _parameterReferencesCounter = new Dictionary<String, int>();
+            _mExecuteInternalService = kernel.ServicesManager.ExecuteInternalService;
+
+            var parametersManagerBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + "#" + ParameterManagerBrickPath);
+            if (parametersManagerBrick != null)
+            {
+                DeviceModel = parametersManagerBrick.GetModel(DeviceModelId);
+                if (DeviceModel != null)
+                {
+                    RamConfiguration = DeviceModel.GetConfiguration(RamConfigurationId);
+                }
+            }
         }
 
         /// <summary>

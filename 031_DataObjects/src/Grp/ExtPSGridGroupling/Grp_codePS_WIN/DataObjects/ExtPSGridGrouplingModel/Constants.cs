@@ -59,7 +59,8 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
     {
         Property, Attribute,
         PROPERTY = Property, ATTRIBUTE = Attribute,
-        AttributeProperty, Text, BitMap
+        AttributeProperty, Text, BitMap,
+        DynamicProperty = Property, StaticProperty = Attribute
     }
 
     /// <summary>
@@ -98,7 +99,7 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
     /// <summary>
     /// Type of the mode of the grid.
     /// </summary>
-    public enum eGridMode { Uninitialized = -1, Flat = 0, Hierarchized = 1, UNDEFINED = Uninitialized, NONE = Flat, m_NONE = Flat, HIERARCHICAL = Hierarchized, PRINT = 2 }
+    public enum eGridMode { Uninitialized = -1, Flat = 0, Hierarchized = 1, UNDEFINED = Uninitialized, NONE = Flat, m_NONE = Flat, HIERARCHICAL = Hierarchized, PRINT = 2, Tree = Hierarchized }
 
     /// <summary>
     /// Content of the displayed Column's area.

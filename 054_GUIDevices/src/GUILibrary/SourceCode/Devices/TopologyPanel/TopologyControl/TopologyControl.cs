@@ -4,8 +4,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using GUILibrary.Controls.WindowsForms;
+using GUILibrary.Controls.Syncfusion;
 
 using GUILibraryInterfaces.Common;
+using PropertyModel = GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 
@@ -517,7 +519,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         {
 
             // Attributes (Only complexe attributes here)
-            foreach (KeyValuePair<string, PropertyModel> pair in widget.GetAttributesPropertiesList())
+            foreach (KeyValuePair<string, PropertyModel.PropertyModel> pair in widget.GetAttributesPropertiesList())
             {
                 if (link)
                 {                   
