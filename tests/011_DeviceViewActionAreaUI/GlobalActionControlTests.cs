@@ -13,6 +13,8 @@ using GUILibraryInterfaces.LinkerWidgetToPM;
 using GUIManager.Architecture;
 using KernelInterfaces.Architecture;
 using KernelInterfaces.Techno;
+using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
 using RENLAVO.SysDev.Architecture;
 using UIMessagesLibrary.UISpecificMessages;
@@ -23,7 +25,7 @@ namespace DriveDtm.Tests.DeviceViewActionAreaUI
     /// <summary>
     /// The OK/Cancel/Apply strip of the action area (011) in the kernel started from the shipped configuration: its panel is
     /// registered with the GUI manager together with 040's GlobalActionsBusinessPresenter, as the HMI manager registers a view,
-    /// and its requests reach that presenter.
+    /// and its buttons run the system device's OK, Cancel and Apply services through that presenter.
     /// </summary>
     public class GlobalActionControlTests
     {
@@ -38,7 +40,7 @@ namespace DriveDtm.Tests.DeviceViewActionAreaUI
         }
 
         [Fact]
-        public void OkCancelApplyReachTheBusinessPresenterAndApplyWithoutItsServiceIsRefused()
+        public void ApplyEndsTheEditAndOkAsksToCloseTheWindow()
         {
             string testBin = Path.GetDirectoryName(typeof(GlobalActionControlTests).Assembly.Location);
             new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
@@ -57,8 +59,11 @@ namespace DriveDtm.Tests.DeviceViewActionAreaUI
                 var control = (GlobalActionControl)typeof(GlobalActionControl).Assembly.CreateInstance(view.PanelFullNameType);
                 var presenter = (GlobalActionsPresenter)control.CreateHMIPresenter(view.PanelId);
                 presenter.SendSyncUIRequestHandler += (sender, requests) => messaging.SendMessages(requests);
+                messaging.DtmSpecificEventOccured += events => presenter.SetMessagesFromExternal(events.Where(e => e.PanelId == view.PanelId).ToArray());
                 presenter.Initialize(new Dictionary<WidgetProperty, string>());
 
+                IParametersManagerPort extraData = systemDevice.extraDataParametersManager;
+                IAttribute isEditing = extraData.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#IsEditing");
                 using (var form = new Form())
                 {
                     form.Controls.Add(control);
@@ -67,16 +72,23 @@ namespace DriveDtm.Tests.DeviceViewActionAreaUI
 
                     // Not editing, not a PS3 FDT: OK and Cancel enabled, Apply shown but disabled until a value is edited
                     Assert.True(Find(control, "btnOK").Visible && Find(control, "btnOK").Enabled);
-                    Assert.True(Find(control, "btnApply").Visible);
                     Assert.False(Find(control, "btnApply").Enabled);
-                    Find(control, "btnOK").PerformClick();
-                    Find(control, "btnCancel").PerformClick();
-                }
+                    Assert.True(isEditing.ChangeFrom(this, true));
+                    Application.DoEvents();
+                    Assert.True(Find(control, "btnApply").Enabled);
 
-                Assert.Equal(new object[] { true, null }, presenter.ExecuteAction(GlobalActions.OKAction));
-                Assert.Equal(new object[] { true, null }, presenter.ExecuteAction(GlobalActions.CancelAction));
-                // No ApplyActionService is registered to the system device: the business presenter refuses Apply
-                Assert.Equal(new object[] { false, null }, presenter.ExecuteAction(GlobalActions.ApplyAction));
+                    Find(control, "btnApply").PerformClick();
+                    Application.DoEvents();
+                    Assert.False(isEditing.AsBoolean());
+                    Assert.False(Find(control, "btnApply").Enabled);
+                    // Apply with nothing edited is refused
+                    Assert.Equal(new object[] { false, null }, presenter.ExecuteAction(GlobalActions.ApplyAction));
+
+                    Find(control, "btnCancel").PerformClick();
+                    Assert.False(extraData.GetAttribute("MDL#ExtraDataPM|CFG#ActionArea|ATB#CloseApplication").AsBoolean());
+                    Find(control, "btnOK").PerformClick();
+                    Assert.True(extraData.GetAttribute("MDL#ExtraDataPM|CFG#ActionArea|ATB#CloseApplication").AsBoolean());
+                }
             }
             finally
             {

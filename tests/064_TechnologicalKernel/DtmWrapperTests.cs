@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using ArchitectureLayer.Architecture;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
+using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
 using TechnologicalKernel.DtmCore;
 using Xunit;
@@ -70,6 +74,34 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.NotEqual("<FDT/>", functions);
             Assert.False(string.IsNullOrEmpty(functions));
             Assert.True(dtm.PrepareToRelease());
+        }
+
+        /// <summary>A value of the product model in the DTM's kernel (the system device's extra-data parameters manager).</summary>
+        private static IAttribute NominalSpeed(ProductDtm dtm)
+        {
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+            return kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel")
+                .parameterManagerPort.GetAttribute("MDL#Drive|CFG#Settings|PRM#NominalSpeed|ATB#Value");
+        }
+
+        [Fact]
+        public void WhatTheFrameSavesLoadsBackIntoANewDtm()
+        {
+            ProductDtm dtm = StartedDtm();
+            Assert.True(NominalSpeed(dtm).ChangeFromString(this, "1800", true));
+            PropertyBag savedInstance = new PropertyBag();
+            ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
+            Assert.True(dtm.PrepareToRelease());
+
+            ProductDtm loaded = new ProductDtm();
+            ((UCOMIPersistPropertyBag)loaded).Load(savedInstance, null);
+            Frame frame = new Frame();
+            Assert.True(loaded.Environment("DTM2", frame));
+            Assert.True(loaded.SetLanguage(1033));
+
+            Assert.Empty(frame.Errors);
+            Assert.Equal("1800", NominalSpeed(loaded).AsString());
+            Assert.True(loaded.PrepareToRelease());
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace AladdinDriveFunctionServices
 
 				if(fileContent != null && this.CommunicationProvider != null &&  this.CommunicationProvider.IsInTimeout() == false)
 				{
-					status = this.CommunicationProvider.DownloadFile("/usr/update/config/IPCL-NG.cfg", fileContent);
+					status = this.CommunicationProvider.DownloadFile("/usr/update/config/IPCL-NG.cfg", fileContent, new FMP.FileTransfert.FileTransferArgs());
 				}
 
 				functionManager?.DisplayMessageDialogBox(new MsgConf(MsgIco.Information, MsgStyle.Ok, MsgBt.Ok, "File Transfer"), new List<string>()

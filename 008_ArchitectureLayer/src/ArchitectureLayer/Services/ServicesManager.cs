@@ -639,7 +639,7 @@ namespace ArchitectureLayer.Services
         }
 
         /// <summary>
-        /// Service registered under the id: the one of the owner when an owner is given; otherwise a default
+        /// Service registered under the id (among the owner's services when an owner is given): a default
         /// service that cannot be overriden, else the last service registered that is not a default one, else the default one.
         /// </summary>
         private T Find<T>(Dictionary<string, List<T>> services, string serviceId, IServiceOwner owner) where T : Service
@@ -651,14 +651,9 @@ namespace ArchitectureLayer.Services
                 {
                     return null;
                 }
-                if (owner != null)
-                {
-                    return list.Find(s => s.Owner == owner);
-                }
-
                 T overridable = null;
                 T found = null;
-                foreach (T service in list)
+                foreach (T service in list.FindAll(s => owner == null || s.Owner == owner))
                 {
                     object[] defaults = service.GetType().GetCustomAttributes(typeof(DefaultServiceAttribute), true);
                     if (defaults.Length == 0)

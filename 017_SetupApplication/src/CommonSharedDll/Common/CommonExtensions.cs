@@ -70,6 +70,14 @@ namespace DtmCommonShared.Common
         }
 
         /// <summary>
+        /// Gets the number of decimals of the value (0.01 gives 2), at least the given number and at most 15.
+        /// </summary>
+        public static int Decimals(this double value, int decimals)
+        {
+            return decimals >= 15 || System.Math.Round(value, decimals) == value ? decimals : value.Decimals(decimals + 1);
+        }
+
+        /// <summary>
         /// Gets the root device (the system device) of the given device.
         /// </summary>
         public static IDeviceBrick GetRootDevice(IDeviceBrick device)

@@ -146,6 +146,17 @@ namespace DtmCommonShared
 
         }
 
+        /// <summary>
+        /// Values the island device answers.
+        /// </summary>
+        public enum AvatarTopologyConstants : ushort
+        {
+            /// <summary>
+            /// Exclusive reservation status of a device not reserved, or reserved by another PC.
+            /// </summary>
+            DeviceReservationId = 0xFFFF
+        }
+
         public ushort? ReservationId { get; set; }
         public bool NeedUpdate { get; set; }
         /// <summary>

@@ -13,6 +13,7 @@ using System.Diagnostics;
 using Ionic.Zip;
 using GUILibraryInterfaces.DialogBox;
 using DtmCommonShared;
+using DtmCommonShared.Common;
 using DtmCommonShared.Model;
 using ParametersManager.Valorizations.Attributes;
 using RENLAVO.FM.Architecture;

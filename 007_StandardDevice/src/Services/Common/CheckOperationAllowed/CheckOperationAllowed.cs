@@ -375,7 +375,7 @@ namespace AladdinSystemServices.Common
                 string dtmIp = string.Empty;
                 if (ipAttribute != null)
                 {
-                    dtmIp = CommonExtensions.HostToNetworkOrder((uint)ipAttribute.AsObject());
+                    dtmIp = ((uint)ipAttribute.AsObject()).UIntToIpAddressString();
                 }
 
                 if (ipAddressInfo != null && ipAddressInfo.Length == 3 && ipAddressInfo[0] is string)

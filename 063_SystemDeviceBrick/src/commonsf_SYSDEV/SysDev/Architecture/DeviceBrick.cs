@@ -93,6 +93,7 @@ namespace RENLAVO.SysDev.Architecture
         protected bool scopeSupported;
         protected OwnerUI ownerUI;
         protected DeviceServicesManager deviceServicesManager;
+        private XmlElement deviceServicesDefinition;
         protected List<string> parametersManagerModelFiles = new List<string>();
         protected List<string> dependenciesEngineFiles = new List<string>();
         protected readonly ITreeElement devicePMTree = new TreeElement();
@@ -374,10 +375,9 @@ namespace RENLAVO.SysDev.Architecture
         protected override void Loading(XmlDocument architectureElementConfiguration)
         {
             this.deviceServicesManager = new DeviceServicesManager(this.kernel, this);
-            XmlElement deviceServices = architectureElementConfiguration != null && architectureElementConfiguration.DocumentElement != null
+            this.deviceServicesDefinition = architectureElementConfiguration != null && architectureElementConfiguration.DocumentElement != null
                 ? architectureElementConfiguration.DocumentElement[_DeviceServicesXmlNodeName]
                 : null;
-            this.deviceServicesManager.LoadDeviceServicesDefinition(deviceServices, this.deviceId);
         }
 
         protected override void OnLoadContext(XmlElement elementContext)
@@ -392,6 +392,8 @@ namespace RENLAVO.SysDev.Architecture
                 this.functionManager = functionsManagers[0];
             }
             this.LoadPMAndDE();
+            // The device's services, once the elements they look up are registered and the models loaded.
+            this.deviceServicesManager.LoadDeviceServicesDefinition(this.deviceServicesDefinition, this.deviceId);
         }
 
         protected virtual void LoadPMAndDE()

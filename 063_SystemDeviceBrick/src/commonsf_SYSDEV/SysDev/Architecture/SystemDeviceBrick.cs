@@ -2965,6 +2965,12 @@ namespace RENLAVO.SysDev.Architecture
 
         public bool IsInSynchroMode { get { return this.isInSynchroMode; } }
 
+        /// <summary>
+        /// Sets whether the frame is notified of the changes of the DTM's functions; while false they are held back and
+        /// sent once it is set back to true.
+        /// </summary>
+        public bool NotifyFDTEnabled { set { this.functionManager.EnableNotifications(value); } }
+
         private void RetrieveTopologyConfigurations()
         {
             // Try to retrieve the configurations if not already done.

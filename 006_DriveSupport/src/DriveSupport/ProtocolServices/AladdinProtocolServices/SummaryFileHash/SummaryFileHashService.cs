@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using KernelInterfaces;
 using DtmCommonShared;
+using DtmCommonShared.Common;
 using System.Xml.Serialization;
 
 namespace AladdinProtocolServices.SummaryFileHash

@@ -5,5 +5,6 @@ namespace AladdinSystemServices.Common
         public string FileName { get; set; }
         public byte[] FileData { get; set; }
         public string SlotId { get; set; }
+        public string FileHash { get; set; }
     }
 }

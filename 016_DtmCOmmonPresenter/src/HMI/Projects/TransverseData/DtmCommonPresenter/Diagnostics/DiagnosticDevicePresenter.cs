@@ -6,6 +6,7 @@ using AladdinSystemServices.Common;
 using DtmCommonPresenter.Common;
 using DtmCommonPresenter.Properties;
 using DtmCommonShared;
+using DtmCommonShared.Common;
 using KernelInterfaces;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;

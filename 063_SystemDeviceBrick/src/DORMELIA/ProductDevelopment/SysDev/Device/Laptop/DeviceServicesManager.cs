@@ -97,13 +97,23 @@ namespace RENLAVO.SysDev.DeviceServices
                     //No abstract class, and only the services created for a device
                     if (!serviceType.IsAbstract && serviceType.GetConstructor(new Type[] { associatedDevice.GetType() }) != null)
                     {
-                        Service service = (Service)serviceAssembly.CreateInstance(serviceType.FullName,
+                        Service service;
+                        try
+                        {
+                            service = (Service)serviceAssembly.CreateInstance(serviceType.FullName,
                                                                            false,
                                                                            BindingFlags.Instance | BindingFlags.Public,
                                                                            null,
                                                                            new object[] {associatedDevice},
                                                                            global::System.Globalization.CultureInfo.InvariantCulture,
                                                                            null);
+                        }
+                        catch (TargetInvocationException)
+                        {
+                            // The product's one assembly holds the services of every device and protocol: a service that
+                            // cannot be created for this device now is not one of its services.
+                            continue;
+                        }
 
                         if (service != null)
                         {
@@ -122,6 +132,9 @@ namespace RENLAVO.SysDev.DeviceServices
                     }
                 }
             }
+            // Of a service and a service derived from it under the same id, the device gets the derived one.
+            result.syncServices.RemoveAll(s => result.syncServices.Exists(o => o.Id == s.Id && o.GetType().IsSubclassOf(s.GetType())));
+            result.asyncServices.RemoveAll(s => result.asyncServices.Exists(o => o.Id == s.Id && o.GetType().IsSubclassOf(s.GetType())));
             #endregion
         }
 
