@@ -188,7 +188,7 @@ namespace ParametersManager.Descriptors.DataTypes.Enums
             string code = null;
             if (possibleValue is BaseType)
             {
-                code = this.GetCodeFromPossibleValue((BaseType)possibleValue);
+                code = this.GetCodeFromPossibleValue(Convert.ToString(possibleValue, System.Globalization.CultureInfo.InvariantCulture));
             }
 
             return code;
