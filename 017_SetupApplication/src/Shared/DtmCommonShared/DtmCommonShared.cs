@@ -51,34 +51,6 @@ namespace DtmCommonShared
         {
             return this.MemberwiseClone();
         }
-
-        /// <summary>
-        /// Register map of the device parameters of an avatar: the Modbus register of each command, by data block.
-        /// </summary>
-        public static class DeviceParameters
-        {
-            /// <summary> Protection block. </summary>
-            public static class Prot_ProtRO
-            {
-                /// <summary> Registers of the block. </summary>
-                public enum Index : ushort
-                {
-                    /// <summary> Protection reset command (RstCmd): resets the trip or the warning counters. </summary>
-                    protRstCmd = 704
-                }
-            }
-
-            /// <summary> System application operating run data block. </summary>
-            public static class SYSAppOpRunDataBlock
-            {
-                /// <summary> Registers of the block. </summary>
-                public enum Index : ushort
-                {
-                    /// <summary> Event counters reset command (CntrResetCmd). </summary>
-                    sysAppOpRunCountEvtsR1Cmd = 8505
-                }
-            }
-        }
     }
 
     /// <summary>
