@@ -70,6 +70,14 @@ namespace FdtFrame
 		}
 
 		/// <summary>
+		/// The DTM's screen shown, if any.
+		/// </summary>
+		public IDtmActiveXControl Screen
+		{
+			get { return this.screen; }
+		}
+
+		/// <summary>
 		/// Releases the DTM's screen shown, if any.
 		/// </summary>
 		public void CloseDtmScreen()

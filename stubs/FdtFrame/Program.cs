@@ -126,15 +126,20 @@ namespace FdtFrame
 		}
 
 		/// <summary>
-		/// Invokes a function of the DTM and shows its screen, as a frame does for a function picked by the user.
+		/// Invokes a function of the DTM and shows its screen (unless the DTM has opened it while running the function), as a frame
+		/// does for a function picked by the user.
 		/// </summary>
 		private static void InvokeFunction(IDtm dtm, Frame frame, string functionId)
 		{
 			string functionCall =
 				"<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
 				"<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+			object shownScreen = frame.Screen;
 			Report("InvokeFunctionRequest " + functionId, dtm.InvokeFunctionRequest(frame.NextInvokeId(), functionCall));
-			frame.ShowDtmScreen(functionCall);
+			if (frame.Screen == shownScreen)
+			{
+				frame.ShowDtmScreen(functionCall);
+			}
 		}
 
 		/// <summary>

@@ -579,6 +579,9 @@ namespace RENLAVO.SysDev.Architecture
 
             this.guiManager.SetExtraDataParametersManager(this.extraDataParametersManager);
 
+            // The panels and views of the device (dialog boxes and views become graphical services of their id).
+            this.guiManager.LoadGraphicalViews(this.ownerUI, File.ReadAllText(this.kernel.GetFullAbsoluteDataPath(null, "data/GUIManager/GUIViews.xml")));
+
             this.RetrieveTopologyFiles();
             this.RegisterToAttributesChanges();
 
