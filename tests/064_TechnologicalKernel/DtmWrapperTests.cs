@@ -1,13 +1,16 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
+using HMIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
 using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
 using Xunit;
 
 namespace DriveDtm.Tests.TechnologicalKernel
@@ -102,6 +105,36 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.Empty(frame.Errors);
             Assert.Equal("1800", NominalSpeed(loaded).AsString());
             Assert.True(loaded.PrepareToRelease());
+        }
+
+        private static bool Holds<T>(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T || Holds<T>(child))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        [Fact]
+        public void TheCreateTopologyFunctionShowsTheTopologyPanelInTheDtmScreen()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            // Function 1 of the DTM's list: CreateTopologyDialog.
+            string progId = dtm.GetActiveXProgId(FunctionCall);
+
+            Assert.Equal(typeof(HMIActiveX).FullName, progId);
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(progId);
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", FunctionCall, dtm));
+            Assert.True(Holds<TopologyHMIPanel>(screen));
+            // Released as its container does: PrepareToRelease, then OnReadyToRelease
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
         }
 
         [Fact]
