@@ -100,8 +100,9 @@ namespace ArchitectureLayer.Services {
                 this.interrupted = true;
                 this.GetExceptionMessage(e);
             } finally {
-                if(!this.interrupted) {
-                    this.Finished(false);
+                // A service ended by an exception has finished too: its launcher and Stop() wait for it.
+                if(!this.serviceFinished) {
+                    this.Finished(this.interrupted);
                 }
             }
         }
