@@ -1173,6 +1173,8 @@ namespace TechnologicalKernel.DtmCore
 						curManager.SetIntServicesProvider(null);
 						curManager.SetAKMessnger(null);
 					}
+					// The messages executor started with the kernel (Environment) ends with it.
+					(this.akMessager as MessageExecutor)?.Stop();
 
 					this.coreManager.PrepareToRelease();
 				}
