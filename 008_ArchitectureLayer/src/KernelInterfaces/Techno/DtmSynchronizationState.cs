@@ -15,6 +15,12 @@ namespace KernelInterfaces.Techno
         emSynchronized = 2,
 
         /// <summary> Synchronization in progress. </summary>
-        emSynchronizing = 3
+        emSynchronizing = 3,
+
+        // The spellings of 023's synchronization status panel
+        DeviceNotConnected = emNotConnected,
+        DataNotSynchronized = emNotSynchronized,
+        DataSynchronized = emSynchronized,
+        DataSynchronizing = emSynchronizing
     }
 }

@@ -12,6 +12,8 @@ using UIMessagesLibrary.UISpecificMessages;
 
 namespace HMIDeviceLibrary.SynchronizationStatus
 {
+	using SynchronizationStatus = KernelInterfaces.Techno.DtmSynchronizationState;
+
 	/// <summary>
 	/// Summary description for SynchronizationStatusPanel.
 	/// </summary>
