@@ -653,8 +653,12 @@ namespace ArchitectureLayer.Services
                 }
                 T overridable = null;
                 T found = null;
-                foreach (T service in list.FindAll(s => owner == null || s.Owner == owner))
+                foreach (T service in list)
                 {
+                    if (owner != null && service.Owner != owner)
+                    {
+                        continue;
+                    }
                     object[] defaults = service.GetType().GetCustomAttributes(typeof(DefaultServiceAttribute), true);
                     if (defaults.Length == 0)
                     {
