@@ -12,9 +12,6 @@ using BinManager.IPCLNG.EthernetIPModels;
 using BinManager.IPCLNG.NetworkBrick;
 using System.Runtime.InteropServices;
 using BinManager.IPCLNG.CIPSafetyBrick;
-using CIPNET.CIP.CommonNetworkModels.CIP;
-using CIPNET.CIP.CommonNetworkModels.CIP.ScannerBrick;
-using CIPNET.CIP.CommonNetworkModels.CIP.IDOBrick;
 
 
 
@@ -719,7 +716,7 @@ namespace BinManager.IPCLNG
             List<byte> addressserverdata = new List<byte>();
 
             UInt16 addresssetting = 0;
-            UInt16 addresssettingbit = addressServer.AddressServerSettings.enableFDR ? (UInt16)1 : 0;
+            UInt16 addresssettingbit = addressServer.AddressServerSettings.enableFDR ? (UInt16)1 : (UInt16)0;
             addresssetting |= addresssettingbit;
 
             addresssettingbit = (UInt16)((addressServer.enabled ? 1 : 0) << 1);
@@ -887,46 +884,46 @@ namespace BinManager.IPCLNG
             UInt32 securityconfigsetting = 0;
             UInt32 securityconfigsettingbit = 0;
             
-            securityconfigsettingbit = security.SecuritySettings.achillessLevel2 ? (UInt16)1 : 0; //bit0 - CONSOLEENABLE - AKA Achiles Mode
+            securityconfigsettingbit = security.SecuritySettings.achillessLevel2 ? (UInt32)1 : 0; //bit0 - CONSOLEENABLE - AKA Achiles Mode
             securityconfigsetting |= securityconfigsettingbit;
 
-            securityconfigsettingbit = security.SecuritySettings.firmwareUpgrade ? (UInt16)1 << 1 : 0; //bit1 - FWUPGRADEENABLE
+            securityconfigsettingbit = security.SecuritySettings.firmwareUpgrade ? (UInt32)1 << 1 : 0; //bit1 - FWUPGRADEENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.ftp ? (UInt16)1 << 2 : 0; //bit2 - FTPENABLE
+            securityconfigsettingbit = security.SecuritySettings.ftp ? (UInt32)1 << 2 : 0; //bit2 - FTPENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.port502Server ? (UInt16)1 << 3 : 0; //bit3 - MBPORT502ENABLE
+            securityconfigsettingbit = security.SecuritySettings.port502Server ? (UInt32)1 << 3 : 0; //bit3 - MBPORT502ENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.accessToCPUVia502 ? (UInt16)1 << 4 : 0; //bit4 - MBREMACCESSENABLE
+            securityconfigsettingbit = security.SecuritySettings.accessToCPUVia502 ? (UInt32)1 << 4 : 0; //bit4 - MBREMACCESSENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.eipServer ? (UInt16)1 << 5 : 0; //bit5 - ENIPENABLE
+            securityconfigsettingbit = security.SecuritySettings.eipServer ? (UInt32)1 << 5 : 0; //bit5 - ENIPENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.tftp ? (UInt16)1 << 6 : 0; //bit6 - TFTPENABLE
+            securityconfigsettingbit = security.SecuritySettings.tftp ? (UInt32)1 << 6 : 0; //bit6 - TFTPENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.accessControlList ? (UInt16)1 << 7 : 0; //bit7 - ACCESSCNTRLENABLE
+            securityconfigsettingbit = security.SecuritySettings.accessControlList ? (UInt32)1 << 7 : 0; //bit7 - ACCESSCNTRLENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.snmp ? (UInt16)1 << 8 : 0; //bit8 - SNMPENABLE
+            securityconfigsettingbit = security.SecuritySettings.snmp ? (UInt32)1 << 8 : 0; //bit8 - SNMPENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.ntpServer ? (UInt16)1 << 9 : 0; //bit9 - NTPENABLE
+            securityconfigsettingbit = security.SecuritySettings.ntpServer ? (UInt32)1 << 9 : 0; //bit9 - NTPENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
-            securityconfigsettingbit = security.SecuritySettings.webServer ? (UInt16)1 << 10 : 0; //bit10 - HTTPENABLE
+            securityconfigsettingbit = security.SecuritySettings.webServer ? (UInt32)1 << 10 : 0; //bit10 - HTTPENABLE
             securityconfigsetting |= securityconfigsettingbit;
             
             securityconfigsettingbit = (UInt16)1 << 11; //bit11 - ADPTIVEFWENABLED
             securityconfigsetting |= securityconfigsettingbit;
 
-            securityconfigsettingbit = security.SecuritySettings.ipsec ? (UInt16)1 << 12 : 0; //bit12 - IPSECENABLE
+            securityconfigsettingbit = security.SecuritySettings.ipsec ? (UInt32)1 << 12 : 0; //bit12 - IPSECENABLE
             securityconfigsetting |= securityconfigsettingbit;
 
-            securityconfigsettingbit = security.SecuritySettings.dhcp_bootp ? (UInt16)1 << 13 : 0; //bit13 - BOOTPDHCPENABLE
+            securityconfigsettingbit = security.SecuritySettings.dhcp_bootp ? (UInt32)1 << 13 : 0; //bit13 - BOOTPDHCPENABLE
             securityconfigsetting |= securityconfigsettingbit;
 
             securityconfigData.AddRange((BitConverter.GetBytes(securityconfigsetting)));

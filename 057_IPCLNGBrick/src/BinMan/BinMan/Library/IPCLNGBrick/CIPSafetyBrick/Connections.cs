@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BinManager.IPCLNG.CIPSafetyBrick
+{
+    public class Connections
+    {
+        public List<ConnectionsConnection> Connection = new List<ConnectionsConnection>();
+    }
+}

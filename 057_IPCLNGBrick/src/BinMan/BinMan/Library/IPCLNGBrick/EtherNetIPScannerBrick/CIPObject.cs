@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.EtherNetIPScannerBrick
+{
+    public class CIPObject
+    {
+        public uint objectID;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BinManager.IPCLNG.EtherNetIPScannerBrick
+{
+    public class LocalSlaveList
+    {
+        public List<LocalSlaveAssembly> Assembly = new List<LocalSlaveAssembly>();
+    }
+}

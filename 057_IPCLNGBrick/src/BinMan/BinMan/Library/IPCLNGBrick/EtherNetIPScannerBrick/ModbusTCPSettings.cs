@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.EtherNetIPScannerBrick
+{
+    public class ModbusTCPSettings
+    {
+        public uint inputOffset, outputOffset;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.EtherNetIPScannerBrick
+{
+    public class ObjectItem
+    {
+        public ushort id, assemblySize;
+    }
+}

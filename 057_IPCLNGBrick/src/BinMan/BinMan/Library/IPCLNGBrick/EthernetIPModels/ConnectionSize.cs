@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.EthernetIPModels
+{
+    public class ConnectionSize
+    {
+        public ushort constant;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.EthernetIPModels
+{
+    public class TriggerAndTransport
+    {
+        public byte @class, triggerCyclic, triggerChangeOfState, triggerApplication, server;
+    }
+}

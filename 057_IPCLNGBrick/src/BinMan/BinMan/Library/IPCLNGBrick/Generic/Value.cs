@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.Generic
+{
+    public class Value<T>
+    {
+        public T value;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.Module
+{
+    public class ModuleSettings
+    {
+        public ushort cpuStopMode;
+        public bool allowExplicitReset;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class AclEntry
+    {
+        public AclEntrySettings AclEntrySettings = new AclEntrySettings();
+        public AclServices AclServices = new AclServices();
+    }
+}

@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class AclEntrySettings
+    {
+        public string ipAddress, subnetMask;
+        public bool addressIsSubnet, entryEnabled;
+    }
+}

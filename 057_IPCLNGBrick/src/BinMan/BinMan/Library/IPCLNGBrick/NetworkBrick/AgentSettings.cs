@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class AgentSettings
+    {
+        public string sysLocation, sysContact;
+        public bool allowOIDModification;
+    }
+}

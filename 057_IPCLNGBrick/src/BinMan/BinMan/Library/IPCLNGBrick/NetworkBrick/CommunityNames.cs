@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class CommunityNames
+    {
+        public string setCommunityName, getCommunityName, trapCommunityName;
+    }
+}

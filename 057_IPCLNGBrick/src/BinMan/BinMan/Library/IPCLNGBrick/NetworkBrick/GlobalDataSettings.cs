@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class GlobalDataSettings
+    {
+        public string location;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class Header
+    {
+        public string senderMailAddress, receiversMailAddress, subject;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class IPSetting
+    {
+        public string ipAddress, subnetMask, fallbackAddress, fallbackAddressMask;
+        public byte netID;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class LogicalPorts
+    {
+        public List<LogicalPort> LogicalPort = new List<LogicalPort>();
+    }
+}

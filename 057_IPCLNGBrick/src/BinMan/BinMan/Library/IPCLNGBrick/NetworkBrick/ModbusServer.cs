@@ -1,0 +1,9 @@
+using BinManager.IPCLNG.Generic;
+
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class ModbusServer : Section
+    {
+        public ModbusServerSettings ModbusServerSettings = new ModbusServerSettings();
+    }
+}

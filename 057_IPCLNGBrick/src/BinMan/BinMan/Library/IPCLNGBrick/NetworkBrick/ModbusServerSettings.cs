@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class ModbusServerSettings
+    {
+        public byte maxConnections, maxTransactions;
+    }
+}

@@ -1,0 +1,9 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class Network
+    {
+        public bool isRoutable;
+        public ushort vlanID;
+        public byte networkID;
+    }
+}

@@ -1,0 +1,8 @@
+using BinManager.IPCLNG.Generic;
+
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class PTP : Section
+    {
+    }
+}

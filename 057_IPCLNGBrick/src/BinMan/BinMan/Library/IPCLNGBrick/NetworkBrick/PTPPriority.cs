@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class PTPPriority
+    {
+        public QOSValue Priority = new QOSValue();
+        public QOSValue Queue = new QOSValue();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using BinManager.IPCLNG.Generic;
+
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class QOS : Section
+    {
+        public List<QOSSetting> QOSSettings = new List<QOSSetting>();
+    }
+}

@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class SNTPTimeZone
+    {
+        public uint index;
+        public short offset;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class ServiceConfigServicesService
+    {
+        public byte id, useAnyIP;
+        public IPAddressList IPAddressList = new IPAddressList();
+    }
+}

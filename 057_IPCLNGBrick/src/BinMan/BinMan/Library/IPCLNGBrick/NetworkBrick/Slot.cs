@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class Slot
+    {
+        public string chassisIDTLV, systemDescriptionTLV;
+    }
+}

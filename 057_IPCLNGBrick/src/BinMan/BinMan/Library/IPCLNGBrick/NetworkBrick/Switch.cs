@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using BinManager.IPCLNG.Generic;
+
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class Switch : Section
+    {
+        public List<Port> Ports = new List<Port>();
+    }
+}

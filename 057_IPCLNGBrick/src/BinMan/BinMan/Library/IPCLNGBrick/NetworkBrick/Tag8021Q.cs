@@ -1,0 +1,7 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class Tag8021Q
+    {
+        public bool valid, enabled;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BinManager.IPCLNG.NetworkBrick
+{
+    public class TrafficPriority
+    {
+        public QOSValue DSCPPriority = new QOSValue();
+        public QOSValue Queue = new QOSValue();
+    }
+}
