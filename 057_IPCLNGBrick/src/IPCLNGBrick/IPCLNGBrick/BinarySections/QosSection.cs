@@ -13,6 +13,7 @@ namespace BinManager.IPCLNG.BinarySections {
 
 		public QosSection(byte[] data, ulong offset)
 			: base(data, offset) {
+			this.BinSectionName = "ST_QOS";
 		}
 
 		public override void Decode(byte[] data) {

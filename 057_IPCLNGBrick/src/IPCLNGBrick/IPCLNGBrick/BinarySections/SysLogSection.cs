@@ -59,8 +59,9 @@ namespace BinManager.IPCLNG.BinarySections {
 			for (int i = 1; i <= eventCount; i++) {
 					SysLogEventSection @event = new SysLogEventSection(data, index) { BinSectionName = "Event :  " + i };
 					this.EventList.Add(@event);
+					index = @event.NextPeerIndex;
 			}
-			return 0;
+			return (ushort)index;
 		}
 	}
 }
