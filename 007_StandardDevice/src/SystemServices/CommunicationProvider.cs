@@ -764,6 +764,10 @@ namespace AladdinSystemServices.Common
                 {
                     result = ushort.Parse(hexString, NumberStyles.HexNumber);
                 }
+                else if (valueDataType is BooleanType)
+                {
+                    result = ushort.Parse(hexString, NumberStyles.HexNumber) != 0;
+                }
                 else if (valueDataType is StringType)
                 {
                     byte[] convertedBytes = ByteConverterHelper.HexStringToByteArray(hexString);
@@ -779,7 +783,7 @@ namespace AladdinSystemServices.Common
 
             if (valueObject != null && valueDataType != null)
             {
-                string valueStringValue = valueObject.ToString();
+                string valueStringValue = valueObject is bool boolValue ? (boolValue ? "1" : "0") : valueObject.ToString();
 
                 if (valueDataType is StringType)
                 {
@@ -898,7 +902,8 @@ namespace AladdinSystemServices.Common
                          valueDataType is RegisterDataTypeTemplate<ushort> ||
                          valueDataType is RegisterDataTypeTemplate<short> ||
                          valueDataType is MixedType<ushort> ||
-                         valueDataType is MixedType<short> )
+                         valueDataType is MixedType<short> ||
+                         valueDataType is BooleanType)
                 {
                     dataByteSize = _DataByteSizeShort;
                 }
