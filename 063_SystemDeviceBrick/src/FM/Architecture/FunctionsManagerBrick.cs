@@ -178,7 +178,12 @@ namespace RENLAVO.FM.Architecture
             Function function = this.functions.Find(f => f.ServiceId == serviceId);
             if (function != null)
             {
-                this.NotifyFunctionFinished(function, result != null && result.Length > 0 && result[0] is bool && (bool)result[0]);
+                // A function service ends with "True"/"False" (FunctionService), others with a bool; a service with no
+                // result to give (CommandPanelDisplay's empty array) has done its work.
+                bool parsed;
+                bool success = result != null && (result.Length == 0 || (result[0] is bool && (bool)result[0]) ||
+                    (bool.TryParse(result[0] as string, out parsed) && parsed));
+                this.NotifyFunctionFinished(function, success);
             }
         }
 
