@@ -1,5 +1,11 @@
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
 using DriveDtm.Tests.HelpManager;
+using GroupHierarchyTools.Screen;
+using GroupHierarchyTools.Tools;
+using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations.Parameters;
 using Xunit;
 
@@ -68,6 +74,39 @@ namespace DriveDtm.Tests.FactorySettings
                 kernel.Brick<FactorySettingsTestDevice>("Drive").ApplyFactorySettings(false, Hierarchy("false"));
 
                 Assert.Equal("55", acceleration.GetAttributeValue("Value"));
+            }
+        }
+    
+        /// <summary>The system device above the drive: no factory settings of its own.</summary>
+        private class SystemTestDevice : DeviceBrick
+        {
+            public SystemTestDevice(IKernel systemKernel)
+            {
+                this.kernel = systemKernel;
+                this.deviceId = "System";
+            }
+        }
+
+        [Fact]
+        public void ADevicesFactorySettingsAreListedUnderItsParentAndTheCheckedOnesAppliedThroughIt()
+        {
+            using (PmTestKernel kernel = new PmTestKernel("Drive", typeof(FactorySettingsTestDevice), "ParametersManager"))
+            {
+                IParameter acceleration = ChangedAcceleration(kernel);
+                SystemTestDevice system = new SystemTestDevice((IKernel)kernel.Kernel);
+                system.SetSubDevice("0", "Drive", kernel.Brick<FactorySettingsTestDevice>("Drive"));
+
+                // As the factory settings screen does: the hierarchy in a checkbox tree, the user checks the drive's group.
+                ScreenTools tools = new ScreenTools();
+                TreeNode root = tools.BuildHierarchyTreeNode(system.GetFactorySettings(null));
+                TreeNode drive = root.Nodes.Cast<TreeNode>().Single();
+                Assert.Equal("Drive", drive.Text);
+                TreeNode ramps = drive.Nodes.Cast<TreeNode>().Single();
+                Assert.False(ramps.Checked);
+                ((HierarchyTreeViewNodeData)ramps.Tag).IsSelected = true;
+                system.ApplyFactorySettings(false, tools.GetHierarchyXml(root, true));
+
+                Assert.Equal("30", acceleration.GetAttributeValue("Value"));
             }
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Xml;
 using System.Xml.Schema;
@@ -13,6 +15,8 @@ using DependenciesEngine;
 using GroupHierarchyTools.Architecture;
 using GUIManager.Architecture;
 using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Groups;
+using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using RENLAVO.FM.Architecture;
 using RENLAVO.ProtMgr.Architecture;
@@ -53,6 +57,12 @@ namespace RENLAVO.SysDev.Architecture
         private const string _ApplyFactorySettingsServiceId = "ApplyFactorySettingsService";
         private const string _ApplyMacroConfigurationsServiceId = "ApplyMacroConfigurationsService";
         private const string _GroupHierarchyVersionXmlAttributeName = "version";
+        private const string _DeviceXmlNodeName = "DeviceGroupHierarchy";
+        private const string _DeviceIdXmlAttributeName = "deviceId";
+        private const string _GroupXmlNodeName = "Group";
+        private const string _DeviceParametersModelId = "DeviceParameters";
+        private const string _FactorySettingsSourceAttributeId = "FactorySetting_SourceAttribute";
+        private const string _MacroConfigurationsSourceAttributeId = "MacroConfiguration_SourceAttribute";
 
         #endregion
 
@@ -326,36 +336,103 @@ namespace RENLAVO.SysDev.Architecture
         #region Factory settings and macro configurations
 
         /// <summary>
-        /// Hierarchy of the factory settings groups of the device (DD.SysDev.SGH.xsd); empty for a device without groups of its own.
+        /// Hierarchy of the factory settings groups of the device and of its sub-devices (DD.SysDev.SGH.xsd): the groups of
+        /// its DeviceParameters model that name a factory setting source; empty for a device without any.
         /// </summary>
         public virtual string GetFactorySettings(IHierarchyDataProvidersCollector dataProvidersCollector)
         {
-            return string.Empty;
+            return this.GetGroupHierarchy(this.MyFactorySettingsGroupHierarchyBuilderDataProvider, _FactorySettingsSourceAttributeId,
+                subDevice => subDevice.GetFactorySettings(dataProvidersCollector));
         }
 
         /// <summary>
-        /// Hierarchy of the macro configurations groups of the device (DD.SysDev.SGH.xsd); empty for a device without groups of its own.
+        /// Hierarchy of the macro configurations groups of the device and of its sub-devices (DD.SysDev.SGH.xsd); empty for
+        /// a device without any.
         /// </summary>
         public virtual string GetMacroConfigurations(IHierarchyDataProvidersCollector dataProvidersCollector)
         {
-            return string.Empty;
+            return this.GetGroupHierarchy(this.MyMacroConfigurationsGroupHierarchyBuilderDataProvider, _MacroConfigurationsSourceAttributeId,
+                subDevice => subDevice.GetMacroConfigurations(dataProvidersCollector));
         }
 
         /// <summary>
-        /// Applies the selected groups of a factory settings hierarchy (DD.SysDev.SGH.xsd) to the device through its
-        /// "ApplyFactorySettingsService" (on the device too when it is online).
+        /// Applies the selected groups of a factory settings hierarchy (DD.SysDev.SGH.xsd): each sub-device's part through
+        /// the sub-device, the device's own groups through its "ApplyFactorySettingsService" (on the device too when it is online).
         /// </summary>
         public virtual void ApplyFactorySettings(bool isDeviceOnline, string factorySettingsHierarchy)
         {
-            this.ExecuteSynchronousDeviceService(_ApplyFactorySettingsServiceId, this, isDeviceOnline, factorySettingsHierarchy, _GetGroupHierarchyVersion(factorySettingsHierarchy));
+            this.ApplyGroupHierarchy(factorySettingsHierarchy, _ApplyFactorySettingsServiceId, isDeviceOnline,
+                (subDevice, hierarchy) => subDevice.ApplyFactorySettings(isDeviceOnline, hierarchy));
         }
 
         /// <summary>
-        /// Applies the selected groups of a macro configurations hierarchy through the device's "ApplyMacroConfigurationsService".
+        /// Applies the selected groups of a macro configurations hierarchy: each sub-device's part through the sub-device,
+        /// the device's own groups through its "ApplyMacroConfigurationsService".
         /// </summary>
         public virtual void ApplyMacroConfigurations(bool isDeviceOnline, string macroConfigurationsHierarchy)
         {
-            this.ExecuteSynchronousDeviceService(_ApplyMacroConfigurationsServiceId, this, isDeviceOnline, macroConfigurationsHierarchy, _GetGroupHierarchyVersion(macroConfigurationsHierarchy));
+            this.ApplyGroupHierarchy(macroConfigurationsHierarchy, _ApplyMacroConfigurationsServiceId, isDeviceOnline,
+                (subDevice, hierarchy) => subDevice.ApplyMacroConfigurations(isDeviceOnline, hierarchy));
+        }
+
+        private string GetGroupHierarchy(IGroupHierarchyBuilderDataProvider dataProvider, string sourceAttributeId, Func<DeviceBrick, string> subDeviceHierarchy)
+        {
+            XmlWriterSettings settings = new XmlWriterSettings { OmitXmlDeclaration = true, ConformanceLevel = ConformanceLevel.Fragment };
+            StringBuilder childs = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(childs, settings))
+            {
+                IModel model = this.parametersManager != null ? this.parametersManager.GetModel(_DeviceParametersModelId) : null;
+                foreach (IGroup group in model != null ? model.GetGroups() : new List<IGroup>())
+                {
+                    if (group.GetAttribute(sourceAttributeId) != null)
+                    {
+                        writer.WriteStartElement(_GroupXmlNodeName);
+                        writer.WriteAttributeString("label", group.Id);
+                        writer.WriteAttributeString("selected", "false");
+                        writer.WriteAttributeString("groupId", group.Id);
+                        writer.WriteEndElement();
+                    }
+                }
+                foreach (IDeviceBrick subDevice in this.subDevices.Values)
+                {
+                    if (subDevice is DeviceBrick)
+                    {
+                        writer.WriteRaw(subDeviceHierarchy((DeviceBrick)subDevice));
+                    }
+                }
+            }
+            if (childs.Length == 0)
+            {
+                return string.Empty;
+            }
+
+            StringBuilder hierarchy = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(hierarchy, settings))
+            {
+                this.MyGroupHierarchyBuilderTools.WriteDeviceGroupHierarchyRootNodeStart(dataProvider, writer);
+                writer.WriteRaw(childs.ToString());
+                this.MyGroupHierarchyBuilderTools.WriteDeviceGroupHierarchyRootNodeEnd(dataProvider, writer);
+            }
+            return hierarchy.ToString();
+        }
+
+        private void ApplyGroupHierarchy(string groupHierarchy, string serviceId, bool isDeviceOnline, Action<DeviceBrick, string> applyToSubDevice)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(groupHierarchy);
+            foreach (XmlElement subDeviceHierarchy in new List<XmlNode>(document.DocumentElement.SelectNodes(_DeviceXmlNodeName).Cast<XmlNode>()))
+            {
+                document.DocumentElement.RemoveChild(subDeviceHierarchy);
+                IDeviceBrick subDevice;
+                if (this.subDevices.TryGetValue(subDeviceHierarchy.GetAttribute(_DeviceIdXmlAttributeName), out subDevice) && subDevice is DeviceBrick)
+                {
+                    applyToSubDevice((DeviceBrick)subDevice, subDeviceHierarchy.OuterXml);
+                }
+            }
+            if (this.SynchronousServiceExists(serviceId))
+            {
+                this.ExecuteSynchronousDeviceService(serviceId, this, isDeviceOnline, document.DocumentElement.OuterXml, _GetGroupHierarchyVersion(groupHierarchy));
+            }
         }
 
         private static Version _GetGroupHierarchyVersion(string groupHierarchy)
