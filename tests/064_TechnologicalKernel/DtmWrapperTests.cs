@@ -1,14 +1,18 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Services;
 using HMIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
+using RENLAVO.FM.Architecture;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
 using Xunit;
@@ -21,6 +25,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         private class Frame : IFdtContainer, IDtmEvents
         {
             public readonly List<string> Errors = new List<string>();
+            public readonly BlockingCollection<bool> FinishedFunctions = new BlockingCollection<bool>();
             public bool SaveRequest(string systemTag) { return true; }
             public bool LockDataSet(string systemTag) { return true; }
             public bool UnlockDataSet(string systemTag) { return true; }
@@ -28,7 +33,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
             public void OnParameterChanged(string systemTag, string parameter) { }
             public void OnErrorMessage(string systemTag, string errorMessage) { Errors.Add(errorMessage); }
             public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
-            public void OnInvokedFunctionFinished(string invokeId, bool success) { }
+            public void OnInvokedFunctionFinished(string invokeId, bool success) { FinishedFunctions.Add(success); }
             public void OnApplicationClosed(string invokeId) { }
             public void OnUploadFinished(string invokeId, bool success) { }
             public void OnDownloadFinished(string invokeId, bool success) { }
@@ -58,11 +63,11 @@ namespace DriveDtm.Tests.TechnologicalKernel
             new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
         }
 
-        private static ProductDtm StartedDtm()
+        private static ProductDtm StartedDtm(Frame frame = null)
         {
             ProductDtm dtm = new ProductDtm();
             ((UCOMIPersistPropertyBag)dtm).InitNew();
-            Assert.True(dtm.Environment("DTM1", new Frame()));
+            Assert.True(dtm.Environment("DTM1", frame ?? new Frame()));
             Assert.True(dtm.InitNew(DeviceType));
             return dtm;
         }
@@ -79,10 +84,15 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.True(dtm.PrepareToRelease());
         }
 
+        private static IKernel Kernel(ProductDtm dtm)
+        {
+            return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+        }
+
         /// <summary>A value of the product model in the DTM's kernel (the system device's extra-data parameters manager).</summary>
         private static IAttribute NominalSpeed(ProductDtm dtm)
         {
-            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+            IKernel kernel = Kernel(dtm);
             return kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel")
                 .parameterManagerPort.GetAttribute("MDL#Drive|CFG#Settings|PRM#NominalSpeed|ATB#Value");
         }
@@ -159,6 +169,65 @@ namespace DriveDtm.Tests.TechnologicalKernel
 
             Assert.True(dtm.PrepareToRelease());
             Assert.False(dtm.PrepareToRelease());
+        }
+    
+        /// <summary>Invokes the function of the DTM's list with that name as the frame does, and waits for the end it is told.</summary>
+        private static bool FunctionSucceeded(ProductDtm dtm, Frame frame, string functionName)
+        {
+            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"" + functionName + "\"").Groups[1].Value;
+            Assert.True(dtm.InvokeFunctionRequest("invoke" + functionId, FunctionCall.Replace("\"1\"", "\"" + functionId + "\"")));
+            bool success;
+            Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
+            return success;
+        }
+
+        [Fact]
+        public void TheFrameIsToldThatAFunctionItInvokedSucceeded()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartedDtm(frame);
+
+            Assert.True(FunctionSucceeded(dtm, frame, "RemoveProjectCompare"));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        /// <summary>A function service ending with the result given.</summary>
+        private class ResultService : AsynchronousService
+        {
+            private readonly object[] result;
+
+            public ResultService(string serviceId, IServiceOwner owner, params object[] result)
+                : base(serviceId, owner)
+            {
+                this.result = result;
+            }
+
+            public override bool BeforeRun(params object[] arguments) { return true; }
+            protected override void OnRun(params object[] arguments) { }
+            public override object[] AfterRun(bool interupted, params object[] arguments) { return this.result; }
+        }
+
+        [Fact]
+        public void TheEndOfAFunctionIsReadFromTheResultItsServiceGives()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartedDtm(frame);
+            IKernel kernel = Kernel(dtm);
+            FunctionsManagerBrick functions = kernel.ElementsProvider.GetElements<FunctionsManagerBrick>()[0];
+            foreach (ResultService service in new[] { new ResultService("StringTrue", functions, bool.TrueString),
+                new ResultService("StringFalse", functions, bool.FalseString), new ResultService("BoolTrue", functions, true),
+                new ResultService("BoolFalse", functions, false), new ResultService("NoResult", functions) })
+            {
+                kernel.ServicesManager.RegisterAsynchronousService(service);
+                functions.RegisterFunctionService("TestFunctions", service.Id, service.Id);
+            }
+
+            Assert.True(FunctionSucceeded(dtm, frame, "StringTrue"));
+            Assert.False(FunctionSucceeded(dtm, frame, "StringFalse"));
+            Assert.True(FunctionSucceeded(dtm, frame, "BoolTrue"));
+            Assert.False(FunctionSucceeded(dtm, frame, "BoolFalse"));
+            Assert.True(FunctionSucceeded(dtm, frame, "NoResult"));
+            Assert.True(dtm.PrepareToRelease());
         }
     }
 }

@@ -15,5 +15,14 @@ namespace CD.PrintManager.Tools
         {
             this.providers[dataSourceId] = getDataToPrintFunction;
         }
+
+        /// <summary>
+        /// The data to print of the data source, as its provider gives it (empty for a data source without provider).
+        /// </summary>
+        public string GetDataToPrint(string title, string dataSourceId, string representationId, Dictionary<string, string> filters)
+        {
+            GetDataToPrintFunction getDataToPrint;
+            return this.providers.TryGetValue(dataSourceId, out getDataToPrint) ? getDataToPrint(title, dataSourceId, representationId, filters) : string.Empty;
+        }
     }
 }

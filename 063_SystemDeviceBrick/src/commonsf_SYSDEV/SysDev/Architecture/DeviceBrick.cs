@@ -180,6 +180,14 @@ namespace RENLAVO.SysDev.Architecture
 
         public ScopeInterfaceAttributes ScopeInterface { get; set; }
 
+        /// <summary>
+        /// The device's printable datas and the providers of its data to print.
+        /// </summary>
+        public PrintManager PrintManager
+        {
+            get { return this.printManager; }
+        }
+
         protected DataToPrintProvider MyDatasToPrintProvider
         {
             get { return this.printManager.DatasToPrintProvider; }
