@@ -57,7 +57,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.GraphicalInterface
 
             this.Size = this.defaultSize;
 
-            this.ResumeLayout(false);
+            this.ResumeLayout();
         }
 
         /// <summary>

@@ -67,7 +67,12 @@ namespace DeviceView.CommandPanel.Panels.Generic
 
             if(functionsManagers.Count > 0)
             {
-                result = (int)functionsManagers[0].DisplayComplexDialogBox(panelId, userData)[0];
+                // A dialog box that was not shown (or closed without an answer) answers nothing: it is a cancel.
+                object[] answer = functionsManagers[0].DisplayComplexDialogBox(panelId, userData);
+                if ((answer != null) && (answer.Length > 0) && (answer[0] is int))
+                {
+                    result = (int)answer[0];
+                }
             }
 
             return result;
