@@ -31,14 +31,9 @@ namespace DriveDtm.Tests.CommandPanel
         private const string Environment = "ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#Environment";
         private const string CommandWord = "ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel|MDL#DeviceParameters|CFG#COMMAND|PRM#CommandWord|ATB#Value";
 
-        /// <summary>A stand-in of the drive's model: the command word with the bits the panel commands, the speed reference.</summary>
-        private const string DriveModel =
-            "<Model id='DeviceParameters'><DataTypes><DataType typeName='Register' baseType='UInt16' id='CommandWord'>" +
-            "<Bit id='Run' position='0'/><Bit id='Reverse' position='1'/><Bit id='FaultReset' position='2'/></DataType></DataTypes>" +
-            "<Attributes><Attribute id='Value' dataTypeId='CommandWord' defaultValue='0' rangeCheckRequired='true'/></Attributes>" +
-            "<Parameters><Parameter id='CommandWord'><Attribute attributeId='Value'/></Parameter>" +
-            "<Parameter id='SpeedReference'><Attribute attributeId='Value'/></Parameter></Parameters>" +
-            "<Configurations><Configuration id='COMMAND'><Parameter parameterId='CommandWord'/><Parameter parameterId='SpeedReference'/></Configuration></Configurations></Model>";
+        /// <summary>The drive's shipped model (its command word, the bits the panel commands, the speed reference).</summary>
+        private static readonly string DriveModel = System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(System.IO.Path.Combine(
+            System.IO.Path.GetDirectoryName(typeof(DeviceViewCommandPanelTests).Assembly.Location), "../../../../007_StandardDevice/data/Models/Drive.PM.xml")), @"^<\?xml[^>]*\?>", "");
 
         /// <summary>The frame's side: a modal screen the DTM opens is answered OK by the user (the HMI reports it on closing).</summary>
         private sealed class FrameAnsweringOk : RecordingTechnoLayer, ITechnoLayer
@@ -143,7 +138,7 @@ namespace DriveDtm.Tests.CommandPanel
                     run.PerformClick();
 
                     Assert.Equal("True", ElementPath.GetAttribute(CommandWord + "|BIT#Run", architecture).AsString(), true);
-                    Assert.Equal("1", ElementPath.GetAttribute(CommandWord, architecture).AsString());
+                    Assert.Equal("2", ElementPath.GetAttribute(CommandWord, architecture).AsString());
                     IAttribute request = ElementPath.GetAttribute(Environment + "|CFG#CommandStates|PRM#Command.RunStop|ATB#command.request", architecture);
                     Button stop = (Button)run.Parent.Controls[1];
                     Assert.Equal("1", request.AsString());

@@ -75,6 +75,7 @@ namespace ParametersManager.Valorizations.Attributes
                 internalValue = initialValue;
             }
             InternalValue = attributeFactory.InstantiateAttribute(myId, false, internalValue);
+            ((Attribute)InternalValue).UpdateRange(attributeFactory.GetRange());
 
             // Update bits from initial value
             UpdateBitsValuesFromInternalValue();
