@@ -174,6 +174,22 @@ namespace ScopeGUI
         /// implement scope services interface
         /// </summary>
         private IScopeServices scopeServices;
+
+        /// <summary>
+        /// The functions of the scope screen run as services: open and save a configuration, import and export traces, comment a trace.
+        /// </summary>
+        [ProvidedService]
+        private ScopeFunctionService openConfigurationService, saveConfigurationService, importService, exportService, addTraceCommentService;
+
+        /// <summary>
+        /// The scope's functions: selecting the fast or slow scope opens the scope screen (views of the same ids), the others are the services above.
+        /// </summary>
+        private static readonly string[] ScopeFunctions = { "ScopeFastService", "ScopeSlowService", "ScopeOpenConfigurationService", "ScopeSaveConfigurationService", "ScopeImportService", "ScopeExportService", "ScopeAddTraceCommentService" };
+
+        /// <summary>
+        /// The widgets of the scope screen, shown while the function of their id is checked (not listed to the frame).
+        /// </summary>
+        private static readonly string[] ScopeWidgetFunctions = { "ScopeChannelService", "ScopeTriggerService", "ScopeParameterSettingsService", "ScopeCaptureDataService" };
         #endregion
 
         #region public Property
@@ -227,6 +243,11 @@ namespace ScopeGUI
         protected override void Loading(XmlDocument doc)
         {
             devicesPMPort = new DevicesPMPort(this);
+            openConfigurationService = new ScopeFunctionService("ScopeOpenConfigurationService", this, c => c.OpenScopeConfiguration());
+            saveConfigurationService = new ScopeFunctionService("ScopeSaveConfigurationService", this, c => c.SaveScopeConfiguration());
+            importService = new ScopeFunctionService("ScopeImportService", this, c => c.ImportScopeTraces());
+            exportService = new ScopeFunctionService("ScopeExportService", this, c => c.ExportScopeTraces());
+            addTraceCommentService = new ScopeFunctionService("ScopeAddTraceCommentService", this, c => { c.AddTraceComment(); return true; });
         }
 
         /// <summary>
@@ -389,8 +410,31 @@ namespace ScopeGUI
 
                 brickIsAlreadyStarted = true;
                 System.Diagnostics.Debug.WriteLine("Scope brick Starting time = " + saveTime.ElapsedMilliseconds.ToString());
+                RegisterScopeFunctions();
                 // manage the function status
                 ManageScopeMenu();                
+            }
+        }
+
+        private void RegisterScopeFunctions()
+        {
+            IList<FunctionsManagerBrick> functionsManagers = kernel.ElementsProvider.GetElements<FunctionsManagerBrick>();
+            if (functionsManagers.Count == 0)
+            {
+                return;
+            }
+
+            string functionBlockId = deviceParameterService.OwnerId + "Functions";
+            foreach (string functionId in ScopeFunctions)
+            {
+                functionsManagers[0].RegisterFunctionService(functionBlockId, functionId, functionId);
+            }
+
+            foreach (string functionId in ScopeWidgetFunctions)
+            {
+                functionsManagers[0].RegisterFunctionService(functionBlockId, functionId, functionId);
+                functionsManagers[0].ChangeFunctionState(functionBlockId, functionId, "Status.hidden", "true");
+                functionsManagers[0].ChangeFunctionState(functionBlockId, functionId, "Status.checked", "true");
             }
         }
 
