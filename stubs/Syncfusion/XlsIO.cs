@@ -1,12 +1,13 @@
 // Plain stand-in for Syncfusion XlsIO (Syncfusion.XlsIO): paid licence, not served here.
-// A workbook keeps the text of its worksheets' cells; SaveAs writes them to the file as CSV text (one block of
-// rows a worksheet, headed by the worksheet name when there are several). No real Excel workbook is written.
-// AutofitColumns only sizes columns, which a text file has not: it changes nothing.
+// A workbook keeps the text of its worksheets' cells; SaveAs hands them on to the Open XML SDK (DocumentFormat.OpenXml),
+// which writes an Excel workbook (.xlsx): one worksheet of the same name each, text cells where they were set.
+// AutofitColumns sizes columns, which the stand-in leaves to the spreadsheet: it changes nothing.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using X = DocumentFormat.OpenXml.Spreadsheet;
 
 namespace Syncfusion.XlsIO
 {
@@ -113,18 +114,21 @@ namespace Syncfusion.XlsIO
 
             public void SaveAs(string fileName)
             {
-                var text = new StringBuilder();
-                foreach (Worksheet sheet in this.sheets)
+                using (SpreadsheetDocument document = SpreadsheetDocument.Create(fileName, SpreadsheetDocumentType.Workbook))
                 {
-                    if (this.sheets.Count > 1)
+                    WorkbookPart workbookPart = document.AddWorkbookPart();
+                    workbookPart.Workbook = new X.Workbook();
+                    X.Sheets sheets = workbookPart.Workbook.AppendChild(new X.Sheets());
+                    uint sheetId = 1;
+                    foreach (Worksheet sheet in this.sheets)
                     {
-                        text.AppendLine(Quote(sheet.Name));
+                        WorksheetPart worksheetPart = workbookPart.AddNewPart<WorksheetPart>();
+                        worksheetPart.Worksheet = new X.Worksheet(sheet.ToSheetData());
+                        sheets.Append(new X.Sheet { Id = workbookPart.GetIdOfPart(worksheetPart), SheetId = sheetId++, Name = sheet.Name });
                     }
 
-                    sheet.WriteCsv(text);
+                    workbookPart.Workbook.Save();
                 }
-
-                File.WriteAllText(fileName, text.ToString(), Encoding.UTF8);
             }
 
             public void Close()
@@ -181,27 +185,38 @@ namespace Syncfusion.XlsIO
                 }
             }
 
-            public void WriteCsv(StringBuilder text)
+            /// <summary>The rows of the cells set, in order, each cell with its address ("B3") and its text.</summary>
+            public X.SheetData ToSheetData()
             {
-                var filled = this.cells.Where(c => !string.IsNullOrEmpty(c.Value.Text)).Select(c => c.Key).ToList();
-                if (filled.Count == 0)
+                var data = new X.SheetData();
+                foreach (var row in this.cells.Where(c => !string.IsNullOrEmpty(c.Value.Text)).GroupBy(c => c.Key.Item1).OrderBy(r => r.Key))
                 {
-                    return;
-                }
-
-                int rows = filled.Max(k => k.Item1);
-                int columns = filled.Max(k => k.Item2);
-                for (int row = 1; row <= rows; row++)
-                {
-                    var line = new string[columns];
-                    for (int column = 1; column <= columns; column++)
+                    var line = new X.Row { RowIndex = (uint)row.Key };
+                    foreach (var cell in row.OrderBy(c => c.Key.Item2))
                     {
-                        Cell cell;
-                        line[column - 1] = this.cells.TryGetValue(Tuple.Create(row, column), out cell) ? Quote(cell.Text) : string.Empty;
+                        line.Append(new X.Cell
+                        {
+                            CellReference = ColumnName(cell.Key.Item2) + row.Key,
+                            DataType = X.CellValues.InlineString,
+                            InlineString = new X.InlineString(new X.Text(cell.Value.Text))
+                        });
                     }
 
-                    text.AppendLine(string.Join(",", line));
+                    data.Append(line);
                 }
+
+                return data;
+            }
+
+            private static string ColumnName(int column)
+            {
+                string name = string.Empty;
+                for (; column > 0; column = (column - 1) / 26)
+                {
+                    name = (char)('A' + ((column - 1) % 26)) + name;
+                }
+
+                return name;
             }
         }
 
@@ -212,16 +227,6 @@ namespace Syncfusion.XlsIO
             public void AutofitColumns()
             {
             }
-        }
-
-        private static string Quote(string value)
-        {
-            if (string.IsNullOrEmpty(value))
-            {
-                return string.Empty;
-            }
-
-            return value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? value : "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }

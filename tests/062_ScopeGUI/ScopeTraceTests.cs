@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Spreadsheet;
 using DriveDtm.Tests.HelpManager;
 using ParametersManager.Valorizations.Parameters;
 using ScopeCommon;
@@ -103,7 +105,7 @@ namespace DriveDtm.Tests.ScopeGUI
         }
 
         [Fact]
-        public void ExcelExportWritesTheCapturedValuesOfEachTraceWithData()
+        public void ExcelExportWritesAWorkbookOfTheCapturedValuesOfEachTraceWithData()
         {
             IParameter parameter = TraceParameter("Trace1");
             var captured = new TraceData(parameter, new ServiceManager());
@@ -113,13 +115,18 @@ namespace DriveDtm.Tests.ScopeGUI
 
             ExportTraceData.WriteFile("Drive1", "Drive", "Drive", new List<TraceData> { captured, empty }, file);
 
-            string[] lines = File.ReadAllLines(file);
-            Assert.Equal("Drive1", lines[0].Split(',')[1]);
-            Assert.Contains(lines, l => l.StartsWith(",MotorSpeed", StringComparison.Ordinal) || l.EndsWith(",MotorSpeed", StringComparison.Ordinal));
-            Assert.Contains("run 1", lines[8]);
-            Assert.Equal("0,1500", lines[10]);
-            Assert.Equal("10,1520.5", lines[11]);
-            Assert.DoesNotContain(lines, l => l.Contains("Current"));
+            using (SpreadsheetDocument workbook = SpreadsheetDocument.Open(file, false))
+            {
+                Sheet sheet = workbook.WorkbookPart.Workbook.Sheets.Elements<Sheet>().Single();
+                Assert.Equal("Trace Data", sheet.Name.Value);
+                Dictionary<string, string> cells = ((WorksheetPart)workbook.WorkbookPart.GetPartById(sheet.Id)).Worksheet.Descendants<Cell>()
+                    .ToDictionary(c => c.CellReference.Value, c => c.InnerText);
+                Assert.Equal("Drive1", cells["B1"]);
+                Assert.Equal("MotorSpeed", cells["B8"]);
+                Assert.Equal("run 1", cells["B9"]);
+                Assert.Equal(new[] { "0", "1500", "10", "1520.5" }, new[] { cells["A11"], cells["B11"], cells["A12"], cells["B12"] });
+                Assert.DoesNotContain(cells.Values, v => v.Contains("Current"));
+            }
         }
 
         [Fact]
