@@ -244,6 +244,15 @@ namespace RENLAVO.SysDev.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to No channel of the scope records a parameter of the device: choose a channel before starting the acquisition.
+        /// </summary>
+        internal static string SCOPE_NO_CHANNEL {
+            get {
+                return ResourceManager.GetString("SCOPE_NO_CHANNEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The scope configuration of the device {1} in slot {0} failed.
         /// </summary>
         internal static string SCOPE_SYSTEM_CONFIGURE_SCOPE_FAILED {

@@ -1,3 +1,4 @@
+using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 
 namespace RENLAVO.SysDev.Scope.ScopeInterface
@@ -9,6 +10,13 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
     {
         public ScopeChannelAttributes(IParameter channel)
         {
+            this.ParameterDeviceNameAttr = channel.GetAttribute("ParameterDeviceName") as StringAttribute;
+            this.ParameterPathAttr = channel.GetAttribute("ParameterPath") as StringAttribute;
         }
+
+        public StringAttribute ParameterDeviceNameAttr { get; private set; }
+
+        /// <summary>The path of the device parameter the channel records (empty when the channel is free).</summary>
+        public StringAttribute ParameterPathAttr { get; private set; }
     }
 }

@@ -20,7 +20,27 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
             this.CaptureDataPathsAttr = captureData.GetAttribute("ParametersList") as ListOfStringsAttribute;
             this.CaptureDataValuesAttr = captureData.GetAttribute("ParametersValues") as ListOfStringsAttribute;
             this.ChannelsConfig = new ScopeChannelsConfigAttributes(configuration.GetSubConfiguration(scopeName + "Channels"));
+            this.TriggersConfig = configuration.GetSubConfiguration(scopeName + "Triggers");
+            this.ScopeName = scopeName;
         }
+
+        public string ScopeName { get; private set; }
+
+        /// <summary>
+        /// The conditions of the first trigger of the display selected ("Standard" or "Expert"): parameters with
+        /// ParameterPath, Selected, Type and Value1 (the level).
+        /// </summary>
+        public IList<IParameter> FirstTriggerConditions
+        {
+            get
+            {
+                string display = this.TriggersConfig.GetAttribute("SelectedDisplay").AsString();
+                return this.TriggersConfig.GetSubConfiguration(this.ScopeName + display + "Triggers")
+                    .GetSubConfiguration(this.ScopeName + display + "Trigger1").GetParameters();
+            }
+        }
+
+        private IConfiguration TriggersConfig { get; set; }
 
         public IExtendedAttribute SelectedDurationAttr { get; private set; }
 
