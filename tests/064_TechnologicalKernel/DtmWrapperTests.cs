@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using ArchitectureLayer.Architecture;
 using HMIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
@@ -9,6 +10,10 @@ using Jigfdt.Fdt100;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
+using ScopeCommon;
+using ScopeGUI;
+using ScopeGUI.Controller;
+using ScopeGUI.ScopeViewBase;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
 using Xunit;
@@ -132,6 +137,30 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.True(((IDtmActiveXControl)screen).Init("invoke1", FunctionCall, dtm));
             Assert.True(Holds<TopologyHMIPanel>(screen));
             // Released as its container does: PrepareToRelease, then OnReadyToRelease
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheSlowScopeFunctionShowsTheScopeOnTheScopeBricksControllerAndTheSystemDeviceSupportsTheScope()
+        {
+            ProductDtm dtm = StartedDtm();
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+            XmlDocument functions = new XmlDocument();
+            functions.LoadXml(dtm.GetFunctions(""));
+            XmlElement slowScope = (XmlElement)functions.SelectSingleNode("//*[@name='ScopeSlowService']");
+            Assert.NotNull(functions.SelectSingleNode("//*[@name='ScopeOpenConfigurationService']"));
+            Assert.True(kernel.ElementsProvider.GetElements<RENLAVO.SysDev.Architecture.SystemDeviceBrick>()[0].ScopeSupported);
+
+            string functionCall = FunctionCall.Replace("functionId=\"1\"", "functionId=\"" + slowScope.GetAttribute("functionId") + "\"");
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+
+            ScopeController controller = kernel.ElementsProvider.GetElements<ScopeGUIBrick>()[0].Controller;
+            Assert.True(Holds<ScopeView>(screen));
+            Assert.IsType<ScopeView>(controller.View);
+            Assert.Equal(ScopeType.Slow, controller.SelectedScopeType);
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
             Assert.True(dtm.PrepareToRelease());
