@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 using ArchitectureLayer.Architecture;
 using HMIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
@@ -128,12 +129,81 @@ namespace DriveDtm.Tests.TechnologicalKernel
             string progId = dtm.GetActiveXProgId(FunctionCall);
 
             Assert.Equal(typeof(HMIActiveX).FullName, progId);
+            Assert.NotEqual(System.Guid.Empty, new System.Guid(dtm.GetActiveXGuid(FunctionCall)));
             HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(progId);
             Assert.True(((IDtmActiveXControl)screen).Init("invoke1", FunctionCall, dtm));
             Assert.True(Holds<TopologyHMIPanel>(screen));
             // Released as its container does: PrepareToRelease, then OnReadyToRelease
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameGetsTheDtmInformationWithItsDevice()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            XmlDocument information = new XmlDocument();
+            information.LoadXml(dtm.GetInformation());
+
+            XmlElement device = (XmlElement)information.GetElementsByTagName("DtmDevice")[0];
+            Assert.Equal("device", device.GetAttribute("fdtType"));
+            Assert.Equal("Drive", ((XmlElement)device.GetElementsByTagName("VersionInformation", "x-schema:FDTDataTypesSchema.xml")[0]).GetAttribute("name"));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        private const string ItemNamespace = "x-schema:FDTDataTypesSchema.xml";
+
+        [Fact]
+        public void TheFrameGetsTheDtmItemList()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            XmlDocument items = new XmlDocument();
+            items.LoadXml(dtm.GetItemList());
+
+            Assert.Equal("activeProtocolId", ((XmlElement)items.GetElementsByTagName("DtmItemInfo")[0]).GetAttribute("id", ItemNamespace));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameReadsTheDtmItems()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            XmlDocument values = new XmlDocument();
+            values.LoadXml(dtm.Read(dtm.GetItemList()));
+
+            XmlElement item = (XmlElement)values.GetElementsByTagName("DtmItem")[0];
+            Assert.Equal("activeProtocolId", item.GetAttribute("id", ItemNamespace));
+            Assert.NotEmpty(((XmlElement)item.GetElementsByTagName("StringData", ItemNamespace)[0]).GetAttribute("string"));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameWritesTheDtmItems()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            string written = dtm.Write(
+                "<FDT xmlns=\"x-schema:DTMItemListSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmItemList>" +
+                "<DtmItem fdt:id=\"activeProtocolId\"><fdt:Variant dataType=\"ascii\"><fdt:StringData string=\"6cd80f51-019d-4e60-aeac-b10144943b4b\"/>" +
+                "</fdt:Variant></DtmItem></DtmItemList></FDT>");
+
+            // The system device answers an empty string once written (no answer at all when the service is not reached).
+            Assert.Equal(string.Empty, written);
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameExitsTheApplicationItHasJustStarted()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            Assert.True(dtm.StartApplication("application1", FunctionCall.Replace("\"1\"", "\"0\""), "DTM"));
+
+            Assert.True(dtm.ExitApplication("application1"));
             Assert.True(dtm.PrepareToRelease());
         }
 

@@ -88,11 +88,12 @@ namespace RENLAVO.SysDev.System
         {
             string formatString = "<?xml version='1.0' encoding='utf-8'?>"
                 + "<FDT xmlns='x-schema:DTMItemListSchema.xml' xmlns:fdt='x-schema:FDTDataTypesSchema.xml'>"
+                + "<DtmItemList>"
                 + "<DtmItem fdt:id='activeProtocolId'>"
                 + "<TimeStamp fdt:time='2016-07-07T11:56:59.528'/>"
                 + "<Quality qualityBits='good'/>"
                 + "<fdt:Variant dataType='ascii'>"
-                + "<fdt:StringData string={0}/>"
+                + "<fdt:StringData string='{0}'/>"
                 + "</fdt:Variant>"
                 + "</DtmItem>"
                 + "</DtmItemList>"

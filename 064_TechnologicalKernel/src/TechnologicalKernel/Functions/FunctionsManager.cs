@@ -84,6 +84,11 @@ namespace TechnologicalKernel.Functions
 		private Thread currentThreadApplication;
 
 		/// <summary>
+		/// Set by the application's thread once its window is registered and shown.
+		/// </summary>
+		private readonly AutoResetEvent applicationWindowShown = new AutoResetEvent(false);
+
+		/// <summary>
 		/// Indicates whether a notification is in progress.
 		/// </summary>
 		private bool notificationInProgess;
@@ -692,6 +697,7 @@ namespace TechnologicalKernel.Functions
 			if (windows.ContainsKey(invokeId))
 			{
 				windows[invokeId].BringToFront();
+				this.applicationWindowShown.Set();
 				return;
 			}
 
@@ -707,6 +713,7 @@ namespace TechnologicalKernel.Functions
 			newWindow.SetEmbeddedHMI(hmiActiveX);
 			newWindow.Show();
 			newWindow.BringToFront();
+			this.applicationWindowShown.Set();
 
 			Application.Run(newWindow);
 		}
@@ -720,6 +727,8 @@ namespace TechnologicalKernel.Functions
 			object[] parameters = { invokeId, functionCall, windowTitle };
 			this.currentThreadApplication = new Thread(this.StartApplicationAsync);
 			this.currentThreadApplication.Start(parameters);
+			// The window is registered by the application's thread: ExitApplication finds it once StartApplication has returned.
+			this.applicationWindowShown.WaitOne();
 			return true;
 		}
 

@@ -24,6 +24,7 @@ namespace TechnologicalKernel.Functions
 	/// ActiveX control.
 	/// </summary>
 	[ComVisible(true)]
+	[Guid("3b9a3ce0-0702-4e7d-9c16-394ed2890d35")]
 	public partial class HMIActiveX :
 		UserControl,
 		IDtmActiveXControl,

@@ -73,7 +73,7 @@ namespace RENLAVO.SysDev.System
             object[] result = null;
             if (arguments != null && arguments.Length > 0)
             {
-                object[] subArgs = arguments[0] as object[];
+                object[] subArgs = arguments;
                 if (subArgs != null && subArgs.Length > 0)
                 {
                     string action = subArgs[0] as string;
