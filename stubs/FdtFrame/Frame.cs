@@ -9,7 +9,7 @@ namespace FdtFrame
 	/// The frame's side of the DTM: its container (data set lock, save requests), the events the DTM raises (written on the
 	/// console), the ActiveX requests (the DTM's screens shown in a window) and the user dialogs.
 	/// </summary>
-	public class Frame : IFdtContainer, IDtmEvents, IDtmEvents2, IFdtActiveX, IFdtActiveX2, IFdtDialog
+	public class Frame : IFdtContainer, IDtmEvents, IDtmEvents2, IFdtActiveX, IFdtActiveX2, IFdtDialog, IDtmSingleDeviceDataAccessEvents
 	{
 		private readonly IDtm dtm;
 		private readonly Control host;
@@ -50,6 +50,7 @@ namespace FdtFrame
 		public void OnUploadFinished(string invokeId, bool success) { Log("OnUploadFinished " + invokeId + " " + success); }
 		public void OnDownloadFinished(string invokeId, bool success) { Log("OnDownloadFinished " + invokeId + " " + success); }
 		public void OnStateChanged(string systemTag, string dtmState) { Log("OnStateChanged " + dtmState); }
+		public void OnItemListResponse(string invokeId, string itemList) { Log("OnItemListResponse " + invokeId + " " + itemList); }
 		#endregion
 
 		#region ActiveX and dialogs

@@ -12,10 +12,10 @@ using TechnologicalKernel.DtmCore;
 namespace FdtFrame
 {
 	/// <summary>
-	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE]
+	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE] [the options of Commands]
 	/// Creates the DTM, InitNew or Load (from FILE), Environment, InitNew (device type), SetLanguage, lists GetFunctions in
-	/// the Functions menu, invokes the function named (InvokeFunctionRequest) and shows its screen, then on closing Saves
-	/// (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
+	/// the Functions menu, Config and the commands (Commands), invokes the function named (InvokeFunctionRequest) and shows
+	/// its screen, then on closing Saves (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
 	/// </summary>
 	public static class Program
 	{
@@ -79,6 +79,12 @@ namespace FdtFrame
 				functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
 			}
 
+			// The frame's user information, then its commands on the DTM: those named on the command line, and the DTM menu.
+			Commands commands = new Commands(dtm, frame);
+			commands.Config();
+			commands.Run(options);
+			menu.Items.Add(commands.CreateMenu());
+
 			if (options.ContainsKey("--function"))
 			{
 				InvokeFunction(idtm, frame, options["--function"]);
@@ -106,6 +112,7 @@ namespace FdtFrame
 
 			Application.Run(window);
 			frame.CloseDtmScreen();
+			commands.ExitApplication();
 
 			if (options.ContainsKey("--save"))
 			{
