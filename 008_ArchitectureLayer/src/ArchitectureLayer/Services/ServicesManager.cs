@@ -94,7 +94,16 @@ namespace ArchitectureLayer.Services
         {
             if (tkExchangesAllowed && technoLayer != null)
             {
-                technoLayer.OnEvent(eventId, eventArguments);
+                try
+                {
+                    technoLayer.OnEvent(eventId, eventArguments);
+                }
+                catch (Exception e)
+                {
+                    // An event the techno layer refuses in its state (OnTopologyChanged before a communication is set) is
+                    // reported to it, and the brick notifying it goes on.
+                    technoLayer.NotifyError(ErrorLevel.Warning, e.Message);
+                }
             }
         }
 

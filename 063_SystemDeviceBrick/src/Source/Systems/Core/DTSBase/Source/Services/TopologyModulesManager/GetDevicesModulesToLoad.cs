@@ -146,7 +146,7 @@ namespace RENLAVO.SysDev.System
 
                 if (ok)
                 {
-                    modules.Add(@"data\" + module.moduleName, true);
+                    modules.Add(global::System.IO.Path.Combine("data", module.moduleName), true);
                     found = true;
                 }
             }

@@ -1,0 +1,42 @@
+using System.Xml;
+using ArchitectureLayer.Architecture.Attributes;
+
+namespace RENLAVO.SysDev.Architecture
+{
+    /// <summary>
+    /// The device brick of every device module the topology loads ("DeviceModule.DD.Device": the island's head, its VIM and
+    /// the devices and avatars of its slots). Its device is the module (its id, e.g. "DEV#Drive$DEV#Slot1", is the device id
+    /// the system device links by); it registers with the system device (its port "SystemDevice") while it is loaded, and
+    /// holds the device services its brick configuration lists.
+    /// </summary>
+    public class StandardDeviceBrick : DeviceBrick
+    {
+        [ConsumedPort("SystemDevice", InitializationRequired.Yes)]
+        public SystemDevicePort systemDevicePort;
+
+        private SystemDeviceBrick registeredSystemDevice;
+
+        protected override void Loading(XmlDocument architectureElementConfiguration)
+        {
+            base.Loading(architectureElementConfiguration);
+            this.deviceId = this.ArchitectureOwner.Id;
+        }
+
+        protected override void Initializing()
+        {
+            base.Initializing();
+            this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
+            this.registeredSystemDevice.RegisterDevice(this);
+        }
+
+        protected override void Releasing()
+        {
+            if (this.registeredSystemDevice != null)
+            {
+                this.registeredSystemDevice.UnregisterDevice(this);
+                this.registeredSystemDevice = null;
+            }
+            base.Releasing();
+        }
+    }
+}
