@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
+using GUIDeviceLibrary.TopologyPanel;
+using GUILibrary.Controls.Syncfusion;
 using ArchitectureLayer.Architecture;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
@@ -8,6 +11,7 @@ using ParametersManager.Architecture;
 using ProductDatabaseAccess;
 using RENLAVO.SysDev.Architecture;
 using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
 using Xunit;
 using IslandSystem = RENLAVO.SysDev.Architecture.SystemDeviceBrick;
 
@@ -19,8 +23,10 @@ namespace DriveDtm.Tests.SystemDevice
     /// </summary>
     public class TopologyTests
     {
-        private class Frame : IFdtContainer, IDtmEvents
+        private class Frame : IFdtContainer, IDtmEvents, IFdtActiveX
         {
+            public bool OpenActiveXControlRequest(string systemTag, string functionCall) { return false; }
+            public bool CloseActiveXControlRequest(string invokeId) { return true; }
             public bool SaveRequest(string systemTag) { return true; }
             public bool LockDataSet(string systemTag) { return true; }
             public bool UnlockDataSet(string systemTag) { return true; }
@@ -78,18 +84,59 @@ namespace DriveDtm.Tests.SystemDevice
             return string.Format("CFG#Slot{0}_Temp|PRM#Slot{0}_Identification|ATB#Slot{0}_ID", slot);
         }
 
+        private static void Collect<T>(Control control, List<T> found) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T)
+                {
+                    found.Add((T)child);
+                }
+                Collect(child, found);
+            }
+        }
+
+        /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked, OK.</summary>
+        internal static void CreateTopology(ProductDtm dtm)
+        {
+            const string function1 = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+                "<FDTFunctionCall fct:functionId=\"1\"/></FDT>";
+            HMIActiveX screen = new HMIActiveX();
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", function1, dtm));
+            List<IslandTopologyPanel> panels = new List<IslandTopologyPanel>();
+            Collect(screen, panels);
+            List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
+            Collect(panels[0], combos);
+            List<PSButton> buttons = new List<PSButton>();
+            Collect(panels[0], buttons);
+            PSButton ok = buttons.Find(button => "OK".Equals(button.Tag));
+            // Reference, firmware version, slot 0 (the VIM), slot 1, ...: a new topology has the drive, its VIM and no other device.
+            Assert.Equal(new object[] { "TPRBCEIP", "V1.0", "VIM", null }, new[] { combos[0].SelectedItem, combos[1].SelectedItem, combos[2].SelectedItem, combos[3].SelectedItem });
+            // The drive "not used": the dialog refuses to apply.
+            combos[0].SelectedIndex = 0;
+            Assert.False(ok.Enabled);
+            combos[0].SelectedIndex = 1;
+            combos[3].SelectedItem = "Switch";
+            combos[4].SelectedItem = "D001";
+            Assert.True(ok.Enabled);
+            ok.PerformClick();
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+        }
+
+        private static string ModuleOfSlot(IslandSystem system, int slot)
+        {
+            return system.ParametersManager.GetAttribute(string.Format(
+                "MDL#Topology|CFG#System_Current|CFG#Drive_Current|CFG#Slot{0}_Current|ATB#DeviceModuleToLoad", slot)).AsString();
+        }
+
         [Fact]
-        public void ApplyingATopologyLoadsTheDriveAndItsSlotDevices()
+        public void CreatingTheTopologyLoadsTheDriveAndItsSlotDevices()
         {
             ProductDtm dtm = StartedDtm();
             IslandSystem system = System(dtm);
 
-            // As the create topology dialog does: edit the Temp topology, then apply it.
-            system.PrepareForEditTopology(true);
-            Set(system, "PRM#Drive_Identification|ATB#Drive_Firmware Version", "V1.0");
-            Set(system, SlotId(1), "Switch");
-            Set(system, SlotId(2), "D001");
-            system.ApplyTopology(true);
+            CreateTopology(dtm);
 
             Assert.True(system.IsTopologyInitialized);
             IDeviceBrick drive = system.SubDevices["DEV#Drive"];
@@ -99,13 +146,66 @@ namespace DriveDtm.Tests.SystemDevice
             // Each device is its module's brick, with its module's parameters manager.
             Assert.Same(avatar, Kernel(dtm).ElementsProvider.GetElement("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.DD.Device"));
             Assert.NotNull(avatar.ParametersManager.GetModel("DeviceParameters"));
-            Assert.Equal("data/Avatar.Switch.V1", system.ParametersManager.GetAttribute(
-                "MDL#Topology|CFG#System_Current|CFG#Drive_Current|CFG#Slot2_Current|ATB#DeviceModuleToLoad").AsString().Trim('{', '}'));
+            Assert.Equal("{data/Avatar.Switch.V1}", ModuleOfSlot(system, 2).Replace('\\', '/'));
             // The topology is created: the function list offers its edition instead of its creation.
             string functions = dtm.GetFunctions("");
             Assert.DoesNotContain("\"CreateTopologyDialog\"", functions);
             Assert.Contains("\"EditTopologyDialog\"", functions);
             Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void EditingASlotReplacesItsDeviceModule()
+        {
+            ProductDtm dtm = StartedDtm();
+            IslandSystem system = System(dtm);
+            CreateTopology(dtm);
+            IDeviceBrick switchDevice = system.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot1"];
+            IDeviceBrick avatar = system.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"];
+
+            // As the edit topology dialog does: the current topology, edited, applied.
+            system.PrepareForEditTopology(false);
+            Assert.Equal("D001", system.ParametersManager.GetAttribute(Temp + SlotId(2)).AsString());
+            Set(system, SlotId(2), "A001");
+            system.ApplyTopology(false);
+
+            IDeviceBrick drive = system.SubDevices["DEV#Drive"];
+            Assert.Same(switchDevice, drive.SubDevices["DEV#Drive$DEV#Slot1"]);
+            IDeviceBrick replaced = drive.SubDevices["DEV#Drive$DEV#Slot2"];
+            Assert.NotSame(avatar, replaced);
+            Assert.Same(replaced, Kernel(dtm).ElementsProvider.GetElement("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.DD.Device"));
+            Assert.Equal("{data/Avatar.A001.V1}", ModuleOfSlot(system, 2).Replace('\\', '/'));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        private class PropertyBag : UCOMIPropertyBag
+        {
+            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+            public void Read(string name, out object value, UCOMIErrorLog errorLog) { Values.TryGetValue(name, out value); }
+            public void Write(string name, ref object value) { Values[name] = value; }
+        }
+
+        [Fact]
+        public void ASavedTopologyLoadsBackWithItsDevices()
+        {
+            ProductDtm dtm = StartedDtm();
+            CreateTopology(dtm);
+            PropertyBag savedInstance = new PropertyBag();
+            ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
+            Assert.True(dtm.PrepareToRelease());
+
+            ProductDtm loaded = new ProductDtm();
+            ((UCOMIPersistPropertyBag)loaded).Load(savedInstance, null);
+            Assert.True(loaded.Environment("DTM2", new Frame()));
+            Assert.True(loaded.SetLanguage(1033));
+            IslandSystem system = System(loaded);
+
+            Assert.True(system.IsTopologyInitialized);
+            Assert.Equal(new[] { "DEV#Drive$DEV#Slot0", "DEV#Drive$DEV#Slot1", "DEV#Drive$DEV#Slot2" },
+                new List<string>(system.SubDevices["DEV#Drive"].SubDevices.Keys));
+            Assert.Equal("{data/Avatar.Switch.V1}", ModuleOfSlot(system, 2).Replace('\\', '/'));
+            Assert.Contains("\"EditTopologyDialog\"", loaded.GetFunctions(""));
+            Assert.True(loaded.PrepareToRelease());
         }
     }
 }

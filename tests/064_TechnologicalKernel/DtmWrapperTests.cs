@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
-using HMIDeviceLibrary.TopologyPanel;
+using GUIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using ParametersManager.Architecture;
@@ -130,7 +130,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.Equal(typeof(HMIActiveX).FullName, progId);
             HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(progId);
             Assert.True(((IDtmActiveXControl)screen).Init("invoke1", FunctionCall, dtm));
-            Assert.True(Holds<TopologyHMIPanel>(screen));
+            Assert.True(Holds<IslandTopologyPanel>(screen));
             // Released as its container does: PrepareToRelease, then OnReadyToRelease
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
