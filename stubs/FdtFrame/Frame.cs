@@ -15,6 +15,7 @@ namespace FdtFrame
 		private readonly Control host;
 		private IDtmActiveXControl screen;
 		private int invokeCount;
+		private readonly System.Collections.Generic.Dictionary<string, Form> dialogs = new System.Collections.Generic.Dictionary<string, Form>();
 
 		/// <param name="dtm">The DTM the frame runs.</param>
 		/// <param name="host">The part of the frame's window showing the DTM's screens.</param>
@@ -41,7 +42,10 @@ namespace FdtFrame
 		#endregion
 
 		#region IDtmEvents
-		public void OnFunctionChanged(string systemTag) { Log("OnFunctionChanged"); }
+		public void OnFunctionChanged(string systemTag) { Log("OnFunctionChanged"); if (this.FunctionsChanged != null) this.FunctionsChanged(); }
+
+		/// <summary>Raised when the DTM's function list changed (the frame reads it again).</summary>
+		public event Action FunctionsChanged;
 		public void OnParameterChanged(string systemTag, string parameter) { Log("OnParameterChanged"); }
 		public void OnErrorMessage(string systemTag, string errorMessage) { Log("OnErrorMessage " + errorMessage); }
 		public void OnOnlineStateChanged(string systemTag, bool onlineState) { Log("OnOnlineStateChanged " + onlineState); }
@@ -58,13 +62,44 @@ namespace FdtFrame
 			return this.ShowDtmScreen(functionCall);
 		}
 
+		/// <summary>
+		/// Shows the DTM's dialog modally, in the frame's thread, and returns once it is closed.
+		/// </summary>
 		public bool OpenDialogActiveXControlRequest(string systemTag, string functionCall)
 		{
-			return this.ShowDtmScreen(functionCall);
+			if (this.host.InvokeRequired)
+			{
+				return (bool)this.host.Invoke(new Func<bool>(() => this.OpenDialogActiveXControlRequest(systemTag, functionCall)));
+			}
+			string invokeId;
+			bool initialized;
+			Control control = this.CreateDtmScreen(functionCall, out invokeId, out initialized);
+			if (control == null)
+			{
+				return false;
+			}
+			using (Form dialog = new Form())
+			{
+				dialog.Text = "DTM dialog";
+				dialog.Size = this.host.Size;
+				control.Dock = DockStyle.Fill;
+				dialog.Controls.Add(control);
+				this.dialogs[invokeId] = dialog;
+				dialog.ShowDialog(this.host.FindForm());
+				this.dialogs.Remove(invokeId);
+				((IDtmActiveXControl)control).PrepareToRelease();
+			}
+			return initialized;
 		}
 
 		public bool CloseActiveXControlRequest(string invokeId)
 		{
+			Form dialog;
+			if (this.dialogs.TryGetValue(invokeId, out dialog))
+			{
+				dialog.BeginInvoke(new MethodInvoker(dialog.Close));
+				return true;
+			}
 			this.CloseDtmScreen();
 			return true;
 		}
@@ -96,27 +131,45 @@ namespace FdtFrame
 		}
 
 		/// <summary>
-		/// Creates the DTM's ActiveX control for the function call (by the ProgID the DTM gives), initializes it and shows it in a window.
+		/// Creates the DTM's ActiveX control for the function call and shows it in the frame's window.
 		/// </summary>
 		public bool ShowDtmScreen(string functionCall)
 		{
-			string progId = ((IDtmActiveXInformation)this.dtm).GetActiveXProgId(functionCall);
-			if (string.IsNullOrEmpty(progId))
+			string invokeId;
+			bool initialized;
+			Control control = this.CreateDtmScreen(functionCall, out invokeId, out initialized);
+			if (control == null)
 			{
-				Log("no screen for " + functionCall);
 				return false;
 			}
-
-			Type controlType = this.dtm.GetType().Assembly.GetType(progId);
-			Control control = (Control)Activator.CreateInstance(controlType);
-			bool initialized = ((IDtmActiveXControl)control).Init(this.NextInvokeId(), functionCall, this.dtm);
-			Log("ActiveX " + progId + " Init " + initialized);
 
 			this.CloseDtmScreen();
 			control.Dock = DockStyle.Fill;
 			this.host.Controls.Add(control);
 			this.screen = (IDtmActiveXControl)control;
 			return initialized;
+		}
+
+		/// <summary>
+		/// Creates the DTM's ActiveX control for the function call (by the ProgID the DTM gives) and initializes it; null when the
+		/// DTM has no screen for it.
+		/// </summary>
+		private Control CreateDtmScreen(string functionCall, out string invokeId, out bool initialized)
+		{
+			invokeId = this.NextInvokeId();
+			initialized = false;
+			string progId = ((IDtmActiveXInformation)this.dtm).GetActiveXProgId(functionCall);
+			if (string.IsNullOrEmpty(progId))
+			{
+				Log("no screen for " + functionCall);
+				return null;
+			}
+
+			Type controlType = this.dtm.GetType().Assembly.GetType(progId);
+			Control control = (Control)Activator.CreateInstance(controlType);
+			initialized = ((IDtmActiveXControl)control).Init(invokeId, functionCall, this.dtm);
+			Log("ActiveX " + progId + " Init " + initialized);
+			return control;
 		}
 		#endregion
 	}

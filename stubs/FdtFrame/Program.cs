@@ -71,13 +71,19 @@ namespace FdtFrame
 			}
 			Report("SetLanguage", idtm.SetLanguage(1033));
 
-			string functions = idtm.GetFunctions(string.Empty);
-			Console.WriteLine("frame: GetFunctions " + functions);
-			foreach (KeyValuePair<string, string> function in ReadFunctions(functions))
+			MethodInvoker listFunctions = delegate
 			{
-				string functionId = function.Key;
-				functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
-			}
+				string functions = idtm.GetFunctions(string.Empty);
+				Console.WriteLine("frame: GetFunctions " + functions);
+				functionsMenu.DropDownItems.Clear();
+				foreach (KeyValuePair<string, string> function in ReadFunctions(functions))
+				{
+					string functionId = function.Key;
+					functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
+				}
+			};
+			listFunctions();
+			frame.FunctionsChanged += delegate { if (window.IsHandleCreated) window.BeginInvoke(listFunctions); };
 
 			if (options.ContainsKey("--function"))
 			{

@@ -96,21 +96,41 @@ namespace DriveDtm.Tests.SystemDevice
             }
         }
 
-        /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked, OK.</summary>
-        internal static void CreateTopology(ProductDtm dtm)
+        /// <summary>
+        /// The topology dialog as the frame shows it for a function call (a function's number, or the panel id of a dialog the
+        /// DTM opens itself): its combo boxes (reference, firmware version, slot 0, slot 1, ...) and its OK button.
+        /// </summary>
+        private static HMIActiveX TopologyDialog(ProductDtm dtm, string functionId, List<PSComboBoxAdv> combos, out PSButton ok)
         {
-            const string function1 = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
-                "<FDTFunctionCall fct:functionId=\"1\"/></FDT>";
+            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+                "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+            Assert.Equal(typeof(HMIActiveX).FullName, dtm.GetActiveXProgId(functionCall));
             HMIActiveX screen = new HMIActiveX();
-            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", function1, dtm));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
             List<IslandTopologyPanel> panels = new List<IslandTopologyPanel>();
             Collect(screen, panels);
-            List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
             Collect(panels[0], combos);
             List<PSButton> buttons = new List<PSButton>();
             Collect(panels[0], buttons);
-            PSButton ok = buttons.Find(button => "OK".Equals(button.Tag));
-            // Reference, firmware version, slot 0 (the VIM), slot 1, ...: a new topology has the drive, its VIM and no other device.
+            ok = buttons.Find(button => "OK".Equals(button.Tag));
+            return screen;
+        }
+
+        private static void PressOk(HMIActiveX screen, PSButton ok)
+        {
+            Assert.True(ok.Enabled);
+            ok.PerformClick();
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+        }
+
+        /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked, OK.</summary>
+        internal static void CreateTopology(ProductDtm dtm)
+        {
+            List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
+            PSButton ok;
+            HMIActiveX screen = TopologyDialog(dtm, "1", combos, out ok);
+            // A new topology has the drive, its VIM and no other device.
             Assert.Equal(new object[] { "TPRBCEIP", "V1.0", "VIM", null }, new[] { combos[0].SelectedItem, combos[1].SelectedItem, combos[2].SelectedItem, combos[3].SelectedItem });
             // The drive "not used": the dialog refuses to apply.
             combos[0].SelectedIndex = 0;
@@ -118,10 +138,7 @@ namespace DriveDtm.Tests.SystemDevice
             combos[0].SelectedIndex = 1;
             combos[3].SelectedItem = "Switch";
             combos[4].SelectedItem = "D001";
-            Assert.True(ok.Enabled);
-            ok.PerformClick();
-            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
-            screen.OnReadyToRelease();
+            PressOk(screen, ok);
         }
 
         private static string ModuleOfSlot(IslandSystem system, int slot)
@@ -163,11 +180,13 @@ namespace DriveDtm.Tests.SystemDevice
             IDeviceBrick switchDevice = system.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot1"];
             IDeviceBrick avatar = system.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"];
 
-            // As the edit topology dialog does: the current topology, edited, applied.
-            system.PrepareForEditTopology(false);
-            Assert.Equal("D001", system.ParametersManager.GetAttribute(Temp + SlotId(2)).AsString());
-            Set(system, SlotId(2), "A001");
-            system.ApplyTopology(false);
+            // Function 2's dialog, as the frame opens it when the DTM asks for it by its panel id: the current topology, edited.
+            List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
+            PSButton ok;
+            HMIActiveX screen = TopologyDialog(dtm, "EditTopologyDialog", combos, out ok);
+            Assert.Equal("D001", combos[4].SelectedItem);
+            combos[4].SelectedItem = "A001";
+            PressOk(screen, ok);
 
             IDeviceBrick drive = system.SubDevices["DEV#Drive"];
             Assert.Same(switchDevice, drive.SubDevices["DEV#Drive$DEV#Slot1"]);

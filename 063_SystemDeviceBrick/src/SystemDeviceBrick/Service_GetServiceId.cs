@@ -41,8 +41,11 @@ namespace RENLAVO.SysDev.System
       if (functionIdAttribute != null)
       {
         var cultureInfo = new CultureInfo(@"en-US");
-        int functionId = Convert.ToInt32(functionIdAttribute.Value, cultureInfo);
-        returnValue = new object[] { functionId };
+        int functionId;
+        // A dialog the DTM opens itself (DisplayComplexDialogBox) is named by its panel id, its graphical service.
+        returnValue = int.TryParse(functionIdAttribute.Value, NumberStyles.Integer, cultureInfo, out functionId)
+          ? new object[] { functionId }
+          : new object[] { functionIdAttribute.Value };
       }
 
       return returnValue;
@@ -50,7 +53,9 @@ namespace RENLAVO.SysDev.System
 
     protected override object[] ExecuteService(object[] parameters)
     {
-      string retValue = systemDevice.FunctionManager.GetFunctionService((int)parameters[0]);
+      string retValue = parameters[0] is int
+        ? systemDevice.FunctionManager.GetFunctionService((int)parameters[0])
+        : "<GetServiceIdRet serviceId=\"" + parameters[0] + "\"/>";
       object[] responseParameters = new object[] { retValue };
       return responseParameters;
     }

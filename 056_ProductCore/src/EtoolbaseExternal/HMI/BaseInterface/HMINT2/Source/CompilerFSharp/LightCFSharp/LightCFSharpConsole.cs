@@ -255,8 +255,10 @@ namespace HMIManager.Manager {
 		public ScreenData SetViewByFunctionId(string strFunctionId) {
 			ScreenData screen = null;
 			int functionId;
-			int.TryParse(strFunctionId, out functionId);
-			UIMessagesLibrary.UISpecificMessages.RegisterViewRsp register_view_rsp = GetRegisteredView(functionId, String.Empty);
+			// A function of the DTM's list is its number; a dialog the DTM opens itself is its panel id.
+			UIMessagesLibrary.UISpecificMessages.RegisterViewRsp register_view_rsp = int.TryParse(strFunctionId, out functionId)
+				? GetRegisteredView(functionId, String.Empty)
+				: GetRegisteredView(-1, strFunctionId);
 			if (register_view_rsp != null && screensCollection.GetScreenData(register_view_rsp.PanelId) == null) {
 
 				binDirectoryPath = register_view_rsp.BinaryPath;
