@@ -92,6 +92,17 @@ namespace FdtFrame
 			return initialized;
 		}
 
+		/// <summary>
+		/// Closes the DTM's dialogs shown.
+		/// </summary>
+		public void CloseDialogs()
+		{
+			foreach (Form dialog in new System.Collections.Generic.List<Form>(this.dialogs.Values))
+			{
+				dialog.Close();
+			}
+		}
+
 		public bool CloseActiveXControlRequest(string invokeId)
 		{
 			Form dialog;

@@ -95,9 +95,17 @@ namespace FdtFrame
 				string screenshot = options["--screenshot"];
 				Timer timer = new Timer();
 				timer.Interval = 2000;
+				bool shot = false;
 				timer.Tick += delegate
 				{
-					timer.Stop();
+					if (shot)
+					{
+						// The DTM's dialogs closed at the previous tick, the window closes now.
+						timer.Stop();
+						window.Close();
+						return;
+					}
+					shot = true;
 					using (Bitmap bitmap = new Bitmap(window.Width, window.Height))
 					using (Graphics graphics = Graphics.FromImage(bitmap))
 					{
@@ -105,7 +113,7 @@ namespace FdtFrame
 						bitmap.Save(screenshot, ImageFormat.Png);
 					}
 					Console.WriteLine("frame: screenshot " + screenshot);
-					window.Close();
+					frame.CloseDialogs();
 				};
 				window.Shown += delegate { timer.Start(); };
 			}
