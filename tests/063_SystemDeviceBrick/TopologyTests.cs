@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using GUIDeviceLibrary.TopologyPanel;
@@ -7,81 +6,29 @@ using GUILibrary.Controls.Syncfusion;
 using ArchitectureLayer.Architecture;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
-using ParametersManager.Architecture;
-using ProductDatabaseAccess;
 using RENLAVO.SysDev.Architecture;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
+using DriveDtm.Tests.TechnologicalKernel;
 using Xunit;
 using IslandSystem = RENLAVO.SysDev.Architecture.SystemDeviceBrick;
 
 namespace DriveDtm.Tests.SystemDevice
 {
     /// <summary>
-    /// The topology of the DTM the frame started: applying it loads the drive's module and those of its slots as sub-devices
-    /// of the system device.
+    /// The topology of the DTM the frame started (064's test frame), edited in the topology dialog as the frame shows it:
+    /// applying it loads the drive's module and those of its slots as sub-devices of the system device.
     /// </summary>
     public class TopologyTests
     {
-        private class Frame : IFdtContainer, IDtmEvents, IFdtActiveX
-        {
-            public bool OpenActiveXControlRequest(string systemTag, string functionCall) { return false; }
-            public bool CloseActiveXControlRequest(string invokeId) { return true; }
-            public bool SaveRequest(string systemTag) { return true; }
-            public bool LockDataSet(string systemTag) { return true; }
-            public bool UnlockDataSet(string systemTag) { return true; }
-            public void OnFunctionChanged(string systemTag) { }
-            public void OnParameterChanged(string systemTag, string parameter) { }
-            public void OnErrorMessage(string systemTag, string errorMessage) { }
-            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
-            public void OnInvokedFunctionFinished(string invokeId, bool success) { }
-            public void OnApplicationClosed(string invokeId) { }
-            public void OnUploadFinished(string invokeId, bool success) { }
-            public void OnDownloadFinished(string invokeId, bool success) { }
-        }
-
-        private const string DeviceType =
-            "<FDT xmlns=\"x-schema:DTMDeviceTypesSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDeviceType>" +
-            "<fdt:VersionInformation name=\"Drive\" vendor=\"Zallanex Electric\" version=\"1.0\" date=\"2026-12-10\"/>" +
-            "</DtmDeviceType></FDT>";
-
-        internal const string Temp = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|";
-
-        static TopologyTests()
-        {
-            // The DTM's entries in the product database, as its installer adds them.
-            string testBin = Path.GetDirectoryName(typeof(TopologyTests).Assembly.Location);
-            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
-        }
-
-        internal static ProductDtm StartedDtm()
-        {
-            ProductDtm dtm = new ProductDtm();
-            ((UCOMIPersistPropertyBag)dtm).InitNew();
-            Assert.True(dtm.Environment("DTM1", new Frame()));
-            Assert.True(dtm.InitNew(DeviceType));
-            return dtm;
-        }
-
-        internal static IKernel Kernel(ProductDtm dtm)
+        private static IKernel Kernel(ProductDtm dtm)
         {
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
         }
 
-        internal static IslandSystem System(ProductDtm dtm)
+        private static IslandSystem System(ProductDtm dtm)
         {
             return Kernel(dtm).ElementsProvider.GetElement<IslandSystem>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice");
-        }
-
-        /// <summary>Sets a value of the topology being edited (System_Temp, below the drive).</summary>
-        internal static void Set(IslandSystem system, string path, string value)
-        {
-            Assert.True(system.ParametersManager.GetAttribute(Temp + path).ChangeFromString(typeof(TopologyTests), value, true));
-        }
-
-        internal static string SlotId(int slot)
-        {
-            return string.Format("CFG#Slot{0}_Temp|PRM#Slot{0}_Identification|ATB#Slot{0}_ID", slot);
         }
 
         private static void Collect<T>(Control control, List<T> found) where T : Control
@@ -125,7 +72,7 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked, OK.</summary>
-        internal static void CreateTopology(ProductDtm dtm)
+        private static void CreateTopology(ProductDtm dtm)
         {
             List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
             PSButton ok;
@@ -150,7 +97,7 @@ namespace DriveDtm.Tests.SystemDevice
         [Fact]
         public void CreatingTheTopologyLoadsTheDriveAndItsSlotDevices()
         {
-            ProductDtm dtm = StartedDtm();
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
             IslandSystem system = System(dtm);
 
             CreateTopology(dtm);
@@ -174,7 +121,7 @@ namespace DriveDtm.Tests.SystemDevice
         [Fact]
         public void EditingASlotReplacesItsDeviceModule()
         {
-            ProductDtm dtm = StartedDtm();
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
             IslandSystem system = System(dtm);
             CreateTopology(dtm);
             IDeviceBrick switchDevice = system.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot1"];
@@ -197,25 +144,18 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.True(dtm.PrepareToRelease());
         }
 
-        private class PropertyBag : UCOMIPropertyBag
-        {
-            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
-            public void Read(string name, out object value, UCOMIErrorLog errorLog) { Values.TryGetValue(name, out value); }
-            public void Write(string name, ref object value) { Values[name] = value; }
-        }
-
         [Fact]
         public void ASavedTopologyLoadsBackWithItsDevices()
         {
-            ProductDtm dtm = StartedDtm();
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
             CreateTopology(dtm);
-            PropertyBag savedInstance = new PropertyBag();
+            DtmWrapperTests.PropertyBag savedInstance = new DtmWrapperTests.PropertyBag();
             ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
             Assert.True(dtm.PrepareToRelease());
 
             ProductDtm loaded = new ProductDtm();
             ((UCOMIPersistPropertyBag)loaded).Load(savedInstance, null);
-            Assert.True(loaded.Environment("DTM2", new Frame()));
+            Assert.True(loaded.Environment("DTM2", new DtmWrapperTests.Frame()));
             Assert.True(loaded.SetLanguage(1033));
             IslandSystem system = System(loaded);
 

@@ -17,9 +17,11 @@ namespace DriveDtm.Tests.TechnologicalKernel
 {
     public class DtmWrapperTests
     {
-        /// <summary>The frame's side as the DTM sees it: its container and its events.</summary>
-        private class Frame : IFdtContainer, IDtmEvents
+        /// <summary>The frame's side as the DTM sees it: its container, its events and the closing of the DTM's screens.</summary>
+        internal class Frame : IFdtContainer, IDtmEvents, IFdtActiveX
         {
+            public bool OpenActiveXControlRequest(string systemTag, string functionCall) { return false; }
+            public bool CloseActiveXControlRequest(string invokeId) { return true; }
             public readonly List<string> Errors = new List<string>();
             public bool SaveRequest(string systemTag) { return true; }
             public bool LockDataSet(string systemTag) { return true; }
@@ -35,7 +37,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         /// <summary>The frame's store of a saved DTM instance.</summary>
-        private class PropertyBag : UCOMIPropertyBag
+        internal class PropertyBag : UCOMIPropertyBag
         {
             public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
             public void Read(string name, out object value, UCOMIErrorLog errorLog) { Values.TryGetValue(name, out value); }
@@ -58,7 +60,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
             new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
         }
 
-        private static ProductDtm StartedDtm()
+        internal static ProductDtm StartedDtm()
         {
             ProductDtm dtm = new ProductDtm();
             ((UCOMIPersistPropertyBag)dtm).InitNew();
