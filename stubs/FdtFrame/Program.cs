@@ -71,13 +71,19 @@ namespace FdtFrame
 			}
 			Report("SetLanguage", idtm.SetLanguage(1033));
 
-			string functions = idtm.GetFunctions(string.Empty);
-			Console.WriteLine("frame: GetFunctions " + functions);
-			foreach (KeyValuePair<string, string> function in ReadFunctions(functions))
+			MethodInvoker listFunctions = delegate
 			{
-				string functionId = function.Key;
-				functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
-			}
+				string functions = idtm.GetFunctions(string.Empty);
+				Console.WriteLine("frame: GetFunctions " + functions);
+				functionsMenu.DropDownItems.Clear();
+				foreach (KeyValuePair<string, string> function in ReadFunctions(functions))
+				{
+					string functionId = function.Key;
+					functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
+				}
+			};
+			listFunctions();
+			frame.FunctionsChanged += delegate { if (window.IsHandleCreated) window.BeginInvoke(listFunctions); };
 
 			// The frame's user information, then its commands on the DTM: those named on the command line, and the DTM menu.
 			Commands commands = new Commands(dtm, frame);
@@ -95,9 +101,17 @@ namespace FdtFrame
 				string screenshot = options["--screenshot"];
 				Timer timer = new Timer();
 				timer.Interval = 2000;
+				bool shot = false;
 				timer.Tick += delegate
 				{
-					timer.Stop();
+					if (shot)
+					{
+						// The DTM's dialogs closed at the previous tick, the window closes now.
+						timer.Stop();
+						window.Close();
+						return;
+					}
+					shot = true;
 					using (Bitmap bitmap = new Bitmap(window.Width, window.Height))
 					using (Graphics graphics = Graphics.FromImage(bitmap))
 					{
@@ -105,7 +119,7 @@ namespace FdtFrame
 						bitmap.Save(screenshot, ImageFormat.Png);
 					}
 					Console.WriteLine("frame: screenshot " + screenshot);
-					window.Close();
+					frame.CloseDialogs();
 				};
 				window.Shown += delegate { timer.Start(); };
 			}

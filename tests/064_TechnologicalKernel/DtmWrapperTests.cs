@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Xml;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using HMIDeviceLibrary.TopologyPanel;
+using GUIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using ParametersManager.Architecture;
@@ -26,9 +26,11 @@ namespace DriveDtm.Tests.TechnologicalKernel
 {
     public class DtmWrapperTests
     {
-        /// <summary>The frame's side as the DTM sees it: its container and its events.</summary>
-        private class Frame : IFdtContainer, IDtmEvents
+        /// <summary>The frame's side as the DTM sees it: its container, its events and the closing of the DTM's screens.</summary>
+        internal class Frame : IFdtContainer, IDtmEvents, IFdtActiveX
         {
+            public bool OpenActiveXControlRequest(string systemTag, string functionCall) { return false; }
+            public bool CloseActiveXControlRequest(string invokeId) { return true; }
             public readonly List<string> Errors = new List<string>();
             public readonly BlockingCollection<bool> FinishedFunctions = new BlockingCollection<bool>();
             public bool SaveRequest(string systemTag) { return true; }
@@ -45,7 +47,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         /// <summary>The frame's store of a saved DTM instance.</summary>
-        private class PropertyBag : UCOMIPropertyBag
+        internal class PropertyBag : UCOMIPropertyBag
         {
             public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
             public void Read(string name, out object value, UCOMIErrorLog errorLog) { Values.TryGetValue(name, out value); }
@@ -68,7 +70,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
             new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
         }
 
-        private static ProductDtm StartedDtm(Frame frame = null)
+        internal static ProductDtm StartedDtm(Frame frame = null)
         {
             ProductDtm dtm = new ProductDtm();
             ((UCOMIPersistPropertyBag)dtm).InitNew();
@@ -146,7 +148,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.NotEqual(System.Guid.Empty, new System.Guid(dtm.GetActiveXGuid(FunctionCall)));
             HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(progId);
             Assert.True(((IDtmActiveXControl)screen).Init("invoke1", FunctionCall, dtm));
-            Assert.True(Holds<TopologyHMIPanel>(screen));
+            Assert.True(Holds<IslandTopologyPanel>(screen));
             // Released as its container does: PrepareToRelease, then OnReadyToRelease
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
