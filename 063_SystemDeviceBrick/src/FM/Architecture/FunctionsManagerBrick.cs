@@ -49,7 +49,7 @@ namespace RENLAVO.FM.Architecture
         /// <summary>
         /// The parameters manager of the functions' data (FunctionModule.CD.ParameterModel).
         /// </summary>
-        [ConsumedPort("ParametersManager", InitializationRequired.No)]
+        [ConsumedPort("ParametersManager", InitializationRequired.Yes)]
         public IParametersManagerPort parametersManager;
 
         private readonly List<Function> functions = new List<Function>();

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using GUILibraryInterfaces.DialogBox;
+using ParametersManager.Architecture;
 
 namespace RENLAVO.FM.Architecture
 {
@@ -11,10 +13,17 @@ namespace RENLAVO.FM.Architecture
     {
         private readonly FunctionsManagerBrick functionsManager;
 
+        /// <summary>
+        /// The parameters manager of the functions' data (the brick's, once the brick is initialized), where the functions
+        /// models are loaded; the simulator (033) reads it.
+        /// </summary>
+        private IParametersManagerPort parametersManager;
+
         public FunctionsManagerPort(FunctionsManagerBrick owner)
             : base(owner)
         {
             this.functionsManager = owner;
+            this.Initialized += port => this.parametersManager = owner.parametersManager;
         }
 
         protected override void DoRelease()
@@ -54,6 +63,20 @@ namespace RENLAVO.FM.Architecture
         public object[] DisplayFileDialogBox(FileDialogSettings settings)
         {
             return this.functionsManager.DisplayFileDialogBox(settings);
+        }
+
+        /// <summary>
+        /// Loads a functions model (modelId, the functions' group) from its file into the parameters manager of the
+        /// functions' data, with the model's data when given.
+        /// </summary>
+        public void LoadFunctionsModelFile(string modelId, string file, string modelData)
+        {
+            this.parametersManager.LoadModelsFromFiles(new List<string> { file }, modelData != null ? new List<string> { modelData } : null);
+        }
+
+        public void UnloadFunctionsModel(string modelId)
+        {
+            this.parametersManager.UnloadModel(modelId);
         }
     }
 }

@@ -466,8 +466,8 @@ namespace ArchitectureLayer.Architecture
                 //try to check if we should activate module debug
                 if (result)
                 {
-                    string debugAssemblyRelativePath = System.IO.Path.Combine(_filesManager.DataFolderAbsolutePath, @"data\DebugModule\debug.config");
-                    string debugContextRelativePath = System.IO.Path.Combine(_filesManager.DataFolderAbsolutePath, @"data\DebugModule\debug.context");
+                    string debugAssemblyRelativePath = System.IO.Path.Combine(_filesManager.DataFolderAbsolutePath, "data/DebugModule/debug.config");
+                    string debugContextRelativePath = System.IO.Path.Combine(_filesManager.DataFolderAbsolutePath, "data/DebugModule/debug.context");
 
                     bool buildDebugModule = false;
                     if (_filesManager.DataFolderZipped)
