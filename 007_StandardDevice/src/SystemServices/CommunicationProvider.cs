@@ -672,7 +672,7 @@ namespace AladdinSystemServices.Common
             if (protocolsManager != null && !protocolsManager.IsInTimeout()
                 && connectionIds != null && connectionIds.ContainsKey(DEFAULT_UNIT_ID))
             {
-                var returns = protocolsManager.ExecutePhysicalRequest(serviceName,
+                var returns = protocolsManager.ExecuteCommunicationService(serviceName,
                     new object[] { connectionIds[DEFAULT_UNIT_ID], filePath, (ushort)226, TIME_OUT });
                 if (returns != null && returns.Length > 1 && returns[0] is bool && (bool)returns[0])
                 {

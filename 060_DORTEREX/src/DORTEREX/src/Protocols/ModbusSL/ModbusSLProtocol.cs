@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using System.Globalization;
+using ArchitectureLayer.Architecture;
+using RENLAVO.ProtMgr.Architecture;
+using RENLAVO.ProtMgr.Communication;
+
+namespace RENLAVO.ProtMgr.ModbusSL
+{
+    /// <summary>
+    /// The Modbus SL logical protocol: the device services' register reads and writes, device identification and UMAS
+    /// file transfers, as Modbus requests carried by the physical protocol under it (EtherNet/IP encapsulates them).
+    /// A connection is one unit of the device, over a connection of the physical protocol; the physical protocol's
+    /// connection is closed with the last Modbus connection.
+    /// </summary>
+    public class ModbusSLProtocol : Protocol
+    {
+        /// <summary>Protocol identifier</summary>
+        public const string ModbusSLId = "59629a40-285f-11db-a98b-0800200c9a66";
+
+        /// <summary>The physical protocol connection of each Modbus connection</summary>
+        private readonly Dictionary<string, string> connections = new Dictionary<string, string>();
+
+        private readonly object sendLocker = new object();
+
+        /// <summary>
+        /// Creates the protocol with its requests.
+        /// </summary>
+        public ModbusSLProtocol(IKernel kernel, ProtocolsManagerBrick protocolManager)
+            : base(ModbusSLId, kernel, protocolManager)
+        {
+            RegisterRequest(new ReadParameterRequest(kernel, this));
+            RegisterRequest(new WriteParameterRequest(kernel, this));
+            RegisterRequest(new IdentificationRequest(kernel, this));
+            RegisterRequest(new UmasFileUploadRequest(kernel, this));
+            RegisterRequest(new UmasFileDownloadRequest(kernel, this));
+        }
+
+        /// <summary>
+        /// Opens a Modbus connection to a unit of the device.
+        /// </summary>
+        /// <param name="arguments">Extended id and time out of the physical connection, unit id, time out, default unit</param>
+        /// <returns>The connection identifier, null if the physical protocol cannot connect</returns>
+        public override object[] Connect(params object[] arguments)
+        {
+            object[] physicalConnection = GetLastSubProtocol().Connect(arguments[0], arguments[1]);
+            if (physicalConnection == null || physicalConnection.Length == 0)
+            {
+                return null;
+            }
+
+            string connectionId = physicalConnection[0] + ":" + System.Convert.ToString(arguments[2], CultureInfo.InvariantCulture);
+            lock (connections)
+            {
+                connections[connectionId] = (string)physicalConnection[0];
+            }
+            return new object[] { connectionId };
+        }
+
+        /// <summary>
+        /// Closes a Modbus connection, and the physical protocol's connection with the last one.
+        /// </summary>
+        /// <param name="arguments">Connection identifier, time out, default unit</param>
+        /// <returns>The connection identifier</returns>
+        public override object[] Disconnect(params object[] arguments)
+        {
+            string connectionId = (string)arguments[0];
+            string physicalConnection;
+            bool lastConnection;
+            lock (connections)
+            {
+                if (!connections.TryGetValue(connectionId, out physicalConnection))
+                {
+                    return null;
+                }
+                connections.Remove(connectionId);
+                lastConnection = connections.Count == 0;
+            }
+
+            PhysicalProtocol physicalProtocol = GetLastSubProtocol();
+            physicalProtocol.Disconnect(physicalConnection, arguments[1]);
+            if (lastConnection)
+            {
+                physicalProtocol.CloseDefaultConnection();
+            }
+            return new object[] { connectionId };
+        }
+
+        /// <summary>
+        /// Requests are accepted once a connection is open.
+        /// </summary>
+        protected override bool CanAcceptRequest()
+        {
+            lock (connections)
+            {
+                return connections.Count > 0;
+            }
+        }
+
+        /// <summary>
+        /// Sends the Modbus requests one at a time.
+        /// </summary>
+        public override object[] SendData(Request request, params object[] arguments)
+        {
+            lock (sendLocker)
+            {
+                return base.SendData(request, arguments);
+            }
+        }
+
+        /// <summary>
+        /// The topmost protocol: its frames are not encapsulated.
+        /// </summary>
+        protected override byte[] EncapsulateFrame(object[] connectionInfo, byte[] frameToEncapsulate, Request request)
+        {
+            return frameToEncapsulate;
+        }
+
+        /// <summary>
+        /// The topmost protocol: its frames are not encapsulated.
+        /// </summary>
+        protected override byte[] DecapsulateFrame(byte[] frameToDecapsulate, Request request)
+        {
+            return frameToDecapsulate;
+        }
+
+        /// <summary>
+        /// Nothing to save.
+        /// </summary>
+        public override string GetDataToSave()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Nothing to load.
+        /// </summary>
+        public override void LoadSavedData(string dataToLoad)
+        {
+        }
+    }
+}
