@@ -1,6 +1,7 @@
 // Plain stand-in for an FDT frame application: starts the product's DTM the way a frame does.
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
@@ -70,6 +71,8 @@ namespace FdtFrame
 				return 1;
 			}
 			Report("SetLanguage", idtm.SetLanguage(1033));
+			// The channel of the frame's communication DTM, to the device at the port of the DevicePort setting.
+			Report("SetCommunication", idtm.SetCommunication(new CommunicationChannel(int.Parse(ConfigurationManager.AppSettings["DevicePort"]))));
 
 			string functions = idtm.GetFunctions(string.Empty);
 			Console.WriteLine("frame: GetFunctions " + functions);
@@ -115,6 +118,8 @@ namespace FdtFrame
 				Console.WriteLine("frame: saved to " + options["--save"]);
 			}
 
+			Report("PrepareToReleaseCommunication", idtm.PrepareToReleaseCommunication());
+			Report("ReleaseCommunication", idtm.ReleaseCommunication());
 			Report("PrepareToRelease", idtm.PrepareToRelease());
 			return 0;
 		}

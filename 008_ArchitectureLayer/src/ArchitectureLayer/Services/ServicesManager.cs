@@ -476,7 +476,11 @@ namespace ArchitectureLayer.Services
             SynchronousService service = Find(synchronousServices, serviceId, owner);
             if (service != null)
             {
-                result = service.Execute(arguments);
+                // A service executed is first initialized (its BeforeExecute), and executed if it can be.
+                if (service.BeforeExecute())
+                {
+                    result = service.Execute(arguments);
+                }
             }
             else
             {

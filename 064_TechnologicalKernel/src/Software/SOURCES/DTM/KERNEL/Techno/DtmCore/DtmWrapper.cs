@@ -1261,6 +1261,8 @@ namespace TechnologicalKernel.DtmCore
 
 			if (res) {
 				ApplyNewStateFromDtmFunction(DtmFunctions.ReleaseCommunication);
+				// Without its channel the DTM is back to configured.
+				NotifyOnlineStateChanged(DtmFunctions.ComStart, null);
 			}
 
 			return (res);
@@ -1282,6 +1284,8 @@ namespace TechnologicalKernel.DtmCore
 
 				if (res) {
 					ApplyNewStateFromDtmFunction(DtmFunctions.SetCommunication);
+					// With its channel set the DTM may go online: communication set.
+					NotifyOnlineStateChanged(DtmFunctions.ComStop, null);
 					
 					object[] serviceRes = this.servicesProvider.ExecuteInternalService(
 																						"GoOnlineService",
