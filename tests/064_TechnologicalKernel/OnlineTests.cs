@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Device;
+using FdtFrame;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using ProductDatabaseAccess;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace DriveDtm.Tests.TechnologicalKernel
+{
+    /// <summary>
+    /// The DTM online as the frame runs it: the frame's communication channel handed in, the device stand-in behind it.
+    /// </summary>
+    public sealed class OnlineTests : IDisposable
+    {
+        /// <summary>The frame's side: its container and the functions it sees finish.</summary>
+        private class Frame : IFdtContainer, IDtmEvents
+        {
+            public readonly BlockingQueue Finished = new BlockingQueue();
+            public bool SaveRequest(string systemTag) { return true; }
+            public bool LockDataSet(string systemTag) { return true; }
+            public bool UnlockDataSet(string systemTag) { return true; }
+            public void OnFunctionChanged(string systemTag) { }
+            public void OnParameterChanged(string systemTag, string parameter) { }
+            public void OnErrorMessage(string systemTag, string errorMessage) { }
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public void OnInvokedFunctionFinished(string invokeId, bool success) { Finished.Add(success); }
+            public void OnApplicationClosed(string invokeId) { }
+            public void OnUploadFinished(string invokeId, bool success) { }
+            public void OnDownloadFinished(string invokeId, bool success) { }
+        }
+
+        private class BlockingQueue
+        {
+            private readonly Queue<bool> items = new Queue<bool>();
+            public void Add(bool item) { lock (items) { items.Enqueue(item); Monitor.PulseAll(items); } }
+            public bool Take() { lock (items) { while (items.Count == 0) { Assert.True(Monitor.Wait(items, 20000)); } return items.Dequeue(); } }
+        }
+
+        private const string DeviceType =
+            "<FDT xmlns=\"x-schema:DTMDeviceTypesSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDeviceType>" +
+            "<fdt:VersionInformation name=\"Drive\" vendor=\"Zallanex Electric\" version=\"1.0\" date=\"2026-12-10\"/></DtmDeviceType></FDT>";
+
+        private readonly string files = Path.Combine(Path.GetTempPath(), "OnlineTests" + Guid.NewGuid().ToString("N"));
+        private readonly RegisterTable registers = new RegisterTable();
+        private readonly ModbusServer device;
+
+        public OnlineTests()
+        {
+            string testBin = Path.GetDirectoryName(typeof(OnlineTests).Assembly.Location);
+            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
+            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+                files, 0, TextWriter.Null);
+        }
+
+        public void Dispose()
+        {
+            device.Dispose();
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+        }
+
+        private static string FunctionCall(int functionId)
+        {
+            return "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+                "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+        }
+
+        /// <summary>The reservation id another PC gets from the device: 0xFFFF while the DTM holds it.</summary>
+        private ushort ReservationSeenByAnotherPC()
+        {
+            object otherPC = new object();
+            ushort[] reservation;
+            Assert.True(registers.Read(otherPC, RegisterTable.ReservationRequest, 1, out reservation));
+            registers.Release(otherPC);
+            return reservation[0];
+        }
+
+        [Fact]
+        public void ConnectReservesTheDeviceAndDisconnectReleasesIt()
+        {
+            ProductDtm dtm = new ProductDtm();
+            ((UCOMIPersistPropertyBag)dtm).InitNew();
+            Frame frame = new Frame();
+            Assert.True(dtm.Environment("DTM1", frame));
+            Assert.True(dtm.InitNew(DeviceType));
+            // Handed its channel, the DTM without a topology identifies the device; the user closes the message it shows.
+            using (new System.Threading.Timer(delegate { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { box.BeginInvoke(new Action(box.Close)); } }, null, 100, 100))
+            {
+                dtm.SetCommunication(new CommunicationChannel(device.Port));
+            }
+
+            // Function 5 of the DTM's list: Connect.
+            Assert.True(dtm.InvokeFunctionRequest("invoke1", FunctionCall(5)));
+            Assert.True(frame.Finished.Take());
+            Assert.Equal(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
+
+            // Function 6: Disconnect.
+            Assert.True(dtm.InvokeFunctionRequest("invoke2", FunctionCall(6)));
+            Assert.True(frame.Finished.Take());
+            Assert.NotEqual(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
+
+            Assert.True(dtm.PrepareToReleaseCommunication());
+            Assert.True(dtm.ReleaseCommunication());
+            Assert.True(dtm.PrepareToRelease());
+        }
+    }
+}
