@@ -43,6 +43,9 @@ namespace HMIManager.Manager {
 			currentCulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
 			helpManager = new global::HMIManager.HelpManager.HMIHelpManager();
 			helpManager.SetHMIManager(this);
+			// F1 on a screen shows the help of the control's help context (its tag).
+			helpFilter = new global::HMIManager.HelpManager.HelpFilter(helpManager.ShowHelp);
+			System.Windows.Forms.Application.AddMessageFilter(helpFilter);
 		}
 		#endregion c'tor
 		#region FUNCTION NAMESPACE
@@ -293,6 +296,7 @@ namespace HMIManager.Manager {
 		public void Release() {
 			bool bOk = false;
 			this.isReleaseMode = true;
+			System.Windows.Forms.Application.RemoveMessageFilter(helpFilter);
 			foreach (KeyValuePair<string, ScreenData> entry in screensCollection) {
 				bOk = true;
 				ReleaseMultiProcPanel(entry.Key, entry.Value);
