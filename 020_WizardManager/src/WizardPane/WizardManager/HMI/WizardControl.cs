@@ -158,6 +158,15 @@ namespace CommonDomain.WizardManager.HMI
 
         #region METHODS
 
+        /// <summary>
+        /// Shown as a screen, the pane starts the wizard set the GUI manager handed it.
+        /// </summary>
+        public override void BuildLayout(string context)
+        {
+            base.BuildLayout(context);
+            this.InitializeWizardControl();
+        }
+
         public override void SetPropertyValue(string propertyName, object propertyValue)
         {
             base.SetPropertyValue(propertyName, propertyValue);
@@ -203,6 +212,8 @@ namespace CommonDomain.WizardManager.HMI
                 case ACTIONTYPE.Finish:
                 case ACTIONTYPE.Cancel:
                     this.UnLoadWizardControl();
+                    // The wizard has ended: its screen is closed.
+                    this.RequestToUnload();
                     break;
             }
         }
@@ -259,7 +270,8 @@ namespace CommonDomain.WizardManager.HMI
             IWizardParameters wizardParameters = this.wizardController.GetWizardParameterInstance();
             IWizardAttributes pageAttributes = wizardParameters.WizardPageParamterCollection[this.currentPageId];
             HelpNavigator helpNavigator = (HelpNavigator)Enum.Parse(typeof(HelpNavigator), wizardParameters.HelpNavigator.ToString());
-            Help.ShowHelp(this, wizardParameters.HelpPath, helpNavigator, pageAttributes.HelpKeyword);
+            string helpPath = this.kernel != null ? this.kernel.GetFullAbsoluteBinPath(wizardParameters.HelpPath) : wizardParameters.HelpPath;
+            Help.ShowHelp(this, helpPath, helpNavigator, pageAttributes.HelpKeyword);
         }
 
         #endregion

@@ -57,7 +57,7 @@ namespace RENLAVO.SysDev.Architecture
 {
     #region SystemDeviceBrick
 
-    public class SystemDeviceBrick : DeviceBrick, ISystemDevice, IInformationSubscriber, IAsynchronousServiceLauncher
+    public class SystemDeviceBrick : DeviceBrick, ISystemDevice, IInformationSubscriber, IAsynchronousServiceLauncher, CommonDomain.WizardManager.Architecture.IWizardProvider
     {
         #region Data
 
@@ -718,7 +718,68 @@ namespace RENLAVO.SysDev.Architecture
         protected virtual void InitializeWizards()
         {
             this.wizardService.Initialize(this.wizardManagerPort);
+
+            // The function opening the wizard pane, which shows the wizard set registered on it.
+            if (this.wizardManagerPort != null)
+            {
+                this.functionManager.RegisterFunctionService(this.deviceId + "Functions", this.WizardSetId, _WizardPanelGuiId);
+            }
         }
+
+        /// <summary>
+        /// The help and wizard managers' ports are not required before the system device initializes: the system device registers
+        /// its help and its wizard set once they are initialized (with the parameters managers holding their models).
+        /// </summary>
+        protected override void PortInitialized(string consumedPortId, IFunctionalPort initializedFunctionalPort)
+        {
+            base.PortInitialized(consumedPortId, initializedFunctionalPort);
+            if (consumedPortId == "HelpManager")
+            {
+                // The DTM's help: its help model (the topic of each display id) and its help menu (the help file of each display id).
+                this.helpManagerPort.RegisterHelp(this,
+                    File.ReadAllText(this.kernel.GetFullAbsoluteDataPath(this, "Help.PM.xml")),
+                    File.ReadAllText(this.kernel.GetFullAbsoluteDataPath(this, "HelpMenu.xml")));
+            }
+            else if (consumedPortId == _WIZARDMANAGER_PORT_NAME)
+            {
+                this.wizardService.Initialize(this.wizardManagerPort);
+            }
+        }
+
+        #region IWizardProvider
+
+        /// <summary>
+        /// The system device's wizard: the creation of the topology (a configuration of the wizard manager's model).
+        /// </summary>
+        public string WizardSetId
+        {
+            get { return "CreateTopologyWizard"; }
+        }
+
+        /// <summary>
+        /// The wizard starts the topology's edition, in creation mode.
+        /// </summary>
+        public void OnBeforeAction(global::System.ComponentModel.CancelEventArgs cancelArgs, CommonDomain.WizardManager.Common.ACTIONTYPE actionType, string pageId, params object[] userData)
+        {
+            if (actionType == CommonDomain.WizardManager.Common.ACTIONTYPE.Init)
+            {
+                this.PrepareForEditTopology(true);
+            }
+        }
+
+        /// <summary>
+        /// Finish applies the topology the wizard's pages edited; Cancel leaves the current topology as it was.
+        /// </summary>
+        public object[] OnAfterAction(CommonDomain.WizardManager.Common.ACTIONTYPE actionType, string pageId, params object[] userData)
+        {
+            if (actionType == CommonDomain.WizardManager.Common.ACTIONTYPE.Finish)
+            {
+                this.ApplyTopology(true);
+            }
+            return userData;
+        }
+
+        #endregion
 
         private void RegisterUpdateToplogyServices()
         {
@@ -3203,6 +3264,7 @@ namespace RENLAVO.SysDev.Architecture
         private const string _IdentificationPanelConnectionStateAttributeGuiPropertyId = "CONNECTION_STATE_ATTRIBUTE";
 
         private const string _MainCommandPanelGuiId = @"DeviceView.CommandPanel";
+        private const string _WizardPanelGuiId = @"CommonDomain.WizardManager.WizardPanel";
         private const string _CommandPanelFilesXmlNodePath = "UserInterfacesFiles/DeviceViewFiles/CommandPanelFiles";
         private const string _CommandPanelFileXmlNodeName = "CommandPanelFile";
         private const string _CommandPanelGuiIdXmlAttributeName = "guiId";
