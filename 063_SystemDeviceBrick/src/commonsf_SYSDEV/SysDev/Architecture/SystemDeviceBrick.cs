@@ -2207,6 +2207,8 @@ namespace RENLAVO.SysDev.Architecture
                 {
                     this.UpdateVibilityOfFunctions(deviceBricks.Value, FdtDtmContextPhase.SwitchToConnectedMode);
                 }
+                this.FunctionManager.ChangeFunctionState("SystemFunctions", "Connect", "Status.enabled", "false");
+                this.FunctionManager.ChangeFunctionState("SystemFunctions", "Disconnect", "Status.enabled", "true");
 
             }
             else
