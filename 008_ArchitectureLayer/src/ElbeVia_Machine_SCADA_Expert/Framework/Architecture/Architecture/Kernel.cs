@@ -53,7 +53,7 @@ namespace ArchitectureLayer.Architecture
             if (typeOfDatasetChange != TypeOfDatasetChange.NoChange &&
                 servicesManager.SynchronousServiceRegistered("ParametersManagerServices"))
             {
-                object[] parameters = new object[2] { 23, typeOfDatasetChange };
+                object[] parameters = new object[2] { ParametersManager.Services.PMServicesType.ValidateModification, typeOfDatasetChange };
                 object[] serviceRes = servicesManager.ExecuteInternalService("ParametersManagerServices", parameters);
                 if (serviceRes != null && serviceRes.Length > 0 && serviceRes[0] is bool)
                 {
