@@ -4,9 +4,9 @@ using DD = RENLAVO;
 namespace AladdinProtocolServices.Connect
 {
     /// <summary>
-    /// MonitoreParametersDrive.
+    /// MonitoreParametersDrive: started by the connection at the synchronization frequency, it runs while the communication is ok.
     /// </summary>
-    public class MonitoreParametersDriveV1 : SynchronousService
+    public class MonitoreParametersDriveV1 : AsynchronousServiceLoop
     {
         const string SERVICE_ID = "Monitoring";
 
@@ -31,8 +31,9 @@ namespace AladdinProtocolServices.Connect
         /// Before execute.
         /// </summary>
         /// <returns>true if execution is ok; false otherwise.</returns>
-        public override bool BeforeExecute()
+        public override bool BeforeRun(params object[] arguments)
         {
+          ChangeWaitTime(1000 / System.Math.Max(1, arguments != null && arguments.Length > 0 && arguments[0] is int ? (int)arguments[0] : 1));
           return true;
         }
 
@@ -41,10 +42,18 @@ namespace AladdinProtocolServices.Connect
       /// Should be overrided by clients.
       /// </summary>
       /// <param name="arguments">arguments</param>
-      protected override object[] DoExecute(params object[] arguments)
+      protected override void DoOneStep()
+        {
+            if (protocolsManager.IsInTimeout()) // verify if a timeout occurs
+            {
+                Stop();
+            }
+        }
+
+        public override object[] AfterRun(bool interupted, params object[] arguments)
         {
             // return the result as a boolean in communicationok attribute
-            return new object[] { !protocolsManager.IsInTimeout() }; // verify if a timeout occurs
+            return new object[] { !protocolsManager.IsInTimeout() };
         }
     }
 }

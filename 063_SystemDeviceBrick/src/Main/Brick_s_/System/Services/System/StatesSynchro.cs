@@ -6,13 +6,11 @@ namespace RENLAVO.SysDev.System
 {
     /// <summary>
     /// The synchronization of the system with the device while it is connected: run at the synchronization frequency
-    /// (times a second), it ends when the device's monitoring ("Monitoring") finds the communication lost.
+    /// (times a second), it ends when the communication with the device is lost (in timeout).
     /// </summary>
     [DefaultService(true)]
     class StatesSynchro : AsynchronousServiceLoop
     {
-        private const string MONITORING_SERVICE_ID = "Monitoring";
-
         private readonly IDeviceBrick systemDevice;
 
         public StatesSynchro(IDeviceBrick serviceOwner)
@@ -30,8 +28,7 @@ namespace RENLAVO.SysDev.System
 
         protected override void DoOneStep()
         {
-            object[] communicationOk = this.systemDevice.ExecuteSynchronousDeviceService(MONITORING_SERVICE_ID);
-            if (communicationOk != null && communicationOk.Length > 0 && false.Equals(communicationOk[0]))
+            if (this.systemDevice.ProtocolsManager.IsInTimeout())
             {
                 Stop();
             }
