@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
 using Device;
 using FdtFrame;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
+using ParametersManager.Valorizations;
+using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
 using TechnologicalKernel.DtmCore;
 using Xunit;
@@ -84,35 +88,75 @@ namespace DriveDtm.Tests.TechnologicalKernel
             return reservation[0];
         }
 
-        [Fact]
-        public void ConnectReservesTheDeviceAndDisconnectReleasesIt()
+        /// <summary>The DTM the frame starts and hands its channel to, the device stand-in behind it.</summary>
+        private ProductDtm StartWithChannel(Frame frame)
         {
             ProductDtm dtm = new ProductDtm();
             ((UCOMIPersistPropertyBag)dtm).InitNew();
-            Frame frame = new Frame();
             Assert.True(dtm.Environment("DTM1", frame));
             Assert.True(dtm.InitNew(DeviceType));
-            // Handed its channel, the DTM without a topology identifies the device, creates its topology from it (the drive
-            // it reads) and goes online: it holds the device's reservation.
+            // Handed its channel, the DTM without a topology identifies the device (DeepIdentify), creates its topology from it
+            // (the drive it reads) and connects: it holds the device's reservation, synchronized with it.
             using (new System.Threading.Timer(delegate { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { box.BeginInvoke(new Action(box.Close)); } }, null, 100, 100))
             {
-                dtm.SetCommunication(new CommunicationChannel(device.Port));
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
             }
+            return dtm;
+        }
+
+        private static void Release(ProductDtm dtm)
+        {
+            Assert.True(dtm.PrepareToReleaseCommunication());
+            Assert.True(dtm.ReleaseCommunication());
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void ConnectReservesTheDeviceAndDisconnectReleasesIt()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartWithChannel(frame);
             Assert.Equal(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
+            string functions = dtm.GetFunctions(string.Empty);
+            Assert.Contains("name=\"Connect\" enabled=\"false\"", functions);
+            Assert.Contains("name=\"Disconnect\" enabled=\"true\"", functions);
 
             // Function 6 of the DTM's list: Disconnect.
             Assert.True(dtm.InvokeFunctionRequest("invoke1", FunctionCall(6)));
             Assert.True(frame.Finished.Take());
             Assert.NotEqual(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
+            Assert.Contains("name=\"Connect\" enabled=\"true\"", dtm.GetFunctions(string.Empty));
 
             // Function 5: Connect.
             Assert.True(dtm.InvokeFunctionRequest("invoke2", FunctionCall(5)));
             Assert.True(frame.Finished.Take());
             Assert.Equal(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
 
-            Assert.True(dtm.PrepareToReleaseCommunication());
-            Assert.True(dtm.ReleaseCommunication());
-            Assert.True(dtm.PrepareToRelease());
+            Release(dtm);
+        }
+
+        [Fact]
+        public void OnlineACommandRequestOfTheCommandPanelWritesTheDrivesCommandWord()
+        {
+            ProductDtm dtm = StartWithChannel(new Frame());
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+            ElementPath.GetAttribute("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel|MDL#DeviceParameters|CFG#COMMAND|PRM#CommandWord|ATB#Value|BIT#Run", kernel)
+                .ChangeFromString(null, "True");
+            IAttribute request = ElementPath.GetAttribute("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#Environment|" +
+                "CFG#CommandStates|PRM#Command.RunStop|ATB#command.request", kernel);
+
+            // The run command waits for the device (1); done (2) once the command word is written to it.
+            request.ChangeFromString(null, "1");
+            for (int wait = 0; wait < 100 && request.AsString() == "1"; wait++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.Equal("2", request.AsString());
+            ushort[] commandWord;
+            Assert.True(registers.Read(this, 8503, 1, out commandWord));
+            Assert.Equal(2, commandWord[0]);
+
+            Release(dtm);
         }
     }
 }
