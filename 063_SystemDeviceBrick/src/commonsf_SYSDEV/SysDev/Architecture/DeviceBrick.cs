@@ -261,10 +261,14 @@ namespace RENLAVO.SysDev.Architecture
                     ((DeviceBrick)removed).parentDevice = null;
                 }
                 this.subDevices.Remove(deviceId);
+                this.devicePMTree.RemoveChild(deviceId);
                 return;
             }
 
             this.subDevices[deviceId] = subDevice;
+            // The sub-device's parameters manager joins the tree of the devices' parameters managers (the scope's devices).
+            subDevice.DevicePMTree.SetElement(slotId + "," + deviceId, deviceId, subDevice.ParametersManager);
+            this.devicePMTree.AddChild(deviceId, subDevice.DevicePMTree);
             DeviceBrick subDeviceBrick = subDevice as DeviceBrick;
             if (subDeviceBrick != null)
             {

@@ -1,5 +1,6 @@
 using System.Xml;
 using ArchitectureLayer.Architecture.Attributes;
+using ParametersManager.Valorizations.Attributes;
 
 namespace RENLAVO.SysDev.Architecture
 {
@@ -27,6 +28,16 @@ namespace RENLAVO.SysDev.Architecture
             base.Initializing();
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
+            this.InitializeScope();
+        }
+
+        /// <summary>
+        /// The device supports the scope when its model says so (the attribute the scope reads, 062 DeviceParameterService).
+        /// </summary>
+        protected override void InitializeScope()
+        {
+            IAttribute supported = this.parametersManager.GetElement("MDL#DeviceParameters|GRP#Scope|ATB#ScopeFunctionSupported") as IAttribute;
+            this.scopeSupported = supported != null && supported.AsBoolean();
         }
 
         protected override void Releasing()
