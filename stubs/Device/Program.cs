@@ -12,7 +12,8 @@ namespace Device
 	/// Device [--port PORT] [--files FOLDER] [MODEL_FILE_OR_FOLDER ...]
 	/// Listens on 127.0.0.1 at PORT (default: the Port setting of Device.exe.config), answers from the registers of the
 	/// parameter models given (files, or every *.PM.xml of a folder and its subfolders) and keeps the files written to it in
-	/// FOLDER (default: a Files folder beside the program). Logs each request on the console; stops on Enter or end of input.
+	/// FOLDER (default: a Files folder beside the program). Logs each request on the console. A console line "write ADDR VALUE"
+	/// writes a register; an empty line stops it, the end of input leaves it serving.
 	/// </summary>
 	public static class Program
 	{
@@ -53,7 +54,17 @@ namespace Device
 			using (ModbusServer server = new ModbusServer(registers, identification, files, port, Console.Out))
 			{
 				Console.WriteLine("device: listening on 127.0.0.1:" + server.Port + ", " + registers.Count + " registers, files in " + files);
-				if (Console.In.ReadLine() == null)
+				string line;
+				while ((line = Console.In.ReadLine()) != null && line.Length > 0)
+				{
+					// "write ADDR VALUE": the register changes as the drive's own value would while it runs.
+					string[] words = line.Split(' ');
+					ushort address, value;
+					bool written = words.Length == 3 && words[0] == "write" && ushort.TryParse(words[1], out address) && ushort.TryParse(words[2], out value)
+						&& registers.Write(Console.In, address, new[] { value });
+					Console.WriteLine("device: " + line + (written ? " done" : " refused"));
+				}
+				if (line == null)
 				{
 					// No console input (started in the background): serve until killed.
 					Thread.Sleep(Timeout.Infinite);
