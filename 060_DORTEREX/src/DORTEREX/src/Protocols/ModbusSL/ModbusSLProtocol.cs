@@ -17,8 +17,8 @@ namespace RENLAVO.ProtMgr.ModbusSL
         /// <summary>Protocol identifier</summary>
         public const string ModbusSLId = "59629a40-285f-11db-a98b-0800200c9a66";
 
-        /// <summary>The physical protocol connection of each Modbus connection</summary>
-        private readonly Dictionary<string, string> connections = new Dictionary<string, string>();
+        /// <summary>The physical protocol connection of each Modbus connection, once for each of its users (as the physical protocol counts them)</summary>
+        private readonly List<KeyValuePair<string, string>> connections = new List<KeyValuePair<string, string>>();
 
         private readonly object sendLocker = new object();
 
@@ -51,7 +51,7 @@ namespace RENLAVO.ProtMgr.ModbusSL
             string connectionId = physicalConnection[0] + ":" + System.Convert.ToString(arguments[2], CultureInfo.InvariantCulture);
             lock (connections)
             {
-                connections[connectionId] = (string)physicalConnection[0];
+                connections.Add(new KeyValuePair<string, string>(connectionId, (string)physicalConnection[0]));
             }
             return new object[] { connectionId };
         }
@@ -68,11 +68,13 @@ namespace RENLAVO.ProtMgr.ModbusSL
             bool lastConnection;
             lock (connections)
             {
-                if (!connections.TryGetValue(connectionId, out physicalConnection))
+                int index = connections.FindIndex(connection => connection.Key == connectionId);
+                if (index < 0)
                 {
                     return null;
                 }
-                connections.Remove(connectionId);
+                physicalConnection = connections[index].Value;
+                connections.RemoveAt(index);
                 lastConnection = connections.Count == 0;
             }
 
