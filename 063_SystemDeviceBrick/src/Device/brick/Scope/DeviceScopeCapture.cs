@@ -130,10 +130,15 @@ namespace RENLAVO.SysDev.Scope
             return this.waiting ? this.Trigger() : null;
         }
 
+        /// <summary>Ends the capture and its connection to the device.</summary>
         public string Stop()
         {
             this.waiting = false;
             this.triggering = false;
+            if (this.communication != null)
+            {
+                this.communication.DisconnectAll();
+            }
             return "STOPPED";
         }
 

@@ -41,6 +41,12 @@ namespace RENLAVO.SysDev.Scope
             return new object[] { true, string.Empty };
         }
 
+        /// <summary>The scope's synchronization ends its services: the capture ends.</summary>
+        public override void EndExecute()
+        {
+            this.Capture.Stop();
+        }
+
         /// <summary>Acts on the capture: the new state of the scope (null when it stays), or a message when refused.</summary>
         protected abstract string Run(ScopeInterfaceAttributes scope, ref string message);
     }
