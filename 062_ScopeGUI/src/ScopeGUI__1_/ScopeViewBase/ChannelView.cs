@@ -27,6 +27,14 @@ namespace ScopeGUI.ScopeViewBase
         public void LoadData(ScopeData.ChannelData channelData, IScopeConfiguration iScopeConfiguration)
         {
             scopeConfiguration = iScopeConfiguration;
+            // A channel read from an opened configuration has no trace yet: the view asks for it ("AddChannelInfoToTrace").
+            for (int i = 0; presenter != null && i < iScopeConfiguration.ActiveScope.Channels.Count; i++)
+            {
+                if (iScopeConfiguration.ActiveScope.Channels[i].ChannelParamInfo != null && iScopeConfiguration.ChannelLinkList[i].ActiveTraceData == null)
+                {
+                    presenter.AddChannelInfoToTrace(iScopeConfiguration.ActiveScope.Channels[i]);
+                }
+            }
             EditItem();
         }
 
