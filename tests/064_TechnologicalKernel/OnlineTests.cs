@@ -158,5 +158,42 @@ namespace DriveDtm.Tests.TechnologicalKernel
 
             Release(dtm);
         }
+
+        [Fact]
+        public void OnlineAScopeCaptureRecordsTheDrivesRegistersOnceTheTriggerHolds()
+        {
+            ProductDtm dtm = StartWithChannel(new Frame());
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+            Func<string, IAttribute> scope = path => ElementPath.GetAttribute(
+                "ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#ScopeDataPM|" + path, kernel);
+            Action<Func<bool>> waitFor = done => { for (int wait = 0; wait < 100 && !done(); wait++) { Thread.Sleep(50); } Assert.True(done()); };
+            const string StatusWord = "MDL#DeviceParameters|CFG#RegParamConfig|PRM#Parameter_3201";
+
+            // Channels 1 and 2 the drive's status word and command word (their traces 1 and 5), 300 ms recorded once the status
+            // word is above 10.
+            scope("CFG#SlowChannels|PRM#SlowChannel1|ATB#ParameterPath").ChangeFromString(null, StatusWord);
+            scope("CFG#SlowChannels|PRM#SlowChannel2|ATB#ParameterPath").ChangeFromString(null, "MDL#DeviceParameters|CFG#COMMAND|PRM#CommandWord");
+            scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#ParameterPath").ChangeFromString(null, StatusWord);
+            scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#Selected").ChangeFromString(null, "True");
+            scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#Type").ChangeFromString(null, "Above");
+            scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#Value1").ChangeFromString(null, "10");
+            scope("CFG#Sampling|ATB#SelectedDuration").ChangeFromString(null, "300");
+            IAttribute state = scope("CFG#ScopeAcquisition|ATB#ScopeStateCurrent");
+            IAttribute commandWordTrace = scope("CFG#ScopeTraces|PRM#Trace5|ATB#Trace");
+
+            // Started as the scope's screen asks for it, the scope's synchronization runs the drive's scope services: they wait
+            // for the trigger, then read both registers from the device until the duration is over.
+            scope("CFG#ScopeServices|ATB#SystemStartAcquisition").ChangeFromString(null, "ExecuteServiceAsked");
+            waitFor(() => state.AsString() == "WAITING");
+            registers.Write(this, 3201, new ushort[] { 20 });
+            waitFor(() => commandWordTrace.AsString().Contains(";0)"));
+            registers.Write(this, 8503, new ushort[] { 6 });
+            waitFor(() => state.AsString() == "STOPPED");
+
+            Assert.Contains(";20)", scope("CFG#ScopeTraces|PRM#Trace1|ATB#Trace").AsString());
+            Assert.Contains(";6)", commandWordTrace.AsString());
+            // The capture has given its connection back: the DTM releases its communication.
+            Release(dtm);
+        }
     }
 }
