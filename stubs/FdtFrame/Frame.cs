@@ -51,8 +51,11 @@ namespace FdtFrame
 		public void OnOnlineStateChanged(string systemTag, bool onlineState) { Log("OnOnlineStateChanged " + onlineState); }
 		public void OnInvokedFunctionFinished(string invokeId, bool success) { Log("OnInvokedFunctionFinished " + invokeId + " " + success); }
 		public void OnApplicationClosed(string invokeId) { Log("OnApplicationClosed " + invokeId); }
-		public void OnUploadFinished(string invokeId, bool success) { Log("OnUploadFinished " + invokeId + " " + success); }
-		public void OnDownloadFinished(string invokeId, bool success) { Log("OnDownloadFinished " + invokeId + " " + success); }
+		public void OnUploadFinished(string invokeId, bool success) { Log("OnUploadFinished " + invokeId + " " + success); if (this.TransferFinished != null) this.TransferFinished(); }
+		public void OnDownloadFinished(string invokeId, bool success) { Log("OnDownloadFinished " + invokeId + " " + success); if (this.TransferFinished != null) this.TransferFinished(); }
+
+		/// <summary>Raised when the DTM tells an upload or download has finished.</summary>
+		public event Action TransferFinished;
 		public void OnStateChanged(string systemTag, string dtmState) { Log("OnStateChanged " + dtmState); }
 		public void OnItemListResponse(string invokeId, string itemList) { Log("OnItemListResponse " + invokeId + " " + itemList); }
 		#endregion

@@ -13,7 +13,7 @@ using TechnologicalKernel.DtmCore;
 namespace FdtFrame
 {
 	/// <summary>
-	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE] [the options of Commands]
+	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE] [the options of Commands] [--transfer upload,download,...]
 	/// Creates the DTM, InitNew or Load (from FILE), Environment, InitNew (device type), SetLanguage, lists GetFunctions in
 	/// the Functions menu, Config and the commands (Commands), invokes the function named (InvokeFunctionRequest) and shows
 	/// its screen, then on closing Saves (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
@@ -93,6 +93,9 @@ namespace FdtFrame
 			commands.Config();
 			commands.Run(options);
 			menu.Items.Add(commands.CreateMenu());
+			Transfers transfers = new Transfers(dtm, frame, window);
+			menu.Items.Add(transfers.CreateMenu());
+			if (options.ContainsKey("--transfer")) window.Shown += delegate { transfers.Run(options["--transfer"]); };
 
 			if (options.ContainsKey("--function"))
 			{

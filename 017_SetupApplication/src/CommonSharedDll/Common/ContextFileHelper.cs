@@ -204,11 +204,11 @@ namespace DtmCommonShared.Common
         /// <summary>
         /// Gets the configuration file of the island device, encoded from the INSP file of the island model.
         /// </summary>
-        /// <returns>The file content, null when there is no island model</returns>
+        /// <returns>The file content, null when there is no island model or it holds no INSP file</returns>
         public byte[] CreateInspConfigFile()
         {
             var model = this.GetDeviceModel(ISLAND_SLOT_ID) as ParametersManager.Valorizations.Model.Model;
-            return model?.GetFileContent("INSP", DEFAULT_FILE_VERSION);
+            return model != null && model.FileExists("INSP", DEFAULT_FILE_VERSION) ? model.GetFileContent("INSP", DEFAULT_FILE_VERSION) : null;
         }
 
         #endregion

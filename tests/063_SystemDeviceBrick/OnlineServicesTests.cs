@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using Device;
+using FdtFrame;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using ProductDatabaseAccess;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+using IslandSystem = RENLAVO.SysDev.Architecture.SystemDeviceBrick;
+
+namespace DriveDtm.Tests.SystemDevice
+{
+    /// <summary>
+    /// The device services of the DTM online, as the frame runs it: its communication channel handed in, the device stand-in
+    /// behind it (seeded with the register table of the device models).
+    /// </summary>
+    public sealed class OnlineServicesTests : IDisposable
+    {
+        /// <summary>The frame's side: its container and the events the DTM tells it, in order.</summary>
+        private class Frame : IFdtContainer, IDtmEvents
+        {
+            public readonly BlockingCollection<string> Events = new BlockingCollection<string>();
+            public bool SaveRequest(string systemTag) { return true; }
+            public bool LockDataSet(string systemTag) { return true; }
+            public bool UnlockDataSet(string systemTag) { return true; }
+            public void OnFunctionChanged(string systemTag) { }
+            public void OnParameterChanged(string systemTag, string parameter) { }
+            public void OnErrorMessage(string systemTag, string errorMessage) { Events.Add("Error " + errorMessage); }
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public void OnInvokedFunctionFinished(string invokeId, bool success) { }
+            public void OnApplicationClosed(string invokeId) { }
+            public void OnUploadFinished(string invokeId, bool success) { Events.Add("OnUploadFinished " + invokeId + " " + success); }
+            public void OnDownloadFinished(string invokeId, bool success) { Events.Add("OnDownloadFinished " + invokeId + " " + success); }
+
+            /// <summary>The next event told whose text starts so (the others are skipped).</summary>
+            public string Next(string start)
+            {
+                string told;
+                do
+                {
+                    Assert.True(Events.TryTake(out told, 20000), "no " + start);
+                }
+                while (!told.StartsWith(start, StringComparison.Ordinal));
+                return told;
+            }
+        }
+
+        private const string DeviceType =
+            "<FDT xmlns=\"x-schema:DTMDeviceTypesSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDeviceType>" +
+            "<fdt:VersionInformation name=\"Drive\" vendor=\"Zallanex Electric\" version=\"1.0\" date=\"2026-12-10\"/></DtmDeviceType></FDT>";
+
+        private const string DrivePath = "MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value";
+        private const ushort DriveRegister = 101;
+
+        private readonly string files = Path.Combine(Path.GetTempPath(), "OnlineServicesTests" + Guid.NewGuid().ToString("N"));
+        private readonly RegisterTable registers = new RegisterTable();
+        private readonly StringWriter deviceLog = new StringWriter();
+        private readonly ModbusServer device;
+        private readonly Frame frame = new Frame();
+        private readonly ProductDtm dtm = new ProductDtm();
+
+        public OnlineServicesTests()
+        {
+            string repository = Path.Combine(Path.GetDirectoryName(typeof(OnlineServicesTests).Assembly.Location), "../../../..");
+            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(repository, "064_TechnologicalKernel/data/DriveDtm.ps3db"));
+            foreach (string model in Directory.GetFiles(Path.Combine(repository, "007_StandardDevice/data/Models"), "*.PM.xml"))
+            {
+                registers.Seed(model);
+            }
+            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+                files, 0, TextWriter.Synchronized(deviceLog));
+            ((UCOMIPersistPropertyBag)dtm).InitNew();
+            Assert.True(dtm.Environment("DTM1", frame));
+            Assert.True(dtm.InitNew(DeviceType));
+        }
+
+        public void Dispose()
+        {
+            dtm.PrepareToReleaseCommunication();
+            dtm.ReleaseCommunication();
+            dtm.PrepareToRelease();
+            device.Dispose();
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+        }
+
+        private static void CloseDialogs()
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+            {
+                box.BeginInvoke(new Action(box.Close));
+            }
+        }
+
+        /// <summary>Hands the DTM the frame's channel: without a topology, it identifies the device, creates its topology and goes online.</summary>
+        private void GoOnline()
+        {
+            using (new System.Threading.Timer(delegate { CloseDialogs(); }, null, 100, 100))
+            {
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+            }
+        }
+
+        private IKernel Kernel
+        {
+            get { return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm); }
+        }
+
+        private IslandSystem System
+        {
+            get { return Kernel.ElementsProvider.GetElement<IslandSystem>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice"); }
+        }
+
+        private ushort Register(ushort address)
+        {
+            ushort[] values;
+            Assert.True(registers.Read(this, address, 1, out values));
+            return values[0];
+        }
+
+        [Fact]
+        public void DownloadWritesTheEditedParametersToTheDevice()
+        {
+            GoOnline();
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230);
+
+            Assert.True(dtm.DownloadRequest("download1", ""));
+            Assert.Equal("OnDownloadFinished download1 True", frame.Next("OnDownloadFinished"));
+            Assert.Equal(230, Register(DriveRegister));
+        }
+
+        [Fact]
+        public void DownloadToAnotherDriveThanTheProjectsIsRefused()
+        {
+            GoOnline();
+            // The project's drive is now another firmware version than the device's.
+            System.ParametersManager.GetAttribute("MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Firmware Version")
+                .ChangeFromString(this, "V2.0", true);
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230);
+
+            Assert.True(dtm.DownloadRequest("download1", ""));
+            Assert.Equal("OnDownloadFinished download1 False", frame.Next("OnDownloadFinished"));
+            Assert.Equal(400, Register(DriveRegister));
+        }
+
+        [Fact]
+        public void DownloadWhileOfflineIsRefused()
+        {
+            Assert.False(dtm.DownloadRequest("download1", ""));
+            Assert.Contains("Download not allowed", frame.Next("Error"));
+        }
+
+        [Fact]
+        public void UploadReadsTheDevicesConfigurationAndTellsTheFrameItsEnd()
+        {
+            GoOnline();
+
+            Assert.True(dtm.UploadRequest("upload1", ""));
+            // The drive's upload reads the island's configuration files from the device; the device holds none.
+            Assert.Equal("OnUploadFinished upload1 False", frame.Next("OnUploadFinished"));
+            Assert.Contains("/usr/active/config/Context.xml", deviceLog.ToString());
+        }
+    }
+}
