@@ -6,6 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
+using DtmCommonShared;
+using GUILibraryInterfaces.UIPresenter;
+using UIMessagesLibrary.UISpecificMessages;
 using Device;
 using FdtFrame;
 using Jigfdt.COMInterop;
@@ -168,6 +171,32 @@ namespace DriveDtm.Tests.SystemDevice
             // The drive's upload reads the island's configuration files from the device; the device holds none.
             Assert.Equal("OnUploadFinished upload1 False", frame.Next("OnUploadFinished"));
             Assert.Contains("/usr/active/config/Context.xml", deviceLog.ToString());
+        }
+    
+
+        [Fact]
+        public void ACounterResetIsWrittenToTheAvatarsRegister()
+        {
+            // The topology as the user creates it: a D001 avatar in the drive's slot 2, at the island's position 2.
+            TopologyTests.CreateTopology(dtm);
+            GoOnline();
+            AvatarTopology avatars = Kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology");
+            avatars.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Drive$DEV#Slot2", Position = 2 });
+            avatars.UpdateUnitIdMapping();
+            // The avatar counters panel's presenter, as the GUI manager creates it for the avatar's panel.
+            FunctionalBusinessPresenter presenter = (FunctionalBusinessPresenter)Activator.CreateInstance(
+                typeof(DtmCommonPresenter.Common.DtmCommonBusinessPresenter).Assembly.GetType("DtmCommonPresenter.Diagnostics.AvatarCountersPresenter"), true);
+            presenter.SetKernel(Kernel);
+            Assert.True(presenter.InitializePresenter("AvatarCounters"));
+            presenter.SetPropertyValue("AvatarCounters", "CLIENT_OWNER_ID", "DEV#Drive$DEV#Slot2");
+            presenter.SetPropertyValue("AvatarCounters", "DATA_SOURCE_ID", "Diagnostic.TripCounters");
+
+            presenter.TreatCurrentRequest(new PerformActionRqst("AvatarCounters") { ActionId = "ResetCounter", Arguments = "Warning" });
+            presenter.TreatCurrentRequest(new PerformActionRqst("AvatarCounters") { ActionId = "SystemAvatarResetCounter", Arguments = "SystemWarningsCntrRstCmd" });
+
+            Assert.Equal((ushort)DtmCommonShared.Commands.RstCmd.WRN, Register(1188));
+            Assert.Equal((ushort)DtmCommonShared.Commands.CntrResetCmd.RESET_WARNING, Register(1189));
+            presenter.ReleasePresenter();
         }
     }
 }

@@ -72,7 +72,7 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked, OK.</summary>
-        private static void CreateTopology(ProductDtm dtm)
+        internal static void CreateTopology(ProductDtm dtm)
         {
             List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
             PSButton ok;

@@ -2,6 +2,7 @@ namespace DtmCommonShared.Commands
 {
     /// <summary>
     /// Commands written to the event counters reset register (sysAppOpRunCountEvtsR1Cmd) of an avatar (one bit a counter).
+    /// Its values are those of the data type CntrResetCmd of the device's register table (007_StandardDevice/data/Models/Avatar.PM.xml).
     /// </summary>
     public enum CntrResetCmd : ushort
     {

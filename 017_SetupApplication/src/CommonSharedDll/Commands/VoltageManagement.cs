@@ -2,6 +2,7 @@ namespace DtmCommonShared.Commands
 {
     /// <summary>
     /// Reset commands written to the voltage management command register of an avatar (one bit a command).
+    /// Its values are those of the data type VoltageManagement of the device's register table (007_StandardDevice/data/Models/Avatar.PM.xml).
     /// </summary>
     public enum VoltageManagement : ushort
     {

@@ -76,7 +76,7 @@ namespace DtmCommonPresenter.Diagnostics
 
                     if (isValid && CommunicationProvider2 != null && !CommunicationProvider2.IsInTimeout())
                     {
-                        CommunicationProvider2.WriteParameter(unitID, (ushort)Avatar.DeviceParameters.Prot_ProtRO.Index.protRstCmd, (ushort)cmd);
+                        CommunicationProvider2.WriteParameter(unitID, Register("CFG#Prot_ProtRO|PRM#protRstCmd"), (ushort)cmd);
                     }
                 }
             }
@@ -94,21 +94,21 @@ namespace DtmCommonPresenter.Diagnostics
                     {
                         if (CommunicationProvider != null && !CommunicationProvider.IsInTimeout())
                         {
-                            CommunicationProvider.WriteParameter(unitID, (ushort)Avatar.DeviceParameters.SYSAppOpRunDataBlock.Index.sysAppOpRunCountEvtsR1Cmd, (ushort)CntrResetCmd.RESET_MINOR_FAULT);
+                            CommunicationProvider.WriteParameter(unitID, Register("CFG#SYSAppOpRunDataBlock|PRM#sysAppOpRunCountEvtsR1Cmd"), (ushort)CntrResetCmd.RESET_MINOR_FAULT);
                         }
                     }
                     else if ("FieldbusComErrorsCntrRstCmd".Equals(counterType))
                     {
                         if (CommunicationProvider != null && !CommunicationProvider.IsInTimeout())
                         {
-                            CommunicationProvider.WriteParameter(unitID, (ushort)Avatar.DeviceParameters.SYSAppOpRunDataBlock.Index.sysAppOpRunCountEvtsR1Cmd, (ushort)CntrResetCmd.RESET_FIELDBUS_COM_ERROR);
+                            CommunicationProvider.WriteParameter(unitID, Register("CFG#SYSAppOpRunDataBlock|PRM#sysAppOpRunCountEvtsR1Cmd"), (ushort)CntrResetCmd.RESET_FIELDBUS_COM_ERROR);
                         }
                     }
                     else if ("SystemWarningsCntrRstCmd".Equals(counterType))
                     {
                         if (CommunicationProvider != null && !CommunicationProvider.IsInTimeout())
                         {
-                            CommunicationProvider.WriteParameter(unitID, (ushort)Avatar.DeviceParameters.SYSAppOpRunDataBlock.Index.sysAppOpRunCountEvtsR1Cmd, (ushort)CntrResetCmd.RESET_WARNING);
+                            CommunicationProvider.WriteParameter(unitID, Register("CFG#SYSAppOpRunDataBlock|PRM#sysAppOpRunCountEvtsR1Cmd"), (ushort)CntrResetCmd.RESET_WARNING);
                         }
                     }
                 }
@@ -147,6 +147,14 @@ namespace DtmCommonPresenter.Diagnostics
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// The register of a parameter of the avatar's model: its Modbus address in the device's register table.
+        /// </summary>
+        private ushort Register(string parameterPath)
+        {
+            return Convert.ToUInt16((GetDeviceModel() as IElement)?.GetChild(parameterPath + "|ATB#mbAddress") is IAttribute address ? address.AsObject() : null);
         }
 
         private IList<ParameterControlInfo> GetParametersList(string groupName)
