@@ -198,5 +198,28 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal((ushort)DtmCommonShared.Commands.CntrResetCmd.RESET_WARNING, Register(1189));
             presenter.ReleasePresenter();
         }
+    
+
+        [Fact]
+        public void WhileOnlineTheDiagnosticsKeepTheAvatarsRegistersUpToDate()
+        {
+            // The island's avatars as 005's parameters manager registers them: the D001 avatar of the drive's slot 2, at position 2.
+            TopologyTests.CreateTopology(dtm);
+            AvatarTopology avatars = new AvatarTopology();
+            avatars.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Drive$DEV#Slot2", Position = 2 });
+            Kernel.ElementsProvider.RegisterElement("AvatarTopology", avatars);
+            GoOnline();
+            global::ParametersManager.Valorizations.Attributes.IAttribute value = System.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
+                .GetAttribute("MDL#DeviceParameters|CFG#RegParamConfig|PRM#Parameter_452|ATB#Value");
+
+            // The device's register changes (its own doing): the DTM's value follows.
+            Assert.True(registers.Write(this, 452, new ushort[] { 77 }));
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (value.AsString() != "77" && DateTime.Now < end)
+            {
+                global::System.Threading.Thread.Sleep(100);
+            }
+            Assert.Equal("77", value.AsString());
+        }
     }
 }
