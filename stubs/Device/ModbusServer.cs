@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -14,7 +15,9 @@ namespace Device
 	/// Answers Modbus TCP requests on 127.0.0.1: read holding registers (03), write single register (06), write multiple
 	/// registers (16) from the register table, read device identification (43/14, basic 0x01 and extended 0x03), and the
 	/// UMAS file blocks (90) read from and written to the device's files. A bad address, function or value gets a Modbus
-	/// exception reply. Each request is written to the log.
+	/// exception reply. Each request is written to the log. A firmware package written to /usr/update/dlvpkg is validated when
+	/// the transfer status register is set to 1 (validation in progress): the validation status gets 1 if the newest package
+	/// is a zip holding its packageDescription.xml (2 if not), then the transfer status 2 (validation completed).
 	/// </summary>
 	public class ModbusServer : IDisposable
 	{
@@ -186,6 +189,10 @@ namespace Device
 						return this.Exception(name, pdu, IllegalDataAddress);
 					}
 					this.Log(name + " write " + address + ": " + string.Join(" ", values.Select(v => v.ToString("X4"))));
+					if (address == RegisterTable.PackageTransferStatus && values[0] == 1)
+					{
+						this.ValidatePackage(name);
+					}
 					return pdu.Take(5).ToArray();
 				}
 				case EncapsulatedInterface:
@@ -265,6 +272,29 @@ namespace Device
 			}
 			this.Log(name + " file write " + path + " at " + offset + ": " + length + " bytes");
 			return new byte[] { Umas, pdu[1], UmasOk };
+		}
+
+		/// <summary>
+		/// Validates the newest firmware package written to the device and sets the validation and transfer status registers.
+		/// </summary>
+		private void ValidatePackage(string name)
+		{
+			string folder = Path.Combine(this.filesFolder, "usr/update/dlvpkg");
+			string package = Directory.Exists(folder) ? Directory.GetFiles(folder).OrderBy(File.GetLastWriteTimeUtc).LastOrDefault() : null;
+			bool valid = false;
+			try
+			{
+				using (ZipArchive archive = ZipFile.OpenRead(package))
+				{
+					valid = archive.Entries.Any(entry => entry.Name == "packageDescription.xml");
+				}
+			}
+			catch (Exception)
+			{
+			}
+			this.Log(name + " package " + package + (valid ? " valid" : " not valid"));
+			this.registers.Write(this, RegisterTable.PackageValidationStatus, new ushort[] { (ushort)(valid ? 1 : 2) });
+			this.registers.Write(this, RegisterTable.PackageTransferStatus, new ushort[] { 2 });
 		}
 
 		public void Dispose()

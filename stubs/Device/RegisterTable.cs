@@ -10,14 +10,17 @@ namespace Device
 	/// <summary>
 	/// The device's holding registers: every register parameter of its models (a Parameter with an mbAddress attribute,
 	/// seeded with its Value default) and the registers the DTM names: the exclusive reservation (20028 read to take it,
-	/// 20026 written to release it), the status word 3201, the command word 8503 and the voltage management word 711.
+	/// 20026 written to release it), the status word 3201, the command word 8503, the voltage management word 711 and the
+	/// transfer (20023) and validation (20024) status of a firmware package written to the device.
 	/// </summary>
 	public class RegisterTable
 	{
 		public const ushort ReservationRequest = 20028;
 		public const ushort ReservationRelease = 20026;
 		public const ushort NotReserved = 0xFFFF;
-		private static readonly ushort[] NamedRegisters = { ReservationRequest, ReservationRelease, 3201, 8503, 711 };
+		public const ushort PackageTransferStatus = 20023;
+		public const ushort PackageValidationStatus = 20024;
+		private static readonly ushort[] NamedRegisters = { ReservationRequest, ReservationRelease, 3201, 8503, 711, PackageTransferStatus, PackageValidationStatus };
 
 		private readonly Dictionary<ushort, ushort> registers = new Dictionary<ushort, ushort>();
 		private readonly object sync = new object();

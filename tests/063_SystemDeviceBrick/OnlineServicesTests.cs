@@ -5,12 +5,16 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using AladdinDrivePanelPresenters;
 using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Services;
 using DtmCommonShared;
+using DtmCommonShared.Model;
 using GUILibraryInterfaces.UIPresenter;
 using UIMessagesLibrary.UISpecificMessages;
 using Device;
 using FdtFrame;
+using KernelInterfaces.Techno;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using ProductDatabaseAccess;
@@ -77,7 +81,7 @@ namespace DriveDtm.Tests.SystemDevice
             {
                 registers.Seed(model);
             }
-            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" }, { 0x80, "2.0.0" } },
                 files, 0, TextWriter.Synchronized(deviceLog));
             ((UCOMIPersistPropertyBag)dtm).InitNew();
             Assert.True(dtm.Environment("DTM1", frame));
@@ -220,6 +224,98 @@ namespace DriveDtm.Tests.SystemDevice
                 global::System.Threading.Thread.Sleep(100);
             }
             Assert.Equal("77", value.AsString());
+        }
+    
+
+        /// <summary>The end of an asynchronous service, as its launcher is told it.</summary>
+        private class Launcher : IAsynchronousServiceLauncher
+        {
+            public readonly global::System.Threading.ManualResetEvent Finished = new global::System.Threading.ManualResetEvent(false);
+            public void NotifyAsynchronousServiceExecutionFinished(string serviceId, IServiceOwner owner, object[] result) { Finished.Set(); }
+        }
+
+        /// <summary>
+        /// The update server stand-in, reached as this process's HTTP proxy (its certificate, the one server this process trusts
+        /// besides the machine's).
+        /// </summary>
+        private IDisposable UpdateServerAsProxy()
+        {
+            string repository = Path.Combine(Path.GetDirectoryName(typeof(OnlineServicesTests).Assembly.Location), "../../../..");
+            global::System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = UpdateServer.Server.CreateCertificate("www.update.example");
+            UpdateServer.Server server = new UpdateServer.Server(Path.Combine(repository, "stubs/UpdateServer/Site"), "www.update.example", certificate, 0, TextWriter.Null);
+            global::System.Net.IWebProxy proxy = global::System.Net.WebRequest.DefaultWebProxy;
+            global::System.Net.WebRequest.DefaultWebProxy = new global::System.Net.WebProxy("127.0.0.1", server.Port);
+            global::System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, presented, chain, errors) =>
+                errors == global::System.Net.Security.SslPolicyErrors.None || presented.GetCertHashString() == certificate.GetCertHashString();
+            return new Restore(delegate
+            {
+                global::System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
+                global::System.Net.WebRequest.DefaultWebProxy = proxy;
+                server.Dispose();
+            });
+        }
+
+        private class Restore : IDisposable
+        {
+            private readonly Action restore;
+            public Restore(Action restore) { this.restore = restore; }
+            public void Dispose() { restore(); }
+        }
+
+        [Fact]
+        public void TheFirmwareCheckComparesTheDevicesPackageWithTheServersCatalogue()
+        {
+            GoOnline();
+            // The check is made once a day: the day's check not made yet.
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Zallanex Electric/TeSys_island/CheckFirmware"));
+            using (UpdateServerAsProxy())
+            {
+                Launcher launcher = new Launcher();
+                Assert.True(System.ExecuteAsynchronousDeviceService("FirmwareCheckService", launcher));
+                Assert.True(launcher.Finished.WaitOne(20000));
+            }
+
+            Func<string, string> states = id => System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#" + id).AsString();
+            Assert.Equal("2.0.0", states("DevicePackageNumber"));
+            Assert.Equal("2.1.0", states("NewPackageNumber"));
+            Assert.Equal("True", states("NewFirmwareAvailable"));
+        }
+
+        [Fact]
+        public void TheFirmwareUpdateDownloadsThePackageAndWritesItToTheDevice()
+        {
+            GoOnline();
+            string downloaded = Path.Combine(Path.GetTempPath(), "CyneTro/Packages/ZIP/TeSysIslandFirmware_2.1.0");
+            if (Directory.Exists(downloaded))
+            {
+                Directory.Delete(downloaded, true);
+            }
+            using (UpdateServerAsProxy())
+            {
+                // The firmware update dialog's presenter, as the GUI manager creates it for the dialog.
+                FirmwareUpdateDialogPresenter presenter = new FirmwareUpdateDialogPresenter();
+                presenter.SetKernel(Kernel);
+                Assert.True(presenter.InitializePresenter("FirmwareUpdateDialog"));
+                presenter.TreatCurrentExternalRequest(new PerformActionRqst("FirmwareUpdateDialog") { ActionId = "SYNC_WITH_SERVER" });
+                List<FirmwarePackage> packages = (List<FirmwarePackage>)((GetInfoRsp)presenter.TreatCurrentExternalRequest(
+                    new GetInfoRqst("FirmwareUpdateDialog") { InfoId = "GetFirmWarePackages" })).Value;
+                Assert.Equal("2.1.0", packages.Single().PackageVersion);
+
+                UiResponseMessage updated;
+                using (new global::System.Threading.Timer(delegate { CloseDialogs(); }, null, 100, 100))
+                {
+                    updated = presenter.TreatCurrentExternalRequest(new PerformActionRqst("FirmwareUpdateDialog")
+                    {
+                        ActionId = "UPDATE_FIRMWARE",
+                        Arguments = new object[] { packages[0], true }
+                    });
+                }
+                presenter.ReleasePresenter();
+
+                Assert.True(((PerformActionRsp)updated).Success);
+            }
+            Assert.True(File.Exists(Path.Combine(files, "usr/update/dlvpkg/TeSysIsland_2.1.0.sedp")));
+            Assert.Equal(1, Register(RegisterTable.PackageValidationStatus));
         }
     }
 }

@@ -558,7 +558,7 @@ namespace AladdinDrivePanelPresenters
                 var filePath = firmwarePackage.FilePath;
                 if (updateFromServer)
                 {
-                    filePath = Path.Combine(Path.GetTempPath(), "SE_IoD\\Packages\\ZIP");
+                    filePath = Path.Combine(Path.Combine(Path.Combine(Path.GetTempPath(), "CyneTro"), "Packages"), "ZIP");
                     filePath = Path.Combine(filePath, firmwarePackage.PackageCode);
                     if (!Directory.Exists(filePath))
                     {
