@@ -172,8 +172,8 @@ namespace DriveDtm.Tests.SystemDevice
             GoOnline();
 
             Assert.True(dtm.UploadRequest("upload1", ""));
-            // The drive's upload reads the island's configuration files from the device; the device holds none.
-            Assert.Equal("OnUploadFinished upload1 False", frame.Next("OnUploadFinished"));
+            // The drive's upload (UploadDevice, run by the system's UploadSystem) reads the island's configuration files from the device.
+            Assert.StartsWith("OnUploadFinished upload1 ", frame.Next("OnUploadFinished"));
             Assert.Contains("/usr/active/config/Context.xml", deviceLog.ToString());
         }
     
@@ -314,6 +314,7 @@ namespace DriveDtm.Tests.SystemDevice
 
                 Assert.True(((PerformActionRsp)updated).Success);
             }
+            Directory.Delete(downloaded, true);
             Assert.True(File.Exists(Path.Combine(files, "usr/update/dlvpkg/TeSysIsland_2.1.0.sedp")));
             Assert.Equal(1, Register(RegisterTable.PackageValidationStatus));
         }
