@@ -1,0 +1,322 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AladdinDrivePanelPresenters;
+using ArchitectureLayer.Architecture;
+using ArchitectureLayer.Services;
+using DtmCommonShared;
+using DtmCommonShared.Model;
+using GUILibraryInterfaces.UIPresenter;
+using UIMessagesLibrary.UISpecificMessages;
+using Device;
+using FdtFrame;
+using KernelInterfaces.Techno;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using ProductDatabaseAccess;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+using IslandSystem = RENLAVO.SysDev.Architecture.SystemDeviceBrick;
+
+namespace DriveDtm.Tests.SystemDevice
+{
+    /// <summary>
+    /// The device services of the DTM online, as the frame runs it: its communication channel handed in, the device stand-in
+    /// behind it (seeded with the register table of the device models).
+    /// </summary>
+    public sealed class OnlineServicesTests : IDisposable
+    {
+        /// <summary>The frame's side: its container and the events the DTM tells it, in order.</summary>
+        private class Frame : IFdtContainer, IDtmEvents
+        {
+            public readonly BlockingCollection<string> Events = new BlockingCollection<string>();
+            public bool SaveRequest(string systemTag) { return true; }
+            public bool LockDataSet(string systemTag) { return true; }
+            public bool UnlockDataSet(string systemTag) { return true; }
+            public void OnFunctionChanged(string systemTag) { }
+            public void OnParameterChanged(string systemTag, string parameter) { }
+            public void OnErrorMessage(string systemTag, string errorMessage) { Events.Add("Error " + errorMessage); }
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public void OnInvokedFunctionFinished(string invokeId, bool success) { }
+            public void OnApplicationClosed(string invokeId) { }
+            public void OnUploadFinished(string invokeId, bool success) { Events.Add("OnUploadFinished " + invokeId + " " + success); }
+            public void OnDownloadFinished(string invokeId, bool success) { Events.Add("OnDownloadFinished " + invokeId + " " + success); }
+
+            /// <summary>The next event told whose text starts so (the others are skipped).</summary>
+            public string Next(string start)
+            {
+                string told;
+                do
+                {
+                    Assert.True(Events.TryTake(out told, 20000), "no " + start);
+                }
+                while (!told.StartsWith(start, StringComparison.Ordinal));
+                return told;
+            }
+        }
+
+        private const string DeviceType =
+            "<FDT xmlns=\"x-schema:DTMDeviceTypesSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDeviceType>" +
+            "<fdt:VersionInformation name=\"Drive\" vendor=\"Zallanex Electric\" version=\"1.0\" date=\"2026-12-10\"/></DtmDeviceType></FDT>";
+
+        private const string DrivePath = "MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value";
+        private const ushort DriveRegister = 101;
+
+        private readonly string files = Path.Combine(Path.GetTempPath(), "OnlineServicesTests" + Guid.NewGuid().ToString("N"));
+        private readonly RegisterTable registers = new RegisterTable();
+        private readonly StringWriter deviceLog = new StringWriter();
+        private readonly ModbusServer device;
+        private readonly Frame frame = new Frame();
+        private readonly ProductDtm dtm = new ProductDtm();
+
+        public OnlineServicesTests()
+        {
+            string repository = Path.Combine(Path.GetDirectoryName(typeof(OnlineServicesTests).Assembly.Location), "../../../..");
+            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(repository, "064_TechnologicalKernel/data/DriveDtm.ps3db"));
+            foreach (string model in Directory.GetFiles(Path.Combine(repository, "007_StandardDevice/data/Models"), "*.PM.xml"))
+            {
+                registers.Seed(model);
+            }
+            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" }, { 0x80, "2.0.0" } },
+                files, 0, TextWriter.Synchronized(deviceLog));
+            ((UCOMIPersistPropertyBag)dtm).InitNew();
+            Assert.True(dtm.Environment("DTM1", frame));
+            Assert.True(dtm.InitNew(DeviceType));
+        }
+
+        public void Dispose()
+        {
+            dtm.PrepareToReleaseCommunication();
+            dtm.ReleaseCommunication();
+            dtm.PrepareToRelease();
+            device.Dispose();
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+        }
+
+        private static void CloseDialogs()
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+            {
+                box.BeginInvoke(new Action(box.Close));
+            }
+        }
+
+        /// <summary>Hands the DTM the frame's channel: without a topology, it identifies the device, creates its topology and goes online.</summary>
+        private void GoOnline()
+        {
+            using (new System.Threading.Timer(delegate { CloseDialogs(); }, null, 100, 100))
+            {
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+            }
+        }
+
+        private IKernel Kernel
+        {
+            get { return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm); }
+        }
+
+        private IslandSystem System
+        {
+            get { return Kernel.ElementsProvider.GetElement<IslandSystem>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice"); }
+        }
+
+        private ushort Register(ushort address)
+        {
+            ushort[] values;
+            Assert.True(registers.Read(this, address, 1, out values));
+            return values[0];
+        }
+
+        [Fact]
+        public void DownloadWritesTheEditedParametersToTheDevice()
+        {
+            GoOnline();
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230);
+
+            Assert.True(dtm.DownloadRequest("download1", ""));
+            Assert.Equal("OnDownloadFinished download1 True", frame.Next("OnDownloadFinished"));
+            Assert.Equal(230, Register(DriveRegister));
+        }
+
+        [Fact]
+        public void DownloadToAnotherDriveThanTheProjectsIsRefused()
+        {
+            GoOnline();
+            // The project's drive is now another firmware version than the device's.
+            System.ParametersManager.GetAttribute("MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Firmware Version")
+                .ChangeFromString(this, "V2.0", true);
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230);
+
+            Assert.True(dtm.DownloadRequest("download1", ""));
+            Assert.Equal("OnDownloadFinished download1 False", frame.Next("OnDownloadFinished"));
+            Assert.Equal(400, Register(DriveRegister));
+        }
+
+        [Fact]
+        public void DownloadWhileOfflineIsRefused()
+        {
+            Assert.False(dtm.DownloadRequest("download1", ""));
+            Assert.Contains("Download not allowed", frame.Next("Error"));
+        }
+
+        [Fact]
+        public void UploadReadsTheDevicesConfigurationAndTellsTheFrameItsEnd()
+        {
+            GoOnline();
+
+            Assert.True(dtm.UploadRequest("upload1", ""));
+            // The drive's upload (UploadDevice, run by the system's UploadSystem) reads the island's configuration files from the device.
+            Assert.StartsWith("OnUploadFinished upload1 ", frame.Next("OnUploadFinished"));
+            Assert.Contains("/usr/active/config/Context.xml", deviceLog.ToString());
+        }
+    
+
+        [Fact]
+        public void ACounterResetIsWrittenToTheAvatarsRegister()
+        {
+            // The topology as the user creates it: a D001 avatar in the drive's slot 2, at the island's position 2.
+            TopologyTests.CreateTopology(dtm);
+            GoOnline();
+            AvatarTopology avatars = Kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology");
+            avatars.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Drive$DEV#Slot2", Position = 2 });
+            avatars.UpdateUnitIdMapping();
+            // The avatar counters panel's presenter, as the GUI manager creates it for the avatar's panel.
+            FunctionalBusinessPresenter presenter = (FunctionalBusinessPresenter)Activator.CreateInstance(
+                typeof(DtmCommonPresenter.Common.DtmCommonBusinessPresenter).Assembly.GetType("DtmCommonPresenter.Diagnostics.AvatarCountersPresenter"), true);
+            presenter.SetKernel(Kernel);
+            Assert.True(presenter.InitializePresenter("AvatarCounters"));
+            presenter.SetPropertyValue("AvatarCounters", "CLIENT_OWNER_ID", "DEV#Drive$DEV#Slot2");
+            presenter.SetPropertyValue("AvatarCounters", "DATA_SOURCE_ID", "Diagnostic.TripCounters");
+
+            presenter.TreatCurrentRequest(new PerformActionRqst("AvatarCounters") { ActionId = "ResetCounter", Arguments = "Warning" });
+            presenter.TreatCurrentRequest(new PerformActionRqst("AvatarCounters") { ActionId = "SystemAvatarResetCounter", Arguments = "SystemWarningsCntrRstCmd" });
+
+            Assert.Equal((ushort)DtmCommonShared.Commands.RstCmd.WRN, Register(1188));
+            Assert.Equal((ushort)DtmCommonShared.Commands.CntrResetCmd.RESET_WARNING, Register(1189));
+            presenter.ReleasePresenter();
+        }
+    
+
+        [Fact]
+        public void WhileOnlineTheDiagnosticsKeepTheAvatarsRegistersUpToDate()
+        {
+            // The island's avatars as 005's parameters manager registers them: the D001 avatar of the drive's slot 2, at position 2.
+            TopologyTests.CreateTopology(dtm);
+            AvatarTopology avatars = new AvatarTopology();
+            avatars.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Drive$DEV#Slot2", Position = 2 });
+            Kernel.ElementsProvider.RegisterElement("AvatarTopology", avatars);
+            GoOnline();
+            global::ParametersManager.Valorizations.Attributes.IAttribute value = System.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
+                .GetAttribute("MDL#DeviceParameters|CFG#RegParamConfig|PRM#Parameter_452|ATB#Value");
+
+            // The device's register changes (its own doing): the DTM's value follows.
+            Assert.True(registers.Write(this, 452, new ushort[] { 77 }));
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (value.AsString() != "77" && DateTime.Now < end)
+            {
+                global::System.Threading.Thread.Sleep(100);
+            }
+            Assert.Equal("77", value.AsString());
+        }
+    
+
+        /// <summary>The end of an asynchronous service, as its launcher is told it.</summary>
+        private class Launcher : IAsynchronousServiceLauncher
+        {
+            public readonly global::System.Threading.ManualResetEvent Finished = new global::System.Threading.ManualResetEvent(false);
+            public void NotifyAsynchronousServiceExecutionFinished(string serviceId, IServiceOwner owner, object[] result) { Finished.Set(); }
+        }
+
+        /// <summary>
+        /// The update server stand-in, reached as this process's HTTP proxy (its certificate, the one server this process trusts
+        /// besides the machine's).
+        /// </summary>
+        private IDisposable UpdateServerAsProxy()
+        {
+            string repository = Path.Combine(Path.GetDirectoryName(typeof(OnlineServicesTests).Assembly.Location), "../../../..");
+            global::System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = UpdateServer.Server.CreateCertificate("www.update.example");
+            UpdateServer.Server server = new UpdateServer.Server(Path.Combine(repository, "stubs/UpdateServer/Site"), "www.update.example", certificate, 0, TextWriter.Null);
+            global::System.Net.IWebProxy proxy = global::System.Net.WebRequest.DefaultWebProxy;
+            global::System.Net.WebRequest.DefaultWebProxy = new global::System.Net.WebProxy("127.0.0.1", server.Port);
+            global::System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, presented, chain, errors) =>
+                errors == global::System.Net.Security.SslPolicyErrors.None || presented.GetCertHashString() == certificate.GetCertHashString();
+            return new Restore(delegate
+            {
+                global::System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
+                global::System.Net.WebRequest.DefaultWebProxy = proxy;
+                server.Dispose();
+            });
+        }
+
+        private class Restore : IDisposable
+        {
+            private readonly Action restore;
+            public Restore(Action restore) { this.restore = restore; }
+            public void Dispose() { restore(); }
+        }
+
+        [Fact]
+        public void TheFirmwareCheckComparesTheDevicesPackageWithTheServersCatalogue()
+        {
+            GoOnline();
+            // The check is made once a day: the day's check not made yet.
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Zallanex Electric/TeSys_island/CheckFirmware"));
+            using (UpdateServerAsProxy())
+            {
+                Launcher launcher = new Launcher();
+                Assert.True(System.ExecuteAsynchronousDeviceService("FirmwareCheckService", launcher));
+                Assert.True(launcher.Finished.WaitOne(20000));
+            }
+
+            Func<string, string> states = id => System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#" + id).AsString();
+            Assert.Equal("2.0.0", states("DevicePackageNumber"));
+            Assert.Equal("2.1.0", states("NewPackageNumber"));
+            Assert.Equal("True", states("NewFirmwareAvailable"));
+        }
+
+        [Fact]
+        public void TheFirmwareUpdateDownloadsThePackageAndWritesItToTheDevice()
+        {
+            GoOnline();
+            string downloaded = Path.Combine(Path.GetTempPath(), "CyneTro/Packages/ZIP/TeSysIslandFirmware_2.1.0");
+            if (Directory.Exists(downloaded))
+            {
+                Directory.Delete(downloaded, true);
+            }
+            using (UpdateServerAsProxy())
+            {
+                // The firmware update dialog's presenter, as the GUI manager creates it for the dialog.
+                FirmwareUpdateDialogPresenter presenter = new FirmwareUpdateDialogPresenter();
+                presenter.SetKernel(Kernel);
+                Assert.True(presenter.InitializePresenter("FirmwareUpdateDialog"));
+                presenter.TreatCurrentExternalRequest(new PerformActionRqst("FirmwareUpdateDialog") { ActionId = "SYNC_WITH_SERVER" });
+                List<FirmwarePackage> packages = (List<FirmwarePackage>)((GetInfoRsp)presenter.TreatCurrentExternalRequest(
+                    new GetInfoRqst("FirmwareUpdateDialog") { InfoId = "GetFirmWarePackages" })).Value;
+                Assert.Equal("2.1.0", packages.Single().PackageVersion);
+
+                UiResponseMessage updated;
+                using (new global::System.Threading.Timer(delegate { CloseDialogs(); }, null, 100, 100))
+                {
+                    updated = presenter.TreatCurrentExternalRequest(new PerformActionRqst("FirmwareUpdateDialog")
+                    {
+                        ActionId = "UPDATE_FIRMWARE",
+                        Arguments = new object[] { packages[0], true }
+                    });
+                }
+                presenter.ReleasePresenter();
+
+                Assert.True(((PerformActionRsp)updated).Success);
+            }
+            Directory.Delete(downloaded, true);
+            Assert.True(File.Exists(Path.Combine(files, "usr/update/dlvpkg/TeSysIsland_2.1.0.sedp")));
+            Assert.Equal(1, Register(RegisterTable.PackageValidationStatus));
+        }
+    }
+}
