@@ -144,11 +144,15 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.True(dtm.PrepareToRelease());
         }
 
+        private const string DriveValue = "MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value";
+
         [Fact]
-        public void ASavedTopologyLoadsBackWithItsDevices()
+        public void ASavedTopologyLoadsBackWithItsDevicesAndTheirValues()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             CreateTopology(dtm);
+            // A value of the drive edited before the save.
+            System(dtm).SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).ChangeFromString(null, "1234");
             DtmWrapperTests.PropertyBag savedInstance = new DtmWrapperTests.PropertyBag();
             ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
             Assert.True(dtm.PrepareToRelease());
@@ -163,6 +167,7 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal(new[] { "DEV#Drive$DEV#Slot0", "DEV#Drive$DEV#Slot1", "DEV#Drive$DEV#Slot2" },
                 new List<string>(system.SubDevices["DEV#Drive"].SubDevices.Keys));
             Assert.Equal("{data/Avatar.Switch.V1}", ModuleOfSlot(system, 2).Replace('\\', '/'));
+            Assert.Equal("1234", system.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).AsString());
             Assert.Contains("\"EditTopologyDialog\"", loaded.GetFunctions(""));
             Assert.True(loaded.PrepareToRelease());
         }

@@ -42,7 +42,7 @@ namespace RENLAVO.SysDev.Architecture
         protected const string _ParametersManagerDataNodeName = "ParametersManagerData";
         protected const string _ParametersManagerDataVersionAttributeName = "version";
         protected const string _ParametersManagerDataVersionAttributeDefaultValue = "1.0.0.0";
-        protected const string _SavedDatasParametersManagerModelsDatasXPath = _ParametersManagerDataNodeName;
+        protected const string _SavedDatasParametersManagerModelsDatasXPath = _DeviceDataNodeName + "/" + _ParametersManagerDataNodeName;
         protected const string _DeviceDataNodeName = "DeviceData";
         protected const string TOOLBAR_PANEL_ID = "DeviceView.ToolBarsPanel";
         protected const string ParameterListPanelId = "ParameterListPanel";
@@ -515,7 +515,10 @@ namespace RENLAVO.SysDev.Architecture
 
         protected override void Saving(XmlElement savedDataElement)
         {
-            this.DoSave(savedDataElement);
+            // The device's data in its own element, as the loading reads it (BrickData/DeviceData/…, 063 ImportConversionData).
+            XmlElement deviceDataElement = savedDataElement.OwnerDocument.CreateElement(_DeviceDataNodeName);
+            savedDataElement.AppendChild(deviceDataElement);
+            this.DoSave(deviceDataElement);
         }
 
         protected virtual void DoSave(XmlElement deviceDataElement)
