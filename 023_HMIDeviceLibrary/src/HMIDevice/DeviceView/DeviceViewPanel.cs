@@ -530,9 +530,9 @@ namespace HMIDeviceLibrary.DeviceView
         private void CreateSubPanelsData()
         {
             _subPanelsDatas.Add(_identificationPanelContainer, new SubPanelData(_identificationPanelContainer, _identificationPanelContainer));
-            _subPanelsDatas.Add(_toolbarsPanelContainer, new SubPanelData(_toolbarsPanelContainer, _toolbarsPanelContainer));
-            _subPanelsDatas.Add(_synchroStatusPanelContainer, new SubPanelData(_synchroStatusPanelContainer, _synchroStatusPanelContainer));
-            _subPanelsDatas.Add(_alarmFaultStatusPanelContainer, new SubPanelData(_alarmFaultStatusPanelContainer, _alarmFaultStatusPanelContainer));
+            _subPanelsDatas.Add(_toolbarsPanelContainer, new SubPanelData(_toolbarsPanelContainer, tblTools));
+            _subPanelsDatas.Add(_synchroStatusPanelContainer, new SubPanelData(_synchroStatusPanelContainer, tblTools));
+            _subPanelsDatas.Add(_alarmFaultStatusPanelContainer, new SubPanelData(_alarmFaultStatusPanelContainer, tblTools));
             _subPanelsDatas.Add(_tabsPanelContainer, new SubPanelData(_tabsPanelContainer, tabsPanelTableLayoutPanel));
 
             _subPanelsDatas.Add(_commandPanelContainer, new SubPanelData(_commandPanelContainer, _commandPanelContainer));

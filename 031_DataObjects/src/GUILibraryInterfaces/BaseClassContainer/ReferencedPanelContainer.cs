@@ -35,5 +35,23 @@ namespace GUILibraryInterfaces.BaseClassContainer
         {
             return Controls.Count > 0;
         }
+
+        /// <summary>
+        /// Builds the layout of the panel loaded in this container, if any
+        /// </summary>
+        public override void BuildLayout(string context)
+        {
+            if (ReferencedPanel != null)
+                ReferencedPanel.BuildLayout(context);
+        }
+
+        /// <summary>
+        /// Destroys the layout of the panel loaded in this container, if any
+        /// </summary>
+        public override void DestroyLayout()
+        {
+            if (ReferencedPanel != null)
+                ReferencedPanel.DestroyLayout();
+        }
     }
 }

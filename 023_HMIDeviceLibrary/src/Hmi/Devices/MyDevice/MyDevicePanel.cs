@@ -369,7 +369,7 @@ namespace HMIDeviceLibrary.MyDevice
 			this.editTopologyButton.PSBitmap.AttributeType = "";
 			this.editTopologyButton.PSBitmap.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.NO_OPERATION;
 			this.editTopologyButton.PSEnabled.AttributeName = "{domainId}#FunctionModule#FunctionModule.CD.ParameterModel|MDL#SystemFunctions|CFG" +
-				"#EditTopologyDialog|PRM#Status|ATB#enabled";
+				"#SystemFunctions|CFG#SystemDeviceFunctions|CFG#EditTopologyDialog|PRM#Status|ATB#enabled";
 			this.editTopologyButton.PSEnabled.AttributeType = "";
 			this.editTopologyButton.PSEnabled.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.NO_OPERATION;
 			this.editTopologyButton.PSLabel.AttributeName = "";
@@ -379,7 +379,7 @@ namespace HMIDeviceLibrary.MyDevice
 			this.editTopologyButton.PSToolTip.AttributeType = "";
 			this.editTopologyButton.PSToolTip.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.NO_OPERATION;
 			this.editTopologyButton.PSVisible.AttributeName = "{domainId}#FunctionModule#FunctionModule.CD.ParameterModel|MDL#SystemFunctions|CFG" +
-				"#EditTopologyDialog|PRM#Status|ATB#hidden";
+				"#SystemFunctions|CFG#SystemDeviceFunctions|CFG#EditTopologyDialog|PRM#Status|ATB#hidden";
 			this.editTopologyButton.PSVisible.AttributeType = "";
 			this.editTopologyButton.PSVisible.Operation = GUILibraryInterfaces.Common.PropertyModel.OperationValue.EQUAL;
 			this.editTopologyButton.UseVisualStyleBackColor = true;

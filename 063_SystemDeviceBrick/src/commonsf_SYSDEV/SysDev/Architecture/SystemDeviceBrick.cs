@@ -606,6 +606,7 @@ namespace RENLAVO.SysDev.Architecture
             this.InitializeWizards();
 
             this.RegisterRemoveProjectCompareService();
+            this.RegisterDeviceViewFunctions();
         }
 
         #region Private Method
@@ -799,6 +800,19 @@ namespace RENLAVO.SysDev.Architecture
                 this.deviceId + "Functions",
                 this._removeProjectCompare.Id,
                 this._removeProjectCompare.Id);
+        }
+
+        private void RegisterDeviceViewFunctions()
+        {
+            this.functionManager.RegisterFunctionService(
+                this.deviceId + "Functions",
+                "Configuration",
+                "DeviceViewPanel");
+
+            this.functionManager.RegisterFunctionService(
+                this.deviceId + "Functions",
+                "Observe",
+                "DeviceViewPanel");
         }
 
         private void RegisterSelectPrintableData()
@@ -1093,7 +1107,7 @@ namespace RENLAVO.SysDev.Architecture
             base.ReleaseDeviceView();
 
             // Removing the GUI on the tabs.
-            this.Kernel.ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.RemoveAttributeProvider", new object[] { parametersManager });
+            this.Kernel.ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.RemoveAttributeProvider", new object[] { this.deviceId, parametersManager });
 
             this.guiManager.SetFunctionalProperty("UNREGISTER_CLIENT#" + this.deviceId, new object[] { this.ownerUI.UIOwnerId });
 
