@@ -70,7 +70,7 @@ namespace RENLAVO.SysDev.System
             this.functionManager = theFunctionsManager;
 
             // Update the Command Panel when the function state changes
-            kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + functionsDataProvider).parameterManagerPort.GetAttribute("MDL#SystemFunctions|CFG#CommandPanelDisplay|PRM#Status|ATB#hidden").ValueChanged +=
+            kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + functionsDataProvider).parameterManagerPort.GetAttribute("MDL#SystemFunctions|CFG#SystemFunctions|CFG#SystemDeviceFunctions|CFG#CommandPanelDisplay|PRM#Status|ATB#hidden").ValueChanged +=
                 new IAttributeValueChangedHandler(functionHiddenAttribute_ValueChanged);
         }
 

@@ -10,6 +10,7 @@ using ArchitectureLayer.Services;
 using GUILibraryInterfaces.DialogBox;
 using GUIManager.Architecture;
 using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Attributes;
 
 namespace RENLAVO.FM.Architecture
 {
@@ -23,6 +24,7 @@ namespace RENLAVO.FM.Architecture
         private const string _StatusEnabled = "Status.enabled";
         private const string _StatusHidden = "Status.hidden";
         private const string _StatusChecked = "Status.checked";
+        private const string _StatePathFormat = "MDL#SystemFunctions|CFG#{0}|CFG#SystemDeviceFunctions|CFG#{1}|PRM#Status|ATB#{2}";
 
         private const string _FunctionsListChangedEventId = "FunctionsListChanged";
         private const string _FunctionFinishedEventId = "FunctionFinished";
@@ -357,11 +359,34 @@ namespace RENLAVO.FM.Architecture
 
         private void FunctionsListChanged()
         {
+            this.functions.ForEach(this.WriteStates);
             this.functionsListChanged = true;
             if (this.notificationsEnabled && this.kernel != null)
             {
                 this.functionsListChanged = false;
                 this.kernel.ServicesManager.NotifyEvent(_FunctionsListChangedEventId, string.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Writes the state of the function into the functions' data (the SystemFunctions model), where the model holds it.
+        /// </summary>
+        private void WriteStates(Function function)
+        {
+            if (this.parametersManager != null)
+            {
+                this.WriteState(function, "enabled", this.IsEnabled(function));
+                this.WriteState(function, "hidden", function.Hidden);
+                this.WriteState(function, "checked", function.Checked);
+            }
+        }
+
+        private void WriteState(Function function, string state, bool value)
+        {
+            IAttribute attribute = this.parametersManager.GetAttribute(string.Format(_StatePathFormat, function.GroupId, function.Id, state));
+            if (attribute != null)
+            {
+                attribute.ChangeFrom(this, value);
             }
         }
 

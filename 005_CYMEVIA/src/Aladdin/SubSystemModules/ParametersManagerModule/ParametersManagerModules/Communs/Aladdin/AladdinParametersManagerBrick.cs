@@ -40,7 +40,7 @@ namespace AladdinParametersManager
         private const string CurrentUcPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#CurrentUC";
         private const string DataSetStateAttributePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#DeviceConfigurationStatus|ATB#DataSetState.Value";
         private const string ProcessParameterModifiedAttributePath = "MDL#Environment|CFG#ApplicativeStates|ATB#ProcessParameterModified";
-        private const string RefreshConfiStatusAtbPath = "MDL#SystemFunctions|CFG#SystemDeviceFunctions|CFG#RefreshConfiguration|PRM#Status|ATB#enabled";
+        private const string RefreshConfiStatusAtbPath = "MDL#SystemFunctions|CFG#SystemFunctions|CFG#SystemDeviceFunctions|CFG#RefreshConfiguration|PRM#Status|ATB#enabled";
         private const string DtmSyncAttbValuePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#DtmSynchronized|ATB#value";
         private const string EDIT_MODE_PATH = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#EditingMode";
         private const string DEVICE_STATE_IN_FAULT_ATTR_PATH = "MDL#Environment|CFG#States|CFG#DeviceStates|PRM#InFault|ATB#value";
