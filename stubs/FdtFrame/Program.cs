@@ -104,8 +104,9 @@ namespace FdtFrame
 				window.Shown += delegate { timer.Start(); };
 			}
 
+			// The DTM's screen is released while the frame's window still shows it, as a frame closing its document does.
+			window.FormClosing += delegate { frame.CloseDtmScreen(); };
 			Application.Run(window);
-			frame.CloseDtmScreen();
 
 			if (options.ContainsKey("--save"))
 			{

@@ -6,6 +6,12 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
+using DeviceView.ActionArea.UI;
+using GeneratedPanels;
+using HMIDeviceLibrary.AlarmFaultStatus;
+using HMIDeviceLibrary.DeviceView;
+using HMIDeviceLibrary.StatusBar;
+using HMIDeviceLibrary.SynchronizationStatus;
 using HMIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
@@ -227,6 +233,70 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.True(FunctionSucceeded(dtm, frame, "BoolTrue"));
             Assert.False(FunctionSucceeded(dtm, frame, "BoolFalse"));
             Assert.True(FunctionSucceeded(dtm, frame, "NoResult"));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        /// <summary>The call of the function of the DTM's list with that name, as the frame makes it.</summary>
+        private static string FunctionCallOf(ProductDtm dtm, string functionName)
+        {
+            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"" + functionName + "\"").Groups[1].Value;
+            return FunctionCall.Replace("\"1\"", "\"" + functionId + "\"");
+        }
+
+        [Fact]
+        public void TheConfigurationFunctionOpensTheDeviceViewWithItsSubPanelsInTheDtmScreen()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartedDtm(frame);
+            string functionCall = FunctionCallOf(dtm, "Configuration");
+
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+
+            Assert.True(Holds<DeviceViewPanel>(screen));
+            Assert.True(Holds<DeviceView_IdentificationPanel>(screen));
+            Assert.True(Holds<ToolBarsPanel>(screen));
+            Assert.True(Holds<SynchronizationStatusPanel>(screen));
+            Assert.True(Holds<AlarmFaultStatusPanel>(screen));
+            Assert.True(Holds<global::DeviceView.TabsPanel.TabsPanel>(screen));
+            Assert.True(Holds<ActionArea>(screen));
+            Assert.True(Holds<DeviceStatusBarPanel>(screen));
+
+            // The command panel shows once its function is checked: the function's state, written into the functions'
+            // data by the functions manager, is what the device view's presenter watches.
+            Control commandPanel = screen.Controls.Find("commandPanelContainer", true)[0];
+            Assert.False(commandPanel.Visible);
+            Kernel(dtm).ElementsProvider.GetElements<FunctionsManagerBrick>()[0]
+                .ChangeFunctionState("SystemFunctions", "CommandPanelDisplay", "Status.checked", "true");
+            for (int wait = 0; wait < 50 && !commandPanel.Visible; wait++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.True(commandPanel.Visible);
+
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            // The DTM released before its screen's HMI manager: the system device removes its attribute provider from the
+            // tabs panel still loaded.
+            Assert.True(dtm.PrepareToRelease());
+            Assert.Empty(frame.Errors);
+            screen.OnReadyToRelease();
+        }
+
+        [Fact]
+        public void TheFunctionsStatesAreWrittenIntoTheSystemFunctionsModelWhereTheirReadersLook()
+        {
+            ProductDtm dtm = StartedDtm();
+            IKernel kernel = Kernel(dtm);
+            FunctionsManagerBrick functions = kernel.ElementsProvider.GetElements<FunctionsManagerBrick>()[0];
+            IParametersManagerPort functionsData = kernel.ElementsProvider
+                .GetElement<ParametersManagerBrick>("ALADDIN#FunctionModule#FunctionModule.CD.ParameterModel").parameterManagerPort;
+            const string StatePath = "MDL#SystemFunctions|CFG#SystemFunctions|CFG#SystemDeviceFunctions|CFG#{0}|PRM#Status|ATB#{1}";
+
+            functions.DisableFunctions("RefreshConfiguration");
+            functions.HideFunctions("EditTopologyDialog");
+
+            Assert.False(functionsData.GetAttribute(string.Format(StatePath, "RefreshConfiguration", "enabled")).AsBoolean());
+            Assert.True(functionsData.GetAttribute(string.Format(StatePath, "EditTopologyDialog", "hidden")).AsBoolean());
             Assert.True(dtm.PrepareToRelease());
         }
     }
