@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -261,6 +262,8 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.True(Holds<global::DeviceView.TabsPanel.TabsPanel>(screen));
             Assert.True(Holds<ActionArea>(screen));
             Assert.True(Holds<DeviceStatusBarPanel>(screen));
+            // The status bar shows the DTM's state.
+            Assert.Contains(((StatusStrip)screen.Controls.Find("statusStrip", true)[0]).Items.Cast<ToolStripItem>(), item => item.Text == "NONE");
 
             // The command panel shows once its function is checked: the function's state, written into the functions'
             // data by the functions manager, is what the device view's presenter watches.

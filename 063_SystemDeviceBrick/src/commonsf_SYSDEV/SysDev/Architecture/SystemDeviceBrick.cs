@@ -1200,6 +1200,8 @@ namespace RENLAVO.SysDev.Architecture
                 // Register attribute providers
                 if (this.parametersManager != null)
                     this.dependenciesEngine.RegisterAttributeProvider(this.parametersManager);
+                if (this.extraDataParametersManager != null)
+                    this.dependenciesEngine.RegisterAttributeProvider(this.extraDataParametersManager);
 
                 // Inform Dependencies engine of value grid
                 for (int i = 0, count = this.topologyFiles.dependenciesFiles.Count; i < count; ++i)
