@@ -12,10 +12,10 @@ using TechnologicalKernel.DtmCore;
 namespace FdtFrame
 {
 	/// <summary>
-	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE]
+	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE] [the options of Commands]
 	/// Creates the DTM, InitNew or Load (from FILE), Environment, InitNew (device type), SetLanguage, lists GetFunctions in
-	/// the Functions menu, invokes the function named (InvokeFunctionRequest) and shows its screen, then on closing Saves
-	/// (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
+	/// the Functions menu, Config and the commands (Commands), invokes the function named (InvokeFunctionRequest) and shows
+	/// its screen, then on closing Saves (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
 	/// </summary>
 	public static class Program
 	{
@@ -71,13 +71,25 @@ namespace FdtFrame
 			}
 			Report("SetLanguage", idtm.SetLanguage(1033));
 
-			string functions = idtm.GetFunctions(string.Empty);
-			Console.WriteLine("frame: GetFunctions " + functions);
-			foreach (KeyValuePair<string, string> function in ReadFunctions(functions))
+			MethodInvoker listFunctions = delegate
 			{
-				string functionId = function.Key;
-				functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
-			}
+				string functions = idtm.GetFunctions(string.Empty);
+				Console.WriteLine("frame: GetFunctions " + functions);
+				functionsMenu.DropDownItems.Clear();
+				foreach (KeyValuePair<string, string> function in ReadFunctions(functions))
+				{
+					string functionId = function.Key;
+					functionsMenu.DropDownItems.Add(function.Value, null, delegate { InvokeFunction(idtm, frame, functionId); });
+				}
+			};
+			listFunctions();
+			frame.FunctionsChanged += delegate { if (window.IsHandleCreated) window.BeginInvoke(listFunctions); };
+
+			// The frame's user information, then its commands on the DTM: those named on the command line, and the DTM menu.
+			Commands commands = new Commands(dtm, frame);
+			commands.Config();
+			commands.Run(options);
+			menu.Items.Add(commands.CreateMenu());
 
 			if (options.ContainsKey("--function"))
 			{
@@ -89,9 +101,17 @@ namespace FdtFrame
 				string screenshot = options["--screenshot"];
 				Timer timer = new Timer();
 				timer.Interval = 2000;
+				bool shot = false;
 				timer.Tick += delegate
 				{
-					timer.Stop();
+					if (shot)
+					{
+						// The DTM's dialogs closed at the previous tick, the window closes now.
+						timer.Stop();
+						window.Close();
+						return;
+					}
+					shot = true;
 					using (Bitmap bitmap = new Bitmap(window.Width, window.Height))
 					using (Graphics graphics = Graphics.FromImage(bitmap))
 					{
@@ -99,7 +119,7 @@ namespace FdtFrame
 						bitmap.Save(screenshot, ImageFormat.Png);
 					}
 					Console.WriteLine("frame: screenshot " + screenshot);
-					window.Close();
+					frame.CloseDialogs();
 				};
 				window.Shown += delegate { timer.Start(); };
 			}
@@ -107,6 +127,8 @@ namespace FdtFrame
 			// The DTM's screen is released while the frame's window still shows it, as a frame closing its document does.
 			window.FormClosing += delegate { frame.CloseDtmScreen(); };
 			Application.Run(window);
+			frame.CloseDtmScreen();
+			commands.ExitApplication();
 
 			if (options.ContainsKey("--save"))
 			{

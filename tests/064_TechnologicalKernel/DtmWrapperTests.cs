@@ -5,21 +5,26 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using DeviceView.ActionArea.UI;
 using GeneratedPanels;
+using GUIDeviceLibrary.TopologyPanel;
 using HMIDeviceLibrary.AlarmFaultStatus;
 using HMIDeviceLibrary.DeviceView;
 using HMIDeviceLibrary.StatusBar;
 using HMIDeviceLibrary.SynchronizationStatus;
-using HMIDeviceLibrary.TopologyPanel;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
 using RENLAVO.FM.Architecture;
+using ScopeCommon;
+using ScopeGUI;
+using ScopeGUI.Controller;
+using ScopeGUI.ScopeViewBase;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
 using Xunit;
@@ -28,9 +33,11 @@ namespace DriveDtm.Tests.TechnologicalKernel
 {
     public class DtmWrapperTests
     {
-        /// <summary>The frame's side as the DTM sees it: its container and its events.</summary>
-        private class Frame : IFdtContainer, IDtmEvents
+        /// <summary>The frame's side as the DTM sees it: its container, its events and the closing of the DTM's screens.</summary>
+        internal class Frame : IFdtContainer, IDtmEvents, IFdtActiveX
         {
+            public bool OpenActiveXControlRequest(string systemTag, string functionCall) { return false; }
+            public bool CloseActiveXControlRequest(string invokeId) { return true; }
             public readonly List<string> Errors = new List<string>();
             public readonly BlockingCollection<bool> FinishedFunctions = new BlockingCollection<bool>();
             public bool SaveRequest(string systemTag) { return true; }
@@ -47,7 +54,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         /// <summary>The frame's store of a saved DTM instance.</summary>
-        private class PropertyBag : UCOMIPropertyBag
+        internal class PropertyBag : UCOMIPropertyBag
         {
             public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
             public void Read(string name, out object value, UCOMIErrorLog errorLog) { Values.TryGetValue(name, out value); }
@@ -70,7 +77,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
             new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
         }
 
-        private static ProductDtm StartedDtm(Frame frame = null)
+        internal static ProductDtm StartedDtm(Frame frame = null)
         {
             ProductDtm dtm = new ProductDtm();
             ((UCOMIPersistPropertyBag)dtm).InitNew();
@@ -145,12 +152,105 @@ namespace DriveDtm.Tests.TechnologicalKernel
             string progId = dtm.GetActiveXProgId(FunctionCall);
 
             Assert.Equal(typeof(HMIActiveX).FullName, progId);
+            Assert.NotEqual(System.Guid.Empty, new System.Guid(dtm.GetActiveXGuid(FunctionCall)));
             HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(progId);
             Assert.True(((IDtmActiveXControl)screen).Init("invoke1", FunctionCall, dtm));
-            Assert.True(Holds<TopologyHMIPanel>(screen));
+            Assert.True(Holds<IslandTopologyPanel>(screen));
             // Released as its container does: PrepareToRelease, then OnReadyToRelease
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheSlowScopeFunctionShowsTheScopeOnTheScopeBricksControllerAndTheSystemDeviceSupportsTheScope()
+        {
+            ProductDtm dtm = StartedDtm();
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+            XmlDocument functions = new XmlDocument();
+            functions.LoadXml(dtm.GetFunctions(""));
+            XmlElement slowScope = (XmlElement)functions.SelectSingleNode("//*[@name='ScopeSlowService']");
+            Assert.NotNull(functions.SelectSingleNode("//*[@name='ScopeOpenConfigurationService']"));
+            Assert.True(kernel.ElementsProvider.GetElements<RENLAVO.SysDev.Architecture.SystemDeviceBrick>()[0].ScopeSupported);
+
+            string functionCall = FunctionCall.Replace("functionId=\"1\"", "functionId=\"" + slowScope.GetAttribute("functionId") + "\"");
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+
+            ScopeController controller = kernel.ElementsProvider.GetElements<ScopeGUIBrick>()[0].Controller;
+            Assert.True(Holds<ScopeView>(screen));
+            Assert.IsType<ScopeView>(controller.View);
+            Assert.Equal(ScopeType.Slow, controller.SelectedScopeType);
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameGetsTheDtmInformationWithItsDevice()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            XmlDocument information = new XmlDocument();
+            information.LoadXml(dtm.GetInformation());
+
+            XmlElement device = (XmlElement)information.GetElementsByTagName("DtmDevice")[0];
+            Assert.Equal("device", device.GetAttribute("fdtType"));
+            Assert.Equal("Drive", ((XmlElement)device.GetElementsByTagName("VersionInformation", "x-schema:FDTDataTypesSchema.xml")[0]).GetAttribute("name"));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        private const string ItemNamespace = "x-schema:FDTDataTypesSchema.xml";
+
+        [Fact]
+        public void TheFrameGetsTheDtmItemList()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            XmlDocument items = new XmlDocument();
+            items.LoadXml(dtm.GetItemList());
+
+            Assert.Equal("activeProtocolId", ((XmlElement)items.GetElementsByTagName("DtmItemInfo")[0]).GetAttribute("id", ItemNamespace));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameReadsTheDtmItems()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            XmlDocument values = new XmlDocument();
+            values.LoadXml(dtm.Read(dtm.GetItemList()));
+
+            XmlElement item = (XmlElement)values.GetElementsByTagName("DtmItem")[0];
+            Assert.Equal("activeProtocolId", item.GetAttribute("id", ItemNamespace));
+            Assert.NotEmpty(((XmlElement)item.GetElementsByTagName("StringData", ItemNamespace)[0]).GetAttribute("string"));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameWritesTheDtmItems()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            string written = dtm.Write(
+                "<FDT xmlns=\"x-schema:DTMItemListSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmItemList>" +
+                "<DtmItem fdt:id=\"activeProtocolId\"><fdt:Variant dataType=\"ascii\"><fdt:StringData string=\"6cd80f51-019d-4e60-aeac-b10144943b4b\"/>" +
+                "</fdt:Variant></DtmItem></DtmItemList></FDT>");
+
+            // The system device answers an empty string once written (no answer at all when the service is not reached).
+            Assert.Equal(string.Empty, written);
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameExitsTheApplicationItHasJustStarted()
+        {
+            ProductDtm dtm = StartedDtm();
+
+            Assert.True(dtm.StartApplication("application1", FunctionCall.Replace("\"1\"", "\"0\""), "DTM"));
+
+            Assert.True(dtm.ExitApplication("application1"));
             Assert.True(dtm.PrepareToRelease());
         }
 
