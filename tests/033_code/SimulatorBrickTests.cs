@@ -20,9 +20,6 @@ namespace DriveDtm.Tests.Simulator
     /// </summary>
     public class SimulatorBrickTests
     {
-        private const string TabsPanel = "<GUIModule><Panels><Panel id='DeviceView.TabsPanel' assembly='DriveDtm.dll' " +
-            "className='DeviceView.TabsPanel.TabsPanel' isDialogBox='false'/></Panels><Views/></GUIModule>";
-
         [Fact]
         public void TheDebugModulesSimulatorAddsItsTabPageToTheTabsPanel()
         {
@@ -37,9 +34,8 @@ namespace DriveDtm.Tests.Simulator
                 IParametersManagerPort functionsPm = architecture.ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#FunctionModule#FunctionModule.CD.ParameterModel").parameterManagerPort;
                 GUIManagerBrick guiManager = architecture.ElementsProvider.GetElement<GUIManagerBrick>("ALADDIN#GUIModule#GUIModule.CD.GUIManager");
 
-                // The device view's tabs panel (the system device's panel), then the debug module loaded again: its simulator
-                // removes its tab page and unloads its model on release, and adds them again when it starts.
-                guiManager.guiManagerPort.LoadGraphicalViews(new OwnerUI(null, "System"), TabsPanel);
+                // The device view's tabs panel (the system device's panel, in the shipped views), then the debug module loaded
+                // again: its simulator removes its tab page and unloads its model on release, and adds them again when it starts.
                 string debugModule = Path.Combine(testBin, "Data", "data", "DebugModule");
                 Assert.True(architecture.ModulesManager.UpdateDynamicModules(new List<string> { "DebugModule" },
                     File.ReadAllText(Path.Combine(debugModule, "debug.config")),

@@ -21,6 +21,7 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ProductDatabaseAccess;
 using RENLAVO.FM.Architecture;
+using RENLAVO.SysDev.Architecture;
 using ScopeCommon;
 using ScopeGUI;
 using ScopeGUI.Controller;
@@ -377,12 +378,15 @@ namespace DriveDtm.Tests.TechnologicalKernel
             }
             Assert.True(commandPanel.Visible);
 
-            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
-            // The DTM released before its screen's HMI manager: the system device removes its attribute provider from the
-            // tabs panel still loaded.
-            Assert.True(dtm.PrepareToRelease());
+            // The system device's device view released while the tabs panel is loaded (as when the frame releases the DTM
+            // with its screen shown): its attribute provider is removed from the tabs panel.
+            typeof(RENLAVO.SysDev.Architecture.SystemDeviceBrick).GetMethod("ReleaseDeviceView", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Kernel(dtm).ElementsProvider.GetElement<DeviceBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice"), null);
             Assert.Empty(frame.Errors);
+
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
         }
 
         [Fact]
