@@ -1,6 +1,7 @@
 // Plain stand-in for an FDT frame application: starts the product's DTM the way a frame does.
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
@@ -12,7 +13,7 @@ using TechnologicalKernel.DtmCore;
 namespace FdtFrame
 {
 	/// <summary>
-	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE] [the options of Commands]
+	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE] [the options of Commands] [--transfer upload,download,...]
 	/// Creates the DTM, InitNew or Load (from FILE), Environment, InitNew (device type), SetLanguage, lists GetFunctions in
 	/// the Functions menu, Config and the commands (Commands), invokes the function named (InvokeFunctionRequest) and shows
 	/// its screen, then on closing Saves (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
@@ -70,6 +71,8 @@ namespace FdtFrame
 				return 1;
 			}
 			Report("SetLanguage", idtm.SetLanguage(1033));
+			// The channel of the frame's communication DTM, to the device at the port of the DevicePort setting.
+			Report("SetCommunication", idtm.SetCommunication(new CommunicationChannel(int.Parse(ConfigurationManager.AppSettings["DevicePort"]))));
 
 			MethodInvoker listFunctions = delegate
 			{
@@ -90,6 +93,9 @@ namespace FdtFrame
 			commands.Config();
 			commands.Run(options);
 			menu.Items.Add(commands.CreateMenu());
+			Transfers transfers = new Transfers(dtm, frame, window);
+			menu.Items.Add(transfers.CreateMenu());
+			if (options.ContainsKey("--transfer")) window.Shown += delegate { transfers.Run(options["--transfer"]); };
 
 			if (options.ContainsKey("--function"))
 			{
@@ -138,6 +144,8 @@ namespace FdtFrame
 				Console.WriteLine("frame: saved to " + options["--save"]);
 			}
 
+			Report("PrepareToReleaseCommunication", idtm.PrepareToReleaseCommunication());
+			Report("ReleaseCommunication", idtm.ReleaseCommunication());
 			Report("PrepareToRelease", idtm.PrepareToRelease());
 			return 0;
 		}

@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using Device;
+using FdtFrame;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using ParametersManager.Valorizations;
+using ParametersManager.Valorizations.Attributes;
+using ProductDatabaseAccess;
+using TechnologicalKernel.DtmCore;
+using Xunit;
+
+namespace DriveDtm.Tests.TechnologicalKernel
+{
+    /// <summary>
+    /// The DTM online as the frame runs it: the frame's communication channel handed in, the device stand-in behind it.
+    /// </summary>
+    public sealed class OnlineTests : IDisposable
+    {
+        /// <summary>The frame's side: its container and the functions it sees finish.</summary>
+        private class Frame : IFdtContainer, IDtmEvents
+        {
+            public readonly BlockingQueue Finished = new BlockingQueue();
+            public bool SaveRequest(string systemTag) { return true; }
+            public bool LockDataSet(string systemTag) { return true; }
+            public bool UnlockDataSet(string systemTag) { return true; }
+            public void OnFunctionChanged(string systemTag) { }
+            public void OnParameterChanged(string systemTag, string parameter) { }
+            public void OnErrorMessage(string systemTag, string errorMessage) { }
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public void OnInvokedFunctionFinished(string invokeId, bool success) { Finished.Add(success); }
+            public void OnApplicationClosed(string invokeId) { }
+            public void OnUploadFinished(string invokeId, bool success) { }
+            public void OnDownloadFinished(string invokeId, bool success) { }
+        }
+
+        private class BlockingQueue
+        {
+            private readonly Queue<bool> items = new Queue<bool>();
+            public void Add(bool item) { lock (items) { items.Enqueue(item); Monitor.PulseAll(items); } }
+            public bool Take() { lock (items) { while (items.Count == 0) { Assert.True(Monitor.Wait(items, 20000)); } return items.Dequeue(); } }
+        }
+
+        private const string DeviceType =
+            "<FDT xmlns=\"x-schema:DTMDeviceTypesSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\"><DtmDeviceType>" +
+            "<fdt:VersionInformation name=\"Drive\" vendor=\"Zallanex Electric\" version=\"1.0\" date=\"2026-12-10\"/></DtmDeviceType></FDT>";
+
+        private readonly string files = Path.Combine(Path.GetTempPath(), "OnlineTests" + Guid.NewGuid().ToString("N"));
+        private readonly RegisterTable registers = new RegisterTable();
+        private readonly ModbusServer device;
+
+        public OnlineTests()
+        {
+            string testBin = Path.GetDirectoryName(typeof(OnlineTests).Assembly.Location);
+            new ProductDataBaseAccess().AddPropertiesFromFile(Path.Combine(testBin, "../../../../064_TechnologicalKernel/data/DriveDtm.ps3db"));
+            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+                files, 0, TextWriter.Null);
+        }
+
+        public void Dispose()
+        {
+            device.Dispose();
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+        }
+
+        private static string FunctionCall(int functionId)
+        {
+            return "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+                "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+        }
+
+        /// <summary>The reservation id another PC gets from the device: 0xFFFF while the DTM holds it.</summary>
+        private ushort ReservationSeenByAnotherPC()
+        {
+            object otherPC = new object();
+            ushort[] reservation;
+            Assert.True(registers.Read(otherPC, RegisterTable.ReservationRequest, 1, out reservation));
+            registers.Release(otherPC);
+            return reservation[0];
+        }
+
+        /// <summary>The DTM the frame starts and hands its channel to, the device stand-in behind it.</summary>
+        private ProductDtm StartWithChannel(Frame frame)
+        {
+            ProductDtm dtm = new ProductDtm();
+            ((UCOMIPersistPropertyBag)dtm).InitNew();
+            Assert.True(dtm.Environment("DTM1", frame));
+            Assert.True(dtm.InitNew(DeviceType));
+            // Handed its channel, the DTM without a topology identifies the device (DeepIdentify), creates its topology from it
+            // (the drive it reads) and connects: it holds the device's reservation, synchronized with it.
+            using (new System.Threading.Timer(delegate { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { box.BeginInvoke(new Action(box.Close)); } }, null, 100, 100))
+            {
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+            }
+            return dtm;
+        }
+
+        private static void Release(ProductDtm dtm)
+        {
+            Assert.True(dtm.PrepareToReleaseCommunication());
+            Assert.True(dtm.ReleaseCommunication());
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void ConnectReservesTheDeviceAndDisconnectReleasesIt()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartWithChannel(frame);
+            Assert.Equal(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
+            string functions = dtm.GetFunctions(string.Empty);
+            Assert.Contains("name=\"Connect\" enabled=\"false\"", functions);
+            Assert.Contains("name=\"Disconnect\" enabled=\"true\"", functions);
+
+            // Function 6 of the DTM's list: Disconnect.
+            Assert.True(dtm.InvokeFunctionRequest("invoke1", FunctionCall(6)));
+            Assert.True(frame.Finished.Take());
+            Assert.NotEqual(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
+            Assert.Contains("name=\"Connect\" enabled=\"true\"", dtm.GetFunctions(string.Empty));
+
+            // Function 5: Connect.
+            Assert.True(dtm.InvokeFunctionRequest("invoke2", FunctionCall(5)));
+            Assert.True(frame.Finished.Take());
+            Assert.Equal(RegisterTable.NotReserved, ReservationSeenByAnotherPC());
+
+            Release(dtm);
+        }
+
+        [Fact]
+        public void OnlineACommandRequestOfTheCommandPanelWritesTheDrivesCommandWord()
+        {
+            ProductDtm dtm = StartWithChannel(new Frame());
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+            ElementPath.GetAttribute("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel|MDL#DeviceParameters|CFG#COMMAND|PRM#CommandWord|ATB#Value|BIT#Run", kernel)
+                .ChangeFromString(null, "True");
+            IAttribute request = ElementPath.GetAttribute("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel|MDL#Environment|" +
+                "CFG#CommandStates|PRM#Command.RunStop|ATB#command.request", kernel);
+
+            // The run command waits for the device (1); done (2) once the command word is written to it.
+            request.ChangeFromString(null, "1");
+            for (int wait = 0; wait < 100 && request.AsString() == "1"; wait++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.Equal("2", request.AsString());
+            ushort[] commandWord;
+            Assert.True(registers.Read(this, 8503, 1, out commandWord));
+            Assert.Equal(2, commandWord[0]);
+
+            Release(dtm);
+        }
+    }
+}
