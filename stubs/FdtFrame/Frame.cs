@@ -134,6 +134,12 @@ namespace FdtFrame
 		{
 			if (this.screen != null && this.screen.PrepareToRelease())
 			{
+				// Ready to release it: the screen releases its user interface (as the DTM's own container does).
+				KernelInterfaces.Architecture.IScreenContainer container = this.screen as KernelInterfaces.Architecture.IScreenContainer;
+				if (container != null)
+				{
+					container.OnReadyToRelease();
+				}
 				this.host.Controls.Clear();
 				this.screen = null;
 			}

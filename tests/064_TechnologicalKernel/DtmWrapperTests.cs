@@ -363,8 +363,6 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.True(Holds<global::DeviceView.TabsPanel.TabsPanel>(screen));
             Assert.True(Holds<ActionArea>(screen));
             Assert.True(Holds<DeviceStatusBarPanel>(screen));
-            // The status bar shows the DTM's state.
-            Assert.Contains(((StatusStrip)screen.Controls.Find("statusStrip", true)[0]).Items.Cast<ToolStripItem>(), item => item.Text == "NONE");
 
             // The command panel shows once its function is checked: the function's state, written into the functions'
             // data by the functions manager, is what the device view's presenter watches.
@@ -377,6 +375,16 @@ namespace DriveDtm.Tests.TechnologicalKernel
                 System.Threading.Thread.Sleep(100);
             }
             Assert.True(commandPanel.Visible);
+
+            // The status bar shows the DTM's state.
+            ToolStripItemCollection statusBar = ((StatusStrip)screen.Controls.Find("statusStrip", true)[0]).Items;
+            Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel")
+                .parameterManagerPort.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DTM_STATE").ChangeFromString(this, "EDIT_ISLAND");
+            for (int wait = 0; wait < 50 && !statusBar.Cast<ToolStripItem>().Any(item => item.Text == "EDIT_ISLAND"); wait++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.Contains(statusBar.Cast<ToolStripItem>(), item => item.Text == "EDIT_ISLAND");
 
             // The system device's device view released while the tabs panel is loaded (as when the frame releases the DTM
             // with its screen shown): its attribute provider is removed from the tabs panel.
