@@ -130,6 +130,8 @@ namespace FdtFrame
 				window.Shown += delegate { timer.Start(); };
 			}
 
+			// The DTM's screen is released while the frame's window still shows it, as a frame closing its document does.
+			window.FormClosing += delegate { frame.CloseDtmScreen(); };
 			Application.Run(window);
 			frame.CloseDtmScreen();
 			commands.ExitApplication();

@@ -606,6 +606,7 @@ namespace RENLAVO.SysDev.Architecture
             this.InitializeWizards();
 
             this.RegisterRemoveProjectCompareService();
+            this.RegisterDeviceViewFunctions();
         }
 
         #region Private Method
@@ -860,6 +861,19 @@ namespace RENLAVO.SysDev.Architecture
                 this.deviceId + "Functions",
                 this._removeProjectCompare.Id,
                 this._removeProjectCompare.Id);
+        }
+
+        private void RegisterDeviceViewFunctions()
+        {
+            this.functionManager.RegisterFunctionService(
+                this.deviceId + "Functions",
+                "Configuration",
+                "DeviceViewPanel");
+
+            this.functionManager.RegisterFunctionService(
+                this.deviceId + "Functions",
+                "Observe",
+                "DeviceViewPanel");
         }
 
         private void RegisterSelectPrintableData()
@@ -1154,7 +1168,7 @@ namespace RENLAVO.SysDev.Architecture
             base.ReleaseDeviceView();
 
             // Removing the GUI on the tabs.
-            this.Kernel.ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.RemoveAttributeProvider", new object[] { parametersManager });
+            this.Kernel.ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.RemoveAttributeProvider", new object[] { this.deviceId, parametersManager });
 
             this.guiManager.SetFunctionalProperty("UNREGISTER_CLIENT#" + this.deviceId, new object[] { this.ownerUI.UIOwnerId });
 
@@ -1247,6 +1261,8 @@ namespace RENLAVO.SysDev.Architecture
                 // Register attribute providers
                 if (this.parametersManager != null)
                     this.dependenciesEngine.RegisterAttributeProvider(this.parametersManager);
+                if (this.extraDataParametersManager != null)
+                    this.dependenciesEngine.RegisterAttributeProvider(this.extraDataParametersManager);
 
                 // Inform Dependencies engine of value grid
                 for (int i = 0, count = this.topologyFiles.dependenciesFiles.Count; i < count; ++i)
