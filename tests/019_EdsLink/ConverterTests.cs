@@ -106,6 +106,36 @@ namespace DriveDtm.Tests.EdsLink
         }
 
         [Fact]
+        public void EdsWhoseFormatsHoldParametersIsConvertedToOneAoi()
+        {
+            // The other form of EDS: the connection's formats hold the parameters themselves, not an assembly an avatar.
+            string path = Path.Combine(folder, "flat.eds");
+            string flat = Eds.Replace("{0}", "0xC4").Replace("24,Assem11;", "16,Param1,8,Param2;").Replace("16,Assem21;", "16,Param3;");
+            File.WriteAllLines(path, flat.Split('\n').Where(line => !line.Contains("Assem11 =") && !line.Contains("Assem21 =")));
+            string errorLog;
+            Converter.L5xData data;
+            using (FileStream eds = new FileInfo(path).OpenRead())
+            {
+                data = Converter.GenerateDeviceL5xData(eds, "TeSys1", "192.168.1.10", "Assem1", "Assem2", true, out errorLog);
+            }
+
+            Assert.Equal("", errorLog);
+            Assert.Equal("3", data.Module.Descendants("Communications").Single().Attribute("PrimCxnInputSize").Value);
+            // One AOI for the connection, with the avatar's parameters and rungs of the assembly form.
+            XElement aoi = data.Aoi.Descendants("AddOnInstructionDefinition").First();
+            Assert.Equal(new[]
+            {
+                "COP(TeSys1_Input.Data[0],_Motor_Current,2)SWPB(_Motor_Current, REVERSE, Motor_Current);",
+                "XIC(TeSys1_Input.Data[2].0)OTE(Ready);",
+                "XIC(TeSys1_Input.Data[2].1)OTE(Running);",
+                "XIC(TeSys1_Input.Data[2].3)OTE(Fault);",
+                "SWPB(Motor_Command, REVERSE, _Motor_Command)COP(_Motor_Command,TeSys1_Output.Data[0],2);"
+            }, aoi.Descendants("Rung").Select(r => r.Element("Text").Value));
+            Assert.Equal(new[] { "EnableIn", "EnableOut", "TeSys1_Input", "TeSys1_Output", "Motor_Current", "Ready", "Running", "Fault", "Motor_Command" },
+                aoi.Element("Parameters").Elements("Parameter").Select(p => p.Attribute("Name").Value));
+        }
+
+        [Fact]
         public void BooleanParameterIsRejected()
         {
             string errorLog;

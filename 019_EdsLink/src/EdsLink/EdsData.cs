@@ -13,9 +13,9 @@ namespace EdsL5XConverter.EdsLink
         {
             var explicitFormats = ExplicitData.SelectMany(ex => ex.Assembly.Members.Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}"));
             
-            var inFormats = ImplicitData.SelectMany(imp => imp.InputFormat.Members.SelectMany(ex => ((Assembly)ex).Members.Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}")));
+            var inFormats = ImplicitData.SelectMany(imp => imp.InputFormat.Members.SelectMany(ex => (ex is Assembly ? ((Assembly)ex).Members : new List<AssemblyMember> { ex }).Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}")));
             
-            var outFormats = ImplicitData.SelectMany(imp => imp.OutputFormat.Members.SelectMany(ex => ((Assembly)ex).Members.Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}")));
+            var outFormats = ImplicitData.SelectMany(imp => imp.OutputFormat.Members.SelectMany(ex => (ex is Assembly ? ((Assembly)ex).Members : new List<AssemblyMember> { ex }).Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}")));
             
             return explicitFormats.Concat(inFormats).Concat(outFormats).Distinct().ToArray().ToList();
         }

@@ -779,9 +779,9 @@ namespace EdsL5XConverter.L5xLink
       private XElement CreateInputOutputConnection()
       {
          List<AssemblyMember> inputAssemblyMembers = Connection.InputFormat.Members
-             .SelectMany(avatar => ((Assembly)avatar).Members).ToList();
+             .SelectMany(avatar => avatar is Assembly ? ((Assembly)avatar).Members : new List<AssemblyMember> { avatar }).ToList();
          List<AssemblyMember> outputAssemblyMembers = Connection.OutputFormat.Members
-             .SelectMany(avatar => ((Assembly)avatar).Members).ToList();
+             .SelectMany(avatar => avatar is Assembly ? ((Assembly)avatar).Members : new List<AssemblyMember> { avatar }).ToList();
          XElement inputComments = InsertComments(new XElement("Comments"), inputAssemblyMembers);
          XElement outputComments = InsertComments(new XElement("Comments"), outputAssemblyMembers);
 
