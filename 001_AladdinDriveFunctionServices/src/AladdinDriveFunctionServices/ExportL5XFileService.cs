@@ -116,7 +116,7 @@ namespace AladdinDriveFunctionServices
                 }
 
                 var edsFilePath = string.Empty;
-                var extractEdsPath = "data\\Head.Smart.V1\\Device\\TesysIsland_IO_Data.xml";
+                var extractEdsPath = "data/Head.Smart.V1/Device/TesysIsland_IO_Data.xml";
                 if (kernel.FilesManager != null && kernel.FilesManager.DataFolderZipped
                     && !string.IsNullOrEmpty(extractEdsPath))
                 {

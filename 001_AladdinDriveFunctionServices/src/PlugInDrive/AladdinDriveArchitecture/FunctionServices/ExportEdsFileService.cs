@@ -103,7 +103,7 @@ namespace AladdinDriveFunctionServices
 
                 // Generate EDS file.
                 string inputFilePath = string.Empty;
-                string edsRPath = @"data\Head.Smart.V1\Device\TesysIsland_IO_Data.xml";
+                string edsRPath = "data/Head.Smart.V1/Device/TesysIsland_IO_Data.xml";
                 if (this.kernel.FilesManager != null && this.kernel.FilesManager.DataFolderZipped && !string.IsNullOrEmpty(edsRPath))
                 {
                     string filePath = this.kernel.GetFullAbsoluteDataPath(null, edsRPath);
