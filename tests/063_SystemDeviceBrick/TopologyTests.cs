@@ -21,12 +21,12 @@ namespace DriveDtm.Tests.SystemDevice
     /// </summary>
     public class TopologyTests
     {
-        private static IKernel Kernel(ProductDtm dtm)
+        internal static IKernel Kernel(ProductDtm dtm)
         {
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
         }
 
-        private static IslandSystem System(ProductDtm dtm)
+        internal static IslandSystem System(ProductDtm dtm)
         {
             return Kernel(dtm).ElementsProvider.GetElement<IslandSystem>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice");
         }
@@ -72,7 +72,7 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked, OK.</summary>
-        private static void CreateTopology(ProductDtm dtm)
+        internal static void CreateTopology(ProductDtm dtm)
         {
             List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
             PSButton ok;

@@ -7,7 +7,8 @@ namespace RENLAVO.SysDev.Architecture
     /// The device brick of every device module the topology loads ("DeviceModule.DD.Device": the island's head, its VIM and
     /// the devices and avatars of its slots). Its device is the module (its id, e.g. "DEV#Drive$DEV#Slot1", is the device id
     /// the system device links by); it registers with the system device (its port "SystemDevice") while it is loaded, and
-    /// holds the device services its brick configuration lists.
+    /// holds the device services its brick configuration lists and those of its kind its context lists (DeviceServices);
+    /// it loads the model files its context names (ModelFilePath) into its parameters manager.
     /// </summary>
     public class StandardDeviceBrick : DeviceBrick
     {
@@ -16,15 +17,37 @@ namespace RENLAVO.SysDev.Architecture
 
         private SystemDeviceBrick registeredSystemDevice;
 
+        private XmlElement contextDeviceServices;
+
         protected override void Loading(XmlDocument architectureElementConfiguration)
         {
             base.Loading(architectureElementConfiguration);
             this.deviceId = this.ArchitectureOwner.Id;
         }
 
+        protected override void OnLoadContext(XmlElement elementContext)
+        {
+            base.OnLoadContext(elementContext);
+            if (elementContext != null)
+            {
+                foreach (XmlElement modelFile in elementContext.SelectNodes("ModelFilePath"))
+                {
+                    this.parametersManagerModelFiles.Add(this.kernel.GetFullAbsoluteDataPath(this, modelFile.GetAttribute("file")));
+                }
+                this.contextDeviceServices = elementContext["DeviceServices"];
+            }
+        }
+
         protected override void Initializing()
         {
             base.Initializing();
+            this.deviceServicesManager.LoadDeviceServicesDefinition(this.contextDeviceServices, this.deviceId);
+            // The models once the device's services and functions are registered: the parameters manager (005) sets the
+            // states of the device's functions as it loads its model.
+            foreach (string modelFile in this.parametersManagerModelFiles)
+            {
+                this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
+            }
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
         }

@@ -276,7 +276,17 @@ namespace AladdinParametersManager
         {
             if (AvatarTopology != null && AvatarTopology.Avatars.Count == 0)
             {
-                UpdateAvatarTopologyObjectFromModel();
+                // A topology just applied: each device module adds its part from its model (as when the DTM's data is
+                // loaded), the avatars numbered in the order of their slots.
+                ushort avatarPosition = 0;
+                foreach (AladdinParametersManagerBrick deviceParameters in this.kernel.ElementsProvider.GetElements<AladdinParametersManagerBrick>())
+                {
+                    if ("Avatar".Equals(deviceParameters.type))
+                    {
+                        (deviceParameters.GetElement("MDL#DeviceParameters|CFG#AvatarModules|ATB#AvatarPosition") as IAttribute)?.ChangeFrom(this, avatarPosition++);
+                    }
+                    deviceParameters.UpdateAvatarTopologyObjectFromModel();
+                }
             }
 
             if (avatarTopology != null && avatarTopology.NeedUpdate && avatarTopology.Avatars.Count > 1)

@@ -6,6 +6,8 @@ using RENLAVO.SysDev.Architecture;
 using System.Reflection;
 using ArchitectureLayer.Architecture.Shared;
 using ArchitectureLayer.Architecture;
+using RENLAVO.FM.Architecture;
+using RENLAVO.SysDev.Device;
 
 namespace RENLAVO.SysDev.DeviceServices
 {
@@ -251,9 +253,15 @@ namespace RENLAVO.SysDev.DeviceServices
 
         private void RegisterServices(ServicesCreated createdServices)
         {
+            FunctionsManagerBrick functionManager = ((DeviceBrick)associatedDevice).FunctionManager;
             foreach (AsynchronousService service in createdServices.asyncServices)
             {
                 servicesManager.RegisterAsynchronousService(service);
+                // A function service of the device is a function of the device (as the system device registers its own).
+                if (service is IFunctionService && functionManager != null)
+                {
+                    functionManager.RegisterFunctionService(associatedDevice.DeviceId + "Functions", service.Id, service.Id);
+                }
             }
             foreach (SynchronousService service in createdServices.syncServices)
             {

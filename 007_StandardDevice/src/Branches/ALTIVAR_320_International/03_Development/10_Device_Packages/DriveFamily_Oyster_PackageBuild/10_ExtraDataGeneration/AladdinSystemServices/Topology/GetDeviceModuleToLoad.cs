@@ -1,5 +1,6 @@
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.System;
+using DtmCommonShared.Common;
 using ParametersManager;
 using ParametersManager.Valorizations.Attributes;
 using System;
@@ -133,12 +134,14 @@ namespace AladdinSystemServices.Topology
                 string typeOfOption = string.Format(SLOT_TYPE_PATH, i);
 
                 ParametersManager.Valorizations.Attributes.IAttribute Attribut = systemDevice.ParametersManager.GetElement(slotType) as ParametersManager.Valorizations.Attributes.IAttribute;
-                ParametersManager.Valorizations.Attributes.IAttribute AttributType = systemDevice.ParametersManager.GetElement(slotType) as ParametersManager.Valorizations.Attributes.IAttribute;
+                ParametersManager.Valorizations.Attributes.IAttribute AttributType = systemDevice.ParametersManager.GetElement(typeOfOption) as ParametersManager.Valorizations.Attributes.IAttribute;
 
                 if (Attribut != null && AttributType != null)
                 {
                     string path = string.Format(slotModuleToLoadPath, i);
                     string value = Attribut.AsString();
+                    // The slot's type from its device, as 001 TopologyHelper writes it for an imported island.
+                    AttributType.ChangeFrom(this, value.IsAvatarValid() ? "Avatar" : string.IsNullOrEmpty(value) ? string.Empty : "Device", true);
 
                     if (!string.IsNullOrEmpty(value))
                     {
