@@ -53,6 +53,11 @@ namespace RENLAVO.FM.Architecture
         public IParametersManagerPort parametersManager;
 
         private readonly List<Function> functions = new List<Function>();
+
+        /// <summary>
+        /// The states given to functions not registered yet (by id), which they take when registered.
+        /// </summary>
+        private readonly List<KeyValuePair<string, Action<Function>>> statesOfUnregistered = new List<KeyValuePair<string, Action<Function>>>();
         private bool notificationsEnabled = true;
         private bool functionsListChanged;
         private bool allFunctionsProhibited;
@@ -70,6 +75,8 @@ namespace RENLAVO.FM.Architecture
                 function.GroupId = functionGroupId;
                 function.Id = functionId;
                 this.functions.Add(function);
+                this.statesOfUnregistered.FindAll(state => state.Key == functionId).ForEach(state => state.Value(function));
+                this.statesOfUnregistered.RemoveAll(state => state.Key == functionId);
             }
             function.ServiceId = serviceId;
             this.FunctionsListChanged();
@@ -345,7 +352,12 @@ namespace RENLAVO.FM.Architecture
         {
             foreach (string functionId in functionIds)
             {
-                this.functions.FindAll(f => f.Id == functionId).ForEach(change);
+                List<Function> found = this.functions.FindAll(f => f.Id == functionId);
+                found.ForEach(change);
+                if (found.Count == 0)
+                {
+                    this.statesOfUnregistered.Add(new KeyValuePair<string, Action<Function>>(functionId, change));
+                }
             }
             this.FunctionsListChanged();
         }
@@ -477,6 +489,7 @@ namespace RENLAVO.FM.Architecture
         protected override void Releasing()
         {
             this.functions.Clear();
+            this.statesOfUnregistered.Clear();
         }
 
         protected override void Saving(XmlElement savedDataElement)

@@ -16,6 +16,7 @@ namespace GUIDeviceLibrary.TopologyPanel
         private const string DrivePath = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|";
         private const string SlotIdPath = DrivePath + "CFG#Slot{0}_Temp|PRM#Slot{0}_Identification|ATB#Slot{0}_ID";
         private const string OkButtonStatePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Topology_OK_Button_State|ATB#value";
+        private const string StatesPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#";
         private const int SlotsCount = 50;
 
         private static readonly string[] SlotDevices =
@@ -112,6 +113,18 @@ namespace GUIDeviceLibrary.TopologyPanel
             {
                 this.slotsGroup[slot].EditComboBoxControl.Items.AddRange(SlotDevices);
             }
+        }
+
+        /// <summary>
+        /// The island and its avatars applied: configured, as 001's pre-sales import marks an island it applies.
+        /// </summary>
+        protected override void ClickingButtonOK()
+        {
+            ParametersManagerBrick environment = this.kernel.ElementsProvider.GetElement<ParametersManagerBrick>(
+                this.kernel.DomainId + "#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel");
+            (environment.GetElement(StatesPath + "DTM_STATE") as IAttribute).ChangeFrom(this, "ISLAND_AVATAR_CONFIGURED", true);
+            (environment.GetElement(StatesPath + "ISLAND_CONFIGURED") as IAttribute).ChangeFrom(this, true, true);
+            (environment.GetElement(StatesPath + "AVATAR_CONFIGURED") as IAttribute).ChangeFrom(this, true, true);
         }
 
         private void OnTopologyChanged(bool topologyCanBeApplied)

@@ -41,15 +41,22 @@ namespace RENLAVO.SysDev.Architecture
         protected override void Initializing()
         {
             base.Initializing();
-            this.deviceServicesManager.LoadDeviceServicesDefinition(this.contextDeviceServices, this.deviceId);
-            // The models once the device's services and functions are registered: the parameters manager (005) sets the
-            // states of the device's functions as it loads its model.
             foreach (string modelFile in this.parametersManagerModelFiles)
             {
                 this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
             }
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
+        }
+
+        /// <summary>
+        /// The services of its kind once the device stands in the system device's tree, whose root they look up.
+        /// </summary>
+        public override void InitializeDevice(ISystemDevice systemDevice)
+        {
+            base.InitializeDevice(systemDevice);
+            this.deviceServicesManager.LoadDeviceServicesDefinition(this.contextDeviceServices, this.deviceId);
+            this.contextDeviceServices = null;
         }
 
         protected override void Releasing()
