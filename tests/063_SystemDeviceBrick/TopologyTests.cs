@@ -21,12 +21,12 @@ namespace DriveDtm.Tests.SystemDevice
     /// </summary>
     public class TopologyTests
     {
-        private static IKernel Kernel(ProductDtm dtm)
+        internal static IKernel Kernel(ProductDtm dtm)
         {
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
         }
 
-        private static IslandSystem System(ProductDtm dtm)
+        internal static IslandSystem System(ProductDtm dtm)
         {
             return Kernel(dtm).ElementsProvider.GetElement<IslandSystem>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice");
         }
