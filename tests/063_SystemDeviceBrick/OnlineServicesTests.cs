@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using AladdinDrivePanelPresenters;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using DtmCommonShared;
 using DtmCommonShared.Model;
 using GUILibraryInterfaces.UIPresenter;
 using UIMessagesLibrary.UISpecificMessages;
@@ -181,12 +180,9 @@ namespace DriveDtm.Tests.SystemDevice
         [Fact]
         public void ACounterResetIsWrittenToTheAvatarsRegister()
         {
-            // The topology as the user creates it: a D001 avatar in the drive's slot 2, at the island's position 2.
+            // The topology as the user creates it: a D001 avatar in the drive's slot 2 (005's avatar topology holds it).
             TopologyTests.CreateTopology(dtm);
             GoOnline();
-            AvatarTopology avatars = Kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology");
-            avatars.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Drive$DEV#Slot2", Position = 2 });
-            avatars.UpdateUnitIdMapping();
             // The avatar counters panel's presenter, as the GUI manager creates it for the avatar's panel.
             FunctionalBusinessPresenter presenter = (FunctionalBusinessPresenter)Activator.CreateInstance(
                 typeof(DtmCommonPresenter.Common.DtmCommonBusinessPresenter).Assembly.GetType("DtmCommonPresenter.Diagnostics.AvatarCountersPresenter"), true);
@@ -207,11 +203,8 @@ namespace DriveDtm.Tests.SystemDevice
         [Fact]
         public void WhileOnlineTheDiagnosticsKeepTheAvatarsRegistersUpToDate()
         {
-            // The island's avatars as 005's parameters manager registers them: the D001 avatar of the drive's slot 2, at position 2.
+            // The island's avatars as 005's parameters manager registers them: the D001 avatar of the drive's slot 2.
             TopologyTests.CreateTopology(dtm);
-            AvatarTopology avatars = new AvatarTopology();
-            avatars.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Drive$DEV#Slot2", Position = 2 });
-            Kernel.ElementsProvider.RegisterElement("AvatarTopology", avatars);
             GoOnline();
             global::ParametersManager.Valorizations.Attributes.IAttribute value = System.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
                 .GetAttribute("MDL#DeviceParameters|CFG#RegParamConfig|PRM#Parameter_452|ATB#Value");
