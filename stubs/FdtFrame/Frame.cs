@@ -91,7 +91,11 @@ namespace FdtFrame
 				this.dialogs[invokeId] = dialog;
 				dialog.ShowDialog(this.host.FindForm());
 				this.dialogs.Remove(invokeId);
-				((IDtmActiveXControl)control).PrepareToRelease();
+				// Ready to release it, the dialog's screen releases its user interface, which gives the DTM the dialog's result.
+				if (((IDtmActiveXControl)control).PrepareToRelease() && control is KernelInterfaces.Architecture.IScreenContainer)
+				{
+					((KernelInterfaces.Architecture.IScreenContainer)control).OnReadyToRelease();
+				}
 			}
 			return initialized;
 		}
