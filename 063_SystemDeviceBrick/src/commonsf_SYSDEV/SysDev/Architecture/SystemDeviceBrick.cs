@@ -1493,6 +1493,8 @@ namespace RENLAVO.SysDev.Architecture
             {
                 // Copy the saved data in these configurations
                 this.CopyConfigurationFromCurrentToNew();
+                // The topology as last edited (Temp), which the device modules' parameters managers read their slot from.
+                this.PrepareForEditTopology(false);
 
                 // Clean current configuration in order to update the system
                 IConfiguration tmpConfiguration = this.parametersManager.GetElement(
