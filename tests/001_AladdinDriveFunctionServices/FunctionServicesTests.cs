@@ -1,13 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using Device;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
+using DtmCommonShared;
+using FdtFrame;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
 using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
 using Xunit;
 
 namespace DriveDtm.Tests.AladdinDriveFunctionServices
@@ -32,6 +39,83 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Thread.Sleep(50);
             }
             return false;
+        }
+
+        private static void Invoke(ProductDtm dtm, string functionName)
+        {
+            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"" + functionName + "\" enabled=\"true\"").Groups[1].Value;
+            Assert.NotEmpty(functionId);
+            Assert.True(dtm.InvokeFunctionRequest("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+                "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>"));
+        }
+
+        /// <summary>The frame's side of a dialog the DTM opens: shown as the frame shows it, the user answers OK.</summary>
+        private class FrameAnsweringOk : DtmWrapperTests.Frame, IFdtActiveX2
+        {
+            public ProductDtm Dtm;
+
+            public bool OpenDialogActiveXControlRequest(string systemTag, string functionCall)
+            {
+                using (HMIActiveX screen = new HMIActiveX())
+                {
+                    Assert.True(((IDtmActiveXControl)screen).Init("dialog1", functionCall, Dtm));
+                    Find(screen).PerformClick();
+                    Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+                    screen.OnReadyToRelease();
+                }
+                return true;
+            }
+
+            private static Button Find(Control control)
+            {
+                return control.Controls.Cast<Control>().Select(child => child as Button != null && ((Button)child).DialogResult == DialogResult.OK ? (Button)child : Find(child))
+                    .FirstOrDefault(button => button != null);
+            }
+        }
+
+        [Fact]
+        public void OnlineTheFactoryResetTheUserConfirmsWritesTheDrivesCommandRegister()
+        {
+            RegisterTable registers = new RegisterTable();
+            string files = Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"));
+            using (ModbusServer device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+                files, 0, TextWriter.Null))
+            {
+                FrameAnsweringOk frame = new FrameAnsweringOk();
+                ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
+                // Handed its channel, the DTM identifies the device, creates its topology and connects: synchronized with the drive.
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+
+                Invoke(dtm, "FactoryResetService");
+                bool success;
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.True(success);
+                ushort[] command;
+                Assert.True(registers.Read(this, 8503, 1, out command));
+                Assert.Equal(32768, command[0]);
+
+                Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(dtm.ReleaseCommunication());
+                Assert.True(dtm.PrepareToRelease());
+            }
+        }
+
+        [Fact]
+        public void ADtmLoadedBackHoldsTheAvatarsOfItsTopology()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            DtmWrapperTests.PropertyBag saved = new DtmWrapperTests.PropertyBag();
+            ((UCOMIPersistPropertyBag)dtm).Save(saved, true, true);
+            Assert.True(dtm.PrepareToRelease());
+
+            ProductDtm loaded = new ProductDtm();
+            ((UCOMIPersistPropertyBag)loaded).Load(saved, null);
+            Assert.True(loaded.Environment("DTM2", new DtmWrapperTests.Frame()));
+            Assert.True(loaded.SetLanguage(1033));
+            Assert.Equal(new[] { "S001:0", "D001:1" }, TopologyTests.Kernel(loaded).ElementsProvider.GetElement<AvatarTopology>("AvatarTopology").Avatars
+                .Select(avatar => avatar.ID + ":" + avatar.Position));
+            Assert.True(loaded.PrepareToRelease());
         }
 
         [Fact]
