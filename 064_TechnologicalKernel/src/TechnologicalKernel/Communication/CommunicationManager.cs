@@ -173,12 +173,15 @@ namespace TechnologicalKernel.Communication
 		}
 
 		/// <summary>
-		/// Writes the channel reference of the current protocol into the DTM parameters.
+		/// Writes the connection information (service GetUserConnectionInfo) and the channel reference of the current protocol
+		/// into the DTM parameters.
 		/// </summary>
 		public void AppendNeededConnectionInfo(XmlWriter writer, string fdtType)
 		{
 			if (this.currentProtocol != null && fdtType != null)
 			{
+				string connectionInfo = this.SendInternalService("GetUserConnectionInfo", string.Empty);
+				this.currentProtocol.GetConvertor().AppendConnectionInfo(writer, TechnologicalKernel.Shared.CommonTools.CreateXmlReader(connectionInfo, true, true, true));
 				this.currentProtocol.GetConvertor().AppendChannelReference(writer);
 			}
 		}
