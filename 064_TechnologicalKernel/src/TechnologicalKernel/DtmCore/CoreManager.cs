@@ -26,11 +26,15 @@ namespace TechnologicalKernel.DtmCore
 		private string lastModification;
 		private string systemTagToCompare;
 
+		/// <summary>The DTMs of the process by their system tag, among which InitCompare names the one to compare with.</summary>
+		private static readonly Dictionary<string, DtmWrapper> dtms = new Dictionary<string, DtmWrapper>();
+
 		public CoreManager(IFdtContainer fdt, string systemTag, FdtDtmVersion fdtVersion, FilesManager filesManagerToUse, DtmWrapper dtmWrapper)
 			: base(fdt, systemTag, fdtVersion, filesManagerToUse)
 		{
 			this.dtmWrapper = dtmWrapper;
 			this.dtmEvents = fdt as IDtmEvents;
+			lock (dtms) dtms[systemTag] = dtmWrapper;
 		}
 
 		/// <summary>True when the data set changed since the last save, so the frame has to save it before the DTM is released.</summary>
@@ -146,6 +150,7 @@ namespace TechnologicalKernel.DtmCore
 		{
 			this.lastModification = null;
 			this.systemTagToCompare = null;
+			lock (dtms) if (dtms.ContainsKey(this.systemTag) && dtms[this.systemTag] == this.dtmWrapper) dtms.Remove(this.systemTag);
 		}
 
 		#endregion Core functions
@@ -269,17 +274,13 @@ namespace TechnologicalKernel.DtmCore
 		}
 
 		/// <summary>
-		/// Compares the instance data with the one of the DTM given to InitCompare (service CompareInstanceData).
+		/// Compares the instance data with the one of the DTM given to InitCompare (its GetDataToCompare, compared by CompareData).
 		/// </summary>
 		public bool Compare()
 		{
-			bool res = false;
-			if (this.systemTagToCompare != null)
-			{
-				string value = this.servicesProvider.ExecuteInternalService("CompareInstanceData", this.systemTagToCompare);
-				bool.TryParse(value, out res);
-			}
-			return res;
+			DtmWrapper other = null;
+			lock (dtms) if (this.systemTagToCompare != null) dtms.TryGetValue(this.systemTagToCompare, out other);
+			return other != null && this.dtmWrapper.CompareData(other.GetDataToCompare());
 		}
 
 		#endregion Compare

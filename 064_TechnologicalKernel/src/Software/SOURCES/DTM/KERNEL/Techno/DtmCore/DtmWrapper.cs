@@ -2539,7 +2539,7 @@ namespace TechnologicalKernel.DtmCore
         public bool CompareData(String dataToCompare)
         {
             bool ret = false;
-            String value = (String)this.servicesProvider.ExecuteInternalService("CompareInstanceData", "");
+            String value = (String)this.servicesProvider.ExecuteInternalService("CompareInstanceData", dataToCompare);
             if (value != null)
                 {
                 Boolean.TryParse(value, out ret);
