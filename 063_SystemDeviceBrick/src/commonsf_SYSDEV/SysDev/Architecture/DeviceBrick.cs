@@ -42,7 +42,7 @@ namespace RENLAVO.SysDev.Architecture
         protected const string _ParametersManagerDataNodeName = "ParametersManagerData";
         protected const string _ParametersManagerDataVersionAttributeName = "version";
         protected const string _ParametersManagerDataVersionAttributeDefaultValue = "1.0.0.0";
-        protected const string _SavedDatasParametersManagerModelsDatasXPath = _ParametersManagerDataNodeName;
+        protected const string _SavedDatasParametersManagerModelsDatasXPath = _DeviceDataNodeName + "/" + _ParametersManagerDataNodeName;
         protected const string _DeviceDataNodeName = "DeviceData";
         protected const string TOOLBAR_PANEL_ID = "DeviceView.ToolBarsPanel";
         protected const string ParameterListPanelId = "ParameterListPanel";
@@ -261,10 +261,14 @@ namespace RENLAVO.SysDev.Architecture
                     ((DeviceBrick)removed).parentDevice = null;
                 }
                 this.subDevices.Remove(deviceId);
+                this.devicePMTree.RemoveChild(deviceId);
                 return;
             }
 
             this.subDevices[deviceId] = subDevice;
+            // The sub-device's parameters manager joins the tree of the devices' parameters managers (the scope's devices).
+            subDevice.DevicePMTree.SetElement(slotId + "," + deviceId, deviceId, subDevice.ParametersManager);
+            this.devicePMTree.AddChild(deviceId, subDevice.DevicePMTree);
             DeviceBrick subDeviceBrick = subDevice as DeviceBrick;
             if (subDeviceBrick != null)
             {
@@ -515,7 +519,10 @@ namespace RENLAVO.SysDev.Architecture
 
         protected override void Saving(XmlElement savedDataElement)
         {
-            this.DoSave(savedDataElement);
+            // The device's data in its own element, as the loading reads it (BrickData/DeviceData/…, 063 ImportConversionData).
+            XmlElement deviceDataElement = savedDataElement.OwnerDocument.CreateElement(_DeviceDataNodeName);
+            savedDataElement.AppendChild(deviceDataElement);
+            this.DoSave(deviceDataElement);
         }
 
         protected virtual void DoSave(XmlElement deviceDataElement)
