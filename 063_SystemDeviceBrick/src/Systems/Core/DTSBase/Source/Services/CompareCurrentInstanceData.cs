@@ -46,7 +46,7 @@ namespace RENLAVO.SysDev.System
         private static string FirstDifference(XmlElement current, XmlElement other, string path)
         {
             path += "/" + current.Name + Key(current);
-            if (other == null || current.Attributes.Count != other.Attributes.Count || current.ChildNodes.Count != other.ChildNodes.Count)
+            if (other == null || current.Attributes.Count != other.Attributes.Count)
             {
                 return path;
             }
@@ -57,20 +57,35 @@ namespace RENLAVO.SysDev.System
                     return path + "@" + attribute.Name;
                 }
             }
-            foreach (XmlNode child in current.ChildNodes)
+            if (current.FirstChild is XmlText || other.FirstChild is XmlText)
             {
-                XmlElement match = null;
-                foreach (XmlNode otherChild in other.ChildNodes)
-                {
-                    if (match == null && child is XmlElement && otherChild.Name == child.Name && Key((XmlElement)otherChild) == Key((XmlElement)child))
-                    {
-                        match = (XmlElement)otherChild;
-                    }
-                }
-                string difference = child is XmlElement ? FirstDifference((XmlElement)child, match, path) : current.InnerText != other.InnerText ? path : null;
+                return current.InnerText == other.InnerText ? null : path;
+            }
+            foreach (XmlElement child in current.ChildNodes)
+            {
+                string difference = FirstDifference(child, Match(other, child), path);
                 if (difference != null)
                 {
                     return difference;
+                }
+            }
+            foreach (XmlElement otherChild in other.ChildNodes)
+            {
+                if (Match(current, otherChild) == null)
+                {
+                    return path + "/" + otherChild.Name + Key(otherChild);
+                }
+            }
+            return null;
+        }
+
+        private static XmlElement Match(XmlElement parent, XmlElement child)
+        {
+            foreach (XmlElement candidate in parent.ChildNodes)
+            {
+                if (candidate.Name == child.Name && Key(candidate) == Key(child))
+                {
+                    return candidate;
                 }
             }
             return null;
