@@ -38,6 +38,7 @@ namespace FdtFrame
 		{
 			this.dtm = dtm;
 			this.frame = frame;
+			frame.ApplicationClosed += delegate(string invokeId) { this.applicationStarted &= invokeId != ApplicationInvokeId; };
 		}
 
 		private static bool Report(string call, bool result)

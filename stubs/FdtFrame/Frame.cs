@@ -50,7 +50,10 @@ namespace FdtFrame
 		public void OnErrorMessage(string systemTag, string errorMessage) { Log("OnErrorMessage " + errorMessage); }
 		public void OnOnlineStateChanged(string systemTag, bool onlineState) { Log("OnOnlineStateChanged " + onlineState); }
 		public void OnInvokedFunctionFinished(string invokeId, bool success) { Log("OnInvokedFunctionFinished " + invokeId + " " + success); }
-		public void OnApplicationClosed(string invokeId) { Log("OnApplicationClosed " + invokeId); }
+		public void OnApplicationClosed(string invokeId) { Log("OnApplicationClosed " + invokeId); if (this.ApplicationClosed != null) this.ApplicationClosed(invokeId); }
+
+		/// <summary>Raised when an application of the DTM has closed (its invoke id).</summary>
+		public event Action<string> ApplicationClosed;
 		public void OnUploadFinished(string invokeId, bool success) { Log("OnUploadFinished " + invokeId + " " + success); if (this.TransferFinished != null) this.TransferFinished(); }
 		public void OnDownloadFinished(string invokeId, bool success) { Log("OnDownloadFinished " + invokeId + " " + success); if (this.TransferFinished != null) this.TransferFinished(); }
 

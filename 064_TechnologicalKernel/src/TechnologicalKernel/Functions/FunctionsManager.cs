@@ -560,7 +560,12 @@ namespace TechnologicalKernel.Functions
 			// Extracting the invoke id
 			string invokeId = args as string;
 
-			if (!string.IsNullOrEmpty(invokeId))
+			if (!string.IsNullOrEmpty(invokeId) && this.windows.ContainsKey(invokeId))
+			{
+				// The DTM's own window (StartApplication) closes as ExitApplication closes it.
+				this.ExitApplication(invokeId);
+			}
+			else if (!string.IsNullOrEmpty(invokeId))
 			{
 				this.fdtActiveX.CloseActiveXControlRequest(invokeId);
 			}
