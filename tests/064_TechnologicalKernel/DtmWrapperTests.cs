@@ -49,7 +49,8 @@ namespace DriveDtm.Tests.TechnologicalKernel
             public void OnErrorMessage(string systemTag, string errorMessage) { Errors.Add(errorMessage); }
             public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
             public void OnInvokedFunctionFinished(string invokeId, bool success) { FinishedFunctions.Add(success); }
-            public void OnApplicationClosed(string invokeId) { }
+            public readonly BlockingCollection<string> ClosedApplications = new BlockingCollection<string>();
+            public void OnApplicationClosed(string invokeId) { ClosedApplications.Add(invokeId); }
             public void OnUploadFinished(string invokeId, bool success) { }
             public void OnDownloadFinished(string invokeId, bool success) { }
         }
@@ -241,6 +242,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
 
             // The system device answers an empty string once written (no answer at all when the service is not reached).
             Assert.Equal(string.Empty, written);
+            Assert.Contains("string='6cd80f51-019d-4e60-aeac-b10144943b4b'", dtm.Read(dtm.GetItemList()));
             Assert.True(dtm.PrepareToRelease());
         }
 
@@ -252,6 +254,58 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.True(dtm.StartApplication("application1", FunctionCall.Replace("\"1\"", "\"0\""), "DTM"));
 
             Assert.True(dtm.ExitApplication("application1"));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheDtmsOwnWindowClosesWhenItsScreenAsksToBeReleased()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartedDtm(frame);
+            Assert.True(dtm.StartApplication("application1", FunctionCall, "DTM"));
+            HMIActiveX screen = Application.OpenForms.OfType<ApplicationForm>().Single().Controls.OfType<HMIActiveX>().Single();
+
+            // As the topology dialog does once the user has answered it.
+            screen.RequestToReleaseScreen();
+
+            string closed;
+            bool wasClosed = frame.ClosedApplications.TryTake(out closed, 10000);
+            if (!wasClosed)
+            {
+                dtm.ExitApplication("application1");
+            }
+            Assert.True(wasClosed);
+            Assert.Equal("application1", closed);
+            for (int wait = 0; wait < 100 && Application.OpenForms.OfType<ApplicationForm>().Any(); wait++)
+            {
+                System.Threading.Thread.Sleep(50);
+            }
+            Assert.Empty(Application.OpenForms.OfType<ApplicationForm>());
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheFrameComparesTheDtmWithAnInstanceLoadedFromItsSavedData()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartedDtm(frame);
+            PropertyBag savedInstance = new PropertyBag();
+            ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
+            ProductDtm saved = new ProductDtm();
+            ((UCOMIPersistPropertyBag)saved).Load(savedInstance, null);
+            Assert.True(saved.Environment("DTM2", new Frame()));
+            Assert.True(saved.SetLanguage(1033));
+            IDtmDiagnosis diagnosis = dtm;
+
+            Assert.True(diagnosis.InitCompare("DTM2"));
+            Assert.True(diagnosis.Compare());
+            Assert.True(NominalSpeed(dtm).ChangeFromString(this, "1800", true));
+            Assert.False(diagnosis.Compare());
+            Assert.Contains("differ at /SavedData/ModuleData[SystemDeviceModule]/BrickData[SystemDeviceModule.CD.ExtraData.ParameterModel]" +
+                "/ParametersManagerData/ZippedModelData[Drive]/Config[Settings]/Par[NominalSpeed]", frame.Errors.Last());
+
+            Assert.True(diagnosis.ReleaseCompare());
+            Assert.True(saved.PrepareToRelease());
             Assert.True(dtm.PrepareToRelease());
         }
 

@@ -136,6 +136,22 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         [Fact]
+        public void TheFrameChangesTheDevicesAddressInTheDtmParametersAndReadsItBack()
+        {
+            ProductDtm dtm = StartWithChannel(new Frame());
+            Assert.True(dtm.Config("<FDT xmlns=\"x-schema:FDTUserInformationSchema.xml\"><FDTUserInformation userLevel=\"planningEngineer\"/></FDT>"));
+
+            Assert.True(dtm.SetParameters(string.Empty, "<FDT xmlns=\"x-schema:DTMParameterSchema.xml\" xmlns:cip=\"x-schema:DTMCIPDataTypeSchema.xml\">" +
+                "<BusInformation><cip:ExtendedIdentifier extendedIdentifier=\"localhost\"/></BusInformation></FDT>"));
+
+            string parameters = dtm.GetParameters(string.Empty);
+            Assert.Contains("extendedIdentifier=\"localhost\"", parameters);
+            Assert.Contains("productName=\"TPRBCEIP\"", parameters);
+            Assert.Contains("productName=\"TPRBCEIP\"", dtm.GetDeviceIdentificationInformation(string.Empty, "6cd80f51-019d-4e60-aeac-b10144943b4b"));
+            Release(dtm);
+        }
+
+        [Fact]
         public void OnlineACommandRequestOfTheCommandPanelWritesTheDrivesCommandWord()
         {
             ProductDtm dtm = StartWithChannel(new Frame());
