@@ -204,11 +204,11 @@ namespace TechnologicalKernel.Communication
 		}
 
 		/// <summary>
-		/// Compares the instance data with the device (service CompareInstanceData).
+		/// Compares the instance data with the device (service OnlineCompare).
 		/// </summary>
 		public string OnlineCompare()
 		{
-			return this.SendInternalService("CompareInstanceData", string.Empty);
+			return this.SendInternalService("OnlineCompare", string.Empty);
 		}
 
 		#endregion Frame functions
