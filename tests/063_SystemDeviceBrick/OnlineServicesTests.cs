@@ -206,6 +206,8 @@ namespace DriveDtm.Tests.SystemDevice
             // The island's avatars as 005's parameters manager registers them: the D001 avatar of the drive's slot 2.
             TopologyTests.CreateTopology(dtm);
             GoOnline();
+            // The DTM's screen is shown (the device view says so): the drive's diagnostics read the device while it is.
+            System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DtmGuiVisible").ChangeFrom(this, true);
             global::ParametersManager.Valorizations.Attributes.IAttribute value = System.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
                 .GetAttribute("MDL#DeviceParameters|CFG#RegParamConfig|PRM#Parameter_452|ATB#Value");
 
@@ -219,13 +221,6 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal("77", value.AsString());
         }
     
-
-        /// <summary>The end of an asynchronous service, as its launcher is told it.</summary>
-        private class Launcher : IAsynchronousServiceLauncher
-        {
-            public readonly global::System.Threading.ManualResetEvent Finished = new global::System.Threading.ManualResetEvent(false);
-            public void NotifyAsynchronousServiceExecutionFinished(string serviceId, IServiceOwner owner, object[] result) { Finished.Set(); }
-        }
 
         /// <summary>
         /// The update server stand-in, reached as this process's HTTP proxy (its certificate, the one server this process trusts
@@ -256,19 +251,21 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
-        public void TheFirmwareCheckComparesTheDevicesPackageWithTheServersCatalogue()
+        public void ConnectedTheDriveChecksItsFirmwarePackageAgainstTheServersCatalogue()
         {
-            GoOnline();
             // The check is made once a day: the day's check not made yet.
             File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Zallanex Electric/TeSys_island/CheckFirmware"));
+            Func<string, string> states = id => System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#" + id).AsString();
             using (UpdateServerAsProxy())
             {
-                Launcher launcher = new Launcher();
-                Assert.True(System.ExecuteAsynchronousDeviceService("FirmwareCheckService", launcher));
-                Assert.True(launcher.Finished.WaitOne(20000));
+                // Connecting, the drive (its BeforeConnectedMode) starts its firmware check.
+                GoOnline();
+                for (int wait = 0; wait < 200 && states("NewFirmwareAvailable") != "True"; wait++)
+                {
+                    global::System.Threading.Thread.Sleep(50);
+                }
             }
 
-            Func<string, string> states = id => System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#" + id).AsString();
             Assert.Equal("2.0.0", states("DevicePackageNumber"));
             Assert.Equal("2.1.0", states("NewPackageNumber"));
             Assert.Equal("True", states("NewFirmwareAvailable"));

@@ -247,7 +247,7 @@ namespace RENLAVO.SysDev.System
                     object[] tmpResult = this.kernel.ServicesManager
                         .ExecuteInternalService(
                             ConnectService.BEFORE_SYNCHRO_SERVICE_ID,
-                            systemDevice);
+                            (object)systemDevice);
                     if (tmpResult != null && tmpResult.Length == 1)
                     {
                         beforeSynchroResult = (bool)tmpResult[0];
@@ -450,7 +450,7 @@ namespace RENLAVO.SysDev.System
                         (scopeSynchroFinished) && (checkForDrivePresenceFinished))
                     {
                         systemDevice.ProtocolManager.ReleaseProtocolLock();
-                        kernel.ServicesManager.ExecuteInternalService(AFTER_SYNCHRO_SERVICE_ID, systemDevice);
+                        kernel.ServicesManager.ExecuteInternalService(AFTER_SYNCHRO_SERVICE_ID, (object)systemDevice);
                         synchronizedAtt.ChangeFrom(this, (uint) SynchronizedState.No);
                         this.dtmSynchronizedAtt.ChangeFromString(this, "NOCON", true);
                         if (this.dtmSynchronizedModeAtt != null)
