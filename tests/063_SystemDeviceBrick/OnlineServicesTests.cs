@@ -275,6 +275,10 @@ namespace DriveDtm.Tests.SystemDevice
         public void TheFirmwareUpdateDownloadsThePackageAndWritesItToTheDevice()
         {
             GoOnline();
+            for (int wait = 0; wait < 100 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+            {
+                global::System.Threading.Thread.Sleep(50);
+            }
             string downloaded = Path.Combine(Path.GetTempPath(), "CyneTro/Packages/ZIP/TeSysIslandFirmware_2.1.0");
             if (Directory.Exists(downloaded))
             {
@@ -290,6 +294,8 @@ namespace DriveDtm.Tests.SystemDevice
                 List<FirmwarePackage> packages = (List<FirmwarePackage>)((GetInfoRsp)presenter.TreatCurrentExternalRequest(
                     new GetInfoRqst("FirmwareUpdateDialog") { InfoId = "GetFirmWarePackages" })).Value;
                 Assert.Equal("2.1.0", packages.Single().PackageVersion);
+                // Newer than the device's package (read by the drive's firmware check when it connected): an update, which the dialog allows.
+                Assert.Equal(FirmwareUpdateOption.Update, packages[0].UpdateOption);
 
                 UiResponseMessage updated;
                 using (new global::System.Threading.Timer(delegate { CloseDialogs(); }, null, 100, 100))
