@@ -209,9 +209,8 @@ namespace DriveDtm.Tests.SystemDevice
         {
             // The island's avatars as 005's parameters manager registers them: the D001 avatar of the drive's slot 2, at position 2.
             TopologyTests.CreateTopology(dtm);
-            AvatarTopology avatars = new AvatarTopology();
+            AvatarTopology avatars = Kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology");
             avatars.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Drive$DEV#Slot2", Position = 2 });
-            Kernel.ElementsProvider.RegisterElement("AvatarTopology", avatars);
             GoOnline();
             global::ParametersManager.Valorizations.Attributes.IAttribute value = System.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
                 .GetAttribute("MDL#DeviceParameters|CFG#RegParamConfig|PRM#Parameter_452|ATB#Value");

@@ -63,6 +63,8 @@ namespace RENLAVO.SysDev.Architecture
         private const string _DeviceParametersModelId = "DeviceParameters";
         private const string _FactorySettingsSourceAttributeId = "FactorySetting_SourceAttribute";
         private const string _MacroConfigurationsSourceAttributeId = "MacroConfiguration_SourceAttribute";
+        private const string _TabPageListFileXmlNodePath = "UserInterfacesFiles/DeviceViewFiles/TabPageListFile";
+        private const string _ParametersManagerModelFileXmlNodeName = "ParametersManagerModelFile";
 
         #endregion
 
@@ -104,6 +106,7 @@ namespace RENLAVO.SysDev.Architecture
         protected OwnerUI ownerUI;
         protected DeviceServicesManager deviceServicesManager;
         private XmlElement deviceServicesDefinition;
+        private string tabPageListBuffer;
         protected List<string> parametersManagerModelFiles = new List<string>();
         protected List<string> dependenciesEngineFiles = new List<string>();
         protected readonly ITreeElement devicePMTree = new TreeElement();
@@ -471,6 +474,18 @@ namespace RENLAVO.SysDev.Architecture
 
         protected override void OnLoadContext(XmlElement elementContext)
         {
+            // The device's models, which it loads into its parameters manager (LoadPMAndDE).
+            foreach (XmlElement modelFile in elementContext != null ? elementContext.SelectNodes(_ParametersManagerModelFileXmlNodeName) : new XmlDocument().ChildNodes)
+            {
+                this.parametersManagerModelFiles.Add(this.kernel.GetFullAbsoluteDataPath(this, modelFile.GetAttribute("file")));
+            }
+
+            // The tab pages the device owns in the device view (a TabPageDescriptionList), from the file its context names.
+            XmlElement tabPageListFile = elementContext != null ? elementContext.SelectSingleNode(_TabPageListFileXmlNodePath) as XmlElement : null;
+            if (tabPageListFile != null)
+            {
+                this.tabPageListBuffer = this.kernel.FilesManager.BuildStringReader(this.kernel.GetFullAbsoluteDataPath(this, tabPageListFile.GetAttribute("file")));
+            }
         }
 
         protected override void Initializing()
@@ -497,8 +512,14 @@ namespace RENLAVO.SysDev.Architecture
         {
         }
 
+        /// <summary>
+        /// The device becomes a client of the device view's panels (UNREGISTER_CLIENT undoes it): its owner id, its extra-data
+        /// (configuration) and parameters (data) managers, and the tab pages it owns.
+        /// </summary>
         protected virtual void InitializeDeviceView(OwnerUI ownerUI)
         {
+            this.guiManager.SetFunctionalProperty("REGISTER_CLIENT#" + this.deviceId,
+                new object[] { ownerUI.UIOwnerId, this.extraDataParametersManager, this.parametersManager, this.tabPageListBuffer });
         }
 
         protected virtual void ReleaseDeviceView()

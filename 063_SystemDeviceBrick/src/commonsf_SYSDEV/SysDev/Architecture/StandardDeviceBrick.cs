@@ -1,4 +1,5 @@
 using System.Xml;
+using GUIManager.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ParametersManager.Valorizations.Attributes;
 
@@ -23,12 +24,33 @@ namespace RENLAVO.SysDev.Architecture
             this.deviceId = this.ArchitectureOwner.Id;
         }
 
+        /// <summary>
+        /// The device's models (its context's files), loaded into its parameters manager as the system device loads its own.
+        /// </summary>
+        protected override void LoadPMAndDE()
+        {
+            foreach (string modelFile in this.parametersManagerModelFiles)
+            {
+                this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
+            }
+        }
+
         protected override void Initializing()
         {
             base.Initializing();
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
             this.InitializeScope();
+            this.ownerUI = new OwnerUI(this, this.deviceId);
+            this.InitializeDeviceView(this.ownerUI);
+        }
+
+        protected override void ReleaseDeviceView()
+        {
+            if (this.ownerUI != null && this.guiManager != null)
+            {
+                this.guiManager.SetFunctionalProperty("UNREGISTER_CLIENT#" + this.deviceId, new object[] { this.ownerUI.UIOwnerId });
+            }
         }
 
         /// <summary>
