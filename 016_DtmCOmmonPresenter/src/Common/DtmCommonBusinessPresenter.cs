@@ -286,11 +286,13 @@ namespace DtmCommonPresenter.Common
         }
 
         /// <summary>
-        /// Treats a SetInfo request; an info the presenter does not know is not set
+        /// Treats a SetInfo request; an info the presenter does not know becomes its property value (as the source ids the
+        /// panel hands it, CLIENT_OWNER_ID and DATA_SOURCE_ID, which GetPropertyValue then gives)
         /// </summary>
         protected virtual UiResponseMessage SetInfoIdValue(string infoId, object newValue)
         {
-            return new SetInfoRsp(this.panelId) { InfoId = infoId, Success = false };
+            this.GetPropertiesValues()[infoId] = newValue;
+            return new SetInfoRsp(this.panelId) { InfoId = infoId, Success = true };
         }
 
         /// <summary>
@@ -313,6 +315,12 @@ namespace DtmCommonPresenter.Common
                     break;
                 case MessageIds.PerformAction.WriteEditModeValue:
                     response.Result = this.WriteEditModeValue(controlInfo, false, true);
+                    break;
+                case "ExecuteService":
+                    response.Result = this.ExecuteService(arguments as ExecuteServiceArgs);
+                    break;
+                case "ExecuteFunction":
+                    response.Result = this.ExecuteFunction(arguments as string);
                     break;
                 default:
                     response = this.ExecuteAction(actionId, arguments);
@@ -471,6 +479,21 @@ namespace DtmCommonPresenter.Common
         protected object[] ExecuteService(ExecuteServiceArgs serviceArgs)
         {
             return this.kernel?.ServicesManager?.ExecuteInternalService(serviceArgs.ServiceId, serviceArgs);
+        }
+
+        /// <summary>
+        /// Runs a function of the functions manager (the panel's ExecuteFunctionId)
+        /// </summary>
+        protected bool ExecuteFunction(string functionId)
+        {
+            string functionsManagerId = string.Format(FUNCTIONS_MANAGER_BRICK_PATH, this.kernel?.DomainId);
+            bool launched = functionId != null && this.kernel?.ElementsProvider != null && this.kernel.ElementsProvider.ContainsElement(functionsManagerId);
+            if (launched)
+            {
+                this.kernel.ElementsProvider.GetElement<FunctionsManagerBrick>(functionsManagerId).ExecuteFunctionId(functionId, null);
+            }
+
+            return launched;
         }
 
         public virtual IList<ParameterControlInfo> GetParameterControlInfo(IList<IParameter> groupParameters)

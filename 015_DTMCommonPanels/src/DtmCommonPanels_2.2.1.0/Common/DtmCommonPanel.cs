@@ -65,6 +65,8 @@ namespace DtmCommonPanels.Common
                     Value = control.Value,
                     ValueControlVisible = control.Visible
                 };
+                control.ValueEdited -= ParameterValueEdited;
+                control.ValueEdited += ParameterValueEdited;
             }
 
             if (hmiPresenter != null)
@@ -74,10 +76,25 @@ namespace DtmCommonPanels.Common
 
         public override void DestroyLayout()
         {
+            foreach (DtmParameterUserControl control in SketchviewControls)
+                control.ValueEdited -= ParameterValueEdited;
             if (hmiPresenter != null)
                 hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.UnregisterLinker, null);
             layoutBuilt = false;
             base.DestroyLayout();
+        }
+
+        /// <summary>
+        /// Writes the value the user edited to the control's parameter; a value its parameter refuses (out of its range) gives
+        /// way to the value shown before
+        /// </summary>
+        private void ParameterValueEdited(object sender, System.EventArgs e)
+        {
+            var control = (DtmParameterUserControl)sender;
+            object written = hmiPresenter == null ? null : hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.WriteEditModeValue,
+                new ParameterControlInfo { Id = control.Name, ParameterCode = control.LinkedParameterName, FullPath = control.LinkedParameterFullPath, Value = control.Value });
+            if (false.Equals(written))
+                control.RestoreShownValue();
         }
 
         /// <summary>

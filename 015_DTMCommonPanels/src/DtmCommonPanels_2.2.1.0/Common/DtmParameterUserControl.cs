@@ -21,6 +21,12 @@ namespace DtmCommonPanels.Common
         private float valueControlWidth = 100;
         private ContentAlignment valueLabelContentAlignment = ContentAlignment.MiddleLeft;
         private bool valueControlReadOnly;
+        private string shownValue;
+
+        /// <summary>
+        /// The user validated another value than the one shown (Enter, leaving the control or choosing an item)
+        /// </summary>
+        public event System.EventHandler ValueEdited;
 
         public DtmParameterUserControl()
         {
@@ -82,6 +88,7 @@ namespace DtmCommonPanels.Common
             get { return valueControl.Text; }
             set
             {
+                shownValue = value;
                 var comboBox = valueControl as ComboBox;
                 if (comboBox != null && comboBox.DropDownStyle == ComboBoxStyle.DropDownList)
                 {
@@ -223,7 +230,9 @@ namespace DtmCommonPanels.Common
                     break;
                 case ValueControlType.ComboBox:
                 case ValueControlType.Combobox_Editable:
-                    valueControl = new ComboBox { DropDownStyle = valueControlType == ValueControlType.ComboBox ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
+                    var comboBox = new ComboBox { DropDownStyle = valueControlType == ValueControlType.ComboBox ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
+                    comboBox.SelectionChangeCommitted += (sender, e) => BeginInvoke(new MethodInvoker(OnValueEdited));
+                    valueControl = comboBox;
                     break;
                 case ValueControlType.ValueControlCheckbox:
                     valueControl = new CheckBox();
@@ -234,6 +243,8 @@ namespace DtmCommonPanels.Common
                 default:
                     var textBox = new TextBox { Multiline = valueControlType == ValueControlType.MultiLineTextBox, ReadOnly = valueControlReadOnly };
                     textBox.TextChanged += ValueTextChanged;
+                    textBox.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) OnValueEdited(); };
+                    textBox.Leave += (sender, e) => OnValueEdited();
                     valueControl = textBox;
                     break;
             }
@@ -243,6 +254,20 @@ namespace DtmCommonPanels.Common
             FillEnumItems();
             Value = text;
             LayoutParts();
+        }
+
+        /// <summary>
+        /// Shows again the last value the panel gave (a value the user edited was refused)
+        /// </summary>
+        public void RestoreShownValue()
+        {
+            Value = shownValue;
+        }
+
+        private void OnValueEdited()
+        {
+            if (valueControl.Text != (shownValue ?? string.Empty) && ValueEdited != null)
+                ValueEdited(this, System.EventArgs.Empty);
         }
 
         private void FillEnumItems()
