@@ -287,10 +287,16 @@ namespace DriveDtm.Tests.TechnologicalKernel
         [Fact]
         public void TheFrameComparesTheDtmWithAnInstanceLoadedFromItsSavedData()
         {
+            // Two DTMs of a project the frame opens, both loaded from the same saved data.
             Frame frame = new Frame();
-            ProductDtm dtm = StartedDtm(frame);
             PropertyBag savedInstance = new PropertyBag();
-            ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
+            ProductDtm started = StartedDtm();
+            ((UCOMIPersistPropertyBag)started).Save(savedInstance, true, true);
+            Assert.True(started.PrepareToRelease());
+            ProductDtm dtm = new ProductDtm();
+            ((UCOMIPersistPropertyBag)dtm).Load(savedInstance, null);
+            Assert.True(dtm.Environment("DTM1", frame));
+            Assert.True(dtm.SetLanguage(1033));
             ProductDtm saved = new ProductDtm();
             ((UCOMIPersistPropertyBag)saved).Load(savedInstance, null);
             Assert.True(saved.Environment("DTM2", new Frame()));

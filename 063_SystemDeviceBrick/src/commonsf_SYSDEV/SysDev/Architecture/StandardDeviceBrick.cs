@@ -1,4 +1,5 @@
 using System.Xml;
+using GUIManager.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 using ParametersManager.Valorizations.Attributes;
 
@@ -49,6 +50,16 @@ namespace RENLAVO.SysDev.Architecture
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
             this.InitializeScope();
+            this.ownerUI = new OwnerUI(this, this.deviceId);
+            this.InitializeDeviceView(this.ownerUI);
+        }
+
+        protected override void ReleaseDeviceView()
+        {
+            if (this.ownerUI != null && this.guiManager != null)
+            {
+                this.guiManager.SetFunctionalProperty("UNREGISTER_CLIENT#" + this.deviceId, new object[] { this.ownerUI.UIOwnerId });
+            }
         }
 
         /// <summary>
