@@ -123,11 +123,13 @@ namespace FdtFrame
 					Show("GetDeviceIdentificationInformation", this.dtm.GetDeviceIdentificationInformation(string.Empty, ProtocolId));
 					break;
 				case "channels":
+					// As a frame does, the DTM's parameters first (their channel references), then its channels.
+					this.dtm.GetParameters(string.Empty);
 					IFdtChannelCollection channels = this.dtm.GetChannels();
 					Show("GetChannels", channels == null ? "none" : channels.Count.ToString());
 					for (int i = 0; channels != null && i < channels.Count; i++)
 					{
-						object index = i;
+						object index = i + 1; // a COM collection, 1-based
 						IFdtChannel channel = channels.get_Item(ref index);
 						Show("channel " + channel.GetChannelPath(), channel.GetChannelParameters(string.Empty, ProtocolId));
 					}

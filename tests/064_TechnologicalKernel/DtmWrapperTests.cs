@@ -106,7 +106,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         /// <summary>A value of the product model in the DTM's kernel (the system device's extra-data parameters manager).</summary>
-        private static IAttribute NominalSpeed(ProductDtm dtm)
+        internal static IAttribute NominalSpeed(ProductDtm dtm)
         {
             IKernel kernel = Kernel(dtm);
             return kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel")

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using ArchitectureLayer.Architecture;
 using Device;
 using FdtFrame;
@@ -209,6 +210,66 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Assert.Contains(";20)", scope("CFG#ScopeTraces|PRM#Trace1|ATB#Trace").AsString());
             Assert.Contains(";6)", commandWordTrace.AsString());
             // The capture has given its connection back: the DTM releases its communication.
+            Release(dtm);
+        }
+
+        private const string UserInformation = "<FDT xmlns=\"x-schema:FDTUserInformationSchema.xml\"><FDTUserInformation userLevel=\"planningEngineer\"/></FDT>";
+
+        [Fact]
+        public void TheFrameExportsTheDtmAndImportsItIntoANewDtmButNotAFileThatIsNoExport()
+        {
+            string export = Path.Combine(files, "export.dat");
+            Directory.CreateDirectory(files);
+            ProductDtm exported = StartWithChannel(new Frame());
+            Assert.True(exported.Config(UserInformation));
+            Assert.True(DtmWrapperTests.NominalSpeed(exported).ChangeFromString(this, "1800", true));
+            using (FileComStream stream = new FileComStream(export, FileMode.Create))
+            {
+                Assert.True(exported.Export(stream));
+            }
+            Release(exported);
+
+            ProductDtm dtm = StartWithChannel(new Frame());
+            Assert.True(dtm.Config(UserInformation));
+            string notAnExport = Path.Combine(files, "notAnExport.txt");
+            File.WriteAllText(notAnExport, "not a DTM export");
+            using (FileComStream stream = new FileComStream(notAnExport, FileMode.Open))
+            {
+                Assert.False(dtm.Import(stream));
+            }
+            using (FileComStream stream = new FileComStream(export, FileMode.Open))
+            {
+                Assert.True(dtm.Import(stream));
+            }
+            Assert.Equal("1800", DtmWrapperTests.NominalSpeed(dtm).AsString());
+            Release(dtm);
+        }
+
+        [Fact]
+        public void TheFrameGetsTheProcessChannelsTheDtmParametersReference()
+        {
+            ProductDtm dtm = StartWithChannel(new Frame());
+
+            // The channel references of the parameters, then the channels themselves, as the frame asks them.
+            Assert.Contains("idref=\"TeSys_island_OUTPUT_Channel\"", dtm.GetParameters(string.Empty));
+            IFdtChannelCollection channels = dtm.GetChannels();
+            Assert.Equal(2, channels.Count);
+            object first = 1, byId = "TeSys_island_INPUT_Channel";
+            Assert.Equal("DTM1/TeSys_island_OUTPUT_Channel", channels.get_Item(ref first).GetChannelPath());
+            Assert.Contains("fdt:id=\"TeSys_island_INPUT_Channel\"", channels.get_Item(ref byId).GetChannelParameters(string.Empty, "6cd80f51-019d-4e60-aeac-b10144943b4b"));
+            Release(dtm);
+        }
+
+        [Fact]
+        public void TheFramePrintsTheDtmDocumentation()
+        {
+            ProductDtm dtm = StartWithChannel(new Frame());
+
+            XmlDocument documentation = new XmlDocument();
+            documentation.LoadXml(dtm.GetDocumentation("<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\"><FDTFunctionCall/></FDT>"));
+
+            XmlElement document = (XmlElement)documentation.GetElementsByTagName("Document")[0];
+            Assert.True(File.Exists(document.GetAttribute("path")));
             Release(dtm);
         }
     }
