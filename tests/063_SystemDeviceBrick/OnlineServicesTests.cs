@@ -40,7 +40,7 @@ namespace DriveDtm.Tests.SystemDevice
             public void OnParameterChanged(string systemTag, string parameter) { }
             public void OnErrorMessage(string systemTag, string errorMessage) { Events.Add("Error " + errorMessage); }
             public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
-            public void OnInvokedFunctionFinished(string invokeId, bool success) { }
+            public void OnInvokedFunctionFinished(string invokeId, bool success) { Events.Add("OnInvokedFunctionFinished " + invokeId + " " + success); }
             public void OnApplicationClosed(string invokeId) { }
             public void OnUploadFinished(string invokeId, bool success) { Events.Add("OnUploadFinished " + invokeId + " " + success); }
             public void OnDownloadFinished(string invokeId, bool success) { Events.Add("OnDownloadFinished " + invokeId + " " + success); }
@@ -313,6 +313,54 @@ namespace DriveDtm.Tests.SystemDevice
             Directory.Delete(downloaded, true);
             Assert.True(File.Exists(Path.Combine(files, "usr/update/dlvpkg/TeSysIsland_2.1.0.sedp")));
             Assert.Equal(1, Register(RegisterTable.PackageValidationStatus));
+        }
+
+        /// <summary>The value of an attribute once it reads so (or the last value read, after 5 s).</summary>
+        private static string Awaited(global::ParametersManager.Valorizations.Attributes.IAttribute attribute, string expected)
+        {
+            for (int wait = 0; wait < 100 && attribute.AsString() != expected; wait++)
+            {
+                global::System.Threading.Thread.Sleep(50);
+            }
+            return attribute.AsString();
+        }
+
+        [Fact]
+        public void RefreshConfigurationReadsTheDrivesConfigurationFromTheDevice()
+        {
+            GoOnline();
+            // The DTM's screen is shown: its configuration check finds the project's configuration not the device's, which enables the refresh.
+            System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DtmGuiVisible").ChangeFrom(this, true);
+            string refresh = "functionId=\"8\" name=\"RefreshConfiguration\" enabled=\"true\"";
+            for (int wait = 0; wait < 100 && !dtm.GetFunctions("").Contains(refresh); wait++)
+            {
+                global::System.Threading.Thread.Sleep(50);
+            }
+            Assert.True(registers.Write(this, DriveRegister, new ushort[] { 230 }));
+
+            Assert.True(dtm.InvokeFunctionRequest("refresh1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" " +
+                "xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"8\"/></FDT>"));
+            Assert.Equal("OnInvokedFunctionFinished refresh1 True", frame.Next("OnInvokedFunctionFinished"));
+            Assert.Equal("230", Awaited(System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath), "230"));
+        }
+
+        [Fact]
+        public void AFaultTheDeviceReportsShowsInTheDeviceViewsAlarmAndFaultStatus()
+        {
+            GoOnline();
+            System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DtmGuiVisible").ChangeFrom(this, true);
+            // The device view's alarm and fault status panel's presenter, as the GUI manager creates it.
+            GUIDeviceLibrary.AlarmAndFaultStatusPanel.AlarmFaultStatusBusinessPresenter presenter = new GUIDeviceLibrary.AlarmAndFaultStatusPanel.AlarmFaultStatusBusinessPresenter();
+            presenter.SetKernel(Kernel);
+            Assert.True(presenter.InitializePresenter("DeviceView.AlarmFaultStatusPanel"));
+            global::ParametersManager.Valorizations.Attributes.IAttribute fault = System.ExtraDataParametersManager.GetAttribute("MDL#ExtraDataPM|CFG#AlarmAndFaultStatus|ATB#FaultLabel");
+
+            // The drive trips (its trip register), which its diagnostics read.
+            Assert.True(registers.Write(this, 453, new ushort[] { 5 }));
+            Assert.Equal("Fault", Awaited(fault, "Fault"));
+            object[] info = (object[])((GetInfoRsp)presenter.TreatCurrentRequest(new GetInfoRqst("DeviceView.AlarmFaultStatusPanel") { InfoId = "AlarmFaultInfo" })).Value;
+            Assert.Equal(new object[] { "Fault", "" }, new[] { info[0], info[3] });
+            presenter.ReleasePresenter();
         }
     }
 }

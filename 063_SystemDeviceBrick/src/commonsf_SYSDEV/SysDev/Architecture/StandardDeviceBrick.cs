@@ -10,7 +10,8 @@ namespace RENLAVO.SysDev.Architecture
     /// the devices and avatars of its slots). Its device is the module (its id, e.g. "DEV#Drive$DEV#Slot1", is the device id
     /// the system device links by); it registers with the system device (its port "SystemDevice") while it is loaded, and
     /// holds the device services its brick configuration lists and those of its kind its context lists (DeviceServices);
-    /// it loads the model files its context names (ModelFilePath) into its parameters manager.
+    /// it loads the model files its context names (ModelFilePath) into its parameters manager, and the dependencies files it
+    /// names (DependenciesFilePath) into the dependencies engine, over its parameters manager.
     /// </summary>
     public class StandardDeviceBrick : DeviceBrick
     {
@@ -36,6 +37,10 @@ namespace RENLAVO.SysDev.Architecture
                 {
                     this.parametersManagerModelFiles.Add(this.kernel.GetFullAbsoluteDataPath(this, modelFile.GetAttribute("file")));
                 }
+                foreach (XmlElement dependenciesFile in elementContext.SelectNodes("DependenciesFilePath"))
+                {
+                    this.dependenciesEngineFiles.Add(this.kernel.GetFullAbsoluteDataPath(this, dependenciesFile.GetAttribute("file")));
+                }
                 this.contextDeviceServices = elementContext["DeviceServices"];
             }
         }
@@ -46,6 +51,14 @@ namespace RENLAVO.SysDev.Architecture
             foreach (string modelFile in this.parametersManagerModelFiles)
             {
                 this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
+            }
+            if (this.dependenciesEngineFiles.Count > 0)
+            {
+                this.dependenciesEngine.RegisterAttributeProvider(this.parametersManager);
+                foreach (string dependenciesFile in this.dependenciesEngineFiles)
+                {
+                    this.dependenciesEngine.LoadDependencies(this.deviceId, dependenciesFile, true, this.deviceId);
+                }
             }
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
@@ -79,6 +92,19 @@ namespace RENLAVO.SysDev.Architecture
             base.InitializeDevice(systemDevice);
             this.deviceServicesManager.LoadDeviceServicesDefinition(this.contextDeviceServices, this.deviceId);
             this.contextDeviceServices = null;
+        }
+
+        /// <summary>
+        /// Its dependencies are unloaded while the ports they use still stand.
+        /// </summary>
+        public override void BeforeRelease()
+        {
+            if (this.dependenciesEngineFiles.Count > 0)
+            {
+                this.dependenciesEngine.UnloadDependenciesFromGroup(this.deviceId);
+                this.dependenciesEngine.UnregisterAttributeProvider(this.parametersManager);
+            }
+            base.BeforeRelease();
         }
 
         protected override void Releasing()
