@@ -32,6 +32,20 @@ namespace DriveDtm.Tests.GUIDevices
         }
 
         [Fact]
+        public void AnInterruptedUploadsDangerScreenNamesTheUploadAndAnswersTheIntegerItsCallerReads()
+        {
+            // 006 UploadDriveV1 opens it with "UP" and casts the first result to Int32.
+            using (TransferInterruptionDangerScreen screen = new TransferInterruptionDangerScreen())
+            {
+                screen.SetUserData("UP");
+                Assert.Equal("Interruption du transfert", screen.SafetyTitle);
+                Assert.StartsWith("Cette action peut perturber la communication", screen.StatementOfHazard);
+                ClickButton(screen, DialogResult.OK);
+                Assert.Equal((int)DialogBoxResult.OK, (int)screen.Result[0]);
+            }
+        }
+
+        [Fact]
         public void AWarningOpenedWithSafetyParametersAsksYesOrNo()
         {
             using (GenericSafetyDialogBox box = new GenericSafetyDialogBox())
