@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using AladdinDrivePanelPresenters;
 using ArchitectureLayer.Architecture;
@@ -169,11 +170,19 @@ namespace DriveDtm.Tests.SystemDevice
         public void UploadReadsTheDevicesConfigurationAndTellsTheFrameItsEnd()
         {
             GoOnline();
+            // The device holds the island's configuration files, as the project's own (its context and island configuration
+            // file), the island's Ethernet setting D235 changed on the device.
+            DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
+            string folder = Path.Combine(files, "usr/active/config");
+            Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
+            File.WriteAllText(Path.Combine(folder, "IPCL-NG.cfg"), Regex.Replace(
+                global::System.Text.Encoding.UTF8.GetString(context.CreateInspConfigFile()), "id=\"D235\" value=\"[^\"]*\"", "id=\"D235\" value=\"1\""));
 
             Assert.True(dtm.UploadRequest("upload1", ""));
             // The drive's upload (UploadDevice, run by the system's UploadSystem) reads the island's configuration files from the device.
-            Assert.StartsWith("OnUploadFinished upload1 ", frame.Next("OnUploadFinished"));
+            Assert.Equal("OnUploadFinished upload1 True", frame.Next("OnUploadFinished"));
             Assert.Contains("/usr/active/config/Context.xml", deviceLog.ToString());
+            Assert.Equal("1", System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#COMM.ETHERNET|PRM#D235|ATB#Value").AsString());
         }
     
 
