@@ -106,6 +106,35 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         }
 
         [Fact]
+        public void OnlineTheFileDownloadWritesTheIslandsConfigurationFileToTheDevice()
+        {
+            string files = Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"));
+            using (ModbusServer device = new ModbusServer(new RegisterTable(), new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+                files, 0, TextWriter.Null))
+            {
+                DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+                ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+                // The island and its avatars configured (the topology dialog's OK), then online.
+                TopologyTests.CreateTopology(dtm);
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+
+                Invoke(dtm, "UmasFileDownloadService");
+                Assert.True(CloseMessageBox("File Transfer"));
+                Assert.True(CloseMessageBox("File Transfer"));
+                bool success;
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.True(success);
+                // The drive model's INSP file, its Ethernet settings.
+                Assert.Contains("id=\"D235\"", File.ReadAllText(Path.Combine(files, "usr/update/config/IPCL-NG.cfg")));
+
+                Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(dtm.ReleaseCommunication());
+                Assert.True(dtm.PrepareToRelease());
+            }
+            Directory.Delete(files, true);
+        }
+
+        [Fact]
         public void ADtmLoadedBackHoldsTheAvatarsOfItsTopology()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
