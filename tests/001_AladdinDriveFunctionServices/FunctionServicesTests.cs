@@ -135,6 +135,38 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         }
 
         [Fact]
+        public void OnlineTheTopologyCompareOpensTheDiagnosticsCompareAndStartsIt()
+        {
+            using (ModbusServer device = new ModbusServer(new RegisterTable(), new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+                Path.GetTempPath(), 0, TextWriter.Null))
+            {
+                DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+                ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+                TopologyTests.CreateTopology(dtm);
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+                var environment = TopologyTests.Kernel(dtm).ElementsProvider
+                    .GetElement<RENLAVO.SysDev.Architecture.SystemDeviceBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice").ExtraDataParametersManager;
+                Func<string, global::ParametersManager.Valorizations.Attributes.IAttribute> state = id => environment.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#" + id);
+                // The DTM's screen shown: enabled once the drive's configuration check finds it not synchronized with the project (NOSYNC).
+                state("DtmGuiVisible").ChangeFrom(this, true);
+                for (int wait = 0; wait < 100 && !dtm.GetFunctions("").Contains("name=\"CompareOnlineTopologyService\" enabled=\"true\""); wait++)
+                {
+                    Thread.Sleep(50);
+                }
+                Invoke(dtm, "CompareOnlineTopologyService");
+                bool success;
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.True(success);
+                Assert.Equal("Compare", state("ActiveSubTab").AsString());
+                Assert.Equal("True", state("DoCompare").AsString());
+
+                Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(dtm.ReleaseCommunication());
+                Assert.True(dtm.PrepareToRelease());
+            }
+        }
+
+        [Fact]
         public void ADtmLoadedBackHoldsTheAvatarsOfItsTopology()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
