@@ -31,14 +31,18 @@ namespace DeviceView.CommandPanel.Commands.Generic.Commutator.GraphicalInterface
 
         public CommutatorCommandGraphicalInterface()
         {
+            // The labels leave the lever its height (the title bar above them).
+            this.SetDefaultAndCurrentSize(150, 82);
             this.firstStateLabel.Dock = DockStyle.Top;
-            this.firstStateLabel.TextAlign = ContentAlignment.MiddleCenter;
+            this.firstStateLabel.Height = 15;
+            this.firstStateLabel.TextAlign = ContentAlignment.MiddleLeft;
 
             this.lever.Dock = DockStyle.Fill;
             this.lever.CheckedChanged += this.LeverCheckedChanged;
 
             this.secondStateLabel.Dock = DockStyle.Bottom;
-            this.secondStateLabel.TextAlign = ContentAlignment.MiddleCenter;
+            this.secondStateLabel.Height = 15;
+            this.secondStateLabel.TextAlign = ContentAlignment.MiddleLeft;
 
             this.ControlsPanel.Controls.Add(this.lever);
             this.ControlsPanel.Controls.Add(this.firstStateLabel);
