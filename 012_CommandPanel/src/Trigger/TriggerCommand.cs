@@ -95,6 +95,12 @@ namespace DeviceView.CommandPanel.Commands.Generic.Trigger
 
                 this.activatingTrigger = false;
 
+                // A trigger launched by the user is a request to the device, as a switch command's change is.
+                if(this.triggerActivated && sender != this && UseCommandRequest)
+                {
+                    CommandRequestState = CommandRequestStates.WaitingForRequest;
+                }
+
                 if(this.triggerActivated && CommandMode == CommandModes.AutoRelease)
                 {
                     ActivateTrigger(this, false);

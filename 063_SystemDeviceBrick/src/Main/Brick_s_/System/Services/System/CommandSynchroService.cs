@@ -12,8 +12,8 @@ namespace RENLAVO.SysDev.System
     /// <summary>
     /// The command panel's requests to the device while the DTM is connected, looked at every period (ms) it is started with:
     /// a command whose request (the environment's CommandStates, command.request) is 1 has the device's parameter it acts on
-    /// (the speed reference for the set-point, the command word for the others) written to the device, and its request
-    /// becomes 2 (done) or -1 (refused).
+    /// (the speed reference for the set-point, the command word for the others) written to the device and read back, and its
+    /// request becomes 2 (done) or -1 (refused).
     /// </summary>
     [DefaultService(true)]
     class CommandSynchroService : AsynchronousServiceLoop
@@ -60,9 +60,11 @@ namespace RENLAVO.SysDev.System
                     }
                 }
 
+                // Written, the parameter is read back: the panel shows what the device holds.
                 List<IParameter> failed;
-                bool done = parameters.Count > 0 &&
-                    kernel.ElementsProvider.GetElement<CommunicationProvider>("CommunicationProvider").WriteParameters(parameters, out failed) && failed.Count == 0;
+                CommunicationProvider communication = kernel.ElementsProvider.GetElement<CommunicationProvider>("CommunicationProvider");
+                bool done = parameters.Count > 0 && communication.WriteParameters(parameters, out failed) && failed.Count == 0 &&
+                    communication.ReadParameterAndUpdate(parameters);
                 request.ChangeFromString(this, done ? "2" : "-1");
             }
         }
