@@ -20,7 +20,9 @@ namespace Device
 		public const ushort NotReserved = 0xFFFF;
 		public const ushort PackageTransferStatus = 20023;
 		public const ushort PackageValidationStatus = 20024;
-		private static readonly ushort[] NamedRegisters = { ReservationRequest, ReservationRelease, 3201, 8503, 711, PackageTransferStatus, PackageValidationStatus };
+		public const ushort StatusWord = 3201;
+		public const ushort CommandWord = 8503;
+		private static readonly ushort[] NamedRegisters = { ReservationRequest, ReservationRelease, StatusWord, CommandWord, 711, PackageTransferStatus, PackageValidationStatus };
 
 		private readonly Dictionary<ushort, ushort> registers = new Dictionary<ushort, ushort>();
 		private readonly object sync = new object();
@@ -167,6 +169,13 @@ namespace Device
 					if (register == ReservationRelease && this.reservationOwner == client && values[i] == this.reservationId)
 					{
 						this.reservationOwner = null;
+					}
+					if (register == CommandWord)
+					{
+						// The drive takes its commands: a fault reset (bit 7) is done and cleared; entering the forced mode (bit 6)
+						// or the test mode (bit 4) shows in the status word (bit 2, bit 6), as 049's force and test commands read it.
+						this.registers[register] = (ushort)(values[i] & ~0x80);
+						this.registers[StatusWord] |= (ushort)(((values[i] & 0x40) != 0 ? 0x04 : 0) | ((values[i] & 0x10) != 0 ? 0x40 : 0));
 					}
 				}
 				return true;
