@@ -233,6 +233,8 @@ namespace DtmCommonPresenter.Common
                 }
             }
 
+            // The panel starts with the DTM's synchronized state (later changes follow SynchronizedAttributeValueChanged).
+            this.SendInfoToHmi(MessageIds.Event.IsOnline, this.IsOnline);
             return true;
         }
 
