@@ -50,7 +50,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         }
 
         /// <summary>The frame's side of a dialog the DTM opens: shown as the frame shows it, the user answers OK.</summary>
-        private class FrameAnsweringOk : DtmWrapperTests.Frame, IFdtActiveX2
+        internal class FrameAnsweringOk : DtmWrapperTests.Frame, IFdtActiveX2
         {
             public ProductDtm Dtm;
 
