@@ -146,6 +146,11 @@ namespace DriveDtm.Tests.CommandPanel
                     request.ChangeFromString(null, "2");
                     Assert.Equal("0", request.AsString());
                     Assert.True(stop.Enabled);
+
+                    // The fault reset sets its bit and is a request to the device as well.
+                    Find<Button>(panel, button => button.Text == "Fault reset").PerformClick();
+                    Assert.Equal("True", ElementPath.GetAttribute(CommandWord + "|BIT#FaultReset", architecture).AsString(), true);
+                    Assert.Equal("1", ElementPath.GetAttribute(Environment + "|CFG#CommandStates|PRM#Command.Reset|ATB#command.request", architecture).AsString());
                 }
             }
             finally
