@@ -14,6 +14,7 @@ namespace FdtFrame
 		private readonly IDtm dtm;
 		private readonly Control host;
 		private IDtmActiveXControl screen;
+		private string screenInvokeId;
 		private int invokeCount;
 		private readonly System.Collections.Generic.Dictionary<string, Form> dialogs = new System.Collections.Generic.Dictionary<string, Form>();
 
@@ -122,7 +123,11 @@ namespace FdtFrame
 				dialog.BeginInvoke(new MethodInvoker(dialog.Close));
 				return true;
 			}
-			this.CloseDtmScreen();
+			// A dialog already closed by its own buttons is not the main screen.
+			if (invokeId == this.screenInvokeId)
+			{
+				this.CloseDtmScreen();
+			}
 			return true;
 		}
 
@@ -175,6 +180,7 @@ namespace FdtFrame
 			control.Dock = DockStyle.Fill;
 			this.host.Controls.Add(control);
 			this.screen = (IDtmActiveXControl)control;
+			this.screenInvokeId = invokeId;
 			return initialized;
 		}
 
