@@ -1,7 +1,14 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
 using GeneratedPanels;
 using GUILibraryInterfaces.BaseClassContainer;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
 using Xunit;
 
 namespace DriveDtm.Tests.GeneratedPanels
@@ -30,6 +37,33 @@ namespace DriveDtm.Tests.GeneratedPanels
                 Assert.EndsWith("ATB#identificationPanel.deviceType",
                     ((GUILibrary.Controls.WindowsForms.PSLabel)deviceType).PSText.AttributeName);
             }
+        }
+
+        [Fact]
+        public void TheDeviceViewShowsTheDrivesReferenceAndTypeOnceTheTopologyIsCreated()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" +
+                Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value + "\"/></FDT>";
+            HMIActiveX screen = new HMIActiveX();
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+
+            // The description's labels linked to the system device's localizable datas: the drive's reference of the topology
+            // (the drive's dependencies) and the DTM's device type.
+            Control reference = screen.Controls.Find("psDeviceReference", true).Single();
+            Control type = screen.Controls.Find("psDeviceType", true).Single();
+            for (int wait = 0; wait < 50 && reference.Text != "TPRBCEIP"; wait++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.Equal("TPRBCEIP", reference.Text);
+            Assert.Equal("Drive", type.Text);
+
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
         }
     }
 }
