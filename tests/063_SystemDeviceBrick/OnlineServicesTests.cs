@@ -231,6 +231,50 @@ namespace DriveDtm.Tests.SystemDevice
         }
     
 
+        [Fact]
+        public void TheSynchronizationBarShowsWhetherTheDeviceHoldsTheProjectsConfigurationWhileConnected()
+        {
+            GoOnline();
+            AladdinDtmKernelPresenters.SynchronizationStatus.SynchronizationStatusBusinessPresenter presenter =
+                new AladdinDtmKernelPresenters.SynchronizationStatus.SynchronizationStatusBusinessPresenter();
+            presenter.SetKernel(Kernel);
+            BlockingCollection<string> shown = new BlockingCollection<string>();
+            presenter.BusinessEventOccured += messages =>
+            {
+                foreach (global::UIMessagesLibrary.UISpecificMessages.EventInfo info in messages.OfType<global::UIMessagesLibrary.UISpecificMessages.EventInfo>().Where(e => e.InfoId == "OnSynchronizationChanged"))
+                {
+                    shown.Add((string)((object[])info.Value)[1]);
+                }
+            };
+            Func<string, bool> shows = label =>
+            {
+                string told;
+                while (shown.TryTake(out told, 10000))
+                {
+                    if (told == label) return true;
+                }
+                return false;
+            };
+            Assert.True(presenter.InitializePresenter("DeviceView.SynchronizationStatusPanel"));
+            // The DTM's screen is shown: the drive's configuration check compares the project's summary file with the device's,
+            // which holds none.
+            System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DtmGuiVisible").ChangeFrom(this, true);
+            Assert.True(shows("Non synchronized"));
+
+            // The device now holds the project's configuration (its summary file, as the device lists the files it holds).
+            byte[] summary;
+            new DtmCommonShared.Common.ContextFileHelper(Kernel).BuildSummaryFileHash(out summary);
+            Directory.CreateDirectory(Path.Combine(files, "usr/active/config"));
+            File.WriteAllBytes(Path.Combine(files, "usr/active/config/Summary.xml"), summary);
+            Assert.True(shows("Synchronized"));
+
+            // The frame's Disconnect (function 6).
+            Assert.True(dtm.InvokeFunctionRequest("disconnect1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" " +
+                "xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"6\"/></FDT>"));
+            Assert.True(shows("Not connected"));
+            presenter.ReleasePresenter();
+        }
+
         /// <summary>
         /// The update server stand-in, reached as this process's HTTP proxy (its certificate, the one server this process trusts
         /// besides the machine's).
