@@ -165,6 +165,20 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         [Fact]
+        public void AFunctionOpeningItsScreenFinishesSoTheFrameCanInvokeItAgain()
+        {
+            Frame frame = new Frame();
+            ProductDtm dtm = StartedDtm(frame);
+
+            Assert.True(dtm.InvokeFunctionRequest("invoke1", FunctionCall));
+            bool success;
+            Assert.True(frame.FinishedFunctions.TryTake(out success, 5000) && success);
+            // The user closed the dialog and picks the function again: not refused as still running.
+            Assert.True(dtm.InvokeFunctionRequest("invoke2", FunctionCall));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
         public void TheSlowScopeFunctionShowsTheScopeOnTheScopeBricksControllerAndTheSystemDeviceSupportsTheScope()
         {
             ProductDtm dtm = StartedDtm();

@@ -177,6 +177,8 @@ namespace RENLAVO.FM.Architecture
                 servicesManager.ExecuteExternalService(_OpenScreenServiceId,
                     "<OpenScreenInEmbbeddedWindowArgs functionId=\"" + function.Index.ToString(CultureInfo.InvariantCulture) +
                     "\" operationPhase=\"" + operationPhase + "\"/>");
+                // Its screen open, the function has done its work (the frame may invoke it again once the screen is closed).
+                this.NotifyFunctionFinished(function, true);
                 return true;
             }
             return false;
