@@ -83,10 +83,15 @@ namespace DriveDtm.Tests.SystemDeviceBrick
                 Assert.Equal("{}", current.AsString());
                 Assert.DoesNotContain("OnTopologyChanged", technoLayer.Events);
 
-                // Finish applies it: the topology changes and the frame is asked to save
+                // Finish is refused until the drive is chosen (a VIM alone cannot load), then applies the topology: it changes
+                // and the frame is asked to save
                 Assert.True(temporary.ChangeFromString(this, "{}"));
                 wizard.BuildLayout("");
                 wizard.OnPageAction(ACTIONTYPE.Next);
+                wizard.OnPageAction(ACTIONTYPE.Finish);
+                Assert.DoesNotContain("OnTopologyChanged", technoLayer.Events);
+                Assert.True(systemDevice.ExtraDataParametersManager.GetAttribute(
+                    "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Topology_OK_Button_State|ATB#value").ChangeFromString(this, "True", true));
                 wizard.OnPageAction(ACTIONTYPE.Finish);
                 Assert.Contains("OnTopologyChanged", technoLayer.Events);
                 Assert.Contains("SaveRequest", technoLayer.Events);

@@ -758,13 +758,19 @@ namespace RENLAVO.SysDev.Architecture
         }
 
         /// <summary>
-        /// The wizard starts the topology's edition, in creation mode.
+        /// The wizard starts the topology's edition, in creation mode; it finishes once the drive is chosen.
         /// </summary>
         public void OnBeforeAction(global::System.ComponentModel.CancelEventArgs cancelArgs, CommonDomain.WizardManager.Common.ACTIONTYPE actionType, string pageId, params object[] userData)
         {
             if (actionType == CommonDomain.WizardManager.Common.ACTIONTYPE.Init)
             {
                 this.PrepareForEditTopology(true);
+            }
+            else if (actionType == CommonDomain.WizardManager.Common.ACTIONTYPE.Finish)
+            {
+                // As the topology dialog's OK, Finish is refused until the drive is chosen (Topology_OK_Button_State).
+                cancelArgs.Cancel = this.ExtraDataParametersManager.GetAttribute(
+                    "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Topology_OK_Button_State|ATB#value").AsString() != bool.TrueString;
             }
         }
 
