@@ -179,6 +179,29 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         [Fact]
+        public void TheScopesDataLoadedAgainHoldsEachTraceOnce()
+        {
+            ProductDtm dtm = StartedDtm();
+            XmlDocument functions = new XmlDocument();
+            functions.LoadXml(dtm.GetFunctions(""));
+            string functionCall = FunctionCall.Replace("functionId=\"1\"", "functionId=\"" +
+                ((XmlElement)functions.SelectSingleNode("//*[@name='ScopeSlowService']")).GetAttribute("functionId") + "\"");
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            ScopeGUIBrick brick = Kernel(dtm).ElementsProvider.GetElements<ScopeGUIBrick>()[0];
+
+            // The scope's data loaded (a project opened), its configuration is read again: each trace and channel link once (a
+            // trace read twice kept a copy without the name of the channel it records, which broke the export of a capture).
+            brick.ReloadCompleteScopeHmi();
+
+            Assert.Equal(brick.ScopeConfiguration.TraceDataList.Count, brick.ScopeConfiguration.TraceDataList.Select(trace => trace.TraceId).Distinct().Count());
+            Assert.Equal(10, brick.ScopeConfiguration.ChannelLinkList.Count);
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
         public void TheSlowScopeFunctionShowsTheScopeOnTheScopeBricksControllerAndTheSystemDeviceSupportsTheScope()
         {
             ProductDtm dtm = StartedDtm();

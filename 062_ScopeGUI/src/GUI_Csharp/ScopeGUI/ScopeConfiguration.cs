@@ -904,6 +904,15 @@ namespace ScopeGUI.Architecture.ScopeModel
             IList<IParameter> traceDataSourceList = sModel.GetConfiguration("ScopeTraces").GetParameters();
             IList<IParameter> traceChannelLinkSourceList = sModel.GetConfiguration("ScopeTraceChannelLinks").GetParameters();
 
+            // Reloaded, the model's channel links and traces replace those read before (not added after them).
+            foreach (TraceData previousTrace in TraceDataList)
+            {
+                previousTrace.TraceDataUpdated -= traceData_TraceDataUpdated;
+                previousTrace.TraceDataPointsCleared -= traceData_TraceDataPointsCleared;
+            }
+            TraceDataList.Clear();
+            ChannelLinkList.Clear();
+
             for (int channelCounter = 0; channelCounter < traceChannelLinkSourceList.Count; channelCounter++)
             {
                 ChannelData channelItem = new ChannelData(traceChannelLinkSourceList[channelCounter]);
