@@ -64,7 +64,6 @@ namespace RENLAVO.SysDev.Architecture
         private const string _FactorySettingsSourceAttributeId = "FactorySetting_SourceAttribute";
         private const string _MacroConfigurationsSourceAttributeId = "MacroConfiguration_SourceAttribute";
         private const string _TabPageListFileXmlNodePath = "UserInterfacesFiles/DeviceViewFiles/TabPageListFile";
-        private const string _ParametersManagerModelFileXmlNodeName = "ParametersManagerModelFile";
 
         #endregion
 
@@ -474,12 +473,6 @@ namespace RENLAVO.SysDev.Architecture
 
         protected override void OnLoadContext(XmlElement elementContext)
         {
-            // The device's models, which it loads into its parameters manager (LoadPMAndDE).
-            foreach (XmlElement modelFile in elementContext != null ? elementContext.SelectNodes(_ParametersManagerModelFileXmlNodeName) : new XmlDocument().ChildNodes)
-            {
-                this.parametersManagerModelFiles.Add(this.kernel.GetFullAbsoluteDataPath(this, modelFile.GetAttribute("file")));
-            }
-
             // The tab pages the device owns in the device view (a TabPageDescriptionList), from the file its context names.
             XmlElement tabPageListFile = elementContext != null ? elementContext.SelectSingleNode(_TabPageListFileXmlNodePath) as XmlElement : null;
             if (tabPageListFile != null)

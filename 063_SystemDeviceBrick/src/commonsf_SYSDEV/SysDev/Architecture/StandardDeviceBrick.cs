@@ -9,7 +9,8 @@ namespace RENLAVO.SysDev.Architecture
     /// The device brick of every device module the topology loads ("DeviceModule.DD.Device": the island's head, its VIM and
     /// the devices and avatars of its slots). Its device is the module (its id, e.g. "DEV#Drive$DEV#Slot1", is the device id
     /// the system device links by); it registers with the system device (its port "SystemDevice") while it is loaded, and
-    /// holds the device services its brick configuration lists.
+    /// holds the device services its brick configuration lists and those of its kind its context lists (DeviceServices);
+    /// it loads the model files its context names (ModelFilePath) into its parameters manager.
     /// </summary>
     public class StandardDeviceBrick : DeviceBrick
     {
@@ -18,26 +19,34 @@ namespace RENLAVO.SysDev.Architecture
 
         private SystemDeviceBrick registeredSystemDevice;
 
+        private XmlElement contextDeviceServices;
+
         protected override void Loading(XmlDocument architectureElementConfiguration)
         {
             base.Loading(architectureElementConfiguration);
             this.deviceId = this.ArchitectureOwner.Id;
         }
 
-        /// <summary>
-        /// The device's models (its context's files), loaded into its parameters manager as the system device loads its own.
-        /// </summary>
-        protected override void LoadPMAndDE()
+        protected override void OnLoadContext(XmlElement elementContext)
         {
-            foreach (string modelFile in this.parametersManagerModelFiles)
+            base.OnLoadContext(elementContext);
+            if (elementContext != null)
             {
-                this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
+                foreach (XmlElement modelFile in elementContext.SelectNodes("ModelFilePath"))
+                {
+                    this.parametersManagerModelFiles.Add(this.kernel.GetFullAbsoluteDataPath(this, modelFile.GetAttribute("file")));
+                }
+                this.contextDeviceServices = elementContext["DeviceServices"];
             }
         }
 
         protected override void Initializing()
         {
             base.Initializing();
+            foreach (string modelFile in this.parametersManagerModelFiles)
+            {
+                this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
+            }
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
             this.InitializeScope();
@@ -60,6 +69,16 @@ namespace RENLAVO.SysDev.Architecture
         {
             IAttribute supported = this.parametersManager.GetElement("MDL#DeviceParameters|GRP#Scope|ATB#ScopeFunctionSupported") as IAttribute;
             this.scopeSupported = supported != null && supported.AsBoolean();
+        }
+
+        /// <summary>
+        /// The services of its kind once the device stands in the system device's tree, whose root they look up.
+        /// </summary>
+        public override void InitializeDevice(ISystemDevice systemDevice)
+        {
+            base.InitializeDevice(systemDevice);
+            this.deviceServicesManager.LoadDeviceServicesDefinition(this.contextDeviceServices, this.deviceId);
+            this.contextDeviceServices = null;
         }
 
         protected override void Releasing()

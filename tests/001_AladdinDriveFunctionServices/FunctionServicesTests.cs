@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Device;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using DtmCommonShared;
+using FdtFrame;
+using Jigfdt.COMInterop;
+using Jigfdt.Fdt100;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+
+namespace DriveDtm.Tests.AladdinDriveFunctionServices
+{
+    /// <summary>
+    /// The drive's functions (001), once a topology holds the drive: listed to the frame with the states 005 gives them
+    /// offline, and run as the frame runs a function.
+    /// </summary>
+    public class FunctionServicesTests
+    {
+        /// <summary>Waits for the message box the function shows in its thread, and closes it as the user does.</summary>
+        private static bool CloseMessageBox(string title)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title);
+                if (box != null)
+                {
+                    box.Invoke(new MethodInvoker(box.Close));
+                    return true;
+                }
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        private static void Invoke(ProductDtm dtm, string functionName)
+        {
+            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"" + functionName + "\" enabled=\"true\"").Groups[1].Value;
+            Assert.NotEmpty(functionId);
+            Assert.True(dtm.InvokeFunctionRequest("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+                "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>"));
+        }
+
+        /// <summary>The frame's side of a dialog the DTM opens: shown as the frame shows it, the user answers OK.</summary>
+        private class FrameAnsweringOk : DtmWrapperTests.Frame, IFdtActiveX2
+        {
+            public ProductDtm Dtm;
+
+            public bool OpenDialogActiveXControlRequest(string systemTag, string functionCall)
+            {
+                using (HMIActiveX screen = new HMIActiveX())
+                {
+                    Assert.True(((IDtmActiveXControl)screen).Init("dialog1", functionCall, Dtm));
+                    Find(screen).PerformClick();
+                    Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+                    screen.OnReadyToRelease();
+                }
+                return true;
+            }
+
+            private static Button Find(Control control)
+            {
+                return control.Controls.Cast<Control>().Select(child => child as Button != null && ((Button)child).DialogResult == DialogResult.OK ? (Button)child : Find(child))
+                    .FirstOrDefault(button => button != null);
+            }
+        }
+
+        [Fact]
+        public void OnlineTheFactoryResetTheUserConfirmsWritesTheDrivesCommandRegister()
+        {
+            RegisterTable registers = new RegisterTable();
+            string files = Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"));
+            using (ModbusServer device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
+                files, 0, TextWriter.Null))
+            {
+                FrameAnsweringOk frame = new FrameAnsweringOk();
+                ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
+                // Handed its channel, the DTM identifies the device, creates its topology and connects: synchronized with the drive.
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+                // Connected, the drive checks its firmware (reading the device's identification): the user acts once it has.
+                for (int wait = 0; wait < 100 && TopologyTests.Kernel(dtm).ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+                {
+                    Thread.Sleep(50);
+                }
+
+                Invoke(dtm, "FactoryResetService");
+                bool success;
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.True(success);
+                ushort[] command;
+                Assert.True(registers.Read(this, 8503, 1, out command));
+                Assert.Equal(32768, command[0]);
+
+                Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(dtm.ReleaseCommunication());
+                Assert.True(dtm.PrepareToRelease());
+            }
+        }
+
+        [Fact]
+        public void ADtmLoadedBackHoldsTheAvatarsOfItsTopology()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            DtmWrapperTests.PropertyBag saved = new DtmWrapperTests.PropertyBag();
+            ((UCOMIPersistPropertyBag)dtm).Save(saved, true, true);
+            Assert.True(dtm.PrepareToRelease());
+
+            ProductDtm loaded = new ProductDtm();
+            ((UCOMIPersistPropertyBag)loaded).Load(saved, null);
+            Assert.True(loaded.Environment("DTM2", new DtmWrapperTests.Frame()));
+            Assert.True(loaded.SetLanguage(1033));
+            Assert.Equal(new[] { "S001:0", "D001:1" }, TopologyTests.Kernel(loaded).ElementsProvider.GetElement<AvatarTopology>("AvatarTopology").Avatars
+                .Select(avatar => avatar.ID + ":" + avatar.Position));
+            Assert.True(loaded.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheContextFileFunctionWritesTheTopologyAndModelsOfTheIsland()
+        {
+            string desktop = Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"));
+            string previousDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+            try
+            {
+                DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+                ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+                Assert.DoesNotContain("ContextFileService", dtm.GetFunctions(""));
+                TopologyTests.CreateTopology(dtm);
+
+                // The drive's functions, with their offline states.
+                string functions = dtm.GetFunctions("");
+                Func<string, string> state = name => Regex.Match(functions, "functionId=\"(\\d+)\" name=\"" + name + "\" enabled=\"(\\w+)\"").Groups[2].Value;
+                Assert.Equal(new[] { "true", "true", "true", "true", "false", "false", "false" },
+                    new[] { "ContextFileService", "ExportEdsFileService", "ExportL5XFileService", "ImportPreSalesFileService", "FactoryResetService", "SystemRestartService", "CompareOnlineTopologyService" }.Select(state));
+
+                string functionId = Regex.Match(functions, "functionId=\"(\\d+)\" name=\"ContextFileService\"").Groups[1].Value;
+                Assert.True(dtm.InvokeFunctionRequest("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
+                    "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>"));
+                string folder = Path.Combine(desktop, "ContextFiles", "Active");
+                Assert.True(CloseMessageBox("Context File"));
+                bool success;
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
+                Assert.True(success);
+
+                // The island's avatars (the drive, S001, and the avatar of slot 2) with their devices, and the settings of each.
+                XmlDocument context = new XmlDocument();
+                context.Load(Path.Combine(folder, "Context.xml"));
+                Assert.Equal(new[] { "S001:0", "D001:1" }, context.SelectNodes("/Context/Avatar").Cast<XmlElement>()
+                    .Select(a => a.GetAttribute("type") + ":" + a.GetAttribute("avatarNumber")));
+                XmlDocument topology = new XmlDocument();
+                topology.Load(Path.Combine(folder, "topology.xml"));
+                Assert.Equal("PowerDevice", ((XmlElement)topology.SelectSingleNode("/Topology/Device")).GetAttribute("type"));
+                Assert.True(File.Exists(Path.Combine(folder, "AvatarSettings_D001_1.xml")));
+                Assert.True(File.Exists(Path.Combine(folder, "PredictiveAlarmsFile.xml")));
+                Assert.True(dtm.PrepareToRelease());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previousDesktop);
+                if (Directory.Exists(desktop))
+                {
+                    Directory.Delete(desktop, true);
+                }
+            }
+        }
+    }
+}
