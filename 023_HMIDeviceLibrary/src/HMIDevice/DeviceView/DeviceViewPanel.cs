@@ -309,6 +309,7 @@ namespace HMIDeviceLibrary.DeviceView
                 
                 CurrentDisplayMode = DisplayMode.DeviceView;
                 _hmiPresenter.ChangeVisibility(true); // To force presenter to refresh its data
+                _hmiPresenter.UpdateTabControlStatus();
                 // Disable Oscilloscope btn
                 _hmiPresenter.HideFunction("Oscilloscope");
             }

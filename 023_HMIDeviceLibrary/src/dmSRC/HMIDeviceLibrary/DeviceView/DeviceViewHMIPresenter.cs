@@ -107,6 +107,14 @@ namespace HMIDeviceLibrary.DeviceView
         }
 
         /// <summary>
+        /// Asks the presenter to enable the tab pages by the DTM's state
+        /// </summary>
+        public void UpdateTabControlStatus()
+        {
+            base.SendRequestsSync(new UiRequestMessage[] { new SetInfoRqst(this.panelId) { InfoId = "UpdateTabControlStatus" } });
+        }
+
+        /// <summary>
         /// Allow to hide a specific function in the Treeview
         /// </summary>
         /// <param name="functionID">The functionID to hide in the Treeview</param>

@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using Jigfdt.Fdt100;
+using ParametersManager.Architecture;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+
+namespace DriveDtm.Tests.DeviceViewTabsPanel
+{
+    /// <summary>The device's screens in the device view's tabs, as the Configuration function opens them after a topology.</summary>
+    public class DeviceViewTabsTests
+    {
+        private const string DtmStatePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DTM_STATE";
+
+        private static IKernel Kernel(ProductDtm dtm)
+        {
+            return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+        }
+
+        private static IParametersManagerPort ExtraData(ProductDtm dtm)
+        {
+            return Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel").parameterManagerPort;
+        }
+
+        /// <summary>The Configuration function's screen, in the DTM's ActiveX as the frame shows it.</summary>
+        private static HMIActiveX OpenDeviceView(ProductDtm dtm)
+        {
+            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value;
+            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+            HMIActiveX screen = new HMIActiveX();
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            return screen;
+        }
+
+        private static void Close(ProductDtm dtm, HMIActiveX screen)
+        {
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        private static TabPage Tab(HMIActiveX screen, string title)
+        {
+            TabControl tabs = screen.Controls.Find("tabControl", true).OfType<TabControl>().First();
+            return tabs.TabPages.Cast<TabPage>().First(page => page.Text == title);
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int wait = 0; wait < 50 && !condition(); wait++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void TheTabsAreEnabledByTheDtmStateWhenTheDeviceViewOpensAndWhenTheStateChanges()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            // The state changes before the device view exists: its tabs take it when it opens.
+            ExtraData(dtm).GetAttribute(DtmStatePath).ChangeFromString(this, "ISLAND_CONFIGURED");
+            HMIActiveX screen = OpenDeviceView(dtm);
+
+            Func<string, bool> enabled = title => Tab(screen, title).Enabled;
+            WaitFor(() => !enabled("Diagnostics"));
+            Assert.Equal(new[] { true, true, false, false, false },
+                new[] { "My Island", "My Avatars", "Diagnostics", "Settings", "Energy Monitoring" }.Select(enabled));
+
+            // The avatars configured: diagnostics and settings too, energy monitoring only once the VIM is set up and online.
+            ExtraData(dtm).GetAttribute(DtmStatePath).ChangeFromString(this, "ISLAND_AVATAR_CONFIGURED");
+            WaitFor(() => enabled("Diagnostics"));
+            Assert.Equal(new[] { true, true, true, true, false },
+                new[] { "My Island", "My Avatars", "Diagnostics", "Settings", "Energy Monitoring" }.Select(enabled));
+
+            // The island edited: only its tab.
+            ExtraData(dtm).GetAttribute(DtmStatePath).ChangeFromString(this, "EDIT_ISLAND");
+            WaitFor(() => !enabled("My Avatars"));
+            Assert.Equal(new[] { true, false, false, false, false },
+                new[] { "My Island", "My Avatars", "Diagnostics", "Settings", "Energy Monitoring" }.Select(enabled));
+            Close(dtm, screen);
+        }
+    }
+}
