@@ -88,5 +88,28 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
                 new[] { "My Island", "My Avatars", "Diagnostics", "Settings", "Energy Monitoring" }.Select(enabled));
             Close(dtm, screen);
         }
+        private static bool Holds(Control control, Type type)
+        {
+            return control.Controls.Cast<Control>().Any(child => type.IsInstanceOfType(child) || Holds(child, type));
+        }
+
+        /// <summary>Each tab the device view opens with shows its screen once picked (the first one at once).</summary>
+        [Theory]
+        [InlineData("TopologyTabPage", "My Island", typeof(MelvoVex.MyIsland.MyIslandPanel))]
+        [InlineData("MyAvatarTab", "My Avatars", typeof(MelvoVex.MyAvatar.MyAvatarTab))]
+        [InlineData("DiagnosticsTab", "Diagnostics", typeof(global::DtmCommonPanels.Diagnostics.DiagnosticsPanel))]
+        [InlineData("SettingsTab", "Settings", typeof(global::DtmCommonPanels.AvatarListTab))]
+        public void EachTabShowsItsScreen(string tabPageId, string title, Type panel)
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = OpenDeviceView(dtm);
+
+            TabPage page = Tab(screen, title);
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", tabPageId);
+            WaitFor(() => Holds(page, panel));
+            Assert.True(Holds(page, panel));
+            Close(dtm, screen);
+        }
     }
 }

@@ -299,9 +299,12 @@ namespace HMIManager.Manager {
 			bool bOk = false;
 			this.isReleaseMode = true;
 			System.Windows.Forms.Application.RemoveMessageFilter(helpFilter);
-			foreach (KeyValuePair<string, ScreenData> entry in screensCollection) {
+			// Releasing a screen removes the sub-panels it opened (a tab's screens) from the collection
+			foreach (KeyValuePair<string, ScreenData> entry in new List<KeyValuePair<string, ScreenData>>(System.Linq.Enumerable.Cast<KeyValuePair<string, ScreenData>>(screensCollection))) {
 				bOk = true;
-				ReleaseMultiProcPanel(entry.Key, entry.Value);
+				if (screensCollection.GetScreenData(entry.Key) == entry.Value) {
+					ReleaseMultiProcPanel(entry.Key, entry.Value);
+				}
 			}
 
 			foreach (KeyValuePair<string, ScreenData> entry in screensCollection) {
