@@ -17,6 +17,8 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
     /// <summary>The device's screens in the device view's tabs, as the Configuration function opens them after a topology.</summary>
     public class DeviceViewTabsTests
     {
+        private readonly Xunit.Abstractions.ITestOutputHelper output;
+        public DeviceViewTabsTests(Xunit.Abstractions.ITestOutputHelper output) { this.output = output; }
         private const string DtmStatePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DTM_STATE";
 
         private static IKernel Kernel(ProductDtm dtm)
@@ -110,6 +112,53 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             WaitFor(() => Holds(page, panel));
             Assert.True(Holds(page, panel));
             Close(dtm, screen);
+        }
+        private static System.Collections.Generic.IEnumerable<T> Find<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T) yield return (T)child;
+                foreach (T found in Find<T>(child)) yield return found;
+            }
+        }
+
+        [Fact]
+        public void ASettingEditedOnTheSettingsTabIsWrittenToTheDevicesModelAndAValueOutOfItsRangeIsRefused()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = OpenDeviceView(dtm);
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "SettingsTab");
+            TabPage page = Tab(screen, "Settings");
+
+            // The avatar picked in the list, then its group CONFIGURATION: its parameters with their values.
+            WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(page).Any(tile => tile.AvatarName == "Avatar"));
+            Find<GarneVik.CustomControls.AvatarInfoTile>(page).First(tile => tile.AvatarName == "Avatar").SelectAvatar();
+            WaitFor(() => Find<GarneVik.CustomControls.ListViewControl>(page).Any(group => group.PanelID == "Settings.Configuration"));
+            Find<GarneVik.CustomControls.ListViewControl>(page).First(group => group.PanelID == "Settings.Configuration").SelectControl();
+            Func<global::DtmCommonPanels.Common.DtmParameterUserControl> voltage = () =>
+                Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D414");
+            WaitFor(() => voltage() != null && voltage().Value == "400");
+            Assert.Equal("400", voltage().Value);
+
+            IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.CD.ParameterModel").parameterManagerPort;
+            MethodInfo edited = typeof(global::DtmCommonPanels.Common.DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic);
+            Find<TextBox>(voltage()).First().Text = "380";
+            edited.Invoke(voltage(), null);
+            WaitFor(() => avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString() == "380");
+            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
+
+            // Beyond its type (UInt16): refused, the value shown before comes back.
+            Find<TextBox>(voltage()).First().Text = "70000";
+            edited.Invoke(voltage(), null);
+            WaitFor(() => Find<TextBox>(voltage()).First().Text == "380");
+            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
+            Assert.Equal("380", Find<TextBox>(voltage()).First().Text);
+            Close(dtm, screen);
+            window.Close();
         }
     }
 }
