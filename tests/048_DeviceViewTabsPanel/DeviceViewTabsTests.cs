@@ -143,6 +143,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
                 Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D414");
             WaitFor(() => voltage() != null && voltage().Value == "400");
             Assert.Equal("400", voltage().Value);
+            Assert.True(voltage().Visible);
 
             IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.CD.ParameterModel").parameterManagerPort;
             MethodInfo edited = typeof(global::DtmCommonPanels.Common.DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic);

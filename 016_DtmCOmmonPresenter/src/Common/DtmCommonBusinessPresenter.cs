@@ -522,7 +522,8 @@ namespace DtmCommonPresenter.Common
                 FullPath = fullPath,
                 Value = this.GetDisplayModeValue(parameter, "Value"),
                 RawValue = valueAttribute?.AsObject(),
-                ValueControlType = this.GetValueControlType(valueAttribute?.DataType)
+                ValueControlType = this.GetValueControlType(valueAttribute?.DataType),
+                ValueControlVisible = true
             };
         }
 
