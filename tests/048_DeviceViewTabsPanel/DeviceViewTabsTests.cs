@@ -122,23 +122,50 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             }
         }
 
+        /// <summary>The settings tab of the device view shown in a window, an avatar picked and one of its groups.</summary>
+        private static TabPage ShowSettingsGroup(ProductDtm dtm, HMIActiveX screen, string avatarName, string groupPanelId)
+        {
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "SettingsTab");
+            TabPage page = Tab(screen, "Settings");
+            WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(page).Any(tile => tile.AvatarName == avatarName));
+            Find<GarneVik.CustomControls.AvatarInfoTile>(page).First(tile => tile.AvatarName == avatarName).SelectAvatar();
+            WaitFor(() => Find<GarneVik.CustomControls.ListViewControl>(page).Any(group => group.PanelID == groupPanelId));
+            Find<GarneVik.CustomControls.ListViewControl>(page).First(group => group.PanelID == groupPanelId).SelectControl();
+            return page;
+        }
+
+        /// <summary>The drive's settings groups: the voltage and the Ethernet panels, each with its values.</summary>
+        [Theory]
+        [InlineData("PowerVoltageSettings", typeof(global::DtmCommonPanels.Settings.PowerVoltageSettings))]
+        [InlineData("ProtocolSettings", typeof(global::DtmCommonPanels.Ethernet.ProtocolSettings))]
+        [InlineData("FdrSettings", typeof(global::DtmCommonPanels.Ethernet.FdrSettings))]
+        [InlineData("SntpSettings", typeof(global::DtmCommonPanels.Ethernet.SntpSettings))]
+        [InlineData("SnmpSettings", typeof(global::DtmCommonPanels.Ethernet.SnmpSettings))]
+        public void EachSettingsGroupOfTheDriveShowsItsPanel(string groupPanelId, Type panel)
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowSettingsGroup(dtm, screen, "Drive", groupPanelId);
+            WaitFor(() => Holds(page, panel));
+            Assert.True(Holds(page, panel));
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+        }
+
         [Fact]
         public void ASettingEditedOnTheSettingsTabIsWrittenToTheDevicesModelAndAValueOutOfItsRangeIsRefused()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             TopologyTests.CreateTopology(dtm);
             HMIActiveX screen = OpenDeviceView(dtm);
-            Form window = new Form();
-            window.Controls.Add(screen);
-            window.Show();
-            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "SettingsTab");
-            TabPage page = Tab(screen, "Settings");
-
             // The avatar picked in the list, then its group CONFIGURATION: its parameters with their values.
-            WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(page).Any(tile => tile.AvatarName == "Avatar"));
-            Find<GarneVik.CustomControls.AvatarInfoTile>(page).First(tile => tile.AvatarName == "Avatar").SelectAvatar();
-            WaitFor(() => Find<GarneVik.CustomControls.ListViewControl>(page).Any(group => group.PanelID == "Settings.Configuration"));
-            Find<GarneVik.CustomControls.ListViewControl>(page).First(group => group.PanelID == "Settings.Configuration").SelectControl();
+            TabPage page = ShowSettingsGroup(dtm, screen, "Avatar", "Settings.Configuration");
+            Form window = screen.FindForm();
             Func<global::DtmCommonPanels.Common.DtmParameterUserControl> voltage = () =>
                 Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D414");
             WaitFor(() => voltage() != null && voltage().Value == "400");
