@@ -1,0 +1,192 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using Jigfdt.Fdt100;
+using ParametersManager.Architecture;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+
+namespace DriveDtm.Tests.DeviceViewTabsPanel
+{
+    /// <summary>The device's screens in the device view's tabs, as the Configuration function opens them after a topology.</summary>
+    public class DeviceViewTabsTests
+    {
+        private readonly Xunit.Abstractions.ITestOutputHelper output;
+        public DeviceViewTabsTests(Xunit.Abstractions.ITestOutputHelper output) { this.output = output; }
+        private const string DtmStatePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DTM_STATE";
+
+        private static IKernel Kernel(ProductDtm dtm)
+        {
+            return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
+        }
+
+        private static IParametersManagerPort ExtraData(ProductDtm dtm)
+        {
+            return Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel").parameterManagerPort;
+        }
+
+        /// <summary>The Configuration function's screen, in the DTM's ActiveX as the frame shows it.</summary>
+        private static HMIActiveX OpenDeviceView(ProductDtm dtm)
+        {
+            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value;
+            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+            HMIActiveX screen = new HMIActiveX();
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            return screen;
+        }
+
+        private static void Close(ProductDtm dtm, HMIActiveX screen)
+        {
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        private static TabPage Tab(HMIActiveX screen, string title)
+        {
+            TabControl tabs = screen.Controls.Find("tabControl", true).OfType<TabControl>().First();
+            return tabs.TabPages.Cast<TabPage>().First(page => page.Text == title);
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int wait = 0; wait < 50 && !condition(); wait++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void TheTabsAreEnabledByTheDtmStateWhenTheDeviceViewOpensAndWhenTheStateChanges()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            // The state changes before the device view exists: its tabs take it when it opens.
+            ExtraData(dtm).GetAttribute(DtmStatePath).ChangeFromString(this, "ISLAND_CONFIGURED");
+            HMIActiveX screen = OpenDeviceView(dtm);
+
+            Func<string, bool> enabled = title => Tab(screen, title).Enabled;
+            WaitFor(() => !enabled("Diagnostics"));
+            Assert.Equal(new[] { true, true, false, false, false },
+                new[] { "My Island", "My Avatars", "Diagnostics", "Settings", "Energy Monitoring" }.Select(enabled));
+
+            // The avatars configured: diagnostics and settings too, energy monitoring only once the VIM is set up and online.
+            ExtraData(dtm).GetAttribute(DtmStatePath).ChangeFromString(this, "ISLAND_AVATAR_CONFIGURED");
+            WaitFor(() => enabled("Diagnostics"));
+            Assert.Equal(new[] { true, true, true, true, false },
+                new[] { "My Island", "My Avatars", "Diagnostics", "Settings", "Energy Monitoring" }.Select(enabled));
+
+            // The island edited: only its tab.
+            ExtraData(dtm).GetAttribute(DtmStatePath).ChangeFromString(this, "EDIT_ISLAND");
+            WaitFor(() => !enabled("My Avatars"));
+            Assert.Equal(new[] { true, false, false, false, false },
+                new[] { "My Island", "My Avatars", "Diagnostics", "Settings", "Energy Monitoring" }.Select(enabled));
+            Close(dtm, screen);
+        }
+        private static bool Holds(Control control, Type type)
+        {
+            return control.Controls.Cast<Control>().Any(child => type.IsInstanceOfType(child) || Holds(child, type));
+        }
+
+        /// <summary>Each tab the device view opens with shows its screen once picked (the first one at once).</summary>
+        [Theory]
+        [InlineData("TopologyTabPage", "My Island", typeof(MelvoVex.MyIsland.MyIslandPanel))]
+        [InlineData("MyAvatarTab", "My Avatars", typeof(MelvoVex.MyAvatar.MyAvatarTab))]
+        [InlineData("DiagnosticsTab", "Diagnostics", typeof(global::DtmCommonPanels.Diagnostics.DiagnosticsPanel))]
+        [InlineData("SettingsTab", "Settings", typeof(global::DtmCommonPanels.AvatarListTab))]
+        public void EachTabShowsItsScreen(string tabPageId, string title, Type panel)
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = OpenDeviceView(dtm);
+
+            TabPage page = Tab(screen, title);
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", tabPageId);
+            WaitFor(() => Holds(page, panel));
+            Assert.True(Holds(page, panel));
+            Close(dtm, screen);
+        }
+        private static System.Collections.Generic.IEnumerable<T> Find<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T) yield return (T)child;
+                foreach (T found in Find<T>(child)) yield return found;
+            }
+        }
+
+        /// <summary>The settings tab of the device view shown in a window, an avatar picked and one of its groups.</summary>
+        private static TabPage ShowSettingsGroup(ProductDtm dtm, HMIActiveX screen, string avatarName, string groupPanelId)
+        {
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "SettingsTab");
+            TabPage page = Tab(screen, "Settings");
+            WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(page).Any(tile => tile.AvatarName == avatarName));
+            Find<GarneVik.CustomControls.AvatarInfoTile>(page).First(tile => tile.AvatarName == avatarName).SelectAvatar();
+            WaitFor(() => Find<GarneVik.CustomControls.ListViewControl>(page).Any(group => group.PanelID == groupPanelId));
+            Find<GarneVik.CustomControls.ListViewControl>(page).First(group => group.PanelID == groupPanelId).SelectControl();
+            return page;
+        }
+
+        /// <summary>The drive's settings groups: the voltage and the Ethernet panels, each with its values.</summary>
+        [Theory]
+        [InlineData("PowerVoltageSettings", typeof(global::DtmCommonPanels.Settings.PowerVoltageSettings))]
+        [InlineData("ProtocolSettings", typeof(global::DtmCommonPanels.Ethernet.ProtocolSettings))]
+        [InlineData("FdrSettings", typeof(global::DtmCommonPanels.Ethernet.FdrSettings))]
+        [InlineData("SntpSettings", typeof(global::DtmCommonPanels.Ethernet.SntpSettings))]
+        [InlineData("SnmpSettings", typeof(global::DtmCommonPanels.Ethernet.SnmpSettings))]
+        public void EachSettingsGroupOfTheDriveShowsItsPanel(string groupPanelId, Type panel)
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowSettingsGroup(dtm, screen, "Drive", groupPanelId);
+            WaitFor(() => Holds(page, panel));
+            Assert.True(Holds(page, panel));
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+        }
+
+        [Fact]
+        public void ASettingEditedOnTheSettingsTabIsWrittenToTheDevicesModelAndAValueOutOfItsRangeIsRefused()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = OpenDeviceView(dtm);
+            // The avatar picked in the list, then its group CONFIGURATION: its parameters with their values.
+            TabPage page = ShowSettingsGroup(dtm, screen, "Avatar", "Settings.Configuration");
+            Form window = screen.FindForm();
+            Func<global::DtmCommonPanels.Common.DtmParameterUserControl> voltage = () =>
+                Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D414");
+            WaitFor(() => voltage() != null && voltage().Value == "400");
+            Assert.Equal("400", voltage().Value);
+            Assert.True(voltage().Visible);
+
+            IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.CD.ParameterModel").parameterManagerPort;
+            MethodInfo edited = typeof(global::DtmCommonPanels.Common.DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic);
+            Find<TextBox>(voltage()).First().Text = "380";
+            edited.Invoke(voltage(), null);
+            WaitFor(() => avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString() == "380");
+            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
+
+            // Beyond its type (UInt16): refused, the value shown before comes back.
+            Find<TextBox>(voltage()).First().Text = "70000";
+            edited.Invoke(voltage(), null);
+            WaitFor(() => Find<TextBox>(voltage()).First().Text == "380");
+            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
+            Assert.Equal("380", Find<TextBox>(voltage()).First().Text);
+            Close(dtm, screen);
+            window.Close();
+        }
+    }
+}
