@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using CommonDomain.WizardManager.Architecture;
 using CommonDomain.WizardManager.Attributes;
 using CommonDomain.WizardManager.Common;
+using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.FunctionalPanel;
 using ParametersManager.Valorizations.Configurations;
 
@@ -29,6 +30,7 @@ namespace CommonDomain.WizardManager.HMI
         private IConfiguration configuration;
         private IWizardProvider wizardProvider;
         private Dictionary<string, FunctionalPanel> wizardScreens = new Dictionary<string, FunctionalPanel>();
+        private readonly List<PanelContainer> pagePanels = new List<PanelContainer>();
         private string currentPageId;
 
         private readonly Panel bannerPanel = new Panel();
@@ -142,6 +144,11 @@ namespace CommonDomain.WizardManager.HMI
         public void UnLoadWizardControl(IConfiguration configuration)
         {
             this.wizardController.UnInitializeWizardParameters(configuration);
+            foreach (PanelContainer panel in this.pagePanels)
+            {
+                panel.DestroyLayout();
+            }
+            this.pagePanels.Clear();
             this.pagePanel.Controls.Clear();
             this.wizardScreens = new Dictionary<string, FunctionalPanel>();
             this.currentPageId = null;
@@ -165,6 +172,27 @@ namespace CommonDomain.WizardManager.HMI
         {
             base.BuildLayout(context);
             this.InitializeWizardControl();
+
+            // Each page shows the panel its PanelId names, as the GUI manager gives it (a dialog's panel, e.g. the topology's, in a page).
+            Dictionary<string, FunctionalPanel> pages = new Dictionary<string, FunctionalPanel>();
+            foreach (KeyValuePair<string, string> screen in this.GetWizardScreens())
+            {
+                PanelContainer panel = string.IsNullOrEmpty(screen.Value) ? null : this.GetPanel(screen.Value) as PanelContainer;
+                if (panel != null)
+                {
+                    panel.BuildLayout(context);
+                    this.pagePanels.Add(panel);
+                    FunctionalPanel page = panel as FunctionalPanel;
+                    if (page == null)
+                    {
+                        page = new FunctionalPanel();
+                        panel.Dock = DockStyle.Fill;
+                        page.Controls.Add(panel);
+                    }
+                    pages[screen.Key] = page;
+                }
+            }
+            this.LoadWizardPanel(pages);
         }
 
         public override void SetPropertyValue(string propertyName, object propertyValue)
