@@ -314,9 +314,9 @@ namespace DeviceDomain.MacroConfigurationsDefaultServices.Services
 				base.ReadRoot();
 				string macroConfigurationsIdString = this.GetAttributeValue(_NodeMacroConfigurationsIdAttributeName);
 
-				IGroup groupToMacroConfigure = Context.MyParametersManagerModel.GetGroup(macroConfigurationsIdString);
+				IGroup groupToMacroConfigure = macroConfigurationsIdString != null ? Context.MyParametersManagerModel.GetGroup(macroConfigurationsIdString) : null;
 
-				if (IsSelected)
+				if (IsSelected && groupToMacroConfigure != null)
 				{
 					IAttribute sourceConfigurationAttribute = groupToMacroConfigure.GetAttribute(
 					   _MacroConfigurationsSourceAttributeIdParametersManagerId);
