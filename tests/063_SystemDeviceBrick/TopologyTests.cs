@@ -119,6 +119,27 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
+        public void TheWizardsTopologyPageShowsTheTopologyPanelAndFinishAppliesTheChoiceMadeOnIt()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            IslandSystem system = System(dtm);
+
+            // Function 12 (CreateTopologyWizard): its Topology page holds the topology panel; a slot device picked on it.
+            List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
+            PSButton ok;
+            HMIActiveX screen = TopologyDialog(dtm, "12", combos, out ok);
+            List<CommonDomain.WizardManager.HMI.WizardControl> wizard = new List<CommonDomain.WizardManager.HMI.WizardControl>();
+            Collect(screen, wizard);
+            combos[3].SelectedItem = "Switch";
+            wizard[0].OnPageAction(CommonDomain.WizardManager.Common.ACTIONTYPE.Next);
+            Assert.False(system.IsTopologyInitialized);
+            wizard[0].OnPageAction(CommonDomain.WizardManager.Common.ACTIONTYPE.Finish);
+
+            Assert.True(system.IsTopologyInitialized);
+            Assert.Equal(new[] { "DEV#Drive$DEV#Slot0", "DEV#Drive$DEV#Slot1" }, new List<string>(system.SubDevices["DEV#Drive"].SubDevices.Keys));
+        }
+
+        [Fact]
         public void EditingASlotReplacesItsDeviceModule()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
