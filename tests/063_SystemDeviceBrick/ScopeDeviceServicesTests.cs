@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
 using DriveDtm.Tests.HelpManager;
+using ParametersManager.Valorizations.Attributes;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.Scope;
@@ -101,6 +103,22 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Contains(";1500)", trace);
             Assert.True(Run(d => new DeviceStopAcquisition(d))[0] is bool);
             Assert.Equal("STOPPED", NewState);
+        }
+
+        [Fact]
+        public void ANewTriggerOfTheSlowScopeClearsTheChannelsTraceOfTheRunBefore()
+        {
+            Set("CFG#ScopeTraceChannelLinks|PRM#Channel1|ATB#ActiveTrace", "1");
+            IExtendedAttribute trace = scope.ScopeTraces.TracesDic["Trace1"].TraceAttr;
+            trace.ChangeFromString(this, "+{(0;200)§(10;300)}");   // the run before
+            var synchro = new ScopeSynchroService(device);
+            typeof(ScopeSynchroService).GetField("scopeInterfaceAttrs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(synchro, scope);
+
+            // The scope selected as the model names it ("Slow"), the state the device reports once triggered.
+            typeof(ScopeSynchroService).GetMethod("ChangeState", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(synchro, new object[] { "TRIGGERING" });
+
+            Assert.Equal("Slow", scope.ScopeConfig.SelectedScopeAttr.AsString());
+            Assert.DoesNotContain(";200)", trace.AsString());
         }
 
         public void Dispose()

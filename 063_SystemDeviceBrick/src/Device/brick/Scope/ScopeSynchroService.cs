@@ -234,7 +234,7 @@ namespace RENLAVO.SysDev.Scope
 
 						string scopeSelected = scopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr.AsString();
 						// Erase traces when new trigger and SlowScope (keep them for FastScope)
-						if (newState != oldState && scopeSelected == "SlowScope")
+						if (newState != oldState && scopeSelected == "Slow")
 						{
 							if (scopeInterfaceAttrs.ScopeServices.SystemStartAcquisitionProcessKeepTracePrt != null)
 							{
@@ -255,7 +255,7 @@ namespace RENLAVO.SysDev.Scope
 
 						// Enf of the slow scope
 						// We fetch the capture data after the acquisition : otherwise capture data would not be valid.
-						if (scopeSelected == "SlowScope")
+						if (scopeSelected == "Slow")
 						{
 							GetCaptureData();
 						}
@@ -271,7 +271,7 @@ namespace RENLAVO.SysDev.Scope
 						string scopeSelected2 = scopeInterfaceAttrs.ScopeConfig.SelectedScopeAttr.AsString();
 
 						// Erase traces when new trigger and FastScope (keep them for SlowScope)
-						if (newState != oldState && scopeSelected2 == "FastScope")
+						if (newState != oldState && scopeSelected2 == "Fast")
 						{
 							if (scopeInterfaceAttrs.ScopeServices.SystemStartAcquisitionProcessKeepTracePrt != null)
 							{
