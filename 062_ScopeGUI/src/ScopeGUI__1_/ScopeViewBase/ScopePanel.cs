@@ -5,6 +5,7 @@ using ArchitectureLayer.Architecture;
 using GUILibraryInterfaces.FunctionalPanel;
 using GUILibraryInterfaces.UIPresenter;
 using ScopeCommon;
+using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
 
 namespace ScopeGUI.ScopeViewBase
@@ -17,6 +18,7 @@ namespace ScopeGUI.ScopeViewBase
     public class ScopePanel : FunctionalPanel
     {
         private ScopeView view;
+        private IScopeConfiguration scopeConfiguration;
 
         public ScopePanel()
         {
@@ -39,6 +41,7 @@ namespace ScopeGUI.ScopeViewBase
             }
 
             ScopeController controller = bricks[0].Controller;
+            scopeConfiguration = bricks[0].ScopeConfiguration;
             view = new ScopeView(controller, bricks[0].ScopeConfiguration) { Dock = DockStyle.Fill };
             controller.View = view;
             controller.ChannelController.View = view.Channels;
@@ -147,6 +150,12 @@ namespace ScopeGUI.ScopeViewBase
                     break;
                 case "SelectTrace":
                     view.Channels.SelectTrace(trace.Path, trace.DeviceName, trace.TraceId);
+                    break;
+                case "ResetTraceAge":
+                    foreach (ChannelData channel in scopeConfiguration.ChannelLinkList.FindAll(c => c.Id == (string)value))
+                    {
+                        view.Traces.ResetTraceAge(channel);
+                    }
                     break;
                 case "UnSelectChannels":
                     view.Channels.UnSelectChannels();
