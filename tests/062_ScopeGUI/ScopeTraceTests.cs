@@ -143,22 +143,6 @@ namespace DriveDtm.Tests.ScopeGUI
             Assert.DoesNotContain(File.ReadAllLines(file), l => l.Contains("MotorSpeed"));
         }
 
-        [Fact]
-        public void ATraceFreedByDeleteTracesKeepsItsChannelSoTheNextCaptureIsExported()
-        {
-            IParameter parameter = TraceParameter("Trace1");
-            var trace = new TraceData(parameter, new ServiceManager());
-
-            trace.Type = TraceType.Free;   // "Delete traces" frees the channels' traces, each channel keeps its active one
-            Capture(parameter, "(0;800)");
-            string file = Path.Combine(folder, "traces.csv");
-            ExportTraceData.WriteFile("Drive1", "Drive", "Drive", new List<TraceData> { trace }, file);
-
-            Assert.Equal("DEV#Drive", trace.ParameterDeviceName);
-            Assert.Equal("MDL#Drive|CFG#Settings|PRM#MotorSpeed", trace.ParameterPath);
-            Assert.Contains(File.ReadAllLines(file), l => l.Contains("MotorSpeed"));
-        }
-
         public void Dispose()
         {
             kernel.Dispose();

@@ -24,6 +24,7 @@ using RENLAVO.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
 using ScopeCommon;
 using ScopeGUI;
+using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
 using ScopeGUI.ScopeViewBase;
 using TechnologicalKernel.DtmCore;
@@ -196,6 +197,39 @@ namespace DriveDtm.Tests.TechnologicalKernel
 
             Assert.Equal(brick.ScopeConfiguration.TraceDataList.Count, brick.ScopeConfiguration.TraceDataList.Select(trace => trace.TraceId).Distinct().Count());
             Assert.Equal(10, brick.ScopeConfiguration.ChannelLinkList.Count);
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void AfterDeleteTracesEachChannelRecordsIntoAFreeTraceNamedAfterItsParameter()
+        {
+            ProductDtm dtm = StartedDtm();
+            XmlDocument functions = new XmlDocument();
+            functions.LoadXml(dtm.GetFunctions(""));
+            string functionCall = FunctionCall.Replace("functionId=\"1\"", "functionId=\"" +
+                ((XmlElement)functions.SelectSingleNode("//*[@name='ScopeSlowService']")).GetAttribute("functionId") + "\"");
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            ScopeGUIBrick brick = Kernel(dtm).ElementsProvider.GetElements<ScopeGUIBrick>()[0];
+            IScopeConfiguration scope = brick.ScopeConfiguration;
+            var recorded = Kernel(dtm).ElementsProvider.GetElements<RENLAVO.SysDev.Architecture.SystemDeviceBrick>()[0]
+                .ExtraDataParametersManager.GetModel("ScopeDataPM").GetConfiguration("ScopeTraces").GetParameters().Last();
+            var parameter = new ChannelParameterInfo("Speed", recorded, new DeviceScopeAttributeMapping(brick)) { DeviceName = "DEV#Drive" };
+            ChannelData channel = scope.ChannelLinkList[0];
+            channel.ActiveTrace = 1;
+            typeof(ChannelData).GetMethod("AddTraceData", BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new[] { typeof(int), typeof(ChannelParameterInfo), typeof(TraceData), typeof(IScopeConfiguration) }, null)
+                .Invoke(channel, new object[] { 1, parameter, scope.GetFreeTrace(), scope });
+
+            brick.Controller.TraceController.DeleteAllTrace();
+
+            // The channel's trace is taken again (not left free for another channel) with the channel's name and path.
+            Assert.Equal(TraceType.Active, channel.ActiveTraceData.Type);
+            Assert.Equal(parameter.Path, channel.ActiveTraceData.ParameterPath);
+            Assert.Equal("DEV#Drive", channel.ActiveTraceData.ParameterDeviceName);
+            Assert.NotSame(channel.ActiveTraceData, scope.GetFreeTrace());
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
             Assert.True(dtm.PrepareToRelease());

@@ -5,8 +5,9 @@ namespace ScopeCommon
     /// </summary>
     public enum TraceType
     {
-        /// <summary>Slot not used (its last channel's name and path kept).</summary>
+        /// <summary>Slot not used (no data).</summary>
         Free = 0,
+        NotSet = Free,
         None = Free,
         Blank = Free,
 
@@ -25,9 +26,6 @@ namespace ScopeCommon
         Modulate = 4,
 
         /// <summary>Slot holding a measurement (cursor) trace.</summary>
-        Measurement = 5,
-
-        /// <summary>Slot unset: its data, channel name and path cleared (TraceData).</summary>
-        NotSet = 6
+        Measurement = 5
     }
 }

@@ -117,6 +117,7 @@ namespace ScopeGUI.Controller
                     if (channelData.ActiveTrace != 0)
                     {
                          channelData.ActiveTrace = 1;
+                         channelData.AddTraceData(1, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
                          SendInfoToHMI("ResetTraceAge", channelData.Id);
                     }
                }

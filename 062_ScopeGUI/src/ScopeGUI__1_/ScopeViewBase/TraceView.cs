@@ -231,11 +231,9 @@ namespace ScopeGUI.ScopeViewBase
             Redraw();
         }
 
-        /// <summary>The channel's active trace is drawn anew, without the points of its earlier runs.</summary>
         public void ResetTraceAge(ChannelData channelData)
         {
             UpdateChannel(channelData, false);
-            ClearDataPoints(channelData.ActiveTraceData != null ? channelData.ActiveTraceData.Id : null);
         }
 
         public void BeginUpdate()
