@@ -206,8 +206,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             window.Controls.Add(screen);
             window.Show();
             TabControl tabs = screen.Controls.Find("tabControl", true).OfType<TabControl>().First();
-            tabs.SelectedIndex = 1;
-            tabs.SelectedTab = Tab(screen, "My Island");
+            Assert.Equal("My Island", tabs.SelectedTab.Text);
             DataGridView grid = Find<DataGridView>(tabs.SelectedTab).First(control => control.Name == "billOfMaterialGridView");
             Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>()
                 .Select(row => ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).AvatarLocation + " " + ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).SlotId).ToArray();

@@ -1134,7 +1134,8 @@ namespace DeviceView.TabsPanel
                 }
 
             }
-
+            // Mono keeps the selected index, not the page, when pages are inserted before it: none selected, the page activated next shows.
+            tabControl.SelectedIndex = -1;
 
             foreach(TabDescriptor desc in tabDescriptors)
             {
