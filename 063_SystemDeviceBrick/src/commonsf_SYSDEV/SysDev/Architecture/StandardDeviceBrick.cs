@@ -45,9 +45,11 @@ namespace RENLAVO.SysDev.Architecture
             }
         }
 
-        protected override void Initializing()
+        /// <summary>
+        /// Its models and dependencies, loaded as the system device loads its own (DeviceBrick.Initializing calls it).
+        /// </summary>
+        protected override void LoadPMAndDE()
         {
-            base.Initializing();
             foreach (string modelFile in this.parametersManagerModelFiles)
             {
                 this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
@@ -60,6 +62,11 @@ namespace RENLAVO.SysDev.Architecture
                     this.dependenciesEngine.LoadDependencies(this.deviceId, dependenciesFile, true, this.deviceId);
                 }
             }
+        }
+
+        protected override void Initializing()
+        {
+            base.Initializing();
             this.registeredSystemDevice = (SystemDeviceBrick)this.systemDevicePort.Owner;
             this.registeredSystemDevice.RegisterDevice(this);
             this.InitializeScope();
