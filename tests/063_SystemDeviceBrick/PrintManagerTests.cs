@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using SYSATIX.PrintManager.Services;
+using TechnologicalKernel.DtmCore;
+using DriveDtm.Tests.TechnologicalKernel;
 using Xunit;
 
 namespace DriveDtm.Tests.SystemDevice
@@ -37,6 +39,32 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal(new[] { "Ramps", "Motor" }, printed.Elements("PrintableData").Select(d => (string)d.Element("Table").Attribute("group")));
             File.Delete(hierarchyFile);
             File.Delete(printedFile);
+        }
+
+        [Fact]
+        public void WithATopologyTheSystemDevicePrintsItsRowsAndTheValuesOfTheDrivesGroupsSelected()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            PrintManager printManager = TopologyTests.System(dtm).PrintManager;
+            string printedFile = Path.GetTempFileName();
+
+            // As the print dialog (function 9) offers them: the system's topology, the drive's parameter groups.
+            PrintableDataSet[] sets = printManager.ContextManager.ActivatedContext.RootPrintableDataSetList.ToArray();
+            sets[0].RootPrintableDataElement.Childs.Single(c => c.Title == "Topology").IsSelected = true;
+            PrintableDataElement groups = sets[1].RootPrintableDataElement.Childs.Single(c => c.Title == "Parameters");
+            groups.Childs.Single(c => c.Title == "Status").IsSelected = true;
+            groups.Childs.Single(c => c.Title == "Configuration").IsSelected = true;
+            printManager.Print(printedFile);
+
+            XElement printed = XElement.Load(printedFile);
+            Assert.Equal(new[] { "Topology", "Status", "Configuration" }, printed.Elements("PrintableData").Select(d => (string)d.Attribute("title")));
+            Assert.Contains(printed.Descendants("TopologyInfo"), row => (string)row.Attribute("descriptor") == "Drive_Reference" && (string)row.Attribute("value") == "TPRBCEIP");
+            XElement d414 = printed.Descendants("Parameter").Single(p => (string)p.Attribute("id") == "D414");
+            Assert.Equal("400", (string)d414.Elements("Attribute").Single(a => (string)a.Attribute("colId") == "Value").Attribute("value"));
+            Assert.Contains(printed.Descendants("Parameter"), p => (string)p.Attribute("id") == "D80");
+            File.Delete(printedFile);
+            Assert.True(dtm.PrepareToRelease());
         }
     }
 }

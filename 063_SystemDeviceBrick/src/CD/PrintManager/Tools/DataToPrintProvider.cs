@@ -11,18 +11,27 @@ namespace CD.PrintManager.Tools
 
         private readonly Dictionary<string, GetDataToPrintFunction> providers = new Dictionary<string, GetDataToPrintFunction>();
 
+        /// <summary>
+        /// Gives the data of a data source no provider is registered for (a device: the table of its parameter group).
+        /// </summary>
+        public GetDataToPrintFunction DefaultProvider { get; set; }
+
         public void RegisterProvider(string dataSourceId, GetDataToPrintFunction getDataToPrintFunction)
         {
             this.providers[dataSourceId] = getDataToPrintFunction;
         }
 
         /// <summary>
-        /// The data to print of the data source, as its provider gives it (empty for a data source without provider).
+        /// The data to print of the data source, as its provider (or the default provider) gives it (empty without either).
         /// </summary>
         public string GetDataToPrint(string title, string dataSourceId, string representationId, Dictionary<string, string> filters)
         {
             GetDataToPrintFunction getDataToPrint;
-            return this.providers.TryGetValue(dataSourceId, out getDataToPrint) ? getDataToPrint(title, dataSourceId, representationId, filters) : string.Empty;
+            if (!this.providers.TryGetValue(dataSourceId, out getDataToPrint))
+            {
+                getDataToPrint = this.DefaultProvider;
+            }
+            return getDataToPrint != null ? getDataToPrint(title, dataSourceId, representationId, filters) : string.Empty;
         }
     }
 }

@@ -64,6 +64,7 @@ namespace RENLAVO.SysDev.Architecture
         private const string _FactorySettingsSourceAttributeId = "FactorySetting_SourceAttribute";
         private const string _MacroConfigurationsSourceAttributeId = "MacroConfiguration_SourceAttribute";
         private const string _TabPageListFileXmlNodePath = "UserInterfacesFiles/DeviceViewFiles/TabPageListFile";
+        private const string _GetParameterTableToPrintServiceId = "DeviceGetParameterTableToPrint";
 
         #endregion
 
@@ -457,6 +458,41 @@ namespace RENLAVO.SysDev.Architecture
                 string version = reader.GetAttribute(_GroupHierarchyVersionXmlAttributeName);
                 return string.IsNullOrEmpty(version) ? null : new Version(version);
             }
+        }
+
+        #endregion
+
+        #region Print
+
+        protected DeviceBrick()
+        {
+            this.printManager.DatasToPrintProvider.DefaultProvider = this.GetParameterGroupDataToPrint;
+        }
+
+        /// <summary>
+        /// The table of a group of the device's DeviceParameters model (the data source), as its "DeviceGetParameterTableToPrint"
+        /// service prints it in the representation (the grid setting model of the root device's extra-data parameters
+        /// manager); for a group the device does not hold, the table a sub-device gives.
+        /// </summary>
+        private string GetParameterGroupDataToPrint(string title, string dataSourceId, string representationId, Dictionary<string, string> filters)
+        {
+            IModel model = this.parametersManager != null ? this.parametersManager.GetModel(_DeviceParametersModelId) : null;
+            if (model != null && model.GetGroup(dataSourceId) != null && this.SynchronousServiceExists(_GetParameterTableToPrintServiceId))
+            {
+                DeviceBrick root = (DeviceBrick)this.GetRootDevice();
+                bool online = root.extraDataParametersManager.GetAttribute(_SynchronizedAttributeParametersManagerPath).AsString() == _SynchronizedAttributeEnumYesId;
+                return (string)this.ExecuteSynchronousDeviceService(_GetParameterTableToPrintServiceId,
+                    model, online, title, dataSourceId, root.extraDataParametersManager.GetModel(representationId), filters)[0];
+            }
+            foreach (IDeviceBrick subDevice in this.subDevices.Values)
+            {
+                string dataToPrint = subDevice is DeviceBrick ? ((DeviceBrick)subDevice).printManager.DatasToPrintProvider.GetDataToPrint(title, dataSourceId, representationId, filters) : string.Empty;
+                if (!string.IsNullOrEmpty(dataToPrint))
+                {
+                    return dataToPrint;
+                }
+            }
+            return string.Empty;
         }
 
         #endregion
