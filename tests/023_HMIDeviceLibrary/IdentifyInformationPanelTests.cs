@@ -1,7 +1,13 @@
+using System.Linq;
 using System.Windows.Forms;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
 using GUILibraryInterfaces.UIPresenter;
 using HMIDeviceLibrary.IdentifyPanel;
 using KernelInterfaces.Techno;
+using Jigfdt.Fdt100;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
 using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
 
@@ -29,6 +35,31 @@ namespace DriveDtm.Tests.HMIDeviceLibrary
 
                 Assert.Equal("Altivar Process", range.Text);
             }
+        }
+
+        [Fact]
+        public void FunctionIdentifyInformationShowsTheDrivesIdentificationAsTheIdentificationAreaShowsIt()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = new HMIActiveX();
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1",
+                "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"10\"/></FDT>", dtm));
+
+            // Its first referenced panel (TopologyInformationPanel) is the identification area: the drive's reference and type.
+            IdentifyInformationPanel dialog = (IdentifyInformationPanel)screen.Controls.Find("IdentifyInformationPanel", true).Single();
+            Control reference = dialog.Controls.Find("psDeviceReference", true).Single();
+            for (int wait = 0; wait < 50 && reference.Text != "TPRBCEIP"; wait++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.Equal("TPRBCEIP", reference.Text);
+            Assert.Equal("Drive", dialog.Controls.Find("psDeviceType", true).Single().Text);
+
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
         }
     }
 }
