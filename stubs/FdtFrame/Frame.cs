@@ -49,7 +49,10 @@ namespace FdtFrame
 		public event Action FunctionsChanged;
 		public void OnParameterChanged(string systemTag, string parameter) { Log("OnParameterChanged"); }
 		public void OnErrorMessage(string systemTag, string errorMessage) { Log("OnErrorMessage " + errorMessage); }
-		public void OnOnlineStateChanged(string systemTag, bool onlineState) { Log("OnOnlineStateChanged " + onlineState); }
+		public void OnOnlineStateChanged(string systemTag, bool onlineState) { Log("OnOnlineStateChanged " + onlineState); if (onlineState) this.Offline.Reset(); else this.Offline.Set(); }
+
+		/// <summary>Set while the DTM is offline: the frame releases the DTM's channel once its disconnection is answered.</summary>
+		public readonly System.Threading.ManualResetEvent Offline = new System.Threading.ManualResetEvent(true);
 		public void OnInvokedFunctionFinished(string invokeId, bool success) { Log("OnInvokedFunctionFinished " + invokeId + " " + success); }
 		public void OnApplicationClosed(string invokeId) { Log("OnApplicationClosed " + invokeId); if (this.ApplicationClosed != null) this.ApplicationClosed(invokeId); }
 

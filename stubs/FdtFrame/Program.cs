@@ -145,6 +145,7 @@ namespace FdtFrame
 			}
 
 			Report("PrepareToReleaseCommunication", idtm.PrepareToReleaseCommunication());
+			frame.Offline.WaitOne(5000);
 			Report("ReleaseCommunication", idtm.ReleaseCommunication());
 			Report("PrepareToRelease", idtm.PrepareToRelease());
 			return 0;

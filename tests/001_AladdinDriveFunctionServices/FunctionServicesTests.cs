@@ -100,6 +100,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.Equal(32768, command[0]);
 
                 Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(frame.Offline.Wait(5000));
                 Assert.True(dtm.ReleaseCommunication());
                 Assert.True(dtm.PrepareToRelease());
             }
@@ -128,6 +129,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.Contains("id=\"D235\"", File.ReadAllText(Path.Combine(files, "usr/update/config/IPCL-NG.cfg")));
 
                 Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(frame.Offline.Wait(5000));
                 Assert.True(dtm.ReleaseCommunication());
                 Assert.True(dtm.PrepareToRelease());
             }
@@ -161,6 +163,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.Equal("True", state("DoCompare").AsString());
 
                 Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(frame.Offline.Wait(5000));
                 Assert.True(dtm.ReleaseCommunication());
                 Assert.True(dtm.PrepareToRelease());
             }

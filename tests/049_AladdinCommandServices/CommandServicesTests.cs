@@ -49,6 +49,7 @@ namespace DriveDtm.Tests.AladdinCommandServices
                 Assert.Equal(2, forced[0]);
 
                 Assert.True(dtm.PrepareToReleaseCommunication());
+                Assert.True(frame.Offline.Wait(5000));
                 Assert.True(dtm.ReleaseCommunication());
                 Assert.True(dtm.PrepareToRelease());
             }

@@ -40,7 +40,8 @@ namespace DriveDtm.Tests.SystemDevice
             public void OnFunctionChanged(string systemTag) { }
             public void OnParameterChanged(string systemTag, string parameter) { }
             public void OnErrorMessage(string systemTag, string errorMessage) { Events.Add("Error " + errorMessage); }
-            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public readonly global::System.Threading.ManualResetEventSlim Offline = new global::System.Threading.ManualResetEventSlim(true);
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { if (onlineState) { Offline.Reset(); } else { Offline.Set(); } }
             public void OnInvokedFunctionFinished(string invokeId, bool success) { Events.Add("OnInvokedFunctionFinished " + invokeId + " " + success); }
             public void OnApplicationClosed(string invokeId) { }
             public void OnUploadFinished(string invokeId, bool success) { Events.Add("OnUploadFinished " + invokeId + " " + success); }
@@ -91,6 +92,7 @@ namespace DriveDtm.Tests.SystemDevice
         public void Dispose()
         {
             dtm.PrepareToReleaseCommunication();
+            frame.Offline.Wait(5000);
             dtm.ReleaseCommunication();
             dtm.PrepareToRelease();
             device.Dispose();

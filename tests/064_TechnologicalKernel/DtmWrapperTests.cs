@@ -48,7 +48,8 @@ namespace DriveDtm.Tests.TechnologicalKernel
             public void OnFunctionChanged(string systemTag) { }
             public void OnParameterChanged(string systemTag, string parameter) { }
             public void OnErrorMessage(string systemTag, string errorMessage) { Errors.Add(errorMessage); }
-            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public readonly System.Threading.ManualResetEventSlim Offline = new System.Threading.ManualResetEventSlim(true);
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { if (onlineState) { Offline.Reset(); } else { Offline.Set(); } }
             public void OnInvokedFunctionFinished(string invokeId, bool success) { FinishedFunctions.Add(success); }
             public readonly BlockingCollection<string> ClosedApplications = new BlockingCollection<string>();
             public void OnApplicationClosed(string invokeId) { ClosedApplications.Add(invokeId); }

@@ -34,7 +34,8 @@ namespace DriveDtm.Tests.TechnologicalKernel
             public void OnFunctionChanged(string systemTag) { }
             public void OnParameterChanged(string systemTag, string parameter) { }
             public void OnErrorMessage(string systemTag, string errorMessage) { }
-            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
+            public readonly ManualResetEventSlim Offline = new ManualResetEventSlim(true);
+            public void OnOnlineStateChanged(string systemTag, bool onlineState) { if (onlineState) { Offline.Reset(); } else { Offline.Set(); } }
             public void OnInvokedFunctionFinished(string invokeId, bool success) { Finished.Add(success); }
             public void OnApplicationClosed(string invokeId) { }
             public void OnUploadFinished(string invokeId, bool success) { }
@@ -92,6 +93,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         /// <summary>The DTM the frame starts and hands its channel to, the device stand-in behind it.</summary>
         private ProductDtm StartWithChannel(Frame frame)
         {
+            started = frame;
             ProductDtm dtm = new ProductDtm();
             ((UCOMIPersistPropertyBag)dtm).InitNew();
             Assert.True(dtm.Environment("DTM1", frame));
@@ -105,9 +107,13 @@ namespace DriveDtm.Tests.TechnologicalKernel
             return dtm;
         }
 
-        private static void Release(ProductDtm dtm)
+        private Frame started;
+
+        /// <summary>Releases the DTM as a frame does: its channel once the DTM told it is offline (its disconnection answered).</summary>
+        private void Release(ProductDtm dtm)
         {
             Assert.True(dtm.PrepareToReleaseCommunication());
+            Assert.True(started.Offline.Wait(5000));
             Assert.True(dtm.ReleaseCommunication());
             Assert.True(dtm.PrepareToRelease());
         }

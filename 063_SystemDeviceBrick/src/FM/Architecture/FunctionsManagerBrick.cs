@@ -76,7 +76,10 @@ namespace RENLAVO.FM.Architecture
                 function.Index = this.functions.Count + 1;
                 function.GroupId = functionGroupId;
                 function.Id = functionId;
-                this.functions.Add(function);
+                lock (this.functions)
+                {
+                    this.functions.Add(function);
+                }
                 this.statesOfUnregistered.FindAll(state => state.Key == functionId).ForEach(state => state.Value(function));
                 this.statesOfUnregistered.RemoveAll(state => state.Key == functionId);
             }
@@ -378,7 +381,13 @@ namespace RENLAVO.FM.Architecture
 
         private void FunctionsListChanged()
         {
-            this.functions.ForEach(this.WriteStates);
+            // Services' threads change the states while others are registered: the states are written from a copy of the list.
+            Function[] all;
+            lock (this.functions)
+            {
+                all = this.functions.ToArray();
+            }
+            Array.ForEach(all, this.WriteStates);
             this.functionsListChanged = true;
             if (this.notificationsEnabled && this.kernel != null)
             {
@@ -392,17 +401,19 @@ namespace RENLAVO.FM.Architecture
         /// </summary>
         private void WriteStates(Function function)
         {
-            if (this.parametersManager != null)
+            // The port is unlinked when the DTM is released, possibly while a service's thread still ends.
+            IParametersManagerPort states = this.parametersManager;
+            if (states != null)
             {
-                this.WriteState(function, "enabled", this.IsEnabled(function));
-                this.WriteState(function, "hidden", function.Hidden);
-                this.WriteState(function, "checked", function.Checked);
+                this.WriteState(states, function, "enabled", this.IsEnabled(function));
+                this.WriteState(states, function, "hidden", function.Hidden);
+                this.WriteState(states, function, "checked", function.Checked);
             }
         }
 
-        private void WriteState(Function function, string state, bool value)
+        private void WriteState(IParametersManagerPort states, Function function, string state, bool value)
         {
-            IAttribute attribute = this.parametersManager.GetAttribute(string.Format(_StatePathFormat, function.GroupId, function.Id, state));
+            IAttribute attribute = states.GetAttribute(string.Format(_StatePathFormat, function.GroupId, function.Id, state));
             if (attribute != null)
             {
                 attribute.ChangeFrom(this, value);
