@@ -84,10 +84,13 @@ namespace DriveDtm.Tests.DeviceViewActionAreaUI
                     // Apply with nothing edited is refused
                     Assert.Equal(new object[] { false, null }, presenter.ExecuteAction(GlobalActions.ApplyAction));
 
+                    // In the shipped blocked mode, Cancel with nothing edited and OK each ask to close the window
+                    IAttribute closeApplication = extraData.GetAttribute("MDL#ExtraDataPM|CFG#ActionArea|ATB#CloseApplication");
                     Find(control, "btnCancel").PerformClick();
-                    Assert.False(extraData.GetAttribute("MDL#ExtraDataPM|CFG#ActionArea|ATB#CloseApplication").AsBoolean());
+                    Assert.True(closeApplication.AsBoolean());
+                    closeApplication.ChangeFrom(this, false);
                     Find(control, "btnOK").PerformClick();
-                    Assert.True(extraData.GetAttribute("MDL#ExtraDataPM|CFG#ActionArea|ATB#CloseApplication").AsBoolean());
+                    Assert.True(closeApplication.AsBoolean());
                 }
             }
             finally

@@ -138,7 +138,8 @@ namespace DriveDtm.Tests.SystemDevice
         public void DownloadWritesTheEditedParametersToTheDevice()
         {
             GoOnline();
-            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230);
+            // An edit applied (in blocked mode, an edit not yet applied has the download ask the user first).
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230, true);
 
             Assert.True(dtm.DownloadRequest("download1", ""));
             Assert.Equal("OnDownloadFinished download1 True", frame.Next("OnDownloadFinished"));
@@ -152,7 +153,7 @@ namespace DriveDtm.Tests.SystemDevice
             // The project's drive is now another firmware version than the device's.
             System.ParametersManager.GetAttribute("MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Firmware Version")
                 .ChangeFromString(this, "V2.0", true);
-            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230);
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230, true);
 
             Assert.True(dtm.DownloadRequest("download1", ""));
             Assert.Equal("OnDownloadFinished download1 False", frame.Next("OnDownloadFinished"));

@@ -172,8 +172,8 @@ namespace DriveDtm.Tests.SystemDevice
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             CreateTopology(dtm);
-            // A value of the drive edited before the save.
-            System(dtm).SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).ChangeFromString(null, "1234");
+            // A value of the drive edited and applied before the save (in blocked mode an edit is saved once applied).
+            System(dtm).SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).ChangeFromString(null, "1234", true);
             DtmWrapperTests.PropertyBag savedInstance = new DtmWrapperTests.PropertyBag();
             ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
             Assert.True(dtm.PrepareToRelease());

@@ -283,7 +283,7 @@ namespace AladdinParametersManager
                 {
                     if ("Avatar".Equals(deviceParameters.type))
                     {
-                        (deviceParameters.GetElement("MDL#DeviceParameters|CFG#AvatarModules|ATB#AvatarPosition") as IAttribute)?.ChangeFrom(this, avatarPosition++);
+                        (deviceParameters.GetElement("MDL#DeviceParameters|CFG#AvatarModules|ATB#AvatarPosition") as IAttribute)?.ChangeFrom(this, avatarPosition++, true);
                     }
                     deviceParameters.UpdateAvatarTopologyObjectFromModel();
                 }
