@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
@@ -525,6 +526,47 @@ namespace DriveDtm.Tests.TechnologicalKernel
 
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void InTheBlockedModeTheDeviceViewShowsItsActionAreaAndApplyAppliesAnEdit()
+        {
+            ProductDtm dtm = StartedDtm();
+            SystemDevice.TopologyTests.CreateTopology(dtm);
+            string functionCall = FunctionCallOf(dtm, "Configuration");
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            using (Form form = new Form())
+            {
+                form.Controls.Add(screen);
+                form.Show();
+                Button apply = (Button)screen.Controls.Find("btnApply", true).Single();
+                Func<Func<bool>, bool> shown = condition =>
+                {
+                    for (int wait = 0; wait < 50 && !condition(); wait++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    return condition();
+                };
+                Assert.True(shown(() => screen.Controls.Find("actionAreaPanelContainer", true)[0].Visible));
+                Assert.False(apply.Enabled);
+
+                // A setting of the drive edited: it waits for Apply, which the edit enables and which applies it.
+                IAttribute setting = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel")
+                    .parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value");
+                Assert.True(setting.ChangeFromString(this, "500"));
+                Assert.Equal("400", setting.PersistedValueAsString());
+                Assert.True(shown(() => apply.Enabled));
+                apply.PerformClick();
+                Assert.True(shown(() => !apply.Enabled));
+                Assert.Equal("500", setting.PersistedValueAsString());
+
+                Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+                screen.OnReadyToRelease();
+            }
             Assert.True(dtm.PrepareToRelease());
         }
 
