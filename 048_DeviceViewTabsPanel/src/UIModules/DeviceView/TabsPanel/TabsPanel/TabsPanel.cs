@@ -1134,8 +1134,10 @@ namespace DeviceView.TabsPanel
                 }
 
             }
-            // Mono keeps the selected index, not the page, when pages are inserted before it: none selected, the page activated next shows.
+            // Mono keeps the selected index, not the page, when pages are inserted before it, and keeps shown the page its handle's
+            // creation showed (the first added): none selected nor shown, the page activated next shows.
             tabControl.SelectedIndex = -1;
+            foreach (TabPage tabPage in tabControl.TabPages) tabPage.Hide();
 
             foreach(TabDescriptor desc in tabDescriptors)
             {
