@@ -190,17 +190,16 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
         }
 
         /// <summary>
-        /// The island tab lists the drive and the devices of the slots' avatars (here the switch of slot 1, a device of the
-        /// avatar of slot 2, as the avatars tab places an avatar's devices) in its bill of materials and physical view, each
-        /// with its picture; the VIM joins them once placed on the rail (its position no longer 0).
+        /// The island tab lists the drive and the devices of the slots' avatars (here the switch and the digital I/O picked in
+        /// the topology dialog in the slots after the avatar of slot 1, whose devices they become when it is applied) in its
+        /// bill of materials and physical view, each with its picture; the VIM joins them once placed on the rail (its
+        /// position no longer 0).
         /// </summary>
         [Fact]
         public void TheIslandTabListsTheDriveAndTheSlotsDevicesAndTheVimOncePlaced()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
-            TopologyTests.System(dtm).ParametersManager.GetAttribute(
-                "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot1_Temp|PRM#Slot1_Identification|ATB#Slot1_Parent").ChangeFrom(this, "DEV#Drive$DEV#Slot2", true);
-            TopologyTests.CreateTopology(dtm);
+            TopologyTests.CreateTopology(dtm, "D001", "Switch", "DigitalIO");
             HMIActiveX screen = OpenDeviceView(dtm);
             Form window = new Form();
             window.Controls.Add(screen);
@@ -210,14 +209,14 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             DataGridView grid = Find<DataGridView>(tabs.SelectedTab).First(control => control.Name == "billOfMaterialGridView");
             Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>()
                 .Select(row => ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).AvatarLocation + " " + ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).SlotId).ToArray();
-            WaitFor(() => listed().Length == 2);
-            Assert.Equal(new[] { "A1 DEV#Drive$DEV#Slot1", "A0 " }, listed());
-            Assert.Equal(2, Find<global::DtmCommonPanels.Utility.PhysicalView>(tabs.SelectedTab).Count(view => Find<PictureBox>(view).Single().Image != null));
+            WaitFor(() => listed().Length == 3);
+            Assert.Equal(new[] { "A1 DEV#Drive$DEV#Slot2", "A1 DEV#Drive$DEV#Slot3", "A0 " }, listed());
+            Assert.All(Find<global::DtmCommonPanels.Utility.PhysicalView>(tabs.SelectedTab), view => Assert.NotNull(Find<PictureBox>(view).Single().Image));
 
             Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot0#DeviceModule.CD.ParameterModel").parameterManagerPort
                 .GetAttribute("MDL#DeviceParameters|CFG#DeviceModule|ATB#DevicePosition").ChangeFrom(this, 2, true);
-            WaitFor(() => listed().Length == 3);
-            Assert.Equal("DEV#Drive$DEV#Slot0", ((DtmCommonShared.BillOfMaterial)grid.Rows[2].DataBoundItem).SlotId);
+            WaitFor(() => listed().Length == 4);
+            Assert.Equal("DEV#Drive$DEV#Slot0", ((DtmCommonShared.BillOfMaterial)grid.Rows[3].DataBoundItem).SlotId);
             Close(dtm, screen);
             window.Close();
         }

@@ -71,8 +71,9 @@ namespace DriveDtm.Tests.SystemDevice
             screen.OnReadyToRelease();
         }
 
-        /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked, OK.</summary>
-        internal static void CreateTopology(ProductDtm dtm)
+        /// <summary>Creates the topology as the user does in the frame: function 1's dialog, two slot devices picked (or those
+        /// given, from slot 1), OK.</summary>
+        internal static void CreateTopology(ProductDtm dtm, params string[] slots)
         {
             List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
             PSButton ok;
@@ -83,8 +84,11 @@ namespace DriveDtm.Tests.SystemDevice
             combos[0].SelectedIndex = 0;
             Assert.False(ok.Enabled);
             combos[0].SelectedIndex = 1;
-            combos[3].SelectedItem = "Switch";
-            combos[4].SelectedItem = "D001";
+            slots = slots.Length == 0 ? new[] { "Switch", "D001" } : slots;
+            for (int slot = 0; slot < slots.Length; slot++)
+            {
+                combos[3 + slot].SelectedItem = slots[slot];
+            }
             PressOk(screen, ok);
         }
 

@@ -23,6 +23,7 @@ namespace AladdinSystemServices.Topology
         private const string slotReferencePath = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot{0}_Temp|PRM#Slot{0}_Identification|ATB#Slot{0}_Reference";
         private const string SLOT_ID_PATH = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot{0}_Temp|PRM#Slot{0}_Identification|ATB#Slot{0}_ID";
         private const string SLOT_TYPE_PATH = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot{0}_Temp|PRM#Slot{0}_Identification|ATB#Slot{0}_Type";
+        private const string SLOT_PARENT_PATH = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot{0}_Temp|PRM#Slot{0}_Identification|ATB#Slot{0}_Parent";
         private const string slotIdPath_VIM = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot0_Temp|PRM#Slot0_Identification|ATB#Slot0_ID";
         private const string slotTypePath_VIM = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot0_Temp|PRM#Slot0_Identification|ATB#Slot0_Type";
 
@@ -128,6 +129,7 @@ namespace AladdinSystemServices.Topology
 
         private void RegisterAvatarInformation()
         {
+            string avatarSlot = string.Empty;
             for (int i = 1; i < 50; i++)
             {
                 string slotType = string.Format(SLOT_ID_PATH, i);
@@ -142,6 +144,11 @@ namespace AladdinSystemServices.Topology
                     string value = Attribut.AsString();
                     // The slot's type from its device, as 001 TopologyHelper writes it for an imported island.
                     AttributType.ChangeFrom(this, value.IsAvatarValid() ? "Avatar" : string.IsNullOrEmpty(value) ? string.Empty : "Device", true);
+                    // A device given no parent (the topology dialog's) is one of the avatar above it, as 001 TopologyHelper and the
+                    // avatars tab place an avatar's devices in the slots after it.
+                    ParametersManager.Valorizations.Attributes.IAttribute parent = systemDevice.ParametersManager.GetElement(string.Format(SLOT_PARENT_PATH, i)) as ParametersManager.Valorizations.Attributes.IAttribute;
+                    if (value.IsAvatarValid()) avatarSlot = "DEV#Drive$DEV#Slot" + i;
+                    else if (!string.IsNullOrEmpty(value) && parent != null && string.IsNullOrEmpty(parent.AsString())) parent.ChangeFrom(this, avatarSlot, true);
 
                     if (!string.IsNullOrEmpty(value))
                     {
