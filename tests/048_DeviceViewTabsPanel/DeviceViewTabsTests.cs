@@ -206,6 +206,8 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             window.Show();
             TabControl tabs = screen.Controls.Find("tabControl", true).OfType<TabControl>().First();
             Assert.Equal("My Island", tabs.SelectedTab.Text);
+            // Its page alone is shown (not the page first added, under Mono, over it).
+            Assert.Equal(new[] { tabs.SelectedTab }, tabs.TabPages.Cast<TabPage>().Where(tabPage => tabPage.Visible));
             DataGridView grid = Find<DataGridView>(tabs.SelectedTab).First(control => control.Name == "billOfMaterialGridView");
             Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>()
                 .Select(row => ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).AvatarLocation + " " + ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).SlotId).ToArray();
