@@ -13,7 +13,7 @@ namespace DtmCommonShared.Diagnostics
         public string SlotId { get; set; }
 
         /// <summary> Gets or sets the devices of the avatar. </summary>
-        public List<Device> Devices { get; set; }
+        public List<Device> Devices { get; set; } = new List<Device>();
 
         /// <summary> Gets or sets the path of the image of the avatar. </summary>
         public string AvatarImageFilePath { get; set; }
