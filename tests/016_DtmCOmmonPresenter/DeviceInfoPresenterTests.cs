@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using GarneVik;
+using Jigfdt.Fdt100;
+using ParametersManager.Architecture;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+
+namespace DriveDtm.Tests.CommonPresenters
+{
+    /// <summary>
+    /// The Diagnostics tab of the device view as the Configuration function opens it: its Device sub-tab lists the island's
+    /// devices (016 DiagnosticDevicePresenter) and shows the one picked with its status panel (016 DeviceInfoPresenter);
+    /// its Avatar sub-tab shows the status of an avatar that has a device.
+    /// </summary>
+    public class DeviceInfoPresenterTests
+    {
+        private static IEnumerable<T> Find<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T) yield return (T)child;
+                foreach (T found in Find<T>(child)) yield return found;
+            }
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int wait = 0; wait < 50 && !condition(); wait++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void TheDeviceSubTabListsTheDevicesAndShowsThePickedOneWithItsStatusPanel()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            // The switch of slot 1 is a device of the avatar of slot 2.
+            TopologyTests.System(dtm).ParametersManager.GetAttribute(
+                "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot1_Temp|PRM#Slot1_Identification|ATB#Slot1_Parent").ChangeFrom(this, "DEV#Drive$DEV#Slot2", true);
+            TopologyTests.CreateTopology(dtm);
+            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value;
+            HMIActiveX screen = new HMIActiveX();
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>", dtm));
+            Form window = new Form { ClientSize = new System.Drawing.Size(900, 600) };
+            screen.Dock = DockStyle.Fill;
+            window.Controls.Add(screen);
+            window.Show();
+            try
+            {
+                TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "DiagnosticsTab");
+                WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DiagnosticsPanel>(screen).Any());
+                TabControl subTabs = Find<TabControl>(screen).First(tabs => tabs.Name == "subTabs");
+                subTabs.SelectedTab = subTabs.TabPages["Device"];
+                WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.PowerDeviceStatus>(screen).Any());
+
+                // The drive and the switch, each tile within the list; the first picked: its status panel, and the device the
+                // diagnostics service reads.
+                FlowLayoutPanel list = Find<FlowLayoutPanel>(Find<global::DtmCommonPanels.Diagnostics.DeviceView>(screen).Single()).First(panel => panel.Name == "flpnl_PhysicalView");
+                List<DiagnosticPhysicalView> tiles = list.Controls.OfType<DiagnosticPhysicalView>().ToList();
+                Assert.Equal(new[] { "DEV#Drive$DEV#Slot1", "DEV#Drive" }, tiles.Select(tile => ((DtmCommonShared.PhysicalViewInfo)tile.Tag).SlotId));
+                Assert.All(tiles, tile => Assert.True(tile.Bottom <= list.ClientSize.Height, tile.Bounds + " in " + list.ClientSize));
+                Assert.Equal("DEV#Drive$DEV#Slot1", Find<global::DtmCommonPanels.Diagnostics.PowerDeviceStatus>(screen).Single().GetPropertyValue("CLIENT_OWNER_ID"));
+                Assert.Equal("DEV#Drive$DEV#Slot1", TopologyTests.Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel")
+                    .parameterManagerPort.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ActiveDeviceNode").AsString());
+
+                // The avatar of slot 2 (it has the switch): its status panel.
+                subTabs.SelectedTab = subTabs.TabPages["Avatar"];
+                WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(subTabs.SelectedTab).Any(tile => tile.AvatarName == "Avatar"));
+                Find<GarneVik.CustomControls.AvatarInfoTile>(subTabs.SelectedTab).First(tile => tile.AvatarName == "Avatar").SelectAvatar();
+                WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.D001AvatarStatus>(screen).Any());
+                Assert.Equal("DEV#Drive$DEV#Slot2", Find<global::DtmCommonPanels.Diagnostics.D001AvatarStatus>(screen).Single().GetPropertyValue("CLIENT_OWNER_ID"));
+            }
+            finally
+            {
+                ((IDtmActiveXControl)screen).PrepareToRelease();
+                screen.OnReadyToRelease();
+                dtm.PrepareToRelease();
+                window.Close();
+            }
+        }
+    }
+}
