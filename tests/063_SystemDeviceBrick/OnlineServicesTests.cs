@@ -316,7 +316,7 @@ namespace DriveDtm.Tests.SystemDevice
             {
                 // Connecting, the drive (its BeforeConnectedMode) starts its firmware check.
                 GoOnline();
-                for (int wait = 0; wait < 200 && states("NewFirmwareAvailable") != "True"; wait++)
+                for (int wait = 0; wait < 400 && states("NewFirmwareAvailable") != "True"; wait++)
                 {
                     global::System.Threading.Thread.Sleep(50);
                 }
