@@ -149,6 +149,23 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
+        public void OnlineTheActionAreasApplyWritesTheEditedSettingToTheDevice()
+        {
+            GoOnline();
+            for (int wait = 0; wait < 100 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+            {
+                global::System.Threading.Thread.Sleep(50);
+            }
+            // A setting of the drive edited in the device view (blocked mode: it waits for Apply), then the action area's Apply.
+            global::ParametersManager.Valorizations.Attributes.IAttribute setting = System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath);
+            Assert.True(setting.ChangeFromString(this, "500"));
+
+            Assert.Equal(true, System.ExecuteSynchronousDeviceService("ApplyActionService", null)[0]);
+            Assert.Equal(500, Register(DriveRegister));
+            Assert.Equal("500", setting.PersistedValueAsString());
+        }
+
+        [Fact]
         public void DownloadToAnotherDriveThanTheProjectsIsRefused()
         {
             GoOnline();

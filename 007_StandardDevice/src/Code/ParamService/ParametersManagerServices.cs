@@ -2246,7 +2246,7 @@ namespace AladdinSystemServices.Common
                     }
                     else if (kernel != null && kernel.FilesManager != null)
                     {
-                        parameterMappingFilePath = kernel.FilesManager.DataFolderAbsolutePath + "data\\parametermapping.json";
+                        parameterMappingFilePath = Path.Combine(kernel.FilesManager.DataFolderAbsolutePath, "data/parametermapping.json");
                     }
 
                     if (File.Exists(parameterMappingFilePath))

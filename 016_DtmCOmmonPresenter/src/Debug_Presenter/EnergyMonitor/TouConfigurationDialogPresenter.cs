@@ -384,7 +384,7 @@ namespace DtmCommonPresenter.EnergyMonitor
                     }
                     else if (kernel != null && kernel.FilesManager != null)
                     {
-                        parameterMapFile = kernel.FilesManager.DataFolderAbsolutePath + @"data\parametermapping.json";
+                        parameterMapFile = Path.Combine(kernel.FilesManager.DataFolderAbsolutePath, "data/parametermapping.json");
                     }
 
                     if (File.Exists(parameterMapFile))
