@@ -166,6 +166,10 @@ namespace DriveDtm.Tests.ProtocolsManager
                 catch (SocketException)
                 {
                 }
+                catch (ObjectDisposedException)
+                {
+                    // The listener stopped (Dispose) between two connections.
+                }
             }
 
             private static string Answer(string request)

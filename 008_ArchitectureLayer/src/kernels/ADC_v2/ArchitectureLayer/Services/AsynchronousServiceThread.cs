@@ -102,7 +102,16 @@ namespace ArchitectureLayer.Services {
             } finally {
                 // A service ended by an exception has finished too: its launcher and Stop() wait for it.
                 if(!this.serviceFinished) {
-                    this.Finished(this.interrupted);
+                    try {
+                        this.Finished(this.interrupted);
+                    } catch(Exception e) {
+                        // Its launcher's end (which may come once the DTM is released) ends this thread, reported as the kernel
+                        // reports an unhandled exception: a thread ended by one crashes Mono on ARM64.
+                        try {
+                            this.kernel.ServicesManager.NotifyError(ErrorLevel.FatalError, this.GetExceptionMessage(e));
+                        } catch(Exception) {
+                        }
+                    }
                 }
             }
         }
