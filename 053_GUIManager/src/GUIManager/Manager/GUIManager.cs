@@ -390,7 +390,8 @@ namespace GUIManager.Manager
 
         public UiResponseMessage SetDialogResult(SetDialogResultRqst request)
         {
-            (panelsCollection.GetPanelData(request.PanelId).Presenter as PSDialogBoxGenericPresenter).SetDialogResult((Object[])request.DialogResult);
+            // A dialog box of a functional presenter (the identify dialog's) has no result to set, as GetDialogBoxResult reads none.
+            (panelsCollection.GetPanelData(request.PanelId).Presenter as PSDialogBoxGenericPresenter)?.SetDialogResult((Object[])request.DialogResult);
             return new SetDialogResultRsp(request.PanelId);
         }
 
