@@ -31,8 +31,31 @@ namespace DriveDtm.Tests.SystemDevice
     public sealed class OnlineServicesTests : IDisposable
     {
         /// <summary>The frame's side: its container and the events the DTM tells it, in order.</summary>
-        private class Frame : IFdtContainer, IDtmEvents
+        private class Frame : IFdtContainer, IDtmEvents, IFdtActiveX2
         {
+            /// <summary>The button the user presses in a dialog the DTM opens (none: no dialog is shown), and the rows it listed.</summary>
+            public string Answer;
+            public readonly List<string> Listed = new List<string>();
+            public ProductDtm Dtm;
+
+            public bool OpenDialogActiveXControlRequest(string systemTag, string functionCall)
+            {
+                if (Answer == null)
+                {
+                    return false;
+                }
+                using (global::TechnologicalKernel.Functions.HMIActiveX screen = new global::TechnologicalKernel.Functions.HMIActiveX())
+                {
+                    Assert.True(((IDtmActiveXControl)screen).Init("dialog1", functionCall, Dtm));
+                    Listed.AddRange(screen.Controls.Find("modifiedParametersListView", true).OfType<ListView>().SelectMany(list => list.Items.Cast<ListViewItem>())
+                        .Select(row => string.Join(" ", row.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(cell => cell.Text))));
+                    ((Button)screen.Controls.Find(Answer, true).Single()).PerformClick();
+                    Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+                    screen.OnReadyToRelease();
+                }
+                return true;
+            }
+
             public readonly BlockingCollection<string> Events = new BlockingCollection<string>();
             public bool SaveRequest(string systemTag) { return true; }
             public bool LockDataSet(string systemTag) { return true; }
@@ -85,6 +108,7 @@ namespace DriveDtm.Tests.SystemDevice
             device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" }, { 0x80, "2.0.0" } },
                 files, 0, TextWriter.Synchronized(deviceLog));
             ((UCOMIPersistPropertyBag)dtm).InitNew();
+            frame.Dtm = dtm;
             Assert.True(dtm.Environment("DTM1", frame));
             Assert.True(dtm.InitNew(DeviceType));
         }
@@ -159,10 +183,27 @@ namespace DriveDtm.Tests.SystemDevice
             // A setting of the drive edited in the device view (blocked mode: it waits for Apply), then the action area's Apply.
             global::ParametersManager.Valorizations.Attributes.IAttribute setting = System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath);
             Assert.True(setting.ChangeFromString(this, "500"));
+            frame.Answer = "buttonOK";
 
             Assert.Equal(true, System.ExecuteSynchronousDeviceService("ApplyActionService", null)[0]);
             Assert.Equal(500, Register(DriveRegister));
             Assert.Equal("500", setting.PersistedValueAsString());
+        }
+
+        [Fact]
+        public void OnlineTheApplyShowsTheValuesItWillWriteAndItsCancelWritesNothing()
+        {
+            GoOnline();
+            for (int wait = 0; wait < 100 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+            {
+                global::System.Threading.Thread.Sleep(50);
+            }
+            Assert.True(System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFromString(this, "500"));
+            frame.Answer = "buttonCancel";
+
+            System.ExecuteSynchronousDeviceService("ApplyActionService", null);
+            Assert.Equal(400, Register(DriveRegister));
+            Assert.Contains(frame.Listed, row => row.Contains("400") && row.EndsWith("500"));
         }
 
         [Fact]
