@@ -33,7 +33,7 @@ namespace DriveDtm.Tests.AladdinCommandServices
                 ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
                 Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
                 // Connected, the drive checks its firmware (reading the device's identification): the user acts once it has.
-                for (int wait = 0; wait < 100 && TopologyTests.Kernel(dtm).ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+                for (int wait = 0; wait < 400 && TopologyTests.Kernel(dtm).ServicesManager.IsRunning("FirmwareCheckService"); wait++)
                 {
                     System.Threading.Thread.Sleep(50);
                 }

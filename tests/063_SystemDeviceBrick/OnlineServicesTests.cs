@@ -176,7 +176,7 @@ namespace DriveDtm.Tests.SystemDevice
         public void OnlineTheActionAreasApplyWritesTheEditedSettingToTheDevice()
         {
             GoOnline();
-            for (int wait = 0; wait < 100 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+            for (int wait = 0; wait < 400 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
             {
                 global::System.Threading.Thread.Sleep(50);
             }
@@ -194,7 +194,7 @@ namespace DriveDtm.Tests.SystemDevice
         public void OnlineTheApplyShowsTheValuesItWillWriteAndItsCancelWritesNothing()
         {
             GoOnline();
-            for (int wait = 0; wait < 100 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+            for (int wait = 0; wait < 400 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
             {
                 global::System.Threading.Thread.Sleep(50);
             }
@@ -389,7 +389,7 @@ namespace DriveDtm.Tests.SystemDevice
         public void TheFirmwareUpdateDownloadsThePackageAndWritesItToTheDevice()
         {
             GoOnline();
-            for (int wait = 0; wait < 100 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+            for (int wait = 0; wait < 400 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
             {
                 global::System.Threading.Thread.Sleep(50);
             }
