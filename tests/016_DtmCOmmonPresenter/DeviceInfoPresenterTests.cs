@@ -43,10 +43,10 @@ namespace DriveDtm.Tests.CommonPresenters
         public void TheDeviceSubTabListsTheDevicesAndShowsThePickedOneWithItsStatusPanel()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
-            // The switch of slot 1 is a device of the avatar of slot 2.
+            // The digital I/O device of slot 1 is a device of the avatar of slot 2.
             TopologyTests.System(dtm).ParametersManager.GetAttribute(
                 "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot1_Temp|PRM#Slot1_Identification|ATB#Slot1_Parent").ChangeFrom(this, "DEV#Drive$DEV#Slot2", true);
-            TopologyTests.CreateTopology(dtm);
+            TopologyTests.CreateTopology(dtm, "DigitalIO", "D001");
             string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value;
             HMIActiveX screen = new HMIActiveX();
             Assert.True(((IDtmActiveXControl)screen).Init("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>", dtm));
@@ -60,15 +60,15 @@ namespace DriveDtm.Tests.CommonPresenters
                 WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DiagnosticsPanel>(screen).Any());
                 TabControl subTabs = Find<TabControl>(screen).First(tabs => tabs.Name == "subTabs");
                 subTabs.SelectedTab = subTabs.TabPages["Device"];
-                WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.PowerDeviceStatus>(screen).Any());
+                WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DigitalIODeviceStatus>(screen).Any());
 
-                // The drive and the switch, each tile within the list; the first picked: its status panel, and the device the
-                // diagnostics service reads.
+                // The drive and the digital I/O device, each tile within the list; the first picked: the status panel of its kind, and
+                // the device the diagnostics service reads.
                 FlowLayoutPanel list = Find<FlowLayoutPanel>(Find<global::DtmCommonPanels.Diagnostics.DeviceView>(screen).Single()).First(panel => panel.Name == "flpnl_PhysicalView");
                 List<DiagnosticPhysicalView> tiles = list.Controls.OfType<DiagnosticPhysicalView>().ToList();
                 Assert.Equal(new[] { "DEV#Drive$DEV#Slot1", "DEV#Drive" }, tiles.Select(tile => ((DtmCommonShared.PhysicalViewInfo)tile.Tag).SlotId));
                 Assert.All(tiles, tile => Assert.True(tile.Bottom <= list.ClientSize.Height, tile.Bounds + " in " + list.ClientSize));
-                Assert.Equal("DEV#Drive$DEV#Slot1", Find<global::DtmCommonPanels.Diagnostics.PowerDeviceStatus>(screen).Single().GetPropertyValue("CLIENT_OWNER_ID"));
+                Assert.Equal("DEV#Drive$DEV#Slot1", Find<global::DtmCommonPanels.Diagnostics.DigitalIODeviceStatus>(screen).Single().GetPropertyValue("CLIENT_OWNER_ID"));
                 Assert.Equal("DEV#Drive$DEV#Slot1", TopologyTests.Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel")
                     .parameterManagerPort.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ActiveDeviceNode").AsString());
 
