@@ -199,7 +199,8 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
         public void TheIslandTabListsTheDriveAndTheSlotsDevicesAndTheVimOncePlaced()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
-            TopologyTests.CreateTopology(dtm, "D001", "Switch", "DigitalIO");
+            TopologyTests.CreateTopology(dtm, (string)null);
+            TopologyTests.EditTopology(dtm, "D001", "Switch", "DigitalIO");
             HMIActiveX screen = OpenDeviceView(dtm);
             Form window = new Form();
             window.Controls.Add(screen);

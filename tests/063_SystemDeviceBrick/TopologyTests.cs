@@ -92,6 +92,19 @@ namespace DriveDtm.Tests.SystemDevice
             PressOk(screen, ok);
         }
 
+        /// <summary>Edits the topology as the user does in the frame: function 2's dialog, the devices given picked from slot 1, OK.</summary>
+        internal static void EditTopology(ProductDtm dtm, params string[] slots)
+        {
+            List<PSComboBoxAdv> combos = new List<PSComboBoxAdv>();
+            PSButton ok;
+            HMIActiveX screen = TopologyDialog(dtm, "EditTopologyDialog", combos, out ok);
+            for (int slot = 0; slot < slots.Length; slot++)
+            {
+                combos[3 + slot].SelectedItem = slots[slot];
+            }
+            PressOk(screen, ok);
+        }
+
         private static string ModuleOfSlot(IslandSystem system, int slot)
         {
             return system.ParametersManager.GetAttribute(string.Format(

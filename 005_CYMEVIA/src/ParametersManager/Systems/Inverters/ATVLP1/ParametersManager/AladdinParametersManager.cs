@@ -274,6 +274,23 @@ namespace AladdinParametersManager
 
         private void UpdateModelFromAvatarTopologyObject()
         {
+            // A topology edited in the topology dialog (function 2) changes the slots and not the avatar topology, as the avatars
+            // tab and an upload do before they apply theirs: its avatars and devices are then those of the models again.
+            List<AladdinParametersManagerBrick> slots = this.kernel.ElementsProvider.GetElements<AladdinParametersManagerBrick>().Where(
+                x => "Avatar".Equals(x.type) || ("Device".Equals(x.type) && !"DEV#Drive$DEV#Slot0".Equals(x.elementOwner.Id) && !"SIM".Equals(x.avatarId))).ToList();
+            if (AvatarTopology != null && !new HashSet<string>(slots.Select(x => x.elementOwner.Id + ("Avatar".Equals(x.type) ? x.avatarId : string.Empty))).SetEquals(
+                AvatarTopology.Avatars.Select(x => x.SlotId + x.ID).Concat(AvatarTopology.Avatars.SelectMany(x => x.Devices).Concat(AvatarTopology.Devices)
+                .Concat(AvatarTopology.UnparentedChildDevice).Where(x => !"DEV#Drive".Equals(x.SlotId)).Select(x => x.SlotId))))
+            {
+                AvatarTopology.Avatars.Clear();
+                AvatarTopology.Devices.Clear();
+                AvatarTopology.IoDevices.Clear();
+                AvatarTopology.VimLinkedAvatars.Clear();
+                AvatarTopology.UnparentedChildDevice.Clear();
+                AvatarTopology.SafetyTopology.SafeGroupList.Clear();
+                AvatarTopology.LastIODevicePostion = AvatarTopology.LastPowerDevicePostion = 1;
+            }
+
             if (AvatarTopology != null && AvatarTopology.Avatars.Count == 0)
             {
                 // A topology just applied: each device module adds its part from its model (as when the DTM's data is
