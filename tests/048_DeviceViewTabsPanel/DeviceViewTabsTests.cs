@@ -193,7 +193,8 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
         /// The island tab lists the drive and the devices of the slots' avatars (here the switch and the digital I/O picked in
         /// the topology dialog in the slots after the avatar of slot 1, whose devices they become when it is applied) in its
         /// bill of materials and physical view, each with its picture; the VIM joins them once placed on the rail (its
-        /// position no longer 0).
+        /// position no longer 0). Here the devices are added by function 2 to a topology of the drive alone; the drive's type
+        /// and reference are those of the topology.
         /// </summary>
         [Fact]
         public void TheIslandTabListsTheDriveAndTheSlotsDevicesAndTheVimOncePlaced()
@@ -214,6 +215,9 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
                 .Select(row => ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).AvatarLocation + " " + ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).SlotId).ToArray();
             WaitFor(() => listed().Length == 3);
             Assert.Equal(new[] { "A1 DEV#Drive$DEV#Slot2", "A1 DEV#Drive$DEV#Slot3", "A0 " }, listed());
+            // The drive's type and reference: those of the topology.
+            DtmCommonShared.BillOfMaterial drive = (DtmCommonShared.BillOfMaterial)grid.Rows[2].DataBoundItem;
+            Assert.Equal("TPRBCEIP TPRBCEIP", drive.Designation + " " + drive.Reference);
             Assert.All(Find<global::DtmCommonPanels.Utility.PhysicalView>(tabs.SelectedTab), view => Assert.NotNull(Find<PictureBox>(view).Single().Image));
 
             Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot0#DeviceModule.CD.ParameterModel").parameterManagerPort
