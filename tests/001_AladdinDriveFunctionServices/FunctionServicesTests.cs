@@ -86,10 +86,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 // Handed its channel, the DTM identifies the device, creates its topology and connects: synchronized with the drive.
                 Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
                 // Connected, the drive checks its firmware (reading the device's identification): the user acts once it has.
-                for (int wait = 0; wait < 400 && TopologyTests.Kernel(dtm).ServicesManager.IsRunning("FirmwareCheckService"); wait++)
-                {
-                    Thread.Sleep(50);
-                }
+                TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
 
                 Invoke(dtm, "FactoryResetService");
                 bool success;

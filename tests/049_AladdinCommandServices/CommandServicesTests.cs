@@ -33,10 +33,7 @@ namespace DriveDtm.Tests.AladdinCommandServices
                 ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
                 Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
                 // Connected, the drive checks its firmware (reading the device's identification): the user acts once it has.
-                for (int wait = 0; wait < 400 && TopologyTests.Kernel(dtm).ServicesManager.IsRunning("FirmwareCheckService"); wait++)
-                {
-                    System.Threading.Thread.Sleep(50);
-                }
+                TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
                 Assert.True(registers.Write(this, 454, new ushort[] { 1 }));
 
                 object[] result = TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("ForceCommandService", new ExecuteServiceArgs

@@ -176,10 +176,7 @@ namespace DriveDtm.Tests.SystemDevice
         public void OnlineTheActionAreasApplyWritesTheEditedSettingToTheDevice()
         {
             GoOnline();
-            for (int wait = 0; wait < 400 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
-            {
-                global::System.Threading.Thread.Sleep(50);
-            }
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
             // A setting of the drive edited in the device view (blocked mode: it waits for Apply), then the action area's Apply.
             global::ParametersManager.Valorizations.Attributes.IAttribute setting = System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath);
             Assert.True(setting.ChangeFromString(this, "500"));
@@ -194,10 +191,7 @@ namespace DriveDtm.Tests.SystemDevice
         public void OnlineTheApplyShowsTheValuesItWillWriteAndItsCancelWritesNothing()
         {
             GoOnline();
-            for (int wait = 0; wait < 400 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
-            {
-                global::System.Threading.Thread.Sleep(50);
-            }
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
             Assert.True(System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFromString(this, "500"));
             frame.Answer = "buttonCancel";
 
@@ -389,10 +383,7 @@ namespace DriveDtm.Tests.SystemDevice
         public void TheFirmwareUpdateDownloadsThePackageAndWritesItToTheDevice()
         {
             GoOnline();
-            for (int wait = 0; wait < 400 && Kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
-            {
-                global::System.Threading.Thread.Sleep(50);
-            }
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
             string downloaded = Path.Combine(Path.GetTempPath(), "CyneTro/Packages/ZIP/TeSysIslandFirmware_2.1.0");
             if (Directory.Exists(downloaded))
             {

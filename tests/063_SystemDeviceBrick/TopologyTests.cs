@@ -26,6 +26,15 @@ namespace DriveDtm.Tests.SystemDevice
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
         }
 
+        /// <summary>Waits for the drive's firmware check, which connecting starts (reading the device's identification), to end.</summary>
+        internal static void WaitForTheFirmwareCheck(IKernel kernel)
+        {
+            for (int wait = 0; wait < 400 && kernel.ServicesManager.IsRunning("FirmwareCheckService"); wait++)
+            {
+                global::System.Threading.Thread.Sleep(50);
+            }
+        }
+
         internal static IslandSystem System(ProductDtm dtm)
         {
             return Kernel(dtm).ElementsProvider.GetElement<IslandSystem>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice");
