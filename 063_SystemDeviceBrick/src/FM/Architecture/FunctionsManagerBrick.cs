@@ -189,7 +189,7 @@ namespace RENLAVO.FM.Architecture
 
         public void NotifyAsynchronousServiceExecutionFinished(string serviceId, IServiceOwner serviceOwner, object[] result)
         {
-            Function function = this.functions.Find(f => f.ServiceId == serviceId);
+            Function function = Array.Find(this.AllFunctions(), f => f.ServiceId == serviceId);
             if (function != null)
             {
                 // A function service ends with "True"/"False" (FunctionService), others with a bool; a service with no
@@ -279,7 +279,7 @@ namespace RENLAVO.FM.Architecture
 
         public void DisableAllFunctions()
         {
-            this.functions.ForEach(f => f.Enabled = false);
+            Array.ForEach(this.AllFunctions(), f => f.Enabled = false);
             this.FunctionsListChanged();
         }
 
@@ -359,9 +359,9 @@ namespace RENLAVO.FM.Architecture
         {
             foreach (string functionId in functionIds)
             {
-                List<Function> found = this.functions.FindAll(f => f.Id == functionId);
-                found.ForEach(change);
-                if (found.Count == 0)
+                Function[] found = Array.FindAll(this.AllFunctions(), f => f.Id == functionId);
+                Array.ForEach(found, change);
+                if (found.Length == 0)
                 {
                     this.statesOfUnregistered.Add(new KeyValuePair<string, Action<Function>>(functionId, change));
                 }
@@ -371,23 +371,28 @@ namespace RENLAVO.FM.Architecture
 
         private Function Find(string functionGroupId, string functionId)
         {
-            return this.functions.Find(f => f.Id == functionId && (functionGroupId == null || f.GroupId == functionGroupId));
+            return Array.Find(this.AllFunctions(), f => f.Id == functionId && (functionGroupId == null || f.GroupId == functionGroupId));
         }
 
         private Function Find(int functionIndex)
         {
-            return this.functions.Find(f => f.Index == functionIndex);
+            return Array.Find(this.AllFunctions(), f => f.Index == functionIndex);
+        }
+
+        /// <summary>
+        /// A copy of the functions: services' threads change their states while others are registered.
+        /// </summary>
+        private Function[] AllFunctions()
+        {
+            lock (this.functions)
+            {
+                return this.functions.ToArray();
+            }
         }
 
         private void FunctionsListChanged()
         {
-            // Services' threads change the states while others are registered: the states are written from a copy of the list.
-            Function[] all;
-            lock (this.functions)
-            {
-                all = this.functions.ToArray();
-            }
-            Array.ForEach(all, this.WriteStates);
+            Array.ForEach(this.AllFunctions(), this.WriteStates);
             this.functionsListChanged = true;
             if (this.notificationsEnabled && this.kernel != null)
             {
@@ -526,7 +531,10 @@ namespace RENLAVO.FM.Architecture
 
         protected override void Releasing()
         {
-            this.functions.Clear();
+            lock (this.functions)
+            {
+                this.functions.Clear();
+            }
             this.statesOfUnregistered.Clear();
         }
 
