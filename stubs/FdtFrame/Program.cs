@@ -130,8 +130,9 @@ namespace FdtFrame
 				window.Shown += delegate { timer.Start(); };
 			}
 
-			// The DTM's screen is released while the frame's window still shows it, as a frame closing its document does.
-			window.FormClosing += delegate { frame.CloseDtmScreen(); };
+			// The DTM's screen is released while the frame's window still shows it, as a frame closing its document does; the
+			// window stays open when the screen refuses (the user cancels the close).
+			window.FormClosing += delegate(object sender, FormClosingEventArgs e) { frame.CloseDtmScreen(); e.Cancel = frame.Screen != null; };
 			Application.Run(window);
 			frame.CloseDtmScreen();
 			commands.ExitApplication();

@@ -565,10 +565,38 @@ namespace DriveDtm.Tests.TechnologicalKernel
                 Assert.True(shown(() => !apply.Enabled));
                 Assert.Equal("500", setting.PersistedValueAsString());
 
+                // Closed with an edit not applied, the main application asks first: Cancel keeps it open with the edit,
+                // No drops the edit and lets it close.
+                Assert.True(setting.ChangeFromString(this, "600"));
+                Assert.True(shown(() => apply.Enabled));
+                AnswerTheMessage("Cancel");
+                Assert.False(((IDtmActiveXControl)screen).PrepareToRelease());
+                Assert.Equal("600", setting.AsString());
+                AnswerTheMessage("No");
                 Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+                Assert.Equal("500", setting.AsString());
                 screen.OnReadyToRelease();
             }
             Assert.True(dtm.PrepareToRelease());
+        }
+
+        /// <summary>Clicks, as the user does, the button of the message box the DTM shows next.</summary>
+        private static void AnswerTheMessage(string button)
+        {
+            new System.Threading.Thread(() =>
+            {
+                for (int wait = 0; wait < 100; wait++)
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Information");
+                    Button answer = box?.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == button);
+                    if (answer != null)
+                    {
+                        box.Invoke(new MethodInvoker(answer.PerformClick));
+                        return;
+                    }
+                    System.Threading.Thread.Sleep(50);
+                }
+            }) { IsBackground = true }.Start();
         }
 
         [Fact]

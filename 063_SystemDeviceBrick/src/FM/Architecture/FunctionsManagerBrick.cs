@@ -30,6 +30,11 @@ namespace RENLAVO.FM.Architecture
         private const string _FunctionFinishedEventId = "FunctionFinished";
         private const string _OpenScreenServiceId = "OpenScreenInEmbbeddedWindow";
         private const string _OpenModalScreenServiceId = "OpenScreenInModalWindow";
+        /// <summary>
+        /// The DTM's main application, the device view: FDT function "0", whose screen the kernel lets close only once its
+        /// action area agreed (064 HMIActiveX.PrepareToRelease, BeforeCloseHMI).
+        /// </summary>
+        private const string _MainApplicationFunctionId = "Configuration";
 
         private class Function
         {
@@ -73,7 +78,7 @@ namespace RENLAVO.FM.Architecture
             if (function == null)
             {
                 function = new Function();
-                function.Index = this.functions.Count + 1;
+                function.Index = functionId == _MainApplicationFunctionId ? 0 : this.functions.Count + 1;
                 function.GroupId = functionGroupId;
                 function.Id = functionId;
                 lock (this.functions)
