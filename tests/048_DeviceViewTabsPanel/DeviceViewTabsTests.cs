@@ -95,13 +95,14 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             return control.Controls.Cast<Control>().Any(child => type.IsInstanceOfType(child) || Holds(child, type));
         }
 
-        /// <summary>Each tab the device view opens with shows its screen once picked (the first one at once).</summary>
+        /// <summary>Each tab the device view opens with shows its screen once picked (the first one at once), with what its presenter sends.</summary>
         [Theory]
         [InlineData("TopologyTabPage", "My Island", typeof(MelvoVex.MyIsland.MyIslandPanel))]
         [InlineData("MyAvatarTab", "My Avatars", typeof(MelvoVex.MyAvatar.MyAvatarTab))]
         [InlineData("DiagnosticsTab", "Diagnostics", typeof(global::DtmCommonPanels.Diagnostics.DiagnosticsPanel))]
         [InlineData("SettingsTab", "Settings", typeof(global::DtmCommonPanels.AvatarListTab))]
-        public void EachTabShowsItsScreen(string tabPageId, string title, Type panel)
+        [InlineData("MyDashboardTab", "My Dashboard", typeof(MelvoVex.MyDashboard.MyDashboardPanel), "Offline")]
+        public void EachTabShowsItsScreen(string tabPageId, string title, Type panel, string shown = null)
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             TopologyTests.CreateTopology(dtm);
@@ -111,6 +112,9 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", tabPageId);
             WaitFor(() => Holds(page, panel));
             Assert.True(Holds(page, panel));
+            // What its presenter sends (the dashboard: the DTM's online state).
+            WaitFor(() => shown == null || Find<Label>(page).Any(label => label.Text == shown));
+            Assert.True(shown == null || Find<Label>(page).Any(label => label.Text == shown));
             Close(dtm, screen);
         }
         private static System.Collections.Generic.IEnumerable<T> Find<T>(Control control) where T : Control
