@@ -26,13 +26,13 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
         }
 
-        private static IParametersManagerPort ExtraData(ProductDtm dtm)
+        internal static IParametersManagerPort ExtraData(ProductDtm dtm)
         {
             return Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel").parameterManagerPort;
         }
 
         /// <summary>The Configuration function's screen, in the DTM's ActiveX as the frame shows it.</summary>
-        private static HMIActiveX OpenDeviceView(ProductDtm dtm)
+        internal static HMIActiveX OpenDeviceView(ProductDtm dtm)
         {
             string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value;
             string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
@@ -41,7 +41,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             return screen;
         }
 
-        private static void Close(ProductDtm dtm, HMIActiveX screen)
+        internal static void Close(ProductDtm dtm, HMIActiveX screen)
         {
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
@@ -54,7 +54,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             return tabs.TabPages.Cast<TabPage>().First(page => page.Text == title);
         }
 
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             for (int wait = 0; wait < 50 && !condition(); wait++)
             {

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using GUILibraryInterfaces.BaseClassContainer;
 using GUILibraryInterfaces.FunctionalPanel;
 using GUILibraryInterfaces.UIPresenter;
 
@@ -8,7 +9,8 @@ namespace HMIDeviceLibrary.AlarmFaultStatus
     /// <summary>
     /// The alarm and fault status of the device view (panel DeviceView.AlarmFaultStatusPanel): the last fault and the
     /// last alarm of the device, with their tooltips, as its business presenter (AlarmFaultStatusBusinessPresenter)
-    /// gives them, shown while the data is synchronized with the device.
+    /// gives them, shown while the data is synchronized with the device; beside them the island's fault status (panel
+    /// DeviceView.AlarmFaultStatusPanel.FaultStatus).
     /// </summary>
     public class AlarmFaultStatusPanel : FunctionalPanel
     {
@@ -17,6 +19,7 @@ namespace HMIDeviceLibrary.AlarmFaultStatus
         private readonly Label faultLabel;
         private readonly Label alarmLabel;
         private readonly ToolTip toolTip;
+        private readonly ReferencedPanelContainer faultStatusPanelContainer;
         private AlarmFaultStatusHMIPresenter alarmFaultStatusHMIPresenter;
 
         public AlarmFaultStatusPanel()
@@ -27,10 +30,13 @@ namespace HMIDeviceLibrary.AlarmFaultStatus
             FlowLayoutPanel flowLayoutPanel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, WrapContents = false };
             flowLayoutPanel.Controls.Add(this.faultLabel);
             flowLayoutPanel.Controls.Add(this.alarmLabel);
+            this.faultStatusPanelContainer = new ReferencedPanelContainer { Name = "faultStatusPanelContainer", AutoSize = true };
+            this.faultStatusPanelContainer.PSReferencedPanelId.identifierPanel = "DeviceView.AlarmFaultStatusPanel.FaultStatus";
+            flowLayoutPanel.Controls.Add(this.faultStatusPanelContainer);
             this.Controls.Add(flowLayoutPanel);
             this.BackColor = Color.White;
             this.AutoSize = true;
-            this.Size = new Size(200, 30);
+            this.Size = new Size(400, 30);
         }
 
         public override HMIPresenter CreateHMIPresenter(string id)

@@ -61,6 +61,10 @@ namespace AladdinDtmKernelPresenters.FaultStatus
 			devicePackageNumberAttr = systemDevice?.ExtraDataParametersManager?.GetAttribute(DEVICE_PACKAGENUMBER_ATTR_PATH);
             newPackageNumberAttr = systemDevice?.ExtraDataParametersManager?.GetAttribute(NEW_PACKAGENUMBER_ATTR_PATH);
 			productVersionAttr = systemDevice?.ExtraDataParametersManager?.GetAttribute(PRODUCT_VERSION_ATTR_PATH);
+			// The panel starts with the counts of the devices registered before it was loaded and the firmware check's result.
+			SendInfoToHmi("Critical", GetCriticalCount());
+			SendInfoToHmi("NonCritical", GetNonCriticalCount());
+			SendInfoToHmi("NewFirmware", newFirmwareAvailableAttr != null && newFirmwareAvailableAttr.AsBoolean());
 
 			return result;
 		}
