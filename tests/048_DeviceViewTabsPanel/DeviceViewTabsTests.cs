@@ -189,6 +189,8 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             WaitFor(() => Find<TextBox>(voltage()).First().Text == "380");
             Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
             Assert.Equal("380", Find<TextBox>(voltage()).First().Text);
+            // Closed with the edit not applied: asked, the user drops it.
+            DtmWrapperTests.AnswerTheMessage("No");
             Close(dtm, screen);
             window.Close();
         }

@@ -581,7 +581,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         /// <summary>Clicks, as the user does, the button of the message box the DTM shows next.</summary>
-        private static void AnswerTheMessage(string button)
+        internal static void AnswerTheMessage(string button)
         {
             new System.Threading.Thread(() =>
             {
