@@ -19,11 +19,13 @@ namespace MelvoVex.MyDashboard
 
         public override void SynchronizedStateChanged(bool online)
         {
-            base.SynchronizedStateChanged(online);
             if (InvokeRequired)
+            {
                 BeginInvoke(new MethodInvoker(() => SynchronizedStateChanged(online)));
-            else
-                onlineState.Text = online ? "Online" : "Offline";
+                return;
+            }
+            base.SynchronizedStateChanged(online);
+            onlineState.Text = online ? "Online" : "Offline";
         }
     }
 }

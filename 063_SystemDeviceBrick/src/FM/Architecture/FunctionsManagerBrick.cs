@@ -78,11 +78,11 @@ namespace RENLAVO.FM.Architecture
             if (function == null)
             {
                 function = new Function();
-                function.Index = functionId == _MainApplicationFunctionId ? 0 : this.functions.Count + 1;
                 function.GroupId = functionGroupId;
                 function.Id = functionId;
                 lock (this.functions)
                 {
+                    function.Index = functionId == _MainApplicationFunctionId ? 0 : this.functions.Count + 1;
                     this.functions.Add(function);
                 }
                 this.statesOfUnregistered.FindAll(state => state.Key == functionId).ForEach(state => state.Value(function));
