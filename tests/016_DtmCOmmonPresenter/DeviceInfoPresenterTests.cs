@@ -1,16 +1,14 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
 using GarneVik;
 using Jigfdt.Fdt100;
-using ParametersManager.Architecture;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
 using Xunit;
+using static DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests;
 
 namespace DriveDtm.Tests.CommonPresenters
 {
@@ -21,24 +19,6 @@ namespace DriveDtm.Tests.CommonPresenters
     /// </summary>
     public class DeviceInfoPresenterTests
     {
-        private static IEnumerable<T> Find<T>(Control control) where T : Control
-        {
-            foreach (Control child in control.Controls)
-            {
-                if (child is T) yield return (T)child;
-                foreach (T found in Find<T>(child)) yield return found;
-            }
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (int wait = 0; wait < 50 && !condition(); wait++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
         [Fact]
         public void TheDeviceSubTabListsTheDevicesAndShowsThePickedOneWithItsStatusPanel()
         {
@@ -47,9 +27,7 @@ namespace DriveDtm.Tests.CommonPresenters
             TopologyTests.System(dtm).ParametersManager.GetAttribute(
                 "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot1_Temp|PRM#Slot1_Identification|ATB#Slot1_Parent").ChangeFrom(this, "DEV#Drive$DEV#Slot2", true);
             TopologyTests.CreateTopology(dtm, "DigitalIO", "D001");
-            string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value;
-            HMIActiveX screen = new HMIActiveX();
-            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>", dtm));
+            HMIActiveX screen = OpenDeviceView(dtm);
             Form window = new Form { ClientSize = new System.Drawing.Size(900, 600) };
             screen.Dock = DockStyle.Fill;
             window.Controls.Add(screen);
@@ -69,8 +47,7 @@ namespace DriveDtm.Tests.CommonPresenters
                 Assert.Equal(new[] { "DEV#Drive$DEV#Slot1", "DEV#Drive" }, tiles.Select(tile => ((DtmCommonShared.PhysicalViewInfo)tile.Tag).SlotId));
                 Assert.All(tiles, tile => Assert.True(tile.Bottom <= list.ClientSize.Height, tile.Bounds + " in " + list.ClientSize));
                 Assert.Equal("DEV#Drive$DEV#Slot1", Find<global::DtmCommonPanels.Diagnostics.DigitalIODeviceStatus>(screen).Single().GetPropertyValue("CLIENT_OWNER_ID"));
-                Assert.Equal("DEV#Drive$DEV#Slot1", TopologyTests.Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel")
-                    .parameterManagerPort.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ActiveDeviceNode").AsString());
+                Assert.Equal("DEV#Drive$DEV#Slot1", ExtraData(dtm).GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ActiveDeviceNode").AsString());
 
                 // The avatar of slot 2 (it has the switch): its status panel.
                 subTabs.SelectedTab = subTabs.TabPages["Avatar"];

@@ -49,11 +49,7 @@ namespace DriveDtm.Tests.HMIDeviceLibrary
             // Its first referenced panel (TopologyInformationPanel) is the identification area: the drive's reference and type.
             IdentifyInformationPanel dialog = (IdentifyInformationPanel)screen.Controls.Find("IdentifyInformationPanel", true).Single();
             Control reference = dialog.Controls.Find("psDeviceReference", true).Single();
-            for (int wait = 0; wait < 50 && reference.Text != "TPRBCEIP"; wait++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
+            DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => reference.Text == "TPRBCEIP");
             Assert.Equal("TPRBCEIP", reference.Text);
             Assert.Equal("Drive", dialog.Controls.Find("psDeviceType", true).Single().Text);
 

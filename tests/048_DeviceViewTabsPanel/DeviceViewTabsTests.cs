@@ -117,7 +117,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             Assert.True(shown == null || Find<Label>(page).Any(label => label.Text == shown));
             Close(dtm, screen);
         }
-        private static System.Collections.Generic.IEnumerable<T> Find<T>(Control control) where T : Control
+        internal static System.Collections.Generic.IEnumerable<T> Find<T>(Control control) where T : Control
         {
             foreach (Control child in control.Controls)
             {
