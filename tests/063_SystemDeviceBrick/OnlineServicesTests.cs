@@ -165,11 +165,11 @@ namespace DriveDtm.Tests.SystemDevice
         {
             GoOnline();
             // An edit applied (in blocked mode, an edit not yet applied has the download ask the user first).
-            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230, true);
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFromString(this, "230", true);
 
             Assert.True(dtm.DownloadRequest("download1", ""));
             Assert.Equal("OnDownloadFinished download1 True", frame.Next("OnDownloadFinished"));
-            Assert.Equal(230, Register(DriveRegister));
+            Assert.Equal(0, Register(DriveRegister));
         }
 
         [Fact]
@@ -183,7 +183,7 @@ namespace DriveDtm.Tests.SystemDevice
             frame.Answer = "buttonOK";
 
             Assert.Equal(true, System.ExecuteSynchronousDeviceService("ApplyActionService", null)[0]);
-            Assert.Equal(500, Register(DriveRegister));
+            Assert.Equal(3, Register(DriveRegister));
             Assert.Equal("500", setting.PersistedValueAsString());
         }
 
@@ -196,8 +196,8 @@ namespace DriveDtm.Tests.SystemDevice
             frame.Answer = "buttonCancel";
 
             System.ExecuteSynchronousDeviceService("ApplyActionService", null);
-            Assert.Equal(400, Register(DriveRegister));
-            Assert.Contains(frame.Listed, row => row.Contains("400") && row.EndsWith("500"));
+            Assert.Equal(1, Register(DriveRegister));
+            Assert.Contains("Island main voltage 380-415 V 500 V", frame.Listed);
         }
 
         [Fact]
@@ -207,11 +207,11 @@ namespace DriveDtm.Tests.SystemDevice
             // The project's drive is now another firmware version than the device's.
             System.ParametersManager.GetAttribute("MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Firmware Version")
                 .ChangeFromString(this, "V2.0", true);
-            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFrom(this, 230, true);
+            System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DrivePath).ChangeFromString(this, "230", true);
 
             Assert.True(dtm.DownloadRequest("download1", ""));
             Assert.Equal("OnDownloadFinished download1 False", frame.Next("OnDownloadFinished"));
-            Assert.Equal(400, Register(DriveRegister));
+            Assert.Equal(1, Register(DriveRegister));
         }
 
         [Fact]
@@ -441,7 +441,7 @@ namespace DriveDtm.Tests.SystemDevice
             {
                 global::System.Threading.Thread.Sleep(50);
             }
-            Assert.True(registers.Write(this, DriveRegister, new ushort[] { 230 }));
+            Assert.True(registers.Write(this, DriveRegister, new ushort[] { 0 }));
 
             Assert.True(dtm.InvokeFunctionRequest("refresh1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" " +
                 "xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"8\"/></FDT>"));

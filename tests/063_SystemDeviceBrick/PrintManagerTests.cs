@@ -61,7 +61,7 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal(new[] { "Topology", "Status", "Configuration" }, printed.Elements("PrintableData").Select(d => (string)d.Attribute("title")));
             Assert.Contains(printed.Descendants("TopologyInfo"), row => (string)row.Attribute("descriptor") == "Drive_Reference" && (string)row.Attribute("value") == "TPRBCEIP");
             XElement d414 = printed.Descendants("Parameter").Single(p => (string)p.Attribute("id") == "D414");
-            Assert.Equal("400", (string)d414.Elements("Attribute").Single(a => (string)a.Attribute("colId") == "Value").Attribute("value"));
+            Assert.Equal("380-415", (string)d414.Elements("Attribute").Single(a => (string)a.Attribute("colId") == "Value").Attribute("value"));
             Assert.Contains(printed.Descendants("Parameter"), p => (string)p.Attribute("id") == "D80");
             File.Delete(printedFile);
             Assert.True(dtm.PrepareToRelease());

@@ -199,7 +199,7 @@ namespace DriveDtm.Tests.SystemDevice
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             CreateTopology(dtm);
             // A value of the drive edited and applied before the save (in blocked mode an edit is saved once applied).
-            System(dtm).SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).ChangeFromString(null, "1234", true);
+            System(dtm).SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).ChangeFromString(null, "500", true);
             DtmWrapperTests.PropertyBag savedInstance = new DtmWrapperTests.PropertyBag();
             ((UCOMIPersistPropertyBag)dtm).Save(savedInstance, true, true);
             Assert.True(dtm.PrepareToRelease());
@@ -214,7 +214,7 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal(new[] { "DEV#Drive$DEV#Slot0", "DEV#Drive$DEV#Slot1", "DEV#Drive$DEV#Slot2" },
                 new List<string>(system.SubDevices["DEV#Drive"].SubDevices.Keys));
             Assert.Equal("{data/Avatar.Switch.V1}", ModuleOfSlot(system, 2).Replace('\\', '/'));
-            Assert.Equal("1234", system.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).AsString());
+            Assert.Equal("500", system.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).AsString());
             Assert.Contains("\"EditTopologyDialog\"", loaded.GetFunctions(""));
             Assert.True(loaded.PrepareToRelease());
         }

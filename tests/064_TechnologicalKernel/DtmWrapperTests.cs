@@ -559,7 +559,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
                 IAttribute setting = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel")
                     .parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value");
                 Assert.True(setting.ChangeFromString(this, "500"));
-                Assert.Equal("400", setting.PersistedValueAsString());
+                Assert.Equal("380-415", setting.PersistedValueAsString());
                 Assert.True(shown(() => apply.Enabled));
                 apply.PerformClick();
                 Assert.True(shown(() => !apply.Enabled));
@@ -567,11 +567,11 @@ namespace DriveDtm.Tests.TechnologicalKernel
 
                 // Closed with an edit not applied, the main application asks first: Cancel keeps it open with the edit,
                 // No drops the edit and lets it close.
-                Assert.True(setting.ChangeFromString(this, "600"));
+                Assert.True(setting.ChangeFromString(this, "690"));
                 Assert.True(shown(() => apply.Enabled));
                 AnswerTheMessage("Cancel");
                 Assert.False(((IDtmActiveXControl)screen).PrepareToRelease());
-                Assert.Equal("600", setting.AsString());
+                Assert.Equal("690", setting.AsString());
                 AnswerTheMessage("No");
                 Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
                 Assert.Equal("500", setting.AsString());
