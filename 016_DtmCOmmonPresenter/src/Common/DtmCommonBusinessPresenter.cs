@@ -396,6 +396,9 @@ namespace DtmCommonPresenter.Common
             {
                 controlInfo.Value = this.GetDisplayModeValue(parameter, "Value");
                 controlInfo.RawValue = parameter.GetAttribute("Value")?.AsObject();
+                controlInfo.LongLabel = parameter.GetAttribute("LongLabel")?.AsString();
+                controlInfo.Unit = parameter.GetAttribute("Unit")?.AsString();
+                controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
                 string controlId = this.SketchviewControlsInfo.FirstOrDefault(item => item.Value == controlInfo).Key ?? controlInfo.Id;
                 this.OnNotificationLinkedDataHasChanged(controlId, controlInfo);
             }
@@ -524,6 +527,8 @@ namespace DtmCommonPresenter.Common
                 FullPath = fullPath,
                 Value = this.GetDisplayModeValue(parameter, "Value"),
                 RawValue = valueAttribute?.AsObject(),
+                LongLabel = parameter.GetAttribute("LongLabel")?.AsString(),
+                Unit = parameter.GetAttribute("Unit")?.AsString(),
                 ValueControlType = this.GetValueControlType(valueAttribute?.DataType),
                 ValueControlVisible = true
             };

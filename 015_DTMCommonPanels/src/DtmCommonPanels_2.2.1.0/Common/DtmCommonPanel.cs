@@ -121,6 +121,9 @@ namespace DtmCommonPanels.Common
                 if (control.Name == controlInfo.Id
                     || (!string.IsNullOrEmpty(controlInfo.FullPath) && controlInfo.FullPath == control.LinkedParameterFullPath))
                 {
+                    control.LabelText = controlInfo.LongLabel ?? control.LabelText;
+                    control.Unit = controlInfo.Unit ?? control.Unit;
+                    control.EnumItems = controlInfo.EnumItems ?? control.EnumItems;
                     control.Value = controlInfo.Value;
                 }
             }

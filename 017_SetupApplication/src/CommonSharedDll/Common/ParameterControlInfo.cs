@@ -1,6 +1,7 @@
 namespace DtmCommonShared.Common
 {
     using System;
+    using System.Collections.ObjectModel;
 
     /// <summary>
     /// A parameter as a parameter control shows it.
@@ -31,6 +32,9 @@ namespace DtmCommonShared.Common
 
         /// <summary> Gets or sets the unit. </summary>
         public string Unit { get; set; }
+
+        /// <summary> Gets or sets the possible values. </summary>
+        public Collection<string> EnumItems { get; set; }
 
         /// <summary> Gets or sets the control showing the value. </summary>
         public ValueControlType ValueControlType { get; set; }
