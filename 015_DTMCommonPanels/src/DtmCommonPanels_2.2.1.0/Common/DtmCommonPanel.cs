@@ -116,6 +116,13 @@ namespace DtmCommonPanels.Common
             if (controlInfo == null)
                 return;
 
+            // The label and unit are measured as they change: on the window's thread only (the presenter sends from another)
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(() => SetControlValue(controlInfo)));
+                return;
+            }
+
             foreach (DtmParameterUserControl control in SketchviewControls)
             {
                 if (control.Name == controlInfo.Id
