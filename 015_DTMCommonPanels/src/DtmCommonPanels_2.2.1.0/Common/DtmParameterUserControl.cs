@@ -12,7 +12,7 @@ namespace DtmCommonPanels.Common
     public class DtmParameterUserControl : UserControl
     {
         private readonly Label titleLabel = new Label { AutoSize = false, TextAlign = ContentAlignment.MiddleLeft };
-        private readonly Label unitLabel = new Label { AutoSize = true, TextAlign = ContentAlignment.MiddleLeft };
+        private readonly Label unitLabel = new Label { AutoSize = false, TextAlign = ContentAlignment.MiddleLeft };
         private readonly ToolTip toolTip = new ToolTip();
         private Control valueControl;
         private ValueControlType valueControlType;
@@ -306,7 +306,7 @@ namespace DtmCommonPanels.Common
             }
 
             valueControl.SetBounds(left, 0, (int)valueControlWidth, valueControlType == ValueControlType.MultiLineTextBox ? Height : valueControl.Height);
-            unitLabel.Location = new Point(left + (int)valueControlWidth + 3, 3);
+            unitLabel.SetBounds(left + (int)valueControlWidth + 3, 0, System.Math.Max(0, Width - left - (int)valueControlWidth - 3), valueControl.Height);
         }
     }
 }
