@@ -116,11 +116,21 @@ namespace DtmCommonPanels.Common
             if (controlInfo == null)
                 return;
 
+            // The label and unit are measured as they change: on the window's thread only (the presenter sends from another)
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(() => SetControlValue(controlInfo)));
+                return;
+            }
+
             foreach (DtmParameterUserControl control in SketchviewControls)
             {
                 if (control.Name == controlInfo.Id
                     || (!string.IsNullOrEmpty(controlInfo.FullPath) && controlInfo.FullPath == control.LinkedParameterFullPath))
                 {
+                    control.LabelText = controlInfo.LongLabel ?? control.LabelText;
+                    control.Unit = controlInfo.Unit ?? control.Unit;
+                    control.EnumItems = controlInfo.EnumItems ?? control.EnumItems;
                     control.Value = controlInfo.Value;
                 }
             }
