@@ -145,7 +145,8 @@ namespace AladdinDeviceServicesV1.ProcessChannels
 
             foreach (var avatar in AvatarTopology.Avatars)
             {
-                if (avatar.Type != AvatarType.DEVICE)
+                // The topology's avatars (005) carry no type (NONE), as 007 and 016 read the same groups of them.
+                if (avatar.Type != AvatarType.NONE)
                 {
                     continue;
                 }
