@@ -14,6 +14,7 @@ namespace ScopeGUI.ScopeViewBase
     {
         private ChannelController presenter;
         private IScopeConfiguration scopeConfiguration;
+        private ScopeData.ChannelData data;
 
         public ChannelView() : base("Channels")
         {
@@ -27,6 +28,7 @@ namespace ScopeGUI.ScopeViewBase
         public void LoadData(ScopeData.ChannelData channelData, IScopeConfiguration iScopeConfiguration)
         {
             scopeConfiguration = iScopeConfiguration;
+            data = channelData;
             // A channel read from an opened configuration has no trace yet: the view asks for it ("AddChannelInfoToTrace").
             for (int i = 0; presenter != null && i < iScopeConfiguration.ActiveScope.Channels.Count; i++)
             {
@@ -58,10 +60,11 @@ namespace ScopeGUI.ScopeViewBase
             });
         }
 
+        /// <summary>Adds the selected parameter as a channel, as many as the scope takes.</summary>
         public override void AddItem()
         {
             ChannelParamControlInfo parameter = SelectedOffered as ChannelParamControlInfo;
-            if (presenter != null && parameter != null && presenter.AddParameter(parameter))
+            if (presenter != null && parameter != null && Chosen().Count() < data.ScopeMaxParameters && presenter.AddParameter(parameter))
             {
                 EditItem();
             }

@@ -42,7 +42,7 @@ namespace ScopeGUI.ScopeViewBase
 
             ScopeController controller = bricks[0].Controller;
             scopeConfiguration = bricks[0].ScopeConfiguration;
-            view = new ScopeView(controller, bricks[0].ScopeConfiguration) { Dock = DockStyle.Fill };
+            view = new ScopeView(controller, bricks[0].ScopeConfiguration) { Dock = DockStyle.Fill, Presenter = hmiPresenter };
             controller.View = view;
             controller.ChannelController.View = view.Channels;
             view.Channels.Presenter = controller.ChannelController;

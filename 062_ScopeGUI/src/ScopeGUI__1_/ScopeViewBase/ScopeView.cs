@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using GUILibraryInterfaces.UIPresenter;
 using ScopeCommon;
 using ScopeGUI.Architecture.ScopeModel;
 using ScopeGUI.Controller;
@@ -9,7 +11,8 @@ namespace ScopeGUI.ScopeViewBase
 {
     /// <summary>
     /// The scope screen: the commands of the acquisition and its state, the widgets choosing channels, trigger, parameters
-    /// settings and capture data, and the traces. Its commands are handed on to the scope controller.
+    /// settings and capture data, the sampling rate and duration the device offers (asked of and handed to the scope's
+    /// business presenter), and the traces. Its commands are handed on to the scope controller.
     /// </summary>
     public class ScopeView : UserControl, IScopeView
     {
@@ -21,6 +24,8 @@ namespace ScopeGUI.ScopeViewBase
         private readonly Button stop = new Button { Text = "Stop", AutoSize = true, Enabled = false };
         private readonly Label state = new Label { AutoSize = true, Padding = new Padding(6) };
         private readonly Label scopeType = new Label { AutoSize = true, Padding = new Padding(6) };
+        private readonly ComboBox rate = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 80 };
+        private readonly ComboBox duration = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 80 };
 
         public ScopeView(ScopeController controller, IScopeConfiguration scopeConfiguration)
         {
@@ -40,7 +45,10 @@ namespace ScopeGUI.ScopeViewBase
             clear.Click += delegate { controller.DeleteAllTraces(); };
             commands.Dock = DockStyle.Top;
             commands.Height = 34;
-            commands.Controls.AddRange(new Control[] { start, stop, force, clear, scopeType, state });
+            rate.SelectionChangeCommitted += delegate { Presenter.SetInfo("Rate", ((RateDuration)rate.SelectedItem).Value); };
+            duration.SelectionChangeCommitted += delegate { Presenter.SetInfo("Duration", ((RateDuration)duration.SelectedItem).Value); };
+            commands.Controls.AddRange(new Control[] { start, stop, force, clear, new Label { Text = "Rate", AutoSize = true, Padding = new Padding(6) }, rate,
+                new Label { Text = "Duration", AutoSize = true, Padding = new Padding(6) }, duration, scopeType, state });
 
             split.Dock = DockStyle.Fill;
             split.FixedPanel = FixedPanel.Panel1;
@@ -52,6 +60,9 @@ namespace ScopeGUI.ScopeViewBase
             Size = new Size(880, 560);
             split.SplitterDistance = 320;
         }
+
+        /// <summary>The HMI presenter of the scope panel, through which the view asks the business presenter.</summary>
+        public HMIPresenter Presenter { get; set; }
 
         public ChannelView Channels { get; private set; }
 
@@ -128,7 +139,27 @@ namespace ScopeGUI.ScopeViewBase
             Settings.LoadData(controller.SettingsData, scopeConfiguration, null);
             Capture.LoadData(controller.CaptureData, scopeConfiguration);
             Traces.LoadData(scopeConfiguration);
+            SamplingInfo sampling = Presenter != null ? Presenter.GetInfo("SamplingData") as SamplingInfo : null;
+            if (sampling != null)
+            {
+                ShowChoices(rate, sampling.SupportedRates, Presenter.GetInfo("Rate"));
+                ShowChoices(duration, sampling.SupportedDurations, Presenter.GetInfo("Duration"));
+            }
             ShowAcquisition(scopeConfiguration.Acquisition.StartEnable, scopeConfiguration.Acquisition.StopEnable, scopeConfiguration.Acquisition.Status);
+        }
+
+        /// <summary>The rates or durations the device offers, the one selected in the scope's configuration chosen.</summary>
+        private static void ShowChoices(ComboBox choices, List<RateDuration> offered, object selected)
+        {
+            choices.Items.Clear();
+            foreach (RateDuration choice in offered)
+            {
+                choices.Items.Add(choice);
+                if (selected is double && choice.Value == (double)selected)
+                {
+                    choices.SelectedItem = choice;
+                }
+            }
         }
 
         private static string Label(ScopeType type)
