@@ -42,6 +42,7 @@ namespace DtmCommonPanels.Diagnostics
 
             Controls.Add(eventLogs);
             Controls.Add(commands);
+            Size = new System.Drawing.Size(620, 400);
         }
 
         public override void BuildLayout(string context)
