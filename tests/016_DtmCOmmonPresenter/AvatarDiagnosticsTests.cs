@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Device;
+using DriveDtm.Tests.AladdinDriveFunctionServices;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using FdtFrame;
+using GarneVik.CustomControls;
+using Jigfdt.Fdt100;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+using static DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests;
+
+namespace DriveDtm.Tests.CommonPresenters
+{
+    /// <summary>
+    /// The functions of an avatar on the Diagnostics tab of the device view, online with the device stand-in (seeded with the
+    /// register table of the device models) and the island's avatars in the topology: the avatar's counters (016
+    /// AvatarCountersPresenter), its event log (016 EventLogsPresenter) and the island's control panel (016 ControlPanelPresenter).
+    /// </summary>
+    public sealed class AvatarDiagnosticsTests : IDisposable
+    {
+        private readonly string files = Path.Combine(Path.GetTempPath(), "AvatarDiagnosticsTests-" + Guid.NewGuid().ToString("N"));
+        private readonly RegisterTable registers = new RegisterTable();
+        private readonly ModbusServer device;
+        private readonly FunctionServicesTests.FrameAnsweringOk frame = new FunctionServicesTests.FrameAnsweringOk();
+        private readonly ProductDtm dtm;
+        private readonly HMIActiveX screen;
+        private readonly Form window = new Form { ClientSize = new System.Drawing.Size(900, 700) };
+
+        public AvatarDiagnosticsTests()
+        {
+            foreach (string model in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(AvatarDiagnosticsTests).Assembly.Location), "../../../../007_StandardDevice/data/Models"), "*.PM.xml"))
+            {
+                registers.Seed(model);
+            }
+            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } }, files, 0, TextWriter.Null);
+            dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
+            // Handed its channel, the DTM identifies the drive and creates its topology; the user adds the island's avatars
+            // online (function 2): the D001 avatar of slot 2, with the switch of slot 1.
+            Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+            TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
+            TopologyTests.EditTopology(dtm, "Switch", "D001");
+            screen = OpenDeviceView(dtm);
+            screen.Dock = DockStyle.Fill;
+            window.Controls.Add(screen);
+            window.Show();
+        }
+
+        public void Dispose()
+        {
+            ((IDtmActiveXControl)screen).PrepareToRelease();
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToReleaseCommunication());
+            Assert.True(frame.Offline.Wait(5000));
+            Assert.True(dtm.ReleaseCommunication());
+            dtm.PrepareToRelease();
+            window.Close();
+            device.Dispose();
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+        }
+
+        private ushort Register(ushort address)
+        {
+            ushort[] values;
+            Assert.True(registers.Read(this, address, 1, out values));
+            return values[0];
+        }
+
+        /// <summary>The Diagnostics tab's Avatar sub-tab, the avatar named picked and its function of that title.</summary>
+        private T ShowFunction<T>(string avatarName, string title) where T : Control
+        {
+            TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "DiagnosticsTab");
+            WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DiagnosticsPanel>(screen).Any());
+            TabControl subTabs = Find<TabControl>(screen).First(tabs => tabs.Name == "subTabs");
+            subTabs.SelectedTab = subTabs.TabPages["Avatar"];
+            WaitFor(() => Find<AvatarInfoTile>(subTabs.SelectedTab).Any(tile => tile.AvatarName == avatarName));
+            Find<AvatarInfoTile>(subTabs.SelectedTab).First(tile => tile.AvatarName == avatarName).SelectAvatar();
+            WaitFor(() => Find<ListViewControl>(subTabs.SelectedTab).Any(node => node.Title == title));
+            Find<ListViewControl>(subTabs.SelectedTab).First(node => node.Title == title).SelectControl();
+            WaitFor(() => Find<T>(screen).Any());
+            return Find<T>(screen).Single();
+        }
+
+        [Fact]
+        public void TheAvatarsCountersAreReadFromTheDeviceAndTheirResetIsWritten()
+        {
+            global::DtmCommonPanels.Diagnostics.DeviceAvatarCounters counters = ShowFunction<global::DtmCommonPanels.Diagnostics.DeviceAvatarCounters>("Avatar", "Counters");
+            global::DtmCommonPanels.Common.DtmParameterUserControl trips = Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(counters).Single(control => control.LinkedParameterName == "TripCounter");
+
+            // The device counts a trip of the avatar: its counter shows it.
+            Assert.True(registers.Write(this, 1194, new ushort[] { 7 }));
+            WaitFor(() => trips.Value == "7");
+            Assert.Equal("7", trips.Value);
+
+            Button reset = (Button)counters.Controls.Find("btnResetTrip", true).Single();
+            WaitFor(() => reset.Enabled);
+            reset.PerformClick();
+            WaitFor(() => Register(1188) != 0);
+            Assert.Equal((ushort)DtmCommonShared.Commands.RstCmd.TRP, Register(1188));
+        }
+
+        [Fact]
+        public void TheAvatarsEventLogListsTheDevicesEventsOfTheAvatar()
+        {
+            Directory.CreateDirectory(Path.Combine(files, "usr/active/log"));
+            File.WriteAllText(Path.Combine(files, "usr/active/log/EventLog.csv"),
+                "2026-12-01 10:00:00;Pump 1;Switch;Trip;Overload\n2026-12-02 11:00:00;Fan 2;Switch;Warning;Phase loss\n");
+            // The avatar's name tag, by which the device's events name it.
+            TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
+                .GetAttribute("MDL#DeviceParameters|CFG#IDENTIFICATION|PRM#D67|ATB#Value").ChangeFromString(null, "Pump 1", true);
+            global::DtmCommonPanels.Diagnostics.EventLogPanel log = ShowFunction<global::DtmCommonPanels.Diagnostics.EventLogPanel>("Avatar", "Event log");
+            DataGridView events = (DataGridView)log.Controls.Find("eventLogs", true).Single();
+
+            ((Button)log.Controls.Find("refresh", true).Single()).PerformClick();
+            Assert.Equal(new[] { "Overload" }, events.Rows.Cast<DataGridViewRow>().Select(row => row.Cells["Description"].Value));
+        }
+
+        [Fact]
+        public void ResetTripsWritesTheAvatarsCommandRegister()
+        {
+            global::DtmCommonPanels.ControlPanel.ControlPanel control = ShowFunction<global::DtmCommonPanels.ControlPanel.ControlPanel>("Drive", "Control");
+            Button resetTrips = (Button)control.Controls.Find("btn_ResetTrips", true).Single();
+            WaitFor(() => resetTrips.Enabled);
+
+            resetTrips.PerformClick();
+            Assert.Equal(0x08, Register(8501) & 0x08);
+        }
+    }
+}
