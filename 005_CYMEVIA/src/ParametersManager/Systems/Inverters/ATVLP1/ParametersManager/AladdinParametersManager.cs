@@ -304,6 +304,7 @@ namespace AladdinParametersManager
                     }
                     deviceParameters.UpdateAvatarTopologyObjectFromModel();
                 }
+                AvatarTopology.UpdateUnitIdMapping();
             }
 
             if (avatarTopology != null && avatarTopology.NeedUpdate && avatarTopology.Avatars.Count > 1)
