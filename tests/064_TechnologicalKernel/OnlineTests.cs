@@ -192,15 +192,16 @@ namespace DriveDtm.Tests.TechnologicalKernel
             Action<Func<bool>> waitFor = done => { for (int wait = 0; wait < 100 && !done(); wait++) { Thread.Sleep(50); } Assert.True(done()); };
             const string StatusWord = "MDL#DeviceParameters|CFG#RegParamConfig|PRM#Parameter_3201";
 
-            // Channels 1 and 2 the drive's status word and command word (their traces 1 and 5), 300 ms recorded once the status
-            // word is above 10.
+            // Channels 1 and 2 the drive's status word and command word (their traces 1 and 5), 1 s recorded at a 200 ms rate
+            // (the scope's synchronization steps every 100 ms) once the status word is above 10.
             scope("CFG#SlowChannels|PRM#SlowChannel1|ATB#ParameterPath").ChangeFromString(null, StatusWord);
             scope("CFG#SlowChannels|PRM#SlowChannel2|ATB#ParameterPath").ChangeFromString(null, "MDL#DeviceParameters|CFG#COMMAND|PRM#CommandWord");
             scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#ParameterPath").ChangeFromString(null, StatusWord);
             scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#Selected").ChangeFromString(null, "True");
             scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#Type").ChangeFromString(null, "Above");
             scope("CFG#SlowStandardTrigger1|PRM#SlowStandardTrigger1Condition1|ATB#Value1").ChangeFromString(null, "10");
-            scope("CFG#Sampling|ATB#SelectedDuration").ChangeFromString(null, "300");
+            scope("CFG#Slow|CFG#Sampling|ATB#SelectedDuration").ChangeFromString(null, "1000");
+            scope("CFG#Slow|CFG#Sampling|ATB#SelectedRate").ChangeFromString(null, "200000");
             IAttribute state = scope("CFG#ScopeAcquisition|ATB#ScopeStateCurrent");
             IAttribute commandWordTrace = scope("CFG#ScopeTraces|PRM#Trace5|ATB#Trace");
 
@@ -215,6 +216,8 @@ namespace DriveDtm.Tests.TechnologicalKernel
 
             Assert.Contains(";20)", scope("CFG#ScopeTraces|PRM#Trace1|ATB#Trace").AsString());
             Assert.Contains(";6)", commandWordTrace.AsString());
+            // One sample a rate: at most 6 in 1 s (each step samples at a 100 ms rate: 10).
+            Assert.InRange(commandWordTrace.AsString().Split('(').Length - 1, 2, 6);
             // The capture has given its connection back: the DTM releases its communication.
             Release(dtm);
         }

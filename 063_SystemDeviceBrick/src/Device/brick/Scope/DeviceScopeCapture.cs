@@ -15,7 +15,7 @@ namespace RENLAVO.SysDev.Scope
     /// The scope's capture on a device, sampled by the DTM: the channel parameters of the selected scope that are the
     /// device's (their register, attribute "mbAddress") are read through the device's communication at each step of the
     /// scope's synchronization once the trigger holds, for the sampling duration; each sample (milliseconds since the
-    /// trigger; register value) goes to the active trace of its channel. The trigger is the first selected condition of
+    /// trigger; register value) goes to the active trace of its channel, at most once a sampling rate. The trigger is the first selected condition of
     /// the first trigger on a parameter of the device (Rising, Falling, Above or Below its level); without one the
     /// capture starts at once.
     /// </summary>
@@ -35,6 +35,8 @@ namespace RENLAVO.SysDev.Scope
         private double triggerLevel;
         private double? lastTriggerValue;
         private double duration = DefaultDurationMs;
+        private double rate;
+        private double nextSample;
         private bool waiting;
         private bool triggering;
 
@@ -77,6 +79,7 @@ namespace RENLAVO.SysDev.Scope
 
             double selected;
             this.duration = double.TryParse(config.SelectedDurationAttr.AsString(), NumberStyles.Float, CultureInfo.InvariantCulture, out selected) && selected > 0 ? selected : DefaultDurationMs;
+            this.rate = double.TryParse(config.SelectedRateAttr.AsString(), NumberStyles.Float, CultureInfo.InvariantCulture, out selected) && selected > 0 ? selected / 1000 : 0;
             ScopeChannelAttributes[] channelsConfig = config.ChannelsConfig.ChannelsArray;
             for (int i = 0; i < channelsConfig.Length && i < scope.ScopeTraceChannelLinks.ChannelsLinksArray.Length; i++)
             {
@@ -146,6 +149,7 @@ namespace RENLAVO.SysDev.Scope
         {
             this.waiting = false;
             this.triggering = true;
+            this.nextSample = 0;
             this.clock.Restart();
             return "TRIGGERING";
         }
@@ -163,6 +167,11 @@ namespace RENLAVO.SysDev.Scope
             }
 
             double time = this.clock.Elapsed.TotalMilliseconds;
+            if (time < this.nextSample)
+            {
+                return time >= this.duration ? this.Stop() : null;
+            }
+            this.nextSample += this.rate;
             foreach (KeyValuePair<ushort, ScopeTraceAttributes> channel in this.channels)
             {
                 ushort value;

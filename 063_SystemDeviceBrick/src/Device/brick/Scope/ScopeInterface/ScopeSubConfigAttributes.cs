@@ -14,6 +14,7 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
         public ScopeSubConfigAttributes(IConfiguration configuration, string scopeName)
         {
             this.SelectedDurationAttr = configuration.GetSubConfiguration("Sampling").GetAttribute("SelectedDuration");
+            this.SelectedRateAttr = configuration.GetSubConfiguration("Sampling").GetAttribute("SelectedRate");
             IConfiguration captureData = configuration.GetSubConfiguration("CaptureData");
             this.CaptureDataEnabledAttr = captureData.GetAttribute("CaptureDataEnable") as BooleanAttribute;
             this.CaptureDataDeviceNamesAttr = captureData.GetAttribute("ParameterDeviceNamesList") as ListOfStringsAttribute;
@@ -43,6 +44,9 @@ namespace RENLAVO.SysDev.Scope.ScopeInterface
         private IConfiguration TriggersConfig { get; set; }
 
         public IExtendedAttribute SelectedDurationAttr { get; private set; }
+
+        /// <summary>The sampling rate chosen, in µs.</summary>
+        public IExtendedAttribute SelectedRateAttr { get; private set; }
 
         public BooleanAttribute CaptureDataEnabledAttr { get; private set; }
 
