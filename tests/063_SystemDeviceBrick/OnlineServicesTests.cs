@@ -467,5 +467,26 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal(new object[] { "Fault", "" }, new[] { info[0], info[3] });
             presenter.ReleasePresenter();
         }
+
+        [Fact]
+        public void ATopologyAppliedOnlineKeepsTheConnection()
+        {
+            GoOnline();
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
+            global::ParametersManager.Valorizations.Attributes.IAttribute synchronized =
+                System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value");
+
+            // Function 2's dialog applied again and again: the kernel loads the devices' modules (its exchanges with the frame
+            // held back meanwhile) while the drive's presence check reads the device.
+            for (int apply = 0; apply < 6; apply++)
+            {
+                TopologyTests.EditTopology(dtm, apply % 2 == 0 ? new[] { "D001", "Switch", "D002" } : new[] { "D002", "Switch", "D001" });
+                global::System.Threading.Thread.Sleep(300);
+            }
+
+            Assert.Equal("YES", synchronized.AsString());
+            Assert.DoesNotContain(frame.Events.ToArray(), told => told.Contains("lost"));
+            Assert.DoesNotContain("write 20026", deviceLog.ToString());
+        }
     }
 }

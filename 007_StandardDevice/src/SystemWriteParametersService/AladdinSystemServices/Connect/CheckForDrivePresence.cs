@@ -1,4 +1,5 @@
 using ArchitectureLayer.Architecture.Attributes;
+using ArchitectureLayer.Architecture.States;
 using ArchitectureLayer.Services;
 using AladdinSystemServices.Common;
 using RENLAVO.SysDev.Architecture;
@@ -32,7 +33,10 @@ namespace AladdinSystemServices.Connect
         protected override void DoOneStep()
         {
             CommunicationProvider communicationProvider = kernel.ElementsProvider.GetElement<CommunicationProvider>("CommunicationProvider");
-            if (communicationProvider.IsInTimeout() || communicationProvider.GetIdentification() == null)
+            // While the kernel updates its topology (device modules loading), it holds back its exchanges with the frame: an
+            // identification unanswered then never reached the drive.
+            if (communicationProvider.IsInTimeout() || (communicationProvider.GetIdentification() == null
+                && kernel.StatesManager.FunctionCanBeLaunched(Functions.IInternalServicesProvider_ExecuteInternalService)))
             {
                 this.systemDevice.ProtocolsManager.SetTimeoutFlag(true);
                 Stop();
