@@ -7,12 +7,14 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Device;
+using ArchitectureLayer.Architecture;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
 using DtmCommonShared;
 using FdtFrame;
 using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
+using ParametersManager.Architecture;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
 using Xunit;
@@ -34,6 +36,43 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 if (box != null)
                 {
                     box.Invoke(new MethodInvoker(box.Close));
+                    return true;
+                }
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        /// <summary>Waits for the message box the function shows in its thread, and presses the button named as the user does.</summary>
+        private static bool Answer(string title, string button)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title);
+                if (box != null)
+                {
+                    box.Invoke(new MethodInvoker(() => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick()));
+                    return true;
+                }
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        /// <summary>Waits for the open or save file dialog the function shows in its thread, and chooses the file as the user does:
+        /// its name typed, then Open or Save.</summary>
+        internal static bool ChooseFile(string file)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Open" || f.Text == "Save As");
+                if (dialog != null)
+                {
+                    dialog.Invoke(new MethodInvoker(() =>
+                    {
+                        dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                        dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                    }));
                     return true;
                 }
                 Thread.Sleep(50);
@@ -231,6 +270,106 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 {
                     Directory.Delete(desktop, true);
                 }
+            }
+        }
+        [Fact]
+        public void APreSalesFileImportedBringsBackTheTopologyAndTheAvatarsSettings()
+        {
+            string desktop = Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"));
+            string previousDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+            try
+            {
+                Directory.CreateDirectory(desktop);
+                DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+                ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+                TopologyTests.CreateTopology(dtm);
+                IKernel kernel = TopologyTests.Kernel(dtm);
+                Func<int, global::ParametersManager.Valorizations.Attributes.IAttribute> d414 = slot => kernel.ElementsProvider.GetElement<ParametersManagerBrick>(
+                    "ALADDIN#DEV#Drive$DEV#Slot" + slot + "#DeviceModule.CD.ParameterModel").parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value");
+                d414(2).ChangeFromString(this, "500");
+                bool success;
+
+                // Exported, the avatar of slot 2 with its setting.
+                string preSales = Path.Combine(desktop, "island.xml");
+                Invoke(dtm, "ExportPreSalesFileService");
+                Assert.True(ChooseFile(preSales));
+                Assert.True(Answer("Pre sale file", "OK"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.True(success);
+
+                // The topology changed (no avatar left), then the file imported: the avatar is back (in the first slot, the file
+                // holding the avatars and their devices) with its setting.
+                TopologyTests.EditTopology(dtm, "DigitalIO", "Switch");
+                Invoke(dtm, "ImportPreSalesFileService");
+                Assert.True(Answer("Pre sale file", "OK"));
+                Assert.True(ChooseFile(preSales));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.True(success);
+                Assert.Equal(new[] { "S001:0:DEV#Drive", "D001:1:DEV#Drive$DEV#Slot1" }, kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology").Avatars
+                    .Select(avatar => avatar.ID + ":" + avatar.Position + ":" + avatar.SlotId));
+                Assert.Equal("500", d414(1).AsString());
+                Assert.True(DeviceViewTabsPanel.DeviceViewTabsTests.ExtraData(dtm).GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ISLAND_CONFIGURED").AsBoolean());
+
+                // The context file holds the avatar's settings.
+                Invoke(dtm, "ContextFileService");
+                Assert.True(CloseMessageBox("Context File"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
+                Assert.Contains("<Setting id=\"D414\" value=\"500\"", File.ReadAllText(Path.Combine(desktop, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
+                Assert.True(dtm.PrepareToRelease());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previousDesktop);
+                Directory.Delete(desktop, true);
+            }
+        }
+
+        [Fact]
+        public void ACustomAvatarImportedAgainReplacesTheOneThereOnlyWhenTheUserSaysYes()
+        {
+            DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+            ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+            TopologyTests.CreateTopology(dtm);
+            string id = "Test" + Guid.NewGuid().ToString("N");
+            string imported = Path.Combine(CustomAvatarHelper.GetCustomAvatarsFilePath(), id + ".xml");
+            Func<string, string> customAvatar = value =>
+            {
+                string file = Path.Combine(Path.GetTempPath(), id + "-" + value + ".xml");
+                File.WriteAllText(file, "<CustomAvatar version=\"0.1\" custom_avatar_id=\"" + id + "\" id=\"D001\" type=\"Avatar\">" +
+                    "<Parameters><Parameter id=\"D414\" value=\"" + value + "\"/></Parameters></CustomAvatar>");
+                return file;
+            };
+            string first = customAvatar("400"), second = customAvatar("500");
+            try
+            {
+                bool success;
+                Invoke(dtm, "ImportCustomAvatarFileService");
+                Assert.True(ChooseFile(first));
+                Assert.True(Answer("Import custom avatar", "OK"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Equal(File.ReadAllText(first), File.ReadAllText(imported));
+
+                // The same custom avatar again: No keeps the one there, Yes replaces it.
+                Invoke(dtm, "ImportCustomAvatarFileService");
+                Assert.True(ChooseFile(second));
+                Assert.True(Answer("Import custom avatar", "No"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Equal(File.ReadAllText(first), File.ReadAllText(imported));
+
+                Invoke(dtm, "ImportCustomAvatarFileService");
+                Assert.True(ChooseFile(second));
+                Assert.True(Answer("Import custom avatar", "Yes"));
+                Assert.True(Answer("Import custom avatar", "OK"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Equal(File.ReadAllText(second), File.ReadAllText(imported));
+                Assert.True(dtm.PrepareToRelease());
+            }
+            finally
+            {
+                File.Delete(first);
+                File.Delete(second);
+                File.Delete(imported);
             }
         }
     }

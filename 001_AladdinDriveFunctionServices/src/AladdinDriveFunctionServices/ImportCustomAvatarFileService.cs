@@ -64,7 +64,7 @@ namespace AladdinDriveFunctionServices
                         if (customAvatarExists)
                         {
                             string message = string.Format(AladdinDriveFunctionServices.Properties.Resource.Message_Custom_Avatar_Already_Exists, customAvatarData.CustomAvatarID);
-                            if (DisplayMessageBox(AladdinDriveFunctionServices.Properties.Resource.Import_Custom_Avatar_Text, new List<string> { message }, MsgIco.msgIcoQuestion, MsgStyle.msgStyleYesNo, MsgBt.msgBtOK) == MsgBt.msgBtCancel)
+                            if (DisplayMessageBox(AladdinDriveFunctionServices.Properties.Resource.Import_Custom_Avatar_Text, new List<string> { message }, MsgIco.msgIcoQuestion, MsgStyle.msgStyleYesNo, MsgBt.msgBtOK) == MsgBt.No)
                                 return true;
                         }
                         var customAvatarFilePath = Path.Combine(CustomAvatarHelper.GetCustomAvatarsFilePath(), customAvatarData.CustomAvatarID +".xml");
