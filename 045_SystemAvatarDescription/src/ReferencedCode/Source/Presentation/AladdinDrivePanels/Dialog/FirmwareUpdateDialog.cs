@@ -126,7 +126,7 @@ namespace AladdinDrivePanels.Dialog
                     deviceInfoPanel.Enabled = true;
                     progressBar1.Style = ProgressBarStyle.Blocks;
                     progressBar1.Value = 100;
-                    string downloadedDirPath = Path.Combine(Path.GetTempPath(), "CyneTro\\Packages\\ZIP");
+                    string downloadedDirPath = Path.Combine(Path.GetTempPath(), "CyneTro", "Packages", "ZIP");
                     downloadedDirPath = Path.Combine(downloadedDirPath, downloadFwPackageCode);
                     if (Directory.Exists(downloadedDirPath))
                     {
