@@ -333,9 +333,13 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             TopologyTests.CreateTopology(dtm);
             string id = "Test" + Guid.NewGuid().ToString("N");
             string imported = Path.Combine(CustomAvatarHelper.GetCustomAvatarsFilePath(), id + ".xml");
+            // The files the user picks, in a folder of their own, the desktop (where the file dialogs open, the folder last chosen gone).
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + id)).FullName;
+            string previousDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
             Func<string, string> customAvatar = value =>
             {
-                string file = Path.Combine(Path.GetTempPath(), id + "-" + value + ".xml");
+                string file = Path.Combine(folder, value + ".xml");
                 File.WriteAllText(file, "<CustomAvatar version=\"0.1\" custom_avatar_id=\"" + id + "\" id=\"D001\" type=\"Avatar\">" +
                     "<Parameters><Parameter id=\"D414\" value=\"" + value + "\"/></Parameters></CustomAvatar>");
                 return file;
@@ -367,8 +371,8 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             }
             finally
             {
-                File.Delete(first);
-                File.Delete(second);
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previousDesktop);
+                Directory.Delete(folder, true);
                 File.Delete(imported);
             }
         }
