@@ -334,7 +334,7 @@ namespace DriveDtm.Tests.SystemDevice
         /// The update server stand-in, reached as this process's HTTP proxy (its certificate, the one server this process trusts
         /// besides the machine's).
         /// </summary>
-        private IDisposable UpdateServerAsProxy()
+        internal static IDisposable UpdateServerAsProxy()
         {
             string repository = Path.Combine(Path.GetDirectoryName(typeof(OnlineServicesTests).Assembly.Location), "../../../..");
             global::System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = UpdateServer.Server.CreateCertificate("www.update.example");
