@@ -239,6 +239,33 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Contains("/usr/active/config/Context.xml", deviceLog.ToString());
             Assert.Equal("1", System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#COMM.ETHERNET|PRM#D235|ATB#Value").AsString());
         }
+
+        [Fact]
+        public void AfterAnUploadTheIslandTabListsTheDriveOnceAndNoVim()
+        {
+            GoOnline();
+            // The device holds the project's own files: its context file lists the drive's device (position 1) in the system avatar.
+            DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
+            string folder = Path.Combine(files, "usr/active/config");
+            Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
+            File.WriteAllBytes(Path.Combine(folder, "IPCL-NG.cfg"), context.CreateInspConfigFile());
+            Assert.True(dtm.UploadRequest("upload1", ""));
+            Assert.Equal("OnUploadFinished upload1 True", frame.Next("OnUploadFinished"));
+
+            global::TechnologicalKernel.Functions.HMIActiveX screen = DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.OpenDeviceView(dtm);
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            DataGridView grid = DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.Find<DataGridView>(screen).First(control => control.Name == "billOfMaterialGridView");
+            Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>()
+                .Select(row => (DtmCommonShared.BillOfMaterial)row.DataBoundItem).Select(bom => bom.Position + " " + bom.SlotId + " " + bom.Reference).ToArray();
+            DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Length > 1);
+            Assert.Equal(new[] { "1  TPRBCEIP" }, listed());
+            global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.AnswerTheMessage("No");
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            window.Close();
+        }
     
 
         [Fact]

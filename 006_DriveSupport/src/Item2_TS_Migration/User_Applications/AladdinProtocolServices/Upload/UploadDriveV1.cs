@@ -570,7 +570,7 @@ namespace AladdinProtocolServices.Upload
                 {
                     var matchedDevice =
                         avatarInfo.Devices.Find(d => d.Position == deviceContext.Position);
-                    if (deviceContext.Type == DeviceType.Power)
+                    if (deviceContext.Type == DeviceType.VIM)
                     {
                         UpdateDeviceDetails(deviceContext.Type, "DEV#Drive$DEV#Slot0",
                             deviceContext);
