@@ -124,6 +124,26 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void TheCompareListsTheAvatarOfTheSlotTheDevicesTopologyHoldsOtherwise()
+        {
+            // The device's context file: the project's, its avatar A1 another one (D002).
+            string hash;
+            string context = new DtmCommonShared.Common.ContextFileHelper(TopologyTests.Kernel(dtm)).CreateContextFile(out hash);
+            Directory.CreateDirectory(Path.Combine(files, "usr/active/config"));
+            File.WriteAllText(Path.Combine(files, "usr/active/config/Context.xml"), context.Replace("avatarNumber=\"1\" type=\"D001\"", "avatarNumber=\"1\" type=\"D002\""));
+            TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "DiagnosticsTab");
+            WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DiagnosticsPanel>(screen).Any());
+            TabControl subTabs = Find<TabControl>(screen).First(tabs => tabs.Name == "subTabs");
+            subTabs.SelectedTab = subTabs.TabPages["Compare"];
+
+            WaitFor(() => Find<DataGridView>(subTabs.SelectedTab).Any(grid => grid.Rows.Count > 0));
+            DataGridView mismatches = Find<DataGridView>(subTabs.SelectedTab).Single(grid => grid.Name == "misMatchDetailsGrid");
+            // Its row: the avatar number, the mismatch, the project's avatar and the device's.
+            Assert.Equal(new[] { "A1|Avatar mismatch|Avatar|D002" },
+                mismatches.Rows.Cast<DataGridViewRow>().Select(row => string.Join("|", row.Cells.Cast<DataGridViewCell>().Select(cell => cell.Value))));
+        }
+
+        [Fact]
         public void ResetTripsWritesTheAvatarsCommandRegister()
         {
             global::DtmCommonPanels.ControlPanel.ControlPanel control = ShowFunction<global::DtmCommonPanels.ControlPanel.ControlPanel>("Drive", "Control");

@@ -213,7 +213,7 @@ namespace DtmCommonPresenter.Diagnostics
                         }
 
                         AvatarNode matchingProjectAvatarNode = this.islandAvatarNodes?.Where(x => x.Position == avatarPosition)?.FirstOrDefault();
-                        if (matchingProjectAvatarNode != null && avatarPosition != 0)
+                        if (matchingProjectAvatarNode != null)
                         {
                             //Check if both position and avatar id traverses
                             if (matchingProjectAvatarNode.BitmapFile == entry.Value.AvatarListViewScreenPanelConfiguration.AvatarListViewLinkSettings.Values.ElementAt(0).AvatarNode.BitmapFile)
@@ -593,8 +593,8 @@ namespace DtmCommonPresenter.Diagnostics
 
         private string GetAvatarImagePath(string avatarID)
         {
-            string avatarFileName = @"\Avatar\48_" + avatarID + "_NORMAL.png";
-            return this.kernel.FilesManager.BitmapsFolderAbsolutePath + "\\." + avatarFileName;
+            string avatarFileName = @"Avatar\48_" + avatarID + "_NORMAL.png";
+            return this.kernel.GetFullAbsoluteBitmapsPath(avatarFileName);
         }
 
         private IModel GetModel(string slotId)
@@ -668,6 +668,17 @@ namespace DtmCommonPresenter.Diagnostics
                     contextExistsAttr = this.systExtraPMPort?.GetAttribute(CONTEXT_FILE_EXISTS_ATTR_PATH);
                 }
                 return contextExistsAttr;
+            }
+        }
+
+        /// <summary>
+        /// The communication provider registered by the system services, connected to the device.
+        /// </summary>
+        private new CommunicationProvider CommunicationProvider
+        {
+            get
+            {
+                return this.kernel.ElementsProvider.ContainsElement("CommunicationProvider") ? this.kernel.ElementsProvider.GetElement<CommunicationProvider>("CommunicationProvider") : null;
             }
         }
         #endregion
