@@ -259,6 +259,8 @@ namespace DriveDtm.Tests.SystemDevice
             DataGridView grid = DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.Find<DataGridView>(screen).First(control => control.Name == "billOfMaterialGridView");
             Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>()
                 .Select(row => (DtmCommonShared.BillOfMaterial)row.DataBoundItem).Select(bom => bom.Position + " " + bom.SlotId + " " + bom.Reference).ToArray();
+            // The drive's row with its reference, then a second row if one comes.
+            DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Any(row => row.EndsWith("TPRBCEIP")));
             DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Length > 1);
             Assert.Equal(new[] { "1  TPRBCEIP" }, listed());
             global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.AnswerTheMessage("No");
