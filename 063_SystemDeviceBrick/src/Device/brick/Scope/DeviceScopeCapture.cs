@@ -167,17 +167,16 @@ namespace RENLAVO.SysDev.Scope
             }
 
             double time = this.clock.Elapsed.TotalMilliseconds;
-            if (time < this.nextSample)
+            if (time >= this.nextSample)
             {
-                return time >= this.duration ? this.Stop() : null;
-            }
-            this.nextSample += this.rate;
-            foreach (KeyValuePair<ushort, ScopeTraceAttributes> channel in this.channels)
-            {
-                ushort value;
-                if (this.communication.ReadParameter(channel.Key, out value))
+                this.nextSample += this.rate;
+                foreach (KeyValuePair<ushort, ScopeTraceAttributes> channel in this.channels)
                 {
-                    channel.Value.TraceAttr.ChangeFromString(this, string.Format(CultureInfo.InvariantCulture, "+{{({0};{1})}}", Math.Round(time), value));
+                    ushort value;
+                    if (this.communication.ReadParameter(channel.Key, out value))
+                    {
+                        channel.Value.TraceAttr.ChangeFromString(this, string.Format(CultureInfo.InvariantCulture, "+{{({0};{1})}}", Math.Round(time), value));
+                    }
                 }
             }
             return time >= this.duration ? this.Stop() : null;
