@@ -27,15 +27,15 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
     /// </summary>
     public class FunctionServicesTests
     {
-        /// <summary>Waits for the message box the function shows in its thread, and closes it as the user does.</summary>
-        private static bool CloseMessageBox(string title)
+        /// <summary>Waits for the form the function shows in its thread, and acts on it in the form's thread as the user does.</summary>
+        private static bool OnForm(Func<Form, bool> which, Action<Form> act)
         {
             for (int i = 0; i < 100; i++)
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title);
-                if (box != null)
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(which);
+                if (form != null)
                 {
-                    box.Invoke(new MethodInvoker(box.Close));
+                    form.Invoke(new MethodInvoker(() => act(form)));
                     return true;
                 }
                 Thread.Sleep(50);
@@ -43,44 +43,54 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             return false;
         }
 
+        /// <summary>Waits for the message box the function shows in its thread, and closes it as the user does.</summary>
+        private static bool CloseMessageBox(string title)
+        {
+            return OnForm(f => f.Text == title, box => box.Close());
+        }
+
         /// <summary>Waits for the message box the function shows in its thread, and presses the button named as the user does.</summary>
         private static bool Answer(string title, string button)
         {
-            for (int i = 0; i < 100; i++)
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title);
-                if (box != null)
-                {
-                    box.Invoke(new MethodInvoker(() => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick()));
-                    return true;
-                }
-                Thread.Sleep(50);
-            }
-            return false;
+            return OnForm(f => f.Text == title, box => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick());
         }
 
         /// <summary>Waits for the open or save file dialog the function shows in its thread, and chooses the file as the user does:
         /// its name typed, then Open or Save.</summary>
         internal static bool ChooseFile(string file)
         {
-            for (int i = 0; i < 100; i++)
+            return OnForm(f => f.Text == "Open" || f.Text == "Save As", dialog =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Open" || f.Text == "Save As");
-                if (dialog != null)
-                {
-                    dialog.Invoke(new MethodInvoker(() =>
-                    {
-                        dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                        dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
-                    }));
-                    return true;
-                }
-                Thread.Sleep(50);
-            }
-            return false;
+                dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+            });
         }
 
-        private static void Invoke(ProductDtm dtm, string functionName)
+        /// <summary>
+        /// A desktop of the test's own (XDG_DESKTOP_DIR), where the functions write their files and the file dialogs open (a
+        /// Mono file dialog opened on a missing desktop never shows its Open or Save); the previous one back and the folder
+        /// deleted when disposed.
+        /// </summary>
+        internal sealed class Desktop : IDisposable
+        {
+            private readonly string previous = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
+
+            public Desktop()
+            {
+                Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"))).FullName;
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Folder);
+            }
+
+            public string Folder { get; private set; }
+
+            public void Dispose()
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previous);
+                Directory.Delete(Folder, true);
+            }
+        }
+
+        internal static void Invoke(ProductDtm dtm, string functionName)
         {
             string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"" + functionName + "\" enabled=\"true\"").Groups[1].Value;
             Assert.NotEmpty(functionId);
@@ -226,10 +236,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         [Fact]
         public void TheContextFileFunctionWritesTheTopologyAndModelsOfTheIsland()
         {
-            string desktop = Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"));
-            string previousDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
-            try
+            using (Desktop desktop = new Desktop())
             {
                 DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
                 ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
@@ -245,7 +252,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 string functionId = Regex.Match(functions, "functionId=\"(\\d+)\" name=\"ContextFileService\"").Groups[1].Value;
                 Assert.True(dtm.InvokeFunctionRequest("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
                     "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>"));
-                string folder = Path.Combine(desktop, "ContextFiles", "Active");
+                string folder = Path.Combine(desktop.Folder, "ContextFiles", "Active");
                 Assert.True(CloseMessageBox("Context File"));
                 bool success;
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
@@ -263,24 +270,13 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.True(File.Exists(Path.Combine(folder, "PredictiveAlarmsFile.xml")));
                 Assert.True(dtm.PrepareToRelease());
             }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previousDesktop);
-                if (Directory.Exists(desktop))
-                {
-                    Directory.Delete(desktop, true);
-                }
-            }
         }
+
         [Fact]
         public void APreSalesFileImportedBringsBackTheTopologyAndTheAvatarsSettings()
         {
-            string desktop = Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + Guid.NewGuid().ToString("N"));
-            string previousDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
-            try
+            using (Desktop desktop = new Desktop())
             {
-                Directory.CreateDirectory(desktop);
                 DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
                 ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
                 TopologyTests.CreateTopology(dtm);
@@ -291,7 +287,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 bool success;
 
                 // Exported, the avatar of slot 2 with its setting.
-                string preSales = Path.Combine(desktop, "island.xml");
+                string preSales = Path.Combine(desktop.Folder, "island.xml");
                 Invoke(dtm, "ExportPreSalesFileService");
                 Assert.True(ChooseFile(preSales));
                 Assert.True(Answer("Pre sale file", "OK"));
@@ -315,13 +311,8 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Invoke(dtm, "ContextFileService");
                 Assert.True(CloseMessageBox("Context File"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
-                Assert.Contains("<Setting id=\"D414\" value=\"500\"", File.ReadAllText(Path.Combine(desktop, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
+                Assert.Contains("<Setting id=\"D414\" value=\"500\"", File.ReadAllText(Path.Combine(desktop.Folder, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
                 Assert.True(dtm.PrepareToRelease());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previousDesktop);
-                Directory.Delete(desktop, true);
             }
         }
 
@@ -334,12 +325,10 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             string id = "Test" + Guid.NewGuid().ToString("N");
             string imported = Path.Combine(CustomAvatarHelper.GetCustomAvatarsFilePath(), id + ".xml");
             // The files the user picks, in a folder of their own, the desktop (where the file dialogs open, the folder last chosen gone).
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FunctionServicesTests-" + id)).FullName;
-            string previousDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
+            Desktop desktop = new Desktop();
             Func<string, string> customAvatar = value =>
             {
-                string file = Path.Combine(folder, value + ".xml");
+                string file = Path.Combine(desktop.Folder, value + ".xml");
                 File.WriteAllText(file, "<CustomAvatar version=\"0.1\" custom_avatar_id=\"" + id + "\" id=\"D001\" type=\"Avatar\">" +
                     "<Parameters><Parameter id=\"D414\" value=\"" + value + "\"/></Parameters></CustomAvatar>");
                 return file;
@@ -371,8 +360,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             }
             finally
             {
-                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previousDesktop);
-                Directory.Delete(folder, true);
+                desktop.Dispose();
                 File.Delete(imported);
             }
         }

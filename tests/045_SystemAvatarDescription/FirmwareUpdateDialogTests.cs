@@ -70,20 +70,14 @@ namespace DriveDtm.Tests.SystemAvatarDescription
         [Fact]
         public void DownloadCopiesTheFirmwarePackageIntoTheFileChosen()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "FirmwareUpdateDialogTests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string previousDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
-            try
+            using (FunctionServicesTests.Desktop desktop = new FunctionServicesTests.Desktop())
             {
-                FrameDownloadingThePackage frame = new FrameDownloadingThePackage { Chosen = Path.Combine(folder, "package.zip") };
+                FrameDownloadingThePackage frame = new FrameDownloadingThePackage { Chosen = Path.Combine(desktop.Folder, "package.zip") };
                 ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
                 TopologyTests.CreateTopology(dtm);
                 using (OnlineServicesTests.UpdateServerAsProxy())
                 {
-                    string functionId = System.Text.RegularExpressions.Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"FirmwareUpdateService\"").Groups[1].Value;
-                    Assert.True(dtm.InvokeFunctionRequest("invoke1", "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\">" +
-                        "<FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>"));
+                    FunctionServicesTests.Invoke(dtm, "FirmwareUpdateService");
                     bool success;
                     Assert.True(frame.FinishedFunctions.TryTake(out success, 30000));
                 }
@@ -91,11 +85,6 @@ namespace DriveDtm.Tests.SystemAvatarDescription
                 string downloaded = Path.Combine(Path.GetTempPath(), "CyneTro/Packages/ZIP/TeSysIslandFirmware_2.1.0/TeSysIsland_2.1.0.zip");
                 Assert.Equal(File.ReadAllBytes(downloaded), File.ReadAllBytes(frame.Chosen));
                 Assert.True(dtm.PrepareToRelease());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", previousDesktop);
-                Directory.Delete(folder, true);
             }
         }
     }
