@@ -145,10 +145,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.True(registers.Read(this, 8503, 1, out command));
                 Assert.Equal(32768, command[0]);
 
-                Assert.True(dtm.PrepareToReleaseCommunication());
-                Assert.True(frame.Offline.Wait(5000));
-                Assert.True(dtm.ReleaseCommunication());
-                Assert.True(dtm.PrepareToRelease());
+                DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
             }
         }
 
@@ -174,10 +171,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 // The drive model's INSP file, its Ethernet settings.
                 Assert.Contains("id=\"D235\"", File.ReadAllText(Path.Combine(files, "usr/update/config/IPCL-NG.cfg")));
 
-                Assert.True(dtm.PrepareToReleaseCommunication());
-                Assert.True(frame.Offline.Wait(5000));
-                Assert.True(dtm.ReleaseCommunication());
-                Assert.True(dtm.PrepareToRelease());
+                DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
             }
             Directory.Delete(files, true);
         }
@@ -208,10 +202,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.Equal("Compare", state("ActiveSubTab").AsString());
                 Assert.Equal("True", state("DoCompare").AsString());
 
-                Assert.True(dtm.PrepareToReleaseCommunication());
-                Assert.True(frame.Offline.Wait(5000));
-                Assert.True(dtm.ReleaseCommunication());
-                Assert.True(dtm.PrepareToRelease());
+                DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
             }
         }
 

@@ -45,10 +45,7 @@ namespace DriveDtm.Tests.DeviceServicesV1
                 Assert.Contains("assemblySize=\"3\"", inputs);
                 Assert.Contains("fdt:idref=\"Avatar_0_Input_0\"", inputs);
                 TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
-                Assert.True(dtm.PrepareToReleaseCommunication());
-                Assert.True(frame.Offline.Wait(5000));
-                Assert.True(dtm.ReleaseCommunication());
-                Assert.True(dtm.PrepareToRelease());
+                DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
             }
             if (Directory.Exists(files))
             {

@@ -50,10 +50,7 @@ namespace DriveDtm.Tests.AladdinCommandServices
                 Assert.Equal(0x04, status[0] & 0x04);
                 Assert.Equal(2, forced[0]);
 
-                Assert.True(dtm.PrepareToReleaseCommunication());
-                Assert.True(frame.Offline.Wait(5000));
-                Assert.True(dtm.ReleaseCommunication());
-                Assert.True(dtm.PrepareToRelease());
+                DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
             }
         }
     }

@@ -91,6 +91,18 @@ namespace DriveDtm.Tests.TechnologicalKernel
             return dtm;
         }
 
+        /// <summary>
+        /// Releases an online DTM as the frame does: its channel taken back once the DTM has said it is offline (its frame's
+        /// Offline), then the DTM released.
+        /// </summary>
+        internal static void ReleaseOnline(ProductDtm dtm, System.Threading.ManualResetEventSlim offline)
+        {
+            Assert.True(dtm.PrepareToReleaseCommunication());
+            Assert.True(offline.Wait(5000));
+            Assert.True(dtm.ReleaseCommunication());
+            Assert.True(dtm.PrepareToRelease());
+        }
+
         [Fact]
         public void FrameStartsTheDtmAndGetsItsFunctions()
         {

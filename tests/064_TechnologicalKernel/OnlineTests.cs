@@ -112,10 +112,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
         /// <summary>Releases the DTM as a frame does: its channel once the DTM told it is offline (its disconnection answered).</summary>
         private void Release(ProductDtm dtm)
         {
-            Assert.True(dtm.PrepareToReleaseCommunication());
-            Assert.True(started.Offline.Wait(5000));
-            Assert.True(dtm.ReleaseCommunication());
-            Assert.True(dtm.PrepareToRelease());
+            DtmWrapperTests.ReleaseOnline(dtm, started.Offline);
         }
 
         [Fact]
