@@ -14,17 +14,20 @@ using Xunit;
 namespace DriveDtm.Tests.AladdinCommandServices
 {
     /// <summary>
-    /// The drive's force command (049) online, run as a diagnostics presenter runs it (the kernel's internal service): the
-    /// user confirms its warning dialog, the drive enters its forced mode and the forced value is written.
+    /// The force command (049) online, run as an avatar's status panel runs it (the kernel's internal service): the user
+    /// confirms its warning dialog, the drive enters its forced mode and the forced value is written to the avatar.
     /// </summary>
     public class CommandServicesTests
     {
         [Fact]
-        public void OnlineTheForceTheUserConfirmsEntersTheForcedModeAndWritesTheValue()
+        public void OnlineTheFirstAvatarsForceTheUserConfirmsEntersTheForcedModeAndWritesTheValue()
         {
-            // The drive's registers, as the device stand-in serves them from its model.
+            // The island's registers, as the device stand-in serves them from its models.
             RegisterTable registers = new RegisterTable();
-            registers.Seed(Path.Combine(Path.GetDirectoryName(typeof(CommandServicesTests).Assembly.Location), "../../../../007_StandardDevice/data/Models/Drive.PM.xml"));
+            foreach (string model in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(CommandServicesTests).Assembly.Location), "../../../../007_StandardDevice/data/Models"), "*.PM.xml"))
+            {
+                registers.Seed(model);
+            }
             string files = Path.Combine(Path.GetTempPath(), "CommandServicesTests-" + Guid.NewGuid().ToString("N"));
             using (ModbusServer device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } },
                 files, 0, TextWriter.Null))
@@ -34,18 +37,20 @@ namespace DriveDtm.Tests.AladdinCommandServices
                 Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
                 // Connected, the drive checks its firmware (reading the device's identification): the user acts once it has.
                 TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
-                Assert.True(registers.Write(this, 454, new ushort[] { 1 }));
+                // The user adds the island's avatars online: the D001 avatar of slot 2, the island's first (unit 0), with the switch of slot 1.
+                TopologyTests.EditTopology(dtm, "Switch", "D001");
+                Assert.True(registers.Write(this, 18501, new ushort[] { 1 }));
 
                 object[] result = TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("ForceCommandService", new ExecuteServiceArgs
                 {
-                    ServiceId = "ForceCommandService", OwnerId = "DEV#Drive", Address = 454, StartingBit = 0, ForceCommand = ToggleState.FORCED_ON
+                    ServiceId = "ForceCommandService", OwnerId = "DEV#Drive$DEV#Slot2", Address = 18501, StartingBit = 0, ForceCommand = ToggleState.FORCED_ON
                 });
 
                 Assert.Equal(new object[] { true }, result);
                 ushort[] status, command, forced;
                 Assert.True(registers.Read(this, 3201, 1, out status));
                 Assert.True(registers.Read(this, 8503, 1, out command));
-                Assert.True(registers.Read(this, 454, 1, out forced));
+                Assert.True(registers.Read(this, 18501, 1, out forced));
                 Assert.Equal(0x40, command[0] & 0x40);
                 Assert.Equal(0x04, status[0] & 0x04);
                 Assert.Equal(2, forced[0]);

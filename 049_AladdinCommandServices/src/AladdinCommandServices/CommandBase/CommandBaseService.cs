@@ -14,7 +14,7 @@ namespace AladdinCommandServices.Commands
 {
     public abstract class CommandBaseService : SynchronousService
     {
-        const string PARAMETER_BRICK_PATH = "ALADDIN#{0}#DeviceModule.CD.ParameterModel";
+        protected const string PARAMETER_BRICK_PATH = "ALADDIN#{0}#DeviceModule.CD.ParameterModel";
         const string FUNCTION_MANAGER_BRICK_PATH = "#FunctionModule#FunctionModule.DD.UserFunctions";
 
         CommunicationProvider communicationProvider = null;

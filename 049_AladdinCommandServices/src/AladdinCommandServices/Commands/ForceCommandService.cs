@@ -78,7 +78,7 @@ namespace AladdinCommandServices.Commands
                             }
                         }
 
-                        if (unitId != 0 && address != 0)
+                        if (AvatarTopology?.UnitIDMapping?.ContainsKey(string.Format(PARAMETER_BRICK_PATH, service.OwnerId)) == true && address != 0)
                         {
                             bool isSucessWrite = this.CommunicationProvider.WriteParameter(unitId, address, value);
                             Trace.WriteLine("SHG::ForceCommandService::ForceCommand()::UnitId=" + unitId + " Address=" + address + " Value=" + value+ " isSucess=" + isSucessWrite);
