@@ -173,6 +173,23 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
+        public void DownloadWritesTheConfigurationOfTheAvatarsAndDevicesNotWhatTheyReport()
+        {
+            GoOnline();
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
+            TopologyTests.EditTopology(dtm, "D001", "D002", "Switch");
+
+            Assert.True(dtm.DownloadRequest("download1", ""));
+            Assert.Equal("OnDownloadFinished download1 True", frame.Next("OnDownloadFinished"));
+            int[] written = Regex.Matches(deviceLog.ToString(), @" write (\d+):").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+            // The avatars' settings (1001: D164) are written; not the drive's forced mode and safe stop states (123-133), the
+            // VIM's and the switch's identification, diagnostics, inputs and outputs (500-614), the avatars' diagnostics, control,
+            // forced mode and monitoring (1032-1098) nor their outputs (1184-1187).
+            Assert.Contains(1001, written);
+            Assert.DoesNotContain(written, a => (a >= 123 && a <= 133) || (a >= 500 && a <= 614) || (a >= 1032 && a <= 1098) || (a >= 1184 && a <= 1187));
+        }
+
+        [Fact]
         public void OnlineTheActionAreasApplyWritesTheEditedSettingToTheDevice()
         {
             GoOnline();
