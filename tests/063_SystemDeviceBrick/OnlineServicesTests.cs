@@ -182,11 +182,16 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.True(dtm.DownloadRequest("download1", ""));
             Assert.Equal("OnDownloadFinished download1 True", frame.Next("OnDownloadFinished"));
             int[] written = Regex.Matches(deviceLog.ToString(), @" write (\d+):").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-            // The avatars' settings (1001: D164) are written; not the drive's forced mode and safe stop states (123-133), the
-            // VIM's and the switch's identification, diagnostics, inputs and outputs (500-614), the avatars' diagnostics, control,
-            // forced mode and monitoring (1032-1098) nor their outputs (1184-1187).
+            // The drive's and the avatars' settings (101: D414, 158: D624, 1001: D164) are written; not the drive's serial number
+            // (100), voltage dips and swells (156-157), forced mode and safe stop states (123-133), the VIM's and the switch's
+            // identification, diagnostics, inputs and outputs (500-614), the avatars' diagnostics, control, forced mode and
+            // monitoring (1032-1098), energies and powers (1100-1107), trip flags (1108), PV input levels (1151-1155), inputs and
+            // outputs (1182-1187).
+            Assert.Contains(101, written);
+            Assert.Contains(158, written);
             Assert.Contains(1001, written);
-            Assert.DoesNotContain(written, a => (a >= 123 && a <= 133) || (a >= 500 && a <= 614) || (a >= 1032 && a <= 1098) || (a >= 1184 && a <= 1187));
+            Assert.DoesNotContain(written, a => a == 100 || (a >= 123 && a <= 133) || a == 156 || a == 157 || (a >= 500 && a <= 614)
+                || (a >= 1032 && a <= 1098) || (a >= 1100 && a <= 1108) || (a >= 1151 && a <= 1155) || (a >= 1182 && a <= 1187));
         }
 
         [Fact]

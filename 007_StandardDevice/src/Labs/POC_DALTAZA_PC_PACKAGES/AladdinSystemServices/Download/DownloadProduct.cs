@@ -13,8 +13,8 @@ namespace AladdinSystemServices.Download
 {
     /// <summary>
     /// Default asynchronous service downloading the system to the device (the counterpart of UploadProduct): the parameters
-    /// of its devices' data sets (the persistent configurations of each device's model) that stand at a Modbus register are
-    /// written to the device.
+    /// of its devices' data sets (the persistent parameters of the persistent configurations of each device's model) that stand
+    /// at a Modbus register are written to the device.
     /// </summary>
     [DefaultService(true)]
     public class DownloadProduct : AsynchronousService
@@ -73,7 +73,7 @@ namespace AladdinSystemServices.Download
                     foreach (IParameter parameter in configuration.GetParameters())
                     {
                         object address = parameter.GetAttribute("mbAddress")?.AsObject();
-                        if (address != null && System.Convert.ToUInt16(address) != 0 && !parameters.Contains(parameter))
+                        if (parameter.Persisted && address != null && System.Convert.ToUInt16(address) != 0 && !parameters.Contains(parameter))
                         {
                             parameters.Add(parameter);
                         }
