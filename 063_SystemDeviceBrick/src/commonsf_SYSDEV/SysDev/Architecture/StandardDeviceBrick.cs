@@ -71,6 +71,21 @@ namespace RENLAVO.SysDev.Architecture
             this.registeredSystemDevice.RegisterDevice(this);
             this.InitializeScope();
             this.ownerUI = new OwnerUI(this, this.deviceId);
+            if (this.registeredSystemDevice.IsTopologyInitialized)
+            {
+                // Loaded by a topology applied anew: the device joins the device view once the topology is applied, when the
+                // avatar topology (005) describes its slot again.
+                this.registeredSystemDevice.TopologyApplied += this.OnTopologyApplied;
+            }
+            else
+            {
+                this.InitializeDeviceView(this.ownerUI);
+            }
+        }
+
+        private void OnTopologyApplied()
+        {
+            this.registeredSystemDevice.TopologyApplied -= this.OnTopologyApplied;
             this.InitializeDeviceView(this.ownerUI);
         }
 
@@ -118,6 +133,7 @@ namespace RENLAVO.SysDev.Architecture
         {
             if (this.registeredSystemDevice != null)
             {
+                this.registeredSystemDevice.TopologyApplied -= this.OnTopologyApplied;
                 this.registeredSystemDevice.UnregisterDevice(this);
                 this.registeredSystemDevice = null;
             }
