@@ -50,7 +50,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         }
 
         /// <summary>Waits for the message box the function shows in its thread, and presses the button named as the user does.</summary>
-        private static bool Answer(string title, string button)
+        internal static bool Answer(string title, string button)
         {
             return OnForm(f => f.Text == title, box => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick());
         }

@@ -261,13 +261,18 @@ namespace DriveDtm.Tests.SystemDevice
         public void AfterAnUploadTheIslandTabListsTheDriveOnceAndNoVim()
         {
             GoOnline();
-            // The device holds the project's own files: its context file lists the drive's device (position 1) in the system avatar.
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
+            TopologyTests.EditTopology(dtm, "D001", "D002", "Switch");
+            // The device holds the project's own files: its context file lists the drive's device (position 1, its reference) in
+            // the system avatar and the switch in D002.
             DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
             string folder = Path.Combine(files, "usr/active/config");
             Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
             File.WriteAllBytes(Path.Combine(folder, "IPCL-NG.cfg"), context.CreateInspConfigFile());
             Assert.True(dtm.UploadRequest("upload1", ""));
+            Assert.True(DriveDtm.Tests.AladdinDriveFunctionServices.FunctionServicesTests.Answer("Topology mismatch", "Yes"));
             Assert.Equal("OnUploadFinished upload1 True", frame.Next("OnUploadFinished"));
+            Assert.Equal("TPRBCEIP", System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#INFORMATION|PRM#D11|ATB#Value").AsString());
 
             global::TechnologicalKernel.Functions.HMIActiveX screen = DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.OpenDeviceView(dtm);
             Form window = new Form();
@@ -276,10 +281,10 @@ namespace DriveDtm.Tests.SystemDevice
             DataGridView grid = DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.Find<DataGridView>(screen).First(control => control.Name == "billOfMaterialGridView");
             Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>()
                 .Select(row => (DtmCommonShared.BillOfMaterial)row.DataBoundItem).Select(bom => bom.Position + " " + bom.SlotId + " " + bom.Reference).ToArray();
-            // The drive's row with its reference, then a second row if one comes.
+            // The drive's row with its reference, then a third row if one comes.
             DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Any(row => row.EndsWith("TPRBCEIP")));
-            DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Length > 1);
-            Assert.Equal(new[] { "1  TPRBCEIP" }, listed());
+            DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Length > 2);
+            Assert.Equal(new[] { "0 DEV#Drive$DEV#Slot3 ", "1  TPRBCEIP" }, listed());
             global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.AnswerTheMessage("No");
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();

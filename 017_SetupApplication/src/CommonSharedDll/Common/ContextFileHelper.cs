@@ -35,6 +35,10 @@ namespace DtmCommonShared.Common
         /// <summary>Name of an avatar (and of the island for the island avatar)</summary>
         private const string AVATAR_NAME_PATH = "CFG#IDENTIFICATION|PRM#D67|ATB#Value";
 
+        /// <summary>Reference and name of a device in its model, where the upload and the pre-sales import write them back</summary>
+        private const string DEVICE_REFERENCE_PATH = "CFG#INFORMATION|PRM#D11|ATB#Value";
+        private const string DEVICE_TAG_PATH = "CFG#INFORMATION|PRM#D498|ATB#Value";
+
         /// <summary>Group of the avatar parameters written to the context file</summary>
         private const string AVATAR_DESCRIPTION_GROUP = "MyAvatar.Description";
 
@@ -607,14 +611,15 @@ namespace DtmCommonShared.Common
             return true;
         }
 
-        private static XmlElement CreateDeviceElement(XmlDocument document, AvatarDevice device)
+        private XmlElement CreateDeviceElement(XmlDocument document, AvatarDevice device)
         {
+            IModel model = this.GetDeviceModel(device.SlotId);
             XmlElement deviceElement = document.CreateElement("Device");
             deviceElement.SetAttribute("id", device.Id ?? string.Empty);
             deviceElement.SetAttribute("position", device.Position.ToString(CultureInfo.InvariantCulture));
             deviceElement.SetAttribute("type", device.Type.ToString());
-            deviceElement.SetAttribute("reference", device.Reference ?? string.Empty);
-            deviceElement.SetAttribute("tag", device.Tag ?? string.Empty);
+            deviceElement.SetAttribute("reference", (model?.GetChild(DEVICE_REFERENCE_PATH) as IAttribute)?.AsString() ?? device.Reference ?? string.Empty);
+            deviceElement.SetAttribute("tag", (model?.GetChild(DEVICE_TAG_PATH) as IAttribute)?.AsString() ?? device.Tag ?? string.Empty);
             foreach (DevicePort port in device.DevicePort ?? new List<DevicePort>())
             {
                 XmlElement portElement = document.CreateElement("Port");
