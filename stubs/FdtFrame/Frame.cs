@@ -129,7 +129,8 @@ namespace FdtFrame
 			// A dialog already closed by its own buttons is not the main screen.
 			if (invokeId == this.screenInvokeId)
 			{
-				this.CloseDtmScreen();
+				// Asked from the DTM's thread: the screen is released on the window's thread, as a frame receives the call.
+				this.host.BeginInvoke(new MethodInvoker(this.CloseDtmScreen));
 			}
 			return true;
 		}
