@@ -394,7 +394,7 @@ namespace DtmCommonPresenter.Common
             IParameter parameter;
             if (controlInfo != null && controlInfo.FullPath != null && this.parameters.TryGetValue(controlInfo.FullPath, out parameter))
             {
-                controlInfo.Value = this.GetDisplayModeValue(parameter, "Value");
+                controlInfo.Value = this.GetDisplayModeValue(parameter.Id, controlInfo.FullPath, "Value");
                 controlInfo.RawValue = parameter.GetAttribute("Value")?.AsObject();
                 controlInfo.LongLabel = parameter.GetAttribute("LongLabel")?.AsString();
                 controlInfo.Unit = parameter.GetAttribute("Unit")?.AsString();

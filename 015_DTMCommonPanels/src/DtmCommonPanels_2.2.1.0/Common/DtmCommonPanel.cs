@@ -92,7 +92,7 @@ namespace DtmCommonPanels.Common
         {
             var control = (DtmParameterUserControl)sender;
             object written = hmiPresenter == null ? null : hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.WriteEditModeValue,
-                new ParameterControlInfo { Id = control.Name, ParameterCode = control.LinkedParameterName, FullPath = control.LinkedParameterFullPath, Value = control.Value });
+                new ParameterControlInfo { Id = control.Name, ParameterCode = control.LinkedParameterName, FullPath = control.LinkedParameterFullPath, Value = control.Value, Unit = control.Unit });
             if (false.Equals(written))
                 control.RestoreShownValue();
         }
