@@ -2356,6 +2356,8 @@ namespace RENLAVO.SysDev.Architecture
                     IsSynchro = true;
                 }
                 this.ApplyFactorySettings(IsSynchro, factorySettingsHierarchy);
+                // The values put back are applied as the action area's Apply does (written to the device when online).
+                this.ExecuteSynchronousDeviceService("ApplyActionService", null);
             }
         }
         #endregion
