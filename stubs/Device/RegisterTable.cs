@@ -44,7 +44,7 @@ namespace Device
 
 		/// <summary>
 		/// Adds the register parameters of a parameter model file: one register a 16-bit value, two (high word first) a
-		/// 32-bit one, one a two characters of a string.
+		/// 32-bit one, one a two characters of a string, five a trip record.
 		/// </summary>
 		public void Seed(string modelFile)
 		{
@@ -74,7 +74,9 @@ namespace Device
 					dataType = enumType.GetAttribute("baseType");
 					defaultValue = item != null ? item.GetAttribute("value") : defaultValue;
 				}
-				this.Store(ushort.Parse(address.GetAttribute("defaultValue"), CultureInfo.InvariantCulture), Words(dataType, defaultValue));
+				// A trip record (the parameter type TripRecordParameter): its date, time and event, five registers.
+				this.Store(ushort.Parse(address.GetAttribute("defaultValue"), CultureInfo.InvariantCulture),
+					parameter.GetAttribute("templateId") == "TripRecordParameter" ? new ushort[5] : Words(dataType, defaultValue));
 			}
 		}
 

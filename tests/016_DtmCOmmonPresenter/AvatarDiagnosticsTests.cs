@@ -108,6 +108,19 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void TheDrivesTripRecordShowsTheDateAndEventTheDeviceRecords()
+        {
+            DataGridView records = Find<DataGridView>(ShowFunction<global::DtmCommonPanels.Diagnostics.SystemAvatarCounter>("Drive", "Counters")).Single();
+
+            // The device records a minor fault, the screen open: 2 December 2026 08:46:30, event 5 (year, month and day, hour
+            // and minute, second and hundredths, event).
+            Assert.True(registers.Write(this, 1198, new ushort[] { 2026, 0x0C02, 0x082E, 0x1E00, 5 }));
+            WaitFor(() => "5".Equals(records.Rows[0].Cells["TripId"].Value));
+            Assert.Equal("5", records.Rows[0].Cells["TripId"].Value);
+            Assert.StartsWith("02/12/2026 08:46:30", (string)records.Rows[0].Cells["DateTimeStamp"].Value);
+        }
+
+        [Fact]
         public void TheAvatarsEventLogListsTheDevicesEventsOfTheAvatar()
         {
             Directory.CreateDirectory(Path.Combine(files, "usr/active/log"));

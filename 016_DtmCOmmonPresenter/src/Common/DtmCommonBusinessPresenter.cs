@@ -12,6 +12,7 @@ using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.DataTypes.Enums;
+using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Parameters;
@@ -546,6 +547,9 @@ namespace DtmCommonPresenter.Common
 
         protected string GetDisplayModeValue(IParameter parameter, string attributeId)
         {
+            // A parameter of a type of its own (018: a date, a trip record, an address) is displayed by the parameters manager services
+            if (parameter is ICustomParameter)
+                return this.kernel?.ServicesManager.ExecuteInternalService("ParametersManagerServices", PMServicesType.GetDisplayModeValueOfAttribute, parameter, attributeId)?.FirstOrDefault() as string;
             return this.GetDisplayModeValue(parameter?.GetAttribute(attributeId));
         }
 
