@@ -161,6 +161,29 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             window.Close();
         }
 
+        /// <summary>The drive's FDR settings: the auto synchronization is enabled by the FDR service (its IP assignment DHCP).</summary>
+        [Fact]
+        public void TheFdrServiceEnablesItsAutoSynchronization()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm);
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowSettingsGroup(dtm, screen, "Drive", "FdrSettings");
+            Form window = screen.FindForm();
+            Func<Control> autoSynchronization = () =>
+                Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D1014");
+            WaitFor(() => autoSynchronization() != null && !autoSynchronization().Enabled);
+            Assert.False(autoSynchronization().Enabled);
+
+            Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort
+                .GetAttribute("MDL#DeviceParameters|CFG#FDR|PRM#D1011|ATB#Value").ChangeFromString(this, "Yes");
+            WaitFor(() => autoSynchronization().Enabled);
+            Assert.True(autoSynchronization().Enabled);
+            DtmWrapperTests.AnswerTheMessage("No");
+            Close(dtm, screen);
+            window.Close();
+        }
+
         [Fact]
         public void ASettingEditedOnTheSettingsTabIsWrittenToTheDevicesModelAndAValueOutOfItsRangeIsRefused()
         {

@@ -396,7 +396,8 @@ namespace DtmCommonPresenter.Common
             if (controlInfo != null && controlInfo.FullPath != null && this.parameters.TryGetValue(controlInfo.FullPath, out parameter))
             {
                 controlInfo.Value = this.GetDisplayModeValue(parameter, "Value");
-                controlInfo.RawValue = parameter.GetAttribute("Value")?.AsObject();
+                IAttribute valueAttribute = parameter.GetAttribute("Value");
+                controlInfo.RawValue = valueAttribute is AbstractEnumAttribute ? valueAttribute.AsString() : valueAttribute?.AsObject();
                 controlInfo.LongLabel = parameter.GetAttribute("LongLabel")?.AsString();
                 controlInfo.Unit = parameter.GetAttribute("Unit")?.AsString();
                 controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
@@ -527,7 +528,8 @@ namespace DtmCommonPresenter.Common
                 ParameterCode = parameter.Id,
                 FullPath = fullPath,
                 Value = this.GetDisplayModeValue(parameter, "Value"),
-                RawValue = valueAttribute?.AsObject(),
+                // An enumeration's raw value is its item, as the panels read it (015 FdrSettings, ProtocolSettings)
+                RawValue = valueAttribute is AbstractEnumAttribute ? valueAttribute.AsString() : valueAttribute?.AsObject(),
                 LongLabel = parameter.GetAttribute("LongLabel")?.AsString(),
                 Unit = parameter.GetAttribute("Unit")?.AsString(),
                 ValueControlType = this.GetValueControlType(valueAttribute?.DataType),
