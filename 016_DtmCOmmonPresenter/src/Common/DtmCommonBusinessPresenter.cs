@@ -12,6 +12,7 @@ using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Descriptors.DataTypes.Enums;
+using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Parameters;
@@ -395,7 +396,8 @@ namespace DtmCommonPresenter.Common
             if (controlInfo != null && controlInfo.FullPath != null && this.parameters.TryGetValue(controlInfo.FullPath, out parameter))
             {
                 controlInfo.Value = this.GetDisplayModeValue(parameter.Id, controlInfo.FullPath, "Value");
-                controlInfo.RawValue = parameter.GetAttribute("Value")?.AsObject();
+                IAttribute valueAttribute = parameter.GetAttribute("Value");
+                controlInfo.RawValue = valueAttribute is AbstractEnumAttribute ? valueAttribute.AsString() : valueAttribute?.AsObject();
                 controlInfo.LongLabel = parameter.GetAttribute("LongLabel")?.AsString();
                 controlInfo.Unit = parameter.GetAttribute("Unit")?.AsString();
                 controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
@@ -526,7 +528,8 @@ namespace DtmCommonPresenter.Common
                 ParameterCode = parameter.Id,
                 FullPath = fullPath,
                 Value = this.GetDisplayModeValue(parameter, "Value"),
-                RawValue = valueAttribute?.AsObject(),
+                // An enumeration's raw value is its item, as the panels read it (015 FdrSettings, ProtocolSettings)
+                RawValue = valueAttribute is AbstractEnumAttribute ? valueAttribute.AsString() : valueAttribute?.AsObject(),
                 LongLabel = parameter.GetAttribute("LongLabel")?.AsString(),
                 Unit = parameter.GetAttribute("Unit")?.AsString(),
                 ValueControlType = this.GetValueControlType(valueAttribute?.DataType),
@@ -546,6 +549,9 @@ namespace DtmCommonPresenter.Common
 
         protected string GetDisplayModeValue(IParameter parameter, string attributeId)
         {
+            // A parameter of a type of its own (018: a date, a trip record, an address) is displayed by the parameters manager services
+            if (parameter is ICustomParameter)
+                return this.kernel?.ServicesManager.ExecuteInternalService("ParametersManagerServices", PMServicesType.GetDisplayModeValueOfAttribute, parameter, attributeId)?.FirstOrDefault() as string;
             return this.GetDisplayModeValue(parameter?.GetAttribute(attributeId));
         }
 
