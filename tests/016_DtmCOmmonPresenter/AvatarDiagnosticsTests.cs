@@ -92,7 +92,7 @@ namespace DriveDtm.Tests.CommonPresenters
         [Fact]
         public void TheAvatarsCountersAreReadFromTheDeviceAndTheirResetIsWritten()
         {
-            global::DtmCommonPanels.Diagnostics.DeviceAvatarCounters counters = ShowFunction<global::DtmCommonPanels.Diagnostics.DeviceAvatarCounters>("Avatar", "Counters");
+            global::DtmCommonPanels.Diagnostics.DeviceAvatarCounters counters = ShowFunction<global::DtmCommonPanels.Diagnostics.DeviceAvatarCounters>("D001", "Counters");
             global::DtmCommonPanels.Common.DtmParameterUserControl trips = Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(counters).Single(control => control.LinkedParameterName == "TripCounter");
 
             // The device counts a trip of the avatar: its counter shows it.
@@ -116,7 +116,7 @@ namespace DriveDtm.Tests.CommonPresenters
             // The avatar's name tag, by which the device's events name it.
             TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
                 .GetAttribute("MDL#DeviceParameters|CFG#IDENTIFICATION|PRM#D67|ATB#Value").ChangeFromString(null, "Pump 1", true);
-            global::DtmCommonPanels.Diagnostics.EventLogPanel log = ShowFunction<global::DtmCommonPanels.Diagnostics.EventLogPanel>("Avatar", "Event log");
+            global::DtmCommonPanels.Diagnostics.EventLogPanel log = ShowFunction<global::DtmCommonPanels.Diagnostics.EventLogPanel>("D001", "Event log");
             DataGridView events = (DataGridView)log.Controls.Find("eventLogs", true).Single();
 
             ((Button)log.Controls.Find("refresh", true).Single()).PerformClick();
@@ -126,7 +126,9 @@ namespace DriveDtm.Tests.CommonPresenters
         [Fact]
         public void TheCompareListsTheAvatarOfTheSlotTheDevicesTopologyHoldsOtherwise()
         {
-            // The device's context file: the project's, its avatar A1 another one (D002).
+            // The island's second avatar, of another kind (L003), added online; the device's context file: the project's, its
+            // avatar A1 another one (D002).
+            TopologyTests.EditTopology(dtm, "Switch", "D001", "L003");
             string hash;
             string context = new DtmCommonShared.Common.ContextFileHelper(TopologyTests.Kernel(dtm)).CreateContextFile(out hash);
             Directory.CreateDirectory(Path.Combine(files, "usr/active/config"));
@@ -139,8 +141,14 @@ namespace DriveDtm.Tests.CommonPresenters
             WaitFor(() => Find<DataGridView>(subTabs.SelectedTab).Any(grid => grid.Rows.Count > 0));
             DataGridView mismatches = Find<DataGridView>(subTabs.SelectedTab).Single(grid => grid.Name == "misMatchDetailsGrid");
             // Its row: the avatar number, the mismatch, the project's avatar and the device's.
-            Assert.Equal(new[] { "A1|Avatar mismatch|Avatar|D002" },
+            Assert.Equal(new[] { "A1|Avatar mismatch|D001|D002" },
                 mismatches.Rows.Cast<DataGridViewRow>().Select(row => string.Join("|", row.Cells.Cast<DataGridViewCell>().Select(cell => cell.Value))));
+
+            // The device's topology the project's own: no row.
+            File.WriteAllText(Path.Combine(files, "usr/active/config/Context.xml"), context);
+            Find<global::DtmCommonPanels.Diagnostics.CompareAvatarView>(screen).Single().RefreshTopology();
+            WaitFor(() => mismatches.Rows.Count == 0);
+            Assert.Equal(0, mismatches.Rows.Count);
         }
 
         [Fact]

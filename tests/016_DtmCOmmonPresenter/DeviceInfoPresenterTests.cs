@@ -51,8 +51,8 @@ namespace DriveDtm.Tests.CommonPresenters
 
                 // The avatar of slot 2 (it has the switch): its status panel.
                 subTabs.SelectedTab = subTabs.TabPages["Avatar"];
-                WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(subTabs.SelectedTab).Any(tile => tile.AvatarName == "Avatar"));
-                Find<GarneVik.CustomControls.AvatarInfoTile>(subTabs.SelectedTab).First(tile => tile.AvatarName == "Avatar").SelectAvatar();
+                WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(subTabs.SelectedTab).Any(tile => tile.AvatarName == "D001"));
+                Find<GarneVik.CustomControls.AvatarInfoTile>(subTabs.SelectedTab).First(tile => tile.AvatarName == "D001").SelectAvatar();
                 WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.D001AvatarStatus>(screen).Any());
                 Assert.Equal("DEV#Drive$DEV#Slot2", Find<global::DtmCommonPanels.Diagnostics.D001AvatarStatus>(screen).Single().GetPropertyValue("CLIENT_OWNER_ID"));
             }

@@ -168,7 +168,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             TopologyTests.CreateTopology(dtm);
             HMIActiveX screen = OpenDeviceView(dtm);
             // The avatar picked in the list, then its group CONFIGURATION: its parameters with their values.
-            TabPage page = ShowSettingsGroup(dtm, screen, "Avatar", "Settings.Configuration");
+            TabPage page = ShowSettingsGroup(dtm, screen, "D001", "Settings.Configuration");
             Form window = screen.FindForm();
             Func<global::DtmCommonPanels.Common.DtmParameterUserControl> voltage = () =>
                 Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D414");
