@@ -301,6 +301,12 @@ namespace AladdinParametersManager
                     if ("Avatar".Equals(deviceParameters.type))
                     {
                         (deviceParameters.GetElement("MDL#DeviceParameters|CFG#AvatarModules|ATB#AvatarPosition") as IAttribute)?.ChangeFrom(this, avatarPosition++, true);
+                        // An avatar without a name gets its kind and number, as 003 MyAvatarPresenter names those it adds.
+                        IAttribute avatarName = deviceParameters.GetElement("MDL#DeviceParameters|CFG#IDENTIFICATION|PRM#D67|ATB#Value") as IAttribute;
+                        if (avatarName != null && string.IsNullOrEmpty(avatarName.AsString()))
+                        {
+                            avatarName.ChangeFrom(this, deviceParameters.avatarId + (avatarPosition - 1).ToString("00"), true);
+                        }
                     }
                     deviceParameters.UpdateAvatarTopologyObjectFromModel();
                 }
