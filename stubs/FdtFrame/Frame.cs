@@ -174,13 +174,17 @@ namespace FdtFrame
 		{
 			string invokeId;
 			bool initialized;
+			// The screen shown is released before the DTM creates the new one, whose views (by panel id) its release would take.
+			if (!string.IsNullOrEmpty(((IDtmActiveXInformation)this.dtm).GetActiveXProgId(functionCall)))
+			{
+				this.CloseDtmScreen();
+			}
 			Control control = this.CreateDtmScreen(functionCall, out invokeId, out initialized);
 			if (control == null)
 			{
 				return false;
 			}
 
-			this.CloseDtmScreen();
 			control.Dock = DockStyle.Fill;
 			this.host.Controls.Add(control);
 			this.screen = (IDtmActiveXControl)control;
