@@ -24,7 +24,7 @@ namespace DtmCommonPanels.Diagnostics
 
         public TripRecordRegisterPanel()
         {
-            grid.Columns.Add("DateTimeStamp", string.Empty);
+            grid.Columns.Add("DateTimeStamp", "Date and time");
             grid.Columns.Add("TripId", string.Empty);
             Controls.Add(grid);
             Controls.Add(headerLabel);
