@@ -21,7 +21,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
         public DeviceViewTabsTests(Xunit.Abstractions.ITestOutputHelper output) { this.output = output; }
         private const string DtmStatePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DTM_STATE";
 
-        private static IKernel Kernel(ProductDtm dtm)
+        internal static IKernel Kernel(ProductDtm dtm)
         {
             return (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dtm);
         }

@@ -76,8 +76,13 @@ namespace DtmCommonPanels.Common
 
         public override void DestroyLayout()
         {
-            foreach (DtmParameterUserControl control in SketchviewControls)
+            foreach (DtmParameterUserControl control in SketchviewControls.ToList())
+            {
                 control.ValueEdited -= ParameterValueEdited;
+                // A control the panel created for its layout (CreatedDynamically) is created anew by its next BuildLayout
+                if (control.CreatedDynamically)
+                    control.Parent.Controls.Remove(control);
+            }
             if (hmiPresenter != null)
                 hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.UnregisterLinker, null);
             layoutBuilt = false;
