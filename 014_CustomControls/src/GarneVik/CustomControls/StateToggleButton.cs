@@ -12,6 +12,7 @@ namespace GarneVik.CustomControls
     public class StateToggleButton : Control
     {
         private static readonly ToggleState[] Positions = { ToggleState.OFF, ToggleState.AUTO, ToggleState.ON };
+        private static readonly string[] PositionTexts = { "OFF", "AUTO", "ON" };
         private readonly Button[] buttons = new Button[Positions.Length];
         private ToggleState stateToggleButtonValue = ToggleState.AUTO;
         private Color selectedBackColor = Color.SteelBlue;
@@ -26,7 +27,7 @@ namespace GarneVik.CustomControls
             for (int i = 0; i < Positions.Length; i++)
             {
                 ToggleState position = Positions[i];
-                buttons[i] = new Button { Text = position.ToString(), FlatStyle = FlatStyle.Flat, Margin = Padding.Empty };
+                buttons[i] = new Button { Text = PositionTexts[i], FlatStyle = FlatStyle.Flat, Margin = Padding.Empty };
                 buttons[i].Click += (sender, e) => ToggleClicked(position);
             }
 
