@@ -396,8 +396,7 @@ namespace DtmCommonPresenter.Common
             if (controlInfo != null && controlInfo.FullPath != null && this.parameters.TryGetValue(controlInfo.FullPath, out parameter))
             {
                 controlInfo.Value = this.GetDisplayModeValue(parameter.Id, controlInfo.FullPath, "Value");
-                IAttribute valueAttribute = parameter.GetAttribute("Value");
-                controlInfo.RawValue = valueAttribute is AbstractEnumAttribute ? valueAttribute.AsString() : valueAttribute?.AsObject();
+                controlInfo.RawValue = RawValueOf(parameter.GetAttribute("Value"));
                 controlInfo.LongLabel = parameter.GetAttribute("LongLabel")?.AsString();
                 controlInfo.Unit = parameter.GetAttribute("Unit")?.AsString();
                 controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
@@ -528,13 +527,20 @@ namespace DtmCommonPresenter.Common
                 ParameterCode = parameter.Id,
                 FullPath = fullPath,
                 Value = this.GetDisplayModeValue(parameter, "Value"),
-                // An enumeration's raw value is its item, as the panels read it (015 FdrSettings, ProtocolSettings)
-                RawValue = valueAttribute is AbstractEnumAttribute ? valueAttribute.AsString() : valueAttribute?.AsObject(),
+                RawValue = RawValueOf(valueAttribute),
                 LongLabel = parameter.GetAttribute("LongLabel")?.AsString(),
                 Unit = parameter.GetAttribute("Unit")?.AsString(),
                 ValueControlType = this.GetValueControlType(valueAttribute?.DataType),
                 ValueControlVisible = true
             };
+        }
+
+        /// <summary>
+        /// The raw value of a control's parameter: an enumeration's is its item, as the panels read it (015 FdrSettings, ProtocolSettings)
+        /// </summary>
+        private static object RawValueOf(IAttribute valueAttribute)
+        {
+            return valueAttribute is AbstractEnumAttribute ? valueAttribute.AsString() : valueAttribute?.AsObject();
         }
 
         public virtual ValueControlType GetValueControlType(IDataType dataType)
