@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
@@ -29,8 +28,7 @@ namespace DriveDtm.Tests.Modules
             Assert.Equal("< 50 °C", ambient().Value);
 
             // The user types "> 50 °C": the drive's parameter becomes Yes.
-            Find<TextBox>(ambient()).First().Text = "> 50 °C";
-            typeof(DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ambient(), null);
+            Edit(ambient(), "> 50 °C");
             Assert.Equal("Yes", TopologyTests.System(dtm).SubDevices["DEV#Drive"].ParametersManager
                 .GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D661|ATB#Value").AsString());
             DtmWrapperTests.AnswerTheMessage("No");

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
@@ -42,8 +41,7 @@ namespace DriveDtm.Tests.DtmCommonPanels
             pick("D001");
             DtmParameterUserControl avatarName = pick("L003");
 
-            Find<TextBox>(avatarName).First().Text = "Pump1";
-            typeof(DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(avatarName, null);
+            Edit(avatarName, "Pump1");
             Assert.Equal("Pump1", TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
                 .GetAttribute("MDL#DeviceParameters|CFG#IDENTIFICATION|PRM#D67|ATB#Value").AsString());
             DtmWrapperTests.AnswerTheMessage("No");

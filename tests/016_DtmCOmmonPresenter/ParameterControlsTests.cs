@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
@@ -32,8 +31,7 @@ namespace DriveDtm.Tests.CommonPresenters
             Assert.Equal(new[] { "230", "380-415", "440", "500", "690" }, control("D414").EnumItems);
 
             // A single phase supply: the island's main voltage is 230, its only possible value.
-            Find<TextBox>(control("D762")).First().Text = "Single Phase";
-            typeof(DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control("D762"), null);
+            Edit(control("D762"), "Single Phase");
             WaitFor(() => control("D414").Value == "230");
             Assert.Equal("230", control("D414").Value);
             Assert.Equal(new[] { "230" }, control("D414").EnumItems);

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
@@ -44,8 +43,7 @@ namespace DriveDtm.Tests.GeneratedPanels
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             TopologyTests.CreateTopology(dtm);
-            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" +
-                Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value + "\"/></FDT>";
+            string functionCall = global::DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.ConfigurationCall(dtm);
             HMIActiveX screen = new HMIActiveX();
             Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
 

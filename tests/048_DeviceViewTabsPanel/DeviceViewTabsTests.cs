@@ -32,13 +32,25 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
         }
 
         /// <summary>The Configuration function's screen, in the DTM's ActiveX as the frame shows it.</summary>
-        internal static HMIActiveX OpenDeviceView(ProductDtm dtm)
+        /// <summary>The call of the DTM's function Configuration (the device view), as GetFunctions lists it.</summary>
+        internal static string ConfigurationCall(ProductDtm dtm)
         {
             string functionId = Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value;
-            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+            return "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" + functionId + "\"/></FDT>";
+        }
+
+        internal static HMIActiveX OpenDeviceView(ProductDtm dtm)
+        {
             HMIActiveX screen = new HMIActiveX();
-            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", ConfigurationCall(dtm), dtm));
             return screen;
+        }
+
+        /// <summary>The user types a value into a parameter control, which then tells its panel the value edited.</summary>
+        internal static void Edit(global::DtmCommonPanels.Common.DtmParameterUserControl control, string text)
+        {
+            Find<TextBox>(control).First().Text = text;
+            typeof(global::DtmCommonPanels.Common.DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, null);
         }
 
         internal static void Close(ProductDtm dtm, HMIActiveX screen)
@@ -200,15 +212,12 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             Assert.True(voltage().Visible);
 
             IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.CD.ParameterModel").parameterManagerPort;
-            MethodInfo edited = typeof(global::DtmCommonPanels.Common.DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic);
-            Find<TextBox>(voltage()).First().Text = "380";
-            edited.Invoke(voltage(), null);
+            Edit(voltage(), "380");
             WaitFor(() => avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString() == "380");
             Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
 
             // Beyond its type (UInt16): refused, the value shown before comes back.
-            Find<TextBox>(voltage()).First().Text = "70000";
-            edited.Invoke(voltage(), null);
+            Edit(voltage(), "70000");
             WaitFor(() => Find<TextBox>(voltage()).First().Text == "380");
             Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
             Assert.Equal("380", Find<TextBox>(voltage()).First().Text);

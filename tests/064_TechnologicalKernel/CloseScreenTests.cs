@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using DriveDtm.Tests.SystemDevice;
@@ -42,8 +41,7 @@ namespace DriveDtm.Tests.TechnologicalKernel
                 // The topology dialog's invoke id, whose close the DTM asks for on its thread.
                 frame.NextInvokeId();
                 window.Show();
-                string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" +
-                    Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value + "\"/></FDT>";
+                string functionCall = ConfigurationCall(dtm);
                 Assert.True(frame.ShowDtmScreen(functionCall));
                 Thread released = null;
                 ((Control)frame.Screen).Controls.Find("tabControl", true).Single().Disposed += delegate { released = Thread.CurrentThread; };
