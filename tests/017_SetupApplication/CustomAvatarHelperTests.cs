@@ -1,6 +1,14 @@
+using System;
 using System.IO;
+using ArchitectureLayer.Architecture;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
 using DtmCommonShared;
 using DtmCommonShared.Common;
+using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Model;
+using TechnologicalKernel.DtmCore;
 using Xunit;
 
 namespace DriveDtm.Tests.SetupApplication
@@ -55,6 +63,43 @@ namespace DriveDtm.Tests.SetupApplication
         public void TheSystemAvatarIsNoValidCustomAvatar()
         {
             Assert.False(CustomAvatarHelper.IsCustomAvatarDataValid(Read("S001")));
+        }
+
+        /// <summary>
+        /// An avatar saved as a custom avatar as My Avatars saves it (003 MyAvatarPresenter's SaveCustomAvatar), its setting
+        /// then changed: the file, read as its import reads it, is valid, and written into the avatar's model as My Avatars
+        /// adds a custom avatar (003 UpdateCustomerAvatarData), it brings the setting back.
+        /// </summary>
+        [Fact]
+        public void AnAvatarSavedAsACustomAvatarImportsBackWithItsSettings()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001");
+            IKernel kernel = TopologyTests.Kernel(dtm);
+            AvatarInfo avatar = kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology").Avatars.Find(a => a.ID == "D001");
+            IModel model = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#" + avatar.SlotId + "#DeviceModule.CD.ParameterModel").GetModel("DeviceParameters");
+            IAttribute d414 = (IAttribute)model.GetChild("CFG#CONFIGURATION|PRM#D414|ATB#Value");
+            string id = "Test" + Guid.NewGuid().ToString("N");
+            string file = Path.Combine(CustomAvatarHelper.GetCustomAvatarsFilePath(), id + ".xml");
+            try
+            {
+                d414.ChangeFromString(this, "500");
+                Assert.True(CustomAvatarHelper.SaveAvatar(avatar, id, kernel));
+                d414.ChangeFromString(this, "230");
+
+                AvatarInfoEx saved = CustomAvatarHelper.GetCustomAvatarData(file);
+                Assert.True(CustomAvatarHelper.IsCustomAvatarDataValid(saved));
+                model.SetFileContent("AvatarParameters", CreateAvatarHelper.GetFileVersion("AvatarParameters", saved.ID), saved.ParametersXml);
+                Assert.Equal("500", d414.AsString());
+                d414.ChangeFromString(this, "230");
+                model.SetFileContent("AvatarSettings", CreateAvatarHelper.GetFileVersion("AvatarSettings", saved.ID), saved.SettingFileData, "AvatarSettings");
+                Assert.Equal("500", d414.AsString());
+                Assert.True(dtm.PrepareToRelease());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }

@@ -17,22 +17,23 @@ namespace DtmCommonShared.Common
     {
         public override byte[] EncodeContent(IFileContent fileToEncode)
         {
-            var document = new XmlDocument();
-            XmlElement root = document.CreateElement("Settings");
-            document.AppendChild(root);
-            foreach (IAttribute attribute in fileToEncode.GetContent().Select(e => e.GetAttribute()).Where(a => a?.Parent != null))
-            {
-                XmlElement setting = document.CreateElement("Setting");
-                setting.SetAttribute("id", attribute.Parent.Id);
-                setting.SetAttribute("value", Convert.ToString(attribute.AsObject(), CultureInfo.InvariantCulture));
-                root.AppendChild(setting);
-            }
-
+            XmlDocument document = Encode(fileToEncode, "Settings", "Setting");
             using (var stream = new MemoryStream())
             {
                 document.Save(stream);
                 return stream.ToArray();
             }
+        }
+
+        /// <summary>
+        /// The file's content as the element a custom avatar file holds (017 CustomAvatarHelper.SaveAvatar): the avatar
+        /// parameters as a Parameters element, which its import reads back; any other file as its Settings element.
+        /// </summary>
+        public override object EncodeContentAsObject(IFileContent fileToEncode, string confName)
+        {
+            return "AvatarParameters".Equals(confName)
+                ? Encode(fileToEncode, "Parameters", "Parameter").OuterXml
+                : Encode(fileToEncode, "Settings", "Setting").OuterXml;
         }
 
         public override void WriteInFile(IFileContent fileToEncode, byte[] fileData)
@@ -66,6 +67,22 @@ namespace DtmCommonShared.Common
         public override bool CanWriteData(IFileContent fileToWriteOn, object fileData)
         {
             return fileData is string && this.CanWriteData(fileToWriteOn, System.Text.Encoding.UTF8.GetBytes((string)fileData));
+        }
+
+        private static XmlDocument Encode(IFileContent fileToEncode, string rootName, string elementName)
+        {
+            var document = new XmlDocument();
+            XmlElement root = document.CreateElement(rootName);
+            document.AppendChild(root);
+            foreach (IAttribute attribute in fileToEncode.GetContent().Select(e => e.GetAttribute()).Where(a => a?.Parent != null))
+            {
+                XmlElement element = document.CreateElement(elementName);
+                element.SetAttribute("id", attribute.Parent.Id);
+                element.SetAttribute("value", Convert.ToString(attribute.AsObject(), CultureInfo.InvariantCulture));
+                root.AppendChild(element);
+            }
+
+            return document;
         }
 
         private static XmlDocument Read(byte[] fileData)
