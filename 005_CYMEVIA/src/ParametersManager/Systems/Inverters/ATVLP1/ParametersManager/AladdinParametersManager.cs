@@ -296,7 +296,8 @@ namespace AladdinParametersManager
                 // A topology just applied: each device module adds its part from its model (as when the DTM's data is
                 // loaded), the avatars numbered in the order of their slots.
                 ushort avatarPosition = 0;
-                foreach (AladdinParametersManagerBrick deviceParameters in this.kernel.ElementsProvider.GetElements<AladdinParametersManagerBrick>())
+                foreach (AladdinParametersManagerBrick deviceParameters in this.kernel.ElementsProvider.GetElements<AladdinParametersManagerBrick>().OrderBy(
+                    x => x.elementOwner.Id.Contains("Slot") ? int.Parse(x.elementOwner.Id.Substring(x.elementOwner.Id.LastIndexOf("Slot", StringComparison.Ordinal) + 4)) : -1))
                 {
                     if ("Avatar".Equals(deviceParameters.type))
                     {
