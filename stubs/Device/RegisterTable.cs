@@ -44,7 +44,7 @@ namespace Device
 
 		/// <summary>
 		/// Adds the register parameters of a parameter model file: one register a 16-bit value, two (high word first) a
-		/// 32-bit one, one a two characters of a string, five a trip record.
+		/// 32-bit one, one a two characters of a string, five a trip record, four a date.
 		/// </summary>
 		public void Seed(string modelFile)
 		{
@@ -74,9 +74,11 @@ namespace Device
 					dataType = enumType.GetAttribute("baseType");
 					defaultValue = item != null ? item.GetAttribute("value") : defaultValue;
 				}
-				// A trip record (the parameter type TripRecordParameter): its date, time and event, five registers.
+				// A trip record (the parameter type TripRecordParameter): its date, time and event, five registers; a date
+				// (DateTimeParameter): four.
 				this.Store(ushort.Parse(address.GetAttribute("defaultValue"), CultureInfo.InvariantCulture),
-					parameter.GetAttribute("templateId") == "TripRecordParameter" ? new ushort[5] : Words(dataType, defaultValue));
+					parameter.GetAttribute("templateId") == "TripRecordParameter" ? new ushort[5]
+					: parameter.GetAttribute("templateId") == "DateTimeParameter" ? new ushort[4] : Words(dataType, defaultValue));
 			}
 		}
 

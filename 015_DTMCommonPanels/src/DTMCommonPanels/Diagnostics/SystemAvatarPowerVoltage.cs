@@ -59,6 +59,7 @@ namespace DtmCommonPanels.Diagnostics
                     }
                 }                
                 childPanels.Add(powerVoltageStatus);
+                powerVoltageStatus.SetPropertyValue("CLIENT_OWNER_ID", GetPropertyValue("CLIENT_OWNER_ID"), true);
                 powerVoltageStatus.BuildLayout("");
                 if (!orinalSize.ContainsKey(powerVoltageStatus))
                 {

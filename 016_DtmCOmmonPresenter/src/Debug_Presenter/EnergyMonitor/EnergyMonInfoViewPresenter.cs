@@ -20,6 +20,7 @@ namespace DtmCommonPresenter.EnergyMonitor
 
         private IAttribute avatarNameAttr;
         private IAttribute activeFunctionAttr;
+        private IAttribute vimDeviceLocationAttr;
 
         #endregion
 
@@ -41,6 +42,7 @@ namespace DtmCommonPresenter.EnergyMonitor
             bool result = base.InitializePresenter(id);
 
             activeFunctionAttr = systemDevice?.ExtraDataParametersManager?.GetAttribute(ActiveFunctionAttrPath);
+            vimDeviceLocationAttr = parameterManager?.GetModel(DeviceParameters)?.GetConfiguration("DeviceModule")?.GetAttribute("DevicePosition");
 
             return result;
         }
@@ -61,6 +63,10 @@ namespace DtmCommonPresenter.EnergyMonitor
                 {
                     DiagInfo value = GetAvatarDiagnosticInformation();
                     response = new GetInfoRsp(panelId) { Value = value };
+                }
+                else if (infoId == "VIM_ENABLED")
+                {
+                    response = new GetInfoRsp(panelId) { Value = GetIsVimPresent() };
                 }
                 else
                 {
@@ -107,6 +113,11 @@ namespace DtmCommonPresenter.EnergyMonitor
             if (avatarNameAttr != null)
             {
                 avatarNameAttr.ValueChanged -= OnAvatarNameChanged;
+            }
+
+            if (vimDeviceLocationAttr != null)
+            {
+                vimDeviceLocationAttr.ValueChanged -= OnVimDeviceLocationChanged;
             }
 
             base.UnlinkDeviceParameters();
@@ -174,6 +185,21 @@ namespace DtmCommonPresenter.EnergyMonitor
         private void OnAvatarNameChanged(object sender, IAttribute attribute)
         {
             SendInfoToHmi("AVATAR_NAME", attribute.AsString());
+        }
+
+        /// <summary>
+        /// Whether the island has its VIM (its device position is not 0); its position's changes are then sent as VIM_PRESENCE
+        /// </summary>
+        private bool GetIsVimPresent()
+        {
+            if (vimDeviceLocationAttr == null)
+            {
+                return false;
+            }
+
+            vimDeviceLocationAttr.ValueChanged -= OnVimDeviceLocationChanged;
+            vimDeviceLocationAttr.ValueChanged += OnVimDeviceLocationChanged;
+            return !vimDeviceLocationAttr.AsString().Equals("0");
         }
 
         private void OnVimDeviceLocationChanged(object sender, IAttribute attribute)
