@@ -16,7 +16,7 @@ namespace DtmCommonPanels.Diagnostics
     {
         private readonly List<string> parameterWithReset = new List<string> { "D648" };
         private readonly List<Button> buttons = new List<Button>();
-        private readonly TableLayoutPanel tableLayoutPanel = new TableLayoutPanel { AutoSize = true, ColumnCount = 2, Location = new Point(3, 3) };
+        private readonly TableLayoutPanel tableLayoutPanel = new TableLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, ColumnCount = 2, Location = new Point(3, 3) };
 
         public PowerVoltageStatus()
         {
