@@ -195,7 +195,7 @@ namespace DtmCommonPresenter.Diagnostics
             bitAttributeIdMappings.ToList().ForEach(bitAttribute =>
             {
                 var targetAttributePath = string.Format(ConfigPrefix, bitAttribute.Value, bitAttribute.Key);
-                var bitIoAttribute = avatarDeviceModel.GetChild(targetAttributePath) as IAttribute;
+                var bitIoAttribute = avatarDeviceModel?.GetChild(targetAttributePath) as IAttribute;
                 if (bitIoAttribute != null && bitAttributesMapping.ContainsKey(bitIoAttribute))
                 {
                     bitIoAttribute.ValueChanged -= OnGateBitAttribute_ValueChanged;
