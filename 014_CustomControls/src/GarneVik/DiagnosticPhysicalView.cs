@@ -16,6 +16,7 @@ namespace GarneVik
         private readonly Label referenceLabel = new Label();
         private readonly Label statusLabel = new Label();
         private string imagePath;
+        private string deviceStatus;
 
         public event EventHandler OnControlClicked;
 
@@ -55,10 +56,27 @@ namespace GarneVik
             set { referenceLabel.Text = value; }
         }
 
+        /// <summary>
+        /// The device's state code: its device status (0 offline, 1 ready, 2 warning, 3 error, as DtmCommonShared.Common.State)
+        /// or its compare state (NoMismatch, MismatchAvatarOrDevice); its label shows the state the code names.
+        /// </summary>
         public string DeviceStatus
         {
-            get { return statusLabel.Text; }
-            set { statusLabel.Text = value; }
+            get { return deviceStatus; }
+            set
+            {
+                deviceStatus = value;
+                switch (value)
+                {
+                    case "0": statusLabel.Text = "Offline"; break;
+                    case "1": statusLabel.Text = "Ready"; break;
+                    case "2": statusLabel.Text = "Warning"; break;
+                    case "3": statusLabel.Text = "Error"; break;
+                    case "NoMismatch": statusLabel.Text = "No mismatch"; break;
+                    case "MismatchAvatarOrDevice": statusLabel.Text = "Avatar or device mismatch"; break;
+                    default: statusLabel.Text = value; break;
+                }
+            }
         }
 
         /// <summary>
