@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Device;
+using DriveDtm.Tests.AladdinDriveFunctionServices;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using FdtFrame;
+using GarneVik.CustomControls;
+using Jigfdt.Fdt100;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+using static DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests;
+
+namespace DriveDtm.Tests.CommonPresenters
+{
+    /// <summary>
+    /// What the drive's and the avatars' screens show, online with the device stand-in (seeded with the register table of the
+    /// device models) and the island's avatars D001 and L003 with the switch (issue 49). Needs the patches
+    /// h49-Drive.PM.xml.diff and h49-Avatar.PM.xml.diff of the drive and avatar models.
+    /// </summary>
+    public sealed class DriveAndAvatarScreensTests : IDisposable
+    {
+        private readonly string files = Path.Combine(Path.GetTempPath(), "DriveAndAvatarScreensTests-" + Guid.NewGuid().ToString("N"));
+        private readonly RegisterTable registers = new RegisterTable();
+        private readonly ModbusServer device;
+        private readonly FunctionServicesTests.FrameAnsweringOk frame = new FunctionServicesTests.FrameAnsweringOk();
+        private readonly ProductDtm dtm;
+        private readonly HMIActiveX screen;
+        private readonly Form window = new Form { ClientSize = new System.Drawing.Size(900, 700) };
+
+        public DriveAndAvatarScreensTests()
+        {
+            foreach (string model in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(DriveAndAvatarScreensTests).Assembly.Location), "../../../../007_StandardDevice/data/Models"), "*.PM.xml"))
+            {
+                registers.Seed(model);
+            }
+            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } }, files, 0, TextWriter.Null);
+            dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
+            Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
+            TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
+            TopologyTests.EditTopology(dtm, "D001", "L003", "Switch");
+            screen = OpenDeviceView(dtm);
+            screen.Dock = DockStyle.Fill;
+            window.Controls.Add(screen);
+            window.Show();
+        }
+
+        public void Dispose()
+        {
+            ((IDtmActiveXControl)screen).PrepareToRelease();
+            screen.OnReadyToRelease();
+            Assert.True(dtm.PrepareToReleaseCommunication());
+            Assert.True(frame.Offline.Wait(5000));
+            Assert.True(dtm.ReleaseCommunication());
+            dtm.PrepareToRelease();
+            window.Close();
+            device.Dispose();
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+        }
+
+        /// <summary>The Diagnostics tab's sub-tab of that name.</summary>
+        private TabPage DiagnosticsSubTab(string name)
+        {
+            return DiagnosticsSubTab(dtm, screen, name);
+        }
+
+        internal static TabPage DiagnosticsSubTab(ProductDtm dtm, HMIActiveX screen, string name)
+        {
+            TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "DiagnosticsTab");
+            WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DiagnosticsPanel>(screen).Any());
+            TabControl subTabs = Find<TabControl>(screen).First(tabs => tabs.Name == "subTabs");
+            subTabs.SelectedTab = subTabs.TabPages[name];
+            return subTabs.SelectedTab;
+        }
+
+        /// <summary>The Diagnostics tab's Avatar sub-tab, the avatar named picked and its function of that title.</summary>
+        private T ShowFunction<T>(string avatarName, string title) where T : Control
+        {
+            return ShowFunction<T>(dtm, screen, avatarName, title);
+        }
+
+        internal static T ShowFunction<T>(ProductDtm dtm, HMIActiveX screen, string avatarName, string title) where T : Control
+        {
+            TabPage avatars = DiagnosticsSubTab(dtm, screen, "Avatar");
+            WaitFor(() => Find<AvatarInfoTile>(avatars).Any(tile => tile.AvatarName == avatarName));
+            Find<AvatarInfoTile>(avatars).First(tile => tile.AvatarName == avatarName).SelectAvatar();
+            WaitFor(() => Find<ListViewControl>(avatars).Any(node => node.Title == title));
+            Find<ListViewControl>(avatars).First(node => node.Title == title).SelectControl();
+            WaitFor(() => Find<T>(screen).Any());
+            return Find<T>(screen).Single();
+        }
+
+        [Fact]
+        public void TheDrivesSystemStatusNamesTheStateOfTheStatusBitsTheDeviceSets()
+        {
+            // The device sets its warning bit D530 (register 117), which the drive's status screen reads.
+            ShowFunction<global::DtmCommonPanels.Diagnostics.SystemAvatarStatus>("Drive", "Status");
+            Assert.True(registers.Write(this, 117, new ushort[] { 1 }));
+            var drive = TopologyTests.System(dtm).SubDevices["DEV#Drive"].ParametersManager;
+            for (int wait = 0; wait < 5 && !drive.GetAttribute("MDL#DeviceParameters|CFG#STATUS|PRM#D530|ATB#Value").AsBoolean(); wait++)
+            {
+                WaitFor(() => drive.GetAttribute("MDL#DeviceParameters|CFG#STATUS|PRM#D530|ATB#Value").AsBoolean());
+            }
+
+            // The Control screen opened: its presenter names the drive's status from its status bits.
+            ShowFunction<global::DtmCommonPanels.ControlPanel.ControlPanel>("Drive", "Control");
+            global::DtmCommonPanels.Common.DtmParameterUserControl status = Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(
+                ShowFunction<global::DtmCommonPanels.Diagnostics.SystemAvatarStatus>("Drive", "Status")).Single(control => control.LinkedParameterName == "D_SystemStatus");
+            WaitFor(() => status.Value == "Warning");
+            Assert.Equal("Warning", status.Value);
+        }
+
+        [Fact]
+        public void TheAvatarsCurrentIsShownWithItsUnit()
+        {
+            Control irms = ShowFunction<global::DtmCommonPanels.Diagnostics.D001AvatarStatus>("D001", "Status").Controls.Find("lblIRMS", true).Single();
+            WaitFor(() => irms.Text == "0 A");
+            Assert.Equal("0 A", irms.Text);
+        }
+
+        [Fact]
+        public void TheCompareHeadersAndTheDevicesStatesReadAsCaptions()
+        {
+            TabPage compare = DiagnosticsSubTab("Compare");
+            WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.CompareDeviceView>(compare).Any());
+            Assert.Equal(new[] { "Island", "Mismatches", "Project" }, Find<Label>(compare).Where(label => label.Name.StartsWith("lbl") && label.Name.EndsWith("eader")).Select(label => label.Text).Distinct().OrderBy(text => text));
+
+            // The devices of the island (the Device sub-tab), each with its state: the drive's device (state 0) is offline.
+            TabPage devices = DiagnosticsSubTab("Device");
+            WaitFor(() => Find<global::GarneVik.DiagnosticPhysicalView>(devices).Any(view => view.DeviceStatus == "0"));
+            Assert.Contains(Find<global::GarneVik.DiagnosticPhysicalView>(devices).Single(view => view.DeviceStatus == "0").Controls.OfType<Label>(), label => label.Text == "Offline");
+        }
+    }
+}
