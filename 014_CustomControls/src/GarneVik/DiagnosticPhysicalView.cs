@@ -73,7 +73,7 @@ namespace GarneVik
                     case "2": statusLabel.Text = "Warning"; break;
                     case "3": statusLabel.Text = "Error"; break;
                     case "NoMismatch": statusLabel.Text = "No mismatch"; break;
-                    case "MismatchAvatarOrDevice": statusLabel.Text = "Avatar or device mismatch"; break;
+                    case "MismatchAvatarOrDevice": statusLabel.Text = "Mismatch"; break;
                     default: statusLabel.Text = value; break;
                 }
             }
