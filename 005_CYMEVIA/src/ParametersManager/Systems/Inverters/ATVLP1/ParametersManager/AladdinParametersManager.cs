@@ -40,7 +40,6 @@ namespace AladdinParametersManager
 
                             AvatarInfo avatar = new AvatarInfo();
                             avatar.ID = this.avatarId;
-                            avatar.Type = (DtmCommonShared.Common.AvatarType)Enum.Parse(typeof(DtmCommonShared.Common.AvatarType), this.type);
 
                             IConfiguration energyMgmtConfig = avatarModel.GetConfiguration("ENERGYMANAGEMENT");
                             if (energyMgmtConfig != null)
