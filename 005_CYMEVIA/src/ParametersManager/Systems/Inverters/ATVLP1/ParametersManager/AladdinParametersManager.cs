@@ -311,6 +311,18 @@ namespace AladdinParametersManager
                     }
                     deviceParameters.UpdateAvatarTopologyObjectFromModel();
                 }
+                // Its devices take their positions as 003 MyAvatarPresenter.UpdateDevice hands them out: the drive 1, the I/O devices
+                // from 2, the VIM after them when an avatar has its energy management on, then the power devices.
+                ushort ioDevicePosition = 2;
+                ushort powerDevicePosition = (ushort)(AvatarTopology.IoDevices.Count + (AvatarTopology.VimLinkedAvatars.Count > 0 ? 2 : 1));
+                (this.kernel.ElementsProvider.GetElement<ParametersManagerBrick>(VimModulePath)?.GetElement("MDL#DeviceParameters|CFG#DeviceModule|ATB#DevicePosition") as IAttribute)
+                    ?.ChangeFrom(this, AvatarTopology.VimLinkedAvatars.Count > 0 ? AvatarTopology.IoDevices.Count + 2 : 0, true);
+                foreach (AvatarDevice device in AvatarTopology.Avatars.Where(x => x.SlotId != "DEV#Drive").SelectMany(x => x.Devices))
+                {
+                    device.Position = device.Type == DeviceType.IO ? ioDevicePosition++ : ++powerDevicePosition;
+                    (this.kernel.ElementsProvider.GetElement<ParametersManagerBrick>(string.Format(PARAMETER_BRICK_PATH, device.SlotId))
+                        ?.GetElement("MDL#DeviceParameters|CFG#DeviceModule|ATB#DevicePosition") as IAttribute)?.ChangeFrom(this, device.Position, true);
+                }
                 AvatarTopology.UpdateUnitIdMapping();
             }
 
