@@ -404,7 +404,7 @@ namespace AladdinProtocolServices.Upload
                             model.SetFileContent("IslandParameters", "V1", avatarContext.IslandParametersXml);
                         }
                         (model?.GetChild("CFG#AvatarModules|ATB#AvatarPosition") as IAttribute)
-                            ?.ChangeFrom(this, matchedAvatar.Position);
+                            ?.ChangeFrom(this, matchedAvatar.Position, true);
                         string avatarParamVersion = contextFileHelper.GetFileVersion("AvatarParameters", avatarContext.ID);
                         model.SetFileContent("AvatarParameters", avatarParamVersion, avatarContext.ParametersXml);
                         avatarParamVersion = contextFileHelper.GetFileVersion("AvatarSettings", avatarContext.ID);
@@ -726,7 +726,7 @@ namespace AladdinProtocolServices.Upload
             {
                 descriptionAtb.ChangeFrom(this, deviceContext.Tag);
                 binaryReferenceAtb.ChangeFromString(this, deviceContext.Reference);
-                devicePositionAtb.ChangeFrom(this, deviceContext.Position);
+                devicePositionAtb.ChangeFrom(this, deviceContext.Position, true);
             }
         }
 

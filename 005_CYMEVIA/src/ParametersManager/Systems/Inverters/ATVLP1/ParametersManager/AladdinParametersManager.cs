@@ -413,7 +413,7 @@ namespace AladdinParametersManager
 
                                 IConfiguration moduleConfig = avatarModel.GetConfiguration("AvatarModules");
 
-                                moduleConfig.GetAttribute("AvatarPosition").ChangeFrom(this, avatarInfo.Position);
+                                moduleConfig.GetAttribute("AvatarPosition").ChangeFrom(this, avatarInfo.Position, true);
 
                                 IExtendedAttribute simEnabled = moduleConfig.GetAttribute("simEnabled");
                                 if (simEnabled != null)
@@ -457,7 +457,7 @@ namespace AladdinParametersManager
 
                                             if (position != null)
                                             {
-                                                position.ChangeFrom(this, avatarInfo.Devices[i].Position);
+                                                position.ChangeFrom(this, avatarInfo.Devices[i].Position, true);
                                             }
 
                                             IAttribute type = devParamBrick.GetElement("MDL#DeviceParameters|CFG#DeviceModule|ATB#DeviceType") as IAttribute;
