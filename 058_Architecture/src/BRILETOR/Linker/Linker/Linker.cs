@@ -47,19 +47,20 @@ namespace Linker
         {
             foreach (KeyValuePair<string, IParametersManagerPort> keyValuePair in parameterManagerPortMap)
             {
-                keyValuePair.Value.ParametersManagerReleasing -= OnParametersManagerReleasing;
+                keyValuePair.Value.Releasing -= OnParametersManagerReleasing;
             }
             parameterManagerPortMap.Clear();
 
             foreach (ParametersManagerBrick parametersManagerBrick in kernel.ElementsProvider.GetElements<ParametersManagerBrick>())
             {
-                parametersManagerBrick.parameterManagerPort.ParametersManagerReleasing += OnParametersManagerReleasing;
+                // A module released releases its ports before its bricks: the port's own Releasing comes while it is still registered.
+                parametersManagerBrick.parameterManagerPort.Releasing += OnParametersManagerReleasing;
 
                 parameterManagerPortMap.Add(parametersManagerBrick.parameterManagerPort.PMId, parametersManagerBrick.parameterManagerPort);
             }
         }
 
-        private void OnParametersManagerReleasing(IParametersManagerPort releasingPMprovider)
+        private void OnParametersManagerReleasing(IFunctionalPort releasingPMprovider)
         {
             lock (locker)
             {
@@ -85,7 +86,10 @@ namespace Linker
                     attributeToObjectIdMap.Remove(attributeToRemove);
                 }
                 attributesToRemove.Clear();
-                RefreshParameterManagerPortMap();
+                // The released port leaves the map (its module still registered, a map made again would keep it); the module taking
+                // its slot, under the same id, joins the map when asked for.
+                releasingPMprovider.Releasing -= OnParametersManagerReleasing;
+                parameterManagerPortMap.Remove(((IParametersManagerPort)releasingPMprovider).PMId);
             }
         }
 
@@ -320,7 +324,7 @@ namespace Linker
             UnRegisterAllLinks();
             foreach (KeyValuePair<string, IParametersManagerPort> keyValuePair in parameterManagerPortMap)
             {
-                keyValuePair.Value.ParametersManagerReleasing -= OnParametersManagerReleasing;
+                keyValuePair.Value.Releasing -= OnParametersManagerReleasing;
             }
             parameterManagerPortMap.Clear();
             linkerOwner = null;
