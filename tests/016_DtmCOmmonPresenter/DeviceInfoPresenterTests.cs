@@ -44,8 +44,11 @@ namespace DriveDtm.Tests.CommonPresenters
                 // the device the diagnostics service reads.
                 FlowLayoutPanel list = Find<FlowLayoutPanel>(Find<global::DtmCommonPanels.Diagnostics.DeviceView>(screen).Single()).First(panel => panel.Name == "flpnl_PhysicalView");
                 List<DiagnosticPhysicalView> tiles = list.Controls.OfType<DiagnosticPhysicalView>().ToList();
-                Assert.Equal(new[] { "DEV#Drive$DEV#Slot1", "DEV#Drive" }, tiles.Select(tile => ((DtmCommonShared.PhysicalViewInfo)tile.Tag).SlotId));
+                Assert.Equal(new[] { "DEV#Drive", "DEV#Drive$DEV#Slot1" }, tiles.Select(tile => ((DtmCommonShared.PhysicalViewInfo)tile.Tag).SlotId));
                 Assert.All(tiles, tile => Assert.True(tile.Bottom <= list.ClientSize.Height, tile.Bounds + " in " + list.ClientSize));
+                // The digital I/O device (position 2, after the drive's 1) picked.
+                tiles[1].SelectDevice();
+                WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DigitalIODeviceStatus>(screen).Any());
                 Assert.Equal("DEV#Drive$DEV#Slot1", Find<global::DtmCommonPanels.Diagnostics.DigitalIODeviceStatus>(screen).Single().GetPropertyValue("CLIENT_OWNER_ID"));
                 Assert.Equal("DEV#Drive$DEV#Slot1", ExtraData(dtm).GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ActiveDeviceNode").AsString());
 

@@ -252,14 +252,14 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             Func<string[]> listed = () => grid.Rows.Cast<DataGridViewRow>()
                 .Select(row => ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).AvatarLocation + " " + ((DtmCommonShared.BillOfMaterial)row.DataBoundItem).SlotId).ToArray();
             WaitFor(() => listed().Length == 3);
-            Assert.Equal(new[] { "A1 DEV#Drive$DEV#Slot2", "A1 DEV#Drive$DEV#Slot3", "A0 " }, listed());
+            Assert.Equal(new[] { "A0 ", "A1 DEV#Drive$DEV#Slot2", "A1 DEV#Drive$DEV#Slot3" }, listed());
             // The drive's type and reference: those of the topology.
-            DtmCommonShared.BillOfMaterial drive = (DtmCommonShared.BillOfMaterial)grid.Rows[2].DataBoundItem;
+            DtmCommonShared.BillOfMaterial drive = (DtmCommonShared.BillOfMaterial)grid.Rows[0].DataBoundItem;
             Assert.Equal("TPRBCEIP TPRBCEIP", drive.Designation + " " + drive.Reference);
             Assert.All(Find<global::DtmCommonPanels.Utility.PhysicalView>(tabs.SelectedTab), view => Assert.NotNull(Find<PictureBox>(view).Single().Image));
 
             Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot0#DeviceModule.CD.ParameterModel").parameterManagerPort
-                .GetAttribute("MDL#DeviceParameters|CFG#DeviceModule|ATB#DevicePosition").ChangeFrom(this, 2, true);
+                .GetAttribute("MDL#DeviceParameters|CFG#DeviceModule|ATB#DevicePosition").ChangeFrom(this, 4, true);
             WaitFor(() => listed().Length == 4);
             Assert.Equal("DEV#Drive$DEV#Slot0", ((DtmCommonShared.BillOfMaterial)grid.Rows[3].DataBoundItem).SlotId);
             Close(dtm, screen);

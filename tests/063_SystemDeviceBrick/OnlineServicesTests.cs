@@ -289,7 +289,7 @@ namespace DriveDtm.Tests.SystemDevice
             // The drive's row with its reference, then a third row if one comes.
             DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Any(row => row.EndsWith("TPRBCEIP")));
             DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => listed().Length > 2);
-            Assert.Equal(new[] { "0 DEV#Drive$DEV#Slot3 ", "1  TPRBCEIP" }, listed());
+            Assert.Equal(new[] { "1  TPRBCEIP", "2 DEV#Drive$DEV#Slot3 " }, listed());
             global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.AnswerTheMessage("No");
             Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
             screen.OnReadyToRelease();
