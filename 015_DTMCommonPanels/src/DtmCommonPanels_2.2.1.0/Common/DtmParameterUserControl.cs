@@ -21,6 +21,7 @@ namespace DtmCommonPanels.Common
         private float valueControlWidth = 100;
         private ContentAlignment valueLabelContentAlignment = ContentAlignment.MiddleLeft;
         private bool valueControlReadOnly;
+        private bool hideLongLabel;
         private string shownValue;
 
         /// <summary>
@@ -175,9 +176,10 @@ namespace DtmCommonPanels.Common
 
         public bool HideLongLabel
         {
-            get { return !titleLabel.Visible; }
+            get { return hideLongLabel; }
             set
             {
+                hideLongLabel = value;
                 titleLabel.Visible = !value;
                 LayoutParts();
             }
@@ -299,7 +301,8 @@ namespace DtmCommonPanels.Common
                 return;
 
             int left = 0;
-            if (titleLabel.Visible)
+            // The label's own state: its Visible is false too while the panel is not shown (a tab page not selected)
+            if (!hideLongLabel)
             {
                 titleLabel.SetBounds(0, 0, (int)labelWidth, Height);
                 left = (int)labelWidth;
