@@ -77,6 +77,14 @@ namespace DriveDtm.Tests.DtmCommonPanels
             WaitFor(() => commandPanel.Visible && Find<Label>(commandPanel).Any(label => label.Text == "65535"));
             Assert.Contains(Find<Label>(commandPanel), label => label.Text == "0");
             Assert.Contains(Find<Label>(commandPanel), label => label.Text == "65535");
+
+            // Drawn: a label too low for its font shows nothing.
+            Label maximum = Find<Label>(commandPanel).First(label => label.Text == "65535");
+            using (System.Drawing.Bitmap drawn = new System.Drawing.Bitmap(maximum.Width, maximum.Height))
+            {
+                maximum.DrawToBitmap(drawn, maximum.ClientRectangle);
+                Assert.Contains(Enumerable.Range(0, drawn.Width * drawn.Height), pixel => drawn.GetPixel(pixel % drawn.Width, pixel / drawn.Width) != drawn.GetPixel(0, 0));
+            }
         }
     }
 }

@@ -900,7 +900,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface
             // 
             this.displayedMinimumValueControl.Location = new System.Drawing.Point(3, 31);
             this.displayedMinimumValueControl.Name = "displayedMinimumValueControl";
-            this.displayedMinimumValueControl.Size = new System.Drawing.Size(53, 13);
+            this.displayedMinimumValueControl.Size = new System.Drawing.Size(53, 17);
             this.displayedMinimumValueControl.TabIndex = 4;
             this.displayedMinimumValueControl.Text = "displayedMinimumValueControl";
             this.displayedMinimumValueControl.TextAlign =  System.Drawing.ContentAlignment.MiddleCenter;
@@ -910,7 +910,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface
             this.displayedMaximumValueControl.Anchor = (System.Windows.Forms.AnchorStyles) (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.displayedMaximumValueControl.Location = new System.Drawing.Point(159, 31);
             this.displayedMaximumValueControl.Name = "displayedMaximumValueControl";
-            this.displayedMaximumValueControl.Size = new System.Drawing.Size(53, 13);
+            this.displayedMaximumValueControl.Size = new System.Drawing.Size(53, 17);
             this.displayedMaximumValueControl.TabIndex = 5;
             this.displayedMaximumValueControl.Text = "displayedMaximumValueControl";
             this.displayedMaximumValueControl.TextAlign =  System.Drawing.ContentAlignment.MiddleCenter;
