@@ -137,5 +137,30 @@ namespace DriveDtm.Tests.CommonPresenters
             WaitFor(() => Find<global::GarneVik.DiagnosticPhysicalView>(devices).Any(view => view.DeviceStatus == "0"));
             Assert.Contains(Find<global::GarneVik.DiagnosticPhysicalView>(devices).Single(view => view.DeviceStatus == "0").Controls.OfType<Label>(), label => label.Text == "Offline");
         }
+
+        [Fact]
+        public void TheCompareDeviceViewShowsEachDevicesStateWithinItsTab()
+        {
+            // The device holds the project's topology (LocalTopology.tpl, as the context file function writes it): its devices are the project's.
+            new global::DtmCommonShared.Common.ContextFileHelper(TopologyTests.Kernel(dtm)).BuildTopologyFileHash(out byte[] topology);
+            Directory.CreateDirectory(Path.Combine(files, "usr/active/config"));
+            File.WriteAllBytes(Path.Combine(files, "usr/active/config/LocalTopology.tpl"), topology);
+            TabControl views = Find<TabControl>(DiagnosticsSubTab("Compare")).Single(tabs => tabs.Name == "tbCompareView");
+            views.SelectedTab = views.TabPages["compareDeviceViewTabPage"];
+            Func<global::GarneVik.DiagnosticPhysicalView[]> identical = () => Find<global::GarneVik.DiagnosticPhysicalView>(views.SelectedTab).Where(view => view.DeviceStatus == "NoMismatch").ToArray();
+            for (int wait = 0; wait < 10 && identical().Length < 2; wait++)
+            {
+                WaitFor(() => identical().Length == 2);
+            }
+
+            // The drive, in the project's row and the island's: its state's caption fits its label, and its view its tab.
+            Assert.Equal(2, identical().Length);
+            foreach (global::GarneVik.DiagnosticPhysicalView view in identical())
+            {
+                Label state = view.Controls.OfType<Label>().Single(label => label.Text == "No mismatch");
+                Assert.True(TextRenderer.MeasureText(state.Text, state.Font, new System.Drawing.Size(state.Width, 0), TextFormatFlags.WordBreak).Height <= state.Height);
+                Assert.True(views.SelectedTab.RectangleToClient(view.RectangleToScreen(view.ClientRectangle)).Bottom <= views.SelectedTab.ClientSize.Height);
+            }
+        }
     }
 }

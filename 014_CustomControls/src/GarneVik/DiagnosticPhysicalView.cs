@@ -30,6 +30,7 @@ namespace GarneVik
             this.referenceLabel.Dock = DockStyle.Bottom;
             this.referenceLabel.TextAlign = ContentAlignment.MiddleCenter;
             this.statusLabel.Dock = DockStyle.Bottom;
+            this.statusLabel.Height = 32;
             this.statusLabel.TextAlign = ContentAlignment.MiddleCenter;
             this.Controls.Add(this.pictureBox);
             this.Controls.Add(this.referenceLabel);
