@@ -44,7 +44,11 @@ namespace DtmCommonShared.Common
                 var element = document.SelectSingleNode("//*[@id='" + attribute.Parent.Id + "' and @value]") as XmlElement;
                 if (element != null)
                 {
-                    attribute.ChangeFromString(this, element.GetAttribute("value"));
+                    // The value as written, the attribute's raw value (an enumeration's item value, not its name)
+                    object current = attribute.AsObject();
+                    attribute.ChangeFrom(this, current is IConvertible && !(current is string)
+                        ? Convert.ChangeType(element.GetAttribute("value"), current.GetType(), CultureInfo.InvariantCulture)
+                        : element.GetAttribute("value"));
                 }
             }
         }
