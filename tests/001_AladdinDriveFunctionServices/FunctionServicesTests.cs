@@ -272,9 +272,9 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
                 TopologyTests.CreateTopology(dtm);
                 IKernel kernel = TopologyTests.Kernel(dtm);
-                Func<int, global::ParametersManager.Valorizations.Attributes.IAttribute> d414 = slot => kernel.ElementsProvider.GetElement<ParametersManagerBrick>(
-                    "ALADDIN#DEV#Drive$DEV#Slot" + slot + "#DeviceModule.CD.ParameterModel").parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value");
-                d414(2).ChangeFromString(this, "500");
+                Func<int, global::ParametersManager.Valorizations.Attributes.IAttribute> d524 = slot => kernel.ElementsProvider.GetElement<ParametersManagerBrick>(
+                    "ALADDIN#DEV#Drive$DEV#Slot" + slot + "#DeviceModule.CD.ParameterModel").parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D524|ATB#Value");
+                d524(2).ChangeFromString(this, "500");
                 bool success;
 
                 // Exported, the avatar of slot 2 with its setting.
@@ -295,14 +295,14 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.True(success);
                 Assert.Equal(new[] { "S001:0:DEV#Drive", "D001:1:DEV#Drive$DEV#Slot1" }, kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology").Avatars
                     .Select(avatar => avatar.ID + ":" + avatar.Position + ":" + avatar.SlotId));
-                Assert.Equal("500", d414(1).AsString());
+                Assert.Equal("500", d524(1).AsString());
                 Assert.True(DeviceViewTabsPanel.DeviceViewTabsTests.ExtraData(dtm).GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ISLAND_CONFIGURED").AsBoolean());
 
                 // The context file holds the avatar's settings.
                 Invoke(dtm, "ContextFileService");
                 Assert.True(CloseMessageBox("Context File"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
-                Assert.Contains("<Setting id=\"D414\" value=\"500\"", File.ReadAllText(Path.Combine(desktop.Folder, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
+                Assert.Contains("<Setting id=\"D524\" value=\"500\"", File.ReadAllText(Path.Combine(desktop.Folder, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
                 Assert.True(dtm.PrepareToRelease());
             }
         }

@@ -206,20 +206,20 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             TabPage page = ShowSettingsGroup(dtm, screen, "D001", "Settings.Configuration");
             Form window = screen.FindForm();
             Func<global::DtmCommonPanels.Common.DtmParameterUserControl> voltage = () =>
-                Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D414");
-            WaitFor(() => voltage() != null && voltage().Value == "400");
-            Assert.Equal("400", voltage().Value);
+                Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D422");
+            WaitFor(() => voltage() != null && voltage().Value == "0");
+            Assert.Equal("0", voltage().Value);
             Assert.True(voltage().Visible);
 
             IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.CD.ParameterModel").parameterManagerPort;
             Edit(voltage(), "380");
-            WaitFor(() => avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString() == "380");
-            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
+            WaitFor(() => avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D422|ATB#Value").AsString() == "380");
+            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D422|ATB#Value").AsString());
 
             // Beyond its type (UInt16): refused, the value shown before comes back.
             Edit(voltage(), "70000");
             WaitFor(() => Find<TextBox>(voltage()).First().Text == "380");
-            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").AsString());
+            Assert.Equal("380", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D422|ATB#Value").AsString());
             Assert.Equal("380", Find<TextBox>(voltage()).First().Text);
             // Closed with the edit not applied: asked, the user drops it.
             DtmWrapperTests.AnswerTheMessage("No");
