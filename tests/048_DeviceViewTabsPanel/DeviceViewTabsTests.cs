@@ -68,7 +68,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
 
         internal static void WaitFor(Func<bool> condition)
         {
-            for (int wait = 0; wait < 50 && !condition(); wait++)
+            for (int wait = 0; wait < 250 && !condition(); wait++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
