@@ -22,49 +22,11 @@ namespace DriveDtm.Tests.CommonPresenters
     /// register table of the device models) and the island's avatars in the topology: the avatar's counters (016
     /// AvatarCountersPresenter), its event log (016 EventLogsPresenter) and the island's control panel (016 ControlPanelPresenter).
     /// </summary>
-    public sealed class AvatarDiagnosticsTests : IDisposable
+    public sealed class AvatarDiagnosticsTests : OnlineDeviceViewTests
     {
-        private readonly string files = Path.Combine(Path.GetTempPath(), "AvatarDiagnosticsTests-" + Guid.NewGuid().ToString("N"));
-        private readonly RegisterTable registers = new RegisterTable();
-        private readonly ModbusServer device;
-        private readonly FunctionServicesTests.FrameAnsweringOk frame = new FunctionServicesTests.FrameAnsweringOk();
-        private readonly ProductDtm dtm;
-        private readonly HMIActiveX screen;
-        private readonly Form window = new Form { ClientSize = new System.Drawing.Size(900, 700) };
-
-        public AvatarDiagnosticsTests()
+        // The user adds the island's avatars online: the D001 avatar of slot 2, with the switch of slot 1.
+        public AvatarDiagnosticsTests() : base("Switch", "D001")
         {
-            foreach (string model in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(AvatarDiagnosticsTests).Assembly.Location), "../../../../007_StandardDevice/data/Models"), "*.PM.xml"))
-            {
-                registers.Seed(model);
-            }
-            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } }, files, 0, TextWriter.Null);
-            dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
-            // Handed its channel, the DTM identifies the drive and creates its topology; the user adds the island's avatars
-            // online (function 2): the D001 avatar of slot 2, with the switch of slot 1.
-            Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
-            TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
-            TopologyTests.EditTopology(dtm, "Switch", "D001");
-            screen = OpenDeviceView(dtm);
-            screen.Dock = DockStyle.Fill;
-            window.Controls.Add(screen);
-            window.Show();
-        }
-
-        public void Dispose()
-        {
-            ((IDtmActiveXControl)screen).PrepareToRelease();
-            screen.OnReadyToRelease();
-            Assert.True(dtm.PrepareToReleaseCommunication());
-            Assert.True(frame.Offline.Wait(5000));
-            Assert.True(dtm.ReleaseCommunication());
-            dtm.PrepareToRelease();
-            window.Close();
-            device.Dispose();
-            if (Directory.Exists(files))
-            {
-                Directory.Delete(files, true);
-            }
         }
 
         private ushort Register(ushort address)

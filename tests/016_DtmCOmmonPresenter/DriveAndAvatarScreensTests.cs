@@ -22,47 +22,10 @@ namespace DriveDtm.Tests.CommonPresenters
     /// device models) and the island's avatars D001 and L003 with the switch (issue 49). Needs the patches
     /// h49-Drive.PM.xml.diff and h49-Avatar.PM.xml.diff of the drive and avatar models.
     /// </summary>
-    public sealed class DriveAndAvatarScreensTests : IDisposable
+    public sealed class DriveAndAvatarScreensTests : OnlineDeviceViewTests
     {
-        private readonly string files = Path.Combine(Path.GetTempPath(), "DriveAndAvatarScreensTests-" + Guid.NewGuid().ToString("N"));
-        private readonly RegisterTable registers = new RegisterTable();
-        private readonly ModbusServer device;
-        private readonly FunctionServicesTests.FrameAnsweringOk frame = new FunctionServicesTests.FrameAnsweringOk();
-        private readonly ProductDtm dtm;
-        private readonly HMIActiveX screen;
-        private readonly Form window = new Form { ClientSize = new System.Drawing.Size(900, 700) };
-
-        public DriveAndAvatarScreensTests()
+        public DriveAndAvatarScreensTests() : base("D001", "L003", "Switch")
         {
-            foreach (string model in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(DriveAndAvatarScreensTests).Assembly.Location), "../../../../007_StandardDevice/data/Models"), "*.PM.xml"))
-            {
-                registers.Seed(model);
-            }
-            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } }, files, 0, TextWriter.Null);
-            dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
-            Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
-            TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
-            TopologyTests.EditTopology(dtm, "D001", "L003", "Switch");
-            screen = OpenDeviceView(dtm);
-            screen.Dock = DockStyle.Fill;
-            window.Controls.Add(screen);
-            window.Show();
-        }
-
-        public void Dispose()
-        {
-            ((IDtmActiveXControl)screen).PrepareToRelease();
-            screen.OnReadyToRelease();
-            Assert.True(dtm.PrepareToReleaseCommunication());
-            Assert.True(frame.Offline.Wait(5000));
-            Assert.True(dtm.ReleaseCommunication());
-            dtm.PrepareToRelease();
-            window.Close();
-            device.Dispose();
-            if (Directory.Exists(files))
-            {
-                Directory.Delete(files, true);
-            }
         }
 
         /// <summary>The Diagnostics tab's sub-tab of that name.</summary>

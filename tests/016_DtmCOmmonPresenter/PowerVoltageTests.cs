@@ -23,42 +23,10 @@ namespace DriveDtm.Tests.CommonPresenters
     /// PowerVoltageStatusPresenter and PowerVoltageDipSwellPresenter), online with the device stand-in: offered once the island
     /// has its VIM (016 EnergyMonInfoViewPresenter answers VIM_ENABLED and sends VIM_PRESENCE).
     /// </summary>
-    public sealed class PowerVoltageTests : IDisposable
+    public sealed class PowerVoltageTests : OnlineDeviceViewTests
     {
-        private readonly RegisterTable registers = new RegisterTable();
-        private readonly ModbusServer device;
-        private readonly FunctionServicesTests.FrameAnsweringOk frame = new FunctionServicesTests.FrameAnsweringOk();
-        private readonly ProductDtm dtm;
-        private readonly HMIActiveX screen;
-        private readonly Form window = new Form { ClientSize = new System.Drawing.Size(900, 700) };
-
-        public PowerVoltageTests()
+        public PowerVoltageTests() : base("Switch", "D001")
         {
-            foreach (string model in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(PowerVoltageTests).Assembly.Location), "../../../../007_StandardDevice/data/Models"), "*.PM.xml"))
-            {
-                registers.Seed(model);
-            }
-            device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } }, Path.GetTempPath(), 0, TextWriter.Null);
-            dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
-            Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port)));
-            TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
-            TopologyTests.EditTopology(dtm, "Switch", "D001");
-            screen = OpenDeviceView(dtm);
-            screen.Dock = DockStyle.Fill;
-            window.Controls.Add(screen);
-            window.Show();
-        }
-
-        public void Dispose()
-        {
-            ((IDtmActiveXControl)screen).PrepareToRelease();
-            screen.OnReadyToRelease();
-            Assert.True(dtm.PrepareToReleaseCommunication());
-            Assert.True(frame.Offline.Wait(5000));
-            Assert.True(dtm.ReleaseCommunication());
-            dtm.PrepareToRelease();
-            window.Close();
-            device.Dispose();
         }
 
         private static void WaitLonger(Func<bool> condition)
