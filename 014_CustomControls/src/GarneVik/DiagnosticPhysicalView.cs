@@ -30,7 +30,8 @@ namespace GarneVik
             this.referenceLabel.Dock = DockStyle.Bottom;
             this.referenceLabel.TextAlign = ContentAlignment.MiddleCenter;
             this.statusLabel.Dock = DockStyle.Bottom;
-            this.statusLabel.Height = 32;
+            this.statusLabel.Height = 2 * this.statusLabel.Font.Height;
+            this.statusLabel.FontChanged += (sender, e) => this.statusLabel.Height = 2 * this.statusLabel.Font.Height;
             this.statusLabel.TextAlign = ContentAlignment.MiddleCenter;
             this.Controls.Add(this.pictureBox);
             this.Controls.Add(this.referenceLabel);
