@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -119,6 +120,34 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             {
                 return control.Controls.Cast<Control>().Select(child => child as Button != null && ((Button)child).DialogResult == DialogResult.OK ? (Button)child : Find(child))
                     .FirstOrDefault(button => button != null);
+            }
+        }
+
+        /// <summary>The frame's side of a dialog the DTM opens: shown as the frame shows it, the user acts on it (Answer: reads
+        /// what it shows and presses a button), each dialog's screen kept in Dialogs.</summary>
+        internal class FrameAnswering : DtmWrapperTests.Frame, IFdtActiveX2
+        {
+            public ProductDtm Dtm;
+            public Action<Control> Answer;
+            public readonly BlockingCollection<Control> Dialogs = new BlockingCollection<Control>();
+
+            public bool OpenDialogActiveXControlRequest(string systemTag, string functionCall)
+            {
+                using (HMIActiveX screen = new HMIActiveX())
+                {
+                    Assert.True(((IDtmActiveXControl)screen).Init("dialog1", functionCall, Dtm));
+                    Dialogs.Add(screen);
+                    Answer(screen);
+                    Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+                    screen.OnReadyToRelease();
+                }
+                return true;
+            }
+
+            /// <summary>The button of the dialog with that text, pressed as the user does.</summary>
+            internal static void Press(Control dialog, string text)
+            {
+                dialog.Controls.Find("button" + text, true).OfType<Button>().Single().PerformClick();
             }
         }
 

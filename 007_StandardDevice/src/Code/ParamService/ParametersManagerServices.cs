@@ -1760,6 +1760,28 @@ namespace AladdinSystemServices.Common
             return mappedParameters;
         }
 
+        /// <summary>
+        /// The project's modified parameters as the device view's status bar lists them (054 StatusBarBusinessPresenter,
+        /// GET_MODIFIED_PARAMETERS_LIST): whether any is modified, and each one's code, label, current and persisted values.
+        /// </summary>
+        public override object[] GetListOfModifiedParametersInfo()
+        {
+            List<GUILibraryInterfaces.DataObjects.Common.ModifiedParametersInfo> modifiedParameters = new List<GUILibraryInterfaces.DataObjects.Common.ModifiedParametersInfo>();
+            foreach (IAttribute attribute in GetListOfModifiedParameters() ?? new List<IAttribute>())
+            {
+                IParameter parameter = attribute.Parent as IParameter;
+                modifiedParameters.Add(new GUILibraryInterfaces.DataObjects.Common.ModifiedParametersInfo
+                {
+                    Code = parameter?.Id,
+                    LongLabel = parameter != null && parameter.HasAttribute("LongLabel") ? parameter.GetAttributeValue("LongLabel") : null,
+                    CurrentValue = attribute.AsString(),
+                    PersistedValue = attribute.PersistedValueAsString()
+                });
+            }
+
+            return new object[] { modifiedParameters.Count > 0, modifiedParameters };
+        }
+
         private List<ModifiedParameterInfo> GetModifiedParameterDetails(List<IAttribute> listofModifiedAttributes, out bool requireInspFileDownload)
         {
             requireInspFileDownload = false;

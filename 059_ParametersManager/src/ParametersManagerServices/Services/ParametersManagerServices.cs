@@ -422,6 +422,7 @@ namespace ParametersManager.Services
                 case PMServicesType.GetListOfModifiedParameters:
                     result = new object[] { this.GetListOfModifiedParameters() };
                     break;
+                case PMServicesType.GET_MODIFIED_PARAMETERS_LIST:
                 case PMServicesType.GetListOfModifiedParametersInfo:
                     result = new object[] { this.GetListOfModifiedParametersInfo() };
                     break;

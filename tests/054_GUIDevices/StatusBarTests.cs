@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using DriveDtm.Tests.AladdinDriveFunctionServices;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using HMIDeviceLibrary.StatusBar;
+using Jigfdt.Fdt100;
+using ParametersManager.Architecture;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+
+namespace DriveDtm.Tests.GUIDevices
+{
+    /// <summary>
+    /// The device view's status bar (023 DeviceStatusBarPanel, 054 StatusBarBusinessPresenter): its data set state area
+    /// double-clicked shows the project's modified parameters in the ModifiedParameterDialog.
+    /// </summary>
+    public class StatusBarTests
+    {
+        [Fact]
+        public void TheDataSetStateDoubleClickedListsTheModifiedParametersAndOpensNothingWhenNoneIsModified()
+        {
+            string[][] listed = null;
+            FunctionServicesTests.FrameAnswering frame = new FunctionServicesTests.FrameAnswering();
+            frame.Answer = dialog =>
+            {
+                listed = ((ListView)dialog.Controls.Find("modifiedParametersListView", true).Single()).Items.Cast<ListViewItem>()
+                    .Select(item => item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(sub => sub.Text).ToArray()).ToArray();
+                FunctionServicesTests.FrameAnswering.Press(dialog, "OK");
+            };
+            ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
+            TopologyTests.CreateTopology(dtm);
+            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" +
+                Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value + "\"/></FDT>";
+            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
+            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            using (Form form = new Form())
+            {
+                form.Controls.Add(screen);
+                form.Show();
+                DeviceStatusBarPanel statusBar = (DeviceStatusBarPanel)screen.Controls.Find("statusStrip", true).Single().Parent;
+                ToolStripItem dataSetState = (ToolStripItem)typeof(DeviceStatusBarPanel).GetField("dataSetStateArea", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(statusBar);
+                Action doubleClick = () => typeof(ToolStripItem).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dataSetState, new object[] { EventArgs.Empty });
+                Func<bool> opened = () =>
+                {
+                    for (int wait = 0; wait < 40 && frame.Dialogs.Count == 0; wait++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    return frame.Dialogs.Count > 0;
+                };
+
+                // Nothing modified: the parameters manager answers no modified parameter, and no dialog opens.
+                doubleClick();
+                Assert.False(opened());
+
+                // Two settings of the drive edited (waiting for Apply): both listed with their current and persisted values.
+                IParametersManagerPort drive = TopologyTests.Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort;
+                Assert.True(drive.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value").ChangeFromString(this, "500"));
+                Assert.True(drive.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D417|ATB#Value").ChangeFromString(this, "1200"));
+                doubleClick();
+                Assert.True(opened());
+                Assert.Equal(new[] { "D414|Island main voltage|500|380-415", "D417|Maximum width|1200|1000" },
+                    listed.Select(row => string.Join("|", row)).OrderBy(row => row));
+            }
+            Assert.True(dtm.PrepareToRelease());
+        }
+    }
+}
