@@ -236,6 +236,67 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         }
 
         [Fact]
+        public void ThePROFINETIslandsAMLExportWritesANewFileOrUpdatesAModuleCatalogFileAndAnEtherNetIPIslandsIsRefused()
+        {
+            using (Desktop desktop = new Desktop())
+            {
+                FrameAnswering frame = new FrameAnswering();
+                ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
+                TopologyTests.CreateTopology(dtm);
+                global::ParametersManager.Valorizations.Attributes.IAttribute reference = TopologyTests.Kernel(dtm).ElementsProvider
+                    .GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#INFORMATION|PRM#D11|ATB#Value");
+                bool success;
+                Func<Form, string> message = box => (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(box);
+                string said = null;
+
+                // An EtherNet/IP island (the system avatar description's fieldbus EtherNet/IP): refused, no dialog.
+                Assert.True(reference.ChangeFromDisplayedString(this, "TPRBCEIP"));
+                Invoke(dtm, "ExportAmlFileService");
+                Assert.True(OnForm(f => f.Text == "AML file", box => { said = message(box); box.Close(); }));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Equal("AML invalid reference", said);
+                Assert.Empty(frame.Dialogs);
+
+                // A PROFINET island: a new AML file, holding the island's device.
+                Assert.True(reference.ChangeFromDisplayedString(this, "TPRBCPFN"));
+                string amlFile = Path.Combine(desktop.Folder, "island.aml"), catalogUpdated = Path.Combine(desktop.Folder, "catalog.aml");
+                frame.Answer = dialog => FrameAnswering.Press(dialog, "OK");
+                Invoke(dtm, "ExportAmlFileService");
+                Assert.True(ChooseFile(amlFile));
+                Assert.True(CloseMessageBox("AML file"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.True(success);
+                XmlDocument written = new XmlDocument();
+                written.Load(amlFile);
+                XmlElement device = (XmlElement)written.SelectSingleNode("//InternalElement[SupportedRoleClass/@RefRoleClassPath='AutomationProjectConfigurationRoleClassLib/Device']");
+                Assert.NotNull(device);
+
+                // The module catalog file (the one written) updated with the island into the file chosen: the device kept by its id.
+                frame.Answer = dialog =>
+                {
+                    ((RadioButton)dialog.Controls.Find("updateCatalogButton", true).Single()).Checked = true;
+                    dialog.Controls.Find("catalogFileTextBox", true).Single().Text = amlFile;
+                    FrameAnswering.Press(dialog, "OK");
+                };
+                Invoke(dtm, "ExportAmlFileService");
+                Assert.True(ChooseFile(catalogUpdated));
+                Assert.True(CloseMessageBox("AML file"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                XmlDocument updated = new XmlDocument();
+                updated.Load(catalogUpdated);
+                Assert.Equal(amlFile, updated.DocumentElement.GetAttribute("FileName"));
+                Assert.NotNull(updated.SelectSingleNode("//InternalElement[@ID='" + device.GetAttribute("ID") + "']"));
+
+                // Cancel writes nothing.
+                frame.Answer = dialog => FrameAnswering.Press(dialog, "Cancel");
+                Invoke(dtm, "ExportAmlFileService");
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Equal(new[] { catalogUpdated, amlFile }, Directory.GetFiles(desktop.Folder).OrderBy(f => f));
+                Assert.True(dtm.PrepareToRelease());
+            }
+        }
+
+        [Fact]
         public void ADtmLoadedBackHoldsTheAvatarsOfItsTopology()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();

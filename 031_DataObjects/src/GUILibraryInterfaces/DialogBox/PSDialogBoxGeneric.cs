@@ -7,11 +7,15 @@ namespace GUILibraryInterfaces.DialogBox
     /// </summary>
     public class PSDialogBoxGeneric : PanelContainer, IPSDialogBox
     {
-        private readonly object[] result = new object[1];
+        private object[] result = new object[1];
 
+        /// <summary>
+        /// The answer the dialog box's caller reads (one value, or more where the caller reads more, e.g. a file chosen).
+        /// </summary>
         public object[] Result
         {
             get { return result; }
+            protected set { result = value; }
         }
 
         public string Title { get; set; }
