@@ -81,6 +81,26 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void TheDrivesSystemStatusFollowsTheDeviceOnceControlHasOpened()
+        {
+            // Control opened once, then the status screen: the device's status bits change while it is shown (issue 58).
+            ShowFunction<global::DtmCommonPanels.ControlPanel.ControlPanel>("Drive", "Control");
+            global::DtmCommonPanels.Common.DtmParameterUserControl status = Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(
+                ShowFunction<global::DtmCommonPanels.Diagnostics.SystemAvatarStatus>("Drive", "Status")).Single(control => control.LinkedParameterName == "D_SystemStatus");
+            foreach (var step in new[] { (warning: 1, error: 0, shown: "Warning"), (warning: 0, error: 1, shown: "Error"), (warning: 1, error: 0, shown: "Warning") })
+            {
+                Assert.True(registers.Write(this, 117, new ushort[] { (ushort)step.warning }));
+                Assert.True(registers.Write(this, 121, new ushort[] { (ushort)step.error }));
+                for (int wait = 0; wait < 5 && status.Value != step.shown; wait++)
+                {
+                    WaitFor(() => status.Value == step.shown);
+                }
+
+                Assert.Equal(step.shown, status.Value);
+            }
+        }
+
+        [Fact]
         public void TheAvatarsCurrentIsShownWithItsUnit()
         {
             Control irms = ShowFunction<global::DtmCommonPanels.Diagnostics.D001AvatarStatus>("D001", "Status").Controls.Find("lblIRMS", true).Single();

@@ -216,7 +216,9 @@ namespace DtmCommonPresenter.Common
                 return false;
             }
 
-            this.UnlinkDeviceParameters();
+            // Only the links this base made: what a presenter links before calling it (016 ControlPanelPresenter's status bits,
+            // which its UnlinkDeviceParameters override drops) stays linked.
+            this.UnlinkLinkedParameters();
             foreach (KeyValuePair<string, ParameterControlInfo> controlInfo in controlsInfo)
             {
                 this.SketchviewControlsInfo[controlInfo.Key] = controlInfo.Value;
@@ -243,6 +245,14 @@ namespace DtmCommonPresenter.Common
         /// Stops listening to the linked device parameters
         /// </summary>
         protected virtual void UnlinkDeviceParameters()
+        {
+            this.UnlinkLinkedParameters();
+        }
+
+        /// <summary>
+        /// Stops listening to the device parameters Initialize linked
+        /// </summary>
+        private void UnlinkLinkedParameters()
         {
             foreach (IParameter parameter in this.parameters.Values)
             {
@@ -308,10 +318,14 @@ namespace DtmCommonPresenter.Common
             switch (actionId)
             {
                 case MessageIds.PerformAction.Initialize:
+                    // The presenter's links are dropped before it links again, those it makes before calling the base Initialize too
+                    this.UnlinkDeviceParameters();
                     response.Success = this.Initialize(arguments as Dictionary<string, ParameterControlInfo>);
                     break;
                 case MessageIds.PerformAction.UnregisterLinker:
-                    this.UnlinkDeviceParameters();
+                    // The panel closed: the base's links go; the presenter's own stay until it links again or is released (016
+                    // ControlPanelPresenter's status bits name the drive's status D_SystemStatus while other screens are shown)
+                    this.UnlinkLinkedParameters();
                     break;
                 case MessageIds.PerformAction.GetDecrementedEditModeValue:
                     response.Result = this.GetDecrementedEditModeValue(controlInfo?.FullPath, controlInfo?.Value as string);
