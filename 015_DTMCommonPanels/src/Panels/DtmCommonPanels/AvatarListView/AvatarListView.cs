@@ -521,8 +521,10 @@ namespace DtmCommonPanels
 						{
 							this.CurrentSelectedPanel.DestroyLayout();
 							this.CurrentSelectedPanel.Unload();
-							//Select first avatar
-							this.avatarControls.FirstOrDefault().Value?.SelectAvatar();
+							//Select first avatar, once the messages already queued are handled: a slot replaced (function 2)
+							//registers its new avatar under the same id, which selects it, and the first avatar is then left alone
+							var removedNode = this.CurrentSelectedNode;
+							this.BeginInvoke(new MethodInvoker(() => { if (this.CurrentSelectedNode == removedNode) this.avatarControls.FirstOrDefault().Value?.SelectAvatar(); }));
 						}
 
 						this.avatarListViewLayoutPanel.Controls.Remove(nodeAvatar);
