@@ -25,13 +25,19 @@ namespace DriveDtm.Tests.CommonPresenters
         protected readonly string files;
         protected readonly RegisterTable registers = new RegisterTable();
         protected readonly ModbusServer device;
-        private readonly FunctionServicesTests.FrameAnsweringOk frame = new FunctionServicesTests.FrameAnsweringOk();
+        private readonly FunctionServicesTests.FrameAnsweringOk frame;
         protected readonly ProductDtm dtm;
         protected readonly HMIActiveX screen;
         protected readonly Form window = new Form { ClientSize = new System.Drawing.Size(900, 700) };
 
-        protected OnlineDeviceViewTests(params string[] topology)
+        protected OnlineDeviceViewTests(params string[] topology) : this(new FunctionServicesTests.FrameAnsweringOk(), topology)
         {
+        }
+
+        /// <summary>The fixture with a frame of the test's own (which answers the DTM's dialogs its way).</summary>
+        private protected OnlineDeviceViewTests(FunctionServicesTests.FrameAnsweringOk frame, params string[] topology)
+        {
+            this.frame = frame;
             files = Path.Combine(Path.GetTempPath(), GetType().Name + "-" + Guid.NewGuid().ToString("N"));
             foreach (string model in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(OnlineDeviceViewTests).Assembly.Location), "../../../../007_StandardDevice/data/Models"), "*.PM.xml"))
             {

@@ -53,8 +53,18 @@ namespace DtmCommonPanels.Common
         public override void BuildLayout(string context)
         {
             base.BuildLayout(context);
+            LinkControls(hmiPresenter, SketchviewControls, ParameterValueEdited);
+            layoutBuilt = true;
+        }
+
+        /// <summary>
+        /// Links the parameter controls (of a panel or a dialog box) to their parameters through the presenter, which then
+        /// sends their values; an edited value is handed to the given handler
+        /// </summary>
+        internal static void LinkControls(DtmCommonPresenter presenter, IEnumerable<DtmParameterUserControl> controls, System.EventHandler valueEdited)
+        {
             var controlsInfo = new Dictionary<string, ParameterControlInfo>();
-            foreach (DtmParameterUserControl control in SketchviewControls.Where(control => !string.IsNullOrEmpty(control.LinkedParameterFullPath)))
+            foreach (DtmParameterUserControl control in controls.Where(control => !string.IsNullOrEmpty(control.LinkedParameterFullPath)))
             {
                 controlsInfo[control.Name] = new ParameterControlInfo
                 {
@@ -65,13 +75,12 @@ namespace DtmCommonPanels.Common
                     Value = control.Value,
                     ValueControlVisible = control.Visible
                 };
-                control.ValueEdited -= ParameterValueEdited;
-                control.ValueEdited += ParameterValueEdited;
+                control.ValueEdited -= valueEdited;
+                control.ValueEdited += valueEdited;
             }
 
-            if (hmiPresenter != null)
-                hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.Initialize, controlsInfo);
-            layoutBuilt = true;
+            if (presenter != null)
+                presenter.SendPerformActionRequest(MessageIds.PerformAction.Initialize, controlsInfo);
         }
 
         public override void DestroyLayout()
@@ -95,8 +104,12 @@ namespace DtmCommonPanels.Common
         /// </summary>
         private void ParameterValueEdited(object sender, System.EventArgs e)
         {
-            var control = (DtmParameterUserControl)sender;
-            object written = hmiPresenter == null ? null : hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.WriteEditModeValue,
+            WriteEditedValue(hmiPresenter, (DtmParameterUserControl)sender);
+        }
+
+        internal static void WriteEditedValue(DtmCommonPresenter presenter, DtmParameterUserControl control)
+        {
+            object written = presenter == null ? null : presenter.SendPerformActionRequest(MessageIds.PerformAction.WriteEditModeValue,
                 new ParameterControlInfo { Id = control.Name, ParameterCode = control.LinkedParameterName, FullPath = control.LinkedParameterFullPath, Value = control.Value, Unit = control.Unit });
             if (false.Equals(written))
                 control.RestoreShownValue();
@@ -128,7 +141,15 @@ namespace DtmCommonPanels.Common
                 return;
             }
 
-            foreach (DtmParameterUserControl control in SketchviewControls)
+            ShowControlValue(SketchviewControls, controlInfo);
+        }
+
+        /// <summary>
+        /// Shows the value of a parameter in the controls linked to it, among the given controls
+        /// </summary>
+        internal static void ShowControlValue(IEnumerable<DtmParameterUserControl> controls, ParameterControlInfo controlInfo)
+        {
+            foreach (DtmParameterUserControl control in controls)
             {
                 if (control.Name == controlInfo.Id
                     || (!string.IsNullOrEmpty(controlInfo.FullPath) && controlInfo.FullPath == control.LinkedParameterFullPath))
@@ -188,7 +209,7 @@ namespace DtmCommonPanels.Common
             return image;
         }
 
-        private static IEnumerable<DtmParameterUserControl> GetParameterControls(Control.ControlCollection controls)
+        internal static IEnumerable<DtmParameterUserControl> GetParameterControls(Control.ControlCollection controls)
         {
             foreach (Control control in controls)
             {

@@ -21,8 +21,10 @@ namespace DtmCommonPanels
         public override void SetMessagesFromExternal(UiEventMessage[] eventMessages)
         {
             base.SetMessagesFromExternal(eventMessages);
-            var panel = panelContainer as DtmCommonPanel;
-            if (panel == null || eventMessages == null)
+            // A DTM common panel, or a DTM common dialog box
+            System.Action<string, object> setInfo = panelContainer is DtmCommonPanel ? ((DtmCommonPanel)panelContainer).SetInfo
+                : panelContainer is DtmCommonDialog ? ((DtmCommonDialog)panelContainer).SetInfo : (System.Action<string, object>)null;
+            if (setInfo == null || eventMessages == null)
                 return;
 
             foreach (UiEventMessage eventMessage in eventMessages)
@@ -30,9 +32,9 @@ namespace DtmCommonPanels
                 var eventInfo = eventMessage as EventInfo;
                 var hmiEventMessage = eventMessage as HMIEventMessage;
                 if (eventInfo != null)
-                    panel.SetInfo(eventInfo.InfoId, eventInfo.Value);
+                    setInfo(eventInfo.InfoId, eventInfo.Value);
                 else if (hmiEventMessage != null)
-                    panel.SetInfo(hmiEventMessage.HmiEvent, hmiEventMessage.Value);
+                    setInfo(hmiEventMessage.HmiEvent, hmiEventMessage.Value);
             }
         }
 
