@@ -153,14 +153,17 @@ namespace DriveDtm.Tests.StandardDevice
             Assert.True(reset.ChangeFromString(this, "RESET_WARNING"));
             Assert.Equal((ushort)4, (ushort)reset.AsObject());
 
-            // One register table: every chosen address is used once over the five models (Parameter_N stands at N).
+            // One register table: every chosen address is used once over the five models (Parameter_N stands at N; the setting
+            // bits of a register, the parameter mapping's SettingBitParameters, stand at their register).
+            ParameterMapping mapping = Newtonsoft.Json.JsonConvert.DeserializeObject<ParameterMapping>(File.ReadAllText(Path.Combine(
+                Path.GetDirectoryName(typeof(DeviceModelsTests).Assembly.Location), "../../../../007_StandardDevice/data/parametermapping.json")));
             List<string> chosen = new List<string>();
             foreach (string model in Models)
             {
                 foreach (IParameter parameter in Brick(model).GetModel("DeviceParameters").GetConfigurations().SelectMany(c => c.GetParameters()))
                 {
                     IAttribute address = parameter.GetAttribute("mbAddress");
-                    if (address != null && !parameter.Id.StartsWith("Parameter_", StringComparison.Ordinal))
+                    if (address != null && !parameter.Id.StartsWith("Parameter_", StringComparison.Ordinal) && !mapping.SettingBitParameters.Contains(parameter.Id))
                     {
                         chosen.Add(address.AsString());
                     }
