@@ -216,7 +216,13 @@ namespace DtmCommonPresenter.Common
                 return false;
             }
 
-            this.UnlinkDeviceParameters();
+            // Linked again: the previous links go. The first time nothing is linked yet, and what the panel asked before
+            // (e.g. a group's parameters, whose presenter then listens to its own parameters) stays linked.
+            if (this.SketchviewControlsInfo.Count > 0)
+            {
+                this.UnlinkDeviceParameters();
+            }
+
             foreach (KeyValuePair<string, ParameterControlInfo> controlInfo in controlsInfo)
             {
                 this.SketchviewControlsInfo[controlInfo.Key] = controlInfo.Value;
@@ -395,11 +401,12 @@ namespace DtmCommonPresenter.Common
             IParameter parameter;
             if (controlInfo != null && controlInfo.FullPath != null && this.parameters.TryGetValue(controlInfo.FullPath, out parameter))
             {
+                // Its possible values first: a presenter may name its values from them (016 SettingsGroupInfoPresenterPump).
+                controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
                 controlInfo.Value = this.GetDisplayModeValue(parameter.Id, controlInfo.FullPath, "Value");
                 controlInfo.RawValue = RawValueOf(parameter.GetAttribute("Value"));
                 controlInfo.LongLabel = parameter.GetAttribute("LongLabel")?.AsString();
                 controlInfo.Unit = parameter.GetAttribute("Unit")?.AsString();
-                controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
                 string controlId = this.SketchviewControlsInfo.FirstOrDefault(item => item.Value == controlInfo).Key ?? controlInfo.Id;
                 this.OnNotificationLinkedDataHasChanged(controlId, controlInfo);
             }

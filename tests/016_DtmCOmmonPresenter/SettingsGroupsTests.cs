@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using DtmCommonPanels.Common;
+using GarneVik.CustomControls;
+using ParametersManager.Architecture;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+using static DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests;
+
+namespace DriveDtm.Tests.CommonPresenters
+{
+    /// <summary>
+    /// An avatar's groups on the Settings tab (016 SettingsGroupListPresenter with 015 SettingsGroupListView): its settings
+    /// subgroups, each a list of its own groups, each group opened by its id with its presenter.
+    /// </summary>
+    public class SettingsGroupsTests
+    {
+        /// <summary>The Settings tab in a window, the avatar picked, its subgroup and then the subgroup's group picked.</summary>
+        private static TabPage ShowGroup(ProductDtm dtm, HMIActiveX screen, string avatarName, string subgroup, string group)
+        {
+            Form window = new Form { ClientSize = new System.Drawing.Size(1100, 700) };
+            screen.Dock = DockStyle.Fill;
+            window.Controls.Add(screen);
+            window.Show();
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "SettingsTab");
+            TabPage page = screen.Controls.Find("tabControl", true).OfType<TabControl>().First().TabPages.Cast<TabPage>().First(tab => tab.Text == "Settings");
+            WaitFor(() => Find<AvatarInfoTile>(page).Any(tile => tile.AvatarName == avatarName));
+            Find<AvatarInfoTile>(page).First(tile => tile.AvatarName == avatarName).SelectAvatar();
+            foreach (string id in new[] { subgroup, group })
+            {
+                WaitFor(() => Find<ListViewControl>(page).Any(item => item.PanelID == id));
+                Find<ListViewControl>(page).First(item => item.PanelID == id).SelectControl();
+            }
+            return page;
+        }
+
+        private static IParametersManagerPort Avatar(ProductDtm dtm)
+        {
+            return Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.CD.ParameterModel").parameterManagerPort;
+        }
+
+        [Fact]
+        public void TheMotorOverheatGroupsPtcBinarySensorSetsItsFilterAndSensorSettings()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "L003");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowGroup(dtm, screen, "L003", "Settings.ThermalProtection", "MotorOverHeat");
+            Func<DtmParameterUserControl> sensor = () => Find<DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D426");
+            WaitFor(() => sensor() != null && sensor().Value == "None" && Find<DtmParameterUserControl>(page).Any(control => control.LinkedParameterName == "D220"));
+            Assert.Equal("None", sensor().Value);
+
+            Func<string, string> value = id => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#LPROVERHEAT|PRM#" + id + "|ATB#Value").AsString();
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#LPROVERHEAT|PRM#D426|ATB#Value").ChangeFromDisplayedString(this, "PTC Binary");
+            WaitFor(() => value("D587") == "1");
+            Assert.Equal(new[] { "1", "10", "0", "0", "1" }, new[] { "D226", "D227", "D228", "D229", "D587" }.Select(value));
+            DtmWrapperTests.AnswerTheMessage("No");
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+        }
+
+        [Fact]
+        public void ThePumpsControlInputsOfferItsProcessVariablesByName()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "A001");
+            // The pump's process variables as its My Avatars panel sets them: two inputs, named.
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1072|ATB#Value").ChangeFromString(this, "2");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1067|ATB#Value").ChangeFromString(this, "Flow");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1068|ATB#Value").ChangeFromString(this, "Level");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowGroup(dtm, screen, "A001", "Settings.GeneralSettings", "ProcessVariableControl");
+            Func<DtmParameterUserControl> input0 = () => Find<DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D1085");
+            WaitFor(() => input0() != null && Find<ComboBox>(input0()).Any(combo => combo.Items.Contains("Level")));
+            Assert.Equal(new object[] { "Flow", "Level" }, Find<ComboBox>(input0()).First().Items.Cast<object>().Where(item => !"None".Equals(item)));
+
+            // The user picks the second input by its name: the source written is the input's.
+            Find<ComboBox>(input0()).First().SelectedItem = "Level";
+            typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(input0(), null);
+            WaitFor(() => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString() == "PVInput1");
+            Assert.Equal("PVInput1", Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString());
+            DtmWrapperTests.AnswerTheMessage("No");
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+        }
+    }
+}
