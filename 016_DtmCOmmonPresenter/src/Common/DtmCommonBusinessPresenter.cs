@@ -76,6 +76,9 @@ namespace DtmCommonPresenter.Common
         /// <summary>Linked device parameters, by full path</summary>
         protected Dictionary<string, IParameter> parameters = new Dictionary<string, IParameter>();
 
+        /// <summary>Whether its panel has linked the presenter before</summary>
+        private bool linked;
+
         /// <summary>The panel's controls, by control id</summary>
         protected Dictionary<string, ParameterControlInfo> SketchviewControlsInfo = new Dictionary<string, ParameterControlInfo>();
 
@@ -318,8 +321,14 @@ namespace DtmCommonPresenter.Common
             switch (actionId)
             {
                 case MessageIds.PerformAction.Initialize:
-                    // The presenter's links are dropped before it links again, those it makes before calling the base Initialize too
-                    this.UnlinkDeviceParameters();
+                    // Linked again: the presenter's links are dropped before it links again, those it makes before calling the base
+                    // Initialize too; the first time, what it linked when its panel asked (a group's own parameters) stays linked
+                    if (this.linked)
+                    {
+                        this.UnlinkDeviceParameters();
+                    }
+
+                    this.linked = true;
                     response.Success = this.Initialize(arguments as Dictionary<string, ParameterControlInfo>);
                     break;
                 case MessageIds.PerformAction.UnregisterLinker:
@@ -409,11 +418,12 @@ namespace DtmCommonPresenter.Common
             IParameter parameter;
             if (controlInfo != null && controlInfo.FullPath != null && this.parameters.TryGetValue(controlInfo.FullPath, out parameter))
             {
+                // Its possible values first: a presenter may name its values from them (016 SettingsGroupInfoPresenterPump).
+                controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
                 controlInfo.Value = this.GetDisplayModeValue(parameter.Id, controlInfo.FullPath, "Value");
                 controlInfo.RawValue = RawValueOf(parameter.GetAttribute("Value"));
                 controlInfo.LongLabel = parameter.GetAttribute("LongLabel")?.AsString();
                 controlInfo.Unit = parameter.GetAttribute("Unit")?.AsString();
-                controlInfo.EnumItems = this.GetPossibleValuesOfEditionAttribute(parameter.GetAttribute("Value"));
                 string controlId = this.SketchviewControlsInfo.FirstOrDefault(item => item.Value == controlInfo).Key ?? controlInfo.Id;
                 this.OnNotificationLinkedDataHasChanged(controlId, controlInfo);
             }
