@@ -63,6 +63,8 @@ namespace TechnologicalKernel.Information
 			}
 			if (this.informationsProvider != null)
 			{
+				// IsPS3Fdt, of the FDT domain told at Environment, is true from now on: the FDT domain is told again.
+				this.informationsProvider.NotifyDomainAdded(FDT_DOMAIN_ID);
 				this.informationsProvider.NotifyDomainAdded(CET_FRAME_DOMAIN_ID);
 			}
 
