@@ -1,8 +1,9 @@
-// Plain stand-in for an FDT frame application: the communication channel its EtherNet/IP communication DTM hands the DTM.
+// Plain stand-in for an FDT frame application: the communication channel its EtherNet/IP (or Modbus TCP) communication DTM hands the DTM.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -17,7 +18,8 @@ namespace FdtFrame
 	/// connection to the device at the address it names (on the port the frame's DevicePort setting names), each data
 	/// exchange (the Modbus object's passthrough service, carrying a Modbus request) goes to the device as a Modbus TCP
 	/// request, a disconnect request or an abort closes the connection. Every request is answered asynchronously, through
-	/// the communication events handed in with the connect request.
+	/// the communication events handed in with the connect request. As a Modbus TCP channel (FDT Modbus TCP communication XML),
+	/// the connect request names the device's address, and each transaction carries a whole Modbus TCP frame.
 	/// </summary>
 	public class CommunicationChannel : IFdtCommunication
 	{
@@ -25,16 +27,28 @@ namespace FdtFrame
 		private const string FdtNamespace = "x-schema:FDTDataTypesSchema.xml";
 		private const string CommunicationNamespace = "x-schema:FDTCIPCommunicationSchema.xml";
 
+		/// <summary>The protocols of the channels: EtherNet/IP, Modbus TCP.</summary>
+		public const string EtherNetIPId = "6cd80f51-019d-4e60-aeac-b10144943b4b";
+		public const string ModbusTCPId = "59629a41-285f-11db-a98b-0800200c9a66";
+
 		private readonly int port;
 		private readonly Dictionary<string, TcpClient> connections = new Dictionary<string, TcpClient>();
 		private IFdtCommunicationEvents events;
 		private int lastReference;
 		private ushort lastTransaction;
+		private readonly string protocolId;
 
 		/// <param name="port">The TCP port of the devices.</param>
-		public CommunicationChannel(int port)
+		/// <param name="protocolId">The channel's protocol: EtherNet/IP or Modbus TCP.</param>
+		public CommunicationChannel(int port, string protocolId = EtherNetIPId)
 		{
 			this.port = port;
+			this.protocolId = protocolId;
+		}
+
+		public string GetSupportedProtocols()
+		{
+			return "<FDT xmlns=\"x-schema:DTMProtocolsSchema.xml\" xmlns:fdt=\"" + FdtNamespace + "\"><Protocols><fdt:BusCategory busCategory=\"" + this.protocolId + "\"/></Protocols></FDT>";
 		}
 
 		private static void Log(string text)
@@ -72,7 +86,8 @@ namespace FdtFrame
 		public bool ConnectRequest(IFdtCommunicationEvents callback, string invokeId, string protocolId, string connectRequest)
 		{
 			this.events = callback;
-			string address = Find(connectRequest, "ExtendedIdentifier").GetAttribute("extendedIdentifier");
+			bool modbusTcp = this.protocolId == ModbusTCPId;
+			string address = modbusTcp ? Find(connectRequest, "ModbusTCPAddress").GetAttribute("ipAddress") : Find(connectRequest, "ExtendedIdentifier").GetAttribute("extendedIdentifier");
 			ThreadPool.QueueUserWorkItem(delegate
 			{
 				string response;
@@ -87,7 +102,8 @@ namespace FdtFrame
 						this.connections[reference] = client;
 					}
 					Log("connected to " + address + ":" + this.port + ", communication reference " + reference);
-					response = Answer("<ConnectResponse communicationReference=\"" + reference + "\"><cip:CIPDevice cipStatus=\"0\">" +
+					response = Answer(modbusTcp ? "<ConnectResponse communicationReference=\"" + reference + "\"/>" :
+						"<ConnectResponse communicationReference=\"" + reference + "\"><cip:CIPDevice cipStatus=\"0\">" +
 						"<ExtendedIdentifier cip:extendedIdentifier=\"" + address + "\"/></cip:CIPDevice></ConnectResponse>");
 				}
 				catch (SocketException exception)
@@ -102,7 +118,8 @@ namespace FdtFrame
 
 		public bool TransactionRequest(string invokeId, string transactionRequest)
 		{
-			XmlElement exchange = Find(transactionRequest, "DataExchangeRequest");
+			bool modbusTcp = this.protocolId == ModbusTCPId;
+			XmlElement exchange = Find(transactionRequest, modbusTcp ? "TransactionRequest" : "DataExchangeRequest");
 			string reference = exchange.GetAttribute("communicationReference");
 			string serviceCode = exchange.GetAttribute("serviceCode", CipNamespace);
 			string request = Find(transactionRequest, "CommunicationData").GetAttribute("byteArray");
@@ -116,10 +133,26 @@ namespace FdtFrame
 				string response;
 				try
 				{
-					string reply = ToHex(this.Exchange(client, FromHex(request)));
+					string reply;
+					if (modbusTcp)
+					{
+						// A whole Modbus TCP frame: its PDU goes to the device, whose reply is answered in a frame of the same
+						// transaction and unit.
+						byte[] frame = FromHex(request);
+						byte[] pdu = this.Exchange(client, frame.Skip(7).ToArray());
+						byte[] replyFrame = frame.Take(7).Concat(pdu).ToArray();
+						replyFrame[4] = (byte)((pdu.Length + 1) >> 8);
+						replyFrame[5] = (byte)(pdu.Length + 1);
+						reply = ToHex(replyFrame);
+						response = Answer("<TransactionResponse communicationReference=\"" + reference + "\"><fdt:CommunicationData byteArray=\"" + reply + "\"/></TransactionResponse>");
+					}
+					else
+					{
+						reply = ToHex(this.Exchange(client, FromHex(request)));
+						response = Answer("<DataExchangeResponse communicationReference=\"" + reference + "\"><ServiceResponse cip:serviceCode=\"" + serviceCode +
+							"\" statusCode=\"0\"><fdt:CommunicationData byteArray=\"" + reply + "\"/></ServiceResponse></DataExchangeResponse>");
+					}
 					Log(reference + ": Modbus " + request + " -> " + reply);
-					response = Answer("<DataExchangeResponse communicationReference=\"" + reference + "\"><ServiceResponse cip:serviceCode=\"" + serviceCode +
-						"\" statusCode=\"0\"><fdt:CommunicationData byteArray=\"" + reply + "\"/></ServiceResponse></DataExchangeResponse>");
 				}
 				catch (Exception exception)
 				{

@@ -7,9 +7,10 @@ namespace FdtFrame
 {
 	/// <summary>
 	/// The frame's side of the DTM: its container (data set lock, save requests), the events the DTM raises (written on the
-	/// console), the ActiveX requests (the DTM's screens shown in a window) and the user dialogs.
+	/// console), the ActiveX requests (the DTM's screens shown in a window) and the user dialogs. Handed to the DTM as its CET
+	/// frame callback (--cet), it makes the DTM run in a PS3 (CET) frame; it presents none of the DTM's screens itself.
 	/// </summary>
-	public class Frame : IFdtContainer, IDtmEvents, IDtmEvents2, IFdtActiveX, IFdtActiveX2, IFdtDialog, IDtmSingleDeviceDataAccessEvents
+	public class Frame : IFdtContainer, IDtmEvents, IDtmEvents2, IFdtActiveX, IFdtActiveX2, IFdtDialog, IDtmSingleDeviceDataAccessEvents, JaldeMex.Cet.FrameDtm.ICetFrame
 	{
 		private readonly IDtm dtm;
 		private readonly Control host;
@@ -34,6 +35,13 @@ namespace FdtFrame
 		private static void Log(string text)
 		{
 			Console.WriteLine("frame: " + text);
+		}
+
+		public int GetActiveXPresenter(string dtmID, string functionID, JaldeMex.Cet.FrameDtm.ICetPropertyServer activeX, out string propertyList, out JaldeMex.Cet.FrameDtm.ICetFrameActiveXPresenter presenter)
+		{
+			propertyList = null;
+			presenter = null;
+			return (int)JaldeMex.Cet.FrameDtm.ICetLayerError.CET_FRM_ERR_NOT_FOUND;
 		}
 
 		#region IFdtContainer

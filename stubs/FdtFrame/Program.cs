@@ -14,9 +14,12 @@ namespace FdtFrame
 {
 	/// <summary>
 	/// FdtFrame [--load FILE] [--save FILE] [--function ID] [--screenshot FILE] [the options of Commands] [--transfer upload,download,...]
+	/// [--cet true] [--channel modbustcp]
 	/// Creates the DTM, InitNew or Load (from FILE), Environment, InitNew (device type), SetLanguage, lists GetFunctions in
 	/// the Functions menu, Config and the commands (Commands), invokes the function named (InvokeFunctionRequest) and shows
 	/// its screen, then on closing Saves (to FILE) and PrepareToReleases. With --screenshot the window is saved to FILE and closed once shown.
+	/// With --cet the frame hands the DTM its CET frame callback after Environment (a PS3 frame); --channel modbustcp hands it a
+	/// Modbus TCP channel instead of the EtherNet/IP one.
 	/// </summary>
 	public static class Program
 	{
@@ -62,6 +65,10 @@ namespace FdtFrame
 			}
 
 			bool started = Report("Environment", idtm.Environment(SystemTag, frame));
+			if (started && options.ContainsKey("--cet"))
+			{
+				Console.WriteLine("frame: SetFrameCallback " + dtm.SetFrameCallback(SystemTag, frame));
+			}
 			if (started && !options.ContainsKey("--load"))
 			{
 				started = Report("InitNew", idtm.InitNew(DeviceType));
@@ -72,7 +79,8 @@ namespace FdtFrame
 			}
 			Report("SetLanguage", idtm.SetLanguage(1033));
 			// The channel of the frame's communication DTM, to the device at the port of the DevicePort setting.
-			Report("SetCommunication", idtm.SetCommunication(new CommunicationChannel(int.Parse(ConfigurationManager.AppSettings["DevicePort"]))));
+			string channelProtocol = options.ContainsKey("--channel") && options["--channel"] == "modbustcp" ? CommunicationChannel.ModbusTCPId : CommunicationChannel.EtherNetIPId;
+			Report("SetCommunication", idtm.SetCommunication(new CommunicationChannel(int.Parse(ConfigurationManager.AppSettings["DevicePort"]), channelProtocol)));
 
 			MethodInvoker listFunctions = delegate
 			{

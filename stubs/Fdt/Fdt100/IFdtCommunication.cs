@@ -9,5 +9,6 @@ namespace Jigfdt.Fdt100
 		bool DisconnectRequest(string invokeId, string disconnectRequest);
 		bool TransactionRequest(string invokeId, string transactionRequest);
 		void Abort(string communicationReference);
+		string GetSupportedProtocols();
 	}
 }

@@ -59,12 +59,13 @@ namespace TechnologicalKernel.Communication
 		#region Frame functions
 
 		/// <summary>
-		/// Takes the frame's communication channel and sets the first protocol supported by the system device
+		/// Takes the frame's communication channel and sets the first protocol supported by the system device and the channel
 		/// (services GetSupportedProtocols and SetCurrentProtocol).
 		/// </summary>
 		public bool SetCommunication(IFdtCommunication communication)
 		{
 			this.fdtCommunication = communication;
+			string channelProtocols = communication.GetSupportedProtocols().ToLower();
 
 			string supportedProtocols = this.SendInternalService("GetSupportedProtocols", string.Empty);
 			if (string.IsNullOrEmpty(supportedProtocols))
@@ -77,7 +78,7 @@ namespace TechnologicalKernel.Communication
 			while (reader.ReadToFollowing("SupportedProtocol"))
 			{
 				string protocolId = reader.GetAttribute("id");
-				if (protocolId != null && knownProtocols.ContainsKey(protocolId.ToLower()))
+				if (protocolId != null && knownProtocols.ContainsKey(protocolId.ToLower()) && channelProtocols.Contains(protocolId.ToLower()))
 				{
 					string ret = this.SendInternalService("SetCurrentProtocol", WriteElement("SetCurrentProtocolArgs", "protocolId", protocolId));
 					if (ReadAttribute(ret, "SetCurrentProtocolRet", "accepted") == "true")
