@@ -239,7 +239,7 @@ namespace DtmCommonPresenter
                     filePath = tempFileInformation[0];
                 }
                 else
-                    filePath = kernel.FilesManager.DataFolderAbsolutePath + "data\\AvatarInformation.xml";
+                    filePath = Path.Combine(kernel.FilesManager.DataFolderAbsolutePath, "data/AvatarInformation.xml");
             }
 
             AvatarInformationCollection avatarInfoList = new AvatarInformationCollection();
