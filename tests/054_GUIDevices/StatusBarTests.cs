@@ -45,9 +45,12 @@ namespace DriveDtm.Tests.GUIDevices
                 DeviceStatusBarPanel statusBar = (DeviceStatusBarPanel)screen.Controls.Find("statusStrip", true).Single().Parent;
                 ToolStripItem dataSetState = (ToolStripItem)typeof(DeviceStatusBarPanel).GetField("dataSetStateArea", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(statusBar);
                 Action doubleClick = () => typeof(ToolStripItem).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dataSetState, new object[] { EventArgs.Empty });
+                // The status bar asks asynchronously: whether a dialog opened once its request has finished (the dialog answered).
+                object presenter = typeof(DeviceStatusBarPanel).GetField("hmiPresenter", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(statusBar);
+                FieldInfo launched = presenter.GetType().GetField("isDialogLaunched", BindingFlags.Instance | BindingFlags.NonPublic);
                 Func<bool> opened = () =>
                 {
-                    for (int wait = 0; wait < 40 && frame.Dialogs.Count == 0; wait++)
+                    for (int wait = 0; wait < 200 && (bool)launched.GetValue(presenter); wait++)
                     {
                         Application.DoEvents();
                         System.Threading.Thread.Sleep(50);
