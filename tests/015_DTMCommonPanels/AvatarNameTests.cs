@@ -27,7 +27,7 @@ namespace DriveDtm.Tests.DtmCommonPanels
             window.Controls.Add(screen);
             window.Show();
             Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
-            Control page = screen.Controls.Find("tabControl", true).OfType<TabControl>().First().TabPages.Cast<TabPage>().First(tab => tab.Text == "My Avatars");
+            Control page = Tab(screen, "My Avatars");
             Func<string, DtmParameterUserControl> pick = kind =>
             {
                 WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(page).Any(tile => tile.AvatarName == kind));

@@ -31,7 +31,7 @@ namespace DriveDtm.Tests.DtmCommonPanels
             window.Controls.Add(screen);
             window.Show();
             Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
-            Control page = screen.Controls.Find("tabControl", true).OfType<TabControl>().First().TabPages.Cast<TabPage>().First(tab => tab.Text == "My Avatars");
+            Control page = Tab(screen, "My Avatars");
             Func<string, AvatarInfoTile> tile = kind => Find<AvatarInfoTile>(page).FirstOrDefault(shown => shown.AvatarName == kind);
             // The avatar name (D67) the panel shown holds, e.g. A00402 for the A004 avatar at position 2.
             Func<string> shownName = () => Find<DtmParameterUserControl>(page).Where(control => control.LinkedParameterName == "D67")

@@ -74,7 +74,7 @@ namespace DriveDtm.Tests.CommonPresenters
                 window.Controls.Add(screen);
                 window.Show();
                 Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
-                TabPage page = screen.Controls.Find("tabControl", true).OfType<TabControl>().First().TabPages.Cast<TabPage>().First(tab => tab.Text == "My Avatars");
+                TabPage page = Tab(screen, "My Avatars");
                 WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(page).Any(tile => tile.AvatarName == "L003"));
 
                 Find<Button>(page).First(button => button.Name == "btnAddAvatar").PerformClick();

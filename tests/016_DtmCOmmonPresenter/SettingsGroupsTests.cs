@@ -27,7 +27,7 @@ namespace DriveDtm.Tests.CommonPresenters
             window.Controls.Add(screen);
             window.Show();
             Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "SettingsTab");
-            TabPage page = screen.Controls.Find("tabControl", true).OfType<TabControl>().First().TabPages.Cast<TabPage>().First(tab => tab.Text == "Settings");
+            TabPage page = Tab(screen, "Settings");
             WaitFor(() => Find<AvatarInfoTile>(page).Any(tile => tile.AvatarName == avatarName));
             Find<AvatarInfoTile>(page).First(tile => tile.AvatarName == avatarName).SelectAvatar();
             foreach (string id in new[] { subgroup, group })

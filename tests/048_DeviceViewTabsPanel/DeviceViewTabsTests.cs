@@ -60,7 +60,7 @@ namespace DriveDtm.Tests.DeviceViewTabsPanel
             Assert.True(dtm.PrepareToRelease());
         }
 
-        private static TabPage Tab(HMIActiveX screen, string title)
+        internal static TabPage Tab(HMIActiveX screen, string title)
         {
             TabControl tabs = screen.Controls.Find("tabControl", true).OfType<TabControl>().First();
             return tabs.TabPages.Cast<TabPage>().First(page => page.Text == title);

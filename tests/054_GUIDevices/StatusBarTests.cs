@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DriveDtm.Tests.AladdinDriveFunctionServices;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
 using HMIDeviceLibrary.StatusBar;
-using Jigfdt.Fdt100;
 using ParametersManager.Architecture;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
@@ -34,10 +32,7 @@ namespace DriveDtm.Tests.GUIDevices
             };
             ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
             TopologyTests.CreateTopology(dtm);
-            string functionCall = "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\" xmlns:fct=\"x-schema:DTMFunctionsSchema.xml\"><FDTFunctionCall fct:functionId=\"" +
-                Regex.Match(dtm.GetFunctions(""), "functionId=\"(\\d+)\" name=\"Configuration\"").Groups[1].Value + "\"/></FDT>";
-            HMIActiveX screen = (HMIActiveX)typeof(ProductDtm).Assembly.CreateInstance(dtm.GetActiveXProgId(functionCall));
-            Assert.True(((IDtmActiveXControl)screen).Init("invoke1", functionCall, dtm));
+            HMIActiveX screen = DeviceViewTabsPanel.DeviceViewTabsTests.OpenDeviceView(dtm);
             using (Form form = new Form())
             {
                 form.Controls.Add(screen);
