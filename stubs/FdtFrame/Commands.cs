@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Jigfdt.Fdt100;
 using TechnologicalKernel.DtmCore;
+using ZallanexPrivateControlInterface.Interop;
 
 namespace FdtFrame
 {
@@ -14,7 +15,8 @@ namespace FdtFrame
 	/// loaded in a second DTM, import and export, print (the documentation), information, identification, channels,
 	/// parameters, items and the DTM as its own application. Named on the command line (run in this order once the DTM is
 	/// started) or picked in the DTM menu:
-	///   --import FILE, --setparameters FILE (an FDT DTMParameterSchema document), --show WHAT[,WHAT...] (information,
+	///   --import FILE, --setparameters FILE (an FDT DTMParameterSchema document), --controlparameters FILE (a CET frame's control
+	///   parameters document, CetControlParameters, handed by SetControlParameters, then GetControlParameters shown), --show WHAT[,WHAT...] (information,
 	///   identification, channels, parameters, items, devicecompare), --export FILE, --print FILE, --compare FILE (a file
 	///   saved with --save), --application FUNCTIONNAME (the DTM's function as its own window, exited when the frame closes;
 	///   the menu starts the device view, function Configuration).
@@ -68,6 +70,7 @@ namespace FdtFrame
 			string value;
 			if (options.TryGetValue("--import", out value)) this.Import(value);
 			if (options.TryGetValue("--setparameters", out value)) Report("SetParameters", this.dtm.SetParameters(string.Empty, File.ReadAllText(value)));
+			if (options.TryGetValue("--controlparameters", out value)) this.SetControlParameters(value);
 			if (options.TryGetValue("--show", out value))
 			{
 				foreach (string what in value.Split(','))
@@ -169,6 +172,21 @@ namespace FdtFrame
 				Report("ReleaseCompare", diagnosis.ReleaseCompare());
 			}
 			Report("PrepareToRelease " + otherTag, other.PrepareToRelease());
+		}
+
+		/// <summary>
+		/// Hands the DTM the control parameters of the file as a CET frame does (its private control interface), and writes
+		/// those the DTM then answers.
+		/// </summary>
+		public void SetControlParameters(string path)
+		{
+			ICetControlDtmCore control = this.dtm;
+			bool done;
+			control.SetControlParameters(File.ReadAllText(path), out done);
+			Report("SetControlParameters " + path, done);
+			string controlParameters;
+			control.GetControlParameters(string.Empty, out controlParameters, out done);
+			Show("GetControlParameters", controlParameters);
 		}
 
 		public void Import(string path)
