@@ -295,6 +295,26 @@ namespace DriveDtm.Tests.SystemDevice
             screen.OnReadyToRelease();
             window.Close();
         }
+
+        [Fact]
+        public void AnUploadOverAnotherMountingDirectionEndsWithTheDevicesOne()
+        {
+            GoOnline();
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
+            TopologyTests.EditTopology(dtm, "D001", "D002", "Switch");
+            // The device holds the project's own files, its mounting direction D523 (104) Vertical, the project's Horizontal.
+            DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
+            string folder = Path.Combine(files, "usr/active/config");
+            Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
+            File.WriteAllBytes(Path.Combine(folder, "IPCL-NG.cfg"), context.CreateInspConfigFile());
+            registers.Write(this, 104, new ushort[] { 1 });
+
+            Assert.True(dtm.UploadRequest("upload1", ""));
+            Assert.True(DriveDtm.Tests.AladdinDriveFunctionServices.FunctionServicesTests.Answer("Topology mismatch", "Yes"));
+            // The slots' devices the upload replaced no longer answer the drive's D523 read after it: no error, the frame told its end.
+            Assert.Equal("OnUploadFinished upload1 True", frame.Next("OnUploadFinished"));
+            Assert.Equal("Vertical", System.SubDevices["DEV#Drive"].ParametersManager.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D523|ATB#Value").AsString());
+        }
     
 
         [Fact]

@@ -44,6 +44,7 @@ namespace AladdinParametersManager
                synchronizationAtt = systExtraPMPort.GetAttribute(SynchronizationStatusAttributPath);
                if (synchronizationAtt != null)
                {
+                  synchronizationAtt.ValueChanged -= SynchronizationAtt_ValueChanged;
                   synchronizationAtt.ValueChanged += SynchronizationAtt_ValueChanged;
                }               
                editingMode = systExtraPMPort.GetAttribute(EDIT_MODE_PATH);
@@ -403,28 +404,35 @@ namespace AladdinParametersManager
             mountingDirectionAttr = pmBrick.GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D523|ATB#Value") as IAttribute;
             ambientTempAttr = pmBrick.GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D661|ATB#Value") as IAttribute;
 
+            // Added once though each model file loaded comes here (an avatar's two), so that Releasing drops them.
             if (unitLengthAttr != null)
             {
+               unitLengthAttr.ValueChanged -= UnitLengthAttribute_ValueChanged;
                unitLengthAttr.ValueChanged += UnitLengthAttribute_ValueChanged;
             }
             if (unitMotorRatingAttr != null)
             {
+               unitMotorRatingAttr.ValueChanged -= UnitMotorRatingAttribute_ValueChanged;
                unitMotorRatingAttr.ValueChanged += UnitMotorRatingAttribute_ValueChanged;
             }
             if (unitTemperatureAttr != null)
             {
+               unitTemperatureAttr.ValueChanged -= UnitTemperatureAttribute_ValueChanged;
                unitTemperatureAttr.ValueChanged += UnitTemperatureAttribute_ValueChanged;
             }
             if (unitWeightAttr != null)
             {
+               unitWeightAttr.ValueChanged -= UnitWeightAttribute_ValueChanged;
                unitWeightAttr.ValueChanged += UnitWeightAttribute_ValueChanged;
             }
             if (mountingDirectionAttr != null)
             {
+               mountingDirectionAttr.ValueChanged -= MountingDirectionAttr_ValueChanged;
                mountingDirectionAttr.ValueChanged += MountingDirectionAttr_ValueChanged;
             }
             if (ambientTempAttr != null)
             {
+               ambientTempAttr.ValueChanged -= AmbientTempAttr_ValueChanged;
                ambientTempAttr.ValueChanged += AmbientTempAttr_ValueChanged;
             }
             if (elementOwner != null && "DEV#Drive$DEV#Slot0".Equals(elementOwner.Id))
