@@ -603,7 +603,7 @@ namespace AladdinSystemServices.Common
 
                         if (ParameterMapping != null && ParameterMapping.UnitLengthParameters.Contains(pmid) && UnitCustomizationLengthAttr != null && UnitCustomizationLengthAttr.AsString() == "in")
                         {
-                            dataValue = (Math.Round(dataValue * 2.54, noOfDecimals));
+                            dataValue = (Math.Round(dataValue * 25.4, noOfDecimals));
                         }
                         else if (ParameterMapping != null && ParameterMapping.UnitWeightParameters.Contains(pmid) && UnitCustomizationWeightAttr != null && UnitCustomizationWeightAttr.AsString() == "lb")
                         {
@@ -679,8 +679,8 @@ namespace AladdinSystemServices.Common
 
                             if (ParameterMapping != null && ParameterMapping.UnitLengthParameters.Contains(pmid) && UnitCustomizationLengthAttr != null && UnitCustomizationLengthAttr.AsString() == "in")
                             {
-                                //fw Value * 0.3937007874 (m => inch) * scale
-                                temp = Math.Round((double)(((dataValue) * 0.3937) * (scaleValue)), noOfDecimals);
+                                //fw Value * 0.03937007874 (mm => inch) * scale
+                                temp = Math.Round((double)(((dataValue) * 0.03937) * (scaleValue)), noOfDecimals);
                             }
                             else if (ParameterMapping != null && ParameterMapping.UnitWeightParameters.Contains(pmid) && UnitCustomizationWeightAttr != null && UnitCustomizationWeightAttr.AsString() == "lb")
                             {
