@@ -223,6 +223,38 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
+        public void OnlineTheApplyWritesAnAvatarsSetting()
+        {
+            // An L003 avatar in the drive's slot 1, its thermal overload trip D534 edited, then the action area's Apply.
+            TopologyTests.CreateTopology(dtm, "L003");
+            GoOnline();
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
+            Assert.True(System.SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot1"].ParametersManager
+                .GetAttribute("MDL#DeviceParameters|CFG#LPRTHOVERLOAD|PRM#D534|ATB#Value").ChangeFromString(this, "1"));
+            frame.Answer = "buttonOK";
+
+            Assert.Equal(true, System.ExecuteSynchronousDeviceService("ApplyActionService", null)[0]);
+            Assert.Contains("Thermal overload trip 0 1", frame.Listed);
+            Assert.Equal(1, Register(1142));
+        }
+
+        [Fact]
+        public void InInchesTheApplyShowsTheIslandsMaximumWidthInInchesAndWritesItInMillimetres()
+        {
+            GoOnline();
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
+            // The unit customization's length in inches (as its dialog's OK sets it), then the maximum width D417 edited in mm.
+            global::ParametersManager.Architecture.IParametersManagerPort drive = System.SubDevices["DEV#Drive"].ParametersManager;
+            Assert.True(drive.GetAttribute("MDL#DeviceParameters|CFG#UnitCustomization|PRM#UnitLength|ATB#Value").ChangeFromString(this, "in", true));
+            Assert.True(drive.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D417|ATB#Value").ChangeFromString(this, "1200"));
+            frame.Answer = "buttonOK";
+
+            System.ExecuteSynchronousDeviceService("ApplyActionService", null);
+            Assert.Contains("Maximum width 39 in 47 in", frame.Listed);
+            Assert.Equal(1200, Register(103));
+        }
+
+        [Fact]
         public void DownloadToAnotherDriveThanTheProjectsIsRefused()
         {
             GoOnline();
