@@ -44,11 +44,12 @@ namespace DtmCommonShared.Common
                 var element = document.SelectSingleNode("//*[@id='" + attribute.Parent.Id + "' and @value]") as XmlElement;
                 if (element != null)
                 {
-                    // The value as written, the attribute's raw value (an enumeration's item value, not its name)
+                    // The value as written, the attribute's raw value (an enumeration's item value, not its name), applied as the
+                    // callers putting a file's values into a model apply them (in blocked mode, not a pending edit)
                     object current = attribute.AsObject();
                     attribute.ChangeFrom(this, current is IConvertible && !(current is string)
                         ? Convert.ChangeType(element.GetAttribute("value"), current.GetType(), CultureInfo.InvariantCulture)
-                        : element.GetAttribute("value"));
+                        : element.GetAttribute("value"), true);
                 }
             }
         }
