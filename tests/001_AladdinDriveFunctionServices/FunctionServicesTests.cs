@@ -393,7 +393,19 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.True(CloseMessageBox("Context File"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
                 Assert.Contains("<Setting id=\"D524\" value=\"500\"", File.ReadAllText(Path.Combine(desktop.Folder, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
+
+                // Saved with the project and loaded back: the imported setting is applied, not an edit the device view's Cancel
+                // would revert (issue 72).
+                DtmWrapperTests.PropertyBag saved = new DtmWrapperTests.PropertyBag();
+                ((UCOMIPersistPropertyBag)dtm).Save(saved, true, true);
                 Assert.True(dtm.PrepareToRelease());
+                ProductDtm loaded = new ProductDtm();
+                ((UCOMIPersistPropertyBag)loaded).Load(saved, null);
+                Assert.True(loaded.Environment("DTM2", new DtmWrapperTests.Frame()));
+                Assert.True(loaded.SetLanguage(1033));
+                kernel = TopologyTests.Kernel(loaded);
+                Assert.Equal("500", d524(1).AsString());
+                Assert.True(loaded.PrepareToRelease());
             }
         }
 
