@@ -215,6 +215,12 @@ namespace DtmCommonPanels.Common
             LayoutParts();
         }
 
+        protected override void OnHandleCreated(System.EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            LayoutParts();
+        }
+
         private void CreateValueControl()
         {
             string text = valueControl != null ? valueControl.Text : string.Empty;
@@ -308,8 +314,22 @@ namespace DtmCommonPanels.Common
                 left = (int)labelWidth;
             }
 
-            valueControl.SetBounds(left, 0, (int)valueControlWidth, valueControlType == ValueControlType.MultiLineTextBox ? Height : valueControl.Height);
-            unitLabel.SetBounds(left + (int)valueControlWidth + 3, 0, System.Math.Max(0, Width - left - (int)valueControlWidth - 3), valueControl.Height);
+            int valueWidth = (int)valueControlWidth;
+            int unitWidth = System.Math.Max(0, Width - left - valueWidth - 3);
+            // A value shown with its range keeps its unit whole: the unit takes its text's width in the control's font, and the
+            // value gives up what the room left beside it lacks. Measured on the window's thread only, once it exists.
+            if (valueControlType == ValueControlType.ValueWithRange && IsHandleCreated && !InvokeRequired)
+            {
+                int textWidth = TextRenderer.MeasureText(unitLabel.Text, unitLabel.Font).Width;
+                if (textWidth > unitWidth)
+                {
+                    valueWidth = System.Math.Max(0, valueWidth - (textWidth - unitWidth));
+                    unitWidth = textWidth;
+                }
+            }
+
+            valueControl.SetBounds(left, 0, valueWidth, valueControlType == ValueControlType.MultiLineTextBox ? Height : valueControl.Height);
+            unitLabel.SetBounds(left + valueWidth + 3, 0, unitWidth, valueControl.Height);
         }
     }
 }
