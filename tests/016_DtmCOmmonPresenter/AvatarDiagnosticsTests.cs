@@ -127,6 +127,19 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void TheL017AvatarsPhaseCurrentsFollowTheDevice()
+        {
+            // The island's L017 avatar added online; its Status shows the three phase currents D505-D507 the device reports.
+            TopologyTests.EditTopology(dtm, "Switch", "D001", "L017");
+            global::DtmCommonPanels.Diagnostics.L017AvatarStatus status = ShowFunction<global::DtmCommonPanels.Diagnostics.L017AvatarStatus>("L017", "Status");
+            Func<string> currents = () => string.Join("|", new[] { "lbl_IL1Rms", "lbl_IL2Rms", "lbl_IL3Rms" }.Select(name => status.Controls.Find(name, true).Single().Text));
+
+            Assert.True(registers.Write(this, 1095, new ushort[] { 12, 13, 14 }));
+            WaitFor(() => currents() == "12 A|13 A|14 A");
+            Assert.Equal("12 A|13 A|14 A", currents());
+        }
+
+        [Fact]
         public void ResetTripsWritesTheAvatarsCommandRegister()
         {
             global::DtmCommonPanels.ControlPanel.ControlPanel control = ShowFunction<global::DtmCommonPanels.ControlPanel.ControlPanel>("Drive", "Control");
