@@ -619,6 +619,12 @@ namespace DtmCommonPresenter.Common
                 result = valueAttribute.ChangeFromDisplayedString(this, Convert.ToString(controlInfo.Value));
             }
 
+            // The value written, raw, as the presenter sends it to panels: its overrides read it (016 AvatarInfoPresenter's reference D11)
+            if (valueAttribute != null)
+            {
+                controlInfo.RawValue = RawValueOf(valueAttribute);
+            }
+
             return result;
         }
 
