@@ -871,7 +871,7 @@ namespace AladdinDtmKernelPresenters.MyAvatar
     {
       if (avatarInfoEx != null)
       {
-        avatarInfoEx.Position = (ushort)(AvatarTopology.Avatars.Count);
+        avatarInfoEx.Position = AvatarTopology.Avatars[AvatarTopology.Avatars.Count - 1].Position;
         var systemDevice = this.systemDevice as SystemDeviceBrick;
         systemDevice?.ApplyTopology(false);
         var tempParamManagerStr = $"ALADDIN#{avatarInfoEx.SlotId}#DeviceModule.CD.ParameterModel";
