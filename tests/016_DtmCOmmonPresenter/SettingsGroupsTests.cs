@@ -89,5 +89,33 @@ namespace DriveDtm.Tests.CommonPresenters
             Close(dtm, screen);
             window.Close();
         }
+
+        [Fact]
+        public void APredictiveAlarmsMessageTypedIsKeptWithoutItsForbiddenCharacters()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "A001");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1072|ATB#Value").ChangeFromString(this, "1");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1067|ATB#Value").ChangeFromString(this, "Flow");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowGroup(dtm, screen, "A001", "Settings.PredictiveAlarms", "PredictiveAlarm1");
+            Func<string, DtmParameterUserControl> control = id => Find<DtmParameterUserControl>(page).FirstOrDefault(c => c.LinkedParameterName == id);
+            WaitFor(() => control("D1135") != null && Find<ComboBox>(control("D1132")).Any(combo => combo.Items.Contains("Flow - Region - Low")));
+            System.Reflection.MethodInfo edited = typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+            // The user picks the first trigger by its process variable, condition and level, then types the message in its text box.
+            Find<ComboBox>(control("D1132")).First().SelectedItem = "Flow - Region - Low";
+            edited.Invoke(control("D1132"), null);
+            Assert.Equal(DtmCommonShared.Common.ValueControlType.MultiLineTextBox, control("D1135").ValueControlType);
+            Find<TextBox>(control("D1135")).First().Text = "Check pump: dry run";
+            edited.Invoke(control("D1135"), null);
+            Func<string, string> value = id => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#" + id + "|ATB#Value").AsString();
+            WaitFor(() => value("D1135") != "");
+            Assert.Equal(new[] { "PV Input 0 Low region of operation", "Check pump dry run" }, new[] { value("D1132"), value("D1135") });
+            DtmWrapperTests.AnswerTheMessage("No");
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+        }
     }
 }

@@ -569,6 +569,9 @@ namespace DtmCommonPresenter.Common
 
         public virtual ValueControlType GetValueControlType(IDataType dataType)
         {
+            // A text of a string type a model declares (a predictive alarm's message, 015 PreditiveAlarmGroupInfoView): a multi-line text box
+            if (dataType is StringType && dataType.Id != StringTypeConstants._Name)
+                return ValueControlType.MultiLineTextBox;
             return dataType is AbstractEnumType ? ValueControlType.ComboBox : ValueControlType.TextBox;
         }
 

@@ -106,6 +106,9 @@ namespace ParametersManager.Descriptors.Loaders
                                             mixedDataType.Initialize(dataTypeNode);
                                             Context.ModelDescriptor.AddDataType(mixedDataType);
                                             break;
+                                        case "String":
+                                            Context.ModelDescriptor.AddDataType(new StringType(itemId));
+                                            break;
                                         default:
                                             throw new System.Exception("CD.PM.LoadDataTypes : unknown data type => " + typeName);
                                     }

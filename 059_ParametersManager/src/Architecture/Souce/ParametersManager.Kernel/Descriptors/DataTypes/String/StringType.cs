@@ -30,6 +30,13 @@ namespace ParametersManager.Descriptors.DataTypes
         {
         }
 
+        /// <summary>Initializes a new instance of the <see cref="StringType"/> class: a string type of a model's own id.</summary>
+        /// <param name="myId">The data type id.</param>
+        public StringType(string myId)
+            : base(myId, string.Empty, StringTypeConstants._Range)
+        {
+        }
+
         /// <summary>Gets the range of the type.</summary>
         /// <returns>The range of the type as a string.</returns>
         public override string GetRange()
