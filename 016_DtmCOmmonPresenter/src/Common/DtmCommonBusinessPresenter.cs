@@ -577,7 +577,19 @@ namespace DtmCommonPresenter.Common
 
         protected string GetDisplayModeValue(IAttribute attribute)
         {
-            return attribute?.AsDisplayedValue();
+            return (IsConvertedByServices(attribute) ? this.kernel?.ServicesManager.ExecuteInternalService("ParametersManagerServices",
+                PMServicesType.GetDisplayModeValueOfAttribute, attribute)?.FirstOrDefault() as string : null) ?? attribute?.AsDisplayedValue();
+        }
+
+        /// <summary>
+        /// Whether the parameters manager services show and write a value: one of Scale 1, which they turn to and from the unit
+        /// customization's length, weight or temperature (007: the parameter mapping's unit lists, D416, D417, D697, D629). Another
+        /// Scale they would apply to the raw value the screens show and compute with (D755-D757, the process variables' thresholds),
+        /// and an IP address (D682, D683) they would show dotted
+        /// </summary>
+        private static bool IsConvertedByServices(IAttribute attribute)
+        {
+            return "1".Equals((attribute?.Parent as IParameter)?.GetAttribute("Scale")?.AsString());
         }
 
         protected string GetDisplayModeValue(IParameter parameter, string attributeId)
@@ -617,9 +629,11 @@ namespace DtmCommonPresenter.Common
             object result = null;
             IAttribute valueAttribute = this.GetParameterByPath(controlInfo?.FullPath)?.GetAttribute("Value");
             if (valueAttribute != null && (isWritable || forceWrite)
-                && (forceWrite || !string.Equals(valueAttribute.AsDisplayedValue(), controlInfo.Value as string)))
+                && (forceWrite || !string.Equals(this.GetDisplayModeValue(valueAttribute), controlInfo.Value as string)))
             {
-                result = valueAttribute.ChangeFromDisplayedString(this, Convert.ToString(controlInfo.Value));
+                result = (IsConvertedByServices(valueAttribute) ? this.kernel?.ServicesManager.ExecuteInternalService("ParametersManagerServices",
+                    PMServicesType.WriteEditModeValueToAttribute, valueAttribute, Convert.ToString(controlInfo.Value), this)?.FirstOrDefault() : null)
+                    ?? valueAttribute.ChangeFromDisplayedString(this, Convert.ToString(controlInfo.Value));
             }
 
             // The value written, raw, as the presenter sends it to panels: its overrides read it (016 AvatarInfoPresenter's reference D11)
