@@ -407,7 +407,17 @@ namespace DtmCommonPresenter.Common
 
         protected virtual void OnNotificationLinkedDataHasChanged(string controlId, object newValue)
         {
-            this.SendInfoToHmi(MessageIds.Event.SetControlValue, newValue);
+            // Handed an attribute of a control's parameter (003 MyIslandBusinessPresenter: the unit of D417, D416, D697 changed):
+            // the control's value as shown now
+            ParameterControlInfo controlInfo;
+            if (newValue is IAttribute && controlId != null && this.SketchviewControlsInfo.TryGetValue(controlId, out controlInfo))
+            {
+                this.UpdateOnValueChange(controlInfo);
+            }
+            else
+            {
+                this.SendInfoToHmi(MessageIds.Event.SetControlValue, newValue);
+            }
         }
 
         /// <summary>
