@@ -239,19 +239,28 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
-        public void InInchesTheApplyShowsTheIslandsMaximumWidthInInchesAndWritesItInMillimetres()
+        public void InInchesTheIslandTabShowsTheMaximumWidthInInchesAndTheInchesTypedAreAppliedInMillimetres()
         {
             GoOnline();
             TopologyTests.WaitForTheFirmwareCheck(Kernel);
-            // The unit customization's length in inches (as its dialog's OK sets it), then the maximum width D417 edited in mm.
+            global::TechnologicalKernel.Functions.HMIActiveX screen = DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.OpenDeviceView(dtm);
+            Func<global::DtmCommonPanels.Common.DtmParameterUserControl> width = () => DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests
+                .Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(screen).FirstOrDefault(control => control.LinkedParameterName == "D417");
+            DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => width() != null && width().Unit == "mm");
+            // The unit customization's length in inches (as its dialog's OK sets it): the island tab's maximum width D417 follows, then is typed in inches.
             global::ParametersManager.Architecture.IParametersManagerPort drive = System.SubDevices["DEV#Drive"].ParametersManager;
             Assert.True(drive.GetAttribute("MDL#DeviceParameters|CFG#UnitCustomization|PRM#UnitLength|ATB#Value").ChangeFromString(this, "in", true));
-            Assert.True(drive.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D417|ATB#Value").ChangeFromString(this, "1200"));
+            DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.WaitFor(() => width().Unit == "in");
+            Assert.Equal("39", width().Value);
+            DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.Edit(width(), "47");
             frame.Answer = "buttonOK";
 
             System.ExecuteSynchronousDeviceService("ApplyActionService", null);
             Assert.Contains("Maximum width 39 in 47 in", frame.Listed);
-            Assert.Equal(1200, Register(103));
+            Assert.Equal(1194, Register(103));
+            global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.AnswerTheMessage("No");
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
         }
 
         [Fact]
