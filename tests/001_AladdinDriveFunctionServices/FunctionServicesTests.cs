@@ -364,7 +364,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 IKernel kernel = TopologyTests.Kernel(dtm);
                 Func<int, global::ParametersManager.Valorizations.Attributes.IAttribute> d524 = slot => kernel.ElementsProvider.GetElement<ParametersManagerBrick>(
                     "ALADDIN#DEV#Drive$DEV#Slot" + slot + "#DeviceModule.CD.ParameterModel").parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D524|ATB#Value");
-                d524(2).ChangeFromString(this, "500");
+                d524(2).ChangeFromString(this, "7.50");
                 bool success;
 
                 // Exported, the avatar of slot 2 with its setting.
@@ -385,14 +385,14 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.True(success);
                 Assert.Equal(new[] { "S001:0:DEV#Drive", "D001:1:DEV#Drive$DEV#Slot1" }, kernel.ElementsProvider.GetElement<AvatarTopology>("AvatarTopology").Avatars
                     .Select(avatar => avatar.ID + ":" + avatar.Position + ":" + avatar.SlotId));
-                Assert.Equal("500", d524(1).AsString());
+                Assert.Equal("7.50", d524(1).AsString());
                 Assert.True(DeviceViewTabsPanel.DeviceViewTabsTests.ExtraData(dtm).GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ISLAND_CONFIGURED").AsBoolean());
 
                 // The context file holds the avatar's settings.
                 Invoke(dtm, "ContextFileService");
                 Assert.True(CloseMessageBox("Context File"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 5000));
-                Assert.Contains("<Setting id=\"D524\" value=\"500\"", File.ReadAllText(Path.Combine(desktop.Folder, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
+                Assert.Contains("<Setting id=\"D524\" value=\"16\"", File.ReadAllText(Path.Combine(desktop.Folder, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
 
                 // Saved with the project and loaded back: the imported setting is applied, not an edit the device view's Cancel
                 // would revert (issue 72).
@@ -404,7 +404,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.True(loaded.Environment("DTM2", new DtmWrapperTests.Frame()));
                 Assert.True(loaded.SetLanguage(1033));
                 kernel = TopologyTests.Kernel(loaded);
-                Assert.Equal("500", d524(1).AsString());
+                Assert.Equal("7.50", d524(1).AsString());
                 Assert.True(loaded.PrepareToRelease());
             }
         }

@@ -85,7 +85,7 @@ namespace DriveDtm.Tests.CommonPresenters
                 Assert.Equal(new[] { "Switch", "DEV#Drive$DEV#Slot6" }, new[] { added.Devices.Single().Id, added.Devices.Single().SlotId });
                 IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot5#DeviceModule.CD.ParameterModel").parameterManagerPort;
                 Func<string, string> value = parameter => avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#" + parameter + "|ATB#Value").AsString();
-                Assert.Equal(new[] { "Coordination Type 1", "440", "15" }, new[] { value("D425"), value("D414"), value("D524") });
+                Assert.Equal(new[] { "Coordination Type 1", "440", "5.50" }, new[] { value("D425"), value("D414"), value("D524") });
                 DtmWrapperTests.AnswerTheMessage("No");
                 Close(dtm, screen);
                 window.Close();
