@@ -134,6 +134,20 @@ namespace DriveDtm.Tests.SystemDevice
             }
         }
 
+        /// <summary>
+        /// Online with the topology D001, D002 and a switch, the device holding the project's own configuration files.
+        /// </summary>
+        private void GoOnlineWithTheProjectsFilesOnTheDevice()
+        {
+            GoOnline();
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
+            TopologyTests.EditTopology(dtm, "D001", "D002", "Switch");
+            DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
+            string folder = Path.Combine(files, "usr/active/config");
+            Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
+            File.WriteAllBytes(Path.Combine(folder, "IPCL-NG.cfg"), context.CreateInspConfigFile());
+        }
+
         /// <summary>Hands the DTM the frame's channel: without a topology, it identifies the device, creates its topology and goes online.</summary>
         private void GoOnline()
         {
@@ -306,15 +320,9 @@ namespace DriveDtm.Tests.SystemDevice
         [Fact]
         public void AfterAnUploadTheIslandTabListsTheDriveOnceAndNoVim()
         {
-            GoOnline();
-            TopologyTests.WaitForTheFirmwareCheck(Kernel);
-            TopologyTests.EditTopology(dtm, "D001", "D002", "Switch");
             // The device holds the project's own files: its context file lists the drive's device (position 1, its reference) in
             // the system avatar and the switch in D002.
-            DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
-            string folder = Path.Combine(files, "usr/active/config");
-            Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
-            File.WriteAllBytes(Path.Combine(folder, "IPCL-NG.cfg"), context.CreateInspConfigFile());
+            GoOnlineWithTheProjectsFilesOnTheDevice();
             Assert.True(dtm.UploadRequest("upload1", ""));
             Assert.True(DriveDtm.Tests.AladdinDriveFunctionServices.FunctionServicesTests.Answer("Topology mismatch", "Yes"));
             Assert.Equal("OnUploadFinished upload1 True", frame.Next("OnUploadFinished"));
@@ -340,14 +348,8 @@ namespace DriveDtm.Tests.SystemDevice
         [Fact]
         public void AnUploadOverAnotherMountingDirectionEndsWithTheDevicesOne()
         {
-            GoOnline();
-            TopologyTests.WaitForTheFirmwareCheck(Kernel);
-            TopologyTests.EditTopology(dtm, "D001", "D002", "Switch");
             // The device holds the project's own files, its mounting direction D523 (104) Vertical, the project's Horizontal.
-            DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
-            string folder = Path.Combine(files, "usr/active/config");
-            Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
-            File.WriteAllBytes(Path.Combine(folder, "IPCL-NG.cfg"), context.CreateInspConfigFile());
+            GoOnlineWithTheProjectsFilesOnTheDevice();
             registers.Write(this, 104, new ushort[] { 1 });
 
             Assert.True(dtm.UploadRequest("upload1", ""));
