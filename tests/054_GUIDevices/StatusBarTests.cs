@@ -65,8 +65,10 @@ namespace DriveDtm.Tests.GUIDevices
                 Assert.True(opened());
                 Assert.Equal(new[] { "D414|Island main voltage|500|380-415", "D417|Maximum width|1200|1000" },
                     listed.Select(row => string.Join("|", row)).OrderBy(row => row));
+                // The edits cancelled (the device view's Cancel), then the view closed before the DTM, as the frame closes them.
+                screen.Controls.Find("btnCancel", true).OfType<Button>().Single().PerformClick();
+                DeviceViewTabsPanel.DeviceViewTabsTests.Close(dtm, screen);
             }
-            Assert.True(dtm.PrepareToRelease());
         }
     }
 }
