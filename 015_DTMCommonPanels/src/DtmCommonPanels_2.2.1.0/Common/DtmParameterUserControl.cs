@@ -249,9 +249,9 @@ namespace DtmCommonPanels.Common
                     valueControl = new Button();
                     break;
                 default:
-                    var textBox = new TextBox { Multiline = valueControlType == ValueControlType.MultiLineTextBox, ReadOnly = valueControlReadOnly };
+                    var textBox = new TextBox { Multiline = valueControlType == ValueControlType.MultiLineTextBox, AcceptsReturn = valueControlType == ValueControlType.MultiLineTextBox, ReadOnly = valueControlReadOnly };
                     textBox.TextChanged += ValueTextChanged;
-                    textBox.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) OnValueEdited(); };
+                    textBox.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter && !textBox.Multiline) OnValueEdited(); };
                     textBox.Leave += (sender, e) => OnValueEdited();
                     valueControl = textBox;
                     break;
