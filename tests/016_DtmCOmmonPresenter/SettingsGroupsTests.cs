@@ -117,5 +117,25 @@ namespace DriveDtm.Tests.CommonPresenters
             Close(dtm, screen);
             window.Close();
         }
+
+        [Fact]
+        public void ThePumpsTenthPredictiveAlarmStandsWithinItsList()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "A001");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowGroup(dtm, screen, "A001", "Settings.PredictiveAlarms", "PredictiveAlarm10");
+            WaitFor(() => Find<DtmParameterUserControl>(page).Any(c => c.LinkedParameterName == "D1189"));
+
+            // The list grows by its entries' heights (SettingsGroupListView.GetListViewHeight): the last entry stands within it.
+            for (Control item = Find<ListViewControl>(page).First(c => c.PanelID == "PredictiveAlarm10"); item != page; item = item.Parent)
+            {
+                Assert.True(item.Bottom <= item.Parent.ClientSize.Height, item.Parent.Name + " cuts off its " + item.GetType().Name);
+            }
+            DtmWrapperTests.AnswerTheMessage("No");
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+        }
     }
 }

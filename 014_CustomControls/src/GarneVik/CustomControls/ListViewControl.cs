@@ -25,6 +25,7 @@ namespace GarneVik.CustomControls
             this.Click += (sender, e) => SelectControl();
             this.Controls.Add(this.titleLabel);
             this.Height = 30;
+            this.Margin = Padding.Empty;
             this.BackColor = UnselectedColor;
         }
 
