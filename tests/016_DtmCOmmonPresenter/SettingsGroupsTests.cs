@@ -137,5 +137,28 @@ namespace DriveDtm.Tests.CommonPresenters
             Close(dtm, screen);
             window.Close();
         }
+
+        [Fact]
+        public void APredictiveAlarmsTriggerAndMessageStandWithinWhatScrolls()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "A001");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowGroup(dtm, screen, "A001", "Settings.PredictiveAlarms", "PredictiveAlarm1");
+            WaitFor(() => Find<DtmParameterUserControl>(page).Any(c => c.LinkedParameterName == "D1135"));
+
+            // Each panel too narrow for what it holds (the group beside two lists) scrolls to it.
+            foreach (string id in new[] { "D1132", "D1135" })
+            {
+                for (Control item = Find<DtmParameterUserControl>(page).First(c => c.LinkedParameterName == id); item != page; item = item.Parent)
+                {
+                    Assert.True(item.Right <= item.Parent.ClientSize.Width || ((ScrollableControl)item.Parent).AutoScroll, item.Parent.Name + " cuts off its " + item.Name);
+                }
+            }
+            DtmWrapperTests.AnswerTheMessage("No");
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+        }
     }
 }

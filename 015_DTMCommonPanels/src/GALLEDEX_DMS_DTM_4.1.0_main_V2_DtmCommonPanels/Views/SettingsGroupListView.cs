@@ -292,6 +292,7 @@ namespace DtmCommonPanels.Settings
             // 
             // panelContainer
             // 
+            this.panelContainer.AutoScroll = true;
             this.panelContainer.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panelContainer.Location = new System.Drawing.Point(255, 0);
             this.panelContainer.Name = "panelContainer";
