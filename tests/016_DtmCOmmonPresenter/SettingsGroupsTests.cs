@@ -119,7 +119,7 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
-        public void ThePumpsTenthPredictiveAlarmStandsWithinItsList()
+        public void ThePumpsTenthPredictiveAlarmStandsWithinItsListAndItsTriggerAndMessageWithinWhatScrolls()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             TopologyTests.CreateTopology(dtm, "D001", "A001");
@@ -132,23 +132,8 @@ namespace DriveDtm.Tests.CommonPresenters
             {
                 Assert.True(item.Bottom <= item.Parent.ClientSize.Height, item.Parent.Name + " cuts off its " + item.GetType().Name);
             }
-            DtmWrapperTests.AnswerTheMessage("No");
-            Form window = screen.FindForm();
-            Close(dtm, screen);
-            window.Close();
-        }
-
-        [Fact]
-        public void APredictiveAlarmsTriggerAndMessageStandWithinWhatScrolls()
-        {
-            ProductDtm dtm = DtmWrapperTests.StartedDtm();
-            TopologyTests.CreateTopology(dtm, "D001", "A001");
-            HMIActiveX screen = OpenDeviceView(dtm);
-            TabPage page = ShowGroup(dtm, screen, "A001", "Settings.PredictiveAlarms", "PredictiveAlarm1");
-            WaitFor(() => Find<DtmParameterUserControl>(page).Any(c => c.LinkedParameterName == "D1135"));
-
             // Each panel too narrow for what it holds (the group beside two lists) scrolls to it.
-            foreach (string id in new[] { "D1132", "D1135" })
+            foreach (string id in new[] { "D1186", "D1189" })
             {
                 for (Control item = Find<DtmParameterUserControl>(page).First(c => c.LinkedParameterName == id); item != page; item = item.Parent)
                 {
