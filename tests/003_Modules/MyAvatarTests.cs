@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DriveDtm.Tests.SystemDevice;
+using DriveDtm.Tests.TechnologicalKernel;
+using DtmCommonPanels.Common;
+using GarneVik.CustomControls;
+using TechnologicalKernel.DtmCore;
+using TechnologicalKernel.Functions;
+using Xunit;
+using static DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests;
+
+namespace DriveDtm.Tests.Modules
+{
+    /// <summary>The avatars tab's presenter (003 MyAvatarPresenter) while the device view is open.</summary>
+    public class MyAvatarTests
+    {
+        /// <summary>
+        /// The pump's process variable inputs typed on its description: the analog I/O device they need is placed in the island's
+        /// first free slot and loaded with the topology applied, so the pump's description, shown again, lists its devices.
+        /// </summary>
+        [Fact]
+        public void APumpsProcessVariableInputsAddTheirIoDeviceToTheIsland()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "L003", "A001");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
+            TabPage page = Tab(screen, "My Avatars");
+            Func<string, DtmParameterUserControl> control = id => Find<DtmParameterUserControl>(page).FirstOrDefault(c => c.LinkedParameterName == id);
+            Action<string, string> select = (avatar, shown) =>
+            {
+                WaitFor(() => Find<AvatarInfoTile>(page).Any(tile => tile.AvatarName == avatar));
+                Find<AvatarInfoTile>(page).First(tile => tile.AvatarName == avatar).SelectAvatar();
+                WaitFor(() => control(shown) != null && control(shown).Value != string.Empty);
+            };
+            select("A001", "D1072");
+            Edit(control("D1072"), "2");
+            Assert.Contains("DEV#Drive$DEV#Slot4", TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices.Keys);
+            select("L003", "D67");
+            select("A001", "D1072");
+            Assert.Equal("2", control("D1072").Value);
+            DtmWrapperTests.AnswerTheMessage("No");
+            Close(dtm, screen);
+            window.Close();
+        }
+    }
+}
