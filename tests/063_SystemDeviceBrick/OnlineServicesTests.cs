@@ -115,6 +115,8 @@ namespace DriveDtm.Tests.SystemDevice
 
         public void Dispose()
         {
+            // The drive's firmware check, started when it connected, ends first: once ended it writes the day's check, which the next test's check would read.
+            TopologyTests.WaitForTheFirmwareCheck(Kernel);
             dtm.PrepareToReleaseCommunication();
             frame.Offline.Wait(5000);
             dtm.ReleaseCommunication();
