@@ -66,7 +66,7 @@ namespace DriveDtm.Tests.CommonPresenters
                 WaitFor(() => channel1.Value == "7");
                 shown = channel1.Value;
                 Edit(Control(dialog, "D546"), "9");
-                Press(dialog, "OK");
+                FunctionServicesTests.FrameAnswering.Press(dialog, "OK");
             };
 
             OpenTheDialog();
@@ -105,7 +105,7 @@ namespace DriveDtm.Tests.CommonPresenters
                 Find<ComboBox>(recording).First().SelectedItem = "No";
                 typeof(DtmParameterUserControl).GetMethod("OnValueEdited", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(recording, null);
                 Edit(Control(dialog, "D556"), "99");
-                Press(dialog, "Cancel");
+                FunctionServicesTests.FrameAnswering.Press(dialog, "Cancel");
             };
 
             OpenTheDialog();
@@ -138,11 +138,6 @@ namespace DriveDtm.Tests.CommonPresenters
         private static DtmParameterUserControl Control(HMIActiveX dialog, string parameter)
         {
             return Find<DtmParameterUserControl>(dialog).Single(control => control.LinkedParameterName == parameter);
-        }
-
-        private static void Press(HMIActiveX dialog, string button)
-        {
-            Find<Button>(dialog).Single(candidate => candidate.Text == button).PerformClick();
         }
     }
 }
