@@ -41,7 +41,8 @@ namespace FdtFrame
 
 			Form window = new Form();
 			window.Text = "FDT frame stand-in";
-			window.Size = new Size(900, 650);
+			// The frame fills the screen's working area, where the DTM's screens have the room their designers gave them.
+			window.Bounds = Screen.PrimaryScreen.WorkingArea;
 			Panel host = new Panel();
 			host.Dock = DockStyle.Fill;
 			MenuStrip menu = new MenuStrip();

@@ -15,12 +15,13 @@ namespace DtmCommonPanels
 
         public AvatarListTab()
         {
+            // Wide enough for the avatars' column before the tab is laid out: a splitter distance beyond the host's width is cut to it.
+            Size = new Size(1081, 738);
             avatarPanelHost = new SplitContainer
             {
                 Name = "avatarPanelHost",
                 Dock = DockStyle.Fill,
                 FixedPanel = FixedPanel.Panel1,
-                SplitterDistance = 240,
                 BackColor = Color.FromArgb(247, 247, 247)
             };
             avatarListViewLayoutPanel = new FlowLayoutPanel
@@ -32,6 +33,7 @@ namespace DtmCommonPanels
             };
             avatarPanelHost.Panel1.Controls.Add(avatarListViewLayoutPanel);
             Controls.Add(avatarPanelHost);
+            avatarPanelHost.SplitterDistance = 240;
         }
 
         public override void DisplayPanel(IPanelContainer associatedPanel)
