@@ -101,6 +101,7 @@ namespace FdtFrame
 			{
 				dialog.Text = "DTM dialog";
 				dialog.Size = this.host.Size;
+				dialog.StartPosition = FormStartPosition.CenterParent;
 				control.Dock = DockStyle.Fill;
 				dialog.Controls.Add(control);
 				this.dialogs[invokeId] = dialog;

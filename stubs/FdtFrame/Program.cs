@@ -42,6 +42,7 @@ namespace FdtFrame
 			Form window = new Form();
 			window.Text = "FDT frame stand-in";
 			// The frame fills the screen's working area, where the DTM's screens have the room their designers gave them.
+			window.StartPosition = FormStartPosition.Manual;
 			window.Bounds = Screen.PrimaryScreen.WorkingArea;
 			Panel host = new Panel();
 			host.Dock = DockStyle.Fill;
