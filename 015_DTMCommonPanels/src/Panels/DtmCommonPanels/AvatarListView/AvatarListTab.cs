@@ -33,7 +33,8 @@ namespace DtmCommonPanels
             };
             avatarPanelHost.Panel1.Controls.Add(avatarListViewLayoutPanel);
             Controls.Add(avatarPanelHost);
-            avatarPanelHost.SplitterDistance = 240;
+            // Its avatars' tiles (250 px) whole, with their margins (3 px) and a vertical scroll bar.
+            avatarPanelHost.SplitterDistance = 256 + SystemInformation.VerticalScrollBarWidth;
         }
 
         public override void DisplayPanel(IPanelContainer associatedPanel)
