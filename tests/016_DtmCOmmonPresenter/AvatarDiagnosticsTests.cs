@@ -131,6 +131,8 @@ namespace DriveDtm.Tests.CommonPresenters
         {
             // The island's L017 avatar added online; its Status shows the three phase currents D505-D507 the device reports.
             TopologyTests.EditTopology(dtm, "Switch", "D001", "L017");
+            // As a DTM loaded leaves it (005 ResetAnyPesistedAttributes): no sub tab named active, the Avatar sub tab shown is.
+            ExtraData(dtm).GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ActiveSubTab").ChangeFromString(null, string.Empty, true);
             global::DtmCommonPanels.Diagnostics.L017AvatarStatus status = ShowFunction<global::DtmCommonPanels.Diagnostics.L017AvatarStatus>("L017", "Status");
             Func<string> currents = () => string.Join("|", new[] { "lbl_IL1Rms", "lbl_IL2Rms", "lbl_IL3Rms" }.Select(name => status.Controls.Find(name, true).Single().Text));
 

@@ -50,8 +50,10 @@ namespace DtmCommonPanels.Diagnostics
             base.BuildLayout(context);
             SetInfo("TestModeSts", hmiPresenter.GetInfo("TestModeSts"));
             SetInfo("ForceModeSts", hmiPresenter.GetInfo("ForceModeSts"));
-            SelectSubTab(hmiPresenter.GetInfo("GetActiveSubTab") as string);
-            ShowSubTab(false);
+            string activeSubTab = hmiPresenter.GetInfo("GetActiveSubTab") as string;
+            SelectSubTab(activeSubTab);
+            // A DTM loaded names none (005 ResetAnyPesistedAttributes): the sub tab shown is the active one
+            ShowSubTab(string.IsNullOrEmpty(activeSubTab));
         }
 
         public override void SetInfo(string infoId, object newValue)
@@ -90,7 +92,8 @@ namespace DtmCommonPanels.Diagnostics
         }
 
         /// <summary>
-        /// Shows the panel of the selected sub tab (loaded once), and tells the DTM it is the active one when the user chose it.
+        /// Shows the panel of the selected sub tab (loaded once), and tells the DTM it is the active one when the user chose it
+        /// or the DTM names none.
         /// </summary>
         private void ShowSubTab(bool chosenByUser)
         {
