@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using DriveDtm.Tests.AladdinDriveFunctionServices;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
 using DtmCommonPanels.Common;
@@ -43,6 +44,36 @@ namespace DriveDtm.Tests.Modules
             select("L003", "D67");
             select("A001", "D1072");
             Assert.Equal("2", control("D1072").Value);
+            DtmWrapperTests.AnswerTheMessage("No");
+            Close(dtm, screen);
+            window.Close();
+        }
+
+        /// <summary>
+        /// An avatar removed with its tile's remove button, the question answered Yes: its tile leaves My Avatars, and it and
+        /// its device (the switch in the slot after it) leave the island, their slots free.
+        /// </summary>
+        [Fact]
+        public void AnAvatarIsRemovedWithItsTilesRemoveButton()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "L006", "Switch", "L003");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
+            TabPage page = Tab(screen, "My Avatars");
+            Func<bool> shown = () => Find<AvatarInfoTile>(page).Any(tile => tile.AvatarName == "L006");
+            WaitFor(shown);
+            Button remove = Find<Button>(Find<AvatarInfoTile>(page).First(tile => tile.AvatarName == "L006")).First();
+            Assert.True(remove.Visible);
+            new System.Threading.Thread(() => FunctionServicesTests.Answer("Remove avatar", "Yes")) { IsBackground = true }.Start();
+            remove.PerformClick();
+            WaitFor(() => !shown());
+            Assert.False(shown());
+            Assert.Equal(new[] { "DEV#Drive$DEV#Slot0", "DEV#Drive$DEV#Slot1", "DEV#Drive$DEV#Slot4" },
+                TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices.Keys.OrderBy(slot => slot));
             DtmWrapperTests.AnswerTheMessage("No");
             Close(dtm, screen);
             window.Close();
