@@ -240,6 +240,9 @@ namespace DtmCommonPanels.Common
                 case ValueControlType.Combobox_Editable:
                     var comboBox = new ComboBox { DropDownStyle = valueControlType == ValueControlType.ComboBox ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
                     comboBox.SelectionChangeCommitted += (sender, e) => BeginInvoke(new MethodInvoker(OnValueEdited));
+                    // Mono raises SelectionChangeCommitted for a pick with the mouse only: a choice made with the keys is taken on Enter or when left
+                    comboBox.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Enter) OnValueEdited(); };
+                    comboBox.Leave += (sender, e) => OnValueEdited();
                     valueControl = comboBox;
                     break;
                 case ValueControlType.ValueControlCheckbox:
