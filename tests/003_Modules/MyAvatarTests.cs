@@ -6,6 +6,9 @@ using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
 using DtmCommonPanels.Common;
 using GarneVik.CustomControls;
+using MelvoVex.MyAvatar;
+using ParametersManager.Architecture;
+using ParametersManager.Valorizations.Attributes;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
 using Xunit;
@@ -74,6 +77,32 @@ namespace DriveDtm.Tests.Modules
             Assert.False(shown());
             Assert.Equal(new[] { "DEV#Drive$DEV#Slot0", "DEV#Drive$DEV#Slot1", "DEV#Drive$DEV#Slot4" },
                 TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices.Keys.OrderBy(slot => slot));
+            DtmWrapperTests.AnswerTheMessage("No");
+            Close(dtm, screen);
+            window.Close();
+        }
+
+        /// <summary>
+        /// L003 (no device of its own) dragged onto D001 (none either), as the tab sends it on the drop: L003 takes the first
+        /// place, D001 and L006 (with its switch) follow, each avatar's position once.
+        /// </summary>
+        [Fact]
+        public void AnAvatarWithoutDevicesDraggedUpTakesTheTargetsPlace()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "L006", "Switch", "L003");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
+            TabPage page = Tab(screen, "My Avatars");
+            Func<string, AvatarInfoTile> tile = name => Find<AvatarInfoTile>(page).FirstOrDefault(t => t.AvatarName == name);
+            WaitFor(() => tile("L003") != null);
+            Find<MyAvatarTab>(page).First().ReorderAvatar(new[] { tile("D001"), tile("L003") });
+            Assert.Equal(new[] { "2", "3", "1" }, new[] { "DEV#Drive$DEV#Slot1", "DEV#Drive$DEV#Slot2", "DEV#Drive$DEV#Slot4" }
+                .Select(slot => (Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#" + slot + "#DeviceModule.CD.ParameterModel")
+                .GetElement("MDL#DeviceParameters|CFG#AvatarModules|ATB#AvatarPosition") as IAttribute).AsString()).ToArray());
             DtmWrapperTests.AnswerTheMessage("No");
             Close(dtm, screen);
             window.Close();

@@ -252,7 +252,7 @@ namespace AladdinDtmKernelPresenters.MyAvatar
                 sourceAvatarInfo.Devices[0].Position = targetAvatarInfo.Devices[0].Position;
               }
               //Update the position of all the Devices connceted with source and target avatars
-              var position = sourceAvatarInfo.Devices[0].Position;
+              var position = sourceAvatarInfo.Devices.Count >= 1 ? sourceAvatarInfo.Devices[0].Position : targetAvatarInfo.Devices.Count >= 1 ? targetAvatarInfo.Devices[0].Position : (ushort)0;
               for (int i = 0; i < sourceAvatarInfo.Devices.Count; i++)
               {
                 sourceAvatarInfo.Devices[i].Position = position;
