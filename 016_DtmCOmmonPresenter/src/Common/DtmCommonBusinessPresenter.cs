@@ -307,6 +307,14 @@ namespace DtmCommonPresenter.Common
         /// </summary>
         protected virtual UiResponseMessage SetInfoIdValue(string infoId, object newValue)
         {
+            // Another owner handed: the presenter's links for the one shown go now, as 016 AvatarInfoPresenter links the next
+            // one's (and fills its avatar) when its panel asks, before the panel's Initialize
+            if ("CLIENT_OWNER_ID".Equals(infoId) && this.linked && !Equals(this.GetPropertyValue(infoId), newValue))
+            {
+                this.UnlinkDeviceParameters();
+                this.linked = false;
+            }
+
             this.GetPropertiesValues()[infoId] = newValue;
             return new SetInfoRsp(this.panelId) { InfoId = infoId, Success = true };
         }
