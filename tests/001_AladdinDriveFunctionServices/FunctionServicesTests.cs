@@ -252,9 +252,9 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 // An EtherNet/IP island (the system avatar description's fieldbus EtherNet/IP): refused, no dialog.
                 Assert.True(reference.ChangeFromDisplayedString(this, "TPRBCEIP"));
                 Invoke(dtm, "ExportAmlFileService");
-                Assert.True(OnForm(f => f.Text == "AML file", box => { said = message(box); box.Close(); }));
+                Assert.True(OnForm(f => f.Text == "AML File", box => { said = message(box); box.Close(); }));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
-                Assert.Equal("AML invalid reference", said);
+                Assert.Equal("The AML file generation has been successful, but some of the references on the device are unavailable and therefore the reference to the specified drive cannot be included in the AML file.", said);
                 Assert.Empty(frame.Dialogs);
 
                 // A PROFINET island: a new AML file, holding the island's device.
@@ -263,7 +263,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 frame.Answer = dialog => FrameAnswering.Press(dialog, "OK");
                 Invoke(dtm, "ExportAmlFileService");
                 Assert.True(ChooseFile(amlFile));
-                Assert.True(CloseMessageBox("AML file"));
+                Assert.True(CloseMessageBox("AML File"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 Assert.True(success);
                 XmlDocument written = new XmlDocument();
@@ -280,7 +280,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 };
                 Invoke(dtm, "ExportAmlFileService");
                 Assert.True(ChooseFile(catalogUpdated));
-                Assert.True(CloseMessageBox("AML file"));
+                Assert.True(CloseMessageBox("AML File"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 XmlDocument updated = new XmlDocument();
                 updated.Load(catalogUpdated);
@@ -371,7 +371,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 string preSales = Path.Combine(desktop.Folder, "island.xml");
                 Invoke(dtm, "ExportPreSalesFileService");
                 Assert.True(ChooseFile(preSales));
-                Assert.True(Answer("Pre sale file", "OK"));
+                Assert.True(Answer("Pre-Sales Tool File", "OK"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 Assert.True(success);
 
@@ -379,7 +379,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 // holding the avatars and their devices) with its setting.
                 TopologyTests.EditTopology(dtm, "DigitalIO", "Switch");
                 Invoke(dtm, "ImportPreSalesFileService");
-                Assert.True(Answer("Pre sale file", "OK"));
+                Assert.True(Answer("Pre-Sales Tool File", "OK"));
                 Assert.True(ChooseFile(preSales));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 Assert.True(success);
@@ -432,21 +432,21 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 bool success;
                 Invoke(dtm, "ImportCustomAvatarFileService");
                 Assert.True(ChooseFile(first));
-                Assert.True(Answer("Import custom avatar", "OK"));
+                Assert.True(Answer("Import Custom Avatar", "OK"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 Assert.Equal(File.ReadAllText(first), File.ReadAllText(imported));
 
                 // The same custom avatar again: No keeps the one there, Yes replaces it.
                 Invoke(dtm, "ImportCustomAvatarFileService");
                 Assert.True(ChooseFile(second));
-                Assert.True(Answer("Import custom avatar", "No"));
+                Assert.True(Answer("Import Custom Avatar", "No"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 Assert.Equal(File.ReadAllText(first), File.ReadAllText(imported));
 
                 Invoke(dtm, "ImportCustomAvatarFileService");
                 Assert.True(ChooseFile(second));
-                Assert.True(Answer("Import custom avatar", "Yes"));
-                Assert.True(Answer("Import custom avatar", "OK"));
+                Assert.True(Answer("Import Custom Avatar", "Yes"));
+                Assert.True(Answer("Import Custom Avatar", "OK"));
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 Assert.Equal(File.ReadAllText(second), File.ReadAllText(imported));
                 Assert.True(dtm.PrepareToRelease());

@@ -78,7 +78,7 @@ namespace DtmCommonPanels.Dialogs
         private void BrowseCatalogFile()
         {
             object[] chosen = this.functionsManager?.DisplayFileDialogBox(
-                new FileDialogSettings("OpenFileDialog", FileDialogHelper.GetFolderPath(), string.Empty, "AML File (*.aml)|*.aml"));
+                new FileDialogSettings("OpenFileDialog", FileDialogHelper.GetFolderPath(), string.Empty, "AML File|*.AMLFile"));
             if (chosen != null && chosen.Length > 1 && chosen[1] is FileDialogSettings)
             {
                 this.catalogFileTextBox.Text = ((FileDialogSettings)chosen[1]).SelectedFile;
