@@ -40,5 +40,26 @@ namespace DriveDtm.Tests.Modules
             Close(dtm, screen);
             window.Close();
         }
+
+        /// <summary>
+        /// The island tab, shown first when the device view opens, shows the island's width (D416: the drive's 40 mm and the
+        /// switch's 20 mm) once shown, with no later change of it.
+        /// </summary>
+        [Fact]
+        public void TheIslandTabShowsTheIslandsWidthOnceShown()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "Switch");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            Form window = new Form();
+            window.Controls.Add(screen);
+            window.Show();
+            Label width = Find<Label>(Tab(screen, "My Island")).First(label => label.Name == "lblWidth");
+            WaitFor(() => width.Text != string.Empty);
+            string shown = width.Text;
+            Close(dtm, screen);
+            window.Close();
+            Assert.Equal("60 mm", shown);
+        }
     }
 }

@@ -96,7 +96,7 @@ namespace MelvoVex.MyIsland
         {
             base.SetControlValue(controlInfo);
 
-            if (IsHandleCreated && controlInfo != null)
+            if (controlInfo != null)
             {
                 switch (controlInfo.ParameterCode)
                 {
