@@ -320,6 +320,32 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
+        public void TheIslandStatesAnUploadSetsAreAppliedWithItsEditsAndSavedWithTheProject()
+        {
+            GoOnline();
+            DtmCommonShared.Common.ContextFileHelper context = new DtmCommonShared.Common.ContextFileHelper(Kernel);
+            string folder = Path.Combine(files, "usr/active/config");
+            Ionic.Zip.ZipFile.Read(new MemoryStream(context.GetDataForDownload())).ExtractAll(folder);
+            File.WriteAllBytes(Path.Combine(folder, "IPCL-NG.cfg"), context.CreateInspConfigFile());
+            Assert.True(dtm.UploadRequest("upload1", ""));
+            Assert.Equal("OnUploadFinished upload1 True", frame.Next("OnUploadFinished"));
+
+            // The device view closed, the user applies the values the upload set; a DTM loaded from the project has its island configured.
+            global::TechnologicalKernel.Functions.HMIActiveX screen = DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.OpenDeviceView(dtm);
+            global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.AnswerTheMessage("Yes");
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            var saved = new global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.PropertyBag();
+            ((UCOMIPersistPropertyBag)dtm).Save(saved, true, true);
+            ProductDtm loaded = new ProductDtm();
+            ((UCOMIPersistPropertyBag)loaded).Load(saved, null);
+            Assert.True(loaded.Environment("DTM2", new global::DriveDtm.Tests.TechnologicalKernel.DtmWrapperTests.Frame()));
+            Assert.True(loaded.SetLanguage(1033));
+            Assert.True(DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests.ExtraData(loaded).GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#AVATAR_CONFIGURED").AsBoolean());
+            Assert.True(loaded.PrepareToRelease());
+        }
+
+        [Fact]
         public void AfterAnUploadTheIslandTabListsTheDriveOnceAndNoVim()
         {
             // The device holds the project's own files: its context file lists the drive's device (position 1, its reference) in
