@@ -192,6 +192,7 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         private const string DriveValue = "MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D414|ATB#Value";
+        private const string IslandStatesPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#";
 
         [Fact]
         public void ASavedTopologyLoadsBackWithItsDevicesAndTheirValues()
@@ -216,6 +217,9 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal("{data/Avatar.Switch.V1}", ModuleOfSlot(system, 2).Replace('\\', '/'));
             Assert.Equal("500", system.SubDevices["DEV#Drive"].ParametersManager.GetAttribute(DriveValue).AsString());
             Assert.Contains("\"EditTopologyDialog\"", loaded.GetFunctions(""));
+            // The environment's island states come back as the topology dialog's OK left them: the device view enables its tabs by them.
+            Assert.Equal("ISLAND_AVATAR_CONFIGURED", DeviceViewTabsPanel.DeviceViewTabsTests.ExtraData(loaded).GetAttribute(IslandStatesPath + "DTM_STATE").AsString());
+            Assert.True(DeviceViewTabsPanel.DeviceViewTabsTests.ExtraData(loaded).GetAttribute(IslandStatesPath + "ISLAND_CONFIGURED").AsBoolean());
             Assert.True(loaded.PrepareToRelease());
         }
     }
