@@ -142,6 +142,19 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void TheAvatarsLineStatusShowsTheTripTheDeviceReports()
+        {
+            global::DtmCommonPanels.Diagnostics.D001AvatarStatus status = ShowFunction<global::DtmCommonPanels.Diagnostics.D001AvatarStatus>("D001", "Status");
+            Func<string> line = () => status.Controls.Find("lblElecLineStatus1", true).Single().Text + "|" + status.Controls.Find("lblElecLineStatus2", true).Single().Text.Trim();
+
+            // The device reports a phase loss (D118) with the avatar's trip bit (D80).
+            Assert.True(registers.Write(this, 1114, new ushort[] { 1 }));
+            Assert.True(registers.Write(this, 1016, new ushort[] { 1 }));
+            WaitFor(() => line() == "Tripped|Phase loss trip");
+            Assert.Equal("Tripped|Phase loss trip", line());
+        }
+
+        [Fact]
         public void ResetTripsWritesTheAvatarsCommandRegister()
         {
             global::DtmCommonPanels.ControlPanel.ControlPanel control = ShowFunction<global::DtmCommonPanels.ControlPanel.ControlPanel>("Drive", "Control");

@@ -376,9 +376,9 @@ namespace DtmCommonPresenter.Common
         /// <summary>
         /// Sends a value (several values as an array) to the panel as an EventInfo
         /// </summary>
-        protected void SendInfoToHmi(string infoId, params object[] values)
+        protected void SendInfoToHmi(string infoId, object value, params object[] values)
         {
-            object value = values != null && values.Length == 1 ? values[0] : values;
+            value = values.Length == 0 ? value : new[] { value }.Concat(values).ToArray();
             this.NotifyHMIEventOccured(new UiEventMessage[] { new EventInfo(this.panelId) { InfoId = infoId, Value = value } });
         }
 
