@@ -82,9 +82,11 @@ namespace DriveDtm.Tests.SystemDeviceBrick
                 wizard.OnPageAction(ACTIONTYPE.Cancel);
                 Assert.Equal("{}", current.AsString());
                 Assert.DoesNotContain("OnTopologyChanged", technoLayer.Events);
+                IAttribute islandConfigured = systemDevice.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ISLAND_CONFIGURED");
+                Assert.False(islandConfigured.AsBoolean());
 
-                // Finish is refused until the drive is chosen (a VIM alone cannot load), then applies the topology: it changes
-                // and the frame is asked to save
+                // Finish is refused until the drive is chosen (a VIM alone cannot load), then applies the topology: it changes,
+                // the island and its avatars are configured (as the topology dialog's OK marks them) and the frame is asked to save
                 Assert.True(temporary.ChangeFromString(this, "{}"));
                 wizard.BuildLayout("");
                 wizard.OnPageAction(ACTIONTYPE.Next);
@@ -95,6 +97,9 @@ namespace DriveDtm.Tests.SystemDeviceBrick
                 wizard.OnPageAction(ACTIONTYPE.Finish);
                 Assert.Contains("OnTopologyChanged", technoLayer.Events);
                 Assert.Contains("SaveRequest", technoLayer.Events);
+                Assert.True(islandConfigured.AsBoolean());
+                Assert.True(systemDevice.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#AVATAR_CONFIGURED").AsBoolean());
+                Assert.Equal("ISLAND_AVATAR_CONFIGURED", systemDevice.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DTM_STATE").AsString());
             }
             finally
             {

@@ -775,12 +775,17 @@ namespace RENLAVO.SysDev.Architecture
         }
 
         /// <summary>
-        /// Finish applies the topology the wizard's pages edited; Cancel leaves the current topology as it was.
+        /// Finish applies the topology the wizard's pages edited, the island and its avatars configured as the topology dialog's
+        /// OK marks them (054 IslandTopologyPanel.ClickingButtonOK); Cancel leaves the current topology as it was.
         /// </summary>
         public object[] OnAfterAction(CommonDomain.WizardManager.Common.ACTIONTYPE actionType, string pageId, params object[] userData)
         {
             if (actionType == CommonDomain.WizardManager.Common.ACTIONTYPE.Finish)
             {
+                const string states = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#";
+                this.ExtraDataParametersManager.GetAttribute(states + "DTM_STATE").ChangeFrom(this, "ISLAND_AVATAR_CONFIGURED", true);
+                this.ExtraDataParametersManager.GetAttribute(states + "ISLAND_CONFIGURED").ChangeFrom(this, true, true);
+                this.ExtraDataParametersManager.GetAttribute(states + "AVATAR_CONFIGURED").ChangeFrom(this, true, true);
                 this.ApplyTopology(true);
             }
             return userData;
