@@ -410,6 +410,41 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         }
 
         [Fact]
+        public void APreSalesFileImportedBringsBackThePumpsProcessVariables()
+        {
+            using (Desktop desktop = new Desktop())
+            {
+                DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+                ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+                TopologyTests.CreateTopology(dtm, "Switch", "A001");
+                IKernel kernel = TopologyTests.Kernel(dtm);
+                string[] paths = { "AIMANAGEMENT|PRM#D1072", "AIMANAGEMENT|PRM#D1067", "AIMANAGEMENT|PRM#D1068", "DIMANAGEMENT|PRM#D1083", "DIMANAGEMENT|PRM#D1078" };
+                Func<int, global::ParametersManager.Valorizations.Attributes.IAttribute[]> pump = slot => paths.Select(path => kernel.ElementsProvider.GetElement<ParametersManagerBrick>(
+                    "ALADDIN#DEV#Drive$DEV#Slot" + slot + "#DeviceModule.CD.ParameterModel").parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#" + path + "|ATB#Value")).ToArray();
+                string[] typed = { "2", "Inflow", "Level", "1", "Valve" };
+                for (int i = 0; i < paths.Length; i++)
+                {
+                    Assert.True(pump(2)[i].ChangeFromString(this, typed[i]));
+                }
+                bool success;
+
+                // Exported with its process variables, the pump removed, then the file imported: the pump is back with them.
+                string preSales = Path.Combine(desktop.Folder, "island.xml");
+                Invoke(dtm, "ExportPreSalesFileService");
+                Assert.True(ChooseFile(preSales));
+                Assert.True(Answer("Pre-Sales Tool File", "OK"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                TopologyTests.EditTopology(dtm, "DigitalIO", "Switch");
+                Invoke(dtm, "ImportPreSalesFileService");
+                Assert.True(Answer("Pre-Sales Tool File", "OK"));
+                Assert.True(ChooseFile(preSales));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Equal(typed, pump(1).Select(attribute => attribute.AsString()));
+                Assert.True(dtm.PrepareToRelease());
+            }
+        }
+
+        [Fact]
         public void ACustomAvatarImportedAgainReplacesTheOneThereOnlyWhenTheUserSaysYes()
         {
             DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
