@@ -83,14 +83,17 @@ namespace DriveDtm.Tests.Modules
         }
 
         /// <summary>
-        /// L003 (no device of its own) dragged onto D001 (none either), as the tab sends it on the drop: L003 takes the first
-        /// place, D001 and L006 (with its switch) follow, each avatar's position once.
+        /// An avatar dragged onto D001 (no device of its own), as the tab sends it on the drop: L003 (none either) from below L006
+        /// and its switch, or L006 from below L003: it takes the first place, D001 and the avatar between follow, each avatar's
+        /// position once (2, 3, 1 in slot order), L003 following too though it has no device to renumber (issue 88).
         /// </summary>
-        [Fact]
-        public void AnAvatarWithoutDevicesDraggedUpTakesTheTargetsPlace()
+        [Theory]
+        [InlineData("L003", "D001", "L006", "Switch", "L003")]
+        [InlineData("L006", "D001", "L003", "L006", "Switch")]
+        public void AnAvatarDraggedUpTakesTheTargetsPlace(string dragged, params string[] topology)
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
-            TopologyTests.CreateTopology(dtm, "D001", "L006", "Switch", "L003");
+            TopologyTests.CreateTopology(dtm, topology);
             HMIActiveX screen = OpenDeviceView(dtm);
             Form window = new Form();
             window.Controls.Add(screen);
@@ -98,9 +101,9 @@ namespace DriveDtm.Tests.Modules
             Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
             TabPage page = Tab(screen, "My Avatars");
             Func<string, AvatarInfoTile> tile = name => Find<AvatarInfoTile>(page).FirstOrDefault(t => t.AvatarName == name);
-            WaitFor(() => tile("L003") != null);
-            Find<MyAvatarTab>(page).First().ReorderAvatar(new[] { tile("D001"), tile("L003") });
-            Assert.Equal(new[] { "2", "3", "1" }, new[] { "DEV#Drive$DEV#Slot1", "DEV#Drive$DEV#Slot2", "DEV#Drive$DEV#Slot4" }
+            WaitFor(() => tile(dragged) != null);
+            Find<MyAvatarTab>(page).First().ReorderAvatar(new[] { tile("D001"), tile(dragged) });
+            Assert.Equal(new[] { "2", "3", "1" }, new[] { 1, 2, Array.IndexOf(topology, dragged) + 1 }.Select(i => "DEV#Drive$DEV#Slot" + i)
                 .Select(slot => (Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#" + slot + "#DeviceModule.CD.ParameterModel")
                 .GetElement("MDL#DeviceParameters|CFG#AvatarModules|ATB#AvatarPosition") as IAttribute).AsString()).ToArray());
             DtmWrapperTests.AnswerTheMessage("No");

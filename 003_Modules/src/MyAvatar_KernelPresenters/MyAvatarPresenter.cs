@@ -268,10 +268,10 @@ namespace AladdinDtmKernelPresenters.MyAvatar
                 if (AvatarTopology.Avatars[i].Position >= newTargetPosition && AvatarTopology.Avatars[i].SlotId != targetAvatarInfo.SlotId)
                 {
                   AvatarTopology.Avatars[i].Position = ++newTargetPosition;
+                  AvatarTopology.Avatars[i].NeedUpdate = true;
                   for (int j = 0; j < AvatarTopology.Avatars[i].Devices.Count; j++)
                   {
                     AvatarTopology.Avatars[i].Devices[j].Position = position;
-                    AvatarTopology.Avatars[i].NeedUpdate = true;
                     position++;
                   }
                 }
