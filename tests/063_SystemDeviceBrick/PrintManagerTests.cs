@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using ParametersManager.Architecture;
 using SYSATIX.PrintManager.Services;
 using TechnologicalKernel.DtmCore;
 using DriveDtm.Tests.TechnologicalKernel;
@@ -63,6 +65,31 @@ namespace DriveDtm.Tests.SystemDevice
             XElement d414 = printed.Descendants("Parameter").Single(p => (string)p.Attribute("id") == "D414");
             Assert.Equal("380-415", (string)d414.Elements("Attribute").Single(a => (string)a.Attribute("colId") == "Value").Attribute("value"));
             Assert.Contains(printed.Descendants("Parameter"), p => (string)p.Attribute("id") == "D80");
+            File.Delete(printedFile);
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
+        public void TheIslandsDocumentIsPrintedWithItsCharacteristicsBillOfMaterialsAndAvatars()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "L003", "A001");
+            IParametersManagerPort l003 = TopologyTests.Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot2#DeviceModule.CD.ParameterModel").parameterManagerPort;
+            l003.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D425|ATB#Value").ChangeFromDisplayedString(this, "Coordination Type 1");
+            PrintManager printManager = TopologyTests.System(dtm).PrintManager;
+            string printedFile = Path.GetTempFileName();
+
+            // The print dialog's "Island" entry of the drive ticked: the drive's CustomDataToPrint (041) gives the island's document.
+            printManager.ContextManager.ActivatedContext.RootPrintableDataSetList[1].RootPrintableDataElement.Childs.Single(c => c.Title == "Island").IsSelected = true;
+            printManager.Print(printedFile);
+
+            XElement printed = XElement.Load(printedFile);
+            Func<XElement, string[]> row = p => p.Elements("Attribute").Select(a => (string)a.Attribute("value")).ToArray();
+            Assert.Equal(new[] { "Island name:", "Description:" }, printed.Descendants("TopologyInfo").Select(t => (string)t.Attribute("descriptor")));
+            Assert.Contains(printed.Descendants("Parameter"), p => row(p).SequenceEqual(new[] { "Width", "40 mm" }));
+            Assert.Contains(printed.Descendants("Parameter"), p => row(p).SequenceEqual(new[] { "1", "BCN-CEP32", "", "TPRBCEIP", "A0", "" }));
+            XElement avatar = printed.Descendants("AvatarInfo").Single(a => (string)a.Element("AvatarHeaderParameter").Attribute("label") == "3. L003 Avatar");
+            Assert.Contains(avatar.Descendants("Parameter"), p => row(p).SequenceEqual(new[] { "Short-circuit protection", "Coordination Type 1" }));
             File.Delete(printedFile);
             Assert.True(dtm.PrepareToRelease());
         }

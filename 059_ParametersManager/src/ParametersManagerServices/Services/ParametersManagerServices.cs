@@ -250,6 +250,7 @@ namespace ParametersManager.Services
                     }
 
                     break;
+                case PMServicesType.InternalServiceGetConvertParamPMValueToString:
                 case PMServicesType.GetDisplayModeValueOfAttribute:
                     if (arguments.Length == 2)
                     {

@@ -65,6 +65,7 @@ namespace RENLAVO.SysDev.Architecture
         private const string _MacroConfigurationsSourceAttributeId = "MacroConfiguration_SourceAttribute";
         private const string _TabPageListFileXmlNodePath = "UserInterfacesFiles/DeviceViewFiles/TabPageListFile";
         private const string _GetParameterTableToPrintServiceId = "DeviceGetParameterTableToPrint";
+        private const string _CustomDataToPrintServiceId = "CustomDataToPrint";
 
         #endregion
 
@@ -472,7 +473,8 @@ namespace RENLAVO.SysDev.Architecture
         /// <summary>
         /// The table of a group of the device's DeviceParameters model (the data source), as its "DeviceGetParameterTableToPrint"
         /// service prints it in the representation (the grid setting model of the root device's extra-data parameters
-        /// manager); for a group the device does not hold, the table a sub-device gives.
+        /// manager); another data source, as the device's "CustomDataToPrint" service gives it (041: the island's document,
+        /// "TESYS_ISLAND"); for what the device does not give, the table a sub-device gives.
         /// </summary>
         private string GetParameterGroupDataToPrint(string title, string dataSourceId, string representationId, Dictionary<string, string> filters)
         {
@@ -483,6 +485,16 @@ namespace RENLAVO.SysDev.Architecture
                 bool online = root.extraDataParametersManager.GetAttribute(_SynchronizedAttributeParametersManagerPath).AsString() == _SynchronizedAttributeEnumYesId;
                 return (string)this.ExecuteSynchronousDeviceService(_GetParameterTableToPrintServiceId,
                     model, online, title, dataSourceId, root.extraDataParametersManager.GetModel(representationId), filters)[0];
+            }
+            if (this.SynchronousServiceExists(_CustomDataToPrintServiceId))
+            {
+                DeviceBrick root = (DeviceBrick)this.GetRootDevice();
+                bool online = root.extraDataParametersManager.GetAttribute(_SynchronizedAttributeParametersManagerPath).AsString() == _SynchronizedAttributeEnumYesId;
+                string dataToPrint = (string)this.ExecuteSynchronousDeviceService(_CustomDataToPrintServiceId, online, title, dataSourceId, representationId, filters)[0];
+                if (!string.IsNullOrEmpty(dataToPrint))
+                {
+                    return dataToPrint;
+                }
             }
             foreach (IDeviceBrick subDevice in this.subDevices.Values)
             {

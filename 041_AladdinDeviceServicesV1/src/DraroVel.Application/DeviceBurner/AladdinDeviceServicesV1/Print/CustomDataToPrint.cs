@@ -482,7 +482,7 @@ namespace AladdinDeviceServicesV1.Print
         {
             if (avatarInfo != null)
             {
-                string avatarLocation = GetAvatarPosition(avatarInfo.Devices.FirstOrDefault().SlotId);
+                string avatarLocation = GetAvatarPosition(avatarInfo.SlotId);
                 if (!string.IsNullOrEmpty(avatarLocation)&& billOfMaterials != null && billOfMaterials.Count > 0)
                 {
                    var boms = billOfMaterials.Where(x => x.AvatarLocation == avatarLocation && (x.SlotId != null && x.DeviceImagePath != null)).ToList();
