@@ -52,5 +52,33 @@ namespace DriveDtm.Tests.DeviceServicesV1
                 Directory.Delete(files, true);
             }
         }
+
+        [Fact]
+        public void OverModbusTcpEachChannelCountsTheAvatarsRegisters()
+        {
+            string files = Path.Combine(Path.GetTempPath(), "ModbusTCPChannelsTests" + Guid.NewGuid().ToString("N"));
+            using (ModbusServer device = new ModbusServer(new RegisterTable(),
+                new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" } }, files, 0, TextWriter.Null))
+            {
+                DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+                ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+                // The drive and D001, L003, A001, a byte of input and output data each: 4 bytes, 2 registers (041 GetModbusTCPChannels).
+                TopologyTests.CreateTopology(dtm, "D001", "L003", "A001");
+                Assert.True(dtm.SetCommunication(new CommunicationChannel(device.Port, CommunicationChannel.ModbusTCPId)));
+
+                dtm.GetParameters(string.Empty);
+                IFdtChannelCollection channels = dtm.GetChannels();
+                object input = "TESYS_ISLAND_INPUT", output = "TESYS_ISLAND_OUTPUT";
+                Assert.Contains("quantity=\"2\"", channels.get_Item(ref input).GetChannelParameters(string.Empty, CommunicationChannel.ModbusTCPId));
+                Assert.Contains("address=\"1300\" modbusDataTypes=\"holdingRegister\" quantity=\"2\"",
+                    channels.get_Item(ref output).GetChannelParameters(string.Empty, CommunicationChannel.ModbusTCPId));
+                TopologyTests.WaitForTheFirmwareCheck(TopologyTests.Kernel(dtm));
+                DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
+            }
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+        }
     }
 }

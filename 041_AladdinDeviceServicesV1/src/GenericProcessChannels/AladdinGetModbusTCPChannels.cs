@@ -16,7 +16,7 @@ using ParametersManager.Valorizations.Parameters;
 
 namespace AladdinDeviceServicesV1.ProcessChannels
 {
-    public class AladdinGetModbusTCPChannels : SynchronousService
+    public class AladdinGetModbusTCPChannels : RENLAVO.SysDev.System.GetModbusTCPChannels
     {
 
         #region Private Fields
@@ -34,7 +34,7 @@ namespace AladdinDeviceServicesV1.ProcessChannels
 
         #region Constructor
 
-        public AladdinGetModbusTCPChannels(IServiceOwner serviceOwner) : base("GetModbusTCPChannels", serviceOwner)
+        public AladdinGetModbusTCPChannels(IServiceOwner serviceOwner) : base(serviceOwner)
         {
             deviceBrick = serviceOwner as DeviceBrick;
         }
@@ -98,7 +98,7 @@ namespace AladdinDeviceServicesV1.ProcessChannels
             {
                 foreach (var avatar in AvatarTopology.Avatars)
                 {
-                    if (avatar.Type != AvatarType.DEVICE)
+                    if (avatar.Type != AvatarType.NONE)
                     {
                         continue;
                     }

@@ -204,10 +204,7 @@ namespace TechnologicalKernel.Communication.Protocols
 
 		public void AppendChannelReference(XmlWriter writer)
 		{
-			if (processChannels == null)
-			{
-				ParseProcessChannel();
-			}
+			ParseProcessChannel();
 
 			foreach (string channelId in processChannels.Keys)
 			{
@@ -227,8 +224,6 @@ namespace TechnologicalKernel.Communication.Protocols
 				writer.WriteEndElement(); // ChannelInformation
 				writer.WriteEndElement(); // ChannelReference
 			}
-
-			processChannels = null;
 		}
 
 		public bool SupportsProcessChannel()
