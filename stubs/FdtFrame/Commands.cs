@@ -34,12 +34,14 @@ namespace FdtFrame
 
 		private readonly DtmWrapper dtm;
 		private readonly Frame frame;
+		private readonly string channelProtocolId;
 		private bool applicationStarted;
 
-		public Commands(DtmWrapper dtm, Frame frame)
+		public Commands(DtmWrapper dtm, Frame frame, string channelProtocolId)
 		{
 			this.dtm = dtm;
 			this.frame = frame;
+			this.channelProtocolId = channelProtocolId;
 			frame.ApplicationClosed += delegate(string invokeId) { this.applicationStarted &= invokeId != ApplicationInvokeId; };
 		}
 
@@ -134,7 +136,7 @@ namespace FdtFrame
 					{
 						object index = i + 1; // a COM collection, 1-based
 						IFdtChannel channel = channels.get_Item(ref index);
-						Show("channel " + channel.GetChannelPath(), channel.GetChannelParameters(string.Empty, ProtocolId));
+						Show("channel " + channel.GetChannelPath(), channel.GetChannelParameters(string.Empty, this.channelProtocolId));
 					}
 					break;
 				case "parameters":

@@ -99,7 +99,7 @@ namespace FdtFrame
 			frame.FunctionsChanged += delegate { if (window.IsHandleCreated) window.BeginInvoke(listFunctions); };
 
 			// The frame's user information, then its commands on the DTM: those named on the command line, and the DTM menu.
-			Commands commands = new Commands(dtm, frame);
+			Commands commands = new Commands(dtm, frame, channelProtocol);
 			commands.Config();
 			commands.Run(options);
 			menu.Items.Add(commands.CreateMenu());
