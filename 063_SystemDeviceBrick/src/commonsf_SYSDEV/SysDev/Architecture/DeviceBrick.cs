@@ -479,18 +479,16 @@ namespace RENLAVO.SysDev.Architecture
         private string GetParameterGroupDataToPrint(string title, string dataSourceId, string representationId, Dictionary<string, string> filters)
         {
             IModel model = this.parametersManager != null ? this.parametersManager.GetModel(_DeviceParametersModelId) : null;
+            DeviceBrick root = (DeviceBrick)this.GetRootDevice();
+            Func<bool> online = () => root.extraDataParametersManager.GetAttribute(_SynchronizedAttributeParametersManagerPath).AsString() == _SynchronizedAttributeEnumYesId;
             if (model != null && model.GetGroup(dataSourceId) != null && this.SynchronousServiceExists(_GetParameterTableToPrintServiceId))
             {
-                DeviceBrick root = (DeviceBrick)this.GetRootDevice();
-                bool online = root.extraDataParametersManager.GetAttribute(_SynchronizedAttributeParametersManagerPath).AsString() == _SynchronizedAttributeEnumYesId;
                 return (string)this.ExecuteSynchronousDeviceService(_GetParameterTableToPrintServiceId,
-                    model, online, title, dataSourceId, root.extraDataParametersManager.GetModel(representationId), filters)[0];
+                    model, online(), title, dataSourceId, root.extraDataParametersManager.GetModel(representationId), filters)[0];
             }
             if (this.SynchronousServiceExists(_CustomDataToPrintServiceId))
             {
-                DeviceBrick root = (DeviceBrick)this.GetRootDevice();
-                bool online = root.extraDataParametersManager.GetAttribute(_SynchronizedAttributeParametersManagerPath).AsString() == _SynchronizedAttributeEnumYesId;
-                string dataToPrint = (string)this.ExecuteSynchronousDeviceService(_CustomDataToPrintServiceId, online, title, dataSourceId, representationId, filters)[0];
+                string dataToPrint = (string)this.ExecuteSynchronousDeviceService(_CustomDataToPrintServiceId, online(), title, dataSourceId, representationId, filters)[0];
                 if (!string.IsNullOrEmpty(dataToPrint))
                 {
                     return dataToPrint;
