@@ -90,6 +90,7 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Contains(printed.Descendants("Parameter"), p => row(p).SequenceEqual(new[] { "1", "BCN-CEP32", "", "TPRBCEIP", "A0", "" }));
             XElement drive = printed.Descendants("AvatarInfo").Single(a => (string)a.Element("AvatarHeaderParameter").Attribute("label") == "1. Drive Avatar");
             Assert.Equal("A0", (string)drive.Element("Avatar").Attribute("label"));
+            Assert.Contains(drive.Descendants("Parameter"), p => row(p).SequenceEqual(new[] { "Reference", "TPRBCEIP" }));
             XElement avatar = printed.Descendants("AvatarInfo").Single(a => (string)a.Element("AvatarHeaderParameter").Attribute("label") == "3. L003 Avatar");
             Assert.Contains(avatar.Descendants("Parameter"), p => row(p).SequenceEqual(new[] { "Short-circuit protection", "Coordination Type 1" }));
             File.Delete(printedFile);
