@@ -1206,6 +1206,7 @@ namespace AladdinDtmKernelPresenters.MyAvatar
               vimLinkedParamReadOnly.ChangeFrom(this, true, true);
               atb_EngeyMonEnabled.ChangeFrom(this, 0);
             }
+            atb_EngeyMonEnabled.ValueChanged -= Atb_EngeyMonEnabled_ValueChanged;
             atb_EngeyMonEnabled.ValueChanged += Atb_EngeyMonEnabled_ValueChanged;
           }
         }
