@@ -6,6 +6,7 @@ using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
 using DtmCommonPanels.Common;
 using GarneVik.CustomControls;
+using Jigfdt.Fdt100;
 using MelvoVex.MyAvatar;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
@@ -106,6 +107,39 @@ namespace DriveDtm.Tests.Modules
             Assert.Equal(new[] { "2", "3", "1" }, new[] { 1, 2, Array.IndexOf(topology, dragged) + 1 }.Select(i => "DEV#Drive$DEV#Slot" + i)
                 .Select(slot => (Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#" + slot + "#DeviceModule.CD.ParameterModel")
                 .GetElement("MDL#DeviceParameters|CFG#AvatarModules|ATB#AvatarPosition") as IAttribute).AsString()).ToArray());
+            DtmWrapperTests.AnswerTheMessage("No");
+            Close(dtm, screen);
+            window.Close();
+        }
+
+        /// <summary>
+        /// The avatar's energy management (D162) turned on once the device view was opened, closed and opened again: the avatar
+        /// is VIM-enabled, as on a first opening, its D162 joined to the presenter once however often the presenter started (issue 96).
+        /// </summary>
+        [Fact]
+        public void EnergyManagementTurnedOnAfterTheDeviceViewOpenedAgainMakesTheAvatarVimEnabled()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "L006", "D002");
+            Form window = new Form();
+            window.Show();
+            Func<HMIActiveX> open = () =>
+            {
+                HMIActiveX shown = OpenDeviceView(dtm);
+                window.Controls.Add(shown);
+                Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
+                WaitFor(() => Find<AvatarInfoTile>(Tab(shown, "My Avatars")).Any(tile => tile.AvatarName == "L006"));
+                return shown;
+            };
+            HMIActiveX screen = open();
+            // Closed as the frame closes it, the DTM kept, and opened again.
+            Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
+            screen.OnReadyToRelease();
+            window.Controls.Clear();
+            screen = open();
+            IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot1#DeviceModule.CD.ParameterModel").parameterManagerPort;
+            avatar.GetAttribute("MDL#DeviceParameters|CFG#ENERGYMANAGEMENT|PRM#D162|ATB#Value").ChangeFromDisplayedString(this, "Yes");
+            Assert.True(avatar.GetAttribute("MDL#DeviceParameters|CFG#AvatarModules|ATB#vimEnabled").AsBoolean());
             DtmWrapperTests.AnswerTheMessage("No");
             Close(dtm, screen);
             window.Close();
