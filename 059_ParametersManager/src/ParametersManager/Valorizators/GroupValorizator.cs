@@ -67,9 +67,13 @@ namespace ParametersManager.Valorizators
 			for (int i = 0, count = sub_group_descriptors.Count; i < count; i++)
 			{
 				sub_group_descriptor = sub_group_descriptors[i];
+                Group sub_group;
+                lock (sub_group_descriptor)
+                {
                 Group existingSubGroup = (Group)Context.Model.GetGroup(sub_group_descriptor.Id);
-                Group sub_group = groupValorizator.Valorize(existingSubGroup, sub_group_descriptor);
+                sub_group = groupValorizator.Valorize(existingSubGroup, sub_group_descriptor);
                     Context.Model.AddGroup(sub_group);
+                }
                     group.AddSubGroup(sub_group);
             }
 				}
