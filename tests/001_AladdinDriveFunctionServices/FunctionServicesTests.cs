@@ -445,6 +445,40 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
         }
 
         [Fact]
+        public void APreSalesFileImportedBringsBackTheAvatarsEnergyManagementAndMotorTemperatureSensor()
+        {
+            using (Desktop desktop = new Desktop())
+            {
+                DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
+                ProductDtm dtm = DtmWrapperTests.StartedDtm(frame);
+                TopologyTests.CreateTopology(dtm, "L006", "D002");
+                IKernel kernel = TopologyTests.Kernel(dtm);
+                string[] paths = { "CFG#ENERGYMANAGEMENT|PRM#D162|ATB#Value", "CFG#INFORMATION|PRM#D701|ATB#Value", "CFG#AvatarModules|ATB#vimEnabled" };
+                Func<global::ParametersManager.Valorizations.Attributes.IAttribute[]> l006 = () => paths.Select(path => kernel.ElementsProvider.GetElement<ParametersManagerBrick>(
+                    "ALADDIN#DEV#Drive$DEV#Slot1#DeviceModule.CD.ParameterModel").parameterManagerPort.GetAttribute("MDL#DeviceParameters|" + path)).ToArray();
+                Assert.True(l006()[0].ChangeFromDisplayedString(this, "Yes"));
+                Assert.True(l006()[1].ChangeFromDisplayedString(this, "Yes"));
+                bool success;
+
+                // Exported with L006's energy management (D162 = 1) and motor temperature sensor, the avatars removed, then the file
+                // imported: L006 is back with both, VIM-enabled.
+                string preSales = Path.Combine(desktop.Folder, "island.xml");
+                Invoke(dtm, "ExportPreSalesFileService");
+                Assert.True(ChooseFile(preSales));
+                Assert.True(Answer("Pre-Sales Tool File", "OK"));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Contains("<Parameter id=\"D162\" name=\"Energy management\" value=\"1\"", File.ReadAllText(preSales));
+                TopologyTests.EditTopology(dtm, "DigitalIO", "Switch");
+                Invoke(dtm, "ImportPreSalesFileService");
+                Assert.True(Answer("Pre-Sales Tool File", "OK"));
+                Assert.True(ChooseFile(preSales));
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                Assert.Equal(new[] { "Yes", "Yes", "True" }, l006().Select(attribute => attribute.AsString()));
+                Assert.True(dtm.PrepareToRelease());
+            }
+        }
+
+        [Fact]
         public void ACustomAvatarImportedAgainReplacesTheOneThereOnlyWhenTheUserSaysYes()
         {
             DtmWrapperTests.Frame frame = new DtmWrapperTests.Frame();
