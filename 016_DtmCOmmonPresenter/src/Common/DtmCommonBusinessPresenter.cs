@@ -198,6 +198,7 @@ namespace DtmCommonPresenter.Common
             }
 
             this.UnlinkDeviceParameters();
+            this.linked = false;
             this.communicationProvider?.DisconnectAll();
             this.communicationProvider2?.DisconnectAll();
             this.communicationProvider = null;
