@@ -113,11 +113,13 @@ namespace DriveDtm.Tests.Modules
         }
 
         /// <summary>
-        /// The avatar's energy management (D162) turned on once the device view was opened, closed and opened again: the avatar
-        /// is VIM-enabled, as on a first opening, its D162 joined to the presenter once however often the presenter started (issue 96).
+        /// The avatar's energy management (D162) turned on once the device view was opened, closed and opened again, L006 shown on
+        /// each opening: the avatar is VIM-enabled, as on a first opening, its D162 joined to the presenter once however often the
+        /// presenter started (issue 96); its presenter, released and its panel initialized again, follows its energy management
+        /// (the VIM's panel joins and leaves its Characteristics) and its ratings (its motor current rating D526 computed) (issue 99).
         /// </summary>
         [Fact]
-        public void EnergyManagementTurnedOnAfterTheDeviceViewOpenedAgainMakesTheAvatarVimEnabled()
+        public void EnergyManagementTurnedOnAfterTheDeviceViewOpenedAgainMakesTheAvatarVimEnabledAndFollowed()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             TopologyTests.CreateTopology(dtm, "L006", "D002");
@@ -129,6 +131,9 @@ namespace DriveDtm.Tests.Modules
                 window.Controls.Add(shown);
                 Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
                 WaitFor(() => Find<AvatarInfoTile>(Tab(shown, "My Avatars")).Any(tile => tile.AvatarName == "L006"));
+                Find<AvatarInfoTile>(Tab(shown, "My Avatars")).First(tile => tile.AvatarName == "L006").SelectAvatar();
+                WaitFor(() => Find<DtmParameterUserControl>(Tab(shown, "My Avatars")).Any(control => control.LinkedParameterName == "D524"
+                    && control.LinkedParameterFullPath.Contains("Slot1")));
                 return shown;
             };
             HMIActiveX screen = open();
@@ -138,8 +143,22 @@ namespace DriveDtm.Tests.Modules
             window.Controls.Clear();
             screen = open();
             IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot1#DeviceModule.CD.ParameterModel").parameterManagerPort;
+            Func<bool> vimShown = () => Find<DtmCommonPanel>(Tab(screen, "My Avatars")).Any(panel => panel.Name.Contains("VIMCharacterisiticPanel"));
             avatar.GetAttribute("MDL#DeviceParameters|CFG#ENERGYMANAGEMENT|PRM#D162|ATB#Value").ChangeFromDisplayedString(this, "Yes");
             Assert.True(avatar.GetAttribute("MDL#DeviceParameters|CFG#AvatarModules|ATB#vimEnabled").AsBoolean());
+            WaitFor(vimShown);
+            Assert.True(vimShown());
+            avatar.GetAttribute("MDL#DeviceParameters|CFG#ENERGYMANAGEMENT|PRM#D162|ATB#Value").ChangeFromDisplayedString(this, "No");
+            WaitFor(() => !vimShown());
+            Assert.False(vimShown());
+
+            // A 7.50 kW motor at 500 V, coordination type 1: 12.40 A.
+            foreach (var setting in new[] { "D425:Coordination Type 1", "D414:500", "D524:7.50" })
+            {
+                avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#" + setting.Split(':')[0] + "|ATB#Value").ChangeFromString(this, setting.Split(':')[1]);
+            }
+
+            Assert.Equal("1240", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D526|ATB#Value").AsString());
             DtmWrapperTests.AnswerTheMessage("No");
             Close(dtm, screen);
             window.Close();

@@ -1,31 +1,23 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
 using DriveDtm.Tests.HelpManager;
-using DriveDtm.Tests.SystemDevice;
-using DriveDtm.Tests.TechnologicalKernel;
 using DtmCommonPresenter;
 using DtmCommonPresenter.Ethernet;
 using DtmCommonShared;
 using DtmCommonShared.Common;
-using Jigfdt.Fdt100;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using TechnologicalKernel.DtmCore;
-using TechnologicalKernel.Functions;
 using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
-using static DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests;
 
 namespace DriveDtm.Tests.CommonPresenters
 {
     /// <summary>
     /// Business presenters of the DTM common panels (DtmCommonBusinessPresenter) in a kernel whose parameters manager
     /// holds the drive's device parameters: the SNTP panel's presenter answers its panel's requests, and a presenter
-    /// links the panel's controls to their parameters; in the device view, a presenter released links again when it opens again.
+    /// links the panel's controls to their parameters.
     /// </summary>
     public class DtmCommonBusinessPresenterTests
     {
@@ -111,61 +103,6 @@ namespace DriveDtm.Tests.CommonPresenters
                 Assert.True(Assert.IsType<PerformActionRspExt>(response).Success);
                 Assert.Equal(new object[] { true, false }, sentValues);
             }
-        }
-
-        /// <summary>
-        /// My Avatars in the device view opened a third time (closed as the frame closes it, the DTM kept), L006 shown again as on
-        /// the openings before: its presenter, released and its panel initialized again, follows its energy management (the VIM's
-        /// panel joins and leaves its Characteristics) and its ratings (its motor current rating D526 computed), as on a first
-        /// opening (issue 99).
-        /// </summary>
-        [Fact]
-        public void TheAvatarShownFirstOnMyAvatarsOpenedAgainFollowsItsEnergyManagementAndItsRatings()
-        {
-            ProductDtm dtm = DtmWrapperTests.StartedDtm();
-            TopologyTests.CreateTopology(dtm, "L006", "D002");
-            Form window = new Form();
-            window.Show();
-            HMIActiveX screen = null;
-            TabPage page = null;
-            for (int opening = 0; opening < 3; opening++)
-            {
-                if (screen != null)
-                {
-                    Assert.True(((IDtmActiveXControl)screen).PrepareToRelease());
-                    screen.OnReadyToRelease();
-                    window.Controls.Clear();
-                }
-
-                screen = OpenDeviceView(dtm);
-                window.Controls.Add(screen);
-                Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "MyAvatarTab");
-                page = Tab(screen, "My Avatars");
-                WaitFor(() => Find<GarneVik.CustomControls.AvatarInfoTile>(page).Any(tile => tile.AvatarName == "L006"));
-                Find<GarneVik.CustomControls.AvatarInfoTile>(page).First(tile => tile.AvatarName == "L006").SelectAvatar();
-                WaitFor(() => Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(page).Any(control => control.LinkedParameterName == "D524"
-                    && control.LinkedParameterFullPath.Contains("Slot1")));
-            }
-
-            IParametersManagerPort avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot1#DeviceModule.CD.ParameterModel").parameterManagerPort;
-            Func<bool> vimShown = () => Find<global::DtmCommonPanels.Common.DtmCommonPanel>(page).Any(panel => panel.Name.Contains("VIMCharacterisiticPanel"));
-            avatar.GetAttribute("MDL#DeviceParameters|CFG#ENERGYMANAGEMENT|PRM#D162|ATB#Value").ChangeFromDisplayedString(this, "Yes");
-            WaitFor(vimShown);
-            Assert.True(vimShown());
-            avatar.GetAttribute("MDL#DeviceParameters|CFG#ENERGYMANAGEMENT|PRM#D162|ATB#Value").ChangeFromDisplayedString(this, "No");
-            WaitFor(() => !vimShown());
-            Assert.False(vimShown());
-
-            // A 7.50 kW motor at 500 V, coordination type 1: 12.40 A.
-            foreach (var setting in new[] { "D425:Coordination Type 1", "D414:500", "D524:7.50" })
-            {
-                avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#" + setting.Split(':')[0] + "|ATB#Value").ChangeFromString(this, setting.Split(':')[1]);
-            }
-
-            Assert.Equal("1240", avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D526|ATB#Value").AsString());
-            DtmWrapperTests.AnswerTheMessage("No");
-            Close(dtm, screen);
-            window.Close();
         }
     }
 }
