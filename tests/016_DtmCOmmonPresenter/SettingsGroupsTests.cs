@@ -69,7 +69,9 @@ namespace DriveDtm.Tests.CommonPresenters
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
             TopologyTests.CreateTopology(dtm, "D001", "A001");
-            // The pump's process variables as its My Avatars panel sets them: two inputs, named.
+            // The pump's process variables as its My Avatars panel sets them: five inputs at most (names D1067-D1071), then two, named.
+            Assert.False(Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1072|ATB#Value").ChangeFromDisplayedString(this, "9"));
+            Assert.True(Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1072|ATB#Value").ChangeFromDisplayedString(this, "5"));
             Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1072|ATB#Value").ChangeFromString(this, "2");
             Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1067|ATB#Value").ChangeFromString(this, "Flow");
             Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1068|ATB#Value").ChangeFromString(this, "Level");
