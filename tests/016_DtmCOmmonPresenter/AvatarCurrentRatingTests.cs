@@ -40,7 +40,8 @@ namespace DriveDtm.Tests.CommonPresenters
             Find<GarneVik.CustomControls.AvatarInfoTile>(page).First(tile => tile.AvatarName == "L003").SelectAvatar();
             WaitFor(() => shown("Slot4"));
 
-            // A 7.50 kW motor at 500 V, coordination type 1: 12.40 A.
+            // A 7.50 kW motor at 500 V, coordination type 1: 12.40 A (its switch's 25 A reference shows the oversizing message).
+            DtmWrapperTests.AnswerTheMessage("OK");
             var avatar = Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive$DEV#Slot4#DeviceModule.CD.ParameterModel").parameterManagerPort;
             foreach (var setting in new[] { "D425:Coordination Type 1", "D414:500", "D524:7.50" })
             {

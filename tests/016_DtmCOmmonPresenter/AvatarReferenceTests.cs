@@ -16,7 +16,8 @@ namespace DriveDtm.Tests.CommonPresenters
     /// <summary>
     /// A device reference typed on an avatar's description on My Avatars, as the device view joins it: 016 AvatarInfoPresenter
     /// takes the value written (the control's RawValue) for the oversizing check and the accessories, which it reads in the
-    /// avatar's model (its motor rating a power of the rating tables; L006's Accessories and AccessoryWidth) (issue 71).
+    /// avatar's model (its motor rating a power of the rating tables; L006's Accessories and AccessoryWidth) (issue 71); the ratings
+    /// changed give its switch the reference they ask (issue 103).
     /// </summary>
     public class AvatarReferenceTests
     {
@@ -49,13 +50,17 @@ namespace DriveDtm.Tests.CommonPresenters
             Assert.Equal(string.Empty, overridden.AsString());
             Assert.Equal("Yes 20", accessories());
 
-            // A 7.50 kW motor at 500 V, coordination type 1, asks a 25 A reference: a 38 A one typed is recorded as its override, with
-            // the information message, and clears the accessories.
+            // A 7.50 kW motor at 500 V, coordination type 1, asks a 25 A reference, which the ratings give the switch (its D11 of the
+            // type EDT_SREFERENCE, issue 103) with the oversizing message; a 38 A one typed is recorded as its override, with the
+            // information message, and clears the accessories.
+            DtmWrapperTests.AnswerTheMessage("OK");
             foreach (var setting in new[] { "D425:Coordination Type 1", "D414:500", "D524:7.50" })
             {
                 avatar.GetAttribute("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#" + setting.Split(':')[0] + "|ATB#Value").ChangeFromString(this, setting.Split(':')[1]);
             }
 
+            Assert.Equal("TPRST025", TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot3"].ParametersManager
+                .GetAttribute("MDL#DeviceParameters|CFG#INFORMATION|PRM#D11|ATB#Value").AsString());
             DtmWrapperTests.AnswerTheMessage("OK");
             Edit(reference(), "TPRST038");
             Assert.Equal("TPRST038", overridden.AsString());

@@ -588,8 +588,9 @@ namespace DtmCommonPresenter.Common
 
         public virtual ValueControlType GetValueControlType(IDataType dataType)
         {
-            // A text of a string type a model declares (a predictive alarm's message, 015 PreditiveAlarmGroupInfoView): a multi-line text box
-            if (dataType is StringType && dataType.Id != StringTypeConstants._Name)
+            // A text of a string type a model declares (a predictive alarm's message, 015 PreditiveAlarmGroupInfoView): a multi-line text box;
+            // a device's reference (D11 of its kind's type EDT_*REFERENCE), typed and taken on Enter, stays on one line
+            if (dataType is StringType && dataType.Id != StringTypeConstants._Name && !dataType.Id.EndsWith("REFERENCE"))
                 return ValueControlType.MultiLineTextBox;
             return dataType is AbstractEnumType ? ValueControlType.ComboBox : ValueControlType.TextBox;
         }

@@ -46,13 +46,21 @@ namespace RENLAVO.SysDev.Architecture
         }
 
         /// <summary>
-        /// Its models and dependencies, loaded as the system device loads its own (DeviceBrick.Initializing calls it).
+        /// Its models and dependencies, loaded as the system device loads its own (DeviceBrick.Initializing calls it). Its model
+        /// files but the last are read into their model's descriptor only, so the model is valorized once, from all of them: a
+        /// valorized attribute keeps its data type, which a later file's declaration of its parameter (a device kind's reference
+        /// D11 of its own type after Device.PM.xml's) would not reach.
         /// </summary>
         protected override void LoadPMAndDE()
         {
-            foreach (string modelFile in this.parametersManagerModelFiles)
+            int last = this.parametersManagerModelFiles.Count - 1;
+            for (int file = 0; file < last; file++)
             {
-                this.parametersManager.LoadModelFromResource(this.deviceId, modelFile, null);
+                ((ParametersManager.Architecture.ParametersManagerBrick)this.parametersManager.Owner).LoadModelFromFile(this.parametersManagerModelFiles[file]);
+            }
+            if (last >= 0)
+            {
+                this.parametersManager.LoadModelFromResource(this.deviceId, this.parametersManagerModelFiles[last], null);
             }
             if (this.dependenciesEngineFiles.Count > 0)
             {
