@@ -15,9 +15,12 @@ namespace Device
 	/// Answers Modbus TCP requests on 127.0.0.1: read holding registers (03), write single register (06), write multiple
 	/// registers (16) from the register table, read device identification (43/14, basic 0x01 and extended 0x03), and the
 	/// UMAS file blocks (90) read from and written to the device's files. A bad address, function or value gets a Modbus
-	/// exception reply. Each request is written to the log. A firmware package written to /usr/update/dlvpkg is validated when
-	/// the transfer status register is set to 1 (validation in progress): the validation status gets 1 if the newest package
-	/// is a zip holding its packageDescription.xml (2 if not), then the transfer status 2 (validation completed).
+	/// exception reply. The registers and files answer at any unit; the identification is the drive's, answered at its unit
+	/// 255 only, and at any other unit (a device behind the drive) with the exception 0x0B (gateway target device failed to
+	/// respond). Each request is written to the log, an identification with its unit. A firmware package written to
+	/// /usr/update/dlvpkg is validated when the transfer status register is set to 1 (validation in progress): the validation
+	/// status gets 1 if the newest package is a zip holding its packageDescription.xml (2 if not), then the transfer status 2
+	/// (validation completed).
 	/// </summary>
 	public class ModbusServer : IDisposable
 	{
@@ -34,6 +37,8 @@ namespace Device
 		private const byte IllegalFunction = 0x01;
 		private const byte IllegalDataAddress = 0x02;
 		private const byte IllegalDataValue = 0x03;
+		private const byte GatewayTargetFailed = 0x0B;
+		private const byte DriveUnit = 255;
 
 		private readonly RegisterTable registers;
 		private readonly SortedDictionary<byte, string> identification;
@@ -105,7 +110,7 @@ namespace Device
 					{
 						break;
 					}
-					byte[] answer = this.Answer(client, name, pdu);
+					byte[] answer = this.Answer(client, name, header[6], pdu);
 					byte[] frame = new byte[7 + answer.Length];
 					Array.Copy(header, frame, 4);
 					frame[4] = (byte)((answer.Length + 1) >> 8);
@@ -153,9 +158,9 @@ namespace Device
 		}
 
 		/// <summary>
-		/// The reply PDU to a request PDU.
+		/// The reply PDU to a request PDU sent at a unit.
 		/// </summary>
-		public byte[] Answer(object client, string name, byte[] pdu)
+		public byte[] Answer(object client, string name, byte unit, byte[] pdu)
 		{
 			switch (pdu[0])
 			{
@@ -197,7 +202,7 @@ namespace Device
 				}
 				case EncapsulatedInterface:
 					return pdu.Length > 2 && pdu[1] == ReadDeviceIdentification && (pdu[2] == 0x01 || pdu[2] == 0x03)
-						? this.Identify(name, pdu[2])
+						? this.Identify(name + " identification " + pdu[2] + " at unit " + unit, unit, pdu)
 						: this.Exception(name, pdu, IllegalDataValue);
 				case Umas:
 					return pdu.Length > 2 && pdu[2] == UmasReadFileBlock ? this.ReadFileBlock(name, pdu)
@@ -209,12 +214,18 @@ namespace Device
 		}
 
 		/// <summary>
-		/// The identification objects of a read device identification: the basic ones (0x01) or all (0x03).
+		/// The identification objects of a read device identification: the basic ones (0x01) or all (0x03), at the drive's unit.
 		/// </summary>
-		private byte[] Identify(string name, byte code)
+		private byte[] Identify(string request, byte unit, byte[] pdu)
 		{
+			byte code = pdu[2];
+			if (unit != DriveUnit)
+			{
+				this.Log(request + ": refused, exception " + GatewayTargetFailed);
+				return new[] { (byte)(pdu[0] | 0x80), GatewayTargetFailed };
+			}
 			KeyValuePair<byte, string>[] objects = this.identification.Where(o => code == 0x03 || o.Key <= 0x02).ToArray();
-			this.Log(name + " identification " + code + ": " + string.Join(", ", objects.Select(o => o.Value)));
+			this.Log(request + ": " + string.Join(", ", objects.Select(o => o.Value)));
 			List<byte> answer = new List<byte> { EncapsulatedInterface, ReadDeviceIdentification, code, (byte)(0x80 | code), 0x00, 0x00, (byte)objects.Length };
 			foreach (KeyValuePair<byte, string> item in objects)
 			{
