@@ -50,8 +50,10 @@ namespace TechnologicalKernel.Communication.Protocols
 		private readonly CommunicationManager communicationManager;
 		private Dictionary<string, string> processChannels;
 
-		/// <summary>The unit id of the connected device, put in the MBAP header of every request.</summary>
+		/// <summary>The unit id of the last connect request, put in the MBAP header of a request on a connection not known below.</summary>
 		private byte unitId = byte.Parse(DEFAULT_UNIT_ID, CultureInfo.InvariantCulture);
+		/// <summary>The unit id each connection (by communication reference) was opened for, put in the MBAP header of its requests.</summary>
+		private readonly Dictionary<string, byte> connectionUnits = new Dictionary<string, byte>();
 		private ushort lastTransactionId;
 		/// <summary>The PS3 request whose response is awaited, to decode the response frame.</summary>
 		private string pendingRequest;
@@ -114,7 +116,12 @@ namespace TechnologicalKernel.Communication.Protocols
 
 		public string ToPs3ConnectionResponse(XmlReader fdtComResponse)
 		{
-			return ReferenceResponse(fdtComResponse, "ConnectResponse", "MBConnectResponse");
+			string response = ReferenceResponse(fdtComResponse, "ConnectResponse", "MBConnectResponse");
+			if (response.Length != 0)
+			{
+				connectionUnits[fdtComResponse.GetAttribute("communicationReference") ?? string.Empty] = unitId;
+			}
+			return response;
 		}
 
 		public string ToFdtDisconnectionRequest(XmlReader ps3ComRequest)
@@ -146,7 +153,8 @@ namespace TechnologicalKernel.Communication.Protocols
 
 			lastTransactionId = unchecked((ushort)(lastTransactionId + 1));
 			pendingRequest = requestName;
-			byte[] frame = BuildFrame(lastTransactionId, unitId, pdu);
+			byte unit;
+			byte[] frame = BuildFrame(lastTransactionId, communicationReference != null && connectionUnits.TryGetValue(communicationReference, out unit) ? unit : unitId, pdu);
 
 			StringBuilder outputXml = new StringBuilder();
 			XmlWriter writer = StartFdtBuffer(outputXml);
