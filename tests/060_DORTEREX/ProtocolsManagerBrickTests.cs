@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -14,6 +15,9 @@ using KernelInterfaces.Architecture;
 using Microsoft.Win32;
 using ProductDatabaseAccess;
 using RENLAVO.ProtMgr.Architecture;
+using RENLAVO.ProtMgr.ModbusSL;
+using RENLAVO.ProtMgr.ModbusTCP;
+using TechnologicalKernel.DtmCore;
 using Xunit;
 
 namespace DriveDtm.Tests.ProtocolsManager
@@ -47,7 +51,8 @@ namespace DriveDtm.Tests.ProtocolsManager
             string root = @"Components\Dtms\" + appId + @"\Protocols\";
             File.WriteAllText(ps3dbFile,
                 root + "Chains=<Chains><Chain><Protocol id='" + EtherNetIpId + "'/></Chain></Chains>\n" +
-                root + @"Configuration\" + EtherNetIpId + @"\defaultExtendedId=127.0.0.1" + "\n");
+                root + @"Configuration\" + EtherNetIpId + @"\defaultExtendedId=127.0.0.1" + "\n" +
+                root + @"Configuration\" + ModbusTCPProtocol.ModbusTCPId + @"\defaultIpAddress=127.0.0.1" + "\n");
             new ProductDataBaseAccess().AddPropertiesFromFile(ps3dbFile);
 
             Write("kernel.config",
@@ -112,6 +117,22 @@ namespace DriveDtm.Tests.ProtocolsManager
         }
 
         [Fact]
+        public void OverModbusTcpAReadAtADevicesUnitGoesOutWithThatUnit()
+        {
+            port.AddProtocolChains("<Chains><Chain><Protocol id='" + ModbusSLProtocol.ModbusSLId + "'/><Protocol id='" + ModbusTCPProtocol.ModbusTCPId + "'/></Chain></Chains>");
+            Assert.True(port.SetWorkingPhysicalProtocol(ModbusTCPProtocol.ModbusTCPId));
+            object[] address = port.GetUserConnectionInfoAsObjects();
+
+            // As 007 CommunicationProvider connects a unit: address, port, unit, time out, whether it is the default unit (the drive's).
+            object[] drive = port.Connect(address[0], address[1], (byte)255, 20000, true);
+            object[] device = port.Connect(address[0], address[1], (byte)100, 20000, false);
+            Assert.Equal(new object[] { device[0], "0001" }, port.ExecuteCommunicationService("READ_PARAMETER", device[0], (ushort)3201, 1, 20000));
+            Assert.Equal(new object[] { drive[0], "0001" }, port.ExecuteCommunicationService("READ_PARAMETER", drive[0], (ushort)3201, 1, 20000));
+
+            Assert.Equal(new byte[] { 100, 255 }, this.device.Units);
+        }
+
+        [Fact]
         public void NoRequestGoesOutBeforeAConnection()
         {
             port.SetWorkingPhysicalProtocol(EtherNetIpId);
@@ -132,7 +153,8 @@ namespace DriveDtm.Tests.ProtocolsManager
 
         /// <summary>
         /// The frame's part (ComRequest to the device, over TCP to 127.0.0.1) and an EtherNet/IP device listening there:
-        /// it opens connections to its own address and answers a data exchange with the frame reversed.
+        /// it opens connections to its own address and answers a data exchange with the frame reversed. A Modbus TCP request
+        /// is framed by the technological kernel's convertor (064), the unit of each frame kept, and answered with register 1.
         /// </summary>
         private sealed class Device : ITechnoLayer, IDisposable
         {
@@ -140,6 +162,10 @@ namespace DriveDtm.Tests.ProtocolsManager
             private readonly Thread thread;
             public readonly System.Collections.Generic.List<string> Requests = new System.Collections.Generic.List<string>();
             public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+            public readonly System.Collections.Generic.List<byte> Units = new System.Collections.Generic.List<byte>();
+            private readonly object convertor = Activator.CreateInstance(typeof(ProductDtm).Assembly.GetType("TechnologicalKernel.Communication.Protocols.ModbusTCPConvertor", true),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { null, null, "DTM1", null }, null);
+            private int lastReference;
 
             public Device()
             {
@@ -158,7 +184,7 @@ namespace DriveDtm.Tests.ProtocolsManager
                         using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.UTF8))
                         using (StreamWriter writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)))
                         {
-                            writer.WriteLine(Answer(reader.ReadLine()));
+                            writer.WriteLine(Answer(reader.ReadLine()).Replace("\r", "").Replace("\n", ""));
                             writer.Flush();
                         }
                     }
@@ -172,7 +198,17 @@ namespace DriveDtm.Tests.ProtocolsManager
                 }
             }
 
-            private static string Answer(string request)
+            private string Translate(string method, string xml)
+            {
+                return (string)convertor.GetType().GetMethod(method).Invoke(convertor, new object[] { XmlReader.Create(new StringReader(xml)) });
+            }
+
+            private static string Fdt(string body)
+            {
+                return "<FDT xmlns=\"x-schema:FDTModbusTCPCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" + body + "</FDT>";
+            }
+
+            private string Answer(string request)
             {
                 XmlElement element = ReadElement(request);
                 switch (element.Name)
@@ -186,6 +222,16 @@ namespace DriveDtm.Tests.ProtocolsManager
                         string frame = element.GetAttribute("byteArray");
                         string reversed = string.Concat(Enumerable.Range(0, frame.Length / 2).Reverse().Select(i => frame.Substring(2 * i, 2)));
                         return "<EIPDataExchangeResponse byteArray=\"" + reversed + "\"/>";
+                    case "MBConnectRequest":
+                        Translate("ToFdtConnectionRequest", request);
+                        return Translate("ToPs3ConnectionResponse", Fdt("<ConnectResponse communicationReference=\"" + ++lastReference + "\"/>"));
+                    case "MBPrivateRequest":
+                        string modbusFrame = ReadElement(Translate("ToFdtTransactionRequest", request)).GetElementsByTagName("fdt:CommunicationData")[0].Attributes["byteArray"].Value;
+                        Units.Add(byte.Parse(modbusFrame.Substring(12, 2), System.Globalization.NumberStyles.HexNumber));
+                        return Translate("ToPs3TransactionResponse", Fdt("<TransactionResponse communicationReference=\"" + element.GetAttribute("communicationReference") +
+                            "\"><fdt:CommunicationData byteArray=\"" + modbusFrame.Substring(0, 8) + "0005" + modbusFrame.Substring(12, 2) + "03020001\"/></TransactionResponse>"));
+                    case "MBDisconnectRequest":
+                        return "<MBDisconnectResponse communicationReference=\"" + element.GetAttribute("communicationReference") + "\"/>";
                     default:
                         return "<ComError errorType=\"unknownRequest\"/>";
                 }

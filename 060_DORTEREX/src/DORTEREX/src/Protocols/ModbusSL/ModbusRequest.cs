@@ -12,7 +12,7 @@ namespace RENLAVO.ProtMgr.ModbusSL
     public abstract class ModbusRequest : SimpleRequestForLogical
     {
         /// <summary>The connection of the request being sent</summary>
-        protected string connectionId;
+        protected internal string connectionId;
 
         /// <summary>The function code of the request being sent</summary>
         private byte functionCode;

@@ -9,8 +9,8 @@ namespace RENLAVO.ProtMgr.ModbusSL
     /// <summary>
     /// The Modbus SL logical protocol: the device services' register reads and writes, device identification and UMAS
     /// file transfers, as Modbus requests carried by the physical protocol under it (EtherNet/IP encapsulates them).
-    /// A connection is one unit of the device, over a connection of the physical protocol; the physical protocol's
-    /// connection is closed with the last Modbus connection.
+    /// A connection is one unit of the device, over a connection of the physical protocol to that unit (EtherNet/IP has one
+    /// for all units); the physical protocol's default connection is closed with the last Modbus connection.
     /// </summary>
     public class ModbusSLProtocol : Protocol
     {
@@ -42,7 +42,7 @@ namespace RENLAVO.ProtMgr.ModbusSL
         /// <returns>The connection identifier, null if the physical protocol cannot connect</returns>
         public override object[] Connect(params object[] arguments)
         {
-            object[] physicalConnection = GetLastSubProtocol().Connect(arguments[0], arguments[1]);
+            object[] physicalConnection = GetLastSubProtocol().Connect(arguments[0], arguments[1], arguments[2], arguments[4]);
             if (physicalConnection == null || physicalConnection.Length == 0)
             {
                 return null;
@@ -79,7 +79,7 @@ namespace RENLAVO.ProtMgr.ModbusSL
             }
 
             PhysicalProtocol physicalProtocol = GetLastSubProtocol();
-            physicalProtocol.Disconnect(physicalConnection, arguments[1]);
+            physicalProtocol.Disconnect(physicalConnection, arguments[1], arguments[2]);
             if (lastConnection)
             {
                 physicalProtocol.CloseDefaultConnection();

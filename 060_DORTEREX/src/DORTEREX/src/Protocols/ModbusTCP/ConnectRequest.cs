@@ -9,7 +9,8 @@ using Tools.Xml;
 namespace RENLAVO.ProtMgr.ModbusTCP
 {
     /// <summary>
-    /// Opens a connection to the device (MBConnectRequest): its address and TCP port, the protocol's unit id.
+    /// Opens a connection to the device (MBConnectRequest): its address and TCP port, the unit id it is opened for (the
+    /// protocol's by default); a connection to another unit than the default one leaves the DTM's online state as it is.
     /// </summary>
     internal class ConnectRequest : SimpleRequestForPhysical
     {
@@ -21,7 +22,7 @@ namespace RENLAVO.ProtMgr.ModbusTCP
             protocol = protocolOwner;
         }
 
-        /// <param name="arguments">Address, TCP port</param>
+        /// <param name="arguments">Address, TCP port, unit id, whether it is the default unit</param>
         public override string EncodeInPS3Format(object[] arguments)
         {
             StringBuilder result = new StringBuilder();
@@ -29,8 +30,12 @@ namespace RENLAVO.ProtMgr.ModbusTCP
             Writing.StartBuffer(xmlWriter, "MBConnectRequest", null, new KeyValuePair<string, string>[0]);
             xmlWriter.WriteAttributeString("ipaddress", (string)arguments[0]);
             xmlWriter.WriteAttributeString("tcpport", (string)arguments[1]);
-            xmlWriter.WriteAttributeString("unitid", protocol.UnitId);
+            xmlWriter.WriteAttributeString("unitid", arguments.Length > 2 ? System.Convert.ToString(arguments[2], CultureInfo.InvariantCulture) : protocol.UnitId);
             xmlWriter.WriteAttributeString("timeOut", ModbusTCPProtocol.TimeOut.ToString(CultureInfo.InvariantCulture));
+            if (arguments.Length > 3 && Equals(arguments[3], false))
+            {
+                xmlWriter.WriteAttributeString("NotifyStateChange", "false");
+            }
             Writing.CloseBuffer(xmlWriter);
             return result.ToString();
         }

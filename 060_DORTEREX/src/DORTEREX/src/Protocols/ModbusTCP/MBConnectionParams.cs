@@ -3,7 +3,7 @@ using RENLAVO.ProtMgr.Communication;
 namespace RENLAVO.ProtMgr.ModbusTCP
 {
     /// <summary>
-    /// The parameters of a Modbus TCP connection: the device's address and port.
+    /// The parameters of a Modbus TCP connection: the device's address, port and unit.
     /// </summary>
     public class MBConnectionParams : ConnectionParams
     {

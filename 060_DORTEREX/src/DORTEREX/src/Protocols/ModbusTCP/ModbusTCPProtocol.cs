@@ -13,8 +13,9 @@ namespace RENLAVO.ProtMgr.ModbusTCP
 {
     /// <summary>
     /// The Modbus TCP physical protocol: a connection to the device at an IP address, TCP port and unit id (the user
-    /// connection information, MBAddress), each Modbus SL request carried as a private Modbus request of the technological
-    /// kernel's Modbus TCP protocol (which frames it with the MBAP header).
+    /// connection information, MBAddress; each Modbus SL connection's own unit), each Modbus SL request carried as a private
+    /// Modbus request of the technological kernel's Modbus TCP protocol on the connection of its unit (which frames it with
+    /// the MBAP header and that unit).
     /// </summary>
     public class ModbusTCPProtocol : PhysicalProtocol
     {
@@ -30,6 +31,8 @@ namespace RENLAVO.ProtMgr.ModbusTCP
         private string tcpPort = "502";
         private string unitId = "255";
         private string defaultConnectionId;
+        /// <summary>The Modbus SL connection (communication reference:unit) of the request being sent</summary>
+        private string sendingConnection;
 
         /// <summary>
         /// Creates the protocol with its requests; the device's address is read in the product database.
@@ -38,7 +41,7 @@ namespace RENLAVO.ProtMgr.ModbusTCP
             : base(ModbusTCPId, kernel, protocolManager)
         {
             RegisterProtocolEncapsulation(ModbusSLProtocol.ModbusSLId, SendAndReceiveModbus,
-                (frame, request) => frame, (connectionInfo, frame, request) => frame);
+                (frame, request) => frame, (connectionInfo, frame, request) => { sendingConnection = ((ModbusRequest)request).connectionId; return frame; });
 
             RegisterConnectRequest(new ConnectRequest(kernel, this));
             RegisterDisconnectRequest(new ReferenceRequest("MB_DISCONNECT", "MBDisconnectRequest", "MBDisconnectResponse", kernel, this));
@@ -104,11 +107,11 @@ namespace RENLAVO.ProtMgr.ModbusTCP
         }
 
         /// <summary>
-        /// A connection is to an address and a port.
+        /// A connection is to an address, a port and a unit (the protocol's by default).
         /// </summary>
         protected override ConnectionParams CreateConnectionParams(params object[] arguments)
         {
-            return new MBConnectionParams(arguments[0] + ":" + arguments[1]);
+            return new MBConnectionParams(arguments[0] + ":" + arguments[1] + ":" + (arguments.Length > 2 ? arguments[2] : unitId));
         }
 
         protected override string GetConnectionIdFromDisconnect(params object[] arguments)
@@ -161,7 +164,7 @@ namespace RENLAVO.ProtMgr.ModbusTCP
         }
 
         /// <summary>
-        /// The unit id of the connections.
+        /// The unit id of the default connection.
         /// </summary>
         internal string UnitId
         {
@@ -169,7 +172,8 @@ namespace RENLAVO.ProtMgr.ModbusTCP
         }
 
         /// <summary>
-        /// Sends a Modbus request (PDU) as a private request on the default connection and gives the PDU of the response.
+        /// Sends a Modbus request (PDU) as a private request on the connection of its Modbus SL connection's unit and gives
+        /// the PDU of the response.
         /// </summary>
         private byte[] SendAndReceiveModbus(byte[] pdu)
         {
@@ -178,7 +182,7 @@ namespace RENLAVO.ProtMgr.ModbusTCP
                 StringBuilder request = new StringBuilder();
                 XmlWriter xmlWriter = Writing.CreateXmlWriter(true, true, request);
                 Writing.StartBuffer(xmlWriter, "MBPrivateRequest", null, new KeyValuePair<string, string>[0]);
-                xmlWriter.WriteAttributeString("communicationReference", defaultConnectionId);
+                xmlWriter.WriteAttributeString("communicationReference", sendingConnection.Substring(0, sendingConnection.LastIndexOf(':')));
                 xmlWriter.WriteAttributeString("privateRequest", Utilities.ConvertBytesTabToStringHex(pdu));
                 xmlWriter.WriteAttributeString("timeOut", TimeOut.ToString(CultureInfo.InvariantCulture));
                 Writing.CloseBuffer(xmlWriter);

@@ -10,7 +10,7 @@ namespace RENLAVO.ProtMgr.ModbusTCP
 {
     /// <summary>
     /// Closes a connection (MBDisconnectRequest, answered) or aborts it (MBAbortRequest, not answered): its communication
-    /// reference.
+    /// reference; the connection to another unit than the default one is closed leaving the DTM's online state as it is.
     /// </summary>
     internal class ReferenceRequest : SimpleRequestForPhysical
     {
@@ -26,7 +26,7 @@ namespace RENLAVO.ProtMgr.ModbusTCP
             this.responseElement = responseElement;
         }
 
-        /// <param name="arguments">Communication reference</param>
+        /// <param name="arguments">Communication reference, time out, whether it is the default unit's</param>
         public override string EncodeInPS3Format(object[] arguments)
         {
             string communicationReference = (string)arguments[0];
@@ -35,6 +35,10 @@ namespace RENLAVO.ProtMgr.ModbusTCP
             Writing.StartBuffer(xmlWriter, requestElement, null, new KeyValuePair<string, string>[0]);
             xmlWriter.WriteAttributeString("communicationReference", communicationReference);
             xmlWriter.WriteAttributeString("timeOut", ModbusTCPProtocol.TimeOut.ToString(CultureInfo.InvariantCulture));
+            if (arguments.Length > 2 && Equals(arguments[2], false))
+            {
+                xmlWriter.WriteAttributeString("NotifyStateChange", "false");
+            }
             Writing.CloseBuffer(xmlWriter);
             protocol.SetCommunicationReference(communicationReference, false);
             return result.ToString();
