@@ -136,10 +136,10 @@ namespace FdtFrame
 					string reply;
 					if (modbusTcp)
 					{
-						// A whole Modbus TCP frame: its PDU goes to the device, whose reply is answered in a frame of the same
-						// transaction and unit.
+						// A whole Modbus TCP frame: its PDU goes to the device at its unit, whose reply is answered in a frame of
+						// the same transaction and unit.
 						byte[] frame = FromHex(request);
-						byte[] pdu = this.Exchange(client, frame.Skip(7).ToArray());
+						byte[] pdu = this.Exchange(client, frame.Skip(7).ToArray(), frame[6]);
 						byte[] replyFrame = frame.Take(7).Concat(pdu).ToArray();
 						replyFrame[4] = (byte)((pdu.Length + 1) >> 8);
 						replyFrame[5] = (byte)(pdu.Length + 1);
@@ -165,9 +165,10 @@ namespace FdtFrame
 		}
 
 		/// <summary>
-		/// Sends a Modbus request (PDU) to the device in a Modbus TCP frame and gives the PDU of its reply.
+		/// Sends a Modbus request (PDU) to the device in a Modbus TCP frame at the unit given (an EtherNet/IP exchange names
+		/// none: 255) and gives the PDU of its reply.
 		/// </summary>
-		private byte[] Exchange(TcpClient client, byte[] pdu)
+		private byte[] Exchange(TcpClient client, byte[] pdu, byte unit = 0xFF)
 		{
 			lock (client)
 			{
@@ -177,7 +178,7 @@ namespace FdtFrame
 				frame[1] = (byte)transaction;
 				frame[4] = (byte)((pdu.Length + 1) >> 8);
 				frame[5] = (byte)(pdu.Length + 1);
-				frame[6] = 0xFF;
+				frame[6] = unit;
 				pdu.CopyTo(frame, 7);
 				NetworkStream stream = client.GetStream();
 				stream.Write(frame, 0, frame.Length);
