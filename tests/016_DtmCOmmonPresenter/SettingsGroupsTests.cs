@@ -93,6 +93,31 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void ThePumpsControlInputTakesAProcessVariableSwitchPickedByName()
+        {
+            ProductDtm dtm = DtmWrapperTests.StartedDtm();
+            TopologyTests.CreateTopology(dtm, "D001", "A001");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#DIMANAGEMENT|PRM#D1083|ATB#Value").ChangeFromString(this, "1");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#DIMANAGEMENT|PRM#D1078|ATB#Value").ChangeFromString(this, "Float");
+            HMIActiveX screen = OpenDeviceView(dtm);
+            TabPage page = ShowGroup(dtm, screen, "A001", "Settings.GeneralSettings", "ProcessVariableControl");
+            Func<DtmParameterUserControl> input0 = () => Find<DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D1085");
+            WaitFor(() => input0() != null && Find<ComboBox>(input0()).Any(combo => combo.Items.Contains("Float")));
+
+            // The user picks the switch by its name: the source written is the first switch's, PVSwitch0 (value 6).
+            Find<ComboBox>(input0()).First().SelectedItem = "Float";
+            typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(input0(), null);
+            Func<string> source = () => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString();
+            WaitFor(() => source() == "PVSwitch0");
+            string taken = source(); // asserted once the screen is closed, taken or not
+            DtmWrapperTests.AnswerTheMessage("No");
+            Form window = screen.FindForm();
+            Close(dtm, screen);
+            window.Close();
+            Assert.Equal("PVSwitch0", taken);
+        }
+
+        [Fact]
         public void APredictiveAlarmsMessageTypedIsKeptWithoutItsForbiddenCharacters()
         {
             ProductDtm dtm = DtmWrapperTests.StartedDtm();
