@@ -35,7 +35,7 @@ namespace DtmCommonPanels.Common
         }
 
         /// <summary>
-        /// The parameter controls of the panel, its child controls included
+        /// The parameter controls of the panel, its child controls included but those of a child DtmCommonPanel, which links its own
         /// </summary>
         public IEnumerable<DtmParameterUserControl> SketchviewControls
         {
@@ -85,7 +85,9 @@ namespace DtmCommonPanels.Common
 
         public override void DestroyLayout()
         {
-            foreach (DtmParameterUserControl control in SketchviewControls.ToList())
+            // A child DtmCommonPanel's too: one the panel drops without its DestroyLayout (015 AvatarInfoViewPanel's VIM panel) makes
+            // its controls anew on its next BuildLayout
+            foreach (DtmParameterUserControl control in GetParameterControls(Controls, true).ToList())
             {
                 control.ValueEdited -= ParameterValueEdited;
                 // A control the panel created for its layout (CreatedDynamically) is created anew by its next BuildLayout
@@ -99,8 +101,9 @@ namespace DtmCommonPanels.Common
         }
 
         /// <summary>
-        /// Writes the value the user edited to the control's parameter; a value its parameter refuses (out of its range) gives
-        /// way to the value shown before
+        /// Writes the value the user edited to the control's parameter, then shows the parameter's value as its presenter last sent
+        /// it: a value refused (out of its range) gives way to the value shown before, a value taken to the one the parameter holds
+        /// (016 PumpAvatarInfoPresenter writes D1083 1 for 0 while D1072 is 0; the parameter holding 1 already, nothing is sent)
         /// </summary>
         private void ParameterValueEdited(object sender, System.EventArgs e)
         {
@@ -109,10 +112,11 @@ namespace DtmCommonPanels.Common
 
         internal static void WriteEditedValue(DtmCommonPresenter presenter, DtmParameterUserControl control)
         {
-            object written = presenter == null ? null : presenter.SendPerformActionRequest(MessageIds.PerformAction.WriteEditModeValue,
+            if (presenter == null)
+                return;
+            presenter.SendPerformActionRequest(MessageIds.PerformAction.WriteEditModeValue,
                 new ParameterControlInfo { Id = control.Name, ParameterCode = control.LinkedParameterName, FullPath = control.LinkedParameterFullPath, Value = control.Value, Unit = control.Unit });
-            if (false.Equals(written))
-                control.RestoreShownValue();
+            control.RestoreShownValue();
         }
 
         /// <summary>
@@ -209,15 +213,15 @@ namespace DtmCommonPanels.Common
             return image;
         }
 
-        internal static IEnumerable<DtmParameterUserControl> GetParameterControls(Control.ControlCollection controls)
+        internal static IEnumerable<DtmParameterUserControl> GetParameterControls(Control.ControlCollection controls, bool ofChildPanels = false)
         {
             foreach (Control control in controls)
             {
                 var parameterControl = control as DtmParameterUserControl;
                 if (parameterControl != null)
                     yield return parameterControl;
-                else
-                    foreach (DtmParameterUserControl childControl in GetParameterControls(control.Controls))
+                else if (ofChildPanels || !(control is DtmCommonPanel))
+                    foreach (DtmParameterUserControl childControl in GetParameterControls(control.Controls, ofChildPanels))
                         yield return childControl;
             }
         }
