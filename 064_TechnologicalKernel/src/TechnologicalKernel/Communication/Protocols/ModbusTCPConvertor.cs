@@ -52,7 +52,7 @@ namespace TechnologicalKernel.Communication.Protocols
 
 		/// <summary>The unit id of the last connect request, put in the MBAP header of a request on a connection not known below.</summary>
 		private byte unitId = byte.Parse(DEFAULT_UNIT_ID, CultureInfo.InvariantCulture);
-		/// <summary>The unit id each connection (by communication reference) was opened for, put in the MBAP header of its requests.</summary>
+		/// <summary>The unit id each open connection (by communication reference) was opened for, put in the MBAP header of its requests.</summary>
 		private readonly Dictionary<string, byte> connectionUnits = new Dictionary<string, byte>();
 		private ushort lastTransactionId;
 		/// <summary>The PS3 request whose response is awaited, to decode the response frame.</summary>
@@ -127,6 +127,7 @@ namespace TechnologicalKernel.Communication.Protocols
 		public string ToFdtDisconnectionRequest(XmlReader ps3ComRequest)
 		{
 			MoveTo(ps3ComRequest, ModbusTCPProtocol.DISCONNECT_ID_REQUEST);
+			connectionUnits.Remove(ps3ComRequest.GetAttribute("communicationReference") ?? string.Empty);
 			return ReferenceRequest("DisconnectRequest", ps3ComRequest.GetAttribute("communicationReference"));
 		}
 
