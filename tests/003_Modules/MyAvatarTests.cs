@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DriveDtm.Tests.AladdinDriveFunctionServices;
 using DriveDtm.Tests.SystemDevice;
 using DriveDtm.Tests.TechnologicalKernel;
+using DtmCommonPanels;
 using DtmCommonPanels.Common;
 using GarneVik.CustomControls;
 using Jigfdt.Fdt100;
@@ -22,7 +23,9 @@ namespace DriveDtm.Tests.Modules
     {
         /// <summary>
         /// The pump's process variable inputs typed on its description: the analog I/O device they need is placed in the island's
-        /// first free slot and loaded with the topology applied, so the pump's description, shown again, lists its devices.
+        /// first free slot and loaded with the topology applied, so the pump's description, shown again, lists its devices; with
+        /// its switches' digital I/O device too, each I/O panel (015 AnalogIoPanel, their controls named alike) shows its own
+        /// device, not the last one (issue 108).
         /// </summary>
         [Fact]
         public void APumpsProcessVariableInputsAddTheirIoDeviceToTheIsland()
@@ -45,9 +48,18 @@ namespace DriveDtm.Tests.Modules
             select("A001", "D1072");
             Edit(control("D1072"), "2");
             Assert.Contains("DEV#Drive$DEV#Slot4", TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices.Keys);
+            Edit(control("D1083"), "2");
             select("L003", "D67");
             select("A001", "D1072");
             Assert.Equal("2", control("D1072").Value);
+
+            // Each I/O panel's reference D11 shows the value of the parameter it is linked to: TPRAN2X1 and TPRDG4X2
+            var references = Find<AnalogIoPanel>(page).SelectMany(panel => panel.SketchviewControls).Where(c => c.LinkedParameterName == "D11").ToList();
+            Func<DtmParameterUserControl, string> modelValue = reference => (Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>(
+                reference.LinkedParameterFullPath.Split('|')[0]).GetElement(reference.LinkedParameterFullPath.Substring(
+                reference.LinkedParameterFullPath.IndexOf('|') + 1) + "|ATB#Value") as IAttribute).AsString();
+            Assert.Equal(new[] { "TPRAN2X1", "TPRDG4X2" }, references.Select(modelValue).OrderBy(value => value));
+            Assert.All(references, reference => Assert.Equal(modelValue(reference), reference.Value));
             DtmWrapperTests.AnswerTheMessage("No");
             Close(dtm, screen);
             window.Close();
