@@ -202,7 +202,7 @@ namespace Device
 				}
 				case EncapsulatedInterface:
 					return pdu.Length > 2 && pdu[1] == ReadDeviceIdentification && (pdu[2] == 0x01 || pdu[2] == 0x03)
-						? this.Identify(name + " identification " + pdu[2] + " at unit " + unit, unit, pdu)
+						? this.Identify(name, unit, pdu)
 						: this.Exception(name, pdu, IllegalDataValue);
 				case Umas:
 					return pdu.Length > 2 && pdu[2] == UmasReadFileBlock ? this.ReadFileBlock(name, pdu)
@@ -216,13 +216,13 @@ namespace Device
 		/// <summary>
 		/// The identification objects of a read device identification: the basic ones (0x01) or all (0x03), at the drive's unit.
 		/// </summary>
-		private byte[] Identify(string request, byte unit, byte[] pdu)
+		private byte[] Identify(string name, byte unit, byte[] pdu)
 		{
 			byte code = pdu[2];
+			string request = name + " identification " + code + " at unit " + unit;
 			if (unit != DriveUnit)
 			{
-				this.Log(request + ": refused, exception " + GatewayTargetFailed);
-				return new[] { (byte)(pdu[0] | 0x80), GatewayTargetFailed };
+				return this.Exception(request, pdu, GatewayTargetFailed);
 			}
 			KeyValuePair<byte, string>[] objects = this.identification.Where(o => code == 0x03 || o.Key <= 0x02).ToArray();
 			this.Log(request + ": " + string.Join(", ", objects.Select(o => o.Value)));
