@@ -75,41 +75,25 @@ namespace DriveDtm.Tests.CommonPresenters
             Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1072|ATB#Value").ChangeFromString(this, "2");
             Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1067|ATB#Value").ChangeFromString(this, "Flow");
             Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1068|ATB#Value").ChangeFromString(this, "Level");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#DIMANAGEMENT|PRM#D1083|ATB#Value").ChangeFromString(this, "1");
+            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#DIMANAGEMENT|PRM#D1078|ATB#Value").ChangeFromString(this, "Float");
             HMIActiveX screen = OpenDeviceView(dtm);
             TabPage page = ShowGroup(dtm, screen, "A001", "Settings.GeneralSettings", "ProcessVariableControl");
             Func<DtmParameterUserControl> input0 = () => Find<DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D1085");
             WaitFor(() => input0() != null && Find<ComboBox>(input0()).Any(combo => combo.Items.Contains("Level")));
-            Assert.Equal(new object[] { "Flow", "Level" }, Find<ComboBox>(input0()).First().Items.Cast<object>().Where(item => !"None".Equals(item)));
+            Assert.Equal(new object[] { "Flow", "Level", "Float" }, Find<ComboBox>(input0()).First().Items.Cast<object>().Where(item => !"None".Equals(item)));
 
             // The user picks the second input by its name: the source written is the input's.
             Find<ComboBox>(input0()).First().SelectedItem = "Level";
             typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(input0(), null);
             WaitFor(() => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString() == "PVInput1");
             Assert.Equal("PVInput1", Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString());
-            DtmWrapperTests.AnswerTheMessage("No");
-            Form window = screen.FindForm();
-            Close(dtm, screen);
-            window.Close();
-        }
 
-        [Fact]
-        public void ThePumpsControlInputTakesAProcessVariableSwitchPickedByName()
-        {
-            ProductDtm dtm = DtmWrapperTests.StartedDtm();
-            TopologyTests.CreateTopology(dtm, "D001", "A001");
-            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#DIMANAGEMENT|PRM#D1083|ATB#Value").ChangeFromString(this, "1");
-            Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#DIMANAGEMENT|PRM#D1078|ATB#Value").ChangeFromString(this, "Float");
-            HMIActiveX screen = OpenDeviceView(dtm);
-            TabPage page = ShowGroup(dtm, screen, "A001", "Settings.GeneralSettings", "ProcessVariableControl");
-            Func<DtmParameterUserControl> input0 = () => Find<DtmParameterUserControl>(page).FirstOrDefault(control => control.LinkedParameterName == "D1085");
-            WaitFor(() => input0() != null && Find<ComboBox>(input0()).Any(combo => combo.Items.Contains("Float")));
-
-            // The user picks the switch by its name: the source written is the first switch's, PVSwitch0 (value 6).
+            // Then the switch by its name: the source written is the first switch's, PVSwitch0 (value 6; issue 107).
             Find<ComboBox>(input0()).First().SelectedItem = "Float";
             typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(input0(), null);
-            Func<string> source = () => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString();
-            WaitFor(() => source() == "PVSwitch0");
-            string taken = source(); // asserted once the screen is closed, taken or not
+            WaitFor(() => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString() == "PVSwitch0");
+            string taken = Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString(); // asserted once the screen is closed
             DtmWrapperTests.AnswerTheMessage("No");
             Form window = screen.FindForm();
             Close(dtm, screen);
