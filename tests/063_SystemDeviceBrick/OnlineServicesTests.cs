@@ -93,6 +93,7 @@ namespace DriveDtm.Tests.SystemDevice
         private readonly string files = Path.Combine(Path.GetTempPath(), "OnlineServicesTests" + Guid.NewGuid().ToString("N"));
         private readonly RegisterTable registers = new RegisterTable();
         private readonly StringWriter deviceLog = new StringWriter();
+        private readonly TextWriter log;
         private readonly ModbusServer device;
         private readonly Frame frame = new Frame();
         private readonly ProductDtm dtm = new ProductDtm();
@@ -106,7 +107,7 @@ namespace DriveDtm.Tests.SystemDevice
                 registers.Seed(model);
             }
             device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" }, { 0x80, "2.0.0" } },
-                files, 0, TextWriter.Synchronized(deviceLog));
+                files, 0, log = TextWriter.Synchronized(deviceLog));
             ((UCOMIPersistPropertyBag)dtm).InitNew();
             frame.Dtm = dtm;
             Assert.True(dtm.Environment("DTM1", frame));
@@ -194,10 +195,18 @@ namespace DriveDtm.Tests.SystemDevice
             GoOnline();
             TopologyTests.WaitForTheFirmwareCheck(Kernel);
             TopologyTests.EditTopology(dtm, "D001", "D002", "Switch");
+            // The writes the device has logged when the download marks the file transfer in progress and when it ends (the device
+            // view's polling, 006 DiagnosticService, waits while it is in progress).
+            Func<int[]> writes = () => Regex.Matches(deviceLog.ToString(), @" write (\d+):").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+            List<string> marked = new List<string>();
+            System.ExtraDataParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#FileTransferInProgress").ValueChanged +=
+                (sender, attribute) => { lock (log) { marked.Add(attribute.AsBoolean() + " " + writes().Length); } };
+            int before = writes().Length;
 
             Assert.True(dtm.DownloadRequest("download1", ""));
             Assert.Equal("OnDownloadFinished download1 True", frame.Next("OnDownloadFinished"));
-            int[] written = Regex.Matches(deviceLog.ToString(), @" write (\d+):").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+            int[] written = writes();
+            Assert.Equal(new[] { "True " + before, "False " + written.Length }, marked);
             // The drive's and the avatars' settings (101: D414, 158: D624, 1001: D164) are written; not the drive's serial number
             // (100), voltage dips and swells (156-157), forced mode and safe stop states (123-133), the VIM's and the switch's
             // identification, diagnostics, inputs and outputs (500-614), the avatars' diagnostics, control, forced mode and

@@ -4,6 +4,7 @@ using System.Linq;
 using AladdinSystemServices.Common;
 using ArchitectureLayer.Architecture.Attributes;
 using ArchitectureLayer.Services;
+using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
@@ -21,6 +22,7 @@ namespace AladdinSystemServices.Download
     {
         private const string DownloadSystemServiceId = "DownloadSystem";
         private const string DeviceParametersModelId = "DeviceParameters";
+        private const string FileTransferInProgressPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#FileTransferInProgress";
 
         /// <summary>
         /// Indicates if the parameters have been written.
@@ -55,9 +57,19 @@ namespace AladdinSystemServices.Download
                 ? this.kernel.ElementsProvider.GetElement<CommunicationProvider>("CommunicationProvider")
                 : new CommunicationProvider(this.kernel, this.systemDevice.ProtocolsManager);
             List<IParameter> parametersFailedToWrite;
-            this.transferSucceeded = parameters.Count > 0
-                && communicationProvider.WriteParameters(parameters, out parametersFailedToWrite)
-                && parametersFailedToWrite.Count == 0;
+            // The transfer is marked in progress while it writes, as the upload's: the device's diagnostics polling waits.
+            IAttribute fileTransferInProgressAttribute = this.systemDevice.ExtraDataParametersManager?.GetAttribute(FileTransferInProgressPath);
+            try
+            {
+                fileTransferInProgressAttribute?.ChangeFrom(this, true, true);
+                this.transferSucceeded = parameters.Count > 0
+                    && communicationProvider.WriteParameters(parameters, out parametersFailedToWrite)
+                    && parametersFailedToWrite.Count == 0;
+            }
+            finally
+            {
+                fileTransferInProgressAttribute?.ChangeFrom(this, false, true);
+            }
         }
 
         /// <summary>
