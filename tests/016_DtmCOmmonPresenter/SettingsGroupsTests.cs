@@ -83,17 +83,20 @@ namespace DriveDtm.Tests.CommonPresenters
             WaitFor(() => input0() != null && Find<ComboBox>(input0()).Any(combo => combo.Items.Contains("Level")));
             Assert.Equal(new object[] { "Flow", "Level", "Float" }, Find<ComboBox>(input0()).First().Items.Cast<object>().Where(item => !"None".Equals(item)));
 
-            // The user picks the second input by its name: the source written is the input's.
-            Find<ComboBox>(input0()).First().SelectedItem = "Level";
-            typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(input0(), null);
-            WaitFor(() => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString() == "PVInput1");
-            Assert.Equal("PVInput1", Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString());
+            // The user picks a process variable by its name; the source written, once it is taken.
+            Func<string> source = () => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString();
+            Func<string, string, string> pick = (name, expected) =>
+            {
+                Find<ComboBox>(input0()).First().SelectedItem = name;
+                typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(input0(), null);
+                WaitFor(() => source() == expected);
+                return source();
+            };
+            // The second input: the source written is the input's.
+            Assert.Equal("PVInput1", pick("Level", "PVInput1"));
 
-            // Then the switch by its name: the source written is the first switch's, PVSwitch0 (value 6; issue 107).
-            Find<ComboBox>(input0()).First().SelectedItem = "Float";
-            typeof(DtmParameterUserControl).GetMethod("OnValueEdited", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(input0(), null);
-            WaitFor(() => Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString() == "PVSwitch0");
-            string taken = Avatar(dtm).GetAttribute("MDL#DeviceParameters|CFG#AIMANAGEMENT|PRM#D1085|ATB#Value").AsString(); // asserted once the screen is closed
+            // Then the switch: the source written is the first switch's, PVSwitch0 (value 6; issue 107).
+            string taken = pick("Float", "PVSwitch0"); // asserted once the screen is closed
             DtmWrapperTests.AnswerTheMessage("No");
             Form window = screen.FindForm();
             Close(dtm, screen);
