@@ -77,6 +77,10 @@ namespace AladdinDriveFunctionServices
 				{
 					status = this.CommunicationProvider.DownloadFile("/usr/update/config/IPCL-NG.cfg", fileContent, new FMP.FileTransfert.FileTransferArgs());
 				}
+				else
+				{
+					status = false;
+				}
 
 				functionManager?.DisplayMessageDialogBox(new MsgConf(MsgIco.Information, MsgStyle.Ok, MsgBt.Ok, "File Transfer"), new List<string>()
 				{
