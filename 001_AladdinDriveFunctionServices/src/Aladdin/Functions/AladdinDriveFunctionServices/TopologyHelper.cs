@@ -260,11 +260,11 @@ namespace AladdinDriveFunctionServices
                     {
                         if (!unAssignablePorts.Contains(devicePort.AvatarPortName))
                         {
-                            if (devicePort.DevicePortName.StartsWith("DigitalInput"))
+                            if (devicePort.DevicePortName.StartsWith("DigitalInput") && diIndex < diAssginments.Count)
                             {
                                 diAssginments[diIndex++]?.ChangeFrom(this, devicePort.AvatarPortLabel, true);
                             }
-                            else if (devicePort.DevicePortName.StartsWith("AnalogInput"))
+                            else if (devicePort.DevicePortName.StartsWith("AnalogInput") && aiIndex < aiAssginments.Count)
                             {
                                 aiAssginments[aiIndex++]?.ChangeFrom(this, devicePort.AvatarPortLabel, true);
                             }

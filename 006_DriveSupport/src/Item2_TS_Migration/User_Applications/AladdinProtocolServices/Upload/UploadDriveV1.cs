@@ -656,7 +656,7 @@ namespace AladdinProtocolServices.Upload
                         }
                         if (devicePort.DevicePortName.StartsWith("DigitalInput"))
                         {
-                            digitalInputs[digitalInputIndex++].ChangeFrom(this, devicePort.AvatarPortLabel);
+                            digitalInputs.ElementAtOrDefault(digitalInputIndex++)?.ChangeFrom(this, devicePort.AvatarPortLabel);
                             if (digitalInputIndex >= 2)
                             {
                                 UpdatePVDeviceFlag(avatarInfo, device);
@@ -664,7 +664,7 @@ namespace AladdinProtocolServices.Upload
                         }
                         else if (devicePort.DevicePortName.StartsWith("AnalogInput"))
                         {
-                            analogInputs[analogInputIndex++].ChangeFrom(this, devicePort.AvatarPortLabel);
+                            analogInputs.ElementAtOrDefault(analogInputIndex++)?.ChangeFrom(this, devicePort.AvatarPortLabel);
                             UpdatePVDeviceFlag(avatarInfo, device);
                         }
                     }
