@@ -131,6 +131,7 @@ namespace AladdinDriveFunctionServices
                 if (File.Exists(edsFilePath))
                 {
                     var tempFolder = Path.GetTempPath() + Guid.NewGuid();
+                    var zipCreated = false;
                     try
                     {
                         Directory.CreateDirectory(tempFolder);
@@ -165,6 +166,7 @@ namespace AladdinDriveFunctionServices
                                     zip.AddFile(tempExpAclyFilePath, "");
                                     zip.Save(selectedFilePath);
                                 }
+                                zipCreated = true;
                             }
                             else
                             {
@@ -177,7 +179,10 @@ namespace AladdinDriveFunctionServices
                     {
                         DeleteTempFolder(tempFolder);
                     }
-                    functionManager?.DisplayMessageDialogBox(new MsgConf(MsgIco.msgIcoInformation, MsgStyle.msgStyleOK, MsgBt.msgBtOK, AladdinDriveFunctionServices.Properties.Resource.Message_Title_EDSL5XFile), new List<string> { string.Format(AladdinDriveFunctionServices.Properties.Resource.Message_EDSL5X_File_Created, selectedFilePath) });
+                    if (zipCreated)
+                    {
+                        functionManager?.DisplayMessageDialogBox(new MsgConf(MsgIco.msgIcoInformation, MsgStyle.msgStyleOK, MsgBt.msgBtOK, AladdinDriveFunctionServices.Properties.Resource.Message_Title_EDSL5XFile), new List<string> { string.Format(AladdinDriveFunctionServices.Properties.Resource.Message_EDSL5X_File_Created, selectedFilePath) });
+                    }
                 }
             }
             catch (Exception exe)
