@@ -213,7 +213,7 @@ namespace AladdinDriveFunctionServices.EDS
 
             TriggerAndTransport connection2Transport = new TriggerAndTransport(0) { RawValue = 0x01010002 };
             ConnectionType connection2ConnectionType =  new ConnectionType(0x44240405);
-            connection1Transport.TransportType = TriggerAndTransport.TransportTypeEnum.MultiCast;
+            connection2Transport.TransportType = TriggerAndTransport.TransportTypeEnum.MultiCast;
             Connection connection2 = new Connection(_edsModel) {
                 Name = "Listen only connection",
                 TriggerAndTransport = connection2Transport,
@@ -400,7 +400,7 @@ namespace AladdinDriveFunctionServices.EDS
             int dataSize = 0;
 
             Assembly assembly = new Assembly(_edsModel) { Id = assemblyID };
-            foreach (Parameter param in parameters)
+            foreach (Parameter param in parameters ?? Enumerable.Empty<Parameter>())
             {
                 assembly.BitSizeLinks.Add(new BitSizeLink(param.dataSize.Value * 8, param.Id));
                 dataSize += param.dataSize.Value;
@@ -1354,7 +1354,7 @@ namespace AladdinDriveFunctionServices.EDS
 
             Assembly assembly = new Assembly(_edsModel) { Id = assemblyID };
 
-            foreach (Parameter param in parameters)
+            foreach (Parameter param in parameters ?? Enumerable.Empty<Parameter>())
             {
                 switch (param.dataType.Value) {
                     case 193: // ShortString
@@ -1368,7 +1368,7 @@ namespace AladdinDriveFunctionServices.EDS
                         break;
                 }
 
-                dataSize += param.dataSize.Value;
+                dataSize += param.dataType.Value == 208 ? (int)param.maxDataValues.Value : param.dataSize.Value;
             }
 
             assembly.DataSize = dataSize;
