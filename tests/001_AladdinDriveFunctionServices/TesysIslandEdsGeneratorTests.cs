@@ -61,6 +61,39 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             }
         }
 
+        /// <summary>
+        /// An avatar of the topology that the data definition does not hold has no cyclic data: the EDS file is written by both
+        /// generators (the L5X and the EDS export's) with the other avatars' data.
+        /// </summary>
+        [Fact]
+        public void AnAvatarWithoutCyclicDataIsExportedWithoutIt()
+        {
+            using (PmTestKernel test = new PmTestKernel(null, null, null))
+            {
+                IKernel kernel = (IKernel)test.Kernel;
+                test.ParametersManager.LoadModelFromResource(DeviceParameters, null);
+                kernel.ElementsProvider.RegisterElement("ALADDIN#DEV#Slot1#DeviceModule.CD.ParameterModel", test.Brick<ParametersManagerBrick>(PmTestKernel.PmBrickId));
+                kernel.ElementsProvider.RegisterElement("ALADDIN#DEV#Slot2#DeviceModule.CD.ParameterModel", test.Brick<ParametersManagerBrick>(PmTestKernel.PmBrickId));
+                AvatarTopology topology = new AvatarTopology();
+                topology.Avatars.Add(new AvatarInfo { ID = "M001", SlotId = "DEV#Slot1", Position = 1 });
+                topology.Avatars.Add(new AvatarInfo { ID = "D001", SlotId = "DEV#Slot2", Position = 2 });
+                kernel.ElementsProvider.RegisterElement("AvatarTopology", topology);
+                string definitionFile = Path.Combine(test.BinFolder, "TesysIsland_IO_Data.xml");
+                string edsFile = Path.Combine(test.BinFolder, "island.eds"), genericEdsFile = Path.Combine(test.BinFolder, "generic.eds");
+                File.WriteAllText(definitionFile, DataDefinition);
+
+                new TesysIslandEdsGenerator(kernel).GenerateEds(definitionFile, edsFile);
+                new TesysIslandGenericEdsGenerator(kernel).GenerateEds(definitionFile, genericEdsFile);
+
+                foreach (string eds in new[] { edsFile, genericEdsFile })
+                {
+                    EthernetIpEdsModel read = new EthernetIpEdsModel();
+                    read.ImportValues(File.ReadAllText(eds));
+                    Assert.Contains(read.Parameters.Values, p => p.name.EndsWith("Status"));
+                }
+            }
+        }
+
         [Fact]
         public void NoEdsFileIsWrittenWithoutTheDataDefinition()
         {

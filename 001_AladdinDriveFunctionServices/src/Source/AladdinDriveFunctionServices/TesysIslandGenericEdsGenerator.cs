@@ -113,13 +113,13 @@ namespace AladdinDriveFunctionServices.EDS
                     SlotId = avatarInfo.SlotId
                 };
 
-                foreach (EthernetIpEdsManager.EdsModel.Classes.Parameter parameter in avatarData.CyclicOutputParameters)
+                foreach (EthernetIpEdsManager.EdsModel.Classes.Parameter parameter in avatarData.CyclicOutputParameters ?? Enumerable.Empty<EthernetIpEdsManager.EdsModel.Classes.Parameter>())
                 {
                     totaloutputSize += parameter.dataSize.Value;
                     assemblyOutputCombined.BitSizeLinks.Add(new BitSizeLink(parameter.dataSize.Value * 8, parameter.Id));
                 }
 
-                foreach (EthernetIpEdsManager.EdsModel.Classes.Parameter parameter in avatarData.CyclicInputParameters)
+                foreach (EthernetIpEdsManager.EdsModel.Classes.Parameter parameter in avatarData.CyclicInputParameters ?? Enumerable.Empty<EthernetIpEdsManager.EdsModel.Classes.Parameter>())
                 {
                     totalInputSize += parameter.dataSize.Value;
                     assemblyInputCombined.BitSizeLinks.Add(new BitSizeLink(parameter.dataSize.Value * 8, parameter.Id));
@@ -163,7 +163,7 @@ namespace AladdinDriveFunctionServices.EDS
 
             var conn2TriggerAndTransport = new EthernetIpEdsManager.EdsModel.Classes.TriggerAndTransport { RawValue = 0x1010002 };
             var conn2ConnectionType = new EthernetIpEdsManager.EdsModel.Classes.ConnectionType(0x44240305);
-            conn1TriggerAndTransport.TransportType = EthernetIpEdsManager.EdsModel.Classes.TriggerAndTransport.TransportTypeEnum.ClientServer;
+            conn2TriggerAndTransport.TransportType = EthernetIpEdsManager.EdsModel.Classes.TriggerAndTransport.TransportTypeEnum.ClientServer;
 
             var connection2 = new EthernetIpEdsManager.EdsModel.Classes.Connection(_edsModel)
             {
@@ -1272,7 +1272,7 @@ namespace AladdinDriveFunctionServices.EDS
             var assembly = new EthernetIpEdsManager.EdsModel.Classes.Assembly(_edsModel);
             assembly.Id = id;
 
-            foreach (var parameter in parameters)
+            foreach (var parameter in parameters ?? Enumerable.Empty<EthernetIpEdsManager.EdsModel.Classes.Parameter>())
             {
                 switch (parameter.dataType.Value)
                 {
@@ -1286,7 +1286,7 @@ namespace AladdinDriveFunctionServices.EDS
                         assembly.BitSizeLinks.Add(new BitSizeLink(parameter.dataSize.Value * 8, parameter.Id));
                         break;
                 }
-                assemblySize += parameter.dataSize.Value;
+                assemblySize += parameter.dataType.Value == 208 ? (int)parameter.maxDataValues.Value : parameter.dataSize.Value;
             }
 
             assembly.DataSize = assemblySize;
