@@ -296,6 +296,33 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
             }
         }
 
+        /// <summary>A PROFINET island's AML file names the type of each avatar: a standard load avatar's (L003) as the one of
+        /// another (L001).</summary>
+        [Fact]
+        public void ThePROFINETIslandsAMLFileNamesEachAvatarsType()
+        {
+            using (Desktop desktop = new Desktop())
+            {
+                FrameAnswering frame = new FrameAnswering { Answer = dialog => FrameAnswering.Press(dialog, "OK") };
+                ProductDtm dtm = frame.Dtm = DtmWrapperTests.StartedDtm(frame);
+                TopologyTests.CreateTopology(dtm, "L003", "Switch", "L001");
+                Assert.True(TopologyTests.Kernel(dtm).ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel")
+                    .parameterManagerPort.GetAttribute("MDL#DeviceParameters|CFG#INFORMATION|PRM#D11|ATB#Value").ChangeFromDisplayedString(this, "TPRBCPFN"));
+                string amlFile = Path.Combine(desktop.Folder, "island.aml");
+                Invoke(dtm, "ExportAmlFileService");
+                Assert.True(ChooseFile(amlFile));
+                Assert.True(CloseMessageBox("AML File"));
+                bool success;
+                Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
+                XmlDocument written = new XmlDocument();
+                written.Load(amlFile);
+                string[] typeNames = written.SelectNodes("//Attribute[@Name='TypeName']/Value").Cast<XmlNode>().Select(value => value.InnerText).ToArray();
+                Assert.Contains("Motor One Direction", typeNames);
+                Assert.Contains("Power Interface", typeNames);
+                Assert.True(dtm.PrepareToRelease());
+            }
+        }
+
         [Fact]
         public void ADtmLoadedBackHoldsTheAvatarsOfItsTopology()
         {

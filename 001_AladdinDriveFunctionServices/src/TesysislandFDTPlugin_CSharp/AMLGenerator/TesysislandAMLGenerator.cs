@@ -313,7 +313,7 @@ namespace AladdinDriveFunctionServices.AML
                                             {
                                                 GenerateInternalElementsXML(writer, 0, deviceElement, name);
                                             }
-                                            reader.Skip();
+                                            reader.ReadSubtree().Close();
                                             break;
                                         }
                                     }
@@ -386,7 +386,7 @@ namespace AladdinDriveFunctionServices.AML
 
                 var result = TOTAL_SLOTS_TO_GENERATE - filledSlotsCount;
 
-                if (filledSlotsCount >= result)
+                if (filledSlotsCount >= TOTAL_SLOTS_TO_GENERATE)
                 {
                     throw new ArgumentOutOfRangeException("startingCount", "startingCount should be less than totalSlotsToGenerate");
                 }
@@ -524,9 +524,11 @@ namespace AladdinDriveFunctionServices.AML
                             var parameterMapping = new AMLFileModel.InstanceHierarchy.InternalElement(ExtprmValue, @"AutomationProjectConfigurationRoleClassLib/DeviceItem", avatarSlotID);
                             deviceInternalElementRackElement.ListInternalElements.Add(parameterMapping);
                             string avatarTypeName = string.Empty;
-                            if (_avatarTypeNameLookupDictionary.ContainsKey("TID_" + avatarInfo.ID))
+                            string avatarTypeKey = "TID_" + avatarInfo.ID;
+                            if (avatarInfo.ID.IsStandardLoadAvatar() && _avatarTypeNameLookupDictionary.ContainsKey(avatarTypeKey + "_LCTRL")) { avatarTypeKey = avatarTypeKey + "_LCTRL"; }
+                            if (_avatarTypeNameLookupDictionary.ContainsKey(avatarTypeKey))
                             {
-                                avatarTypeName = _avatarTypeNameLookupDictionary["TID_" + avatarInfo.ID];
+                                avatarTypeName = _avatarTypeNameLookupDictionary[avatarTypeKey];
                             }
                             parameterMapping.ListAttributes.Add(new AMLFileModel.InstanceHierarchy.InternalElement.Attribute("TypeName", AMLFileModel.AMLDataType.String, avatarTypeName));
                             var position = avatarInfo.Position - 1;
@@ -626,6 +628,7 @@ namespace AladdinDriveFunctionServices.AML
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
 
                 return AMLFileModel;
@@ -1076,6 +1079,7 @@ namespace AladdinDriveFunctionServices.AML
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
 
                 return AMLFileModel;
