@@ -309,7 +309,8 @@ namespace MelvoVex.MyIsland
                 {
                     if (string.IsNullOrEmpty(billOfMaterialsList[i].SlotId) && string.IsNullOrEmpty(billOfMaterialsList[i].DeviceImagePath))
                     {
-                        billOfMaterialsList[i].Position = avatarLocationMaxPosition[billOfMaterialsList[i].AvatarLocation];
+                        string maxPositionValue;
+                        billOfMaterialsList[i].Position = avatarLocationMaxPosition.TryGetValue(billOfMaterialsList[i].AvatarLocation, out maxPositionValue) ? maxPositionValue : "0";
                     }
                 }
 
