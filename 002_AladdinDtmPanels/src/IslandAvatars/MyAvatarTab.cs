@@ -167,6 +167,10 @@ namespace MelvoVex.MyAvatar
                 hmiPresenter.SendPerformActionExtRequest("RemoveAvatar", avatarInfo.Tag);
                 pnlButtons.Enabled = true;
             }
+            else
+            {
+                UpdateButtonState();
+            }
         }
 
         public override void ReorderAvatar(System.Collections.Generic.IList<GarneVik.CustomControls.AvatarInfoTile> avatarInfos)
