@@ -464,7 +464,7 @@ namespace AladdinDtmKernelPresenters.MyIsland
                     string imagePath = string.Empty;
                     int position = 0;
                     string avatarLocation = string.Empty;
-                    if (avatarPosition != null)
+                    if ((avatarPosition != null) && !bomMapping.MyAvatarBillOfMaterialInternal.ContainsKey(avatarPosition.PMId + avatarPosition.Path))
                     {
                         bomMapping.MyAvatarBillOfMaterialInternal.Add(avatarPosition.PMId + avatarPosition.Path, additionalBom);
                         int.TryParse(avatarPosition.AsString(), out position);
