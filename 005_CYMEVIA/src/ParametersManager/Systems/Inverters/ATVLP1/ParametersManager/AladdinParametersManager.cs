@@ -108,7 +108,7 @@ namespace AladdinParametersManager
                                 AvatarTopology.VimLinkedAvatars.Add(avatar);
                             }
 
-                            if (avatarTopology.UnparentedChildDevice.Any(x => x.ParentSlotId == slotId))
+                            while (avatarTopology.UnparentedChildDevice.Any(x => x.ParentSlotId == slotId))
                             {
                                 AvatarDevice avatarDevice = avatarTopology.UnparentedChildDevice.Find(x => x.ParentSlotId == slotId);
                                 avatar.Devices.Add(avatarDevice);
@@ -154,7 +154,7 @@ namespace AladdinParametersManager
                             IConfiguration deviceModuleConfig = avatarModel.GetConfiguration("DeviceModule");
                             AvatarInfo parentAvatar = AvatarTopology.Avatars.Find(x => x.SlotId == parentSlotId);
 
-                            if (parentAvatar == null)
+                            if (parentAvatar == null && deviceModuleConfig != null)
                             {
                                 ushort unparentedPos = ushort.Parse(deviceModuleConfig.GetAttribute("DevicePosition").AsString());
                                 IExtendedAttribute unparentedTypeAttr = deviceModuleConfig.GetAttribute("DeviceType");
@@ -172,7 +172,7 @@ namespace AladdinParametersManager
                             }
 
                             bool? contextFileExistsValue = systExtraPMPort?.GetAttribute(CONTEXT_FILE_EXISTS_ATTR_PATH)?.AsBoolean();
-                            bool contextFileExists = contextFileExistsValue.Value;
+                            bool contextFileExists = contextFileExistsValue ?? true;
 
                             if (deviceModuleConfig != null && parentAvatar != null)
                             {
