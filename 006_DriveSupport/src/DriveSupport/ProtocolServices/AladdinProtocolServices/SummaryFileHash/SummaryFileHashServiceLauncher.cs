@@ -39,7 +39,10 @@ namespace AladdinProtocolServices.SummaryFileHash
             if (deviceBrick != null && deviceBrick.AsynchronousServiceExists(SummaryFileHashServiceId))
             {
                 res[0] = deviceBrick.ExecuteAsynchronousDeviceService(SummaryFileHashServiceId, this);
-                deviceBrick.ExecuteAsynchronousDeviceService("FirmwareCheckService", this);
+                if (deviceBrick.AsynchronousServiceExists("FirmwareCheckService"))
+                {
+                    deviceBrick.ExecuteAsynchronousDeviceService("FirmwareCheckService", this);
+                }
             }
 
             return res;
@@ -50,6 +53,11 @@ namespace AladdinProtocolServices.SummaryFileHash
             if (deviceBrick != null && deviceBrick.AsynchronousServiceExists(SummaryFileHashServiceId))
             {
                 deviceBrick.StopAsynchronousDeviceService(SummaryFileHashServiceId);
+            }
+
+            if (deviceBrick != null && deviceBrick.AsynchronousServiceExists("FirmwareCheckService"))
+            {
+                deviceBrick.StopAsynchronousDeviceService("FirmwareCheckService");
             }
         }
 
