@@ -225,7 +225,8 @@ namespace AladdinProtocolServices.Upload
 				List<SummaryFileInfo> fileToDownload = new List<SummaryFileInfo>();
 
 				// compare summary.xml files
-				if (ret1 && ret2 && islandModel.FileInfos.Count == projectModel.FileInfos.Count)
+				bool summariesComparable = ret1 && ret2 && islandModel.FileInfos.Count == projectModel.FileInfos.Count;
+				if (summariesComparable)
 				{
 					int i;
 					for (i = 0; i < islandModel.FileInfos.Count; i++)
@@ -256,7 +257,7 @@ namespace AladdinProtocolServices.Upload
 						break;
 					}
 				}
-				if (!timedOut && AvatarTopology != null)
+				if (!timedOut && (summariesComparable || !ret1) && AvatarTopology != null)
 				{
 					status = true;
 					foreach (var item in fileToDownload)
