@@ -152,6 +152,7 @@ namespace AladdinProtocolServices.Diagnostics
 			{
 				//retrieve all the parameters to be updated
 				parametersToUpdate.Clear();
+				safeStopGrpParameters.Clear();
 				parametersToUpdate.AddRange(globalAvatarParameters);
 				string activeTab = this.activeTabAttr?.AsString();
 				if ("DiagnosticsTab".Equals(activeTab))
