@@ -1223,7 +1223,7 @@ namespace AladdinSystemServices.Common
             //1. check for Avatar name duplicates
             //2. check for device name duplicates
             //3. check for PV input switch name duplicates
-            if (AvatarInformation != null && AvatarInformation.AvatarNameAttributes.Count > 0)
+            if (success && AvatarInformation != null && AvatarInformation.AvatarNameAttributes.Count > 0)
             {
                 success = CheckForAvatarORDeviceNameDuplicates(listofModifiedAttributes, "MDL#DeviceParameters|CFG#IDENTIFICATION|PRM#D67|ATB#Value", 
                     AvatarInformation.AvatarNameAttributes.Values.Select(x => x.AsString()).ToList(), true);
@@ -2053,7 +2053,7 @@ namespace AladdinSystemServices.Common
                     string path1 = string.Format(PARAMETER_BRICK_PATH, info.SlotId);
                     if (!kernel.ElementsProvider.ContainsElement(path1))
                     {
-                        break;
+                        continue;
                     }
                     var paraBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(path1);
 
@@ -2304,7 +2304,7 @@ namespace AladdinSystemServices.Common
             {
                 if (aladdinParameterManagerPort == null && kernel != null && kernel.ElementsProvider.ContainsElement($"{kernel.DomainId}#DEV#Drive#DeviceModule.CD.ParameterModel"))
                 {
-                    aladdinParameterManagerPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmCommonParametersManagerPort;
+                    aladdinParameterManagerPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>($"{kernel.DomainId}#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmCommonParametersManagerPort;
                 }
 
                 return aladdinParameterManagerPort;
