@@ -541,7 +541,7 @@ namespace AladdinSystemServices.Common
             {
                 if ((this.aladdinParameterManagerPort == null) && (kernel != null) && kernel.ElementsProvider.ContainsElement(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel"))
                 {
-                    this.aladdinParameterManagerPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("ALADDIN#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmCommonParametersManagerPort;
+                    this.aladdinParameterManagerPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmCommonParametersManagerPort;
                 }
 
                 return this.aladdinParameterManagerPort;
