@@ -75,7 +75,7 @@ namespace AladdinSystemServices.Common
         {
             ServiceResult serviceResult;
 
-            if (this.AvatarTopology.Avatars.Count == 1 || (this.IslandAvailableSpaceState != null && "NOK".Equals(this.IslandAvailableSpaceState.AsString())))
+            if (this.AvatarTopology?.Avatars.Count == 1 || (this.IslandAvailableSpaceState != null && "NOK".Equals(this.IslandAvailableSpaceState.AsString())))
             {
                 this.functionManager?.DisplayMessageDialogBox(new MsgConf(MsgIco.Error, MsgStyle.System_Modal, MsgBt.OK, Resources.Message_Title_Download), new List<string>
                 {
