@@ -596,7 +596,13 @@ namespace AladdinSystemServices.Common
                         if (unitId == DEFAULT_UNIT_ID && mappedParameter.Address == 0x4e20)
                         {
                             var switchValue = (ushort)0;
-                            ReadParameter(0x4e20, out switchValue);
+                            if (!ReadParameter(0x4e20, out switchValue))
+                            {
+                                result = false;
+                                mappedParameter.Status = false;
+                                Trace.WriteLine("SHG::CommunicationProvider::WriteParameters() unitId=" + unitId + " mbAddress=" + mappedParameter.Address + " read FAILED");
+                                continue;
+                            }
                             foreach (int bit in new int[] {3,4,5,6})
                             {
                                 if (CommonExtensions.IsBitSet(mappedParameter.Value, bit) == 1)
@@ -849,7 +855,7 @@ namespace AladdinSystemServices.Common
             }
             else if (valueDataType is StringType)
             {
-                dataWordSize = GetStringDataWordSize(parameter);
+                dataWordSize = GetStringDataWordSize(parameter) << _ByteToWordShift;
             }
             else
             {
@@ -978,10 +984,23 @@ namespace AladdinSystemServices.Common
                     else
                     {
                         var valueProperty = (IExtendedAttribute)parameter.GetAttribute("Value");
-                        index += GetDataByteSize(valueProperty.DataType);
+                        var dataByteSize = GetDataByteSize(valueProperty.DataType);
+                        if (dataByteSize == _DataByteSizeUnknown)
+                        {
+                            continue;
+                        }
+                        index += dataByteSize;
                         //A word (16 bits) = 2 bytes)
                         ushort hexResult = (ushort)((ushort)(data[index - 1] + (data[index - 2] << 8)));
-                        valueProperty.ChangeFrom(this, hexResult, true);
+                        if (dataByteSize == _DataByteSizeLong)
+                        {
+                            uint longResult = (uint)((data[index - 4] << 24) | (data[index - 3] << 16)) | hexResult;
+                            valueProperty.ChangeFrom(this, IsSignedData(valueProperty.DataType) ? (object)(int)longResult : longResult, true);
+                        }
+                        else
+                        {
+                            valueProperty.ChangeFrom(this, hexResult, true);
+                        }
                     }
                 }
             }
@@ -993,7 +1012,7 @@ namespace AladdinSystemServices.Common
             string value = null;
             for (int index = 0; index < toTransfer.Length; index += 4)
             {
-                value = toTransfer.Substring(index, 4);
+                value = toTransfer.Substring(index, Math.Min(4, toTransfer.Length - index)).PadRight(4, '0');
                 Trace.WriteLine(string.Concat(new object[] { "SHG::CommunicationProvider::WriteParameters()::Transfer mbAddress=", startAddress, " value=", value}));
                 var returns = protocolsManager.ExecuteCommunicationService(MODBUS_WRITE_PARAMETER_SERVICE,
                     new object[] { connectionId, startAddress, value, TIME_OUT });
