@@ -65,6 +65,7 @@ namespace AladdinSystemServices.Connect
         {
             var result = true;
             var returnArguments = new object[2];
+            var failedParameters = new List<IParameter>();
 
             try
             {
@@ -81,13 +82,15 @@ namespace AladdinSystemServices.Connect
                             {
                                 result &= WriteParameters(new List<IParameter>() { parameters[i] as IParameter }, out var param);
                                 returnArguments[0] = result;
-                                returnArguments[1] = param;
+                                if (param != null) failedParameters.AddRange(param);
+                                returnArguments[1] = failedParameters;
                             }
                             else if ((object)parameters[i] is List<IParameter>)
                             {
                                 result &= WriteParameters((object)parameters[i] as List<IParameter>, out var param);
                                 returnArguments[0] = result;
-                                returnArguments[1] = param;
+                                if (param != null) failedParameters.AddRange(param);
+                                returnArguments[1] = failedParameters;
                             }
                             else if (parameters[i] is IAttribute attr)
                             {
@@ -96,7 +99,8 @@ namespace AladdinSystemServices.Connect
                                 {
                                     result &= WriteParameters(new List<IParameter>() { parameter }, out var param);
                                     returnArguments[0] = result;
-                                    returnArguments[1] = param;
+                                    if (param != null) failedParameters.AddRange(param);
+                                    returnArguments[1] = failedParameters;
                                 }
                             }
                         }
@@ -119,6 +123,7 @@ namespace AladdinSystemServices.Connect
             }
             catch (Exception)
             {
+                returnArguments[0] = false;
             }
 
             return returnArguments;
