@@ -86,14 +86,16 @@ namespace ArchitectureLayer.HMI
 			{
 				locksCount--;
 			}
-			else
+			if (locksCount == 0)
 			{
 				if (releaseIsRequired)
 				{
+					IScreenContainer container = screenContainer;
+					releaseIsRequired = false;
 					Release();
-					if (screenContainer != null)
+					if (container != null)
 					{
-						screenContainer.OnReadyToRelease();
+						container.OnReadyToRelease();
 					}
 				}
 			}
