@@ -39,15 +39,13 @@ namespace ArchitectureLayer.HMI
 			{
 				locksCount--;
 			}
-			else
+			if (locksCount == 0 && releaseIsRequired)
 			{
-				if (releaseIsRequired)
+				IScreenContainer container = screenContainer;
+				releaseIsRequired = false;
+				if (Release() && container != null)
 				{
-					Release();
-					if (screenContainer != null)
-					{
-						screenContainer.OnReadyToRelease();
-					}
+					container.OnReadyToRelease();
 				}
 			}
 		}
