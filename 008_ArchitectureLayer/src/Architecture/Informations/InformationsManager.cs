@@ -502,9 +502,12 @@ namespace ArchitectureLayer.Informations
 					notificationBlocksCount++;
 					notificationsAreBlocked = true;
 					
-					BackupData();
+					if (notificationBlocksCount == 1)
+					{
+						BackupData();
 
-					currentTKData = backupData;
+						currentTKData = backupData;
+					}
 				}
 			}
 		}
