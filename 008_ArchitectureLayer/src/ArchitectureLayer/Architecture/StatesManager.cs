@@ -469,15 +469,15 @@ namespace ArchitectureLayer.Architecture
                 return true;
             }
 
-            lock(this.awaitedStates)
-            {
-                this.awaitedStates.Add(state);
-            }
-
             bool waitResult;
             lock(state)
             {
-                waitResult = Monitor.Wait(state, 30000);
+                lock(this.awaitedStates)
+                {
+                    this.awaitedStates.Add(state);
+                }
+
+                waitResult = state.Activated || Monitor.Wait(state, 30000);
 
             }
 
