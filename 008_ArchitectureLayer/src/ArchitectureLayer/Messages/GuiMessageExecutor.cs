@@ -140,7 +140,13 @@ namespace ArchitectureLayer.Messages
             {
                 if (messageData.CurrentMessage != null)
                 {
-                    messageData.CurrentMessage.Execute();
+                    try
+                    {
+                        messageData.CurrentMessage.Execute();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
 
                 if (messageData.FinishedEvent != null)

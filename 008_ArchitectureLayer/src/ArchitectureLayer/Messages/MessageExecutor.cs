@@ -219,7 +219,13 @@ namespace ArchitectureLayer.Messages
                     }
                 }
 
-                currentMessage.Execute();
+                try
+                {
+                    currentMessage.Execute();
+                }
+                catch (Exception)
+                {
+                }
 
                 if (finishedEvent != null)
                 {
