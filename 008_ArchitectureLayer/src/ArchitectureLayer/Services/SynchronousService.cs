@@ -36,6 +36,10 @@ namespace ArchitectureLayer.Services
                     "Error while executing service '" + id + "' with arguments '" + arguments + "' : " + GetExceptionMessage(e));
                 resultExecution = null;
             }
+            finally
+            {
+                isRunning = false;
+            }
 
             return resultExecution;
         }
