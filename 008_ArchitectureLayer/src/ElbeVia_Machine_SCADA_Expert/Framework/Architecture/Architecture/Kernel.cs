@@ -490,7 +490,10 @@ namespace ArchitectureLayer.Architecture
                         modulesManager.LoadDynamicModulesTopology(debugModuleConfigString,debugModuleContextString, true);
                     }
 
-                    modulesManager.InitializeLoadedArchitectureElements();
+                    if (storedData != null)
+                        result = LoadTopology(storedData);
+                    else
+                        modulesManager.InitializeLoadedArchitectureElements();
                }
             }
             catch (Exception e)
