@@ -43,7 +43,13 @@ namespace ArchitectureLayer.Architecture.Shared
                 {
                     foreach (XmlNode assemblyTypeChildNode in assemblyTypeNode.ChildNodes)
                     {
-                        if (assemblyTypeChildNode.HasChildNodes)
+                        if (string.Compare(assemblyTypeChildNode.Name, "add", true) == 0 && assemblyTypeChildNode.Attributes.Count > 1)
+                        {
+                            keyValueCollection.Add(
+                                assemblyTypeChildNode.Attributes[0].Value,
+                                assemblyTypeChildNode.Attributes[1].Value);
+                        }
+                        else if (assemblyTypeChildNode.HasChildNodes)
                         {
                             foreach (XmlNode assemblyTypeGrandChild in assemblyTypeChildNode.ChildNodes)
                             {
