@@ -231,6 +231,7 @@ namespace ArchitectureLayer.Architecture {
 		private void BuildInitializationList() {
 			// Reset initialization order
 			orderedArchitectureElementsToInitialize.Clear();
+			elementsBeingInserted.Clear();
 
 			// Prepare initialization order
 			foreach (IArchitectureElement module in loadedModules.Values) {
@@ -245,6 +246,11 @@ namespace ArchitectureLayer.Architecture {
 
 		private int InsertElementInInitializationList(IArchitectureElement originalElement, IArchitectureElement element) {
 			int result;
+
+			if (elementsBeingInserted.Contains(element)) {
+				throw new Exception(_EXCEPTION_CIRCULAR_DEPENDENCY.Replace("%1", element.FullId));
+			}
+			elementsBeingInserted.Add(element);
 
 			List<IArchitectureElement> requiredInitializedElements = initializationDependencies[element];
 			// If no dependency, insert the element in the order if it not already done
@@ -288,6 +294,7 @@ namespace ArchitectureLayer.Architecture {
 				}
 			}
 
+			elementsBeingInserted.Remove(element);
 			return result;
 		}
 
@@ -544,6 +551,8 @@ namespace ArchitectureLayer.Architecture {
 		private Dictionary<IArchitectureElement, List<IArchitectureElement>> initializationDependencies = new Dictionary<IArchitectureElement, List<IArchitectureElement>>();
 		// liste des éléments d'architecture triés par priorité d'initialisation
 		private List<IArchitectureElement> orderedArchitectureElementsToInitialize = new List<IArchitectureElement>();
+		// liste des éléments en cours d'insertion dans l'ordre d'initialisation
+		private List<IArchitectureElement> elementsBeingInserted = new List<IArchitectureElement>();
 		public bool UpdateDynamicModules(List<string> modulesToUnload, string modulesToLoad, string modulesContext) {
 			bool result = true;
 			if (kernel.StatesManager.FunctionCanBeLaunched(Functions.ArchiLayer_UpdateDynamicModules)) {
