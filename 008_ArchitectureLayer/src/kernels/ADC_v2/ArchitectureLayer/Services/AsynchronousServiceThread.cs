@@ -164,7 +164,7 @@ namespace ArchitectureLayer.Services {
                     this.service.Stop();
                 }
             }
-            if(!this.finished.WaitOne()) {
+            if(!this.finished.WaitOne(AsynchronousServiceThread.TIMEOUT_BEFORE_CANCEL)) {
                 try {
                     this.serviceThread.Abort();
                     this.serviceThread.Abort(); // abort sometime doesn't work
@@ -199,7 +199,6 @@ namespace ArchitectureLayer.Services {
                     this.servicePaused = true;
                 }
             }
-            this.arguments = null;
         }
 
         /// <summary>
