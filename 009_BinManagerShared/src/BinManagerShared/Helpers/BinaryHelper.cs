@@ -30,7 +30,14 @@ namespace BinManager.Helpers
                 return 0;
             }
 
-            return byte.Parse(strFrac.Substring(index + 1));
+            string digits = strFrac.Substring(index + 1);
+            byte result;
+            while (!byte.TryParse(digits, NumberStyles.None, CultureInfo.InvariantCulture, out result))
+            {
+                digits = digits.Substring(0, digits.Length - 1);
+            }
+
+            return result;
         }
 
         public static byte GetIntergerPart(double value)
