@@ -33,6 +33,12 @@ namespace BinManagerShared.BinarySections
             wInputObjectID = BitConverter.ToUInt16(data, index);
             index += 2;
             wOutputObjectID = BitConverter.ToUInt16(data, index);
+            index += 2;
+            wInputErioHbObjectID = BitConverter.ToUInt16(data, index);
+            index += 2;
+            wOutputErioHbObjectID = BitConverter.ToUInt16(data, index);
+            index += 2;
+            wdeviceNoOffsetLocalSlave = BitConverter.ToUInt16(data, index);
         }
     }
 }
