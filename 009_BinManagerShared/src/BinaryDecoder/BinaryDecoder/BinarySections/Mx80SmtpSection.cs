@@ -38,6 +38,7 @@ namespace BinManagerShared.BinarySections
             Array.Copy(data, index, szSMTPPassword, 0, 68);
             index += 68;
             byHeaderCount = data[index];
+            index += 1;
             byte[] headerData = new byte[byHeaderCount * 232];
             Array.Copy(data, index, headerData, 0, headerData.Length);
             ParseSmtpHeaderSections(byHeaderCount, headerData);
