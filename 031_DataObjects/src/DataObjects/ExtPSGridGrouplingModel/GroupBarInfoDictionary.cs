@@ -66,7 +66,7 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
         public new bool ContainsKey(string key)
         {
             string strDefaultKey;
-            return base.ContainsKey(key) || ContainsDefaultKey(key, out strDefaultKey);
+            return ContainsDefaultKey(key, out strDefaultKey) || base.ContainsKey(key);
         }
 
         /// <summary>

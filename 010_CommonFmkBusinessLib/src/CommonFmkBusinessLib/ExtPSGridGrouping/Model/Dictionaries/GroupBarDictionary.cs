@@ -81,7 +81,7 @@ namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model.Dictionaries
         public new bool ContainsKey(string key)
         {
             string defaultKey;
-            return (base.ContainsKey(key) || ContainsDefaultKey(key, out defaultKey));            
+            return (ContainsDefaultKey(key, out defaultKey) || base.ContainsKey(key));            
         }
 
         /// <summary>

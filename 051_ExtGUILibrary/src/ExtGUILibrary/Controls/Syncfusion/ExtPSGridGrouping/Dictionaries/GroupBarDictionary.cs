@@ -43,7 +43,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.Dictionaries
         public new bool ContainsKey(string key)
         {
             string outValue;
-            return (base.ContainsKey(key) || ContainsDefaultKey(key, out outValue));
+            return (ContainsDefaultKey(key, out outValue) || base.ContainsKey(key));
         }
         private bool ContainsDefaultKey(string key, out string defaultKey)
         {
