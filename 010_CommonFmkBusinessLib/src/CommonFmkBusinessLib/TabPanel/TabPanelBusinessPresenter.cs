@@ -455,7 +455,7 @@ namespace CommonFmkBusinessLib.TabPanel
                             tabItem.OwnerID = (string)debugValues[0];
                             tabItem.TabPageID = (string)debugValues[2];
                             List<string> title = GetAttribute((string)debugValues[0], (string)debugValues[3]);
-                            if (title != null)
+                            if (title != null && title.Count > 1)
                             {
                                 if (title[0] != null)
                                 {
@@ -469,7 +469,7 @@ namespace CommonFmkBusinessLib.TabPanel
                             }
 
                             List<string> bitmap = GetAttribute((string)debugValues[0], (string)debugValues[4]);
-                            if (bitmap != null)
+                            if (bitmap != null && bitmap.Count > 1)
                             {
                                 if (bitmap[0] != null)
                                 {
@@ -730,7 +730,7 @@ namespace CommonFmkBusinessLib.TabPanel
                 tabItem.OwnerID = myOwnerId;
                 tabItem.TabPageID = tabPageId;
                 List<string> title = GetAttribute(myOwnerId, titleAttributeFullPath);
-                if (title != null)
+                if (title != null && title.Count > 1)
                 {
                     if (title[0] != null)
                     {
@@ -744,7 +744,7 @@ namespace CommonFmkBusinessLib.TabPanel
                 }
 
                 List<string> bitmap = GetAttribute(myOwnerId, bitmapAttributeFullPath);
-                if (bitmap != null)
+                if (bitmap != null && bitmap.Count > 1)
                 {
                     if (bitmap[0] != null)
                     {
@@ -1213,7 +1213,7 @@ namespace CommonFmkBusinessLib.TabPanel
                 tabItem.OwnerID = myOwnerId;
                 tabItem.TabPageID = myTabPageId;
                 List<string> title = MyTabsPanel.GetAttribute(myOwnerId, myTitleAttributeFullPath);
-                if (title != null)
+                if (title != null && title.Count > 1)
                 {
                     if (title[0] != null)
                     {
@@ -1227,7 +1227,7 @@ namespace CommonFmkBusinessLib.TabPanel
                 }
 
                 List<string> bitmap = MyTabsPanel.GetAttribute(myOwnerId, myBitmapAttributeFullPath);
-                if (bitmap != null)
+                if (bitmap != null && bitmap.Count > 1)
                 {
                     if (bitmap[0] != null)
                     {
