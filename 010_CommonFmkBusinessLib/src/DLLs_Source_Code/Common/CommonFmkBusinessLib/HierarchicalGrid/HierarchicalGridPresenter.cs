@@ -224,6 +224,7 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
                     case "GetUpdatedNodeInfoDictionary":
 
                         var updatedNodeInfo = new GetInfoRsp(panelId);
+                        RemoveGroupSubscription();
                         BuildDataSource();
                         updatedNodeInfo.Value = nodesInformation;
 
@@ -593,7 +594,14 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
 
                                 IParameter parameter = GetParameter(parameterPath);
 
-                                response.Result = GetSafetyDialogResult(parameter.Id);
+                                bool safetyDialogResult = false;
+
+                                if (parameter != null)
+                                {
+                                    safetyDialogResult = GetSafetyDialogResult(parameter.Id);
+                                }
+
+                                response.Result = safetyDialogResult;
 
                             }
                         }
@@ -1552,7 +1560,6 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
                 // DataStructs Are build
                 if (nodesInformation != null)
                 {
-                    nodesInformation.Clear();
                     AddGroup(subGroup, parentPath);
                 }
             }
@@ -1853,7 +1860,6 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
 
             if (gridSetting != null && dataSourcePM != null)
             {
-            if (gridSetting.OptimizedRootDataSourceId != null && dataSourcePM.GetGroup(gridSetting.OptimizedRootDataSourceId) != null)
             {
                 RemoveGroupSubscription();
             }
@@ -1869,9 +1875,8 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
         {
             nodesInformation = null;
 
-            if (gridSetting != null && dataSourcePM != null && gridSetting.OptimizedRootDataSourceId != null)
             {
-                IGroup optimizedRootDSGroup = dataSourcePM.GetGroup(gridSetting.OptimizedRootDataSourceId);
+                IGroup optimizedRootDSGroup = (gridSetting != null && dataSourcePM != null && gridSetting.OptimizedRootDataSourceId != null) ? dataSourcePM.GetGroup(gridSetting.OptimizedRootDataSourceId) : null;
 
                 for (int index = listOfCellElementsCollection.Count - 1; index >= 0; index--)
                 {
@@ -1897,6 +1902,13 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
                 if (optimizedRootDSGroup != null)
                 {
                     RemoveSubScription(optimizedRootDSGroup);
+                }
+                else if (dataSourcePM != null && dataSourcePM.GetRootGroups() != null)
+                {
+                    foreach (IGroup rootGroup in dataSourcePM.GetRootGroups())
+                    {
+                        RemoveSubScription(rootGroup);
+                    }
                 }
             }
         }
