@@ -403,7 +403,7 @@ namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model
         {
             lock (this)
             {
-                ParseAndChangeReadOnlyState(IsReadOnly, false);
+                ParseAndChangeReadOnlyState(IsReadOnly, IsColumnReadOnly);
             }
         }
 
@@ -741,7 +741,10 @@ namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model
 
         public void UpdateAttributes()
         {
-            m_editAttrib_ValueChanged(this, m_editAttrib);
+            if (m_editAttrib != null)
+            {
+                m_editAttrib_ValueChanged(this, m_editAttrib);
+            }
             if (m_displayAttrib != null)
             {
                 m_displayAttrib_ValueChanged(this, m_displayAttrib);
@@ -1184,7 +1187,7 @@ namespace CommonFmkBusinessLib.ExtPSGridGrouping.Model
                 }
             }
 
-            if (parseSuccess == true)
+            if (parseSuccess == true || (m_readOnlyAttribute == null && m_readOnlyProperty == null))
             {
                 ChangeReadOnlyState(isReadOnlyOld, isReadOnlyNew);
             }

@@ -467,7 +467,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
         {
             lock (this)
             {
-                this.ParseAndChangeReadOnlyState(this.IsReadOnly, false);
+                this.ParseAndChangeReadOnlyState(this.IsReadOnly, this.IsColumnReadOnly);
             }
         }
 
@@ -1540,7 +1540,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                 }
             }
             
-            if (validReadOnlyChanged)
+            if (validReadOnlyChanged || (m_readOnlyAttribute == null && m_readOnlyProperty == null))
             {
                 this.ChangeReadOnlyState(isReadOnlyOld, isReadOnlyNew);
             }
