@@ -187,14 +187,26 @@ namespace DeviceView.ActionArea.UI
 
                     if (actionControl != null)
                     {
-                        actionControl.Dock = DockStyle.Fill;
-                        actionControl.VisibleChanged += actionControl_VisibleChanged;
+                        actionControl.BuildLayout("");
+                        if (supportedAction.Key == "GlobalActions")//global action control need to docked right
+                        {
+                            actionControl.Dock = DockStyle.Right;
+                            actionControl.VisibleChanged += actionControl_VisibleChanged;
+                            this.actionAreaTableLayoutPanel.Controls.Add(actionControl, globalActionControlColumnIndex,
+                                                                         globalActionControlRowIndex);
+                            actionInfoCollection[deviceInfo.DeviceId].Add(actionControl);
+                        }
+                        else
+                        {
+                            actionControl.Dock = DockStyle.Fill;
+                            actionControl.VisibleChanged += actionControl_VisibleChanged;
 
-                        this.appSpecificActionArea.Controls.Add(actionControl,
-                                                                applicationSpecificAction_ColumnIndex,
-                                                                applicationSpecificAction_RowIndex);
-                        actionInfoCollection[deviceInfo.DeviceId].Add(actionControl);
-                        applicationSpecificAction_ColumnIndex++;
+                            this.appSpecificActionArea.Controls.Add(actionControl,
+                                                                    applicationSpecificAction_ColumnIndex,
+                                                                    applicationSpecificAction_RowIndex);
+                            actionInfoCollection[deviceInfo.DeviceId].Add(actionControl);
+                            applicationSpecificAction_ColumnIndex++;
+                        }
                     }
 
                 }
