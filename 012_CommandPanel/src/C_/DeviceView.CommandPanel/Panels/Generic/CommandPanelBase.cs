@@ -720,9 +720,23 @@ namespace DeviceView.CommandPanel.Panels.Generic
                 }
                 RegisteredCommands.Clear();
                 commandsOrder.Clear();
+                DetachAttributes();
                 IsReleased = true;
             }
             return;
+        }
+
+        /// <summary>
+        /// Unsubscribes from the behaviour attributes.
+        /// </summary>
+        private void DetachAttributes()
+        {
+            TitleAttribute = null;
+            VisibleAttribute = null;
+            EnabledAllowedAttribute = null;
+            ActiveStateAttribute = null;
+            ActivationAllowedAttribute = null;
+            FirstActivationDangerTextFilePathAttribute = null;
         }
         /// <summary>
         /// Notifies the beginning of the command panel release.
@@ -1268,6 +1282,7 @@ namespace DeviceView.CommandPanel.Panels.Generic
         /// <param name="eventArguments">Visibility state has changed considered event.</param>
         protected override void OnVisibleChanged(EventArgs eventArguments)
         {
+            base.OnVisibleChanged(eventArguments);
             UpdateVisibleInterface();
             UpdateVisibleAttribute();
 
@@ -1601,6 +1616,10 @@ namespace DeviceView.CommandPanel.Panels.Generic
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DetachAttributes();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
