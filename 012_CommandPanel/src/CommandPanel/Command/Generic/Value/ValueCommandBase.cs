@@ -885,7 +885,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value {
 		/// </summary>
 		public override bool Visible {
 			set {
-				base.Enabled = value;
+				base.Visible = value;
 
 				// CommandCustomData interface has been instanciated (during Activate or SetParent)
 				if (this.ValueCommandInterfaceComponent != null) {
