@@ -654,7 +654,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Component
           // If the allowed update to attribute goes from false to true => update directly the attribute value.
           if (change && UpdateAttributeFromValueAllowed)
           {
-            UpdateAttributeFromValue(this, InternalValue);
+            UpdateAttributeFromValue(internalSenderTool, InternalValue);
           }
         }
       }
@@ -1219,8 +1219,8 @@ namespace DeviceView.CommandPanel.Commands.Generic.Component
     /// </summary>
     public virtual void Release()
     {
-      Initialized = false;
       ValueAttribute = null;
+      Initialized = false;
 
       ValueIsInitialized = false;
     }
