@@ -141,6 +141,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Component
         }
         catch (Exception)
         {
+          throw;
         }
       }
     }
