@@ -184,7 +184,7 @@ namespace DeviceView.CommandPanel.Commands.Standard.RunStop
         {
             set
             {
-                if (!this.Enabled)
+                if (!value)
                 {
                     this.ActivateSecondState(this.InternalSenderTool, true);
                 }
