@@ -36,6 +36,19 @@ namespace DeviceView.CommandPanel.Commands.Generic.Controls
             ButtonChanged -= new EventHandler(ButtonChangedHandler);
         }
 
+        /// <summary>
+        /// Releases the resources used by the control.
+        /// </summary>
+        /// <param name="disposing">True when called from Dispose.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ButtonChanged -= new EventHandler(ButtonChangedHandler);
+            }
+            base.Dispose(disposing);
+        }
+
         #region Appearence management
 
         /// <summary>
