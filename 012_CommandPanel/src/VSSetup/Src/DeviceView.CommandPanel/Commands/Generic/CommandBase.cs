@@ -451,6 +451,9 @@ namespace DeviceView.CommandPanel.Commands.Generic
 			this.id = commandId;
 			this.kernel = kernel;
 
+			// Only managed objects are held; they are released through Release, not by finalization.
+			GC.SuppressFinalize(this);
+
 			// Creates the interface component.
 			commandInterfaceComponent = new CommandInterfaceComponentBase(kernel);
 
