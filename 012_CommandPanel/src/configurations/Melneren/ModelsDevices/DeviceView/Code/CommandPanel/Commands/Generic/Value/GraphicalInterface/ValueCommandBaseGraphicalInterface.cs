@@ -366,7 +366,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface
                 return;
             }
 
-            if (GetDisplayedValue().Equals(newValue) == false)
+            if ((sender == DisplayedValueControl) || (GetDisplayedValue().Equals(newValue) == false))
             {
                 valueIsSetting = true;
 
