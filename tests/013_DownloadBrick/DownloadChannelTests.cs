@@ -126,6 +126,23 @@ namespace DriveDtm.Tests.DownloadBrick
         }
 
         [Fact]
+        public void APartialFileIsDownloadedAgainWholeWhenTheServerSendsTheWholeFile()
+        {
+            byte[] content = new byte[50000];
+            new Random(2).NextBytes(content);
+            Serve("resumed.bin", content, Sha256(content));
+            Directory.CreateDirectory(folder);
+            byte[] partial = new byte[20000];
+            Array.Copy(content, partial, partial.Length);
+            File.WriteAllBytes(Path.Combine(folder, "resumed.bin" + DownloadChannel.PartialSuffix), partial);
+
+            DownloadChannel channel = Download("resumed.bin");
+
+            Assert.True(channel.IsLocalFileReadyToUse);
+            Assert.Equal(content, File.ReadAllBytes(channel.DestinationFilePath));
+        }
+
+        [Fact]
         public void FileWithWrongSignatureIsDeleted()
         {
             byte[] content = Encoding.ASCII.GetBytes("catalog");

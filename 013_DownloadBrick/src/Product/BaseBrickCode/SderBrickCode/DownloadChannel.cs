@@ -123,6 +123,12 @@ namespace JaldeMex.DownloadBrick
         
         public void StartDownload(Uri uri, string destinationDirectory)
         {
+            if (IsBusy)
+            {
+                Logger.Error("StartDownload: " + new DownloadAlreadyRunningException().Message);
+                return;
+            }
+
             _stopDownload = false;
             ResetPropertiesBeforeNextDownload();
 
@@ -474,6 +480,13 @@ namespace JaldeMex.DownloadBrick
                     response = req.GetResponse();
                     Logger.Debug("DoTheDownload after 2nd GetResponse");
                     DownloadedFileSizeInBytes = startOffset;
+                    if (((HttpWebResponse)response).StatusCode != HttpStatusCode.PartialContent)
+                    {
+                        Logger.Info("DoTheDownload: range was not honoured by the server, downloading from scratch");
+                        File.Delete(partialPath);
+                        startOffset = -1;
+                        DownloadedFileSizeInBytes = 0;
+                    }
                 }
                 // partial file already complete
                 else if (startOffset > 0 && startOffset == TotalFileSizeInBytes)
