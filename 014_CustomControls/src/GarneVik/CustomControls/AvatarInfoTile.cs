@@ -128,7 +128,9 @@ namespace GarneVik.CustomControls
             set
             {
                 avatarImage = value;
+                Image oldImage = pictureBox.Image;
                 pictureBox.Image = !string.IsNullOrEmpty(value) && File.Exists(value) ? Image.FromFile(value) : null;
+                oldImage?.Dispose();
             }
         }
 
@@ -221,6 +223,15 @@ namespace GarneVik.CustomControls
             {
                 OnDoubleClicked?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                pictureBox.Image?.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }
