@@ -59,6 +59,7 @@ namespace GarneVik
         public void AddChildPanel(Control childPanel, Size size)
         {
             childPanel.Size = size;
+            childPanel.Location = new Point(0, this.bodyHeight);
             this.bodyPanel.Controls.Add(childPanel);
             this.bodyHeight += size.Height;
             SetExpanded(expanded);
