@@ -237,7 +237,7 @@ namespace DtmCommonPanels.Diagnostics
                 return;
             }
 
-            if (!string.Equals(e.TabPage.Name, compareDeviceViewTabPage.Name))
+            if (string.Equals(e.TabPage.Name, compareDeviceViewTabPage.Name))
             {
                 this.CheckAndLoadDeviceView();
             }
