@@ -166,7 +166,12 @@ namespace DtmCommonPanels
 
         private void RemoveExistingControls()
         {
+            Control[] existingControls = this.Controls.Cast<Control>().ToArray();
             this.Controls.Clear();
+            foreach (Control existingControl in existingControls)
+            {
+                existingControl.Dispose();
+            }
         }
 
         private void UpdatePosition(string tagName, string position)
