@@ -92,7 +92,10 @@ namespace DtmCommonPanels.Common
                 control.ValueEdited -= ParameterValueEdited;
                 // A control the panel created for its layout (CreatedDynamically) is created anew by its next BuildLayout
                 if (control.CreatedDynamically)
+                {
                     control.Parent.Controls.Remove(control);
+                    control.Dispose();
+                }
             }
             if (hmiPresenter != null)
                 hmiPresenter.SendPerformActionRequest(MessageIds.PerformAction.UnregisterLinker, null);

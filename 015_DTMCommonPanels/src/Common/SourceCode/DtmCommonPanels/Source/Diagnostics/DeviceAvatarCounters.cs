@@ -61,6 +61,9 @@ namespace DtmCommonPanels.Diagnostics
 
         private void InitializeControls()
         {
+            DisposeParameterControls(tableLayoutPanel1);
+            DisposeParameterControls(tableLayoutPanel2);
+            DisposeParameterControls(tableLayoutPanel3);
             tableLayoutPanel1.Controls.Clear();
             tableLayoutPanel2.Controls.Clear();
             tableLayoutPanel3.Controls.Clear();
@@ -114,6 +117,14 @@ namespace DtmCommonPanels.Diagnostics
                 TitleLabelContentAlignment = ContentAlignment.MiddleLeft,
                 ValueLabelContentAlignment = ContentAlignment.MiddleRight,
             };
+        }
+
+        private void DisposeParameterControls(TableLayoutPanel tableLayoutPanel)
+        {
+            foreach (var control in tableLayoutPanel.Controls.OfType<DtmParameterUserControl>().ToList())
+            {
+                control.Dispose();
+            }
         }
 
         private void SetLastControlBackColor(TableLayoutPanel tableLayoutPanel)
