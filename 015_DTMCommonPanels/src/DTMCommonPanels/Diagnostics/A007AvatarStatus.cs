@@ -432,7 +432,7 @@ namespace DtmCommonPanels.Diagnostics
                     this.motorOverheatPanel.SetPropertyValue("DATA_SOURCE_ID", "Diagnostic.MotorOverheat", isSourceId: true);
                 }
 
-                this.motorOverheatPanel.BuildLayout(string.Empty);
+                this.motorOverheatPanel?.BuildLayout(string.Empty);
             }
 
             if (this.motorThermalCapcityEnable == 1)
@@ -453,7 +453,7 @@ namespace DtmCommonPanels.Diagnostics
                     this.motorThermalCapacityPanel.SetPropertyValue("DATA_SOURCE_ID", "Diagnostic.MotorThermalCapacity", isSourceId: true);
                 }
 
-                this.motorThermalCapacityPanel.BuildLayout(string.Empty);
+                this.motorThermalCapacityPanel?.BuildLayout(string.Empty);
             }
         }
 
@@ -496,6 +496,8 @@ namespace DtmCommonPanels.Diagnostics
                 this.gate6.Image = Resources.grey_tag;
                 this.gate7.Image = Resources.grey_tag;
                 this.gate8.Image = Resources.grey_tag;
+                this.gate9.Image = Resources.grey_tag;
+                this.gate10.Image = Resources.grey_tag;
                 this.powerStatus = false;
                 this.UpdateMotorImage();
             }
