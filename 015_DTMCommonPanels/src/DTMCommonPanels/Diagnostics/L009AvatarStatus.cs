@@ -299,7 +299,7 @@ namespace DtmCommonPanels.Diagnostics {
         }
 
         private void UpdateGateImages(string gateNameSuffix, object newValue) {
-            if (newValue is bool && isOnline) {
+            if (newValue is bool && (isOnline || !(bool)newValue)) {
                 System.Windows.Forms.Control[] foundControls = Controls.Find(string.Format("gate{0}", gateNameSuffix), true);
                 System.Windows.Forms.PictureBox gate = (foundControls == null ? null : System.Linq.Enumerable.FirstOrDefault(foundControls)) as System.Windows.Forms.PictureBox;
                 if (gate != null) {
@@ -333,6 +333,9 @@ namespace DtmCommonPanels.Diagnostics {
                 stateToggleButton3.StateToggleButtonValue = DtmCommonShared.Diagnostics.ToggleState.Auto;
                 stateToggleButton4.StateToggleButtonValue = DtmCommonShared.Diagnostics.ToggleState.Auto;
                 System.Linq.Enumerable.ToList(bitAttributeIdMappings).ForEach(mapping => UpdateGateImages(mapping.Value, false));
+                gate10.Image = DtmCommonPanels.Properties.Resources.grey_tag;
+                gate11.Image = DtmCommonPanels.Properties.Resources.grey_tag;
+                gate13.Image = DtmCommonPanels.Properties.Resources.grey_tag;
                 powerStatus = false;
                 UpdateMotorImage();
             }
