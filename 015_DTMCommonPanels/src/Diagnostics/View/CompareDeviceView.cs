@@ -255,7 +255,9 @@ namespace DtmCommonPanels.Diagnostics
                 {
                     var projectPhysicalView = projectPhysicalViewList?.OrderBy(o => int.Parse(o.Position)).ToList();
                     projectPhysicalViewcontrols = new List<DiagnosticPhysicalView>();
+                    var oldProjectControls = flpnl_ProjectDevicePhysicalView.Controls.Cast<Control>().ToList();
                     flpnl_ProjectDevicePhysicalView.Controls.Clear();
+                    oldProjectControls.ForEach(c => c.Dispose());
                     foreach (PhysicalViewInfo ctrl in projectPhysicalView)
                     {
                         DiagnosticPhysicalView diagnosticPhysicalView = new DiagnosticPhysicalView
@@ -294,7 +296,9 @@ namespace DtmCommonPanels.Diagnostics
                 var islandPhysicalView = islandPhysicalViewList?.OrderBy(o => int.Parse(o.Position)).ToList();
 
                 islandPhysicalViewcontrols = new List<DiagnosticPhysicalView>();
+                var oldIslandControls = flpnl_IslandDevicePhysicalView.Controls.Cast<Control>().ToList();
                 flpnl_IslandDevicePhysicalView.Controls.Clear();
+                oldIslandControls.ForEach(c => c.Dispose());
                 foreach (PhysicalViewInfo ctrl in islandPhysicalView)
                 {
                     DiagnosticPhysicalView diagnosticPhysicalView = new DiagnosticPhysicalView
