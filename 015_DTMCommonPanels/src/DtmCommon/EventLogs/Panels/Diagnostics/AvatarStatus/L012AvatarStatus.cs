@@ -237,7 +237,7 @@ namespace DtmCommonPanels.Diagnostics
 
         private void UpdateGateImages(string gateNameSuffix, object newValue)
         {
-            if (newValue is bool && isOnline)
+            if (newValue is bool && (isOnline || !(bool)newValue))
             {
                 var control = Controls.Find(string.Format("gate{0}", gateNameSuffix), true)?.FirstOrDefault();
                 var pictureBox = control as PictureBox;
