@@ -67,6 +67,7 @@ namespace DtmCommonPanels.Common
                     dtmCommonDialogPresenter.SendPerformActionRequest(MessageIds.PerformAction.WriteEditModeValue,
                         new ParameterControlInfo { FullPath = opened.Key, Value = opened.Value });
             }
+            openedValues.Clear();
         }
 
         private void ParameterValueEdited(object sender, System.EventArgs e)
