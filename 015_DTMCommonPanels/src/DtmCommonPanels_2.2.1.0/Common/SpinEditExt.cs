@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using GarneVik.Common;
@@ -29,9 +30,9 @@ namespace DtmCommonPanels.Common
             else
             {
                 base.UpButton();
-                if (this.Value.ToString().Contains(".") == true)
+                if (this.Value.ToString(CultureInfo.InvariantCulture).Contains(".") == true)
                 {
-                    string value = this.Value.ToString().TrimEnd('0');
+                    string value = this.Value.ToString(CultureInfo.InvariantCulture).TrimEnd('0');
                     int decimals = value.Substring(value.IndexOf(".") + 1).Length;
                     this.DecimalPlaces = decimals;
                 }
@@ -52,9 +53,9 @@ namespace DtmCommonPanels.Common
             else
             {
                 base.DownButton();
-                if (this.Value.ToString().Contains(".") == true)
+                if (this.Value.ToString(CultureInfo.InvariantCulture).Contains(".") == true)
                 {
-                    string value = this.Value.ToString().TrimEnd('0');
+                    string value = this.Value.ToString(CultureInfo.InvariantCulture).TrimEnd('0');
                     int decimals = value.Substring(value.IndexOf(".") + 1).Length;
                     this.DecimalPlaces = decimals;
                 }
