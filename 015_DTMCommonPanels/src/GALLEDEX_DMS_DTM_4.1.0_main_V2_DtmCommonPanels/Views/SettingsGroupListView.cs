@@ -151,6 +151,7 @@ namespace DtmCommonPanels.Settings
             {
                 if (selectedPanel != null)
                 {
+                    childPanels.Remove(selectedPanel as DtmCommonPanel);
                     selectedPanel.DestroyLayout();
                 }
 
@@ -196,6 +197,7 @@ namespace DtmCommonPanels.Settings
             {
                 childPanels?.Remove(selectedPanel as DtmCommonPanel);
                 selectedPanel.DestroyLayout();
+                selectedPanel = null;
             }
         }
 
@@ -214,6 +216,10 @@ namespace DtmCommonPanels.Settings
                     if (GetFlowLayoutControls().Count == 1)
                     {
                         listViewControl.SelectControl();
+                        if (selectedPanel == null)
+                        {
+                            LoadSelectedListControlInformation();
+                        }
                     }
                 }
                 else
