@@ -379,7 +379,7 @@ namespace DtmCommonPanels.Diagnostics
         /// <param name="newValue">The value of the information.</param>
         private void UpdateGateImages(string gateNameSuffix, object newValue)
         {
-            if (newValue is bool && isOnline)
+            if (newValue is bool && (isOnline || !(bool)newValue))
             {
                 var gateControl = Controls.Find($"gate{gateNameSuffix}", true).FirstOrDefault();
                 if (gateControl is PictureBox gate)
@@ -449,6 +449,9 @@ namespace DtmCommonPanels.Diagnostics
                 stateToggleButton3.StateToggleButtonValue = ToggleState.AUTO;
                 stateToggleButton4.StateToggleButtonValue = ToggleState.AUTO;
                 bitAttributeIdMappings.ToList().ForEach(infoId => UpdateGateImages(infoId.Value, false));
+                gate10.Image = Resources.grey_tag;
+                gate11.Image = Resources.grey_tag;
+                gate12.Image = Resources.grey_tag;
                 powerStatus = false;
 
                 UpdateMotorImage();
