@@ -31,7 +31,7 @@ namespace DtmCommonPanels.Diagnostics
 
         public override void BuildLayout(string context)
         {
-            List<ParameterControlInfo> parameterList = ((HMIPresenter)hmiPresenter).GetInfo("Parameters") as List<ParameterControlInfo>;
+            List<ParameterControlInfo> parameterList = hmiPresenter != null ? ((HMIPresenter)hmiPresenter).GetInfo("Parameters") as List<ParameterControlInfo> : null;
             if (parameterList != null)
             {
                 foreach(ParameterControlInfo info in parameterList)
