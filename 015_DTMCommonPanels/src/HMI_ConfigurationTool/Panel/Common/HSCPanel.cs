@@ -555,7 +555,7 @@ namespace DtmCommonPanels
                 //Update Info Area Details
                 InfoAreaImage = avatarTile.AvatarImage;
                 InfoAreaAvatarName = avatarTile.AvatarName;
-                InfoAreaAvatarDescription = avatar.Description;
+                InfoAreaAvatarDescription = avatar?.Description ?? string.Empty;
 
                 SelectedAvatarTile = avatarTile;
             }
@@ -625,6 +625,10 @@ namespace DtmCommonPanels
             }
 
             var avatarInformation = AvatarInfoCollection.FirstOrDefault(x => x.id == selectedAvatar.AvatarId);
+            if (avatarInformation == null)
+            {
+                return;
+            }
 
             if(selectedAvatar.IsCustomAvatar)
             {
