@@ -46,7 +46,7 @@ namespace DtmCommonPanels.Diagnostics
                 if (param != null)
                 {
                     dpNameTag.LinkedParameterFullPath = param.FullPath;
-                    dpNameTag.LinkedParameterName = param.Id;
+                    dpNameTag.LinkedParameterName = param.ParameterCode;
                     dpNameTag.LinkParameterType = LinkParameterType.Parameter;
                     
                 }
