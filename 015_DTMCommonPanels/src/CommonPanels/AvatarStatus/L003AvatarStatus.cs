@@ -380,6 +380,9 @@ namespace DtmCommonPanels.Diagnostics
                 gate2.Image = Properties.Resources.grey_tag;
                 gate3.Image = Properties.Resources.grey_tag;
                 gate4.Image = Properties.Resources.grey_tag;
+                gate7.Image = Properties.Resources.grey_tag;
+                gate10.Image = Properties.Resources.grey_tag;
+                gate11.Image = Properties.Resources.grey_tag;
                 powerStatus = false;
                 UpdateMotorImage();
             }

@@ -522,6 +522,9 @@ namespace DtmCommonPanels.Diagnostics
                 gate6.Image = Properties.Resources.grey_tag;
                 gate7.Image = Properties.Resources.grey_tag;
                 gate8.Image = Properties.Resources.grey_tag;
+                gate10.Image = Properties.Resources.grey_tag;
+                gate11.Image = Properties.Resources.grey_tag;
+                gate12.Image = Properties.Resources.grey_tag;
                 powerStatus = false;
                 UpdateMotorImage();
             }

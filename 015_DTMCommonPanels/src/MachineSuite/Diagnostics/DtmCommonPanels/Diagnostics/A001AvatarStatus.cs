@@ -498,6 +498,7 @@ namespace DtmCommonPanels.Diagnostics
                 this.gate2.Image = Properties.Resources.grey_tag;
                 this.gate3.Image = Properties.Resources.grey_tag;
                 this.gate4.Image = Properties.Resources.grey_tag;
+                this.gate11.Image = Properties.Resources.grey_tag;
                 this.powerStatus = false;
                 this.UpdateMotorImage();
             }

@@ -410,6 +410,8 @@ namespace DtmCommonPanels.Diagnostics
                 gate6.Image = Properties.Resources.grey_tag;
                 gate7.Image = Properties.Resources.grey_tag;
                 gate8.Image = Properties.Resources.grey_tag;
+                gate9.Image = Properties.Resources.grey_tag;
+                gate10.Image = Properties.Resources.grey_tag;
                 powerStatus = false;
                 UpdateMotorImage();
             }
