@@ -382,7 +382,21 @@ namespace DtmCommonPanels.Diagnostics
                 stateToggleButton6.StateToggleButtonValue = ToggleState.UNSELECTED;
                 stateToggleButton5.StateToggleButtonValue = ToggleState.UNSELECTED;
                 stateToggleButton7.StateToggleButtonValue = ToggleState.UNSELECTED;
-                bitAttributeIdMappings.ToList().ForEach(infoId => UpdateGateImages(infoId.Value, false));
+                foreach (var mapping in bitAttributeIdMappings)
+                {
+                    if (Controls.Find($"gate{mapping.Value}", true)?.FirstOrDefault() is PictureBox gateImage)
+                    {
+                        gateImage.Image = Properties.Resources.grey_tag;
+                    }
+                }
+                d347_RunFwdLowSpeed_Cmd = false;
+                d348_RunFwdHighSpeed_Cmd = false;
+                d644_RunRevLowSpeed_Cmd = false;
+                d353_RunRevHighSpeed_Cmd = false;
+                gate2.Image = Properties.Resources.grey_tag;
+                gate6.Image = Properties.Resources.grey_tag;
+                gate10.Image = Properties.Resources.grey_tag;
+                gate14.Image = Properties.Resources.grey_tag;
                 powerStatus = false;
                 UpdateMotorImage();
             }
