@@ -440,8 +440,19 @@ namespace DtmCommonPanels.Diagnostics
                 this.bitAttributeIdMappings.ToList()
                     .ForEach((infoId) =>
                    {
-                       this.UpdateGateImages(infoId.Value, false);
+                       var pictureBox = this.Controls.Find(string.Format("gate{0}", infoId.Value), true)?.FirstOrDefault() as PictureBox;
+                       if (pictureBox != null)
+                       {
+                           pictureBox.Image = Resources.grey_tag;
+                       }
                    });
+                this.d70_RunFwdCmd_Status = false;
+                this.d71_RunRevCmd_Status = false;
+                this.gate2.Image = Resources.grey_tag;
+                this.gate6.Image = Resources.grey_tag;
+                this.gate13.Image = Resources.grey_tag;
+                this.gate14.Image = Resources.grey_tag;
+                this.gate15.Image = Resources.grey_tag;
                 this.powerStatus = false;
                 UpdateMotorImage();
             }
