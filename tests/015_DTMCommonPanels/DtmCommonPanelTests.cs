@@ -83,6 +83,25 @@ namespace DriveDtm.Tests.DtmCommonPanels
         }
 
         [Fact]
+        public void TimeOfUseTakesAnEnergyValueSentBeforeTheDeviceGaveThemAll()
+        {
+            var panel = new global::DtmCommonPanels.EnergyMonitor.TimeofusePanel();
+            var presenter = panel.CreateHMIPresenter("EnergyMonitoring.Timeofuse");
+            // The device has not given every channel's energies yet: the business presenter has no energy info.
+            presenter.SendSyncUIRequestHandler += (sender, requests) => new UiResponseMessage[]
+            {
+                requests[0] is GetInfoRqst ? new GetInfoRsp(requests[0].PanelId) : (UiResponseMessage)new PerformActionRspExt(requests[0].PanelId) { Success = true }
+            };
+            Assert.NotEqual(System.IntPtr.Zero, panel.Handle);
+            panel.BuildLayout(string.Empty);
+
+            Assert.Null(Record.Exception(() => presenter.SetMessagesFromExternal(new UiEventMessage[]
+            {
+                new EventInfo("EnergyMonitoring.Timeofuse") { InfoId = "ActiveEnergyChannel1", Value = 12.5 }
+            })));
+        }
+
+        [Fact]
         public void ParameterControlRefusesTheSpecialCharactersWhenAsked()
         {
             var nameControl = new DtmParameterUserControl { ExcludeSpecialChars = true };

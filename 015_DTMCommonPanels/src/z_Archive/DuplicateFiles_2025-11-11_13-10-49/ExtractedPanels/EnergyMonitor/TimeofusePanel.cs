@@ -32,7 +32,7 @@ namespace DtmCommonPanels.EnergyMonitor
         {
             base.BuildLayout(context);
 
-            energyInfo = this.hmiPresenter.GetInfo("GetEnergyInfo") as Dictionary<string, KeyValuePair<string, double>>;
+            energyInfo = (this.hmiPresenter.GetInfo("GetEnergyInfo") as Dictionary<string, KeyValuePair<string, double>>) ?? new Dictionary<string, KeyValuePair<string, double>>();
             UpdateGraph(energyInfo);
         }
 
