@@ -43,8 +43,14 @@ namespace DtmCommonPresenter.Diagnostics
             base.SynchronizedAttributeValueChanged(sender, attribute);
             if (SynchronizedYes.Equals(attribute.AsString()))
             {
-                OnSafeGroup_ValueChanged(this, d527Attr);
-                OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
+                if (d527Attr != null)
+                {
+                    OnSafeGroup_ValueChanged(this, d527Attr);
+                }
+                if (safeStopStsAttribute != null)
+                {
+                    OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
+                }
             }
         }
 
@@ -77,6 +83,7 @@ namespace DtmCommonPresenter.Diagnostics
                 }
                 safeStopStsAttribute = safeStatusParameterMapping[attributeValue];
                 safeStopStsAttribute.ValueChanged += OnSafeStopStatus_ValueChanged;
+                SendInfoToHmi("SafeStopStatus", safeStopStsAttribute.AsDisplayedValue());
             }
             SendInfoToHmi(attribute.Parent.Id, attribute.AsString());
         }
