@@ -98,6 +98,8 @@ namespace DtmCommonPresenter.Diagnostics
                 attribute18501.ValueChanged -= OnForceModeStatus135Attribute_ValueChanged;
             }
 
+            forceModeAttributesMapping.Clear();
+
             if (attribute13201 != null)
             {
                 attribute13201.ValueChanged -= OnForceModeStatus246Attribute_ValueChanged;
@@ -188,14 +190,14 @@ namespace DtmCommonPresenter.Diagnostics
                     OnGateBitAttribute_ValueChanged(this, attributePair.Key);
                 }
 
-                UpdateForce1Mode();
-                UpdateForce2Mode();
-                UpdateForce3Mode();
-                UpdateForce4Mode();
-                UpdateForce5Mode();
-                UpdateForce6Mode();
-                OnSafeGroup_ValueChanged(this, d527Attr);
-                OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
+                if (d780Attr != null && d780_1Attr != null) UpdateForce1Mode();
+                if (d809Attr != null && d809_1Attr != null) UpdateForce2Mode();
+                if (d781Attr != null && d781_1Attr != null) UpdateForce3Mode();
+                if (d811Attr != null && d811_1Attr != null) UpdateForce4Mode();
+                if (d772Attr != null && d772_1Attr != null) UpdateForce5Mode();
+                if (d776Attr != null && d776_1Attr != null) UpdateForce6Mode();
+                if (d527Attr != null) OnSafeGroup_ValueChanged(this, d527Attr);
+                if (safeStopStsAttribute != null) OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
             }
         }
 
@@ -228,6 +230,7 @@ namespace DtmCommonPresenter.Diagnostics
                 }
                 safeStopStsAttribute = safeStatusParameterMapping[attributeValue];
                 safeStopStsAttribute.ValueChanged += OnSafeStopStatus_ValueChanged;
+                SendInfoToHmi("SafeStopStatus", safeStopStsAttribute.AsDisplayedValue());
             }
             SendInfoToHmi(attribute.Parent.Id, attribute.AsString());
         }
@@ -247,15 +250,15 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void OnForceModeStatus135Attribute_ValueChanged(object sender, IAttribute attribute)
         {
-            UpdateForce1Mode();
-            UpdateForce3Mode();
+            if (d780Attr != null && d780_1Attr != null) UpdateForce1Mode();
+            if (d781Attr != null && d781_1Attr != null) UpdateForce3Mode();
             UpdateForce5Mode();
         }
 
         private void OnForceModeStatus246Attribute_ValueChanged(object sender, IAttribute attribute)
         {
-            UpdateForce2Mode();
-            UpdateForce4Mode();
+            if (d809Attr != null && d809_1Attr != null) UpdateForce2Mode();
+            if (d811Attr != null && d811_1Attr != null) UpdateForce4Mode();
             UpdateForce6Mode();
         }
 
@@ -275,8 +278,8 @@ namespace DtmCommonPresenter.Diagnostics
             attribute13201 = avatarDeviceModel.GetChild($"CFG#RegParamConfig|PRM#Parameter_13201|ATB#Value") as IAttribute;
 
             // Step 2: if the attributes are not null, link
-            d772Attr = forceModeAttributesMapping["D772"];
-            d772_1Attr = forceModeAttributesMapping["D772_1"];
+            forceModeAttributesMapping.TryGetValue("D772", out d772Attr);
+            forceModeAttributesMapping.TryGetValue("D772_1", out d772_1Attr);
             if (d772Attr != null && d772_1Attr != null && attribute18501 != null)
             {
                 attribute18501.ValueChanged += OnForceModeStatus135Attribute_ValueChanged;
@@ -284,8 +287,8 @@ namespace DtmCommonPresenter.Diagnostics
             }
 
 
-            d776Attr = forceModeAttributesMapping["D776"];
-            d776_1Attr = forceModeAttributesMapping["D776_1"];
+            forceModeAttributesMapping.TryGetValue("D776", out d776Attr);
+            forceModeAttributesMapping.TryGetValue("D776_1", out d776_1Attr);
             if (d776Attr != null && d776_1Attr != null && attribute13201 != null)
             {
                 attribute13201.ValueChanged += OnForceModeStatus246Attribute_ValueChanged;
@@ -293,30 +296,30 @@ namespace DtmCommonPresenter.Diagnostics
             }
 
 
-            d780Attr = forceModeAttributesMapping["D780"];
-            d780_1Attr = forceModeAttributesMapping["D780_1"];
+            forceModeAttributesMapping.TryGetValue("D780", out d780Attr);
+            forceModeAttributesMapping.TryGetValue("D780_1", out d780_1Attr);
             if (d780Attr != null && d780_1Attr != null)
             {
                 UpdateForce1Mode();
             }
 
-            d809Attr = forceModeAttributesMapping["D809"];
-            d809_1Attr = forceModeAttributesMapping["D809_1"];
+            forceModeAttributesMapping.TryGetValue("D809", out d809Attr);
+            forceModeAttributesMapping.TryGetValue("D809_1", out d809_1Attr);
             if (d809Attr != null && d809_1Attr != null)
             {
                 UpdateForce2Mode();
             }
 
-            d781Attr = forceModeAttributesMapping["D781"];
-            d781_1Attr = forceModeAttributesMapping["D781_1"];
+            forceModeAttributesMapping.TryGetValue("D781", out d781Attr);
+            forceModeAttributesMapping.TryGetValue("D781_1", out d781_1Attr);
             if (d781Attr != null && d781_1Attr != null)
             {
                 UpdateForce3Mode();
             }
 
 
-            d811Attr = forceModeAttributesMapping["D811"];
-            d811_1Attr = forceModeAttributesMapping["D811_1"];
+            forceModeAttributesMapping.TryGetValue("D811", out d811Attr);
+            forceModeAttributesMapping.TryGetValue("D811_1", out d811_1Attr);
             if (d811Attr != null && d811_1Attr != null)
             {
                 UpdateForce4Mode();
