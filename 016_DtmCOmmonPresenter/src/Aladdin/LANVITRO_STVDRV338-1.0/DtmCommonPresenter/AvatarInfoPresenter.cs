@@ -467,8 +467,8 @@ namespace DtmCommonPresenter
                     this.motorRating = true;
             }
 
-            Enable_Or_Disable_EnergyMonitoring_OnPowerSupplyTypeChange(this.avatarInfo.SlotId);
-            UpdateDefaultValueOfVoltage(this.avatarInfo.SlotId);
+            Enable_Or_Disable_EnergyMonitoring_OnPowerSupplyTypeChange(this.AvatarInfo?.SlotId);
+            UpdateDefaultValueOfVoltage(this.AvatarInfo?.SlotId);
 
             this.NotifyHMIEventOccured(new UiEventMessage[] { new HMIEventMessage(this.panelId, "MOTOR_RATING_UNIT", new object[] { attribute.AsString() }) }, false);
         }
@@ -1817,7 +1817,7 @@ namespace DtmCommonPresenter
                 }
                 else
                 {
-                    voltage = this.voltageRatingHPAttr.AsString();
+                    voltage = this.voltageRatingHPAttr?.AsString();
                     avatarPower = this.powerRatingHpAttr?.AsString();
                 }
 
@@ -1861,7 +1861,7 @@ namespace DtmCommonPresenter
             }
             else
             {
-                avatarVoltage = this.voltageRatingHPAttr.AsString();
+                avatarVoltage = this.voltageRatingHPAttr?.AsString();
             }
             string shortCircuitScheme = this.scProtectionAttr?.AsString();
             string maximumCurrent = this.ReferenceHelper.GetReferenceandCurrent(shortCircuitScheme, this.powerSupplyTypeAttr?.AsString(),
@@ -1970,7 +1970,7 @@ namespace DtmCommonPresenter
             }
             else
             {
-                avatarOperatingVoltage = this.voltageRatingHPAttr.AsString();
+                avatarOperatingVoltage = this.voltageRatingHPAttr?.AsString();
                 avatarPower = this.powerRatingHpAttr?.AsString();
             }
             var shortCircuitStandard = this.scProtectionAttr?.AsString();
