@@ -136,6 +136,8 @@ namespace DtmCommonPresenter.Diagnostics
                 bitAttributesMapping.Clear();
             }
 
+            forceModeAttributesMapping.Clear();
+
             if (attribute18501 != null)
             {
                 attribute18501.ValueChanged -= OnForceModeStatus1Attribute_ValueChanged;
@@ -256,10 +258,22 @@ namespace DtmCommonPresenter.Diagnostics
                     OnGateBitAttribute_ValueChanged(this, bitAttribute.Key);
                 }
 
-                UpdateForce1Mode(true);
-                UpdateForce2Mode(true);
-                UpdateForce3Mode(true);
-                UpdateForce4Mode(true);
+                if (d768Attr != null && d768_1Attr != null)
+                {
+                    UpdateForce1Mode(true);
+                }
+                if (d803Attr != null && d803_1Attr != null)
+                {
+                    UpdateForce2Mode(true);
+                }
+                if (d813Attr != null && d813_1Attr != null)
+                {
+                    UpdateForce3Mode(true);
+                }
+                if (d815Attr != null && d815_1Attr != null)
+                {
+                    UpdateForce4Mode(true);
+                }
             }
         }
 
@@ -278,8 +292,14 @@ namespace DtmCommonPresenter.Diagnostics
         private void OnForceModeStatus234Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             UpdateForce2Mode(true);
-            UpdateForce3Mode(true);
-            UpdateForce4Mode(true);
+            if (d813Attr != null && d813_1Attr != null)
+            {
+                UpdateForce3Mode(true);
+            }
+            if (d815Attr != null && d815_1Attr != null)
+            {
+                UpdateForce4Mode(true);
+            }
         }
 
         /// <summary>
@@ -309,8 +329,8 @@ namespace DtmCommonPresenter.Diagnostics
                 "CFG#RegParamConfig|PRM#Parameter_13201|ATB#Value"
             ) as IAttribute;
 
-            d768Attr = forceModeAttributesMapping["D768"];
-            d768_1Attr = forceModeAttributesMapping["D768_1"];
+            forceModeAttributesMapping.TryGetValue("D768", out d768Attr);
+            forceModeAttributesMapping.TryGetValue("D768_1", out d768_1Attr);
 
             if (d768Attr != null && d768_1Attr != null && attribute18501 != null)
             {
@@ -318,8 +338,8 @@ namespace DtmCommonPresenter.Diagnostics
                 UpdateForce1Mode();
             }
 
-            d803Attr = forceModeAttributesMapping["D803"];
-            d803_1Attr = forceModeAttributesMapping["D803_1"];
+            forceModeAttributesMapping.TryGetValue("D803", out d803Attr);
+            forceModeAttributesMapping.TryGetValue("D803_1", out d803_1Attr);
 
             if (d803Attr != null && d803_1Attr != null && attribute13201 != null)
             {
@@ -327,16 +347,16 @@ namespace DtmCommonPresenter.Diagnostics
                 UpdateForce2Mode();
             }
 
-            d813Attr = forceModeAttributesMapping["D813"];
-            d813_1Attr = forceModeAttributesMapping["D813_1"];
+            forceModeAttributesMapping.TryGetValue("D813", out d813Attr);
+            forceModeAttributesMapping.TryGetValue("D813_1", out d813_1Attr);
 
             if (d813Attr != null && d813_1Attr != null)
             {
                 UpdateForce3Mode();
             }
 
-            d815Attr = forceModeAttributesMapping["D815"];
-            d815_1Attr = forceModeAttributesMapping["D815_1"];
+            forceModeAttributesMapping.TryGetValue("D815", out d815Attr);
+            forceModeAttributesMapping.TryGetValue("D815_1", out d815_1Attr);
 
             if (d815Attr != null && d815_1Attr != null)
             {
