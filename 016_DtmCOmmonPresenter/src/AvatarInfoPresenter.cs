@@ -124,6 +124,10 @@ namespace DtmCommonPresenter.Diagnostics
                     if (deviceModel != null)
                     {
                         //Extract name and model from the current configuration
+                        if (avatarNameAttr != null)
+                        {
+                            avatarNameAttr.ValueChanged -= OnAvatarNameChanged;
+                        }
                         avatarNameAttr = deviceModel.GetChild("CFG#IDENTIFICATION|PRM#D67|ATB#Value") as IAttribute;
                         if (avatarNameAttr != null)
                         {
