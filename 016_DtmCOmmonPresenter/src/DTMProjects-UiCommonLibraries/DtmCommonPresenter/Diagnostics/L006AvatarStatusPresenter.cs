@@ -242,10 +242,22 @@ namespace DtmCommonPresenter.Diagnostics
                     OnAttribute_ValueChanged(this, kvp.Key);
                 }
 
-                UpdateForce1Mode();
-                UpdateForce2Mode();
-                UpdateForce3Mode();
-                UpdateForce4Mode();
+                if (d768Attr != null && d768_1Attr != null && attribute18501 != null)
+                {
+                    UpdateForce1Mode();
+                }
+                if (d769Attr != null && d769_1Attr != null && attribute13201 != null)
+                {
+                    UpdateForce2Mode();
+                }
+                if (d785Attr != null && d785_1Attr != null && attribute18501 != null)
+                {
+                    UpdateForce3Mode();
+                }
+                if (d876Attr != null && d876_1Attr != null && attribute13202 != null)
+                {
+                    UpdateForce4Mode();
+                }
             }
         }
 
@@ -262,7 +274,10 @@ namespace DtmCommonPresenter.Diagnostics
         protected virtual void OnForceModeStatus1And3Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             UpdateForce1Mode();
-            UpdateForce3Mode();
+            if (d785Attr != null && d785_1Attr != null)
+            {
+                UpdateForce3Mode();
+            }
         }
 
         private ToggleState UpdateForce1Mode(bool updateUi = true)
