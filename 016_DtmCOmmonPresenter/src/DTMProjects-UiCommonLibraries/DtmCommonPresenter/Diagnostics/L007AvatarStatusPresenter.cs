@@ -61,7 +61,10 @@ namespace DtmCommonPresenter.Diagnostics
 
             if (SynchronizedYes.Equals(attribute.AsString()))
             {
-                OnSafeGroup_ValueChanged(this, d527Attr);
+                if (d527Attr != null)
+                {
+                    OnSafeGroup_ValueChanged(this, d527Attr);
+                }
                 if (safeStopStsAttribute != null)
                 {
                     OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
@@ -82,6 +85,7 @@ namespace DtmCommonPresenter.Diagnostics
                     }
                     safeStopStsAttribute = safeStatusParameterMapping[value];
                     safeStopStsAttribute.ValueChanged += OnSafeStopStatus_ValueChanged;
+                    SendInfoToHmi("SafeStopStatus", safeStopStsAttribute.AsDisplayedValue());
                 }
             }
             SendInfoToHmi(attribute.Parent.Id, attribute.AsString());
