@@ -127,6 +127,26 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void TheCompareListsTheDevicesAvatarOfANumberTheProjectHasNot()
+        {
+            // The device's context file: the project's, its avatar numbered 2 instead of 1.
+            string hash;
+            string context = new DtmCommonShared.Common.ContextFileHelper(TopologyTests.Kernel(dtm)).CreateContextFile(out hash);
+            Directory.CreateDirectory(Path.Combine(files, "usr/active/config"));
+            File.WriteAllText(Path.Combine(files, "usr/active/config/Context.xml"), context.Replace("avatarNumber=\"1\" type=\"D001\"", "avatarNumber=\"2\" type=\"D001\""));
+            TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.ActivateTab", "System", "DiagnosticsTab");
+            WaitFor(() => Find<global::DtmCommonPanels.Diagnostics.DiagnosticsPanel>(screen).Any());
+            TabControl subTabs = Find<TabControl>(screen).First(tabs => tabs.Name == "subTabs");
+            subTabs.SelectedTab = subTabs.TabPages["Compare"];
+
+            WaitFor(() => Find<DataGridView>(subTabs.SelectedTab).Any(grid => grid.Rows.Count > 0));
+            DataGridView mismatches = Find<DataGridView>(subTabs.SelectedTab).Single(grid => grid.Name == "misMatchDetailsGrid");
+            // The project's A1 missing on the device, and the device's A2 missing in the project.
+            Assert.Equal(new[] { "A1|Avatar missing|D001|Avatar not found", "A2|Avatar missing|Avatar not found|D001" },
+                mismatches.Rows.Cast<DataGridViewRow>().Select(row => string.Join("|", row.Cells.Cast<DataGridViewCell>().Select(cell => cell.Value))));
+        }
+
+        [Fact]
         public void TheL017AvatarsPhaseCurrentsFollowTheDevice()
         {
             // The island's L017 avatar added online; its Status shows the three phase currents D505-D507 the device reports.

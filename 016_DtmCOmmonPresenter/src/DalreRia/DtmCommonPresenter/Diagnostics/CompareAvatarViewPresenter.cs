@@ -198,6 +198,7 @@ namespace DtmCommonPresenter.Diagnostics
                 //We will prepare this newly for each compare pressed. So make sure the existing list is cleared.
                 avatarMisMatches = new List<MismatchInfo>();
                 int index = 0;
+                List<AvatarNode> matchedIslandNodes = new List<AvatarNode>();
                 if (positions != null)
                 {
                     for (; index < positions.Count; index++)
@@ -215,6 +216,7 @@ namespace DtmCommonPresenter.Diagnostics
                         AvatarNode matchingProjectAvatarNode = this.islandAvatarNodes?.Where(x => x.Position == avatarPosition)?.FirstOrDefault();
                         if (matchingProjectAvatarNode != null)
                         {
+                            matchedIslandNodes.Add(matchingProjectAvatarNode);
                             //Check if both position and avatar id traverses
                             if (matchingProjectAvatarNode.BitmapFile == entry.Value.AvatarListViewScreenPanelConfiguration.AvatarListViewLinkSettings.Values.ElementAt(0).AvatarNode.BitmapFile)
                             {
@@ -269,9 +271,13 @@ namespace DtmCommonPresenter.Diagnostics
 
                 if (this.islandAvatarNodes != null)
                 {
-                    for (; index < this.islandAvatarNodes.Count; index++)
+                    for (index = 0; index < this.islandAvatarNodes.Count; index++)
                     {
                         AvatarNode node = this.islandAvatarNodes[index];
+                        if (matchedIslandNodes.Contains(node))
+                        {
+                            continue;
+                        }
                         node.Status = AVATAR_OR_DEVICE_MISMATCH;
 
                         this.avatarMisMatches.Add(new MismatchInfo
@@ -514,7 +520,6 @@ namespace DtmCommonPresenter.Diagnostics
                                     var value = parameter.GetAttribute("Value");
                                     if (!string.Equals(parameterValue.ToString(), value?.AsObject().ToString()))
                                     {
-                                        sameParametersPresent = false;
 
                                         //Do not report D645 and D414 mismatch
                                         //As Drive physical input is set to 1 equivallent  to hp  
@@ -526,6 +531,7 @@ namespace DtmCommonPresenter.Diagnostics
                                             {
 
 
+                                                sameParametersPresent = false;
                                                 avatarMisMatches?.Add(new MismatchInfo
                                                 {
                                                     AvatarLocation = avatarLocation,
