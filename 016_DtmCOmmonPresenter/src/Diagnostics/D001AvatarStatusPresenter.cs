@@ -131,8 +131,12 @@ namespace DtmCommonPresenter.Diagnostics {
                 foreach (var mapping in bitParameterMapping) {
                     OnAttribute_ValueChanged(this, mapping.Key);
                 }
-                UpdateForce1Mode();
-                UpdateForce2Mode();
+                if (d768Attr != null && d768_1Attr != null && attribute18501 != null) {
+                    UpdateForce1Mode();
+                }
+                if (d769Attr != null && d769_1Attr != null && attribute13201 != null) {
+                    UpdateForce2Mode();
+                }
             }
         }
         protected void OnAttribute_ValueChanged(object sender, IAttribute attribute) {

@@ -295,6 +295,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private ToggleState UpdateForce5Mode(bool updateUi = true)
         {
+            if (d772Attr == null || d772_1Attr == null)
+            {
+                return ToggleState.Off;
+            }
             bool d772 = d772Attr.AsBoolean();
             bool d772_1 = d772_1Attr.AsBoolean();
 
@@ -310,6 +314,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private ToggleState UpdateForce6Mode(bool updateUi = true)
         {
+            if (d776Attr == null || d776_1Attr == null)
+            {
+                return ToggleState.Off;
+            }
             bool d776 = d776Attr.AsBoolean();
             bool d776_1 = d776_1Attr.AsBoolean();
 

@@ -380,6 +380,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void UpdateForceOutput1Command()
         {
+            if (d801Attr == null || d801_1Attr == null)
+            {
+                return;
+            }
             bool d801Value = d801Attr.AsBoolean();
             bool d801_1Value = d801_1Attr.AsBoolean();
 
@@ -390,6 +394,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void UpdateForceOutput2Command()
         {
+            if (d802Attr == null || d802_1Attr == null)
+            {
+                return;
+            }
             bool d802Value = d802Attr.AsBoolean();
             bool d802_1Value = d802_1Attr.AsBoolean();
 
@@ -400,6 +408,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void UpdateForceOutput1Status()
         {
+            if (d817Attr == null || d817_1Attr == null)
+            {
+                return;
+            }
             bool d817Value = d817Attr.AsBoolean();
             bool d817_1Value = d817_1Attr.AsBoolean();
 
@@ -410,6 +422,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void UpdateForceOutput2Status()
         {
+            if (d819Attr == null || d819_1Attr == null)
+            {
+                return;
+            }
             bool d819Value = d819Attr.AsBoolean();
             bool d819_1Value = d819_1Attr.AsBoolean();
 
@@ -420,6 +436,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void UpdateForceInput1Status()
         {
+            if (d805Attr == null || d805_1Attr == null)
+            {
+                return;
+            }
             bool d805Value = d805Attr.AsBoolean();
             bool d805_1Value = d805_1Attr.AsBoolean();
 
@@ -430,6 +450,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void UpdateForceInput2Status()
         {
+            if (d807Attr == null || d807_1Attr == null)
+            {
+                return;
+            }
             bool d807Value = d807Attr.AsBoolean();
             bool d807_1Value = d807_1Attr.AsBoolean();
 

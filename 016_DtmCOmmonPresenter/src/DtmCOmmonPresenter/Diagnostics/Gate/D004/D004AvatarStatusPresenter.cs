@@ -322,6 +322,10 @@ namespace DtmCommonPresenter.Diagnostics
         /// </summary>
         private void UpdateForce1Mode()
         {
+            if (d795Attr == null || d795_1Attr == null)
+            {
+                return;
+            }
             bool d795Val = d795Attr.AsBoolean();
             bool d795_1Val = d795_1Attr.AsBoolean();
 
@@ -334,6 +338,10 @@ namespace DtmCommonPresenter.Diagnostics
         /// </summary>
         private void UpdateForce2Mode()
         {
+            if (d796Attr == null || d796_1Attr == null)
+            {
+                return;
+            }
             bool d796Val = d796Attr.AsBoolean();
             bool d796_1Val = d796_1Attr.AsBoolean();
 
@@ -347,6 +355,10 @@ namespace DtmCommonPresenter.Diagnostics
         /// </summary>
         private void UpdateForce3Mode()
         {
+            if (d787Attr == null || d787_1Attr == null)
+            {
+                return;
+            }
             bool d787Val = d787Attr.AsBoolean();
             bool d787_1Val = d787_1Attr.AsBoolean();
 
@@ -359,6 +371,10 @@ namespace DtmCommonPresenter.Diagnostics
         /// </summary>
         private void UpdateForce4Mode()
         {
+            if (d789Attr == null || d789_1Attr == null)
+            {
+                return;
+            }
             bool d789Val = d789Attr.AsBoolean();
             bool d789_1Val = d789_1Attr.AsBoolean();
 
@@ -371,6 +387,10 @@ namespace DtmCommonPresenter.Diagnostics
         /// </summary>
         private void UpdateForce5Mode()
         {
+            if (d791Attr == null || d791_1Attr == null)
+            {
+                return;
+            }
             bool d791Val = d791Attr.AsBoolean();
             bool d791_1Val = d791_1Attr.AsBoolean();
 
@@ -384,6 +404,10 @@ namespace DtmCommonPresenter.Diagnostics
         /// </summary>
         private void UpdateForce6Mode()
         {
+            if (d793Attr == null || d793_1Attr == null)
+            {
+                return;
+            }
             bool d793Val = d793Attr.AsBoolean();
             bool d793_1Val = d793_1Attr.AsBoolean();
 
