@@ -58,7 +58,10 @@ namespace DtmCommonPresenter.Diagnostics
             base.SynchronizedAttributeValueChanged(sender, attribute);
             if (SynchronizedYes.Equals(attribute.AsString()))
             {
-                OnSafeGroup_ValueChanged(this, d527Attr);
+                if (d527Attr != null)
+                {
+                    OnSafeGroup_ValueChanged(this, d527Attr);
+                }
                 if (safeStopStsAttribute != null)
                 {
                     OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
@@ -79,6 +82,7 @@ namespace DtmCommonPresenter.Diagnostics
                     }
                     safeStopStsAttribute = safeStatusParameterMapping[value];
                     safeStopStsAttribute.ValueChanged += OnSafeStopStatus_ValueChanged;
+                    SendInfoToHmi("SafeStopStatus", safeStopStsAttribute.AsDisplayedValue());
 
                 }
 
