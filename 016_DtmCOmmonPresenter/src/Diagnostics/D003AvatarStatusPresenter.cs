@@ -477,10 +477,25 @@ namespace DtmCommonPresenter.Diagnostics
                     this.OnAttribute_ValueChanged(this, mapping.Key);
                 }
 
-                this.UpdateForce1Mode();
-                this.UpdateForce2Mode();
-                this.UpdateForce3Mode();
-                this.UpdateForce4Mode();
+                if (this.d771Attr != null && this.d771_1Attr != null)
+                {
+                    this.UpdateForce1Mode();
+                }
+
+                if (this.d774Attr != null && this.d774_1Attr != null)
+                {
+                    this.UpdateForce2Mode();
+                }
+
+                if (this.d772Attr != null && this.d772_1Attr != null)
+                {
+                    this.UpdateForce3Mode();
+                }
+
+                if (this.d776Attr != null && this.d776_1Attr != null)
+                {
+                    this.UpdateForce4Mode();
+                }
             }
         }
         #endregion
@@ -503,6 +518,7 @@ namespace DtmCommonPresenter.Diagnostics
 
                 this.safeStopStsAttribute = safeStatusParameterMapping[value];
                 this.safeStopStsAttribute.ValueChanged += this.OnSafeStopStatus_ValueChanged;
+                this.SendInfoToHmi("SafeStopStatus", this.safeStopStsAttribute.AsDisplayedValue());
             }
 
             this.SendInfoToHmi(attribute.Parent.Id, attribute.AsString());
@@ -539,7 +555,10 @@ namespace DtmCommonPresenter.Diagnostics
         private void OnForceModeStatus2And4Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             this.UpdateForce2Mode();
-            this.UpdateForce4Mode();
+            if (this.d776Attr != null && this.d776_1Attr != null)
+            {
+                this.UpdateForce4Mode();
+            }
         }
 
         /// <summary>
@@ -550,7 +569,10 @@ namespace DtmCommonPresenter.Diagnostics
         private void OnForceModeStatus1And3Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             this.UpdateForce1Mode();
-            this.UpdateForce3Mode();
+            if (this.d772Attr != null && this.d772_1Attr != null)
+            {
+                this.UpdateForce3Mode();
+            }
         }
 
         /// <summary>
