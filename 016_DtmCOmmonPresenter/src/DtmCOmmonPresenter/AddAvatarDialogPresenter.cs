@@ -283,9 +283,9 @@ namespace DtmCommonPresenter
                 if (avatar.Type == AvatarType.NA)
                 {
                     string paramModelPath = string.Format(PARAMETER_BRICK_PATH, avatar.SlotId);
-                    if (!kernel.ElementsProvider.ContainsElement(paramModelPath))
-                        break;
-                    ParametersManagerBrick parameterBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(paramModelPath);
+                    ParametersManagerBrick parameterBrick = null;
+                    if (kernel.ElementsProvider.ContainsElement(paramModelPath))
+                        parameterBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(paramModelPath);
                     if (parameterBrick != null)
                     {
                         IModel deviceParams = parameterBrick.GetModel("DeviceParameters");
@@ -324,8 +324,10 @@ namespace DtmCommonPresenter
                         string simParamModelPath = string.Format("{0}#{1}#DeviceModule.CD.ParameterModel"
                             , kernel.DomainId, avatar.SIMID);
 
-                        ParametersManagerBrick parameterBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(simParamModelPath);
-                        if (parameterBrick.parameterManagerPort is AladdinParametersManager.IDtmCommonParametersManagerPort)
+                        ParametersManagerBrick parameterBrick = null;
+                        if (kernel.ElementsProvider.ContainsElement(simParamModelPath))
+                            parameterBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(simParamModelPath);
+                        if (parameterBrick?.parameterManagerPort is AladdinParametersManager.IDtmCommonParametersManagerPort)
                         {
                             // Adding SIMAvatar info
                             noOfAvatarsCount++;
