@@ -171,6 +171,8 @@ namespace DtmCommonPresenter.Diagnostics
                 this.bitAttributesMapping.Clear();
             }
 
+            this.forceModeAttributesMapping.Clear();
+
             // modalità forzata comando avanti
             if (this.attribute18501 != null)
             {
@@ -344,12 +346,30 @@ namespace DtmCommonPresenter.Diagnostics
                     this.OnGateBitAttribute_ValueChanged(this, bitAttribute.Key);
                 }
 
-                UpdateForce1Mode();
-                UpdateForce2Mode();
-                UpdateForce3Mode();
-                UpdateForce4Mode();
-                UpdateForce5Mode();
-                UpdateForce6Mode();
+                if (this.d768Attr != null && this.d768_1Attr != null)
+                {
+                    UpdateForce1Mode();
+                }
+                if (this.d769Attr != null && this.d769_1Attr != null)
+                {
+                    UpdateForce2Mode();
+                }
+                if (this.d785Attr != null && this.d785_1Attr != null)
+                {
+                    UpdateForce3Mode();
+                }
+                if (this.d876Attr != null && this.d876_1Attr != null)
+                {
+                    UpdateForce4Mode();
+                }
+                if (this.d813Attr != null && this.d813_1Attr != null)
+                {
+                    UpdateForce5Mode();
+                }
+                if (this.d815Attr != null && this.d815_1Attr != null)
+                {
+                    UpdateForce6Mode();
+                }
             }
         }
 
@@ -374,7 +394,10 @@ namespace DtmCommonPresenter.Diagnostics
         private void OnForceModeStatus1And3Attribute_ValueChanged(object sender, PMA.IAttribute attribute)
         {
             this.UpdateForce1Mode();
-            this.UpdateForce3Mode();
+            if (this.d785Attr != null && this.d785_1Attr != null)
+            {
+                this.UpdateForce3Mode();
+            }
         }
 
         /// <summary>
@@ -385,8 +408,14 @@ namespace DtmCommonPresenter.Diagnostics
         private void OnForceModeStatus256Attribute_ValueChanged(object sender, PMA.IAttribute attribute)
         {
             this.UpdateForce2Mode();
-            this.UpdateForce5Mode();
-            this.UpdateForce6Mode();
+            if (this.d813Attr != null && this.d813_1Attr != null)
+            {
+                this.UpdateForce5Mode();
+            }
+            if (this.d815Attr != null && this.d815_1Attr != null)
+            {
+                this.UpdateForce6Mode();
+            }
         }
 
         /// <summary>
@@ -429,8 +458,8 @@ namespace DtmCommonPresenter.Diagnostics
                             string.Format(ConfigPrefix, "RegParamConfig", "Parameter_13202")) as PMA.IAttribute;
 
             // forward commad mode 1
-            this.d768Attr = this.forceModeAttributesMapping["D768"];
-            this.d768_1Attr = this.forceModeAttributesMapping["D768_1"];
+            this.d768Attr = this.GetForceModeAttribute("D768");
+            this.d768_1Attr = this.GetForceModeAttribute("D768_1");
             if (this.d768Attr != null
                 && this.d768_1Attr != null
                 && this.attribute18501 != null)
@@ -440,8 +469,8 @@ namespace DtmCommonPresenter.Diagnostics
             }
 
             // forward commad mode 2
-            this.d769Attr = this.forceModeAttributesMapping["D769"];
-            this.d769_1Attr = this.forceModeAttributesMapping["D769_1"];
+            this.d769Attr = this.GetForceModeAttribute("D769");
+            this.d769_1Attr = this.GetForceModeAttribute("D769_1");
             if (this.d769Attr != null
                 && this.d769_1Attr != null
                 && this.attribute13201 != null)
@@ -451,8 +480,8 @@ namespace DtmCommonPresenter.Diagnostics
             }
 
             // forward command mode 3
-            this.d785Attr = this.forceModeAttributesMapping["D785"];
-            this.d785_1Attr = this.forceModeAttributesMapping["D785_1"];
+            this.d785Attr = this.GetForceModeAttribute("D785");
+            this.d785_1Attr = this.GetForceModeAttribute("D785_1");
             if (this.d785Attr != null
                 && this.d785_1Attr != null)
             {
@@ -460,8 +489,8 @@ namespace DtmCommonPresenter.Diagnostics
             }
 
             // backward command mode 4
-            this.d876Attr = this.forceModeAttributesMapping["D876"];
-            this.d876_1Attr = this.forceModeAttributesMapping["D876_1"];
+            this.d876Attr = this.GetForceModeAttribute("D876");
+            this.d876_1Attr = this.GetForceModeAttribute("D876_1");
             if (this.d876Attr != null
                 && this.d876_1Attr != null
                 && this.attribute13202 != null)
@@ -471,8 +500,8 @@ namespace DtmCommonPresenter.Diagnostics
             }
 
             // backward command mode 5
-            this.d813Attr = this.forceModeAttributesMapping["D813"];
-            this.d813_1Attr = this.forceModeAttributesMapping["D813_1"];
+            this.d813Attr = this.GetForceModeAttribute("D813");
+            this.d813_1Attr = this.GetForceModeAttribute("D813_1");
             if (this.d813Attr != null
                 && this.d813_1Attr != null)
             {
@@ -480,13 +509,24 @@ namespace DtmCommonPresenter.Diagnostics
             }
 
             // backward command mode 6
-            this.d815Attr = this.forceModeAttributesMapping["D815"];
-            this.d815_1Attr = this.forceModeAttributesMapping["D815_1"];
+            this.d815Attr = this.GetForceModeAttribute("D815");
+            this.d815_1Attr = this.GetForceModeAttribute("D815_1");
             if (this.d815Attr != null
                 && this.d815_1Attr != null)
             {
                 this.UpdateForce6Mode();
             }
+        }
+
+        /// <summary>
+        /// Gets the forced mode attribute with the given id, or null when it is not configured.
+        /// </summary>
+        /// <param name="id">The attribute id.</param>
+        /// <returns>The attribute, or null.</returns>
+        private PMA.IAttribute GetForceModeAttribute(string id)
+        {
+            PMA.IAttribute attribute;
+            return this.forceModeAttributesMapping.TryGetValue(id, out attribute) ? attribute : null;
         }
 
         /// <summary>
