@@ -190,7 +190,11 @@ namespace DtmCommonPresenter.EnergyMonitor
                 totalActiveEnergyCH3Attr != null &&
                 totalReActiveEnergyCH3Attr != null &&
                 totalActiveEnergyCH4Attr != null &&
-                totalReActiveEnergyCH4Attr != null)
+                totalReActiveEnergyCH4Attr != null &&
+                HaveValues(totalActiveEnergyCH1Attr, totalReActiveEnergyCH1Attr,
+                           totalActiveEnergyCH2Attr, totalReActiveEnergyCH2Attr,
+                           totalActiveEnergyCH3Attr, totalReActiveEnergyCH3Attr,
+                           totalActiveEnergyCH4Attr, totalReActiveEnergyCH4Attr))
             {
                 Dictionary<string, KeyValuePair<string, double>> energyDictionary =
                         new Dictionary<string, KeyValuePair<string, double>>
@@ -407,6 +411,23 @@ namespace DtmCommonPresenter.EnergyMonitor
                 }
             }
             return longLabelWithUnit;
+        }
+
+        /// <summary>
+        /// Check that every given attribute has a value
+        /// </summary>
+        /// <param name="attributes">The attributes</param>
+        /// <returns>True if no attribute has an empty value</returns>
+        private bool HaveValues(params IAttribute[] attributes)
+        {
+            foreach (IAttribute attribute in attributes)
+            {
+                if (string.IsNullOrEmpty(attribute.AsString()))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         #endregion
