@@ -253,7 +253,7 @@ namespace DtmCommonPresenter.Diagnostics
                                                                     .GetAttribute("Value")?.AsString();
                                 string pvInputNumber = (pvInputDigitalInputCount % 2 == 0) ? "I0+/I0-" : "I1+/I1-";
 
-                                if (sensorTypesPTandNI.Find(x => x.Contains(sensorValue)) != null)
+                                if (sensorValue != null && sensorTypesPTandNI.Find(x => x.Contains(sensorValue)) != null)
                                 {
                                     pvInputNumber += "/NC" + ((pvInputDigitalInputCount % 2 == 0) ? 0 : 1);
                                 }
@@ -421,7 +421,7 @@ namespace DtmCommonPresenter.Diagnostics
                     AvatarName = avatarName,
                     InputName = "MotorOverheatInput",
                     Value = GetDisplayModeValueWithUnit(motorMonitoringTemperatureAttr),
-                    InputNumber = (sensorTypesPTandNI.Find(x => x.Contains(temperatureSensorTypeAttr?.AsString())) == null) ?
+                    InputNumber = (temperatureSensorTypeAttr?.AsString() == null || sensorTypesPTandNI.Find(x => x.Contains(temperatureSensorTypeAttr.AsString())) == null) ?
                                     "I0+/I0-" :
                                     "I0+/I0-/NC0"
                 };
