@@ -63,7 +63,7 @@ namespace DtmCommonPresenter
                 {
                     dateFormatAttribute = systemBrick.GetElement("MDL#DeviceParameters|CFG#UnitCustomization|PRM#UnitDateFormat|ATB#Value") as IAttribute;
 
-                    extraDataParameterModel = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + EXTRA_DATA_PARAMETERS_MANAGER_PROVIDER_PATH).parameterManagerPort;
+                    extraDataParameterModel = (kernel.ElementsProvider.GetElement(kernel.DomainId + EXTRA_DATA_PARAMETERS_MANAGER_PROVIDER_PATH) as ParametersManagerBrick)?.parameterManagerPort;
                     if (extraDataParameterModel != null)
                     {
                         currentOperationLabelAttribute = extraDataParameterModel.GetAttribute(currentoperationLabel) as StringAttribute;
