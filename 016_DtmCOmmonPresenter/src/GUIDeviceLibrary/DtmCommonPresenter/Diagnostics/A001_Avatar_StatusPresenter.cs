@@ -195,6 +195,11 @@ namespace DtmCommonPresenter.Diagnostics
 
                 for (int i = 0; i < pvInputNameAttributes.Count; i++)
                 {
+                    if (pvInputNameAttributes[i] == null)
+                    {
+                        continue;
+                    }
+
                     // PVInputi
                     pvControlToNameMap.Add($"PVInput{i}", pvInputNameAttributes[i]);
 
@@ -207,6 +212,11 @@ namespace DtmCommonPresenter.Diagnostics
 
                 for (int i = 0; i < pvSwitchNameAttributes.Count; i++)
                 {
+                    if (pvSwitchNameAttributes[i] == null)
+                    {
+                        continue;
+                    }
+
                     // PVSwitchi
                     pvControlToNameMap.Add($"PVSwitch{i}", pvSwitchNameAttributes[i]);
 
@@ -239,8 +249,8 @@ namespace DtmCommonPresenter.Diagnostics
 
         protected override void UnlinkDeviceParameters()
         {
-            pvInputNameAttributes?.ForEach(a => a.ValueChanged -= OnInputSwitchNameChanged);
-            pvSwitchNameAttributes?.ForEach(a => a.ValueChanged -= OnInputSwitchNameChanged);
+            pvInputNameAttributes?.ForEach(a => { if (a != null) a.ValueChanged -= OnInputSwitchNameChanged; });
+            pvSwitchNameAttributes?.ForEach(a => { if (a != null) a.ValueChanged -= OnInputSwitchNameChanged; });
 
             pvInputNameAttributes?.Clear();
             pvSwitchNameAttributes?.Clear();
@@ -341,8 +351,15 @@ namespace DtmCommonPresenter.Diagnostics
 
             if (SynchronizedYes.Equals(attribute.AsString()))
             {
-                UpdateForce3Mode();
-                UpdateForce4Mode();
+                if ((d1099Attr != null) && (d1099_1Attr != null))
+                {
+                    UpdateForce3Mode();
+                }
+
+                if ((d1101Attr != null) && (d1101_1Attr != null))
+                {
+                    UpdateForce4Mode();
+                }
             }            
         }
 
@@ -352,7 +369,10 @@ namespace DtmCommonPresenter.Diagnostics
             UpdateForce3Mode();
 
             // refresh Force mode 4 status ui
-            UpdateForce4Mode();
+            if ((d1101Attr != null) && (d1101_1Attr != null))
+            {
+                UpdateForce4Mode();
+            }
         }
 
         private void D1085Attr_ValueChanged(object sender, IAttribute attribute)
