@@ -87,6 +87,13 @@ namespace DtmCommonPresenter.Diagnostics
             {
                 fileTransferInProgressAttribute.ValueChanged -= OnFileTransferInProgressChanged;
             }
+            foreach (PhysicalViewMapping mapping in physicalViewMappings.Values)
+            {
+                foreach (IAttribute attribute in mapping.Attributes)
+                {
+                    attribute.ValueChanged -= OnPhysicalViewAttributeChanged;
+                }
+            }
             return base.ReleasePresenter();
         }
 
@@ -240,7 +247,7 @@ namespace DtmCommonPresenter.Diagnostics
             {
                 // Register Physical View Client
                 string slotId = avatarInfo.SlotId;
-                if (string.IsNullOrEmpty(slotId))
+                if (string.IsNullOrEmpty(slotId) || physicalViewMappings.ContainsKey(slotId))
                 {
                     continue;
                 }
@@ -263,10 +270,9 @@ namespace DtmCommonPresenter.Diagnostics
                     }
 
                 }
-                return PhysicalviewinfoList;
             }
 
-            return null;
+            return PhysicalviewinfoList;
         }
         private List<PhysicalViewInfo> GetIslandPhysicalDeviceViewMap()
         {
