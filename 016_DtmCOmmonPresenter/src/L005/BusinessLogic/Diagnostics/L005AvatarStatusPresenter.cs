@@ -244,25 +244,49 @@ namespace DtmCommonPresenter.Diagnostics
                 {
                     OnAttribute_ValueChanged(this, pair.Key);
                 }
-                this.UpdateForce1Mode();
-                this.UpdateForce2Mode();
-                this.UpdateForce3Mode();
-                this.UpdateForce4Mode();
-                this.OnSafeGroup_ValueChanged(this, this.d527Attr);
-                this.OnSafeStopStatus_ValueChanged(this, this.safeStopStsAttribute);
+                if (this.d771Attr != null && this.d771_1Attr != null)
+                {
+                    this.UpdateForce1Mode();
+                }
+                if (this.d772Attr != null && this.d772_1Attr != null)
+                {
+                    this.UpdateForce2Mode();
+                }
+                if (this.d774Attr != null && this.d774_1Attr != null)
+                {
+                    this.UpdateForce3Mode();
+                }
+                if (this.d776Attr != null && this.d776_1Attr != null)
+                {
+                    this.UpdateForce4Mode();
+                }
+                if (this.d527Attr != null)
+                {
+                    this.OnSafeGroup_ValueChanged(this, this.d527Attr);
+                }
+                if (this.safeStopStsAttribute != null)
+                {
+                    this.OnSafeStopStatus_ValueChanged(this, this.safeStopStsAttribute);
+                }
             }
         }
 
         private void OnForceModeStatus3And4Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             this.UpdateForce3Mode();
-            this.UpdateForce4Mode();
+            if (this.d776Attr != null && this.d776_1Attr != null)
+            {
+                this.UpdateForce4Mode();
+            }
         }
 
         private void OnForceModeStatus1And2Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             this.UpdateForce1Mode();
-            this.UpdateForce2Mode();
+            if (this.d772Attr != null && this.d772_1Attr != null)
+            {
+                this.UpdateForce2Mode();
+            }
         }
         private void OnAttribute_ValueChanged(object sender, IAttribute attribute)
         {
@@ -283,6 +307,7 @@ namespace DtmCommonPresenter.Diagnostics
                 }
                 this.safeStopStsAttribute = safeStatusParameterMapping[safeGrp];
                 this.safeStopStsAttribute.ValueChanged += this.OnSafeStopStatus_ValueChanged;
+                SendInfoToHmi("SafeStopStatus", this.safeStopStsAttribute.AsDisplayedValue());
             }
 
             SendInfoToHmi(attribute.Parent.Id, attribute.AsString());
