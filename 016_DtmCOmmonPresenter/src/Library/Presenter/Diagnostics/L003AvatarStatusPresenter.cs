@@ -12,7 +12,7 @@ namespace DtmCommonPresenter.Diagnostics
         {
             bool result = base.Initialize(controlsInfo);
 
-            atb_LocalControlEnabled = avatarDeviceModel.GetChild("CFG#CONFIGURATION|PRM#D1194|ATB#Value") as IAttribute;
+            atb_LocalControlEnabled = avatarDeviceModel?.GetChild("CFG#CONFIGURATION|PRM#D1194|ATB#Value") as IAttribute;
             if (atb_LocalControlEnabled != null)
             {
                 atb_LocalControlEnabled.ValueChanged += this.Atb_LocalControlEnabledValueChanged;
