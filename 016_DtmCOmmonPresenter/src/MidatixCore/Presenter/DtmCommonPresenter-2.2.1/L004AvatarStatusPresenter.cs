@@ -66,8 +66,14 @@ namespace DtmCommonPresenter.Diagnostics
             // to render proper values on page load
             if (SynchronizedYes.Equals(attribute.AsString()))
             {
-                this.OnSafeGroup_ValueChanged(this, this.d527Attr);
-                this.OnSafeStopStatus_ValueChanged(this, this.safeStopStsAttribute);
+                if (this.d527Attr != null)
+                {
+                    this.OnSafeGroup_ValueChanged(this, this.d527Attr);
+                }
+                if (this.safeStopStsAttribute != null)
+                {
+                    this.OnSafeStopStatus_ValueChanged(this, this.safeStopStsAttribute);
+                }
             }
         }
 
@@ -83,6 +89,7 @@ namespace DtmCommonPresenter.Diagnostics
                 }
                 this.safeStopStsAttribute = this.safeStatusParameterMapping[safeGroupValue];
                 this.safeStopStsAttribute.ValueChanged += this.OnSafeStopStatus_ValueChanged;
+                this.SendInfoToHmi("SafeStopStatus", this.safeStopStsAttribute.AsDisplayedValue());
             }
             this.SendInfoToHmi(attribute.Parent.Id, attribute.AsString());
         }
