@@ -165,6 +165,10 @@ namespace DtmCommonPresenter.Diagnostics
         {
             var registerList = new List<VoltageRecordRegister>();
             var recordTypeGroup = model?.GetGroup($"Diagnostics.{ recordType}");
+            if (recordTypeGroup == null)
+            {
+                return registerList;
+            }
 
             foreach (var gd in recordTypeGroup?.GetSubgroups())
             {
