@@ -40,7 +40,8 @@ namespace DtmCommonPresenter.Diagnostics
 
         private IModel GetDeviceModel()
         {
-            string brickPath = string.Format(PARAMETER_BRICK_PATH, "DEV#Drive");
+            var owner = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
+            string brickPath = string.Format(PARAMETER_BRICK_PATH, owner);
             ParametersManagerBrick brick = this.kernel.ElementsProvider.GetElement<ParametersManagerBrick>(brickPath);
 
             if (brick != null)
