@@ -167,6 +167,10 @@ namespace DtmCommonPresenter.Diagnostics
 
         private List<TripEventRecord> GetTripRecordRegisters(string groupName)
         {
+            foreach (IAttribute attribute in tripRecordRegisterAttributes)
+            {
+                attribute.ValueChanged -= TripRecordRegisterValueAttr_ValueChanged;
+            }
             tripRecordRegisterAttributes = new List<IAttribute>();
             List<TripEventRecord> tripRecords = new List<TripEventRecord>();
             IModel deviceModel = GetDeviceModel();
