@@ -152,6 +152,8 @@ namespace DtmCommonPresenter.Diagnostics
                 bitAttributesMapping.Clear();
             }
 
+            forceModeAttributesMapping.Clear();
+
             if (attribute18501 != null)
             {
                 attribute18501.ValueChanged -= OnForceModeStatus1And3Attribute_ValueChanged;
@@ -299,10 +301,22 @@ namespace DtmCommonPresenter.Diagnostics
                 }
 
                 // Populate first time Controls changes
-                UpdateForce1Mode();
-                UpdateForce2Mode();
-                UpdateForce3Mode();
-                UpdateForce4Mode();
+                if (d780Attr != null && d780_1Attr != null)
+                {
+                    UpdateForce1Mode();
+                }
+                if (d809Attr != null && d809_1Attr != null)
+                {
+                    UpdateForce2Mode();
+                }
+                if (d781Attr != null && d781_1Attr != null)
+                {
+                    UpdateForce3Mode();
+                }
+                if (d811Attr != null && d811_1Attr != null)
+                {
+                    UpdateForce4Mode();
+                }
             }
         }
 
@@ -317,13 +331,19 @@ namespace DtmCommonPresenter.Diagnostics
         private void OnForceModeStatus1And3Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             UpdateForce1Mode();
-            UpdateForce3Mode();
+            if (d781Attr != null && d781_1Attr != null)
+            {
+                UpdateForce3Mode();
+            }
         }
 
         private void OnForceModeStatus2And4Attribute_ValueChanged(object sender, IAttribute attribute)
         {
             UpdateForce2Mode();
-            UpdateForce4Mode();
+            if (d811Attr != null && d811_1Attr != null)
+            {
+                UpdateForce4Mode();
+            }
         }
 
 
