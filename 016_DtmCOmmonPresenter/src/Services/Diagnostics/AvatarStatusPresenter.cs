@@ -279,9 +279,13 @@ namespace DtmCommonPresenter.Diagnostics
                             IExtendedAttribute nameTagAttr = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(deviceModelPath).GetModel(DeviceParameters)?.GetGroup("DeviceModule")?.GetParameter("D498")?.GetAttribute("Value");
                             if (nameTagAttr != null && !nameTagAttrList.Contains(nameTagAttr))
                             {
-                                nameTag = nameTagAttr.AsString();
                                 nameTagAttrList.Add(nameTagAttr);
                                 nameTagAttr.ValueChanged += OnDeviceNameTag_ValueChanged;
+                            }
+
+                            if (nameTagAttr != null)
+                            {
+                                nameTag = nameTagAttr.AsString();
                                 deviceId = nameTagAttr.PMId;
                             }
 
@@ -295,6 +299,7 @@ namespace DtmCommonPresenter.Diagnostics
                     d58Attr = model.GetChild("CFG#CURRENTMONITORING|PRM#D58|ATB#Value") as IAttribute;
                     if (d58Attr != null)
                     {
+                        d58Attr.ValueChanged -= OnAttribute_ValueChanged;
                         d58Attr.ValueChanged += OnAttribute_ValueChanged;
                         SendInfoToHmi("D58", GetDisplayModeValueWithUnit(d58Attr));
                     }
@@ -320,6 +325,8 @@ namespace DtmCommonPresenter.Diagnostics
                 if (motorOverheatTripEnableAttr != null && motorOverheatWarningEnableAttr != null)
                 {
 
+                    motorOverheatTripEnableAttr.ValueChanged -= OnMotorOverheatTripEnableAttr_ValueChanged;
+                    motorOverheatWarningEnableAttr.ValueChanged -= OnMotorOverheatTripEnableAttr_ValueChanged;
                     motorOverheatTripEnableAttr.ValueChanged += OnMotorOverheatTripEnableAttr_ValueChanged;
                     motorOverheatWarningEnableAttr.ValueChanged += OnMotorOverheatTripEnableAttr_ValueChanged;
                     ushort value = this.GetTripWarningEnableValue(motorOverheatTripEnableAttr, motorOverheatWarningEnableAttr);
@@ -335,6 +342,8 @@ namespace DtmCommonPresenter.Diagnostics
                 {
 
 
+                    thermalOverloadTripEnableAttr.ValueChanged -= OnThermalOverloadTripEnableAttr_ValueChanged;
+                    thermalOverloadWarningEnableAttr.ValueChanged -= OnThermalOverloadTripEnableAttr_ValueChanged;
                     thermalOverloadTripEnableAttr.ValueChanged += OnThermalOverloadTripEnableAttr_ValueChanged;
                     thermalOverloadWarningEnableAttr.ValueChanged += OnThermalOverloadTripEnableAttr_ValueChanged;
                     ushort value = this.GetTripWarningEnableValue(thermalOverloadTripEnableAttr, thermalOverloadWarningEnableAttr);
@@ -1104,6 +1113,11 @@ namespace DtmCommonPresenter.Diagnostics
                 if (ready && !tripped && !warning)
                 {
                     statusMergeInfo.Line1 = Resources.Ready;
+                }
+
+                if (tripped || warning)
+                {
+                    statusMergeInfo.Line1 = tripped ? Resources.Tripped : Resources.Alarm;
                 }
                 deviceStatusList.Add(statusMergeInfo);
             }
