@@ -149,6 +149,8 @@ namespace DtmCommonPresenter.Diagnostics
                 bitAttributesMapping.Clear();
             }
 
+            forceModeAttributesMapping.Clear();
+
             if (attribute18501 != null)
             {
                 attribute18501.ValueChanged -= OnForceModeStatus1357Attribute_ValueChanged;
@@ -335,14 +337,14 @@ namespace DtmCommonPresenter.Diagnostics
                     OnGateBitAttribute_ValueChanged(this, bitAttribute.Key);
                 }
 
-                UpdateForce1Mode();
-                UpdateForce2Mode();
-                UpdateForce3Mode();
-                UpdateForce4Mode();
-                UpdateForce5Mode();
-                UpdateForce6Mode();
-                UpdateForce7Mode();
-                UpdateForce8Mode();
+                if (d780Attr != null && d780_1Attr != null) UpdateForce1Mode();
+                if (d809Attr != null && d809_1Attr != null) UpdateForce2Mode();
+                if (d781Attr != null && d781_1Attr != null) UpdateForce3Mode();
+                if (d811Attr != null && d811_1Attr != null) UpdateForce4Mode();
+                if (d783Attr != null && d783_1Attr != null) UpdateForce5Mode();
+                if (d821Attr != null && d821_1Attr != null) UpdateForce6Mode();
+                if (d782Attr != null && d782_1Attr != null) UpdateForce7Mode();
+                if (d823Attr != null && d823_1Attr != null) UpdateForce8Mode();
             }
         }
 
@@ -375,9 +377,9 @@ namespace DtmCommonPresenter.Diagnostics
 
         {
             UpdateForce1Mode();
-            UpdateForce3Mode();
-            UpdateForce5Mode();
-            UpdateForce7Mode();
+            if (d781Attr != null && d781_1Attr != null) UpdateForce3Mode();
+            if (d783Attr != null && d783_1Attr != null) UpdateForce5Mode();
+            if (d782Attr != null && d782_1Attr != null) UpdateForce7Mode();
         }
 
         /// <summary>
@@ -389,9 +391,9 @@ namespace DtmCommonPresenter.Diagnostics
 
         {
             UpdateForce2Mode();
-            UpdateForce4Mode();
-            UpdateForce6Mode();
-            UpdateForce8Mode();
+            if (d811Attr != null && d811_1Attr != null) UpdateForce4Mode();
+            if (d821Attr != null && d821_1Attr != null) UpdateForce6Mode();
+            if (d823Attr != null && d823_1Attr != null) UpdateForce8Mode();
         }
 
         #endregion
@@ -408,7 +410,7 @@ namespace DtmCommonPresenter.Diagnostics
             {
                 var attribute = avatarDeviceModel.GetChild(string.Format(ConfigPrefix, ForcedMode, id)) as DevValAttribute;
 
-                if (attribute != null && !forceModeAttributesMapping.ContainsKey(id))
+                if (!forceModeAttributesMapping.ContainsKey(id) || forceModeAttributesMapping[id] == null)
                 {
                     forceModeAttributesMapping[id] = attribute;
                 }
