@@ -64,8 +64,15 @@ namespace DtmCommonPresenter.Diagnostics
 
             if (SynchronizedYes.Equals(attribute.AsString()))
             {
-                OnSafeGroup_ValueChanged(this, d527Attr);
-                OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
+                if (d527Attr != null)
+                {
+                    OnSafeGroup_ValueChanged(this, d527Attr);
+                }
+
+                if (safeStopStsAttribute != null)
+                {
+                    OnSafeStopStatus_ValueChanged(this, safeStopStsAttribute);
+                }
             }
         }
 
@@ -116,6 +123,7 @@ namespace DtmCommonPresenter.Diagnostics
                 }
                 safeStopStsAttribute = safeStatusParameterMapping[safeGroup];
                 safeStopStsAttribute.ValueChanged += OnSafeStopStatus_ValueChanged;
+                SendInfoToHmi("SafeStopStatus", safeStopStsAttribute.AsDisplayedValue());
             }
 
             SendInfoToHmi(attribute.Parent.Id, attribute.AsString());
