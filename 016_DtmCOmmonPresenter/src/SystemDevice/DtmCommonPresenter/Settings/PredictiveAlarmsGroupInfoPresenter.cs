@@ -103,6 +103,7 @@ namespace DtmCommonPresenter.Settings
             this.pvInputNumberAttr = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter("D1072")?.GetAttribute("Value");
             if (this.pvInputNumberAttr == null)
                 return;
+            this.pvInputNumberAttr.ValueChanged -= new IAttributeValueChangedHandler(this.OnPVInputNumberValueChange);
             this.pvInputNumberAttr.ValueChanged += new IAttributeValueChangedHandler(this.OnPVInputNumberValueChange);
             this.pvInputNamesAtrrs[0] = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter("D1067")?.GetAttribute("Value");
             this.pvInputNamesAtrrs[1] = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter("D1068")?.GetAttribute("Value");
@@ -112,7 +113,10 @@ namespace DtmCommonPresenter.Settings
             for (int index = 0; index < this.pvInputNamesAtrrs.Length; ++index)
             {
                 if (this.pvInputNamesAtrrs[index] != null)
+                {
+                    this.pvInputNamesAtrrs[index].ValueChanged -= new IAttributeValueChangedHandler(this.OnPVInputNameValueChange);
                     this.pvInputNamesAtrrs[index].ValueChanged += new IAttributeValueChangedHandler(this.OnPVInputNameValueChange);
+                }
             }
             this.updateModifiedValues();
         }
@@ -243,7 +247,7 @@ namespace DtmCommonPresenter.Settings
                     break;
                 case "Thermocouple Type K":
                     min = "-2000";
-                    max = "1300";
+                    max = "13000";
                     break;
                 case "Thermocouple Type J":
                     min = "-2000";
@@ -370,7 +374,10 @@ namespace DtmCommonPresenter.Settings
                 this.unitTemperatureAttr = element.
                     GetElement("MDL#DeviceParameters|CFG#UnitCustomization|PRM#UnitTemperature|ATB#Value") as IAttribute;
                 if (this.unitTemperatureAttr != null)
+                {
+                    this.unitTemperatureAttr.ValueChanged -= new IAttributeValueChangedHandler(this.UnitTemperatureAttribute_ValueChanged);
                     this.unitTemperatureAttr.ValueChanged += new IAttributeValueChangedHandler(this.UnitTemperatureAttribute_ValueChanged);
+                }
             }
             foreach (string pvInputSensorParameter in this.pvInputSensorParameters)
             {
@@ -378,6 +385,7 @@ namespace DtmCommonPresenter.Settings
                     GetAttribute("Value");
                 if (attribute != null)
                 {
+                    attribute.ValueChanged -= new IAttributeValueChangedHandler(this.OnPVInputSensorValueChange);
                     attribute.ValueChanged += new IAttributeValueChangedHandler(this.OnPVInputSensorValueChange);
                     this.OnPVInputSensorValueChange((object)null, attribute);
                 }

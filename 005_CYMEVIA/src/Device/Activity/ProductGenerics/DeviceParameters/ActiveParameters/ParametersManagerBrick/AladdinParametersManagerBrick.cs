@@ -108,7 +108,7 @@ namespace AladdinParametersManager
                     break;
                 case "Thermocouple Type K":
                     min = "-2000";
-                    max = "1300";
+                    max = "13000";
                     break;
                 case "Thermocouple Type N":
                     min = "-200";
