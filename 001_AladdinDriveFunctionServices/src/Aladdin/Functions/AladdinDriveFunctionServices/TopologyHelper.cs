@@ -344,7 +344,7 @@ namespace AladdinDriveFunctionServices
                     if (i == 0)
                     {
                         AvatarTopology.VimLinkedAvatars[i].VimEnabled = true;
-                        if (vimEnabledAttribute != null)
+                        if (vimEnabledAttribute != null && ReferenceEquals(AvatarTopology.VimLinkedAvatars[i], avatarInfo))
                         {
                             vimEnabledAttribute.ChangeFrom(this, true, true);
                         }
@@ -352,7 +352,7 @@ namespace AladdinDriveFunctionServices
                     else
                     {
                         AvatarTopology.VimLinkedAvatars[i].VimEnabled = false;
-                        if (vimEnabledAttribute != null)
+                        if (vimEnabledAttribute != null && ReferenceEquals(AvatarTopology.VimLinkedAvatars[i], avatarInfo))
                         {
                             vimEnabledAttribute.ChangeFrom(this, false, true);
                         }

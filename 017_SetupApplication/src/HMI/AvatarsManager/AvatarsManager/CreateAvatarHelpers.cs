@@ -4,6 +4,7 @@ using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Model;
 using System.Collections.Generic;
+using System.Linq;
 using System;
 using RENLAVO.SysDev.Architecture;
 
@@ -103,7 +104,7 @@ namespace DtmCommonShared
                         {
                             if (devicePort.DevicePortName.StartsWith("DigitalInput"))
                             {
-                                parametersDI[diCount++].ChangeFrom(sender, devicePort.AvatarPortLabel, true);
+                                parametersDI.ElementAtOrDefault(diCount++)?.ChangeFrom(sender, devicePort.AvatarPortLabel, true);
                                 if (diCount >= 2)
                                 {
                                     UpdatePVDeviceFlag(systemDeviceBrick, sender, avatarInfo, deviceInfo);
@@ -111,7 +112,7 @@ namespace DtmCommonShared
                             }
                             else if (devicePort.DevicePortName.StartsWith("AnalogInput"))
                             {
-                                parametersAI[aiCount++].ChangeFrom(sender, devicePort.AvatarPortLabel, true);
+                                parametersAI.ElementAtOrDefault(aiCount++)?.ChangeFrom(sender, devicePort.AvatarPortLabel, true);
                                 UpdatePVDeviceFlag(systemDeviceBrick, sender, avatarInfo, deviceInfo);
                             }
                         }
@@ -156,7 +157,7 @@ namespace DtmCommonShared
                     if (i == 0)
                     {
                         avatarTopology.VimLinkedAvatars[i].VimEnabled = true;
-                        if (vimEnabled != null)
+                        if (vimEnabled != null && ReferenceEquals(avatarTopology.VimLinkedAvatars[i], avatarInfo))
                         {
                             vimEnabled.ChangeFrom(sender, true, true);
                         }
@@ -165,7 +166,7 @@ namespace DtmCommonShared
                     else
                     {
                         avatarTopology.VimLinkedAvatars[i].VimEnabled = false;
-                        if (vimEnabled != null)
+                        if (vimEnabled != null && ReferenceEquals(avatarTopology.VimLinkedAvatars[i], avatarInfo))
                         {
                             vimEnabled.ChangeFrom(sender, false, true);
                         }

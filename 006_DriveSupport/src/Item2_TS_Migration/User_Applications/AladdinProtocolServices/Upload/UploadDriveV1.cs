@@ -477,13 +477,19 @@ namespace AladdinProtocolServices.Upload
                     {
                         AvatarTopology.VimLinkedAvatars[i].VimEnabled = true;
 
-                        vimEnabledATB?.ChangeFrom(this, true);
+                        if (ReferenceEquals(AvatarTopology.VimLinkedAvatars[i], avatarInfo))
+                        {
+                            vimEnabledATB?.ChangeFrom(this, true);
+                        }
                     }
                     else
                     {
                         AvatarTopology.VimLinkedAvatars[i].VimEnabled = false;
 
-                        vimEnabledATB?.ChangeFrom(this, false);
+                        if (ReferenceEquals(AvatarTopology.VimLinkedAvatars[i], avatarInfo))
+                        {
+                            vimEnabledATB?.ChangeFrom(this, false);
+                        }
                     }
 
                     vimLinkedATB?.ChangeFrom(this, true);
