@@ -447,12 +447,12 @@ namespace DtmCommonShared.ReferenceFiltering
                     double currentValue = 0;
                     if (deRatingMultiplier > 1)
                     {
-                        if (double.TryParse(current, out currentValue))
+                        if (double.TryParse(current, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out currentValue))
                         {
                             current = currentValue.ToString(CultureInfo.InvariantCulture);
                             currentValue = currentValue * deRatingMultiplier;
                             var value = currentCollection.Keys.ToList().FirstOrDefault(
-                                cValue => double.Parse(cValue) > currentValue);
+                                cValue => double.Parse(cValue, CultureInfo.InvariantCulture) > currentValue);
                             if (value != null)
                             {
                                 reference = currentCollection[value];

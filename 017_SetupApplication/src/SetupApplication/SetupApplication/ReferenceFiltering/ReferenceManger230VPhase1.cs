@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 
 namespace DtmCommonShared.ReferenceFiltering
@@ -45,9 +46,9 @@ namespace DtmCommonShared.ReferenceFiltering
 				else
 				{
 					double currentValue = 0;
-					if (double.TryParse(current, out currentValue))
+					if (double.TryParse(current, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out currentValue))
 					{
-						var currentMatchingValue = currentCollection.Keys.ToList().FirstOrDefault(cValue => double.Parse(cValue) > currentValue);
+						var currentMatchingValue = currentCollection.Keys.ToList().FirstOrDefault(cValue => double.Parse(cValue, CultureInfo.InvariantCulture) > currentValue);
 						if (currentMatchingValue != null)
 						{
 							motorReferenceNumber = currentCollection[currentMatchingValue];
