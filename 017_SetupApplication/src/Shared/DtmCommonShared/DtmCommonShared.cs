@@ -516,7 +516,7 @@ namespace DtmCommonShared
             var clone = MemberwiseClone() as AvatarListViewLinkSetting;
             if (clone != null)
             {
-                clone.AvatarNode = this.AvatarNode.Clone() as AvatarNode;
+                clone.AvatarNode = this.AvatarNode != null ? this.AvatarNode.Clone() as AvatarNode : null;
             }
             return clone;
         }
