@@ -135,7 +135,7 @@ namespace EdsL5XConverter.RockwellLink
 
         private static bool ValidateAssemblyMembers(List<Assembly> assembly)
         {
-            return assembly.All(assem => assem.Members.All(mem => mem is Parameter || mem != null));
+            return assembly.All(assem => assem.Members.All(mem => mem is Parameter || !(mem is Assembly)));
         }
 
         private static bool ValidateMemberType(AssemblyMember assemblyMember)
