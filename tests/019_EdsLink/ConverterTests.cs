@@ -135,6 +135,28 @@ namespace DriveDtm.Tests.EdsLink
                 aoi.Element("Parameters").Elements("Parameter").Select(p => p.Attribute("Name").Value));
         }
 
+        private Converter.L5xData ConvertEds(string eds, out string errorLog)
+        {
+            string path = Path.Combine(folder, "other.eds");
+            File.WriteAllText(path, eds);
+            using (FileStream file = new FileInfo(path).OpenRead())
+            {
+                return Converter.GenerateDeviceL5xData(file, "TeSys1", "192.168.1.10", "Assem1", "Assem2", true, out errorLog);
+            }
+        }
+
+        [Fact]
+        public void EnumerationWithAValuePastTheParametersBitsIsConverted()
+        {
+            string errorLog;
+            Converter.L5xData data = ConvertEds(Eds.Replace("{0}", "0xC4").Replace("3,\"Fault\";", "3,\"Fault\",8,\"Tripped\";"), out errorLog);
+
+            Assert.Equal("", errorLog);
+            // One BOOL a bit of the byte; the value past its eight bits gets none.
+            Assert.Equal(new[] { "XIC(TeSys1_Input.Data[2].0)OTE(Ready);", "XIC(TeSys1_Input.Data[2].1)OTE(Running);", "XIC(TeSys1_Input.Data[2].3)OTE(Fault);" },
+                data.Aoi.Descendants("Rung").Select(r => r.Element("Text").Value).Where(text => text.StartsWith("XIC")));
+        }
+
         [Fact]
         public void BooleanParameterIsRejected()
         {

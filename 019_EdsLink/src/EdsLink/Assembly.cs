@@ -77,7 +77,7 @@ namespace EdsL5XConverter.EdsLink
                         var enumValue = paramFields[enumKey];
                         var enumCount = int.Parse(enumValue[enumValue.Count - 2]);
 
-                        var enums = new string[param.SizeFromReferrer];
+                        var enums = new string[Math.Max(param.SizeFromReferrer, enumCount + 1)];
 
                         for(var j = 0; j < enumValue.Count - 1; j+=2)
                         {
