@@ -11,7 +11,7 @@ namespace EdsL5XConverter.EdsLink
 
         public List<string> GetDistinctDataTypes()
         {
-            var explicitFormats = ExplicitData.SelectMany(ex => ex.Assembly.Members.Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}"));
+            var explicitFormats = ExplicitData.SelectMany(ex => ex.Assembly.Members.SelectMany(am => (am is Assembly ? ((Assembly)am).Members : new List<AssemblyMember> { am })).Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}"));
             
             var inFormats = ImplicitData.SelectMany(imp => imp.InputFormat.Members.SelectMany(ex => (ex is Assembly ? ((Assembly)ex).Members : new List<AssemblyMember> { ex }).Where(mem => mem.Id != null).Select(mem => $"{((Parameter)mem).DataTypeCode} - {((Parameter)mem).GetDataTypeCodeDefinition()}")));
             
