@@ -146,6 +146,18 @@ namespace DriveDtm.Tests.EdsLink
         }
 
         [Fact]
+        public void ConnectionWithBlankSizesTakesTheSizesOfItsAssemblies()
+        {
+            string errorLog;
+            Converter.L5xData data = ConvertEds(Eds.Replace("{0}", "0xC4").Replace(",,2,Assem2,,3,Assem1,", ",,,Assem2,,,Assem1,"), out errorLog);
+
+            Assert.Equal("", errorLog);
+            XElement communications = data.Module.Descendants("Communications").Single();
+            Assert.Equal("3", communications.Attribute("PrimCxnInputSize").Value);
+            Assert.Equal("2", communications.Attribute("PrimCxnOutputSize").Value);
+        }
+
+        [Fact]
         public void EnumerationWithAValuePastTheParametersBitsIsConverted()
         {
             string errorLog;

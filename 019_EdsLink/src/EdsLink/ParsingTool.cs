@@ -22,13 +22,13 @@ namespace EdsL5XConverter.EdsLink
                 var edsAssemblySectionFields = edsSections.Where(edsProp => edsProp.Name == "Assembly")?.FirstOrDefault()?.Fields;
 
                 //Reads each of the Connections in the Connection Manager Section
-                foreach (var connection in edsSections.Where(edsProp => edsProp.Name == "Connection Manager")?.FirstOrDefault()?.Fields)
+                foreach (var connection in edsSections.Where(edsProp => edsProp.Name == "Connection Manager")?.FirstOrDefault()?.Fields ?? new Dictionary<string, List<string>>())
                 {
                     if (connection.Key.Contains("Connection") && !string.IsNullOrEmpty(connection.Value[4]) && !string.IsNullOrEmpty(connection.Value[7]))
                     {
                         //Generate an Assembly (Output) using the Output Id.
                         var outId = connection.Value[4];
-                        var outReferrerSize = int.Parse(connection.Value[3]);
+                        var outReferrerSize = int.TryParse(connection.Value[3], out var outSize) ? outSize : 0;
                         var outAssem = edsAssemblySectionFields[outId];
                         //None removes any extra "s from the eds
                         var outAssemName = outAssem[0].Replace("\"", "");
@@ -42,10 +42,12 @@ namespace EdsL5XConverter.EdsLink
                             Members = new List<AssemblyMember>()
                         };
                         output.PopulateData(edsAssemblySectionFields, edsParamsSectionFields);
+                        if (string.IsNullOrEmpty(connection.Value[3]))
+                            output.SizeFromReferrer = output.Members.Sum(mem => mem.SizeFromReferrer) / 8;
 
                         //Generate an Assembly (Input) using the Input Id.
                         var inId = connection.Value[7];
-                        var inReferrerSize = int.Parse(connection.Value[6]);
+                        var inReferrerSize = int.TryParse(connection.Value[6], out var inSize) ? inSize : 0;
                         var inAssem = edsAssemblySectionFields[inId];
                         //None removes any extra "s from the eds
                         var inAssemName = inAssem[0].Replace("\"", "");
@@ -59,6 +61,8 @@ namespace EdsL5XConverter.EdsLink
                             Members = new List<AssemblyMember>()
                         };
                         input.PopulateData(edsAssemblySectionFields, edsParamsSectionFields);
+                        if (string.IsNullOrEmpty(connection.Value[6]))
+                            input.SizeFromReferrer = input.Members.Sum(mem => mem.SizeFromReferrer) / 8;
 
                         //Generate a connection using the input and output you made
                         var con = new Connection()
@@ -79,7 +83,7 @@ namespace EdsL5XConverter.EdsLink
                         ExplicitData explicitData = new ExplicitData()
                         {
                             AvatarName = @field.Value[0].Contains("CombinedSystem") ? $"{@field.Value[0].Replace("\"", "")}" : $"{@field.Value[0].Replace("\"", "").Split('_')[0]}",
-                            ObjectName = @field.Value[0].Contains("CombinedSystem") ? $"{@field.Value[0].Replace("\"", "")}" : $"{@field.Value[0].Replace("\"", "").Split('_')[1]}",
+                            ObjectName = @field.Value[0].Contains("CombinedSystem") ? $"{@field.Value[0].Replace("\"", "")}" : $"{@field.Value[0].Replace("\"", "").Split('_').ElementAtOrDefault(1) ?? @field.Value[0].Replace("\"", "")}",
                             Assembly = new Assembly()
                             {
                                 Id = @field.Key,
@@ -114,7 +118,11 @@ namespace EdsL5XConverter.EdsLink
                 
             }
 
-            return new EdsData();
+            return new EdsData()
+            {
+                ImplicitData = new List<Connection>(),
+                ExplicitData = new List<ExplicitData>()
+            };
             
         }
 
