@@ -569,7 +569,7 @@ namespace EdsL5XConverter.L5xLink
                      string swapInsertString = "_";
                      string unsignedInsertString = "_O";
 
-                     bool addSwitch = SwapSign(param) && areInputMembers;
+                     bool addSwitch = SwapSign(param) && areInputMembers && !IsUnsignedDint(param);
                      bool addSwap = SwapBytes && paramSize > 8;
                      bool isUnsignedDint = IsUnsignedDint(param);
 
@@ -627,7 +627,7 @@ namespace EdsL5XConverter.L5xLink
                      for (int j = 1; j <= 8; j++)
                      {
                         string name = param.Enum[j + (i * 8) - 1];
-                        if (name == null || "reserved".IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
+                        if (name == null || name.IndexOf("reserved", StringComparison.OrdinalIgnoreCase) >= 0)
                            continue;
 
                         string tagName = RemoveInvalidTagNameCharacters(name);
