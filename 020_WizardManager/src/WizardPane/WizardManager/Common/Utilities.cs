@@ -19,9 +19,9 @@ namespace CommonDomain.WizardManager.Common
 
                     if (info.Contains(AttribId))
                     {
-                        if (info.BinarySearch(AttribId) == 0)
+                        if (info.IndexOf(AttribId) == 0)
                             return info[1];
-                        else if (info.BinarySearch(AttribId) == 1)
+                        else if (info.IndexOf(AttribId) == 1)
                             return info[0];
                     }
                 }
