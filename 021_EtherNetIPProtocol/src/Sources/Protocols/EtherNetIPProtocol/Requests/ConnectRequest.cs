@@ -34,6 +34,7 @@ namespace RENLAVO.EtherNetIPProtocol.Requests
             XmlWriter xmlWriter = Writing.CreateXmlWriter(true, true, result);
             Writing.StartBuffer(xmlWriter, XmlConstant._ROOT_XML_CONNECT_REQUEST, null, new KeyValuePair<string, string>[0]);
 
+            _extendedIdentifier = null;
             if (arguments[0] != null)
             {
                 _extendedIdentifier = arguments[0].ToString();
