@@ -195,7 +195,7 @@ namespace RENLAVO.EtherNetIPProtocol
             if (d1max - d1min + 1 > 0)
             {
                 buf = new char[(d1max - d1min) + 1];
-                for (int i = 0; i < (d1max - d1min); i++)
+                for (int i = 0; i <= (d1max - d1min); i++)
                 {
                     buf[i] = charArray[d1min + i];
                 }
