@@ -102,7 +102,12 @@ namespace CommonDomain.LanguagesManager
             }
             if(isPaused && !newState)
             {
-                SetCurrentLanguage(pendingLanguageChange);
+                isPaused = false;
+                if (pendingLanguageChange != 0)
+                {
+                    SetCurrentLanguage(pendingLanguageChange);
+                    pendingLanguageChange = 0;
+                }
             }
             isPaused = newState;
         }
@@ -197,7 +202,8 @@ namespace CommonDomain.LanguagesManager
                     languageFound = true;
                     break;
                 }
-                else if (supportedCulture.Parent.LCID == newCulture.Parent.LCID)
+                else if (supportedCulture.Parent.LCID == newCulture.Parent.LCID
+                         && supportedCulture.Parent.LCID != CultureInfo.InvariantCulture.LCID)
                 {
                     languageIf = supportedCulture.LCID;
                     languageFound = true;
@@ -328,6 +334,10 @@ namespace CommonDomain.LanguagesManager
             if (dependenciesEngine != null)
             {
                 dependenciesEngine.UnloadDependenciesFromGroup(rulesGroupId);
+            }
+            foreach (IParametersManagerPort port in parameterManagerPortMap.Values)
+            {
+                port.ModelLoaded -= OnModelLoaded;
             }
             parameterManagerPortMap.Clear();
             RefreshParameterManagerPortMap();
