@@ -114,12 +114,15 @@ namespace HMIDeviceLibrary.MyDevice
                     System.Threading.Thread.CurrentThread.ManagedThreadId != 1 || this.IsHandleCreated == false,
                     "UI::MyDevicePanel:SetPropertyValue()::No handle created, propertyName=" + propertyName);
 
-            base.SetPropertyValue(propertyName, propertyValue);
+            if (!this.InvokeRequired)
+            {
+                base.SetPropertyValue(propertyName, propertyValue);
+            }
 
 		    if (this.InvokeRequired)
 		    {
                 this.BeginInvoke(new MethodInvoker(
-                    delegate(){ base.SetPropertyValue(propertyName, propertyValue); }));
+                    delegate(){ this.SetPropertyValue(propertyName, propertyValue); }));
 		    }
             else if (!this.IsHandleCreated)
                 {
