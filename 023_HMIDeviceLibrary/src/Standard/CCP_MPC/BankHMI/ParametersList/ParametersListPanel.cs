@@ -441,6 +441,8 @@ namespace HMIDeviceLibrary.ParameterList
                 return;
             }
 
+            isSynchronized = state;
+
             if (state)
             {
                 mainColor = synchronizedMainColor;
