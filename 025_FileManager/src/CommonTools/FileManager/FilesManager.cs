@@ -183,6 +183,9 @@ namespace CommonTools.IO
             dataFolderAbsolutePath = CommonTools.Application.ApplicationInformation.GetAppInformation(_DEFAULT_VENDOR_NAME,
                                                                                                  appId,
                                                                                                  _APP_DATA_KEY);
+            fileTempFolderAbsolutePath = CommonTools.Application.ApplicationInformation.GetAppInformation(_DEFAULT_VENDOR_NAME,
+                                                                                                         appId,
+                                                                                                         _APP_TEMP_KEY);
             Initialize(appId);
         }
 
@@ -641,6 +644,10 @@ namespace CommonTools.IO
 
                 stream.Position = 0;
             }
+            else if (dataPath != null)
+            {
+                stream = new MemoryStream(File.ReadAllBytes(dataPath));
+            }
 
             return stream;
         }
@@ -947,7 +954,7 @@ namespace CommonTools.IO
             //this method detetes all tmp files associated with the corresponding guid
             if (!bAllGuidFlag)
             {
-                foreach (string absolutePath in TempFile[brickFullId])
+                foreach (string absolutePath in TempFile.ContainsKey(brickFullId) ? TempFile[brickFullId] : new List<string>())
                 {
                     try
                     {
