@@ -69,6 +69,19 @@ namespace Tools.Xml
 												IgnoreProcessingInstructions = true
 											};
 
+			if (absolutSchemaPath != null && absolutSchemaPath.Length > 0)
+			{
+				foreach (string schemaPath in absolutSchemaPath)
+				{
+					settings.Schemas.Add(null, schemaPath);
+				}
+				settings.ValidationType = ValidationType.Schema;
+			}
+			if (validationHandler != null)
+			{
+				settings.ValidationEventHandler += validationHandler;
+			}
+
 			return XmlReader.Create(new StringReader(xmlBuffer), settings);
 		}
 
