@@ -45,7 +45,7 @@ namespace Tools.Xml
             if (inputReader.MoveToAttribute(inputAttName) == true)
             {
                 string attributeValue = inputReader.Value;
-                if (inputReader.ValueType == typeof(bool))
+                if (inputReader.ValueType == typeof(bool) && attributeValue != "0" && attributeValue != "1")
                 {
                     if (bool.Parse(attributeValue) == true)
                     {
