@@ -36,7 +36,7 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
             NodeInfo nodeInfo = obj as NodeInfo;
             if (nodeInfo != null)
             {
-                return nodeInfo.NodeId.Equals(this.NodeId);
+                return string.Equals(nodeInfo.NodeId, this.NodeId) && string.Equals(nodeInfo.NodePath, this.NodePath);
             }
             return false;
         }
@@ -47,7 +47,7 @@ namespace GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel
             {
                 return 0;
             }
-            return this.NodeId.GetHashCode() + this.NodePath.GetHashCode();
+            return this.NodeId.GetHashCode() + (this.NodePath == null ? 0 : this.NodePath.GetHashCode());
         }
 
     }
