@@ -262,6 +262,11 @@ namespace Simulator
 
         private void UnLoadSimPanel()
         {
+            if (guiManagerFunctionalPort == null)
+            {
+                return;
+            }
+
             // remove tab page from DeviceView 
             guiManagerFunctionalPort.SetFunctionalProperty(new OwnerUI(this, "System"), "DeviceView.TabsPanel", "REMOVE_DEBUG_TAB_PAGE",
                 new object[] { "Simulator", pageId});
@@ -344,7 +349,10 @@ namespace Simulator
         private void OnArchitectureUpdated()
         {
             UpdateParametersManagerPorts();
-            guiManagerFunctionalPort.SetFunctionalProperty(panelId, "ParametersManagerPortsHasChanged", true);
+            if (guiManagerFunctionalPort != null)
+            {
+                guiManagerFunctionalPort.SetFunctionalProperty(panelId, "ParametersManagerPortsHasChanged", true);
+            }
             bUpdateParametersManagerPorts = false;
         }
     }
