@@ -13,9 +13,6 @@ namespace ProductDatabaseLoader
 			List<string> listPs3dbFiles = new List<string>();
 			retrieveFiles(args[1], "*.ps3db", listPs3dbFiles);
 
-			// load everything
-			loadDBFiles(listPs3dbFiles);
-
 			// add or remove db File
 			if (args[0].ToLower().Equals("-a")) {
 				loadDBFiles(listPs3dbFiles);
