@@ -64,7 +64,7 @@ namespace UIMessagesLibrary.UISpecificMessages
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
             // Get Values From the Serialization
-            HelpContext = info.GetValue("HelpContext", typeof(string)).ToString();
+            HelpContext = (string)info.GetValue("HelpContext", typeof(string));
         }
         #endregion
     }

@@ -99,7 +99,7 @@ namespace UIMessagesLibrary.UISpecificMessages
         protected override void UnbuildSerializedSpecificData(SerializationInfo info, StreamingContext context)
         {
             // Get Values From the Serialization
-            HelpContext = info.GetValue("HelpContext", typeof(string)).ToString();
+            HelpContext = (string)info.GetValue("HelpContext", typeof(string));
             FilePath = info.GetValue("FilePath", typeof(string)).ToString();
             HelpNavigator = int.Parse(info.GetValue("HelpNavigator", typeof(int)).ToString());
             MimeType = info.GetValue("MimeType", typeof(string)).ToString();
