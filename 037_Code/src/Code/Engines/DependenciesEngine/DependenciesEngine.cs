@@ -299,6 +299,7 @@ namespace DependenciesEngine
                 if (dependencies.ContainsKey(groupName))
                 {
                     dependencies.Remove(groupName);
+                    loadedWhilePaused.RemoveAll(d => d.groupName == groupName);
 
                     //for each impacted attribute
                     foreach (var attribute in impactedDependencies.Keys)
@@ -341,6 +342,10 @@ namespace DependenciesEngine
         {
             lock (this)
             {
+                foreach (var attribute in impactedDependencies.Keys)
+                {
+                    attribute.ValueChanged -= OnAttributeChanged;
+                }
                 modifiedAttributes.Clear();
                 impactedDependencies.Clear();
                 dependencies.Clear();
@@ -415,6 +420,10 @@ namespace DependenciesEngine
         {
             dependencies.Clear();
             modifiedAttributes.Clear();
+            foreach (var attribute in impactedDependencies.Keys)
+            {
+                attribute.ValueChanged -= OnAttributeChanged;
+            }
             impactedDependencies.Clear();
             dependencyBrick = null;
         }
