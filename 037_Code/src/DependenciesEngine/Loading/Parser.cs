@@ -240,6 +240,7 @@ namespace DependenciesEngine.Loading
             IOperationDefinition temp;
             inputReader.Read();
             inputReader.Read();
+            inputReader.MoveToContent();
 
             if (inputReader.Name == "OperationDef")
             {
