@@ -168,7 +168,10 @@ namespace SYSATIX.PrintManagerScreen.display
       this.layoutPanel.SuspendLayout();
       this.printableDatasTreeView.SuspendLayout();
 
-      this.BuildPrintableDatasTreeView();
+      if(null!=printableDataSetContextManager)
+      {
+        this.BuildPrintableDatasTreeView();
+      }
       
       /*
        * Remove following lines to enable synchronized
