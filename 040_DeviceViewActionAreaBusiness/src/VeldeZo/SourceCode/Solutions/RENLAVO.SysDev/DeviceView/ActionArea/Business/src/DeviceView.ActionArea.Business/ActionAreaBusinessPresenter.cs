@@ -154,7 +154,7 @@ namespace DeviceView.ActionArea.Business
                     this.GetTheMappingDeviceBrick(subDevice.Value, deviceId, ref mappedDeviceBrick);
                 }
             }
-            else
+            else if (deviceBrick != null && deviceBrick.DeviceId == deviceId)
             {
                 mappedDeviceBrick = deviceBrick;
             }
@@ -253,10 +253,10 @@ namespace DeviceView.ActionArea.Business
         /// <returns>list of all the supported actions</returns>
         private List<ActionInfo> GetSupportedActions(IDeviceBrick deviceBrick, List<ActionInfo> listOfSupportedActions)
         {
-            if (deviceBrick != null  && listOfSupportedActions != null && deviceBrick.ExtraDataParametersManager != null)
+            if (deviceBrick != null  && listOfSupportedActions != null)
             {
                 // retrieve the parameters manager to get the informations
-                ParametersManager.Valorizations.Model.IModel extraDataParametersManager = deviceBrick.ExtraDataParametersManager.GetModel("ExtraDataPM");
+                ParametersManager.Valorizations.Model.IModel extraDataParametersManager = deviceBrick.ExtraDataParametersManager != null ? deviceBrick.ExtraDataParametersManager.GetModel("ExtraDataPM") : null;
 
                 if (extraDataParametersManager != null)
                 {
@@ -268,16 +268,16 @@ namespace DeviceView.ActionArea.Business
                     {
                         string deviceId = deviceBrick.DeviceId;
                         this.GetActionsSupprtedFromDevice(listOfSupportedActions, actionAreaConf, deviceId);
+                    }
+                }
 
-                        // loop for the sub device 
-                        if (deviceBrick.SubDevices != null && deviceBrick.SubDevices.Count > 0)
-                        {
-                            foreach (KeyValuePair<string, IDeviceBrick> subDevice in deviceBrick.SubDevices)
-                            {
-                                this.GetSupportedActions(subDevice.Value, listOfSupportedActions);
-                                deviceBrick = subDevice.Value;
-                            }
-                        }
+                // loop for the sub device 
+                if (deviceBrick.SubDevices != null && deviceBrick.SubDevices.Count > 0)
+                {
+                    foreach (KeyValuePair<string, IDeviceBrick> subDevice in deviceBrick.SubDevices)
+                    {
+                        this.GetSupportedActions(subDevice.Value, listOfSupportedActions);
+                        deviceBrick = subDevice.Value;
                     }
                 }
             }
