@@ -345,6 +345,12 @@ namespace DeviceView.ActionArea.Business
         /// <returns>The success of the method.</returns>
         public override bool ReleasePresenter()
         {
+            if (isEditingAttr != null)
+            {
+                isEditingAttr.ValueChanged -= isEditingAttr_ValueChanged;
+                isEditingAttr = null;
+            }
+
             systemDevice = null;
 
             return true;
