@@ -1177,7 +1177,7 @@ namespace AladdinDtmKernelPresenters.MyIsland
             List<ushort> simAvatarPositions = new List<ushort>();
             simAvatarPositions = AvatarTopology.SafetyTopology
                 ?.SafeGroupList
-                ?.Find(x => x.SimPMId.Equals(slotId))
+                ?.Find(x => x.SimPMId?.Equals(slotId) ?? false)
                 ?.SafetyModules
                 ?.Select(x => x.Position)
                 ?.ToList();
@@ -1214,14 +1214,14 @@ namespace AladdinDtmKernelPresenters.MyIsland
             BillOfMaterial bomInfo = billOfMaterialInfoList.Find(x => x.SlotId?.Equals(simSlotId) ?? false);
             if (bomInfo != null)
             {
-                bomInfo.SafetyGroup = AvatarTopology.SafetyTopology.SafeGroupList.Find(x => x.SimPMId.Equals(simSlotId))?.GroupID.ToString();
+                bomInfo.SafetyGroup = AvatarTopology.SafetyTopology.SafeGroupList.Find(x => x.SimPMId?.Equals(simSlotId) ?? false)?.GroupID.ToString();
             }
         }
 
         private bool GoToParentAvatar(string slotId)
         {
             bool isActivated = false;
-            ushort? avatarPosition = CheckIfSimDevice(slotId) ? AvatarTopology.SafetyTopology.SafeGroupList.Find(x => x.SimPMId.Equals(slotId))?.LinkedAvatarInfo.Position : (ushort)GetAvatarPositionForDevice(slotId);
+            ushort? avatarPosition = CheckIfSimDevice(slotId) ? AvatarTopology.SafetyTopology.SafeGroupList.Find(x => x.SimPMId?.Equals(slotId) ?? false)?.LinkedAvatarInfo.Position : (ushort)GetAvatarPositionForDevice(slotId);
             AvatarInfo avatarInfo = AvatarTopology.Avatars.Find(x => x.Position.Equals(avatarPosition));
 
             var activeNodeAttribute = this.systemDevice?.ExtraDataParametersManager?.GetAttribute(ActiveNodeAttrPath);

@@ -161,11 +161,11 @@ namespace AladdinDeviceServicesV1.Print
                     int tableRow = 0;
                     foreach (var attribute in dAttributes)
                     {
-                        xmlWriter.WriteStartElement(_XMLELEMENTATTRIB_TOPOLOGYINFO);
-                        xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_ID, tableRow.ToString());
                         Dictionary<string, string> paramLongLabelAndValue = GetParameterLongLabelWithValueAndUnit(deviceModel,"IDENTIFICATION", attribute);
                         if (paramLongLabelAndValue.ContainsKey("Longlabel") && paramLongLabelAndValue.ContainsKey(_XMLELEMENTATTRIB_VALUE))
                         {
+                            xmlWriter.WriteStartElement(_XMLELEMENTATTRIB_TOPOLOGYINFO);
+                            xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_ID, tableRow.ToString());
                             xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_FDTDESC, paramLongLabelAndValue["Longlabel"] + ":");
                             xmlWriter.WriteAttributeString(_XMLELEMENTATTRIB_VALUE, paramLongLabelAndValue[_XMLELEMENTATTRIB_VALUE]);
                             xmlWriter.WriteEndElement();
@@ -982,7 +982,7 @@ namespace AladdinDeviceServicesV1.Print
                 imagePath = string.Concat(kernel.FilesManager.BitmapsFolderAbsolutePath, imagePath);
             }
 
-            var parameter = group.GetParameter("D498");
+            var parameter = group?.GetParameter("D498");
             if (null != parameter)
             {
                 var attribute = parameter.GetAttribute("Value");
@@ -992,7 +992,7 @@ namespace AladdinDeviceServicesV1.Print
                 }
             }
 
-            var parameter1 = group.GetParameter("D11");
+            var parameter1 = group?.GetParameter("D11");
             if (null != parameter1)
             {
                 var attribute = parameter1.GetAttribute("Value");
@@ -1055,7 +1055,7 @@ namespace AladdinDeviceServicesV1.Print
         {
             CheckSimEntryInBOM(slotId);
             List<ushort> avatarLocations = new List<ushort>();
-            var safetyGroup = AvatarTopology.SafetyTopology?.SafeGroupList?.Find(x => x.SimPMId.Equals(slotId));
+            var safetyGroup = AvatarTopology.SafetyTopology?.SafeGroupList?.Find(x => x.SimPMId?.Equals(slotId) ?? false);
 
             avatarLocations = safetyGroup?.SafetyModules?.Select(x => x.Position).ToList();
             var avatarPos1 = avatarLocations?.Select(x => "A" + x.ToString())?.ToArray();
@@ -1071,7 +1071,7 @@ namespace AladdinDeviceServicesV1.Print
             var bom = billOfMaterials.Find(x => x.SlotId?.Equals(simSlotId)??false);
             if (bom != null)
             {
-                bom.SafetyGroup = AvatarTopology.SafetyTopology.SafeGroupList.Find(x => x.SimPMId.Equals(simSlotId))?.GroupID.ToString();
+                bom.SafetyGroup = AvatarTopology.SafetyTopology.SafeGroupList.Find(x => x.SimPMId?.Equals(simSlotId) ?? false)?.GroupID.ToString();
             }
         }
 
