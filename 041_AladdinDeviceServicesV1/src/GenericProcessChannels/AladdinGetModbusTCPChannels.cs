@@ -107,7 +107,7 @@ namespace AladdinDeviceServicesV1.ProcessChannels
 
                     if (!kernel.ElementsProvider.ContainsElement(parameterBrickName))
                     {
-                        break;
+                        continue;
                     }
 
                     var parameterBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(parameterBrickName);
