@@ -1004,8 +1004,10 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping
                             //firstly remove all data of old modified Node from LeafTable not from FlatTable and NodeTable
                             RemoveFromLeafTable(orginalNodes);
                             this.nodeInformation[nodeInfo] = newNodeInfo[nodeInfo];
-                            CreateLeafTable(newNodeInfo);
-                            SetAllowModificationValueInIndividualCellsForNewGrp(this._allowModification, newNodeInfo);
+                            Dictionary<NodeInfo, RowsInfo> newNodes = new Dictionary<NodeInfo, RowsInfo>();
+                            newNodes.Add(nodeInfo, newNodeInfo[nodeInfo]);
+                            CreateLeafTable(newNodes);
+                            SetAllowModificationValueInIndividualCellsForNewGrp(this._allowModification, newNodes);
 
                         }
 
