@@ -269,7 +269,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels
                                 rowitem                             = itemValue.ToString();
                             }
 
-                            if (!string.IsNullOrEmpty(rowitem) && !m_listBox.Items.Contains(rowitem))
+                            if (!string.IsNullOrEmpty(rowitem) && !m_listBox.Items.Contains(itemValue))
                             {
                                 SizeF sizeRow                       = graphics.MeasureString(rowitem, m_listBox.Font);
 
