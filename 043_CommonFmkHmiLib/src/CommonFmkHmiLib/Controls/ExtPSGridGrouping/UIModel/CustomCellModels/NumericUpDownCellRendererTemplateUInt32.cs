@@ -102,7 +102,7 @@ internal class UInt32NumericUpDownCellRenderer : NumericUpDownCellRendererTempla
 
     protected override uint Substract(uint val1, uint val2)
     {
-        return val1 - val2;
+        return val1 < val2 ? uint.MinValue : val1 - val2;
     }
     #endregion
 }
