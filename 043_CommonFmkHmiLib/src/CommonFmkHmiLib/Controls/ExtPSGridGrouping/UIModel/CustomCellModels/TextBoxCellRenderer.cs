@@ -29,6 +29,10 @@ internal sealed class TextBoxCellRenderer : Syncfusion.Windows.Forms.Grid.GridTe
         {
             m_cell = (ICellConversion)Grid.Model[rowIndex, colIndex].Tag;
         }
+        else
+        {
+            m_cell = null;
+        }
 
         TextBox edit = this.Control;
     }
@@ -43,8 +47,11 @@ internal sealed class TextBoxCellRenderer : Syncfusion.Windows.Forms.Grid.GridTe
     {
         base.OnBeginEdit();
 
-        this.ControlText = m_cell.GetEditModeValueOfEditionAttribute() + " ";
-        this.ControlText = this.ControlText.Substring(0, this.ControlText.Length - 1);
+        if (m_cell != null)
+        {
+            this.ControlText = m_cell.GetEditModeValueOfEditionAttribute() + " ";
+            this.ControlText = this.ControlText.Substring(0, this.ControlText.Length - 1);
+        }
     }
     #endregion
 }

@@ -37,6 +37,10 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
             {
                 m_cell = base.Grid.Model[rowIndex, colIndex].Tag as ICellConversion;
             }
+            else
+            {
+                m_cell = null;
+            }
         }
 
         public override bool ProcessMouseWheel(MouseEventArgs e)
@@ -52,8 +56,11 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
             base.OnBeginEdit();
 
             //指定并修正 editing value.
-            this.ControlText = m_cell.GetEditModeValueOfEditionAttribute() + " ";
-            this.ControlText = this.ControlText.Substring(0, this.ControlText.Length - 1);
+            if (m_cell != null)
+            {
+                this.ControlText = m_cell.GetEditModeValueOfEditionAttribute() + " ";
+                this.ControlText = this.ControlText.Substring(0, this.ControlText.Length - 1);
+            }
         }
     }
 }
