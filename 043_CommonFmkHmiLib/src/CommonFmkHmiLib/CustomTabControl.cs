@@ -530,7 +530,10 @@ namespace CommonFmkHmiLib.TabPanel
                         {
                             using (SolidBrush brush = new SolidBrush(Color.FromArgb(193, 53, 53)))
                             {
-                                this.CreateGraphics().FillPath(brush, closerCircle);
+                                using (Graphics graphics = this.CreateGraphics())
+                                {
+                                    graphics.FillPath(brush, closerCircle);
+                                }
                             }
                         }
 
@@ -538,7 +541,10 @@ namespace CommonFmkHmiLib.TabPanel
                         {
                             using (Pen penCloser = new Pen(Color.White))
                             {
-                                this.CreateGraphics().DrawPath(penCloser, closer);
+                                using (Graphics graphics = this.CreateGraphics())
+                                {
+                                    graphics.DrawPath(penCloser, closer);
+                                }
                             }
                         }
                     }
