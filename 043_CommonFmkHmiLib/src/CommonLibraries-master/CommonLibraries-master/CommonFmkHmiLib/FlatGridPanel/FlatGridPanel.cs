@@ -80,6 +80,11 @@ namespace CommonFmkHmiLib.FlatGridPanel
     private ToolStripSeparator toolStripMenuItem1;
 
     /// <summary>
+    /// The status images loaded so far, by file path.
+    /// </summary>
+    private readonly Dictionary<string, Image> _statusImages = new Dictionary<string, Image>();
+
+    /// <summary>
     /// Event to provide selected row information.
     /// </summary>
     public event RowSelected OnRowSelected;
@@ -367,18 +372,39 @@ namespace CommonFmkHmiLib.FlatGridPanel
           {
             if (!string.IsNullOrEmpty(imageColumn.StatusFalseImgPath) && File.Exists(imageColumn.StatusFalseImgPath))
             {
-              e.Value = Image.FromFile(imageColumn.StatusFalseImgPath);
+              e.Value = this.GetStatusImage(imageColumn.StatusFalseImgPath);
             }
           }
           else
           {
             if (!string.IsNullOrEmpty(imageColumn.StatusTrueImgPath) && File.Exists(imageColumn.StatusTrueImgPath))
             {
-              e.Value = Image.FromFile(imageColumn.StatusTrueImgPath);
+              e.Value = this.GetStatusImage(imageColumn.StatusTrueImgPath);
             }            
           }
         }
       }
+    }
+
+    /// <summary>
+    /// Gets the status image for the path, loading it once.
+    /// </summary>
+    /// <param name="path">The image path.</param>
+    /// <returns>The image.</returns>
+    private Image GetStatusImage(string path)
+    {
+      Image image;
+      if (!this._statusImages.TryGetValue(path, out image))
+      {
+        using (var loaded = Image.FromFile(path))
+        {
+          image = new Bitmap(loaded);
+        }
+
+        this._statusImages[path] = image;
+      }
+
+      return image;
     }
 
     /// <summary>
@@ -771,6 +797,11 @@ namespace CommonFmkHmiLib.FlatGridPanel
       {
         var clientPoint = this.dataGridView1.PointToClient(new Point(e.X, e.Y));
         var rowindex = this.dataGridView1.HitTest(clientPoint.X, clientPoint.Y).RowIndex;
+        if (rowindex < 0)
+        {
+          return;
+        }
+
         var row = this.dataGridView1.Rows[rowindex];
         this.DragDrop(sender, e, row);
       }
@@ -799,6 +830,16 @@ namespace CommonFmkHmiLib.FlatGridPanel
       if (disposing && (this.components != null))
       {
         this.components.Dispose();
+      }
+
+      if (disposing)
+      {
+        foreach (var image in this._statusImages.Values)
+        {
+          image.Dispose();
+        }
+
+        this._statusImages.Clear();
       }
 
       base.Dispose(disposing);
