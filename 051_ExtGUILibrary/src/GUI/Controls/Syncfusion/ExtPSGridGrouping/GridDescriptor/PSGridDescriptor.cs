@@ -622,7 +622,8 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridDescriptor
                     columnOrder.InitializeFrom(e.TableControl.TableDescriptor.VisibleColumns);
 
                     columnOrder.Remove(e.Column);
-                    columnOrder.Insert(columnOrder.IndexOf(e.InsertBeforeColumn), e.Column);
+                    int iInsertIndex = columnOrder.IndexOf(e.InsertBeforeColumn);
+                    columnOrder.Insert(iInsertIndex >= 0 ? iInsertIndex : columnOrder.Count, e.Column);
                     SetColumnsOrder(columnOrder);
                 }
                 else

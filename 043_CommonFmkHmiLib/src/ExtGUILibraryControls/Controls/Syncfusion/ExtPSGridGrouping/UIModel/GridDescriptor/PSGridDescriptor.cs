@@ -788,7 +788,8 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.GridDescriptor
                     // Set columns's new postion
                     columnOrder.InitializeFrom(e.TableControl.TableDescriptor.VisibleColumns);
                     columnOrder.Remove(e.Column);
-                    columnOrder.Insert(columnOrder.IndexOf(e.InsertBeforeColumn), e.Column);
+                    int iInsertIndex = columnOrder.IndexOf(e.InsertBeforeColumn);
+                    columnOrder.Insert(iInsertIndex >= 0 ? iInsertIndex : columnOrder.Count, e.Column);
                     SetColumnsOrder(columnOrder);
                 }
                 else
