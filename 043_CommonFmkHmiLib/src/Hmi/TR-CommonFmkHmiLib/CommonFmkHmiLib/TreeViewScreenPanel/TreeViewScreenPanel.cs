@@ -1476,6 +1476,10 @@ namespace CommonFmkHmiLib.TreeViewScreenPanel
         protected TreeNodeAdv GetTreeViewNode(String nodeId)
         {
             TreeNodeAdv node = null;
+            if (CurrentSelectedTreeView == null)
+            {
+                return node;
+            }
             foreach (TreeNodeAdv subNode in CurrentSelectedTreeView.NodeList)
             {
                 if (subNode.Tag.ToString() == nodeId)
