@@ -66,8 +66,9 @@ namespace CommonFmkHmiLib.FlatGridPanel
         {
             //For every messages received in the table
             if ( eventMessages != null && eventMessages.Length > 0 )
+            foreach ( UiEventMessage message in eventMessages )
             {
-                HMIEventMessage eventMessage = eventMessages[0] as HMIEventMessage;
+                HMIEventMessage eventMessage = message as HMIEventMessage;
                 if ( eventMessage != null && eventMessage.HmiEvent == "ValueChange" )
                 {
                     if ( eventMessage.Value != null
