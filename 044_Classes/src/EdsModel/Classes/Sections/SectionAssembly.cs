@@ -46,6 +46,10 @@ namespace EthernetIpEdsManager.EdsModel.Classes.Sections
                         {
                             string key = keyValue[0].Trim();
                             string assemblyValuesStr = keyValue[1].Trim();
+                            if (key == "Object_Name" || key == "Object_Class_Code")
+                            {
+                                continue;
+                            }
 
                             Assembly assembly = new Assembly(this._edsModel);
                             assembly.ImportValues(assemblyValuesStr);
