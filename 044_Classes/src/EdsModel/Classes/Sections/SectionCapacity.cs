@@ -19,7 +19,9 @@ namespace EthernetIpEdsManager.EdsModel.Classes.Sections
                     {
                         string key = keyValue[0].Trim();
                         string tmpStr = keyValue[1].Trim().Replace("\"", "");
-                        type.GetProperty(key).SetValue(this, tmpStr, null);
+                        System.Reflection.PropertyInfo prop = type.GetProperty(key);
+                        if (prop != null)
+                            prop.SetValue(this, tmpStr, null);
                     }
                     else
                     {
@@ -30,7 +32,7 @@ namespace EthernetIpEdsManager.EdsModel.Classes.Sections
         }
 		public string ExportValues()
         {
-            StringBuilder sb = new StringBuilder("[Device]\n");
+            StringBuilder sb = new StringBuilder("[Capacity]\n");
             System.Reflection.PropertyInfo[] properties = this.GetType().GetProperties();
             for (int i = 0; i < properties.Length; i++)
             {
