@@ -47,6 +47,10 @@ namespace EthernetIpEdsManager.EdsModel.Classes.Sections
                         {
                             string key = keyValue[0].Trim();
                             string connectionValuesStr = keyValue[1].Trim();
+                            if (key == "Object_Name" || key == "Object_Class_Code")
+                            {
+                                continue;
+                            }
 
                             Connection connection = new Connection(this._edsModel);
                             connection.ImportValues(connectionValuesStr);
