@@ -30,7 +30,9 @@ namespace EthernetIpEdsManager.EdsModel.Classes.Sections
                     {
                         string key = keyValue[0].Trim();
                         string tmpStr = keyValue[1].Trim().Replace("\"", "");
-                        type.GetProperty(key).SetValue(this, tmpStr, null);
+                        PropertyInfo prop = type.GetProperty(key);
+                        if (prop != null)
+                            prop.SetValue(this, tmpStr, null);
                     }
                     else
                     {
