@@ -21,7 +21,11 @@ namespace EthernetIpEdsManager.EdsModel.Classes.Sections
                     {
                         string key = keyValue[0].Trim();
                         string tmpStr = keyValue[1].Trim().Replace("\"", "");
-                        type.GetField(key).SetValue(this, tmpStr);
+                        System.Reflection.FieldInfo field = type.GetField(key);
+                        if (field != null)
+                        {
+                            field.SetValue(this, tmpStr);
+                        }
                     }
                     else
                     {
