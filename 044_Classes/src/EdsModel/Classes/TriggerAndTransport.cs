@@ -20,8 +20,13 @@ namespace EthernetIpEdsManager.EdsModel.Classes
 
         public int RawValue
         {
-            get { return this.rawValue; }
-            set { this.rawValue = value; }
+            get { return this.rawValue = Convert.ToInt32(new string(binaryString.ToString().Reverse().ToArray()), 2); }
+            set
+            {
+                this.rawValue = value;
+                binaryString.Clear();
+                binaryString.Append(Converter.Reverse(Convert.ToString(value, 2).PadLeft(32, '0')));
+            }
         }
 
         public bool Class0
