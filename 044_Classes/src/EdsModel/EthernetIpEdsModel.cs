@@ -52,7 +52,8 @@ namespace EthernetIpEdsManager.EdsModel
                 if (line.StartsWith("[") && line.EndsWith("]"))
                 {
                     current = new StringBuilder();
-                    sectionsText[rawLine.Trim().Substring(1, rawLine.Trim().Length - 2)] = current;
+                    string header = rawLine.Split('$')[0].Trim();
+                    sectionsText[header.Substring(1, header.Length - 2)] = current;
                 }
                 else if (current != null)
                 {
