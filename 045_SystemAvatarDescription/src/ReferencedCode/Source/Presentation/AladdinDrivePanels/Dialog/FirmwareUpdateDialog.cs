@@ -149,6 +149,9 @@ namespace AladdinDrivePanels.Dialog
                 {
                     progressBar1.Style = ProgressBarStyle.Blocks;
                     progressBar1.Visible = false;
+                    pnlFirmwarePackage.Enabled = true;
+                    deviceInfoPanel.Enabled = true;
+                    UpdateState();
                     lblProgressMessage.Text = Resources.Message_Download_Failed;
                 }
             }
