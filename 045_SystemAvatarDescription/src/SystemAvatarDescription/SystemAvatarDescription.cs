@@ -132,13 +132,13 @@ namespace AladdinDrivePanels
             {
                 if (automationEnvConfigs != null)
                 {
-                    selectedReference = "TPRBCEIP";
+                    selectedReference = string.IsNullOrEmpty(reference) ? "TPRBCEIP" : reference;
 
                     if (!string.IsNullOrEmpty(selectedReference))
                     {
                         this.hmiPresenter.SetInfo("REFERENCE", selectedReference);
                     }
-                    var arEnv = automationEnvConfigs.FirstOrDefault(x => x.AutomationEnvironment == automationEnv && x.CommericalReference.ContainsValue(selectedReference));
+                    var arEnv = automationEnvConfigs.Where(x => x.AutomationEnvironment == automationEnv && x.CommericalReference.ContainsValue(selectedReference)).OrderByDescending(x => x.FieldbusProtocols.Contains(selectedProtocol)).FirstOrDefault();
                     if (arEnv != null)
                     {
                         if (!string.IsNullOrEmpty(selectedProtocol))
