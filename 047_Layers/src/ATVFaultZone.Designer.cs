@@ -56,6 +56,11 @@ namespace DeviceView.ControlPanel.ATVZones
         /// 
         public void NotifyCurrentFaultStateChanged(object sender)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new NotifyIsInFaultStateChangedDelegate(NotifyCurrentFaultStateChanged), new Object[] { sender });
+                return;
+            }
             textLabel.Text = mainFaultLabel.value + " : " + faultLabel.value;
         }
 
