@@ -65,6 +65,7 @@ namespace DeviceView.ControlPanel.ATVZones
                 });
                 return;
             }
+            this.isInFault = isInFault;
             if (!isInFault)
             { 
                 btnAutotune.Enabled = true;
