@@ -40,16 +40,17 @@ namespace DeviceView.ControlPanel.ATVZones
 
         public override void Initialize()
         {
-            isConnected = (bool) zoneBasePresenter.SendGetInfoRequest(IS_CONNECTED_STATUS);
-
             if (InvokeRequired)
             {
                 BeginInvoke((MethodInvoker) (Initialize));
                 return;
             }
 
-            if (!isConnected) return;
             if (zoneBasePresenter == null) return;
+            var connectedStatus = zoneBasePresenter.SendGetInfoRequest(IS_CONNECTED_STATUS);
+            isConnected = connectedStatus is bool && (bool) connectedStatus;
+
+            if (!isConnected) return;
             zoneBasePresenter.SendSetInfoRequest(COMMAND_DISCONNECT, true);
             zoneBasePresenter.SendSetInfoRequest(STATE_IS_CONNECTED, false);
             if (serviceBackgroundRun)
