@@ -407,16 +407,18 @@ namespace DeviceView.TabsPanel
 				using (closerButtonPath = GetCloserButtonPath(GetTabCloserRect(activeindex)))
 				{
 					using (SolidBrush brush = new SolidBrush(Color.FromArgb(193, 53, 53)))
+					using (Graphics graphics = CreateGraphics())
 					{
-						CreateGraphics().FillPath(brush, closerButtonPath);
+						graphics.FillPath(brush, closerButtonPath);
 					}
 				}
 				GraphicsPath closerPath;
 				using (closerPath = GetCloserPath(GetTabCloserRect(activeindex)))
 				{
 					using (Pen pen = new Pen(Color.White))
+					using (Graphics graphics = CreateGraphics())
 					{
-						CreateGraphics().DrawPath(pen, closerPath);
+						graphics.DrawPath(pen, closerPath);
 					}
 				}
 			}
