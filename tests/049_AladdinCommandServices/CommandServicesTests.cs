@@ -55,6 +55,12 @@ namespace DriveDtm.Tests.AladdinCommandServices
                 Assert.Equal(0x04, status[0] & 0x04);
                 Assert.Equal(2, forced[0]);
 
+                // A force the device refuses (a register it does not hold): the service reports its failure.
+                Assert.Equal(new object[] { false }, TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("ForceCommandService", new ExecuteServiceArgs
+                {
+                    ServiceId = "ForceCommandService", OwnerId = "DEV#Drive$DEV#Slot2", Address = 18599, StartingBit = 0, ForceCommand = ToggleState.FORCED_ON
+                }));
+
                 DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
             }
         }

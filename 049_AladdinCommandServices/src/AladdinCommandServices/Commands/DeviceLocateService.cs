@@ -22,7 +22,7 @@ namespace AladdinCommandServices.Commands
                 ushort LocateCmd = 8;
                 bool isSucessWrite = this.CommunicationProvider.WriteParameter((ushort)8503, LocateCmd);
                 Trace.WriteLine("YAG:--- Locate Command---writing " + (ushort)8503 + " value " + LocateCmd + " isSucess=" + isSucessWrite);
-                success = true;
+                success = isSucessWrite;
                 this.CommunicationProvider.DisconnectAll();
             }
             return new object[] { success };

@@ -75,6 +75,10 @@ namespace AladdinCommandServices.Commands
                                 {
                                     value = newValue;
                                 }
+                                else
+                                {
+                                    address = 0;
+                                }
                             }
                         }
 
@@ -82,7 +86,7 @@ namespace AladdinCommandServices.Commands
                         {
                             bool isSucessWrite = this.CommunicationProvider.WriteParameter(unitId, address, value);
                             Trace.WriteLine("SHG::ForceCommandService::ForceCommand()::UnitId=" + unitId + " Address=" + address + " Value=" + value+ " isSucess=" + isSucessWrite);
-                            success = true;
+                            success = isSucessWrite;
                         }
                     }
                     
@@ -100,7 +104,11 @@ namespace AladdinCommandServices.Commands
             {
                 if(args.StartingBit.HasValue && this.CommunicationProvider != null && !this.CommunicationProvider.IsInTimeout())
                 {                    
-                    this.CommunicationProvider.ReadParameter(unitId, address, out newValue);
+                    if (!this.CommunicationProvider.ReadParameter(unitId, address, out newValue))
+                    {
+                        newValue = 0;
+                        return false;
+                    }
                     BitArray ba = new BitArray(BitConverter.GetBytes(newValue));                    
                     int bitPos = args.StartingBit.Value;
                     switch(args.ForceCommand)

@@ -81,7 +81,7 @@ namespace AladdinCommandServices.Commands
                             {
                                 bool isSucessWrite = this.CommunicationProvider.WriteParameter(unitId, address, value);
                                 Trace.WriteLine("SHG::TestCommandService::TestCommand()::UnitId=" + unitId + " Address=" + address + " Value=" + value + " isSucess=" + isSucessWrite);
-                                success = true;
+                                success = isSucessWrite;
                             }
                         }
                         else
