@@ -120,29 +120,37 @@ namespace DeviceView.ActionArea.UI
 
                             if (actionControl != null)
                             {
-                                actionControl.BuildLayout("");
-                                if (actionType == "GlobalActions")//global action control need to docked right
-                                {
-                                    actionControl.Dock = DockStyle.Right;
-                                    actionControl.VisibleChanged += actionControl_VisibleChanged;
-                                    this.actionAreaTableLayoutPanel.Controls.Add(actionControl, globalActionControlColumnIndex,
-                                                                                 globalActionControlRowIndex);
-                                    actionInfoCollection[deviceInfo.DeviceId].Add(actionControl);
-                                }
-                                else //other panels will be fill in order
-                                {
-                                    actionControl.Dock = DockStyle.Fill;
-                                    actionControl.VisibleChanged += actionControl_VisibleChanged;
-                                    this.appSpecificActionArea.Controls.Add(actionControl,
-                                                                            applicationSpecificAction_ColumnIndex,
-                                                                            applicationSpecificAction_RowIndex);
-                                    actionInfoCollection[deviceInfo.DeviceId].Add(actionControl);
-                                    applicationSpecificAction_ColumnIndex++;
-                                }
+                                AddActionControl(actionType, actionControl, deviceInfo.DeviceId);
                             }
                         }
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Places a device's action control: the global actions docked right, the others filled in order.
+        /// </summary>
+        private void AddActionControl(string actionType, FunctionalPanel actionControl, string deviceId)
+        {
+            actionControl.BuildLayout("");
+            if (actionType == "GlobalActions")//global action control need to docked right
+            {
+                actionControl.Dock = DockStyle.Right;
+                actionControl.VisibleChanged += actionControl_VisibleChanged;
+                this.actionAreaTableLayoutPanel.Controls.Add(actionControl, globalActionControlColumnIndex,
+                                                             globalActionControlRowIndex);
+                actionInfoCollection[deviceId].Add(actionControl);
+            }
+            else //other panels will be fill in order
+            {
+                actionControl.Dock = DockStyle.Fill;
+                actionControl.VisibleChanged += actionControl_VisibleChanged;
+                this.appSpecificActionArea.Controls.Add(actionControl,
+                                                        applicationSpecificAction_ColumnIndex,
+                                                        applicationSpecificAction_RowIndex);
+                actionInfoCollection[deviceId].Add(actionControl);
+                applicationSpecificAction_ColumnIndex++;
             }
         }
 
@@ -187,26 +195,7 @@ namespace DeviceView.ActionArea.UI
 
                     if (actionControl != null)
                     {
-                        actionControl.BuildLayout("");
-                        if (supportedAction.Key == "GlobalActions")//global action control need to docked right
-                        {
-                            actionControl.Dock = DockStyle.Right;
-                            actionControl.VisibleChanged += actionControl_VisibleChanged;
-                            this.actionAreaTableLayoutPanel.Controls.Add(actionControl, globalActionControlColumnIndex,
-                                                                         globalActionControlRowIndex);
-                            actionInfoCollection[deviceInfo.DeviceId].Add(actionControl);
-                        }
-                        else
-                        {
-                            actionControl.Dock = DockStyle.Fill;
-                            actionControl.VisibleChanged += actionControl_VisibleChanged;
-
-                            this.appSpecificActionArea.Controls.Add(actionControl,
-                                                                    applicationSpecificAction_ColumnIndex,
-                                                                    applicationSpecificAction_RowIndex);
-                            actionInfoCollection[deviceInfo.DeviceId].Add(actionControl);
-                            applicationSpecificAction_ColumnIndex++;
-                        }
+                        AddActionControl(supportedAction.Key, actionControl, deviceInfo.DeviceId);
                     }
 
                 }
