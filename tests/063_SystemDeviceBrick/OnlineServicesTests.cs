@@ -576,6 +576,58 @@ namespace DriveDtm.Tests.SystemDevice
             Assert.Equal(1, Register(RegisterTable.PackageValidationStatus));
         }
 
+        /// <summary>A device's log that disconnects the device as it validates a firmware package, before it answers.</summary>
+        private sealed class DisconnectingAtTheValidation : StringWriter
+        {
+            public ModbusServer Device;
+
+            public override void WriteLine(string value)
+            {
+                base.WriteLine(value);
+                if (value.Contains(" package "))
+                {
+                    Device.Dispose();
+                }
+            }
+        }
+
+        [Fact]
+        public void TheFirmwareUpdateEndsAndFailsWhenTheDeviceDisconnectsDuringItsValidation()
+        {
+            DisconnectingAtTheValidation disconnecting = new DisconnectingAtTheValidation();
+            using (disconnecting.Device = new ModbusServer(registers, new Dictionary<byte, string> { { 0x00, "Zallanex Electric" }, { 0x01, "TPRBCEIP" }, { 0x02, "V1.0" }, { 0x80, "2.0.0" } },
+                files, 0, disconnecting))
+            using (UpdateServerAsProxy())
+            {
+                using (new global::System.Threading.Timer(delegate { CloseDialogs(); }, null, 100, 100))
+                {
+                    Assert.True(dtm.SetCommunication(new CommunicationChannel(disconnecting.Device.Port)));
+                }
+                TopologyTests.WaitForTheFirmwareCheck(Kernel);
+                FirmwareUpdateDialogPresenter presenter = new FirmwareUpdateDialogPresenter();
+                presenter.SetKernel(Kernel);
+                Assert.True(presenter.InitializePresenter("FirmwareUpdateDialog"));
+                presenter.TreatCurrentExternalRequest(new PerformActionRqst("FirmwareUpdateDialog") { ActionId = "SYNC_WITH_SERVER" });
+                FirmwarePackage package = ((List<FirmwarePackage>)((GetInfoRsp)presenter.TreatCurrentExternalRequest(
+                    new GetInfoRqst("FirmwareUpdateDialog") { InfoId = "GetFirmWarePackages" })).Value).Single();
+
+                // The package is written, the device gone as it validates it: the update ends (failed) instead of polling forever.
+                UiResponseMessage updated = null;
+                global::System.Threading.Thread update = new global::System.Threading.Thread(() => updated = presenter.TreatCurrentExternalRequest(
+                    new PerformActionRqst("FirmwareUpdateDialog") { ActionId = "UPDATE_FIRMWARE", Arguments = new object[] { package, true } })) { IsBackground = true };
+                using (new global::System.Threading.Timer(delegate { CloseDialogs(); }, null, 100, 100))
+                {
+                    update.Start();
+                    Assert.True(update.Join(60000));
+                }
+                presenter.ReleasePresenter();
+
+                Assert.False(((PerformActionRsp)updated).Success);
+                Assert.True(File.Exists(Path.Combine(files, "usr/update/dlvpkg/TeSysIsland_2.1.0.sedp")));
+            }
+            Directory.Delete(Path.Combine(Path.GetTempPath(), "CyneTro/Packages/ZIP/TeSysIslandFirmware_2.1.0"), true);
+        }
+
         /// <summary>The value of an attribute once it reads so (or the last value read, after 5 s).</summary>
         private static string Awaited(global::ParametersManager.Valorizations.Attributes.IAttribute attribute, string expected)
         {

@@ -500,7 +500,7 @@ namespace AladdinDrivePanelPresenters
                             downloadStatus = CommunicationProvider.ReadParameter((ushort)FNs.ROBAST_FILE_TRANSFER_STATUS, out fileTransferStatus);
                             Trace.WriteLine($"SHG::FirmwareDownload::DownloadFirmwareToDevice()::ReadParameter(20023) status={downloadStatus.ToString()} fileTransferStatus={fileTransferStatus}");
                             Thread.Sleep(50);
-                        } while (fileTransferStatus != (ushort)ValidationStatus.VALIDATION_COMPLETED);
+                        } while (downloadStatus && !CommunicationProvider.IsInTimeout() && fileTransferStatus != (ushort)ValidationStatus.VALIDATION_COMPLETED);
 
                         ushort validateStatus = 0;
                         downloadStatus = CommunicationProvider.ReadParameter((ushort)FNs.ROBAST_FIRMWARE_VALIDATION_STATUS, out validateStatus);
