@@ -94,7 +94,7 @@ namespace AladdinDrivePanelPresenters
                         var response = new GetInfoRsp(panelId);
                         response.Value = new object[]
                         {
-                            automationEnvironmentAttr.AsString(),
+                            automationEnvironmentAttr?.AsString(),
                             referenceAttr?.AsDisplayedValue(),
                             fieldbusAttr?.AsDisplayedValue()
                         };
