@@ -33,6 +33,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels
         public NodeButtonStaticCellModel(GridModel grid)
             : base(grid)
         {
+            ButtonBarSize       = new System.Drawing.Size(20, 20);
         }
 
         /// <summary>

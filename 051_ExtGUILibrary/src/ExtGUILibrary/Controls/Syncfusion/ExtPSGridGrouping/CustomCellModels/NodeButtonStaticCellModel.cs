@@ -17,7 +17,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
             this.ButtonBarSize = new Size( 20, 20 );
         }
 
-        public NodeButtonStaticCellModel( GridModel grid ) : base( grid ) { }
+        public NodeButtonStaticCellModel( GridModel grid ) : base( grid ) { this.ButtonBarSize = new Size( 20, 20 ); }
 
         public override GridCellRendererBase CreateRenderer( GridControlBase control ) { return new NodeButtonStaticCellRenderer( control, this ); }
     }
