@@ -35,6 +35,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels
 
         protected override void OnInitialize(int rowIndex, int colIndex)
         {
+            m_cell = null;
             if (Grid.Model[rowIndex, colIndex].Tag is ICellConversion)
             {
                 m_cell = Grid.Model[rowIndex, colIndex].Tag as ICellConversion;
@@ -53,8 +54,11 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels
         protected override void OnBeginEdit()
         {
             base.OnBeginEdit();
-            this.ControlText = this.m_cell.GetEditModeValueOfEditionAttribute() + " ";
-            this.ControlText = this.ControlText.Substring(0, this.ControlText.Length - 1);
+            if (this.m_cell != null)
+            {
+                this.ControlText = this.m_cell.GetEditModeValueOfEditionAttribute() + " ";
+                this.ControlText = this.ControlText.Substring(0, this.ControlText.Length - 1);
+            }
         }
         ICellConversion m_cell;
     }

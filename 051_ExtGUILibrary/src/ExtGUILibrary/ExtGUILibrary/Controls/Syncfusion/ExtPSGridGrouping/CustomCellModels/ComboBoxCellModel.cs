@@ -33,6 +33,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
         {
             ComboBox comboBox = base.Control as ComboBox;
 
+            m_cell = null;
             if (base.Grid.Model[rowIndex, colIndex].Tag is ICellConversion)
             {
                 m_cell = base.Grid.Model[rowIndex, colIndex].Tag as ICellConversion;
@@ -59,8 +60,11 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
             base.OnBeginEdit();
 
             //指定并修正 combo box editing value.
-            this.ControlText = m_cell.GetEditModeValueOfEditionAttribute() + " ";
-            this.ControlText = this.ControlText.Substring( 0, this.ControlText.Length - 1 );
+            if (m_cell != null)
+            {
+                this.ControlText = m_cell.GetEditModeValueOfEditionAttribute() + " ";
+                this.ControlText = this.ControlText.Substring( 0, this.ControlText.Length - 1 );
+            }
         }
     }
 }
