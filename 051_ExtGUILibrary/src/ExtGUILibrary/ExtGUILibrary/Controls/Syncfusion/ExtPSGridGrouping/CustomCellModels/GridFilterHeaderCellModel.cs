@@ -246,7 +246,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
                                 str_ColValue = objFeildValue.ToString();
                             }
 
-                            if ( !string.IsNullOrEmpty( str_ColValue ) && !this.m_listBox.Items.Contains( str_ColValue ) )
+                            if ( !string.IsNullOrEmpty( str_ColValue ) && !this.m_listBox.Items.Contains( objFeildValue ) )
                             {
                                 SizeF sizeF2 = graphics.MeasureString( str_ColValue, m_listBox.Font );
                                 if ( sizeF.Width < sizeF2.Width )
