@@ -568,7 +568,7 @@ namespace ExtGUILibrary.Panels
                 }
 
                 //Selection du premier reprMode dispo
-                if (CurrentRepresentationModeId != null && representationModeAvailabilities[CurrentRepresentationModeId])
+                if (CurrentRepresentationModeId != null && representationModeAvailabilities.ContainsKey(CurrentRepresentationModeId) && representationModeAvailabilities[CurrentRepresentationModeId])
                 {
                     repModeId = CurrentRepresentationModeId;
                 }
