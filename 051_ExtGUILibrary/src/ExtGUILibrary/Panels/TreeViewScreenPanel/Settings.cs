@@ -39,7 +39,14 @@ namespace ExtGUILibrary.Panels.TreeViewScreenPanelSettings
         //--
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (LinkId != null ? LinkId.GetHashCode() : 0);
+                hash = hash * 31 + (FilterAttributeId != null ? FilterAttributeId.GetHashCode() : 0);
+                hash = hash * 31 + (FilterValue != null ? FilterValue.GetHashCode() : 0);
+                return hash;
+            }
         }
 
         #endregion
