@@ -245,13 +245,13 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.CustomCellModels
                 if(!isPushed || isNotEnabled)
                     global::Syncfusion.Drawing.DrawingUtils.DrawImage(g, this.m_ButtonImage, this.Bounds.X + offsetImage.X, 
                                                                                      this.Bounds.Y + offsetImage.Y, 
-                                                                                     this.Bounds.Width - offsetImage.X, 
-                                                                                     this.Bounds.Height - offsetImage.Y);
+                                                                                     this.m_ButtonImage.Width, 
+                                                                                     this.m_ButtonImage.Height);
                 else
                     global::Syncfusion.Drawing.DrawingUtils.DrawImage(g, this.m_ButtonImage, this.Bounds.X + offsetImage.X + offset.X, 
                                                                                      this.Bounds.Y + offsetImage.Y + offset.Y, 
-                                                                                     this.Bounds.Width - offsetImage.X, 
-                                                                                     this.Bounds.Height - offsetImage.Y);
+                                                                                     this.m_ButtonImage.Width, 
+                                                                                     this.m_ButtonImage.Height);
             }
             else
             {

@@ -157,11 +157,11 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels
                 Point imageTopLeft                          = new Point((Bounds.Width - m_ButtonImage.Width) / 2, (Bounds.Height - m_ButtonImage.Height) / 2);
                 if (!isPushed || isDisabled)
                 {
-                    DrawingUtils.DrawImage(g, m_ButtonImage, Bounds.X + imageTopLeft.X, Bounds.Y + imageTopLeft.Y, Bounds.Width - imageTopLeft.X, Bounds.Height - imageTopLeft.Y);
+                    DrawingUtils.DrawImage(g, m_ButtonImage, Bounds.X + imageTopLeft.X, Bounds.Y + imageTopLeft.Y, m_ButtonImage.Width, m_ButtonImage.Height);
                 }
                 else
                 {
-                    DrawingUtils.DrawImage(g, m_ButtonImage, Bounds.X + imageTopLeft.X + textOffset.X, Bounds.Y + imageTopLeft.Y + textOffset.Y, Bounds.Width - imageTopLeft.X, Bounds.Height - imageTopLeft.Y);
+                    DrawingUtils.DrawImage(g, m_ButtonImage, Bounds.X + imageTopLeft.X + textOffset.X, Bounds.Y + imageTopLeft.Y + textOffset.Y, m_ButtonImage.Width, m_ButtonImage.Height);
                 }
 
                 return;
