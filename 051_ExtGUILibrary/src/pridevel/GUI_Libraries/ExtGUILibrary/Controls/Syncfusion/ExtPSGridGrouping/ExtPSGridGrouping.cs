@@ -2649,7 +2649,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                         }
                         if (hideNodeWithNoChild)
                         {
-                            HideNodeWithNoChild(m_dataSourcePM.GetGroup(m_gridSetting.OptimizedRootDataSourceId));
+                            HideNodeWithNoChild((IElement)m_dataSourcePM.GetGroup(m_gridSetting.OptimizedRootDataSourceId));
                         }
                     }
                 }
@@ -2870,7 +2870,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
                 }
                 if (hideNodeWithNoChild && bIsInitialCall)
                 {
-                    HideNodeWithNoChild(m_dataSourcePM.GetGroup(m_gridSetting.OptimizedRootDataSourceId));
+                    HideNodeWithNoChild((IElement)m_dataSourcePM.GetGroup(m_gridSetting.OptimizedRootDataSourceId));
                 }
             }
         }
@@ -3287,7 +3287,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
         {
             if ((e.TableControl.CurrentCell != null) && (e.TableControl.CurrentCell.Renderer.CurrentStyle.CellType == GridCellTypeName.CheckBox))
             {
-                if (currentCellInEditing.IsEdited)
+                if (currentCellInEditing != null && currentCellInEditing.IsEdited)
                 {
                     currentCellInEditing.SetEditedState(false);
                 }
