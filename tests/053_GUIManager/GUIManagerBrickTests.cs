@@ -163,6 +163,23 @@ namespace DriveDtm.Tests.GUIManager
         }
 
         [Fact]
+        public void APanelNotShownYetKeepsItsClosingStatus()
+        {
+            using (GuiTestKernel kernel = new GuiTestKernel())
+            {
+                LoadShippedViews(kernel);
+                GUIManagerPort port = kernel.GuiManager.guiManagerPort;
+
+                // The panel is loaded from the views file but not shown, so it has no business presenter yet
+                port.ChangeCanBeClosedStatus(WizardPanelId, true);
+                port.ChangeDisplayWarningBeforeClosingStatus(WizardPanelId, true);
+
+                Assert.True(port.GetCanBeClosedStatus(WizardPanelId));
+                Assert.True(port.GetDisplayWarningBeforeClosingStatus(WizardPanelId));
+            }
+        }
+
+        [Fact]
         public void AMessageForAPanelWithoutPresenterFindsNoView()
         {
             using (GuiTestKernel kernel = new GuiTestKernel())

@@ -1169,7 +1169,10 @@ namespace GUIManager.Architecture
 			if (panelData != null)
 			{
 				panelData.CanBeClosed = canBeClosed;
-				panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "CanBeClosed", canBeClosed) });
+				if (panelData.Presenter != null)
+				{
+					panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "CanBeClosed", canBeClosed) });
+				}
 			}
 		}
 
@@ -1200,7 +1203,10 @@ namespace GUIManager.Architecture
 			if (panelData != null)
 			{
 				panelData.DisplayWarningBeforeClosing = displayWarningBeforeClosing;
-				panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "DisplayWarningBeforeClosing", displayWarningBeforeClosing) });
+				if (panelData.Presenter != null)
+				{
+					panelData.Presenter.NotifyHMIEventOccured(new KernelInterfaces.Techno.UiEventMessage[] { new UIMessagesLibrary.UISpecificMessages.HMIEventMessage(panelId, "DisplayWarningBeforeClosing", displayWarningBeforeClosing) });
+				}
 			}
 		}
 
