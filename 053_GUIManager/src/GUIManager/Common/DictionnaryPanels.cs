@@ -115,6 +115,10 @@ namespace GUIManager.Common
             if (panelsByIdsMap.ContainsKey(panelId))
             {
                 panelsByIdsMap.Remove(panelId);
+                foreach (Dictionary<string, PanelData> panels in panelsByIdsMapByUIOwner.Values)
+                {
+                    panels.Remove(panelId);
+                }
                 ret = true;
             }
 
