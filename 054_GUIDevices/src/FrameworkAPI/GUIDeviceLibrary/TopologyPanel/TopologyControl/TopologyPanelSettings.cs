@@ -499,12 +499,13 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
 
         public void SetTopolgyMode(TopologyEditionMode currentTopologyMode)
         {
+            foreach (ParameterItem paramItem in parameterItemsList)
+            {
+                paramItem.SetTopolgyMode(currentTopologyMode);
+            }
             foreach (SettingsGroup settings in subSettingsGroupsCollection)
             {
-                foreach (ParameterItem paramItem in settings.parameterItemsList)
-                {
-                    paramItem.SetTopolgyMode(currentTopologyMode);
-                }
+                settings.SetTopolgyMode(currentTopologyMode);
             }
         }//SetTopolgyMode ends here
 
