@@ -34,7 +34,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
         {
             settingsGroup2List.Add(value as SettingsGroup);
             OnSettingsGroupAdded();
-            return settingsGroup2List.Count;
+            return settingsGroup2List.Count - 1;
         }
 
         public void Clear()

@@ -28,7 +28,7 @@ namespace HMIDeviceLibrary.TopologyPanel.TopologyControl
         {
             settingsGroup2List.Add(value as SettingsGroup);
             OnSettingsGroupAdded();
-            return settingsGroup2List.Count;
+            return settingsGroup2List.Count - 1;
         }
 
         public void Clear()
