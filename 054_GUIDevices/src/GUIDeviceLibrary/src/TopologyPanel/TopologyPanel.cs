@@ -103,9 +103,10 @@ namespace GUIDeviceLibrary.TopologyPanel
                 this.topologyPM = (ParametersManager.Architecture.IParametersManagerPort)this.GetPropertyValue("TOPOLOGY_PM");
 
                 string useWizardsString = GetPresenterPropertyValue(WIZARD_BUTTON_PRESSED_EVENT);
-                if (useWizardsString != null)
+                bool parsedUseWizards;
+                if (useWizardsString != null && Boolean.TryParse(useWizardsString, out parsedUseWizards))
                 {
-                    this.useWizards = Boolean.Parse(useWizardsString);
+                    this.useWizards = parsedUseWizards;
                 }
             }
 

@@ -83,9 +83,10 @@ namespace HMIDeviceLibrary.TopologyPanel
             isPS3FDT = topologyHMIPresenter.IsPS3FDT();
 
             string tmp = this.GetPresenterPropertyValue(WIZARD_BUTTON_PRESSED_EVENT);
-            if (tmp != null)
+            bool parsedUseWizards;
+            if (tmp != null && Boolean.TryParse(tmp, out parsedUseWizards))
             {
-                useWizards = Convert.ToBoolean(tmp);
+                useWizards = parsedUseWizards;
             }
 
             psButtonCancel.Visible = !isPS3FDT || !creationModeActivated;
