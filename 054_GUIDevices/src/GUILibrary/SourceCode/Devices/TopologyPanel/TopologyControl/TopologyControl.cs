@@ -164,7 +164,11 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
 
         private void OnTextChanged(object sender, EventArgs e)
         {
-            this.deviceNameValue.Text = this.deviceNameValue.Text.Trim();
+            string trimmedName = this.deviceNameValue.Text.TrimStart();
+            if (trimmedName != this.deviceNameValue.Text)
+            {
+                this.deviceNameValue.Text = trimmedName;
+            }
             this.OnTopologySettingsModified(null, null);
         }
             
