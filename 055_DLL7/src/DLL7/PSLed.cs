@@ -217,6 +217,10 @@ namespace GUILibrary.Controls.Monitoring
             // Set the alpha component to reflect the opacity value: aAlpha = opacity * 255 / 100;
             int aAlpha = opacity * 255 / 100;
 
+            if (ledBitmap != null)
+            {
+                ledBitmap.Dispose();
+            }
             ledBitmap = new Bitmap(Width, Height, pe.Graphics);
 
             Graphics ledGraph = Graphics.FromImage(ledBitmap);
@@ -306,6 +310,7 @@ namespace GUILibrary.Controls.Monitoring
             }
 
             pe.Graphics.DrawImageUnscaled(ledBitmap, 0, 0);
+            ledGraph.Dispose();
         }
         #endregion
         
