@@ -310,7 +310,7 @@ namespace GUILibrary.Controls.Monitoring.DigitalDisplay.Strategy
         protected virtual void ComputeSegmentG()
         {
             PointF p1 = new PointF(this.segmentSpaceWidth, (2 * this.segmentVerticalWidth + this.segmentSpaceWidth) / 2F);
-            PointF p2 = new PointF(this.segmentThickness - this.segmentSpaceWidth, p1.Y - this.segmentThickness / 2F);
+            PointF p2 = new PointF(p1.X + this.segmentThickness / 2F, p1.Y - this.segmentThickness / 2F);
             PointF p4 = new PointF(this.segmentSpaceWidth + this.segmentHorizontalWidth, p1.Y);
             PointF p3 = new PointF(p4.X - this.segmentThickness / 2F, p2.Y);
             PointF p5 = new PointF(p3.X, p3.Y + this.segmentThickness);
