@@ -50,6 +50,17 @@ namespace DriveDtm.Tests.DLL7
         }
 
         [Fact]
+        public void DigitalDisplayShowsAValueWhoseDigitsFillItsZonesAroundTheDecimalPoint()
+        {
+            var display = new ShownDigitalDisplay();
+            display.SetPropertyValue("PSValue", "123.45");
+
+            Assert.IsType<DigitOneDrawer>(display.Shown(1));
+            Assert.IsType<DecimalPointDrawer>(display.Shown(6));
+            Assert.IsType<DigitFiveDrawer>(display.Shown(9));
+        }
+
+        [Fact]
         public void DigitDrawerLightsOnlyItsSegments()
         {
             var zone = new DrawingZone { Size = new Size(30, 50) };

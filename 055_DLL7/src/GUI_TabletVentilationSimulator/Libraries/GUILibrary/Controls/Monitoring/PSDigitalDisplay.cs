@@ -318,7 +318,7 @@ namespace GUILibrary.Controls.Monitoring
             string selectedString = value ?? string.Empty;
 
             // Error if there are not enough digits.
-            if (selectedString.Length > nbDigit)
+            if (selectedString.Replace(".", string.Empty).Length > nbDigit)
             {
                 // Draw the error.
                 for (int columnIndex = dynamicNestedZone.ColumnCount - 1; columnIndex >= 0; columnIndex--)
@@ -523,7 +523,7 @@ namespace GUILibrary.Controls.Monitoring
                             var match = System.Text.RegularExpressions.Regex.Match(propertyValue.ToString(), @"([\-\+]?\d+([.,]\d+)?) *(ms|s|Hz|%|A|rpm|V)");
                             if (match.Success)
                             {
-                                if (double.TryParse(match.Groups[1].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                                if (double.TryParse(match.Groups[1].ToString().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                                 {
                                     this.Value = d.ToString(CultureInfo.InvariantCulture);
                                 }
