@@ -214,7 +214,7 @@ namespace GUILibrary.Controls.Monitoring
                             var match = System.Text.RegularExpressions.Regex.Match(propertyValue.ToString(), @"([\-\+]?\d+([.,]\d+)?) *(ms|s|Hz|%|A|rpm|V|m³/h|bar)");
                             if (match.Success)
                             {
-                                if (double.TryParse(match.Groups[1].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                                if (double.TryParse(match.Groups[1].ToString().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                                 {
                                     Value = d.ToString();
                                 }
