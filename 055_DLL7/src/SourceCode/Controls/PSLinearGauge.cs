@@ -145,6 +145,7 @@ namespace GUILibrary.Controls.Monitoring {
 
 				if(this.minValue < 0 && this.maxValue <= 0) {
 					yZero = innRect.Width;
+					barWidth = (int)((value - this.maxValue) * innRect.Width / (this.maxValue - this.minValue));
 				} else if(this.minValue >= 0 && this.maxValue > 0) {
 					yZero = 0;
 				} else {
@@ -181,6 +182,7 @@ namespace GUILibrary.Controls.Monitoring {
 
 				if(this.minValue < 0 && this.maxValue <= 0) {
 					yZero = 0;
+					barWidth = (int)((value - this.maxValue) * innRect.Height / (this.maxValue - this.minValue));
 				} else if(this.minValue >= 0 && this.maxValue > 0) {
 					yZero = innRect.Height;
 				} else {
@@ -279,7 +281,7 @@ namespace GUILibrary.Controls.Monitoring {
 								if(this.scaleLinesVisible)
 									g.DrawLine(pen, new Point(0, 0), new Point(-this.majorScaleLinesLength, 0));
 
-								double value = this.maxValue - majorCounter * (int)majorIncremental;
+								double value = this.maxValue - majorCounter * majorIncremental;
 								string numberformat = value.ToString("F" + numberprecision.ToString(CultureInfo.InvariantCulture));
 								SizeF sizeOfString = g.MeasureString(numberformat, this.numbersFont);
 								float x1 = -(this.numbersGap - this.scaleLinesGap + sizeOfString.Width);
@@ -390,7 +392,7 @@ namespace GUILibrary.Controls.Monitoring {
 					} else {
 						Match match = Regex.Match(propertyValue.ToString(), "([\\-\\+]?\\d+([.,]\\d+)?) *(ms|s|Hz|%|A|rpm|V|m³/h|bar)");
 						if(match.Success) {
-							if(double.TryParse(match.Groups[1].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out currentValue))
+							if(double.TryParse(match.Groups[1].ToString().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out currentValue))
 								this.localValue = currentValue;
 
 							this.UpdateValueMinMax();
@@ -402,6 +404,8 @@ namespace GUILibrary.Controls.Monitoring {
 							if(strarray.Length == 2) {
 								if(double.TryParse(strarray[0], NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out currentValue))
 									this.localValue = currentValue;
+
+								this.UpdateValueMinMax();
 
 								this.Caption = strarray[1];
 							}
@@ -419,7 +423,7 @@ namespace GUILibrary.Controls.Monitoring {
 					} else {
 						Match match = Regex.Match(propertyValue.ToString(), "([\\-\\+]?\\d+([.,]\\d+)?) *(ms|s|Hz|%|A|rpm|V|m³/h|bar)");
 						if(match.Success) {
-							if(double.TryParse(match.Groups[1].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out currentMinValue))
+							if(double.TryParse(match.Groups[1].ToString().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out currentMinValue))
 								this.localMinValue = currentMinValue;
 
 							this.UpdateValueMinMax();
@@ -446,7 +450,7 @@ namespace GUILibrary.Controls.Monitoring {
 					} else {
 						Match match = Regex.Match(propertyValue.ToString(), "([\\-\\+]?\\d+([.,]\\d+)?) *(ms|s|Hz|%|A|rpm|V|m³/h|bar)");
 						if(match.Success) {
-							if(double.TryParse(match.Groups[1].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out currentMaxValue))
+							if(double.TryParse(match.Groups[1].ToString().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out currentMaxValue))
 								this.localMaxValue = currentMaxValue;
 
 							this.UpdateValueMinMax();
