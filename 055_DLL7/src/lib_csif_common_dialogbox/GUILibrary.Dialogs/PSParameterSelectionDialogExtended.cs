@@ -28,7 +28,7 @@ namespace GUILibrary.Dialogs
         /// <summary>
         ///     Selected Node
         /// </summary>
-        private readonly Color _selectedNodeColor;
+        private readonly Color _selectedNodeColor = SystemColors.GrayText;
 
         /// <summary>
         ///     Last Searched Item
