@@ -614,7 +614,7 @@ namespace HMIManager.Manager {
 				}
 			}
 			else if (action.ActionType == GUILibraryInterfaces.Common.ActionType.Async) {
-				actionLaunchers.Add(eventName, widgetActions);
+				actionLaunchers[eventName] = widgetActions;
 				// Get a callback to trigger the response to the asynchronous action.
 				ExecuteAsyncAction(eventName, action, null);
 			}
@@ -876,11 +876,11 @@ namespace HMIManager.Manager {
 						else if (screenData.Panel != null && screenData.Panel.InvokeRequired) {
 							// Send messages to the presenter methods in the panel's thread context
 							screenData.Panel.BeginInvoke((System.Windows.Forms.MethodInvoker)delegate {
-								screenData.Presenter.SetMessagesFromExternal(eventMessages);
+								screenData.Presenter.SetMessagesFromExternal(new KernelInterfaces.Techno.UiEventMessage[] { eventMessage });
 							});
 						}
 						else {
-							screenData.Presenter.SetMessagesFromExternal(eventMessages);
+							screenData.Presenter.SetMessagesFromExternal(new KernelInterfaces.Techno.UiEventMessage[] { eventMessage });
 						}
 					}
 				}
