@@ -77,7 +77,8 @@ namespace HMIManager.HelpManager
                     {
                         if (ctrl.Controls.Count > 0 && ctrl.Controls[0] is PanelContainer)
                         {
-                            tagValue = (((PanelContainer)(ctrl.Controls[0])).Tag).ToString();
+                            object panelTag = ((PanelContainer)(ctrl.Controls[0])).Tag;
+                            tagValue = panelTag != null ? panelTag.ToString() : string.Empty;
                         }
                     }
                     else
