@@ -162,6 +162,10 @@ namespace HMIManager.HelpManager
                 {
                     ddeClient.Execute(String.Format(Constants.CMD_DOC_OPEN, fileName.Replace("\\", "\\\\")), 50000);
                 }
+                else
+                {
+                    return false;
+                }
             }
             catch (NDde.DdeException)
             {
@@ -193,6 +197,10 @@ namespace HMIManager.HelpManager
                     string tempStr = String.Format(Constants.CMD_GOTO_NAMEDDEST, fileName.Replace("\\", "\\\\"), namedDest);
                     ddeClient.Execute(tempStr, 50000);
                 }
+                else
+                {
+                    return false;
+                }
             }
             catch (NDde.DdeException)
             {
@@ -223,6 +231,10 @@ namespace HMIManager.HelpManager
                     ddeClient.Execute(String.Format(Constants.CMD_DOC_OPEN, fileName.Replace("\\", "\\\\")), 50000);
                     string tempStr = String.Format(Constants.CMD_GOTO_PAGENO, fileName.Replace("\\", "\\\\"), pageNo);
                     ddeClient.Execute(tempStr, 50000);
+                }
+                else
+                {
+                    return false;
                 }
             }
             catch (NDde.DdeException)
