@@ -1143,15 +1143,15 @@ namespace BinManager.IPCLNG
             {
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(device.deviceNumber));
                 ethernetIPScannerData.AddRange(BinaryHelper.GetBytesFromIPAddress(device.ipAddress));
-                int hexoroctcheck = string.Compare(device.signature.Substring(0,2),"0x", true) == 0 ? 16 : 10;
+                int hexoroctcheck = device.signature.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? 16 : 10;
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes( Convert.ToUInt32(device.signature,hexoroctcheck)));
-                hexoroctcheck = string.Compare(device.ccotfCounter.Substring(0, 2), "0x", true) == 0 ? 16 : 10;
+                hexoroctcheck = device.ccotfCounter.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? 16 : 10;
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(Convert.ToUInt16(device.ccotfCounter, hexoroctcheck)));
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(device.hsbyState));
                 ethernetIPScannerData.Add(0x04);
                 ethernetIPScannerData.Add(0xBB);
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes((UInt16)device.vendorId));
-                hexoroctcheck = string.Compare(device.originatorSerialNum.Substring(0, 2), "0x", true) == 0 ? 16 : 10;
+                hexoroctcheck = device.originatorSerialNum.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? 16 : 10;
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(Convert.ToUInt32(device.originatorSerialNum,hexoroctcheck)));
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(device.rpiOT));
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(device.netOTConnId));
