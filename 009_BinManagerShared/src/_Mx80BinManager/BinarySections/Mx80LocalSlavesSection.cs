@@ -16,9 +16,10 @@ namespace BinManagerShared.BinarySections
 
         public override void Decode(byte[] data)
         {
-            var totalData = new byte[0*LOCAL_ASSEMBLY_SIZE];
+            ushort assemblyCount = (ushort)(data.Length / LOCAL_ASSEMBLY_SIZE);
+            var totalData = new byte[assemblyCount*LOCAL_ASSEMBLY_SIZE];
             Array.Copy(data, 0, totalData, 0, totalData.Length);
-            ParseAssemblySections(0, totalData);
+            ParseAssemblySections(assemblyCount, totalData);
 
         }
         

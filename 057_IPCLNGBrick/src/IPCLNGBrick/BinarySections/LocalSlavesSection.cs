@@ -20,7 +20,7 @@ namespace BinManager.IPCLNG.BinarySections
 
         public override void Decode(byte[] data)
         {
-            ushort assemblyCount = 0;
+            ushort assemblyCount = (ushort)(data.Length / LOCAL_ASSEMBLY_SIZE);
 
             byte[] assembliesData = new byte[assemblyCount * LOCAL_ASSEMBLY_SIZE];
             Array.Copy(data, 0, assembliesData, 0, assembliesData.Length);
