@@ -19,6 +19,7 @@ namespace Linker
         private IKernel kernel;
         private Dictionary<String, IParametersManagerPort> parameterManagerPortMap = new Dictionary<string, IParametersManagerPort>();
         private Object locker = new Object();
+        private readonly HashSet<IFunctionalPort> releasedPorts = new HashSet<IFunctionalPort>();
         #endregion
 
         #region Constructor
@@ -54,6 +55,10 @@ namespace Linker
             foreach (ParametersManagerBrick parametersManagerBrick in kernel.ElementsProvider.GetElements<ParametersManagerBrick>())
             {
                 // A module released releases its ports before its bricks: the port's own Releasing comes while it is still registered.
+                if (releasedPorts.Contains(parametersManagerBrick.parameterManagerPort))
+                {
+                    continue;
+                }
                 parametersManagerBrick.parameterManagerPort.Releasing += OnParametersManagerReleasing;
 
                 parameterManagerPortMap.Add(parametersManagerBrick.parameterManagerPort.PMId, parametersManagerBrick.parameterManagerPort);
@@ -89,6 +94,7 @@ namespace Linker
                 // The released port leaves the map (its module still registered, a map made again would keep it); the module taking
                 // its slot, under the same id, joins the map when asked for.
                 releasingPMprovider.Releasing -= OnParametersManagerReleasing;
+                releasedPorts.Add(releasingPMprovider);
                 parameterManagerPortMap.Remove(((IParametersManagerPort)releasingPMprovider).PMId);
             }
         }
@@ -327,6 +333,7 @@ namespace Linker
                 keyValuePair.Value.Releasing -= OnParametersManagerReleasing;
             }
             parameterManagerPortMap.Clear();
+            releasedPorts.Clear();
             linkerOwner = null;
             kernel = null;
         }
