@@ -1045,7 +1045,7 @@ namespace ParametersManager.Architecture
                         // culture can be "en-US" or "1033" for example ..
                         culture = xmlPMAttribute.Value;
                     }
-                    if (culture == cultureLCIDString)
+                    if (culture == cultureLCIDString || (cultureInfo != null && culture.Length > 0 && string.Equals(culture, cultureInfo.Name, StringComparison.OrdinalIgnoreCase)))
                     {
                         xmlPMAttribute = cultureAttributeCollection[_ContextXmlFileParametersManagerModelFilePathAttributeName];
                         if (xmlPMAttribute != null)
