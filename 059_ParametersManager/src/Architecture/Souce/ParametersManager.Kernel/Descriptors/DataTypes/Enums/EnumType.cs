@@ -279,6 +279,11 @@ namespace ParametersManager.Descriptors.DataTypes.Enums
             // First pass for initialization of 'descriptive items'.
             foreach (XmlNode entryNode in dataTypeElement.ChildNodes)
             {
+                if (entryNode.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
+
                 string entryCode = entryNode.Attributes["id"].Value;
                 string entryValuestring = entryNode.Attributes["value"].Value;
                 string entryLabel = null;
@@ -320,7 +325,7 @@ namespace ParametersManager.Descriptors.DataTypes.Enums
             // Optional default value
             if (string.IsNullOrEmpty(defaultValue))
             {
-                defaultValue = dataTypeElement.FirstChild.Attributes["id"].Value;
+                defaultValue = dataTypeElement.SelectSingleNode("*").Attributes["id"].Value;
             }
 
             this.SetDefaultValue(defaultValue);

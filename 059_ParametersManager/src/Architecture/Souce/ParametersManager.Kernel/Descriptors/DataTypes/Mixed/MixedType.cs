@@ -108,7 +108,7 @@ namespace ParametersManager.Descriptors.DataTypes.Mixed
             string defaultValue = dataTypeElement.GetAttribute("defaultValue");
             if (string.IsNullOrEmpty(defaultValue))
             {
-                defaultValue = dataTypeElement.FirstChild.Attributes["id"].Value;
+                defaultValue = dataTypeElement.SelectSingleNode("*").Attributes["id"].Value;
             }
 
             this.SetDefaultValue(defaultValue);
