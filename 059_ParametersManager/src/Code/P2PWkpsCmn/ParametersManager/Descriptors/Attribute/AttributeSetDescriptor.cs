@@ -346,7 +346,8 @@ namespace ParametersManager.Descriptors.Attributes
                         if (theProperties.ContainsKey(propertyId)){
                             return_value    = theProperties[propertyId];
                         }
-                    } else if(this.attributeSetTemplate != null){
+                    }
+                    if(return_value == null && this.attributeSetTemplate != null){
                         return_value    = this.attributeSetTemplate.GetPropertyDefaultValue(attributeId, propertyId);
                     }
                 }
@@ -372,7 +373,8 @@ namespace ParametersManager.Descriptors.Attributes
                         if(theProperties.ContainsKey(propertyId)){
                             return_value    = theProperties[propertyId];
                         }
-                    } else if(this.attributeSetTemplate != null){
+                    }
+                    if(return_value == null && this.attributeSetTemplate != null){
                         return_value    = this.attributeSetTemplate.GetPropertyRange(attributeId, propertyId);
                     }
                 }
