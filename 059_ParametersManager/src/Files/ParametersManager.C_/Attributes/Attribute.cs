@@ -284,12 +284,7 @@ namespace ParametersManager.Valorizations.Attributes
 	    public virtual byte[] AsBytes()
 	    {
 		    String myString = this.AsHexString();
-		    myString = "0000" + myString;
-		    UInt16 aux = UInt16.Parse(myString.Substring (myString.Length - 4, 4), 
-                                      NumberStyles.HexNumber); 
-			
-		    return new byte[] {(byte)((aux & (0xff00))>>8), 
-							   (byte)(aux & (0x00ff))};
+		    return HexStringToBytes(myString);
 	    }
 
         // Fournie la valeur persistée de l'attribut sous la forme octets.
@@ -298,12 +293,23 @@ namespace ParametersManager.Valorizations.Attributes
         public virtual byte[] PersistedValueAsBytes()
         {
             String myString = this.PersistedValueAsHexString();
-            myString = "0000" + myString;
-            UInt16 aux = UInt16.Parse(myString.Substring(myString.Length - 4, 4),
-                                      NumberStyles.HexNumber);
+            return HexStringToBytes(myString);
+        }
 
-            return new byte[] {(byte)((aux & (0xff00))>>8), 
-							   (byte)(aux & (0x00ff))};
+        // Convertit une chaîne hexadécimale en octets (taille 2, 4 ou 8 octets).
+        private static byte[] HexStringToBytes(String hex)
+        {
+            hex = hex ?? string.Empty;
+            int size = hex.Length <= 4 ? 4 : (hex.Length <= 8 ? 8 : 16);
+            hex = hex.PadLeft(size, '0');
+            UInt64 aux = UInt64.Parse(hex.Substring(hex.Length - size, size),
+                                      NumberStyles.HexNumber);
+            byte[] result = new byte[size / 2];
+            for (int i = 0; i < result.Length; i++)
+            {
+                result[i] = (byte)(aux >> (8 * (result.Length - 1 - i)));
+            }
+            return result;
         }
 
         // Fournie la valeur de l'attribut sous la forme d'une chaîne de
