@@ -83,7 +83,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
 
             try
             {
-                result = (double)value - double.Epsilon;
+                result = StepDouble((double)value, false);
             }
             catch
             {
@@ -102,7 +102,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
 
             try
             {
-                result = (double)value + double.Epsilon;
+                result = StepDouble((double)value, true);
             }
             catch
             {
@@ -110,6 +110,24 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
             }
 
             return (IComparable)result;
+        }
+
+        /// <summary>
+        /// Fournit la valeur double représentable adjacente (suivante ou précédente).
+        /// </summary>
+        private static double StepDouble(double x, bool up)
+        {
+            if (double.IsNaN(x) || (up ? double.IsPositiveInfinity(x) : double.IsNegativeInfinity(x)))
+            {
+                return x;
+            }
+            if (x == 0)
+            {
+                return up ? double.Epsilon : -double.Epsilon;
+            }
+            long bits = BitConverter.DoubleToInt64Bits(x);
+            bits += ((x > 0) == up) ? 1 : -1;
+            return BitConverter.Int64BitsToDouble(bits);
         }
     }
 }
