@@ -184,7 +184,7 @@ namespace ParametersManager.Valorizations.Attributes
 
             try
             {
-                UInt16 newValue = (UInt16)Convert.ToUInt32(value, CultureInfo.InvariantCulture);
+                UInt16 newValue = Convert.ToUInt16(value, CultureInfo.InvariantCulture);
                 
                 if (RangeCheckRequired && this.Range != null)
                 {
@@ -211,7 +211,7 @@ namespace ParametersManager.Valorizations.Attributes
 
             try
             {
-                UInt16 newValue = (UInt16)Convert.ToUInt32(value, CultureInfo.InvariantCulture);
+                UInt16 newValue = Convert.ToUInt16(value, CultureInfo.InvariantCulture);
                 
                 if (RangeCheckRequired && this.Range != null)
                 {
