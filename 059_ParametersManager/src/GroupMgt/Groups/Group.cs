@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.Groups;
@@ -54,6 +55,11 @@ namespace ParametersManager.Valorizations.Groups
         private IServicesManager servicesManager;
 
         private IList<GroupMofication> listOfGroupMofications;
+
+        /// <summary>
+        /// Keys under which logged removed parameters were stored.
+        /// </summary>
+        private Dictionary<IParameter, string> removedParameterKeys = new Dictionary<IParameter, string>();
         #endregion
 
         #region Constructors
@@ -286,7 +292,7 @@ namespace ParametersManager.Valorizations.Groups
             bool result = false;
             if (parameter != null && !Parameters.ContainsKey(parameterId))
             {
-                Parameters.Add(parameterId, parameter);
+                lock (parameters) Parameters.Add(parameterId, parameter);
                 if (OnParameterAdded != null) OnParameterAdded(this, parameter);
 
                 if (OnGroupModified != null && modificationEnd)
@@ -350,7 +356,7 @@ namespace ParametersManager.Valorizations.Groups
             {
                 parameterToRemove = Parameters[parameterId];
 
-                result = Parameters.Remove(parameterId);
+                lock (parameters) result = Parameters.Remove(parameterId);
                 if (result)
                 {
                     if (OnParameterRemoved != null) OnParameterRemoved(this, parameterToRemove);
@@ -371,6 +377,7 @@ namespace ParametersManager.Valorizations.Groups
 
                             listOfGroupMofications.Add(new GroupMofication(GroupModificationType.ParameterRemoved,
                                                                             parameterToRemove));
+                            removedParameterKeys[parameterToRemove] = parameterId;
                         }
                     }
                 }
@@ -497,7 +504,7 @@ namespace ParametersManager.Valorizations.Groups
             if (this.parameters.Count > 0)
             {
                 isSomethingToDelete = true;
-                Parameters.Clear();
+                lock (parameters) Parameters.Clear();
             }
 
             if (this.SubGroups.Count > 0)
@@ -552,6 +559,7 @@ namespace ParametersManager.Valorizations.Groups
             if (listOfGroupMofications != null)
             {
                 listOfGroupMofications.Clear();
+                removedParameterKeys.Clear();
                 copyOfParameters = null;
                 copyOfSubGroups = null;
 
@@ -572,7 +580,7 @@ namespace ParametersManager.Valorizations.Groups
             {
                 IParameter param = null;
                 IGroup subGroup = null;
-                foreach (GroupMofication modif in listOfGroupMofications)
+                foreach (GroupMofication modif in listOfGroupMofications.Reverse())
                 {
                     switch (modif.ModificationType)
                     {
@@ -580,7 +588,7 @@ namespace ParametersManager.Valorizations.Groups
                             param = modif.Element as IParameter;
                             if (param != null)
                             {
-                                returnValue &= RemoveParameter(param.Id, false);
+                                returnValue &= RemoveParameter(GetParameterKey(param), false);
                             }
                             break;
 
@@ -588,7 +596,10 @@ namespace ParametersManager.Valorizations.Groups
                             param = modif.Element as IParameter;
                             if (param != null)
                             {
-                                returnValue &= AddParameter(param, param.Id, false);
+                                string key;
+                                if (!removedParameterKeys.TryGetValue(param, out key))
+                                    key = param.Id;
+                                returnValue &= AddParameter(param, key, false);
                             }
                             break;
 
@@ -633,7 +644,10 @@ namespace ParametersManager.Valorizations.Groups
                 }
 
                 if (returnValue)
+                {
                     listOfGroupMofications.Clear();
+                    removedParameterKeys.Clear();
+                }
 
                 if (OnGroupModifiedStateChange != null)
                     OnGroupModifiedStateChange(this, IsModified);
@@ -645,6 +659,16 @@ namespace ParametersManager.Valorizations.Groups
         public bool IsModified
         {
             get { return listOfGroupMofications.Count != 0; }
+        }
+
+        private string GetParameterKey(IParameter parameter)
+        {
+            foreach (KeyValuePair<string, IParameter> item in GetParametersByLocalId())
+            {
+                if (item.Value == parameter)
+                    return item.Key;
+            }
+            return parameter.Id;
         }
 
         #endregion
