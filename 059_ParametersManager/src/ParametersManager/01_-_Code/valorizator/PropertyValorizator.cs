@@ -43,7 +43,7 @@ namespace ParametersManager.Valorizators
                 }
                 else
                 {
-                    newProperty = ((DataType)dataType).InstantiateAttribute(propertyDescriptor.Id, false, propertyDescriptor.GetValue());
+                    newProperty = ((DataType)(dataType ?? propertyDescriptor.GetDataType())).InstantiateAttribute(propertyDescriptor.Id, false, propertyDescriptor.GetValue());
                 }
 
                 newProperty.RangeCheckRequired = propertyDescriptor.RangeCheckRequired();
