@@ -240,6 +240,7 @@ namespace ParametersManager.Valorizators
             private readonly Stack<IGroupDescriptor> groupsStack = new Stack<IGroupDescriptor>();
             private readonly Stack<IAttributeSetDescriptor> setsStack = new Stack<IAttributeSetDescriptor>();
             private readonly Stack<Model> modelsStack = new Stack<Model>();
+            private int skippedModelPushes;
             private readonly Stack<IParameterDescriptor> parametersStack = new Stack<IParameterDescriptor>();
             private readonly Stack<IAttributeDescriptor> propertiesStack = new Stack<IAttributeDescriptor>();
 
@@ -300,11 +301,22 @@ namespace ParametersManager.Valorizators
                 {
                     this.modelsStack.Push(model);
                 }
+                else
+                {
+                    this.skippedModelPushes++;
+                }
             }
 
             public void PopModel()
             {
-                this.modelsStack.Pop();
+                if (this.skippedModelPushes > 0)
+                {
+                    this.skippedModelPushes--;
+                }
+                else
+                {
+                    this.modelsStack.Pop();
+                }
             }
 
             #endregion
@@ -466,6 +478,8 @@ namespace ParametersManager.Valorizators
                 clone.architectureOwner = this.architectureOwner;
                 clone.externalLinkDomainChangedManager = this.externalLinkDomainChangedManager;
                 clone.ValorizeWithAllProperties = this.valorizeWithAllProperties;
+                clone.WithoutEncoder = this.withoutEncoder;
+                clone.skippedModelPushes = this.skippedModelPushes;
 
                 return clone;
             }
