@@ -541,8 +541,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <seealso cref="Attribute.IsDirectMode"/>
         public void Insert(int position, ListItemType value)
         {
-            InternalValue.Insert(position, value);
-            NotifyValueChanged(this);
+            Insert(position, value, IsDirectMode);
         }
 
         /// <summary>
@@ -589,8 +588,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// </summary>
         public void Clear()
         {
-            InternalValue.Clear();
-            NotifyValueChanged(this);
+            Clear(IsDirectMode);
         }
 
         /// <summary>
@@ -611,8 +609,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <seealso cref="Attribute.IsDirectMode"/>
         public override void RemoveAt(int position)
         {
-            InternalValue.RemoveAt(position);
-            NotifyValueChanged(this);
+            RemoveAt(position, IsDirectMode);
         }
 
         /// <summary>
@@ -637,12 +634,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <seealso cref="Attribute.IsDirectMode"/>
         public void SetItem(int position, ListItemType value)
         {
-            ListItemType oldValue = InternalValue[position];
-            if (!this.ItemsAreEqual(oldValue, value))
-            {
-                InternalValue[position] = value;
-                NotifyValueChanged(this);
-            }
+            SetItem(position, value, IsDirectMode);
         }
 
         /// <summary>
@@ -740,8 +732,7 @@ namespace ParametersManager.Valorizations.Attributes
                 {
                     if (!IsInRange(listItem))
                     {
-                        change = false;
-                        break;
+                        return false;
                     }
                 }
             }
@@ -882,8 +873,7 @@ namespace ParametersManager.Valorizations.Attributes
             IList<ListItemType> newInternalValue;
             bool empty = false;
 
-            if (value != null)
-                empty = String.IsNullOrEmpty(value);
+            empty = String.IsNullOrEmpty(value);
 
             if (!empty)
             {
@@ -930,8 +920,7 @@ namespace ParametersManager.Valorizations.Attributes
             IList<ListItemType> newValue;
             bool empty = false;
 
-            if (value != null)
-                empty = String.IsNullOrEmpty(value);
+            empty = String.IsNullOrEmpty(value);
 
             if (!empty)
             {
