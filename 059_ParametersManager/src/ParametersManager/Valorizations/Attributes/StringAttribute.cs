@@ -38,7 +38,7 @@ namespace ParametersManager.Valorizations.Attributes
         public string Value
         {
             get => InternalValue;
-            set => ChangeValue(null, value);
+            set => ChangeValueFromString(null, value);
         }
 
         #region Public methods to support Attribute abstract class
