@@ -756,7 +756,8 @@ namespace ParametersManager.Valorizations.Groups
 
                     foreach (KeyValuePair<string, IExtendedAttribute> item in linkedAttributes)
                     {
-                        resultAttributes.Add(item.Key, item.Value);
+                        if (!resultAttributes.ContainsKey(item.Key))
+                            resultAttributes.Add(item.Key, item.Value);
                     }
                 }
 

@@ -201,7 +201,9 @@ namespace ParametersManager.Valorizations.Configurations {
                         retIAttributes = new Dictionary<string, IExtendedAttribute>();
                     }
                     foreach (KeyValuePair<string, IExtendedAttribute> pair in this.LinkedAttributes) {
-                        retIAttributes.Add(pair.Key, pair.Value);
+                        if (!retIAttributes.ContainsKey(pair.Key)) {
+                            retIAttributes.Add(pair.Key, pair.Value);
+                        }
                     }
                 }
             }

@@ -70,7 +70,10 @@ namespace ParametersManager.Valorizations.Parameters
                     retIAttributes = retIAttributes != null ? new Dictionary<string, IExtendedAttribute>(retIAttributes) : new Dictionary<string, IExtendedAttribute>();
                     foreach (KeyValuePair<string, IExtendedAttribute> pair in this.linkedAttributes)
                     {
-                        retIAttributes.Add(pair.Key, pair.Value);
+                        if (!retIAttributes.ContainsKey(pair.Key))
+                        {
+                            retIAttributes.Add(pair.Key, pair.Value);
+                        }
                     }
                 }
             }
