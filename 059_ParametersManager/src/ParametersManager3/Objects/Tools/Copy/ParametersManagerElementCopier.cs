@@ -120,6 +120,9 @@ namespace ParametersManager.Tools
                 {
                     #region Attribute for default value : Value
 
+                    srcParamUseDefValue = false;
+                    trgParamUseDefValue = false;
+                    srcParamAttrValue = null;
                     sourceAttribute = sourceParameter.GetAttribute(pair.Key);
                     if (sourceAttribute is null && sourceParameter.HasAttribute(pair.Key))
                     {
