@@ -400,7 +400,7 @@ namespace ParametersManager.Services
                     if (arguments.Length == 3)
                     {
                         editModeValue = arguments[2] as string;
-                        result = new object[] { this.GetRawValueFromDisplayModeValue(valueAttr, editModeValue) };
+                        result = new object[] { this.GetRawValueFromEditModeValue(valueAttr, editModeValue) };
                     }
                     else if (arguments.Length == 4)
                     {
@@ -409,7 +409,7 @@ namespace ParametersManager.Services
                         {
                             var attrId = arguments[2] as string;
                             editModeValue = arguments[3] as string;
-                            result = new object[] { this.GetRawValueFromDisplayModeValue(customParameter, attrId, editModeValue) };
+                            result = new object[] { this.GetRawValueFromEditModeValue(customParameter, attrId, editModeValue) };
                         }
                     }
 
