@@ -372,7 +372,7 @@ namespace ParametersManager.Valorizations.Attributes
             {
                 boolValue = false;
             }
-            if (RangeCheckRequired && !Range.IsDefaultRange)
+            if (RangeCheckRequired && Range != null && !Range.IsDefaultRange)
             {
                 retCode = Range.IsInRange(boolValue);
             }
@@ -404,7 +404,7 @@ namespace ParametersManager.Valorizations.Attributes
             {
                 boolValue = false;
             }
-            if (RangeCheckRequired && !Range.IsDefaultRange)
+            if (RangeCheckRequired && Range != null && !Range.IsDefaultRange)
             {
                 retCode = Range.IsInRange(boolValue);
             }
