@@ -57,6 +57,26 @@ namespace DriveDtm.Tests.ParametersManager
         }
 
         [Fact]
+        public void ANumberBeyondTheAttributesTypeIsRefusedAndTheValueKept()
+        {
+            Int16Attribute attribute = new Int16Attribute(new Int16Type(), "Value", false, "10");
+            attribute.UpdateRange(new Int16Type().GetRange());
+
+            Assert.False(attribute.ChangeFrom(this, 40000));
+            Assert.Equal("10", attribute.AsString());
+
+            // A 16-bit word read from the device (as 007's CommunicationProvider hands it) is the signed value it holds.
+            Assert.True(attribute.ChangeFrom(this, (ushort)0xFFFF));
+            Assert.Equal("-1", attribute.AsString());
+
+            UInt16Attribute unsigned = new UInt16Attribute(new UInt16Type(), "Value", false, "10");
+            unsigned.UpdateRange(new UInt16Type().GetRange());
+
+            Assert.False(unsigned.ChangeFrom(this, 70000));
+            Assert.Equal("10", unsigned.AsString());
+        }
+
+        [Fact]
         public void AChangeNotAppliedToThePersistedValueIsCancelled()
         {
             Int16Attribute attribute = new Int16Attribute(new Int16Type(), "Value", false, "10");

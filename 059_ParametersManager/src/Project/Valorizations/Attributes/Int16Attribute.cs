@@ -159,7 +159,7 @@ namespace ParametersManager.Valorizations.Attributes
 
             try
             {
-                Int16 valInt16 = (Int16)Convert.ToInt32(value, CultureInfo.InvariantCulture);
+                Int16 valInt16 = (value is UInt16) ? unchecked((Int16)(UInt16)value) : Convert.ToInt16(value, CultureInfo.InvariantCulture);
 
                 if (RangeCheckRequired && Range != null)
                 {
@@ -187,7 +187,7 @@ namespace ParametersManager.Valorizations.Attributes
 
             try
             {
-                Int16 valInt16 = (Int16)Convert.ToInt32(value, CultureInfo.InvariantCulture);
+                Int16 valInt16 = (value is UInt16) ? unchecked((Int16)(UInt16)value) : Convert.ToInt16(value, CultureInfo.InvariantCulture);
 
                 if (RangeCheckRequired && Range != null)
                 {
