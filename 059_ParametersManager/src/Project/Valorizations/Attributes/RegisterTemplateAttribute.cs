@@ -78,7 +78,9 @@ namespace ParametersManager.Valorizations.Attributes
             ((Attribute)InternalValue).UpdateRange(attributeFactory.GetRange());
 
             // Update bits from initial value
+            IsInternalValueUpdating = true;
             UpdateBitsValuesFromInternalValue();
+            IsInternalValueUpdating = false;
 
             // Register handler
             InternalValue.ValueChanged += new IAttributeValueChangedHandler(internalValue_ValueChanged);
