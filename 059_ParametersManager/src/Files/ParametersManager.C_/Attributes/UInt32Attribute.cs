@@ -130,7 +130,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         private void ChangeValue(object sender, UInt32 newValue, bool applyToPersistedValue)
         {
-            if (InternalValue != newValue)
+            if ((InternalValue != newValue) || (applyToPersistedValue && (PersistedValue != newValue)))
             {
                 InternalValue = newValue;
 

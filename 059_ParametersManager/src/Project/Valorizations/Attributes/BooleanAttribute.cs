@@ -126,7 +126,7 @@ namespace ParametersManager.Valorizations.Attributes
         {
             bool hasChanged = false;
 
-            if (internalValue != newValue)
+            if ((internalValue != newValue) || (applyToPersistedValue && (PersistedValue != newValue)))
             {
                 internalValue = newValue;
 

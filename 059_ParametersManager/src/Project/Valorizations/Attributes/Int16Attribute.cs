@@ -110,7 +110,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         private void ChangeValue(object sender, Int16 newValue, bool applyToPersistedValue)
         {
-            if (InternalValue != newValue)
+            if ((InternalValue != newValue) || (applyToPersistedValue && (PersistedValue != newValue)))
             {
                 InternalValue = newValue;
 

@@ -135,7 +135,8 @@ namespace ParametersManager.Valorizations.Attributes
     /// <param name="applyToPersistedValue">Apply the change to the persisted value</param>
     private void ChangeValue( object sender, int newValue, bool applyToPersistedValue )
     {
-      if ( InternalValue != newValue )
+      if ( ( InternalValue != newValue ) ||
+           ( applyToPersistedValue && ( PersistedValue != newValue ) ) )
       {
         InternalValue = newValue;
 

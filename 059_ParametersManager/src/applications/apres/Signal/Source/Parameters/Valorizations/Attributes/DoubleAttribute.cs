@@ -148,7 +148,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         private void ChangeValue(object sender, double newValue, bool applyToPersistedValue)
         {
-            if (InternalValue != newValue)
+            if ((InternalValue != newValue) || (applyToPersistedValue && (PersistedValue != newValue)))
             {
                 InternalValue = newValue;
 

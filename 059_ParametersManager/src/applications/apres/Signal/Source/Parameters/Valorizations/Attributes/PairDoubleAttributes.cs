@@ -325,7 +325,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         private void ChangeXValue(object sender, double newXValue, bool applyToPersistedValue)
         {
-            if (InternalXValue != newXValue)
+            if ((InternalXValue != newXValue) || (applyToPersistedValue && (PersistedXValue != newXValue)))
             {
                 InternalXValue = newXValue;
 
@@ -350,7 +350,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         private void ChangeYValue(object sender, double newYValue, bool applyToPersistedValue)
         {
-            if (InternalYValue != newYValue)
+            if ((InternalYValue != newYValue) || (applyToPersistedValue && (PersistedYValue != newYValue)))
             {
                 InternalYValue = newYValue;
 
