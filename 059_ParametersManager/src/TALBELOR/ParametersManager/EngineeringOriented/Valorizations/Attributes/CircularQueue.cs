@@ -341,7 +341,6 @@ namespace ParametersManager.Valorizations.Attributes
             {
                 CircularQueueData circularQueueData = new CircularQueueData();
                 circularQueueData.IsValid = false;
-                circularQueueData.IsValid = true;
                 if (!isValidityTest)
                 {
                     circularQueueData.Items = new List<CircularQueueItemType>();
@@ -445,7 +444,7 @@ namespace ParametersManager.Valorizations.Attributes
             public virtual string ConvertCircularQueueDataToString(CircularQueueData circularQueueData)
             {
                 StringBuilder stringBuilder = new StringBuilder();
-                CircularQueueStringFormatDataClass circularQueueStringFormatData = new CircularQueueStringFormatDataClass();
+                CircularQueueStringFormatDataClass circularQueueStringFormatData = CircularQueueStringFormatData ?? new CircularQueueStringFormatDataClass();
 
                 // Allocation details
 
@@ -461,7 +460,7 @@ namespace ParametersManager.Valorizations.Attributes
 				int i = circularQueueData.Items.Count;
 				foreach (CircularQueueItemType item in circularQueueData.Items)
 				{
-					stringBuilder.Append(item.ToString());
+					stringBuilder.Append(ConvertItemToString(item));
 					i--;
 					if (i > 0)
 					{
@@ -532,9 +531,9 @@ namespace ParametersManager.Valorizations.Attributes
 			ReallocationIncrement = _CIRCULARQUEUE_DEFAULT_REALLOCATION_ARRAYSIZE;
 						
             Count = 0;
-            NextElementToRead = -1;
+            NextElementToRead = 0;
             HaveNextElementToRead = false ;
-            FirstElementToDequeue = -1;
+            FirstElementToDequeue = 0;
             LastElementEnqueued = -1;
         }
 
@@ -765,12 +764,14 @@ namespace ParametersManager.Valorizations.Attributes
 
 
             int savedCount = Count;
+            int savedNextElementToRead = NextElementToRead;
+            int newNextElementToRead = savedCount < newAllocationSize ? savedCount : 0;
 
             while (Count > 0)
             {
-                if (FirstElementToDequeue == NextElementToRead)
+                if (HaveNextElementToRead && FirstElementToDequeue == savedNextElementToRead)
                 {
-                    NextElementToRead = i;
+                    newNextElementToRead = i;
                 }
                 newInternalArray[i] = Dequeue();
                 i++;
@@ -780,6 +781,7 @@ namespace ParametersManager.Valorizations.Attributes
             Count = savedCount;
             FirstElementToDequeue = 0;
             LastElementEnqueued = i - 1;
+            NextElementToRead = newNextElementToRead;
         }
 
         public virtual void Enqueue(CircularQueueItemType newItem)
