@@ -88,7 +88,7 @@ namespace ParametersManager.Descriptors.DataTypes
         public override bool CanParse(string value)
         {
             double doubleValue;
-            return (double.TryParse(value, out doubleValue));
+            return (double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue));
         }
 
         public override NumericRange CreateValueRange(object minValue, object maxValue)
