@@ -154,7 +154,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
     public override bool ApplyChanges()
     {
       bool result = false;
-      if (this.persistedValue != null)
+      if (this.PersistedValue != null)
       {
         result = this.PersistedValue.ChangeFromString(this, this.currentCode, false);
       }
@@ -401,7 +401,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
 
     private void ChangeCurrentValue(object sender, string newCode, IAttribute newValue, bool applyToPersistedValue)
     {
-      if (this.currentCode != newCode)
+      if (this.currentCode != newCode || (applyToPersistedValue && this.PersistedCode != newCode))
       {
         this.currentCode = newCode;
         this.currentValue = newValue;
