@@ -242,7 +242,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
           this.persistedValue = this.enumAttribute.PersistedValueAsString();
         }
-        result = result || this.numericAttribute.ApplyChanges();
+        result = this.numericAttribute.ApplyChanges() | result;
         if (this.currentCode == null)
         {
           this.persistedValue = this.numericAttribute.PersistedValueAsString();
@@ -268,7 +268,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
       }
       this.internalValue = this.persistedValue;
       this.numricToEnumChange = false;
-      this.currentCode = null;
+      this.currentCode = (this.persistedValue != null && this.enumDataType.GetValueByCode(this.persistedValue) != null) ? this.persistedValue : null;
       this.NotifyValueChanged(this, false);
       return result;
     }
@@ -560,7 +560,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
       if (changed)
       {
-        this.NotifyMixedAttributeChanged(sender, oldValue, newCode, true);
+        this.NotifyMixedAttributeChanged(sender, oldValue, newCode, applyToPersistedValue);
       }
 
       return changed;
@@ -612,7 +612,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
       if (changed)
       {
-        this.NotifyMixedAttributeChanged(sender, oldValue, newCode, true);
+        this.NotifyMixedAttributeChanged(sender, oldValue, newCode, applyToPersistedValue);
       }
 
       return changed;
@@ -696,7 +696,7 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
       if (changed)
       {
-        this.NotifyMixedAttributeChanged(sender, oldValue, newCode, true);
+        this.NotifyMixedAttributeChanged(sender, oldValue, newCode, applyToPersistedValue);
       }
 
       return changed;
