@@ -58,7 +58,7 @@ namespace ParametersManager.Descriptors.Parameters
                             // Load custom parameter assembly.
                             Assembly assemblyName = global::Tools.Reflection.Load.LoadAssembly(parameterTypeAssemblyPath);
                             // Get parameter type.
-                            Type parameterType = assemblyName.GetType(parameterTypeClassName);
+                            Type parameterType = ((assemblyName != null) && (parameterTypeClassName != null)) ? assemblyName.GetType(parameterTypeClassName) : null;
 
                             if ((parameterTypeId != null) && (parameterType != null) && (assemblyName != null) && (this.customParameterTypeDefinitions.ContainsFirstKey(parameterTypeId) == false))
                             {
