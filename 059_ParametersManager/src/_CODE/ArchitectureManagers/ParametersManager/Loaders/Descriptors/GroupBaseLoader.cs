@@ -249,12 +249,12 @@ namespace ParametersManager.Descriptors.Loaders
                 var modelId = Context.ModelDescriptor.Id;
                 var modelPath = MODELPATHBEGIN + modelId;
                 var deviceModelPath = architectureId + "|" + modelPath;
-                if (path.StartsWith(deviceModelPath) || path.StartsWith(modelPath))
+                if (path.StartsWith(deviceModelPath + "|") || path.StartsWith(modelPath + "|"))
                 {
-                    path = path.Replace(deviceModelPath, string.Empty).Replace(modelPath, string.Empty).Substring(1);
+                    path = path.Substring((path.StartsWith(deviceModelPath + "|") ? deviceModelPath.Length : modelPath.Length) + 1);
                     groupDescriptor.AddParameterDescriptor(id, path);
                 }
-                else if (path.StartsWith(DEVICEPATHBEGIN) || path.StartsWith(MODELPATHBEGIN))
+                else if ((path != deviceModelPath) && (path != modelPath) && (path.StartsWith(DEVICEPATHBEGIN) || path.StartsWith(MODELPATHBEGIN)))
                 {
                     groupDescriptor.AddLinkToParameter(id, path);
                 }
