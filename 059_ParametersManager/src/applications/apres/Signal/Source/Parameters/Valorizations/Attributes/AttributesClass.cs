@@ -45,7 +45,7 @@ namespace ParametersManager.Valorizations.Attributes
 
                 double val;
 
-                result.IsValid = double.TryParse(itemValue, out val);
+                result.IsValid = double.TryParse(itemValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val);
 
                 if (result.IsValid)
                 {
