@@ -163,12 +163,12 @@ namespace ParametersManager.Valorizations.Attributes
 
         public override string AsHexString()
         {
-            return (string.Format(CultureInfo.InvariantCulture, DoubleAttributeConstants.StringHexadecimalFormat, InternalValue));
+            return (InternalValue.ToString(CultureInfo.InvariantCulture));
         }
 
         public override string PersistedValueAsHexString()
         {
-            return (string.Format(CultureInfo.InvariantCulture, DoubleAttributeConstants.StringHexadecimalFormat, PersistedValue));
+            return (PersistedValue.ToString(CultureInfo.InvariantCulture));
         }
 
         public override string AsString()
