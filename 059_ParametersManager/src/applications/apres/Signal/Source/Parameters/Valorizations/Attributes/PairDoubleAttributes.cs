@@ -304,6 +304,23 @@ namespace ParametersManager.Valorizations.Attributes
             set
             {
                 persistedYValue = value;
+
+                IParameter parent = this.Parent as IParameter;
+
+
+                for (IElement e = this.Parent; ( parent == null) && (e != null); )
+                {
+                    parent = e as IParameter;
+                    if (parent == null)
+                    {
+                        e = e.Parent;
+                    }
+                }
+
+                if (parent != null)
+                {
+                    parent.IsModifiedFromDefault = true;
+                }
             }
         }
 
@@ -490,7 +507,7 @@ namespace ParametersManager.Valorizations.Attributes
                 }
             }
 
-            return (true);
+            return ((cmp == 0) && endOK && (strVal.Length > pairStringData.PairStartFormat.Length + pairStringData.PairEndFormat.Length));
         }
 
         private bool ChangeValueFromString(object sender, string value, bool applyToPersistedValue)
@@ -538,7 +555,7 @@ namespace ParametersManager.Valorizations.Attributes
                 }
             }
 
-            return (true);
+            return ((cmp == 0) && endOK && (strVal.Length > pairStringData.PairStartFormat.Length + pairStringData.PairEndFormat.Length));
         }
 
         public bool _CanParse(string value)
@@ -547,7 +564,8 @@ namespace ParametersManager.Valorizations.Attributes
 
             try
             {
-                changed = ChangeValueFromString(null, value);
+                PairDoubleAttribute probe = new PairDoubleAttribute(new PairDoubleType(), "", false, "(0;0)");
+                changed = probe.ChangeValueFromString(null, value);
             }
             catch (Exception)
             {
