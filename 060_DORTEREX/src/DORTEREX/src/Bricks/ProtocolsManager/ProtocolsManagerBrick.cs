@@ -397,10 +397,11 @@ namespace RENLAVO.ProtMgr.Architecture
 			else
 			{
 				physicalProtocolId = physicalProtocolId.ToLower();
-				if (physicalProtocols.ContainsKey(physicalProtocolId))
+				if (!physicalProtocols.ContainsKey(physicalProtocolId))
 				{
-					isValidProtocol = true;
+					return false;
 				}
+				isValidProtocol = true;
 
 				// reset the lock flag
 				protocolReleaseRequest = false;
