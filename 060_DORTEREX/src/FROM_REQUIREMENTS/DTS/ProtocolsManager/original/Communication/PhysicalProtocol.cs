@@ -150,7 +150,7 @@ namespace RENLAVO.ProtMgr.Communication
                     break;
                 }
             }
-            if (myconnection.connectionNumber == 0)
+            if (myconnection != null && myconnection.connectionNumber == 0)
             {
                 finalResult = base.Disconnect(arguments);
                 if (finalResult == null)
@@ -171,7 +171,7 @@ namespace RENLAVO.ProtMgr.Communication
         /// <param name="arguments">Argument sto abort connection</param>
         public override void Abort(params object[] arguments)
         {
-            string connectionId = this.GetConnectionIdFromDisconnect(arguments);
+            string connectionId = this.GetConnectionIdFromAbort(arguments);
             Connection myconnection = null;
             foreach (Connection currentConnection in this.openedConnections)
             {
@@ -183,7 +183,7 @@ namespace RENLAVO.ProtMgr.Communication
                 }
             }
 
-            if (myconnection.connectionNumber == 0)
+            if (myconnection != null && myconnection.connectionNumber == 0)
             {
                 base.Abort(arguments);
                 this.openedConnections.Remove(myconnection);
