@@ -228,6 +228,7 @@ namespace RENLAVO.ProtMgr.Communication
             else
             {
                 Protocol currentProtocol = this;
+                userConnectionInfo = this.GetLastSubProtocol().GetUserConnectionInfoAsObjects();
                 while (currentProtocol.subProtocol != null)
                 {
                     encapsulatedFrame = currentProtocol.subProtocol.EncapsulateFrame(userConnectionInfo, encapsulatedFrame, request);
