@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using JaldeMex.DownloadBrick;
 using JaldeMex.InstallationOnDemand.Datatypes;
 
@@ -33,6 +34,10 @@ namespace JaldeMex.InstallationOnDemand
 
                 // StartDownload can also return false in case of e.g. errors on the local file system or if source and destination are identical!
                 bool isDownloadTaskStarted = downloadTask.StartDownload(new Uri(downloadUrl), destinationFolder, 0);
+                if (!isDownloadTaskStarted)
+                {
+                    Download_DownloadFinished(null, EventArgs.Empty);
+                }
             }
         }
 
@@ -48,7 +53,6 @@ namespace JaldeMex.InstallationOnDemand
          
         private void Download_DownloadFinished(object sender, EventArgs eArgs)
         {
-            _downloadedProductsCount++;
             DownloadChannel downloadChannel = sender as DownloadChannel;
             if (downloadChannel != null)
             {
@@ -66,10 +70,13 @@ namespace JaldeMex.InstallationOnDemand
                     downloadStatus.ErrorMessage = downloadChannel.ExceptionCaughtDuringLastDownload?.Message;
                 }
 
-                _downloadedProductsStatuses.Add(downloadStatus);
+                lock (_downloadedProductsStatuses)
+                {
+                    _downloadedProductsStatuses.Add(downloadStatus);
+                }
             }
 
-            if (_downloadedProductsCount == _totalNumberOfProducts)
+            if (Interlocked.Increment(ref _downloadedProductsCount) == _totalNumberOfProducts)
             {
                 // all products were downloaded => pipe event to upper layers
                 if (DownloadProductsFinished != null)
