@@ -101,7 +101,7 @@ namespace JaldeMex.InstallationOnDemand
             if (fileNameWithoutExtensionProductDescription != null)
             {
                 // and add DeviceTypeInfos folder dropped as the extracted folder name reads "01000080.DeviceTypeInfos"
-                string deviceTypeInfosPath = Path.Combine(extractedCatalogRootFolder, fileNameWithoutExtensionProductDescription);
+                string deviceTypeInfosPath = Path.Combine(extractedCatalogRootFolder, Path.ChangeExtension(fileNameWithoutExtensionProductDescription, "DeviceTypeInfos"));
                 // and last but not least add the filename
                 deviceTypeInfosPath = Path.Combine(deviceTypeInfosPath, Constants.DevcieTypeInfoFileName);
                 
