@@ -597,6 +597,10 @@ namespace ScopeGUI
 
             foreach (ChannelInfo xmlElementNames in iScopeConfiguration.ActiveScope.Channels)
             {
+                if (string.IsNullOrEmpty(xmlElementNames.ChannelName))
+                {
+                    continue;
+                }
                 XmlElement xmlElement = doc.CreateElement(xmlElementNames.ChannelName);
                 if(xmlElementNames.ChannelParamInfo != null)
                 {
