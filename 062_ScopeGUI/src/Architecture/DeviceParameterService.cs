@@ -236,6 +236,7 @@ namespace ScopeGUI.Architecture
                 var subDev = deviceModel.GetSubDeviceById(childId);
                 if (subDev != null)
                 {
+                    RemoveSubDevicesModels(subDev);
                     subDev.Parent.DeviceModels.Remove(subDev);
                     deviceParameterTree.Remove(subDev.Id);
                     found = true;
@@ -307,11 +308,14 @@ namespace ScopeGUI.Architecture
         {
             foreach (DeviceModel devModel in deviceModels)
             {
-                if (string.Equals(devModel.Id, treeElement.Id))
+                var model = string.Equals(devModel.Id, treeElement.Id)
+                                ? devModel
+                                : ((IDeviceModel)devModel).GetSubDeviceById(treeElement.Id) as DeviceModel;
+                if (model != null)
                 {
-                    if (!devModel.ModelLoaded)
+                    if (!model.ModelLoaded)
                     {
-                        devModel.LoadFromModel(treeElement.Element as IParametersManagerPort, servicesManager);
+                        model.LoadFromModel(treeElement.Element as IParametersManagerPort, servicesManager);
                     }
                     UpdateCapabilities();
                     if (OnChanged != null)
@@ -323,19 +327,28 @@ namespace ScopeGUI.Architecture
 
         void DeviceTree_OnAllChildsRemoved(ITreeElement parent)
         {
+            bool found = false;
             foreach (var deviceModel in deviceModels)
             {
                 if (string.Equals(deviceModel.Id, parent.Id))
                 {
                     RemoveSubDevicesModels(deviceModel);
+                    found = true;
                     break;
                 }
                 var subDev = deviceModel.GetSubDeviceById(parent.Id);
                 if (subDev != null)
                 {
                     RemoveSubDevicesModels(subDev);
+                    found = true;
                     break;
                 }
+            }
+            if (found)
+            {
+                UpdateCapabilities();
+                if (OnChanged != null)
+                    OnChanged(this);
             }
         }
 
