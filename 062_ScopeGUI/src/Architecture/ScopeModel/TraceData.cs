@@ -466,7 +466,7 @@ namespace ScopeGUI.Architecture.ScopeModel
             }
             set
             {
-                if (!name.Equals(value) && modelName != null)
+                if (modelName != null && !name.Equals(value))
                 {
                     name = value;
                     modelName.ChangeFrom(this, name);
