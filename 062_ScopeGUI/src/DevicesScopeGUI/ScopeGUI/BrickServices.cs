@@ -441,7 +441,10 @@ namespace ScopeGUI
         private void OnAllowModificationAttr_ValueChanged(object sender, IAttribute attribute)
         {
             allowModification = attribute.AsBoolean();
-            ManageMenu();
+            if (functionManager != null)
+            {
+                ManageMenu();
+            }
         }
 
         /// <summary>
