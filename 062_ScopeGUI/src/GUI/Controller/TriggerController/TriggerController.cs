@@ -632,7 +632,7 @@ namespace ScopeGUI.Controller
             {
                 List<TriggerParameterInfo> triggerParameterList = this.GetStartStopTriggerParameter();
                 TriggerCondition start = this.iScopeConfiguration.ActiveScope.Triggers.ActiveTrigger.TriggerList[0].Conditions[0];
-                TriggerCondition stop = this.iScopeConfiguration.ActiveScope.Triggers.ActiveTrigger.TriggerList[0].Conditions[1];
+                TriggerCondition stop = this.iScopeConfiguration.ActiveScope.Triggers.ActiveTrigger.TriggerList[1].Conditions[0];
                 if (!string.IsNullOrEmpty(start.ParameterDeviceName) && !string.IsNullOrEmpty(start.ParameterPath))
                 {
                     if (triggerParameterList.Count > 0)
