@@ -196,7 +196,7 @@ namespace ScopeGUI.Architecture
                     var enableAttribute = this.systemConfigureScopeAttr.GetProperty(_Property_Enable_Id);
                     if (enableAttribute != null)
                     {
-                        this.configureEnable = true;
+                        this.configureEnable = enableAttribute.AsBoolean();
                         enableAttribute.ValueChanged += ConfigureEnableChanged;
                     }
                 }
