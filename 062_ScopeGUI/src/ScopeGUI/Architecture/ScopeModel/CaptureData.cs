@@ -401,12 +401,13 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if (item.DeviceName.Equals(parameterInfo.DeviceName) & item.Path.Equals(parameterInfo.Path))
                 {
-                    this.modelParameterDeviceNamesList.Remove(parameterInfo.DeviceName);
-                    this.modelParametersList.Remove(parameterInfo.Path);
+                    int modelIndex = this.ModelIndexOf(parameterInfo.DeviceName, parameterInfo.Path);
+                    this.modelParameterDeviceNamesList.RemoveAt(modelIndex);
+                    this.modelParametersList.RemoveAt(modelIndex);
 
-                    if (index < this.modelParametersValues.AsList().Count)
+                    if (modelIndex < this.modelParametersValues.AsList().Count)
                     {
-                        this.modelParametersValues.RemoveAt(index);
+                        this.modelParametersValues.RemoveAt(modelIndex);
                     }
 
                     this.parametersList.Remove(item);
@@ -449,13 +450,14 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if (item.DeviceName.Equals(oldParameterInfo.DeviceName) & item.Path.Equals(oldParameterInfo.Path))
                 {
-                    this.modelParameterDeviceNamesList.Remove(oldParameterInfo.DeviceName);
-                    this.modelParametersList.Remove(oldParameterInfo.Path);
+                    int modelIndex = this.ModelIndexOf(oldParameterInfo.DeviceName, oldParameterInfo.Path);
+                    this.modelParameterDeviceNamesList.RemoveAt(modelIndex);
+                    this.modelParametersList.RemoveAt(modelIndex);
 
-                    this.modelParameterDeviceNamesList.Insert(index, newParameterInfo.DeviceName);
-                    this.modelParametersList.Insert(index, newParameterInfo.Path);
+                    this.modelParameterDeviceNamesList.Insert(modelIndex, newParameterInfo.DeviceName);
+                    this.modelParametersList.Insert(modelIndex, newParameterInfo.Path);
 
-                    this.modelParametersValues.SetItem(index, string.Empty);
+                    this.modelParametersValues.SetItem(modelIndex, string.Empty);
 
                     var paramInfoTmp = 
                         Utility.GetParameterInfoFromDeviceModel<CaptureDataParameterInfo>(
@@ -473,6 +475,31 @@ namespace ScopeGUI.Architecture.ScopeModel
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// Gets the index of a parameter in the model lists, which also keep the parameters unknown to the device model.
+        /// </summary>
+        /// <param name="deviceName">
+        /// the deviceName
+        /// </param>
+        /// <param name="path">
+        /// the path parameter
+        /// </param>
+        /// <returns>
+        /// the index, -1 if not found
+        /// </returns>
+        private int ModelIndexOf(string deviceName, string path)
+        {
+            for (int index = 0; index < this.modelParameterDeviceNamesList.Count && index < this.modelParametersList.Count; index++)
+            {
+                if (this.modelParameterDeviceNamesList.GetItem(index) == deviceName && this.modelParametersList.GetItem(index) == path)
+                {
+                    return index;
+                }
+            }
+
+            return -1;
         }
 
         /// <summary>
