@@ -185,13 +185,14 @@ namespace ScopeGUI.Architecture.ScopeModel
                 return false;
             }
 
+            int modelIndex = this.ModelIndexOf(parameterInfo.DeviceName, parameterInfo.Path);
             this.UnRegisterLinks(this.parametersList[index]);
             this.parametersList.RemoveAt(index);
-            this.modelParameterDeviceNamesList.RemoveAt(index);
-            this.modelParametersList.RemoveAt(index);
-            if (index < this.modelParametersValues.Count)
+            this.modelParameterDeviceNamesList.RemoveAt(modelIndex);
+            this.modelParametersList.RemoveAt(modelIndex);
+            if (modelIndex < this.modelParametersValues.Count)
             {
-                this.modelParametersValues.RemoveAt(index);
+                this.modelParametersValues.RemoveAt(modelIndex);
             }
 
             return true;
@@ -217,13 +218,14 @@ namespace ScopeGUI.Architecture.ScopeModel
                 return false;
             }
 
+            int modelIndex = this.ModelIndexOf(oldParameterInfo.DeviceName, oldParameterInfo.Path);
             this.UnRegisterLinks(this.parametersList[index]);
             this.parametersList[index] = newParameter;
-            this.modelParameterDeviceNamesList.SetItem(index, newParameterInfo.DeviceName);
-            this.modelParametersList.SetItem(index, newParameterInfo.Path);
-            if (index < this.modelParametersValues.Count)
+            this.modelParameterDeviceNamesList.SetItem(modelIndex, newParameterInfo.DeviceName);
+            this.modelParametersList.SetItem(modelIndex, newParameterInfo.Path);
+            if (modelIndex < this.modelParametersValues.Count)
             {
-                this.modelParametersValues.SetItem(index, string.Empty);
+                this.modelParametersValues.SetItem(modelIndex, string.Empty);
             }
 
             this.RegisterLinks(newParameter);
@@ -448,6 +450,23 @@ namespace ScopeGUI.Architecture.ScopeModel
         private int IndexOf(string deviceName, string path)
         {
             return this.parametersList.FindIndex(p => p.DeviceName == deviceName && p.Path == path);
+        }
+
+        /// <summary>
+        /// Index of a parameter in the model lists, which also keep the parameters unknown to the device model.
+        /// </summary>
+        private int ModelIndexOf(string deviceName, string path)
+        {
+            int count = Math.Min(this.modelParameterDeviceNamesList.Count, this.modelParametersList.Count);
+            for (int index = 0; index < count; index++)
+            {
+                if (this.modelParameterDeviceNamesList.GetItem(index) == deviceName && this.modelParametersList.GetItem(index) == path)
+                {
+                    return index;
+                }
+            }
+
+            return -1;
         }
 
         private ParameterInfo Find(string deviceName, string path)
