@@ -342,12 +342,16 @@ namespace ScopeGUI.Architecture.ScopeModel
         {
             if (!String.IsNullOrEmpty(ParameterPath) && !String.IsNullOrEmpty(ParameterDeviceName))
             {
-                triggerParameter = (TriggerParameterInfo) Utility.GetParameterInfoFromDeviceModel<TriggerParameterInfo>(
+                var sourceParameter = (TriggerParameterInfo) Utility.GetParameterInfoFromDeviceModel<TriggerParameterInfo>(
                     deviceParameterService.RootDeviceModel, scopeType, ParameterDeviceName, ParameterPath);
 
-                if (triggerParameter != null)
+                triggerParameter = null;
+                if (sourceParameter != null)
                 {
-                    ParameterId = triggerParameter.Id;
+                    triggerParameter = new TriggerParameterInfo(sourceParameter.Id, sourceParameter.Parameter, sourceParameter.ScopeMapping);
+                    triggerParameter.DeviceName = sourceParameter.DeviceName;
+                    triggerParameter.Tooltip = sourceParameter.Tooltip;
+                    ParameterId = sourceParameter.Id;
                 }
             }
             else
