@@ -149,6 +149,21 @@ namespace DriveDtm.Tests.ScopeGUI
             Assert.False(Conditions[1].Enabled);
         }
 
+        [Fact]
+        public void TheConditionsMovedUpByARemovalKeepTheirOwnLinkOperator()
+        {
+            TriggerParamControlInfo current = Parameter("Current", "12");
+            current.ConditionLinkWithNext = new EnumDataObject("Or", "Or");
+            controller.AddParameter(Parameter("MotorSpeed", "1500"));
+            controller.AddParameter(current);
+
+            controller.RemoveParameter(Parameter("MotorSpeed", "1500"), TriggersList.First);
+
+            Assert.Equal("Or", Conditions[0].LinkType.Id);
+            Assert.Equal("Or",
+                kernel.ParametersManager.GetModel("ScopeDataPM").GetConfiguration("SlowStandardTrigger1").GetParameter("Condition1").GetAttribute("LinkWithNextCondition").AsString());
+        }
+
         public void Dispose()
         {
             kernel.Dispose();

@@ -228,6 +228,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                     conditions[condIndex].ParameterDeviceName = conditions[condIndex + 1].ParameterDeviceName;
                     conditions[condIndex].ParameterId = conditions[condIndex + 1].ParameterId;
                     conditions[condIndex].TriggerParameter = conditions[condIndex + 1].TriggerParameter;
+                    conditions[condIndex].LinkType = conditions[condIndex + 1].LinkType;
                 }
             }
             lastIndex = conditions.Count - 1;
