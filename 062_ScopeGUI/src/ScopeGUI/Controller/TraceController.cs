@@ -106,7 +106,7 @@ namespace ScopeGUI.Controller
                          }
                          else if (traceData.Type == TraceType.Channel)
                          {
-                              SendInfoToHMI("RemoveChannelTrace", new TraceControlInfo { ChannelId = traceData.Id });
+                              SendInfoToHMI("RemoveChannelTrace", traceData.Id);
                               iScopeConfiguration.SetFreeTraceById(traceData.Id);
                          }
                     }
