@@ -343,9 +343,12 @@ namespace ScopeGUI.Controller
                         SendInfoToHMI("RemoveChannel", new TraceControlInfo { ChannelId = iScopeConfiguration.ChannelLinkList[index].Id });
                         iScopeConfiguration.ChannelLinkList[index].ActiveTrace = 0;
 
-                        if (iScopeConfiguration.ChannelLinkList[index].Traces[0] != null)
-                        {                            
-                            iScopeConfiguration.SetFreeTraceByName(iScopeConfiguration.ChannelLinkList[index].Traces[0].TraceId);
+                        foreach (TraceData tmpData in iScopeConfiguration.ChannelLinkList[index].Traces)
+                        {
+                            if (tmpData != null)
+                            {
+                                iScopeConfiguration.SetFreeTraceByName(tmpData.TraceId);
+                            }
                         }
 
                         ConfigureScopeService();
