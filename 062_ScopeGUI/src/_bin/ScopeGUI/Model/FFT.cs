@@ -65,7 +65,9 @@ namespace ScopeGUI
                 StartingPoint = 0;
             }
 
-            psd(double_data, dSampleRateInSecond, iInSize - StartingPoint,
+            Double[] segment = new Double[iInSize - StartingPoint];
+            Array.Copy(double_data, StartingPoint, segment, 0, segment.Length);
+            psd(segment, dSampleRateInSecond, segment.Length,
                           WindowType.Rectangular, iOutSize, double_outY, double_outX, m_logarithm);
 
             //generate new data 返回一半的数据
@@ -95,7 +97,7 @@ namespace ScopeGUI
                 }
             }
             out_data = dict;
-            if (maxX == 0 || maxY == 0)
+            if (maxX == 0 || (!m_logarithm && maxY == 0))
             {
                 out_data.Clear();
                 return false;
@@ -116,9 +118,9 @@ namespace ScopeGUI
                 sumx += m * pdft_data[m];
                 sumy += pdft_data[m];
             }
-            sumxy = sumxy / n_DataSize * n_DataSize;
+            sumxy = sumxy / ((Double)n_DataSize * n_DataSize);
             sumx = sumx / n_DataSize;
-            Double x2 = n_DataSize - 0.5;
+            Double x2 = (n_DataSize - 1) / 2.0;
             Double D = n_DataSize * sumxy - x2 * x2;
             Double h11 = n_DataSize / D, h12 = -x2 / D, h22 = sumxy / D;
 
@@ -229,7 +231,7 @@ namespace ScopeGUI
                 }
                 else
                 {
-                    pdft_FFTData[m] = 10.0 * Math.Log10(pdft_FFTData[m]) / (k * win_norm);
+                    pdft_FFTData[m] = 10.0 * Math.Log10(pdft_FFTData[m] / (k * win_norm));
                 }
             }
 
