@@ -22,6 +22,10 @@ namespace ScopeGUI
         /// </summary>
         private bool isInValid;
         /// <summary>
+        /// true once the schema has been added to the document's schema set
+        /// </summary>
+        private bool isSchemaAdded;
+        /// <summary>
         /// the errors of the validation
         /// </summary>
         private Collection<ValidationEventArgs> validationErrors;
@@ -60,16 +64,21 @@ namespace ScopeGUI
         public bool Validate()
         {
             var schemas = new XmlSchemaSet();
-            schemas.Add(null, xmlSchemaFile);
 
             ValidationEventHandler handler = ValidationHandler;
 
+            isInValid = false;
             if (validationErrors != null)
             {
                 validationErrors.Clear();
             }
 
-            xmlDocument.Schemas.Add(schemas);
+            if (!isSchemaAdded)
+            {
+                schemas.Add(null, xmlSchemaFile);
+                xmlDocument.Schemas.Add(schemas);
+                isSchemaAdded = true;
+            }
             xmlDocument.Validate(handler);
 
             Thread.Sleep(100);
