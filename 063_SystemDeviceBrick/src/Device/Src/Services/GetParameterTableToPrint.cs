@@ -79,7 +79,7 @@ namespace RENLAVO.SysDev.Device
 			/// </returns>
 			public override int Compare(IParameter x, IParameter y)
 			{
-				int result = -1;
+				int result = 0;
 
 				PSRecordComparer recordComparer = new PSRecordComparer();
 
@@ -114,8 +114,8 @@ namespace RENLAVO.SysDev.Device
 							colSetting.StyleType == eStyleType.BitmapWithVariable &&
 							colSetting.StyleElementType == eElementType.DynamicProperty)
 						{
-							IAttribute pssX = ((IExtendedAttribute)attributeX).GetProperty(colSetting.StyleElementName);
-							IAttribute pssY = ((IExtendedAttribute)attributeY).GetProperty(colSetting.StyleElementName);
+							IAttribute pssX = attributeX != null ? ((IExtendedAttribute)attributeX).GetProperty(colSetting.StyleElementName) : null;
+							IAttribute pssY = attributeY != null ? ((IExtendedAttribute)attributeY).GetProperty(colSetting.StyleElementName) : null;
 
 							if (pssX != null && pssY != null)
 							{
@@ -639,7 +639,7 @@ namespace RENLAVO.SysDev.Device
 			else if (dataSet is IConfiguration)
 			{
 				IList<IConfiguration> existingSubConfigurations = ((IConfiguration)dataSet).GetSubConfigurations();
-				IList<IParameter> existingParams = ((IGroup)dataSet).GetParameters();
+				IList<IParameter> existingParams = ((IConfiguration)dataSet).GetParameters();
 
 				if (m_tableSetting.HideNodeWithNoChild && existingSubConfigurations.Count == 0 && existingParams.Count == 0)
 				{
@@ -718,7 +718,8 @@ namespace RENLAVO.SysDev.Device
 				}
 				else if (hideRowColumnAttributeType == eElementType.DynamicProperty && !String.IsNullOrEmpty(hideRowColumnAttributeName) && !String.IsNullOrEmpty(editParamAtrributeName))
 				{
-					hideRowColumnAttribute = parameter.GetAttribute(editParamAtrributeName).GetProperty(hideRowColumnAttributeName);
+					IExtendedAttribute editAttribute = parameter.GetAttribute(editParamAtrributeName);
+					hideRowColumnAttribute = editAttribute != null ? editAttribute.GetProperty(hideRowColumnAttributeName) : null;
 				}
 
 				if (hideRowColumnAttribute != null)
@@ -800,7 +801,7 @@ namespace RENLAVO.SysDev.Device
 
 			if (subDataSets != null)
 			{
-				foreach (IGroup subDataSet in subDataSets)
+				foreach (IElement subDataSet in subDataSets)
 				{
 					WriteHierarchizedParameterTable(xmlWriter, subDataSet, true, level + 1);
 				}
