@@ -551,32 +551,32 @@ namespace RENLAVO.SysDev.Scope
 		{
 			if (systemDevice.SynchronousServiceExists("SystemGetScopeData"))
 			{
-				systemDevice.InitSynchronousDeviceService("SystemGetScopeData");
+				systemDevice.EndSynchronousDeviceService("SystemGetScopeData");
 			}
 
 			if (systemDevice.SynchronousServiceExists("SystemConfigureScope"))
 			{
-				systemDevice.InitSynchronousDeviceService("SystemConfigureScope");
+				systemDevice.EndSynchronousDeviceService("SystemConfigureScope");
 			}
 
 			if (systemDevice.SynchronousServiceExists("SystemStartAcquisition"))
 			{
-				systemDevice.InitSynchronousDeviceService("SystemStartAcquisition");
+				systemDevice.EndSynchronousDeviceService("SystemStartAcquisition");
 			}
 
 			if (systemDevice.SynchronousServiceExists("SystemStopAcquisition"))
 			{
-				systemDevice.InitSynchronousDeviceService("SystemStopAcquisition");
+				systemDevice.EndSynchronousDeviceService("SystemStopAcquisition");
 			}
 
 			if (systemDevice.SynchronousServiceExists("SystemForceTriggerStart"))
 			{
-				systemDevice.InitSynchronousDeviceService("SystemForceTriggerStart");
+				systemDevice.EndSynchronousDeviceService("SystemForceTriggerStart");
 			}
 
 			if (systemDevice.SynchronousServiceExists("SystemForceTriggerStop"))
 			{
-				systemDevice.InitSynchronousDeviceService("SystemForceTriggerStop");
+				systemDevice.EndSynchronousDeviceService("SystemForceTriggerStop");
 			}
 		}
 
