@@ -72,6 +72,9 @@ namespace RENLAVO.SysDev.System
         /// </summary>
         private void LoadParameterModels()
         {
+            topologyModelList.Clear();
+            deviceModelList.Clear();
+
             // Load the DAT into an Xml document
             XmlDocument datDoc = new XmlDocument();
             datDoc.LoadXml(storedData);
