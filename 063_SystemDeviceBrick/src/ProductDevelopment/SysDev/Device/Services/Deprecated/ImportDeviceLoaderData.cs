@@ -75,14 +75,14 @@ namespace RENLAVO.SysDev.Device
 						if(subDed != null)
 						{
 							//call the device load
-							success = success && CallImportDeviceLoaderDataOnSubDevice(subDed, new object[]{reader.ReadSubtree()});
+							success = CallImportDeviceLoaderDataOnSubDevice(subDed, new object[]{reader.ReadSubtree()}) && success;
 						}
 					}
 					//configuration slot node to get the configuration data
 					else if (reader.Name == _DeviceConfigurationSlot && !reader.IsEmptyElement)
 					{
 						//manage configuration data
-						success = GetDataAndConfigureDevice(reader);
+						success = GetDataAndConfigureDevice(reader) && success;
 					}
 				}
 			}
