@@ -91,7 +91,7 @@ namespace RENLAVO.SysDev.System
 
                     if (bRes2)
                     {
-                        LaunchDownload();
+                        bRes2 = LaunchDownload();
                     }
                 }
             }
