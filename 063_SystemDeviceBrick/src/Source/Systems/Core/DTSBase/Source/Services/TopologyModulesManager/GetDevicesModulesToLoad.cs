@@ -144,7 +144,7 @@ namespace RENLAVO.SysDev.System
                     }
                 }
 
-                if (ok)
+                if (ok && modules != null)
                 {
                     modules.Add(global::System.IO.Path.Combine("data", module.moduleName), true);
                     found = true;
