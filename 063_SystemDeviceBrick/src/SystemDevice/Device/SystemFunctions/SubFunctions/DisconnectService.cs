@@ -136,7 +136,8 @@ namespace RENLAVO.SysDev.System
             {
                 foreach (var subDevice in deviceBrick.SubDevices)
                 {
-                    scopeSupported = CheckIfScopeSupported(subDevice.Value);
+                    if (CheckIfScopeSupported(subDevice.Value))
+                        return true;
                 }
             }
             else
