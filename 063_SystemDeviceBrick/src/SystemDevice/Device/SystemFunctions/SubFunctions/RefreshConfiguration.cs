@@ -49,10 +49,10 @@ namespace RENLAVO.SysDev.System
 
             if (this.continueInLockMode != null)
             {
-                if (!this.continueInLockMode.AsBoolean())
+                if (!this.continueInLockMode.AsBoolean() && this.editingMode != null)
                     this.editingMode.ChangeFrom(this, false);
             }
-            else
+            else if (this.editingMode != null)
             {
                 this.editingMode.ChangeFrom(this, false);
             }
