@@ -266,9 +266,7 @@ namespace RENLAVO.SysDev.System
                 }
             }
 
-            if (updateOk)
-                LaunchUpload();
-            else
+            if (!updateOk || !LaunchUpload())
                 NotifyAsynchronousServiceExecutionFinished("", null, new object[] { false });
         }
 
