@@ -30,6 +30,7 @@ namespace RENLAVO.SysDev.System
             //         <fdt:StringData string="FB235082-7F2C-4633-91C6-7C7C5CF1DA42"/>
             //     </fdt:Variant>
             // </DtmItem>
+            bool dataRead = false;
             if (dataItemReader != null && dataItemReader.NodeType == XmlNodeType.Element && dataItemReader.Name.Equals(DataItemElement) && dataItemReader.AttributeCount > 0)
             {
                 var idValue = dataItemReader.GetAttribute(IdAttribute, _NS_FDT_DATATYPES_SCHEMA);
@@ -40,10 +41,16 @@ namespace RENLAVO.SysDev.System
                         if (dataItemReader.NodeType == XmlNodeType.Element && dataItemReader.Name.Equals(dataItemReader.Prefix + ":" + DataElement) && dataItemReader.AttributeCount > 0)
                         {
                             this.Data = dataItemReader.GetAttribute(stringAttribute);
+                            dataRead = this.Data != null;
                             break;
                         }
                     }
                 }
+            }
+
+            if (!dataRead)
+            {
+                return;
             }
 
             // save into system environment
