@@ -208,7 +208,7 @@ namespace RENLAVO.SysDev.System
                     case _DeviceNode:
                         if (firstDevice)
                         {
-                            currentStructure.SubDevices.Add(ParseDeviceNode(reader, version));
+                            currentStructure.SubDevices.Add(ParseDeviceNode(reader.ReadSubtree(), version));
                             continue;
                         }
                         else
