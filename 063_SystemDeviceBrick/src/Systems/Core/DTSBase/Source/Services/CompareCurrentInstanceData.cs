@@ -57,11 +57,11 @@ namespace RENLAVO.SysDev.System
                     return path + "@" + attribute.Name;
                 }
             }
-            if (current.FirstChild is XmlText || other.FirstChild is XmlText)
+            if (current.SelectSingleNode("text()") != null || other.SelectSingleNode("text()") != null)
             {
                 return current.InnerText == other.InnerText ? null : path;
             }
-            foreach (XmlElement child in current.ChildNodes)
+            foreach (XmlElement child in current.SelectNodes("*"))
             {
                 string difference = FirstDifference(child, Match(other, child), path);
                 if (difference != null)
@@ -69,7 +69,7 @@ namespace RENLAVO.SysDev.System
                     return difference;
                 }
             }
-            foreach (XmlElement otherChild in other.ChildNodes)
+            foreach (XmlElement otherChild in other.SelectNodes("*"))
             {
                 if (Match(current, otherChild) == null)
                 {
@@ -81,9 +81,17 @@ namespace RENLAVO.SysDev.System
 
         private static XmlElement Match(XmlElement parent, XmlElement child)
         {
-            foreach (XmlElement candidate in parent.ChildNodes)
+            int index = 0;
+            for (XmlNode sibling = child.PreviousSibling; sibling != null; sibling = sibling.PreviousSibling)
             {
-                if (candidate.Name == child.Name && Key(candidate) == Key(child))
+                if (sibling is XmlElement && sibling.Name == child.Name && Key((XmlElement)sibling) == Key(child))
+                {
+                    index++;
+                }
+            }
+            foreach (XmlElement candidate in parent.SelectNodes("*"))
+            {
+                if (candidate.Name == child.Name && Key(candidate) == Key(child) && index-- == 0)
                 {
                     return candidate;
                 }
