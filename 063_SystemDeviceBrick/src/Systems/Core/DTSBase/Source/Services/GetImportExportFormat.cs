@@ -149,11 +149,9 @@ namespace RENLAVO.SysDev.System
 				{
 					strAttributValue = formatIdAttrib.Value;
 				}
-				XmlDocument xmlDoc2 = new XmlDocument();
-				xmlDoc2.XmlResolver = null;
-				xmlDoc2.InnerXml = xmldoc.DocumentElement.InnerXml;
+				XmlNode xmlNode2 = xmldoc.DocumentElement.SelectSingleNode("*");
 				// Verify if a buffer for MultiLoader , for PS2
-				if ((strAttributValue == MULTILOADER_FORMAT) || (xmlDoc2.DocumentElement.NamespaceURI.StartsWith(@"http://schemas.vendor.example/ML/configuration/")))
+				if ((strAttributValue == MULTILOADER_FORMAT) || ((xmlNode2 != null) && xmlNode2.NamespaceURI.StartsWith(@"http://schemas.vendor.example/ML/configuration/")))
 				{
 					strFormatDescription = MULTILOADER_FORMAT;
 
@@ -197,7 +195,7 @@ namespace RENLAVO.SysDev.System
 			xmldoc.XmlResolver = null;
             xmldoc.LoadXml(buffer);
 
-			string strAttributValue = xmldoc.DocumentElement.Attributes[EXPORT_FORMATID_ARGS].Value;
+			string strAttributValue = xmldoc.DocumentElement.GetAttribute(EXPORT_FORMATID_ARGS);
 
 			if (!string.IsNullOrEmpty(strAttributValue))
 			{
