@@ -303,6 +303,29 @@ namespace DriveDtm.Tests.SystemDevice
         }
 
         [Fact]
+        public void ADtmWithoutATopologyOutOfEditingModeGivesTheFrameBackItsChannelCall()
+        {
+            // Another DTM of the project, out of editing mode (its functions suspended): it cannot identify the device.
+            Frame other = new Frame();
+            ProductDtm locked = new ProductDtm();
+            ((UCOMIPersistPropertyBag)locked).InitNew();
+            Assert.True(locked.Environment("DTM2", other));
+            Assert.True(locked.InitNew(DeviceType));
+            IKernel kernel = (IKernel)typeof(DtmWrapper).GetField("archiLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(locked);
+            kernel.ElementsProvider.GetElement<IslandSystem>("ALADDIN#SystemDeviceModule#SystemDeviceModule.DD.SystemDevice").ExtraDataParametersManager
+                .GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#EditingMode").ChangeFrom(this, false);
+
+            global::System.Threading.Thread setCommunication = new global::System.Threading.Thread(() => locked.SetCommunication(new CommunicationChannel(device.Port))) { IsBackground = true };
+            setCommunication.Start();
+            Assert.True(setCommunication.Join(20000), "SetCommunication did not return");
+
+            locked.PrepareToReleaseCommunication();
+            other.Offline.Wait(5000);
+            locked.ReleaseCommunication();
+            Assert.True(locked.PrepareToRelease());
+        }
+
+        [Fact]
         public void DownloadWhileOfflineIsRefused()
         {
             Assert.False(dtm.DownloadRequest("download1", ""));

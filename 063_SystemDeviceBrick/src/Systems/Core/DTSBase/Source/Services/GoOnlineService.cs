@@ -145,8 +145,12 @@ namespace RENLAVO.SysDev.System
                 // topology not created, limit scope to some configs
                 if (kernel.ValidateModification(KernelInterfaces.Techno.TypeOfDatasetChange.TotalTopologyCreation))
                 {
-                    systemDevice.functionManager.ExecuteFunctionId("DeepIdentify", this);
-                    connectFinishedEvent.WaitOne();
+                    ServiceResult eRes;
+                    systemDevice.functionManager.ExecuteFunctionId("DeepIdentify", this, out eRes);
+                    if (eRes == ServiceResult.DONE_LAUNCHED)
+                    {
+                        connectFinishedEvent.WaitOne();
+                    }
                 }
             }
             else
