@@ -3155,7 +3155,9 @@ namespace RENLAVO.SysDev.Architecture
         private void UpdateToolIdentificationParameter(XmlReader reader, string name)
         {
             //<Item name="Name" value="FDT Frame" />
-            reader.ReadToFollowing(name);
+            while (reader.ReadToFollowing("Item") && reader.GetAttribute("name") != name)
+            {
+            }
 
             string value = reader.GetAttribute("value");
             if (!string.IsNullOrEmpty(value))
