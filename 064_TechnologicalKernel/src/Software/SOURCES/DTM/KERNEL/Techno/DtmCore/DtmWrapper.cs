@@ -1580,7 +1580,7 @@ namespace TechnologicalKernel.DtmCore
 		{
 			bool result = CanLaunchFunction(DtmFunctions.ComSave);
 
-			bool lockDataSet = this.fdtContainer.LockDataSet(this.systemTag);
+			bool lockDataSet = result && this.fdtContainer.LockDataSet(this.systemTag);
 
 			if (result)
 			{
@@ -1732,6 +1732,7 @@ namespace TechnologicalKernel.DtmCore
 							catch (Exception ex)
 							{
 								Trace.WriteLine("TK::ControlInterfaceRequests.OnUploadData Exception:" + ex.Message);
+								res = new Object[1] { false };
 							}
 							break;
 					}
