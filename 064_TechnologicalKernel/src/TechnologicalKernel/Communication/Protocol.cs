@@ -289,7 +289,7 @@ namespace TechnologicalKernel.Communication
                 XmlReader fdtDataReader = Reading.CreateXmlReader(fdtResponse, true, true, true);
                 fdtDataReader.ReadToFollowing("FDT");
                 do {
-                    fdtDataReader.Read();
+                    if (!fdtDataReader.Read()) break;
                 } while (fdtDataReader.NodeType != XmlNodeType.Element);
 
                 //Prefix is a pure formality, non relevant (test mock ignores it properly)
