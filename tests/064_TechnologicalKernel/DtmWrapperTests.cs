@@ -370,6 +370,21 @@ namespace DriveDtm.Tests.TechnologicalKernel
         }
 
         [Fact]
+        public void TheDtmsOwnWindowClosedByTheUserEndsItsThread()
+        {
+            ProductDtm dtm = StartedDtm();
+            Assert.True(dtm.StartApplication("application1", FunctionCall.Replace("\"1\"", "\"0\""), "DTM"));
+            ApplicationForm window = Application.OpenForms.OfType<ApplicationForm>().Single();
+            System.Threading.Thread windowThread = (System.Threading.Thread)window.Invoke(new Func<System.Threading.Thread>(() => System.Threading.Thread.CurrentThread));
+
+            // The user closes the window: its Closing runs on the window's own thread.
+            window.BeginInvoke(new MethodInvoker(window.Close));
+
+            Assert.True(windowThread.Join(10000));
+            Assert.True(dtm.PrepareToRelease());
+        }
+
+        [Fact]
         public void TheFrameComparesTheDtmWithAnInstanceLoadedFromItsSavedData()
         {
             // Two DTMs of a project the frame opens, both loaded from the same saved data.

@@ -350,7 +350,6 @@ namespace TechnologicalKernel.Functions
 				try
 				{
 					this.dtmEvents.OnInvokedFunctionFinished(this.invokeFunctionIds[functionId], success);
-					this.invokeFunctionIds.Remove(functionId);
 				}
 				catch (ExecutionEngineException)
 				{
@@ -362,6 +361,10 @@ namespace TechnologicalKernel.Functions
 				}
 				catch (Exception)
 				{
+				}
+				finally
+				{
+					this.invokeFunctionIds.Remove(functionId);
 				}
 			}
 		}
@@ -750,7 +753,10 @@ namespace TechnologicalKernel.Functions
 					OnWindowclosed(windows[invokeId], null);
 					this.windows.Remove(invokeId);
 					returnvalue = true;
-					this.currentThreadApplication.Join();
+					if (this.currentThreadApplication != Thread.CurrentThread)
+					{
+						this.currentThreadApplication.Join();
+					}
 					this.currentThreadApplication = null;
 				}
 			}
