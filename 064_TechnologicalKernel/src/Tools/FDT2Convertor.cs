@@ -63,7 +63,7 @@ namespace TechnologicalKernel.Functions
 			if (callbackSendComplete != null)
 			{
 				callbackSendCompleteIsNeeded = true;
-				if (asyncState == null)
+				if (!(asyncState is string))
 				{
 					asyncState = Guid.NewGuid().ToString();
 				}
@@ -149,7 +149,8 @@ namespace TechnologicalKernel.Functions
             if (callbackSendComplete != null)
             {
                 callbackSendCompleteIsNeeded = true;
-                asyncState=callbackSendComplete.ToString();
+                if (!(asyncState is string))
+                    asyncState = Guid.NewGuid().ToString();
                 if (!noCOMcallBackDico.ContainsKey((string)asyncState))
                 {
                     noCOMcallBackDico.Add((string)asyncState, callbackSendComplete);
