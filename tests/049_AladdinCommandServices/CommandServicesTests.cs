@@ -61,6 +61,15 @@ namespace DriveDtm.Tests.AladdinCommandServices
                     ServiceId = "ForceCommandService", OwnerId = "DEV#Drive$DEV#Slot2", Address = 18599, StartingBit = 0, ForceCommand = ToggleState.FORCED_ON
                 }));
 
+                // The first avatar's test command (unit 0) sets the test bit (bit 8) of its 8501.
+                Assert.Equal(new object[] { true }, TopologyTests.Kernel(dtm).ServicesManager.ExecuteInternalService("TestCommandService", new ExecuteServiceArgs
+                {
+                    ServiceId = "TestCommandService", OwnerId = "DEV#Drive$DEV#Slot2", CommandType = CommandType.TEST, Command = "SET"
+                }));
+                ushort[] test;
+                Assert.True(registers.Read(this, 8501, 1, out test));
+                Assert.Equal(0x100, test[0] & 0x100);
+
                 DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
             }
         }

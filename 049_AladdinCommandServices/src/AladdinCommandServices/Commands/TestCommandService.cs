@@ -77,7 +77,8 @@ namespace AladdinCommandServices.Commands
                                 value = service.Command == "SET" ? (ushort)(value | 512) : (ushort)(value & ~512);
                             }
 
-                            if (unitId != 0 && this.CommunicationProvider != null && !this.CommunicationProvider.IsInTimeout())
+                            success = false;
+                            if (AvatarTopology?.UnitIDMapping?.ContainsKey(string.Format(PARAMETER_BRICK_PATH, service.OwnerId)) == true && this.CommunicationProvider != null && !this.CommunicationProvider.IsInTimeout())
                             {
                                 bool isSucessWrite = this.CommunicationProvider.WriteParameter(unitId, address, value);
                                 Trace.WriteLine("SHG::TestCommandService::TestCommand()::UnitId=" + unitId + " Address=" + address + " Value=" + value + " isSucess=" + isSucessWrite);
