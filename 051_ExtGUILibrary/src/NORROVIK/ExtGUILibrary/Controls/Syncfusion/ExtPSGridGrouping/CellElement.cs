@@ -237,6 +237,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping
             else if (customParam != null)
             {
                 hasEditAttrib = param.HasAttribute(colSetting.EditParamAttribName);
+                hasDisplayAttrib = param.HasAttribute(colSetting.DisplayParamAttribName);
 
                 if (hasEditAttrib)
                 {
