@@ -153,6 +153,27 @@ namespace ScopeGUI
         }
 
         /// <summary>
+        /// Gets the index of a parameter in the model lists of a scope setting, which also keep the parameters unknown to the device model.
+        /// </summary>
+        /// <param name="deviceNames">The model list of the device names.</param>
+        /// <param name="paths">The model list of the paths.</param>
+        /// <param name="deviceName">The device name.</param>
+        /// <param name="path">The path.</param>
+        /// <returns>the index, -1 if not found</returns>
+        public static int ModelIndexOf(ListOfStringsAttribute deviceNames, ListOfStringsAttribute paths, string deviceName, string path)
+        {
+            for (int index = 0; index < deviceNames.Count && index < paths.Count; index++)
+            {
+                if (deviceNames.GetItem(index) == deviceName && paths.GetItem(index) == path)
+                {
+                    return index;
+                }
+            }
+
+            return -1;
+        }
+
+        /// <summary>
         /// Gets the rate duration from group.
         /// </summary>
         /// <param name="rateDuration">The rate duration.</param>

@@ -401,7 +401,7 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if (item.DeviceName.Equals(parameterInfo.DeviceName) & item.Path.Equals(parameterInfo.Path))
                 {
-                    int modelIndex = this.ModelIndexOf(parameterInfo.DeviceName, parameterInfo.Path);
+                    int modelIndex = Utility.ModelIndexOf(this.modelParameterDeviceNamesList, this.modelParametersList, parameterInfo.DeviceName, parameterInfo.Path);
                     this.modelParameterDeviceNamesList.RemoveAt(modelIndex);
                     this.modelParametersList.RemoveAt(modelIndex);
 
@@ -450,7 +450,7 @@ namespace ScopeGUI.Architecture.ScopeModel
             {
                 if (item.DeviceName.Equals(oldParameterInfo.DeviceName) & item.Path.Equals(oldParameterInfo.Path))
                 {
-                    int modelIndex = this.ModelIndexOf(oldParameterInfo.DeviceName, oldParameterInfo.Path);
+                    int modelIndex = Utility.ModelIndexOf(this.modelParameterDeviceNamesList, this.modelParametersList, oldParameterInfo.DeviceName, oldParameterInfo.Path);
                     this.modelParameterDeviceNamesList.RemoveAt(modelIndex);
                     this.modelParametersList.RemoveAt(modelIndex);
 
@@ -475,31 +475,6 @@ namespace ScopeGUI.Architecture.ScopeModel
             }
 
             return false;
-        }
-
-        /// <summary>
-        /// Gets the index of a parameter in the model lists, which also keep the parameters unknown to the device model.
-        /// </summary>
-        /// <param name="deviceName">
-        /// the deviceName
-        /// </param>
-        /// <param name="path">
-        /// the path parameter
-        /// </param>
-        /// <returns>
-        /// the index, -1 if not found
-        /// </returns>
-        private int ModelIndexOf(string deviceName, string path)
-        {
-            for (int index = 0; index < this.modelParameterDeviceNamesList.Count && index < this.modelParametersList.Count; index++)
-            {
-                if (this.modelParameterDeviceNamesList.GetItem(index) == deviceName && this.modelParametersList.GetItem(index) == path)
-                {
-                    return index;
-                }
-            }
-
-            return -1;
         }
 
         /// <summary>

@@ -185,7 +185,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 return false;
             }
 
-            int modelIndex = this.ModelIndexOf(parameterInfo.DeviceName, parameterInfo.Path);
+            int modelIndex = Utility.ModelIndexOf(this.modelParameterDeviceNamesList, this.modelParametersList, parameterInfo.DeviceName, parameterInfo.Path);
             this.UnRegisterLinks(this.parametersList[index]);
             this.parametersList.RemoveAt(index);
             this.modelParameterDeviceNamesList.RemoveAt(modelIndex);
@@ -218,7 +218,7 @@ namespace ScopeGUI.Architecture.ScopeModel
                 return false;
             }
 
-            int modelIndex = this.ModelIndexOf(oldParameterInfo.DeviceName, oldParameterInfo.Path);
+            int modelIndex = Utility.ModelIndexOf(this.modelParameterDeviceNamesList, this.modelParametersList, oldParameterInfo.DeviceName, oldParameterInfo.Path);
             this.UnRegisterLinks(this.parametersList[index]);
             this.parametersList[index] = newParameter;
             this.modelParameterDeviceNamesList.SetItem(modelIndex, newParameterInfo.DeviceName);
@@ -450,23 +450,6 @@ namespace ScopeGUI.Architecture.ScopeModel
         private int IndexOf(string deviceName, string path)
         {
             return this.parametersList.FindIndex(p => p.DeviceName == deviceName && p.Path == path);
-        }
-
-        /// <summary>
-        /// Index of a parameter in the model lists, which also keep the parameters unknown to the device model.
-        /// </summary>
-        private int ModelIndexOf(string deviceName, string path)
-        {
-            int count = Math.Min(this.modelParameterDeviceNamesList.Count, this.modelParametersList.Count);
-            for (int index = 0; index < count; index++)
-            {
-                if (this.modelParameterDeviceNamesList.GetItem(index) == deviceName && this.modelParametersList.GetItem(index) == path)
-                {
-                    return index;
-                }
-            }
-
-            return -1;
         }
 
         private ParameterInfo Find(string deviceName, string path)
