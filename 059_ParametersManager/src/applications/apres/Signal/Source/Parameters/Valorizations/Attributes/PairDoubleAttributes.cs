@@ -275,23 +275,7 @@ namespace ParametersManager.Valorizations.Attributes
             set
             {
                 persistedXValue = value;
-
-                IParameter parent = this.Parent as IParameter;
-
-
-                for (IElement e = this.Parent; ( parent == null) && (e != null); )
-                {
-                    parent = e as IParameter;
-                    if (parent == null)
-                    {
-                        e = e.Parent;
-                    }
-                }
-
-                if (parent != null)
-                {
-                    parent.IsModifiedFromDefault = true;
-                }
+                MarkParentModifiedFromDefault();
             }
         }
 
@@ -304,23 +288,30 @@ namespace ParametersManager.Valorizations.Attributes
             set
             {
                 persistedYValue = value;
+                MarkParentModifiedFromDefault();
+            }
+        }
 
-                IParameter parent = this.Parent as IParameter;
+        /// <summary>
+        /// Marks the parameter holding this attribute as modified from its default.
+        /// </summary>
+        private void MarkParentModifiedFromDefault()
+        {
+            IParameter parent = this.Parent as IParameter;
 
 
-                for (IElement e = this.Parent; ( parent == null) && (e != null); )
+            for (IElement e = this.Parent; ( parent == null) && (e != null); )
+            {
+                parent = e as IParameter;
+                if (parent == null)
                 {
-                    parent = e as IParameter;
-                    if (parent == null)
-                    {
-                        e = e.Parent;
-                    }
+                    e = e.Parent;
                 }
+            }
 
-                if (parent != null)
-                {
-                    parent.IsModifiedFromDefault = true;
-                }
+            if (parent != null)
+            {
+                parent.IsModifiedFromDefault = true;
             }
         }
 
