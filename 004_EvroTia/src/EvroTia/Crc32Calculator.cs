@@ -59,7 +59,7 @@ namespace EvroTia
                     int Length = data.Length;
                     for (int i = 0; i < Length; i++)
                     {
-                        CRCValue = (uint)((CRCValue >> 8) ^ CrcTable[(CRCValue & 0xff) ^ data[i]]);
+                        CRCValue = (CRCValue >> 8) ^ CrcTable[(CRCValue & 0xff) ^ data[i]];
                     }
                     CRCValue ^= 0xffffffff;
                 }
