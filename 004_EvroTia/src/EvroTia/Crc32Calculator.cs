@@ -56,8 +56,7 @@ namespace EvroTia
                     }
 
                     CRCValue = 0xffffffff;
-                    int Length = data.Length;
-                    for (int i = 0; i < Length; i++)
+                    for (int i = 0; i < data.Length; i++)
                     {
                         CRCValue = (CRCValue >> 8) ^ CrcTable[(CRCValue & 0xff) ^ data[i]];
                     }
