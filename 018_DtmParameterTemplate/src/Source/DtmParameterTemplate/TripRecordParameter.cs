@@ -141,12 +141,12 @@ namespace DtmParameterTemplate
 				if (bytes.Length == 10)
 				{
 				    var year = (ushort)(bytes[1] + (bytes[0] << 8));
-					var month = (byte)(bytes[2]);
-					var day = (byte)(bytes[3]);
-					var hour = (byte)(bytes[4]);
-					var minute = (byte)(bytes[5]);
-					var second = (byte)(bytes[6]);
-					var hundredths = (byte)(bytes[7]);
+					var month = bytes[2];
+					var day = bytes[3];
+					var hour = bytes[4];
+					var minute = bytes[5];
+					var second = bytes[6];
+					var hundredths = bytes[7];
 				    var tripEvent = (ushort)(bytes[9] + (bytes[8] << 8));
 					base.SetAttributeValue("TripEvent", tripEvent.ToString(), true);
 
