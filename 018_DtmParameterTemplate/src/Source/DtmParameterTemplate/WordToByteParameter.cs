@@ -97,8 +97,8 @@ namespace DtmParameterTemplate
         {
             initAttributes = true;
 
-            string byte0AttributeId = (this.GetAttribute("Byte0") as IAttribute)?.AsString();
-            string byte1AttributeId = (this.GetAttribute("Byte1") as IAttribute)?.AsString();
+            string byte0AttributeId = this.GetAttribute("Byte0")?.AsString();
+            string byte1AttributeId = this.GetAttribute("Byte1")?.AsString();
 
             if (this.Parent is IConfiguration)
             {
