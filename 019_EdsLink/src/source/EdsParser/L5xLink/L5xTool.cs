@@ -450,7 +450,7 @@ namespace EdsL5XConverter.L5xLink
       private XElement CreateAoiTag(string name, string dataType, bool isForDeviceInputMember)
       {
          string usage = isForDeviceInputMember ? "Output" : "Input";
-         XElement parameter = new XElement("Parameter",
+         return new XElement("Parameter",
              new XAttribute("Name", name),
              new XAttribute("TagType", "Base"),
              new XAttribute("DataType", dataType),
@@ -468,12 +468,11 @@ namespace EdsL5XConverter.L5xLink
                      new XAttribute("DataType", dataType),
                      new XAttribute("Radix", "Decimal"),
                      new XAttribute("Value", "0"))));
-         return parameter;
       }
 
       private XElement CreateAoiLocalTag(string name, string dataType, string initialValue)
       {
-         XElement localTag = new XElement("LocalTag",
+         return new XElement("LocalTag",
              new XAttribute("Name", name),
              new XAttribute("DataType", dataType),
              new XAttribute("Radix", "Decimal"),
@@ -487,17 +486,15 @@ namespace EdsL5XConverter.L5xLink
                      new XAttribute("DataType", dataType),
                      new XAttribute("Radix", "Decimal"),
                      new XAttribute("Value", initialValue))));
-         return localTag;
       }
 
       private string CreateCopRungString(string source, string destination,
          string length)
       {
-         string copRungString = string.Format("COP({0},{1},{2})",
+         return string.Format("COP({0},{1},{2})",
              source,
              destination,
              length);
-         return copRungString;
       }
 
       private string CreateCopSwpbRungString(bool areInputMembers,
@@ -520,17 +517,15 @@ namespace EdsL5XConverter.L5xLink
 
       private string CreateXicOteRungString(string source, string destination)
       {
-         string rungString = string.Format("XIC({0})OTE({1})", source, destination);
-         return rungString;
+         return string.Format("XIC({0})OTE({1})", source, destination);
       }
 
       private XElement CreateRung(string rungNumber, string rungString)
       {
-         XElement rungNode = new XElement("Rung",
+         return new XElement("Rung",
              new XAttribute("Number", rungNumber),
              new XAttribute("Type", "N"),
              new XElement("Text", new XCData(rungString + ";")));
-         return rungNode;
       }
 
       private void AddMemberDataToAoi(ref int rungNumber, ref int dataIndex,
@@ -721,7 +716,7 @@ namespace EdsL5XConverter.L5xLink
       {
          XElement connections = CreateInputOutputConnection();
 
-         XElement module = new XElement("Module",
+         return new XElement("Module",
              new XAttribute("Use", "Target"),
              new XAttribute("Name", ModuleName),
              new XAttribute("CatalogNumber", "ETHERNET-MODULE"),
@@ -755,7 +750,6 @@ namespace EdsL5XConverter.L5xLink
                              new XAttribute("DataType", "AB:ETHERNET_MODULE:C:0"),
                              CreateArrayMember("Data", "SINT", 400, "Hex")))),
                  connections));
-         return module;
       }
 
       private XElement CreateArrayMember(string name, string dataType, int dimensions, string radix)
@@ -787,7 +781,7 @@ namespace EdsL5XConverter.L5xLink
 
          int outputDimensions = Connection.OutputFormat.SizeFromReferrer;
          int inputDimensions = Connection.InputFormat.SizeFromReferrer;
-         XElement connection = new XElement("Connections",
+         return new XElement("Connections",
              new XElement("Connection",
                  new XAttribute("Name", "Standard"),
                  new XAttribute("RPI", "10000"),
@@ -815,8 +809,6 @@ namespace EdsL5XConverter.L5xLink
                          new XElement("Structure",
                              new XAttribute("DataType", GetRockwellDataTypeIO(false)),
                              CreateArrayMember("Data", "SINT", outputDimensions, "Decimal"))))));
-
-         return connection;
       }
 
       /// <summary>
@@ -889,15 +881,13 @@ namespace EdsL5XConverter.L5xLink
 
       private XElement CreateUserDefinedTypeMember(string name, string dataType, string dimension, string radix)
       {
-         XElement member = new XElement("Member",
+         return new XElement("Member",
              new XAttribute("Name", name),
              new XAttribute("DataType", dataType),
              new XAttribute("Dimension", dimension),
              new XAttribute("Radix", radix),
              new XAttribute("Hidden", "false"),
              new XAttribute("ExternalAccess", "Read/Write"));
-
-         return member;
       }
 
       private List<XElement> CreateAcyclicBufferMembers()
