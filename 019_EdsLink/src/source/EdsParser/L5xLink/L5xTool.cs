@@ -552,9 +552,7 @@ namespace EdsL5XConverter.L5xLink
                   {
                      string prefix = AcyclicDataStringParameters.Where(a => a.Parameter.Id == param.Id).FirstOrDefault().ToString();
                      localTagName = string.Format("{0}.{1}.DATA[0]", AcyclicDataBufferName, prefix);
-                     string source = extTagSource;
-                     string destination = localTagName;
-                     rungStrings.Append(CreateCopRungString(source, destination, length.ToString()));
+                     rungStrings.Append(CreateCopRungString(extTagSource, localTagName, length.ToString()));
                   }
                   //Else create standard copy rung, including swap, nested COP for unsigned DINTs, 
                   else
