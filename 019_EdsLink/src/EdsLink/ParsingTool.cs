@@ -65,14 +65,13 @@ namespace EdsL5XConverter.EdsLink
                             input.SizeFromReferrer = input.Members.Sum(mem => mem.SizeFromReferrer) / 8;
 
                         //Generate a connection using the input and output you made
-                        var con = new Connection()
+                        edsConnections.Add(new Connection()
                         {
                             Id = connection.Key,
                             Name = connection.Value[12].Replace("\"", ""),
                             InputFormat = input,
                             OutputFormat = output
-                        };
-                        edsConnections.Add(con);
+                        });
                     }
                 }
 
@@ -80,7 +79,7 @@ namespace EdsL5XConverter.EdsLink
                 var edsDataParams = edsAssemblySectionFields.Where(@field => @field.Key.Contains("Assem") && !string.IsNullOrEmpty(@field.Value[1]) && !edsConnections.Any(con => con.InputFormat.Id == @field.Key || con.OutputFormat.Id == @field.Key || con.InputFormat.Members.Any(mem => mem.Id == @field.Key) || con.OutputFormat.Members.Any(mem => mem.Id == @field.Key)))
                     .Select(@field =>
                     {
-                        ExplicitData explicitData = new ExplicitData()
+                        return new ExplicitData()
                         {
                             AvatarName = @field.Value[0].Contains("CombinedSystem") ? $"{@field.Value[0].Replace("\"", "")}" : $"{@field.Value[0].Replace("\"", "").Split('_')[0]}",
                             ObjectName = @field.Value[0].Contains("CombinedSystem") ? $"{@field.Value[0].Replace("\"", "")}" : $"{@field.Value[0].Replace("\"", "").Split('_').ElementAtOrDefault(1) ?? @field.Value[0].Replace("\"", "")}",
@@ -93,8 +92,6 @@ namespace EdsL5XConverter.EdsLink
                                 Members = new List<AssemblyMember>()
                             }
                         };
-
-                        return explicitData;
                     }).ToList();
 
                 int assemblyStartByteIndex = 0;
