@@ -397,10 +397,8 @@ namespace RENLAVO.EtherNetIPProtocol
         /// </summary>
         private void ReadDefault()
         {
-            string defaultExtendedId = kernel.ReadPS3DBValue(@"Protocols\Configuration\" + ETHERNETIP_ID +
-                                                              @"\defaultExtendedId");
-            
-            _defaultExtendedId = defaultExtendedId;
+            _defaultExtendedId = kernel.ReadPS3DBValue(@"Protocols\Configuration\" + ETHERNETIP_ID +
+                                                        @"\defaultExtendedId");
         }
 
         public void OnDisconnectedWhenEncapsulated()
