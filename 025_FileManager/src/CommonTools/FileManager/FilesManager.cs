@@ -282,8 +282,7 @@ namespace CommonTools.IO
 
             if (!TempFile.ContainsKey(brickFullIdPath))
             {
-                List<string> liElementTmpFiles = new List<string>();
-                TempFile.Add(brickFullIdPath, liElementTmpFiles);
+                TempFile.Add(brickFullIdPath, new List<string>());
             }
 
             TempFile[brickFullIdPath].Add(absolutePath);
@@ -395,8 +394,7 @@ namespace CommonTools.IO
 
                     foreach (string schema in absolutSchemaPath)
                     {
-                        string schemaPath = Path.Combine("", schema);
-                        readerSettings.Schemas.Add(null, schemaPath);
+                        readerSettings.Schemas.Add(null, Path.Combine("", schema));
                     }
 
                     if (validationEventHandler != null)
@@ -444,8 +442,7 @@ namespace CommonTools.IO
                 {
                     if (!e.IsDirectory && e.ToString().Contains(builtStr))
                     {
-                        string AbsolutePath = e.ToString().Replace("ZipEntry::" + builtStr + "/", dataFolderPath + "\\");
-                        absoluteDataPath.Add(AbsolutePath);
+                        absoluteDataPath.Add(e.ToString().Replace("ZipEntry::" + builtStr + "/", dataFolderPath + "\\"));
                     }
                 }
             }
