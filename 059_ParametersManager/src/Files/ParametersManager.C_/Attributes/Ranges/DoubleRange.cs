@@ -43,7 +43,7 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
                 double convertedValue = 0;
                 if (Double.TryParse(aux, NumberStyles.Any, CultureInfo.InvariantCulture, out convertedValue))
                 {
-                    result = (double)convertedValue;
+                    result = convertedValue;
                 }
                 else
                 {
@@ -87,10 +87,10 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
             }
             catch
             {
-                result = (double)0;
+                result = 0;
             }
 
-            return (IComparable)result;
+            return result;
         }
 
         /// <summary>
@@ -106,10 +106,10 @@ namespace ParametersManager.Valorizations.Attributes.Ranges
             }
             catch
             {
-                result = (double)0;
+                result = 0;
             }
 
-            return (IComparable)result;
+            return result;
         }
 
         /// <summary>
