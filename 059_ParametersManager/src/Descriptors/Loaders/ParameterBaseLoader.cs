@@ -182,7 +182,7 @@ namespace ParametersManager.Descriptors.Loaders
                                         }
 
                                         // Creates the attribute instance.
-                                        parameterDescriptor.AddAttribute(attributeId, (IExtendedAttributeDescriptor)attributeDescriptor, dataType);
+                                        parameterDescriptor.AddAttribute(attributeId, attributeDescriptor, dataType);
 
                                         // Tries to load default value information.
                                         String defaultValue = attributeReferenceLoader.ReadDefaultValue(xmlReader);
