@@ -242,7 +242,7 @@ namespace ParametersManager.Descriptors.Loaders
                                     }
 
                                     // Add the attribute
-                                    configurationDescriptor.AddAttribute(attributeId, (IExtendedAttributeDescriptor)attributeDescriptor, dataType);
+                                    configurationDescriptor.AddAttribute(attributeId, attributeDescriptor, dataType);
 
                                     // Read data
                                     string attributeDefaultValue = attributeReferenceLoader.ReadDefaultValue(xmlReader);
