@@ -787,7 +787,7 @@ namespace ParametersManager.Valorizations.Groups
 
             if (!LinkedAttributes.ContainsKey(localId))
             {
-                LinkedAttributes.Add(localId, (IExtendedAttribute)attribute);
+                LinkedAttributes.Add(localId, attribute);
             }
         }
 
