@@ -80,7 +80,7 @@ namespace ParametersManager.Valorizators
 			System.Collections.Generic.IList<IParameterDescriptor> parameterDescriptors = configurationDescriptor.GetParameterDescriptors();
             ParameterValorizator parameterValorizator = new ParameterValorizator(Context, rootValorizator);
 
-            parameterValorizator.ParameterDataGetter = (IParameterSetDatasGetter)parameterAttributeDatasGetter;
+            parameterValorizator.ParameterDataGetter = parameterAttributeDatasGetter;
             {
 				IParameterDescriptor  parameterDescriptor;
 				for (int i = 0, count = parameterDescriptors.Count; i < count; i++)
