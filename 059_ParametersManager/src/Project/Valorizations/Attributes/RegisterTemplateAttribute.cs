@@ -524,7 +524,7 @@ namespace ParametersManager.Valorizations.Attributes
                     {
                         if (FieldsByIdDico.ContainsKey(childId))
                         {
-                            ((Attribute)FieldsByIdDico[childId]._value).Parent = this;
+                            FieldsByIdDico[childId]._value.Parent = this;
                             returnedElement = FieldsByIdDico[childId]._value;
                         }
                     }
