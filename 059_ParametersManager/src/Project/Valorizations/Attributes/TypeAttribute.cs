@@ -100,7 +100,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         private void ChangeValue(object sender, IDataType newValue, bool applyToPersistedValue)
         {
-            if ((object)this.EmbeddedType != (object)newValue)
+            if (this.EmbeddedType != newValue)
             {
                 this.EmbeddedType = newValue;
                 if (applyToPersistedValue)
@@ -113,7 +113,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         public override bool Modified
         {
-            get { return (object)this.EmbeddedType != (object)this.persistedEmbeddedType; }
+            get { return this.EmbeddedType != this.persistedEmbeddedType; }
         }
 
         public override bool ApplyChanges()
