@@ -372,7 +372,7 @@ namespace ParametersManager.Valorizations.Attributes
 
       try
       {
-        int val = ( int )Convert.ToInt32( value, 16 );
+        int val = Convert.ToInt32( value, 16 );
 
         if ( RangeCheckRequired &&
              ( Range != null ) )
@@ -408,7 +408,7 @@ namespace ParametersManager.Valorizations.Attributes
 
       try
       {
-        int val = ( int )Convert.ToInt32( value, 16 );
+        int val = Convert.ToInt32( value, 16 );
 
         if ( RangeCheckRequired &&
              ( Range != null ) )
