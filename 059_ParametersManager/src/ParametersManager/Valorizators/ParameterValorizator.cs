@@ -80,8 +80,8 @@ namespace ParametersManager.Valorizators
                 System.Collections.Generic.IDictionary<IExtendedAttributeDescriptor, IDataType> attributeDescriptors;
                 attributeDescriptors = parameterDescriptor.GetAttributeDescriptors();
 
-                AttributeValorizator robotParameterValorizator = new AttributeValorizator(Context, rootValorizator);
-                robotParameterValorizator.AttributeDatasGetter = (IAttributeDatasGetter)parameterDataGetter;
+                AttributeValorizator attributeValorizator = new AttributeValorizator(Context, rootValorizator);
+                attributeValorizator.AttributeDatasGetter = (IAttributeDatasGetter)parameterDataGetter;
                 IExtendedAttributeDescriptor attributeDescriptor;
                 ParametersManager.Valorizations.Attributes.Attribute attribute;
                 ParametersManager.Valorizations.Attributes.Attribute resultAttribute;
@@ -92,14 +92,14 @@ namespace ParametersManager.Valorizators
 
                     if (!(attributeDescriptor.IsStaticAttribute()))
                     {
-                        resultAttribute = robotParameterValorizator.Valorize(attribute, attributeDescriptor, attributeDescriptorEntry.Value);
+                        resultAttribute = attributeValorizator.Valorize(attribute, attributeDescriptor, attributeDescriptorEntry.Value);
                     }
                     else
                     {
                         parameterDescriptor.OwnerOfStaticAttributes = parameter;
                         if (parameterDescriptor.OwnerOfStaticAttributes.GetAttribute(attributeDescriptor.Id) == null)
                         {
-                            resultAttribute = robotParameterValorizator.Valorize(attribute, attributeDescriptor, attributeDescriptorEntry.Value);
+                            resultAttribute = attributeValorizator.Valorize(attribute, attributeDescriptor, attributeDescriptorEntry.Value);
                         }
                         else
                         {
