@@ -54,10 +54,10 @@ namespace ParametersManager.Valorizators
 
         private void Fill(Group group, IGroupDescriptor groupDescriptor)
         {
-            GroupDescriptor servicesManagergroupDescriptor = groupDescriptor as GroupDescriptor;
-            if (servicesManagergroupDescriptor != null)
+            GroupDescriptor concreteGroupDescriptor = groupDescriptor as GroupDescriptor;
+            if (concreteGroupDescriptor != null)
             {
-                servicesManagergroupDescriptor.SetRootValorizator(rootValorizator);
+                concreteGroupDescriptor.SetRootValorizator(rootValorizator);
             }
             //Sub_Group management
 			System.Collections.Generic.IList<IGroupDescriptor> sub_group_descriptors = groupDescriptor.GetSubgroupDescriptors();
