@@ -12,8 +12,8 @@ namespace ParametersManager.Descriptors.Parameters
 
         private readonly ParameterDescriptor    template;
 
-        /// <summary>The ownerOfstaticOAttributes parametre.</summary>
-        private IParameter           ownerOfstaticOAttributes;
+        /// <summary>The ownerOfStaticAttributes parametre.</summary>
+        private IParameter           ownerOfStaticAttributes;
 
         /// <summary>True if parameter is persistent.</summary>
         private bool isPersistent  = true;
@@ -60,14 +60,14 @@ namespace ParametersManager.Descriptors.Parameters
         public IParameter OwnerOfStaticAttributes{
             set{
                  lock(this){
-                    if (this.ownerOfstaticOAttributes == null){
-                        this.ownerOfstaticOAttributes  = value;
+                    if (this.ownerOfStaticAttributes == null){
+                        this.ownerOfStaticAttributes  = value;
                     }
                  }
             }
             get{
                 lock(this){
-                    return this.ownerOfstaticOAttributes;
+                    return this.ownerOfStaticAttributes;
                 }
             }
         }
