@@ -178,9 +178,9 @@ namespace ParametersManager.Valorizations.Attributes
             }
             public class CircularQueueData
             {
-                private int maxAllocationSize = -1;
-                private int minAllocationSize = -1;
-                private int reallocationIncrement = -1;
+                private int maxAllocationSize = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
+                private int minAllocationSize = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
+                private int reallocationIncrement = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
                 private int firstElementToDequeue = -1;
                 private int firstElementToRead = -1;
                 private int lastElementEnqueued = -1;
@@ -361,9 +361,9 @@ namespace ParametersManager.Valorizations.Attributes
 
                 // String start format for allocation details parsing
 
-                int maxAllocationSize = -1;
-                int minAllocationSize = -1;
-                int reallocationIncrementSize = -1;
+                int maxAllocationSize = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
+                int minAllocationSize = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
+                int reallocationIncrementSize = _CIRCULARQUEUE_NOT_SPECIFIED_SIZE;
 
                 int startAllocationParametersIndex = sanitizedValue.IndexOf(CircularQueueStringFormatData.CircularQueueAllocationParametersStart);
                 int endAllocationParametersIndex = sanitizedValue.IndexOf(CircularQueueStringFormatData.CircularQueueAllocationParametersEnd);
