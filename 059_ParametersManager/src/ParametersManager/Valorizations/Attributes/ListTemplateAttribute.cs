@@ -502,7 +502,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns></returns>
         public override int IndexOfAsString(string value, int startIndex)
         {
-            int rc = -1; // Not found
+            int rc = _ReturnCodeItemNotFound; // Not found
             ListConverter.ConvertStringToItemResult csir = MyListConverter.ConvertStringToItem(value);
             if (csir.IsValid)
                 rc = InternalValue.IndexOf(csir.Item, startIndex);
