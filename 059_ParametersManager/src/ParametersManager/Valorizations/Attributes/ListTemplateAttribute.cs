@@ -187,16 +187,14 @@ namespace ParametersManager.Valorizations.Attributes
 
             public virtual string ConvertItemToString(ListItemType item)
             {
-                string s = item.ToString();
-                return s;
+                return item.ToString();
             }
 
             public abstract ConvertStringToItemResult ConvertStringToItem(String itemValue);
 
             public virtual ListData ConvertStringToListData(String value)
             {
-                ListData rc = ConvertStringToListData(value, false);
-                return rc;
+                return ConvertStringToListData(value, false);
             }
 
             public virtual ListData ConvertStringToListData(String value, bool isValidityTest)
@@ -319,8 +317,7 @@ namespace ParametersManager.Valorizations.Attributes
         {
             get
             {
-                List<ListItemType> l = new List<ListItemType>(InternalValue);
-                return l;
+                return new List<ListItemType>(InternalValue);
             }
 
             set => ChangeValue(null, value);
@@ -417,8 +414,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns></returns>
         public ListItemType GetItem(int position)
         {
-            ListItemType val = InternalValue[position];
-            return val;
+            return InternalValue[position];
         }
 
         /// <summary>
@@ -428,8 +424,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns></returns>
         public override string GetItemAsString(int position)
         {
-            string val = MyListConverter.ConvertItemToString(GetItem(position));
-            return val;
+            return MyListConverter.ConvertItemToString(GetItem(position));
         }
 
         /// <summary>
@@ -439,8 +434,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns></returns>
         public bool Contains(ListItemType value)
         {
-            bool rc = InternalValue.Contains(value);
-            return rc;
+            return InternalValue.Contains(value);
         }
 
         /// <summary>
@@ -477,8 +471,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns></returns>
         public int IndexOf(ListItemType value, int startIndex)
         {
-            int rc = InternalValue.IndexOf(value, startIndex);
-            return rc;
+            return InternalValue.IndexOf(value, startIndex);
         }
 
         /// <summary>
@@ -489,8 +482,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns></returns>
         public override int IndexOfAsString(string value)
         {
-            int rc = IndexOfAsString(value, 0);
-            return rc;
+            return IndexOfAsString(value, 0);
         }
 
         /// <summary>
@@ -762,54 +754,46 @@ namespace ParametersManager.Valorizations.Attributes
         #region Public methods to support Attribute abstract class
         public override string AsHexString()
         {
-            string str = Utilities._ConvertToHexString(AsString());
-            return str;
+            return Utilities._ConvertToHexString(AsString());
         }
 
         public override string PersistedValueAsHexString()
         {
-            string str = Utilities._ConvertToHexString(PersistedValueAsString());
-            return str;
+            return Utilities._ConvertToHexString(PersistedValueAsString());
         }
 
         public override string AsString()
         {
             ListConverter.ListData ld = new ListConverter.ListData();
             ld.Items = InternalValue;
-            String val = MyListConverter.ConvertListDataToString(ld);
-            return val;
+            return MyListConverter.ConvertListDataToString(ld);
         }
 
         public override string PersistedValueAsString()
         {
             ListConverter.ListData ld = new ListConverter.ListData();
             ld.Items = PersistedValue;
-            String val = MyListConverter.ConvertListDataToString(ld);
-            return val;
+            return MyListConverter.ConvertListDataToString(ld);
         }
 
         public override object AsObject()
         {
-            object obj = InternalValue;
-            return obj;
+            return InternalValue;
         }
 
         public override object PersistedValueAsObject()
         {
-            object obj = PersistedValue;
-            return obj;
+            return PersistedValue;
         }
 
         public override IList AsList()
         {
-            IList ilist = InternalValue;
-            return ilist;
+            return InternalValue;
         }
 
         public override IList PersistedValueAsList()
         {
-            IList ilist = PersistedValue;
-            return ilist;
+            return PersistedValue;
         }
         #endregion
 
@@ -956,16 +940,14 @@ namespace ParametersManager.Valorizations.Attributes
         protected override bool FromHexString(object sender, string value)
         {
             string str = Utilities._ConvertFromHexString(value);
-            bool success = FromString(sender, str);
-            return success;
+            return FromString(sender, str);
         }
 
 
         protected override bool FromHexString(object sender, string value, bool applyToPersistedValue)
         {
             string str = Utilities._ConvertFromHexString(value);
-            bool success = FromString(sender, str, applyToPersistedValue);
-            return success;
+            return FromString(sender, str, applyToPersistedValue);
         }
         #endregion
 
