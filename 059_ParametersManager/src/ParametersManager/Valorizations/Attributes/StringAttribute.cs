@@ -100,14 +100,12 @@ namespace ParametersManager.Valorizations.Attributes
 
         public override byte[] PersistedValueAsBytes()
         {
-            byte[] rc = Encoding.UTF8.GetBytes(PersistedValue);
-            return rc;
+            return Encoding.UTF8.GetBytes(PersistedValue);
         }
 
         public override byte[] AsBytes()
         {
-            byte[] rc = Encoding.UTF8.GetBytes(InternalValue);
-            return rc;
+            return Encoding.UTF8.GetBytes(InternalValue);
         }
 
         /// <summary>
@@ -190,8 +188,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns>Returns the internal value as an object</returns>
         public override object AsObject()
         {
-            object o = this.InternalValue;
-            return o;
+            return this.InternalValue;
         }
 
         /// <summary>
@@ -200,8 +197,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <returns>Returns the engineering value as an object</returns>
         public override object PersistedValueAsObject()
         {
-            object o = this.PersistedValue;
-            return o;
+            return this.PersistedValue;
         }
 
         #region Protected methods to support Attribute abstract class
