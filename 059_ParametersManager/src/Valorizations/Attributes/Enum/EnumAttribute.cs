@@ -460,8 +460,7 @@ namespace ParametersManager.Valorizations.Attributes.Enum
     /// <returns></returns>
     public override string GetCodeValueFromDisplayedValue(string displayedValue)
     {
-      string result = this.enumType.GetCodeFromDisplayedValue(displayedValue);
-      return result;
+      return this.enumType.GetCodeFromDisplayedValue(displayedValue);
     }
 
     /// <summary>
