@@ -107,9 +107,7 @@ namespace ParametersManager.Valorizations.Configurations {
         /// <summary> The configuration does not keep its descriptor. </summary>
         /// <returns> Always null.</returns>
         public IConfigurationDescriptor GetDescriptor() {
-            IConfigurationDescriptor retConfigDescriptor = null;
-
-            return retConfigDescriptor;
+            return null;
         }
 
         /// <summary> The method Search from the kernel element.
