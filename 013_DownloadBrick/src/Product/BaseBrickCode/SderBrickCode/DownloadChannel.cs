@@ -242,8 +242,8 @@ namespace JaldeMex.DownloadBrick
             // PowerModeWatcher must be initialized -> Event PowerModeChanged must register -> later: ShouldRetryAfterHibernate can be used
             PowerModeWatcher.Initialize();
 
-            Stopwatch micchek = new Stopwatch();
-            micchek.Start();
+            Stopwatch stopWatch = new Stopwatch();
+            stopWatch.Start();
 
             RemoteFileInfo remoteInfo;
             bool mustFileBeDownloaded = ExistingLocalFileChecker.MustFileBeDownloaded(DownloadUri, DestinationFilePath, HowToReactOnExistingFile, out remoteInfo, NetworkCredentialToUse);
@@ -254,8 +254,8 @@ namespace JaldeMex.DownloadBrick
                 IsRemoteInfoValid = true;
             }
 
-            micchek.Stop();
-            string microSeconds = ((double)micchek.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
+            stopWatch.Stop();
+            string microSeconds = ((double)stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
             Logger.Info("HandlerPerformDownload: MustFileBeDownloaded returned " + mustFileBeDownloaded + ", usedSeconds=" + microSeconds);
 
             if (!mustFileBeDownloaded)
