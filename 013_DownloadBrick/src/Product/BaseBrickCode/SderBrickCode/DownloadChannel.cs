@@ -255,8 +255,8 @@ namespace JaldeMex.DownloadBrick
             }
 
             stopWatch.Stop();
-            string microSeconds = ((double)stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
-            Logger.Info("HandlerPerformDownload: MustFileBeDownloaded returned " + mustFileBeDownloaded + ", usedSeconds=" + microSeconds);
+            string usedSeconds = ((double)stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
+            Logger.Info("HandlerPerformDownload: MustFileBeDownloaded returned " + mustFileBeDownloaded + ", usedSeconds=" + usedSeconds);
 
             if (!mustFileBeDownloaded)
             {
