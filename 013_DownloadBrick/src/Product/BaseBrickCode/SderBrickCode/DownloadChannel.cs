@@ -255,7 +255,7 @@ namespace JaldeMex.DownloadBrick
             }
 
             stopWatch.Stop();
-            string usedSeconds = ((double)stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
+            string usedSeconds = (stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
             Logger.Info("HandlerPerformDownload: MustFileBeDownloaded returned " + mustFileBeDownloaded + ", usedSeconds=" + usedSeconds);
 
             if (!mustFileBeDownloaded)
@@ -531,7 +531,7 @@ namespace JaldeMex.DownloadBrick
             }
 
             stopWatch.Stop();
-            string totalSeconds = ((double)stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
+            string totalSeconds = (stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
             Logger.Info("DoTheDownload ended after " + totalSeconds + ", downloadSucceeded=" + downloadSucceeded + ", result=" + success +
                 ",  DownloadUri=" + DownloadUri);
 
@@ -761,7 +761,7 @@ namespace JaldeMex.DownloadBrick
 
 
             stopWatch.Stop();
-            string totalSeconds = ((double)stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
+            string totalSeconds = (stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
             Logger.Info("CopyFile ended after " + totalSeconds + ", result=" + success +
                 ",  DownloadUri=" + DownloadUri);
 
