@@ -136,7 +136,7 @@ namespace JaldeMex.DownloadBrick
             finally
             {
                 stopWatch.Stop();
-                string totalSeconds = ((double)stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
+                string totalSeconds = (stopWatch.ElapsedMilliseconds / 1000.0).ToString(format: "0.000s");
                 Logger.Info("GetSignatureOfServerFile ended after " + totalSeconds + ",  signatureUri=" + signatureUri);
 
                 if (response != null)
