@@ -74,7 +74,7 @@ namespace JaldeMex.DownloadBrick {
             }
             finally {
                 stopWatch.Stop();
-                double nSeconds = (double)stopWatch.ElapsedMilliseconds / 1000.0;
+                double nSeconds = stopWatch.ElapsedMilliseconds / 1000.0;
                 string elapsed = nSeconds.ToString("0.000s");
 
                 Logger.Info("GetRemoteFileInfo ended after " + elapsed + ", IsValid=" + rfi.IsValid + ",  uri=" + uri.ToString());
