@@ -409,8 +409,7 @@ namespace JaldeMex.DownloadBrick
                 long startOffset = -1;
                 if (File.Exists(partialPath))
                 {
-                    long partialFileSize = new FileInfo(partialPath).Length;
-                    startOffset = partialFileSize;
+                    startOffset = new FileInfo(partialPath).Length;
                 }
 
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(DownloadUri);
