@@ -673,8 +673,7 @@ namespace JaldeMex.DownloadBrick
         protected virtual bool IsUriOnSesuProductionHostUnSafe(Uri uri)
         {
             string host = uri.Host;
-            bool isIt = host.Equals("www.update.vendor.example", StringComparison.OrdinalIgnoreCase) || host.Equals("www.seupdate.vendor.example", StringComparison.OrdinalIgnoreCase);
-            return isIt;
+            return host.Equals("www.update.vendor.example", StringComparison.OrdinalIgnoreCase) || host.Equals("www.seupdate.vendor.example", StringComparison.OrdinalIgnoreCase);
         }
 
         public bool IsUriOnSesuProductionHost(Uri uri)
