@@ -685,10 +685,10 @@ namespace AladdinDrivePanels.Dialog
     {
         private FirmwareUpdateDialog panel = null;
 
-        public FirmwareUpdateDialogHMIPresenter(string panelId, FirmwareUpdateDialog SketchViewPanel) :
-            base(panelId, SketchViewPanel)
+        public FirmwareUpdateDialogHMIPresenter(string panelId, FirmwareUpdateDialog firmwareUpdateDialog) :
+            base(panelId, firmwareUpdateDialog)
         {
-            this.panel = SketchViewPanel;
+            this.panel = firmwareUpdateDialog;
         }
 
         protected override void NotifyAsyncRequestFinish(KernelInterfaces.Techno.UiResponseMessage[] responseMessages)
