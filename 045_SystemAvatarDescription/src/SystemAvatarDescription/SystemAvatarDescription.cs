@@ -50,7 +50,7 @@ namespace AladdinDrivePanels
                 if (info != null && info.Length == 4 && info[0] is bool && info[1] is string && info[2] is string)
                 {
                     var env = info[1] as string;
-                    var r = info[2] as string;
+                    var reference = info[2] as string;
                     var p = info[3] as string;
 
                     if(env.Equals(SO_MACHINE_ENV))
@@ -58,7 +58,7 @@ namespace AladdinDrivePanels
                         this.cbFieldbus.Enabled = false;
                         this.lblFieldbus.Enabled = false;
                     }
-                    SetReference(env, r, p);
+                    SetReference(env, reference, p);
                 }
             }
         }
