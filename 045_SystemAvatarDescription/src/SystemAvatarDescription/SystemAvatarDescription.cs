@@ -51,14 +51,14 @@ namespace AladdinDrivePanels
                 {
                     var env = info[1] as string;
                     var reference = info[2] as string;
-                    var p = info[3] as string;
+                    var protocol = info[3] as string;
 
                     if(env.Equals(SO_MACHINE_ENV))
                     {
                         this.cbFieldbus.Enabled = false;
                         this.lblFieldbus.Enabled = false;
                     }
-                    SetReference(env, reference, p);
+                    SetReference(env, reference, protocol);
                 }
             }
         }
