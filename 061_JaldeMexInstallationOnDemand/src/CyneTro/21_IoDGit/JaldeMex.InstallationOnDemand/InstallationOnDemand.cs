@@ -205,7 +205,7 @@ namespace JaldeMex.InstallationOnDemand
         /// </remarks>
         private static ushort CalculateMatchingRatio(ushort numMatchingParameters, ushort totalNumberOfParameters)
         {
-            return Convert.ToUInt16((float)numMatchingParameters / (float)totalNumberOfParameters * 100);
+            return Convert.ToUInt16((float)numMatchingParameters / totalNumberOfParameters * 100);
         }
 
         /// <summary>
