@@ -23,7 +23,7 @@ namespace BinManager.IPCLNG
 
         public int SectionCount
         {
-            get { return (int)sectionMap.Count; }
+            get { return sectionMap.Count; }
         }
 
         public DeviceTypes DeviceType
@@ -91,7 +91,7 @@ namespace BinManager.IPCLNG
             {
                 ID = 0,
                 Name = "ST_HEADER",
-                SectionOffset = (UInt16)0,
+                SectionOffset = 0,
                 SectionSize = (UInt16)56,
                 Size = 56,
                 Offset = 0
@@ -161,7 +161,7 @@ namespace BinManager.IPCLNG
             M580BinarySectionInfo section = sectionMap[sectionName] as M580BinarySectionInfo;
 
             byte[] sectionBytes = new byte[section.SectionSize];
-            Array.Copy(binaryModel, (int)section.SectionOffset, sectionBytes, 0, (int)section.SectionSize);
+            Array.Copy(binaryModel, section.SectionOffset, sectionBytes, 0, section.SectionSize);
 
             return sectionBytes;
         }
