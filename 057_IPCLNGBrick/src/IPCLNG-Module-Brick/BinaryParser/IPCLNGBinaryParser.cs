@@ -86,14 +86,14 @@ namespace BinManager.IPCLNG
 
             ushort opHeadersCount = (ushort)BitConverter.ToInt16(new byte[] { binaryModel[20], binaryModel[21] }, 0);
 
-            int offset = 56;
+            int offset = Constants.HEADER_SIZE;
             var headerSection = new M580BinarySectionInfo()
             {
                 ID = 0,
                 Name = "ST_HEADER",
                 SectionOffset = 0,
-                SectionSize = (UInt16)56,
-                Size = 56,
+                SectionSize = Constants.HEADER_SIZE,
+                Size = Constants.HEADER_SIZE,
                 Offset = 0
             };
             scriptSectionMap.Add(headerSection.Name, headerSection);
