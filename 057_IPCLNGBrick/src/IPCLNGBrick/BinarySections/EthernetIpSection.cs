@@ -96,7 +96,7 @@ namespace BinManager.IPCLNG.BinarySections
 
             //CONNECTIONS
             //*******************************
-            ushort localSlaveAssembliesPositionIndex = (ushort)(40 + wDeviceCount * 54);
+            ushort localSlaveAssembliesPositionIndex = (ushort)(40 + wDeviceCount * DEVICE_SECTION_SIZE);
 
             byte[] connectionsData = new byte[data.Length - localSlaveAssembliesPositionIndex - (wAssembliesCount * 18) - wDynamicCIPObjCount * 8];
             Array.Copy(data, position, connectionsData, 0, connectionsData.Length);
