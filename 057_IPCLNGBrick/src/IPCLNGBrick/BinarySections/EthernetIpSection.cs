@@ -98,7 +98,7 @@ namespace BinManager.IPCLNG.BinarySections
             //*******************************
             ushort localSlaveAssembliesPositionIndex = (ushort)(40 + wDeviceCount * DEVICE_SECTION_SIZE);
 
-            byte[] connectionsData = new byte[data.Length - localSlaveAssembliesPositionIndex - (wAssembliesCount * 18) - wDynamicCIPObjCount * 8];
+            byte[] connectionsData = new byte[data.Length - localSlaveAssembliesPositionIndex - (wAssembliesCount * Constants.LOCALSLAVE_ASSEMBLY_SIZE) - wDynamicCIPObjCount * Constants.DYNAMIC_CIPOBJECT_SIZE];
             Array.Copy(data, position, connectionsData, 0, connectionsData.Length);
 
             ParseConnectionsSections(wIOConnCount, connectionsData);
@@ -110,7 +110,7 @@ namespace BinManager.IPCLNG.BinarySections
             byte[] assembliesData = new byte[data.Length 
                 - localSlaveAssembliesPositionIndex 
                 - connectionsData.Length
-                - wDynamicCIPObjCount * 8];
+                - wDynamicCIPObjCount * Constants.DYNAMIC_CIPOBJECT_SIZE];
             Array.Copy(data, position, assembliesData, 0, assembliesData.Length);
 
             ParseAssemblySections(wAssembliesCount, assembliesData);
