@@ -141,7 +141,7 @@ namespace BinManagerShared.BinarySections
             }
 
             Assemblies.Size = (ulong)assembliesData.Length;
-            byte[] sectionData = new byte[18];
+            byte[] sectionData = new byte[assembleSectionSize];
             for (int i = 0; i < assemblyCount; i++)
             {
                 Array.Copy(assembliesData, i * assembleSectionSize, sectionData, 0, sectionData.Length);
