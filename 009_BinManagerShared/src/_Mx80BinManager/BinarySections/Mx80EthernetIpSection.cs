@@ -66,7 +66,7 @@ namespace BinManagerShared.BinarySections
             index += (ushort)(wDeviceCount * DEVICE_SECTION_SIZE);
 
             ushort unparsedDataOffset = index;
-            byte[] connectionsDataTotal = new byte[data.Length - unparsedDataOffset - (wAssembliesCount * 18)];
+            byte[] connectionsDataTotal = new byte[data.Length - unparsedDataOffset - (wAssembliesCount * Constants.LOCALSLAVE_ASSEMBLY_SIZE)];
             Array.Copy(data, index, connectionsDataTotal, 0, connectionsDataTotal.Length);
             ParseConnectionsSections(wIOConnCount, connectionsDataTotal);
             index += (ushort)connectionsDataTotal.Length;
