@@ -110,11 +110,11 @@ namespace BinManagerShared.BinarySections
             ushort conPoint = (ushort)(connData[nextOrTGot + nextConnectionIndex + IoModuleSection + ProgramNameSection] * 2 + 2);
 
             // Fixed Size data
-            const int ctgConnPoint = 22;
+            const int specificConnInfoSize = 22;
             
-            ushort connSection = (ushort)(BitConverter.ToUInt16(connData, (int)(nextOrTGot + nextConnectionIndex + IoModuleSection + ProgramNameSection + conPoint + ctgConnPoint)) + 2);
+            ushort connSection = (ushort)(BitConverter.ToUInt16(connData, (int)(nextOrTGot + nextConnectionIndex + IoModuleSection + ProgramNameSection + conPoint + specificConnInfoSize)) + 2);
 
-            return (ushort)(nextOrTGot + IoModuleSection + ProgramNameSection + conPoint + connSection + ctgConnPoint + 8);
+            return (ushort)(nextOrTGot + IoModuleSection + ProgramNameSection + conPoint + connSection + specificConnInfoSize + 8);
         }
 
         private void ParseDevicesSections(ushort deviceCount, byte[] devicesTotalData)
