@@ -99,22 +99,22 @@ namespace BinManagerShared.BinarySections
 
         private ushort GetNextConnectionSize(byte[] connData, uint nextConnectionIndex)
         {
-            const int nextOrTGot = 50;
+            const int openPathSizeOffset = 50;
             //number of I/O modules time two bytes, plus 2 bytes
-            int IoModuleSection = (ushort)(connData[nextOrTGot + nextConnectionIndex] * 2 + 2);
+            int IoModuleSection = (ushort)(connData[openPathSizeOffset + nextConnectionIndex] * 2 + 2);
 
             //size of Program name
-            ushort ProgramNameSection = (ushort)(BitConverter.ToUInt16(connData, (int)(nextOrTGot + nextConnectionIndex + IoModuleSection)) + 2);
+            ushort ProgramNameSection = (ushort)(BitConverter.ToUInt16(connData, (int)(openPathSizeOffset + nextConnectionIndex + IoModuleSection)) + 2);
 
             //Number of required connection path, time two bytes plus two bytes 
-            ushort conPoint = (ushort)(connData[nextOrTGot + nextConnectionIndex + IoModuleSection + ProgramNameSection] * 2 + 2);
+            ushort conPoint = (ushort)(connData[openPathSizeOffset + nextConnectionIndex + IoModuleSection + ProgramNameSection] * 2 + 2);
 
             // Fixed Size data
             const int specificConnInfoSize = 22;
             
-            ushort connSection = (ushort)(BitConverter.ToUInt16(connData, (int)(nextOrTGot + nextConnectionIndex + IoModuleSection + ProgramNameSection + conPoint + specificConnInfoSize)) + 2);
+            ushort connSection = (ushort)(BitConverter.ToUInt16(connData, (int)(openPathSizeOffset + nextConnectionIndex + IoModuleSection + ProgramNameSection + conPoint + specificConnInfoSize)) + 2);
 
-            return (ushort)(nextOrTGot + IoModuleSection + ProgramNameSection + conPoint + connSection + specificConnInfoSize + 8);
+            return (ushort)(openPathSizeOffset + IoModuleSection + ProgramNameSection + conPoint + connSection + specificConnInfoSize + 8);
         }
 
         private void ParseDevicesSections(ushort deviceCount, byte[] devicesTotalData)
