@@ -1057,11 +1057,11 @@ namespace BinManager.IPCLNG
                     modbusScannerData.AddRange(BitConverter.GetBytes(scanline.inputObjectID));
                     modbusScannerData.AddRange(BitConverter.GetBytes(scanline.outputObjectID));
                     modbusScannerData.Add(configData.QOS.QOSSettings[0].ModbusIO.DSCPPriority.value);
-                    modbusScannerData.AddRange(BitConverter.GetBytes((UInt16)device.deviceNumber));
+                    modbusScannerData.AddRange(BitConverter.GetBytes(device.deviceNumber));
                     modbusScannerData.Add(0);  //Server index; 
                     modbusScannerData.AddRange(BinaryHelper.GetBytesFromIPAddress(device.ipAddress));
                     modbusScannerData.Add(scanline.unitID);
-                    modbusScannerData.Add((byte)scanline.inputFallbackMode);
+                    modbusScannerData.Add(scanline.inputFallbackMode);
                     modbusScannerData.AddRange(BitConverter.GetBytes(scanline.functionCode));
                     modbusScannerData.AddRange(BitConverter.GetBytes(scanline.connectionRetries));
                     modbusScannerData.AddRange((BitConverter.GetBytes((UInt16)(0)))); // Tcp Port = 0 -> Standard port: 502
@@ -1102,7 +1102,7 @@ namespace BinManager.IPCLNG
             ethernetIPScannerData.AddRange(BitConverter.GetBytes((UInt16) ethernetIP.EthernetIPDevices.Count));
             ethernetIPScannerData.AddRange(BitConverter.GetBytes((UInt16) dynamicConnectionCount));
             ethernetIPScannerData.AddRange(BitConverter.GetBytes((UInt16) ethernetIP.LocalSlaveList.Assembly.Count));
-            ethernetIPScannerData.AddRange(BitConverter.GetBytes((UInt16) ethernetIP.EthernetIPSettings.eipCTBuild));
+            ethernetIPScannerData.AddRange(BitConverter.GetBytes(ethernetIP.EthernetIPSettings.eipCTBuild));
             ethernetIPScannerData.AddRange(BitConverter.GetBytes((UInt16) ethernetIP.DynamicCIPObjects.CIPObject.Count));
             ethernetIPScannerData.AddRange(new byte[6]);
 
@@ -1150,7 +1150,7 @@ namespace BinManager.IPCLNG
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(device.hsbyState));
                 ethernetIPScannerData.Add(0x04);
                 ethernetIPScannerData.Add(0xBB);
-                ethernetIPScannerData.AddRange(BitConverter.GetBytes((UInt16)device.vendorId));
+                ethernetIPScannerData.AddRange(BitConverter.GetBytes(device.vendorId));
                 hexoroctcheck = device.originatorSerialNum.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? 16 : 10;
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(Convert.ToUInt32(device.originatorSerialNum,hexoroctcheck)));
                 ethernetIPScannerData.AddRange(BitConverter.GetBytes(device.rpiOT));
@@ -1806,7 +1806,7 @@ namespace BinManager.IPCLNG
             byte[] contentoffset = BitConverter.GetBytes((UInt16)binData.Count);
             sectiondata[index++] = contentoffset[0];
             sectiondata[index++] = contentoffset[1];
-            byte[] contentsize = BitConverter.GetBytes((UInt16)size);
+            byte[] contentsize = BitConverter.GetBytes(size);
             sectiondata[index++] = contentsize[0];
             sectiondata[index++] = contentsize[1];
             byte section_settings = (byte)(enabled ? 1 : 0);
