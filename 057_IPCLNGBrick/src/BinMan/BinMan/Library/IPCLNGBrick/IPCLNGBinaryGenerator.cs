@@ -161,7 +161,7 @@ namespace BinManager.IPCLNG
             headerdata.AddRange(BitConverter.GetBytes((UInt32)0));
 
             //Required Private FTP ID
-            headerdata.Add((byte)203);
+            headerdata.Add((byte)DeviceTypes.IPCL_NG);
 
             //Reserved
             headerdata.Add(0);
