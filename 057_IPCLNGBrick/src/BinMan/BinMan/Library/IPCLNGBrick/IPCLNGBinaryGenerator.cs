@@ -1795,9 +1795,9 @@ namespace BinManager.IPCLNG
             sectiondata.AddRange(sectionheader);
             sectiondata[index++] = id;
             byte[] fullname = System.Text.Encoding.ASCII.GetBytes(sectionname);
-            foreach (byte abc in fullname)
+            foreach (byte nameByte in fullname)
             {
-                sectiondata[index] = abc;
+                sectiondata[index] = nameByte;
                 index++;
             }
             index += 20 - fullname.Length;
