@@ -740,7 +740,7 @@ namespace BinManager.IPCLNG
                     try
                     {
                         int temp = 0;
-                        foreach (var zz in macaddress)
+                        foreach (var macAddressPart in macaddress)
                         {
                             macBytes[temp] = byte.Parse(macaddress[temp], System.Globalization.NumberStyles.HexNumber);
                             temp++;
