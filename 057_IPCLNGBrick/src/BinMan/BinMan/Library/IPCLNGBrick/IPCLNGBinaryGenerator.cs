@@ -339,7 +339,7 @@ namespace BinManager.IPCLNG
             { 
                 RSTPConfigData.AddRange(BitConverter.GetBytes(instance.id));   //RSTP instance ID, 0 - Common RSTP instance ID, 1 - Inner RSTP Instance ID
                 UInt16 RSTPEnableStatus = instance.enabled ? (UInt16)127 : (UInt16)126;
-                RSTPConfigData.AddRange(BitConverter.GetBytes(Convert.ToUInt16(RSTPEnableStatus)));
+                RSTPConfigData.AddRange(BitConverter.GetBytes(RSTPEnableStatus));
                 RSTPConfigData.AddRange(BitConverter.GetBytes(instance.RSTPSettings.BridgeForceVersion.value));
                 RSTPConfigData.AddRange(BitConverter.GetBytes(instance.RSTPSettings.BridgeForwardDelay.value));
                 RSTPConfigData.AddRange(BitConverter.GetBytes(instance.RSTPSettings.BridgeMaxAge.value));
