@@ -37,12 +37,12 @@ namespace BinManagerShared.BinarySections
             ParsePortSections(byPortCount, portsData);
         }
 
-        private void ParsePortSections(byte b, byte[] data)
+        private void ParsePortSections(byte portCount, byte[] data)
         {
             Ports.Size = (UInt64)data.Length;
             byte[] dest = new byte[4];
 
-            for (byte i = 0; i < b; ++i)
+            for (byte i = 0; i < portCount; ++i)
             {
                 Array.Copy(data, i * 4, dest, 0, dest.Length);
 
