@@ -60,8 +60,7 @@ namespace BinManager.Helpers
 
         public static byte[] GetBytesFromIPAddress(string ipAddress)
         {
-            byte[] data = ((IPAddress.Parse(ipAddress)).GetAddressBytes());
-            return data;
+            return IPAddress.Parse(ipAddress).GetAddressBytes();
         }
 
         public static string GetIPAddressFromBytes(byte[] data)
