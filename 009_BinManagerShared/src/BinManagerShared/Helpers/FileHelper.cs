@@ -46,8 +46,7 @@ namespace BinManager.Helpers
 
         public static string GetCurrentAssemblyPath()
         {
-            string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            return path;
+            return System.Reflection.Assembly.GetExecutingAssembly().Location;
         }
 
         public static string GetInstallPath()
