@@ -243,7 +243,7 @@ namespace ArchitectureLayer.Informations
 
 					foreach (XmlElement item in nodes)
 					{
-						informationElement = item as XmlElement;
+						informationElement = item;
 						informationId = informationElement.GetAttribute(_INFORMATION_INFORMATIONID_ATTRIBUTE_NAME);
 
 						informations.Add(informationId);
