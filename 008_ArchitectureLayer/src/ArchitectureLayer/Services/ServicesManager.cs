@@ -465,7 +465,7 @@ namespace ArchitectureLayer.Services
 
         public bool InitInternalService(string serviceId, params object[] arguments)
         {
-            return InitInternalService(serviceId, (IServiceOwner)null, arguments);
+            return InitInternalService(serviceId, null, arguments);
         }
 
         public bool InitInternalService(string serviceId, IServiceOwner owner, params object[] arguments)
@@ -476,7 +476,7 @@ namespace ArchitectureLayer.Services
 
         public object[] ExecuteInternalService(string serviceId, params object[] arguments)
         {
-            return ExecuteInternalService(serviceId, (IServiceOwner)null, arguments);
+            return ExecuteInternalService(serviceId, null, arguments);
         }
 
         public object[] ExecuteInternalService(string serviceId, IServiceOwner owner, params object[] arguments)
@@ -500,7 +500,7 @@ namespace ArchitectureLayer.Services
 
         public void EndInternalService(string serviceId, params object[] arguments)
         {
-            EndInternalService(serviceId, (IServiceOwner)null, arguments);
+            EndInternalService(serviceId, null, arguments);
         }
 
         public void EndInternalService(string serviceId, IServiceOwner owner, params object[] arguments)
@@ -531,7 +531,7 @@ namespace ArchitectureLayer.Services
             object[] result = null;
             if (kernel.StatesManager.FunctionCanBeLaunched(Functions.IInternalServicesProvider_ExecuteInternalService))
             {
-                result = ExecuteInternalService(serviceId, (IServiceOwner)null, arguments);
+                result = ExecuteInternalService(serviceId, null, arguments);
             }
             return result;
         }
