@@ -559,8 +559,8 @@ namespace ArchitectureLayer.Architecture
 
         private void RegisterManagers()
         {
-            elementsProvider.RegisterElement("ServiceManager", (ElementsProvider.IAccessible)servicesManager);
-            elementsProvider.RegisterElement("InformationsManager", (ElementsProvider.IAccessible)informationsManager);
+            elementsProvider.RegisterElement("ServiceManager", servicesManager);
+            elementsProvider.RegisterElement("InformationsManager", informationsManager);
         }
 
         private void UnregisterManagers()
