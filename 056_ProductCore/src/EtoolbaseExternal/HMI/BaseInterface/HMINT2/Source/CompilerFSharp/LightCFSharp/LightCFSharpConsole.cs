@@ -322,10 +322,10 @@ namespace HMIManager.Manager {
 			if (!string.IsNullOrEmpty(screenId) && (screen != null)) {
 				if (screen.Presenter != null) {
 					if (screen.IsDialogBox && screen.MultiProcSupported) {
-						screen.Presenter.SetInfo("DialogResult", (object[])((GUILibraryInterfaces.DialogBox.PSDialogBoxGeneric)(screen.Panel)).Result);
+						screen.Presenter.SetInfo("DialogResult", ((GUILibraryInterfaces.DialogBox.PSDialogBoxGeneric)(screen.Panel)).Result);
 					}
 					else if (screen.IsDialogBox) {
-						this.SetDialogResult(screen.Id, (object[])((GUILibraryInterfaces.DialogBox.PSDialogBoxGeneric)(screen.Panel)).Result);
+						this.SetDialogResult(screen.Id, ((GUILibraryInterfaces.DialogBox.PSDialogBoxGeneric)(screen.Panel)).Result);
 					}
 					screen.Presenter.Release();
 				}
