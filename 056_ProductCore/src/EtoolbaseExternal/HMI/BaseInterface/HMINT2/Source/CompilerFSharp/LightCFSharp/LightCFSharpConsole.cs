@@ -690,7 +690,7 @@ namespace HMIManager.Manager {
 					ScreenData rootPanel = screensCollection.GetScreensByUIOwner(uiOwner)[uiOwner + "|" + HMIManager.VIRTUAL_REFERENCED_ROOT_PANEL];
 					if (rootPanel.ReferencedPanelsList.ContainsKey(referencedPanelContainer)) {
 						ScreenData panelContainer = rootPanel.ReferencedPanelsList[referencedPanelContainer];
-						((GUILibraryInterfaces.BaseClassContainer.PanelContainer)referencedPanelContainer).DestroyLayout();
+						referencedPanelContainer.DestroyLayout();
 						DetachThePreloadedPanels(panelContainer);
 						if (rootPanel.ReferencedPanelsList.ContainsKey(referencedPanelContainer)) {
 							rootPanel.ReferencedPanelsList.Remove(referencedPanelContainer);
