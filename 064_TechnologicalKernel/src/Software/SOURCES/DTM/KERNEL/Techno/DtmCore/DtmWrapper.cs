@@ -2529,7 +2529,7 @@ namespace TechnologicalKernel.DtmCore
         /// <returns></returns>
         public string GetDataToCompare()
         {
-            return (String)this.servicesProvider.ExecuteInternalService("GetInstanceData", "");
+            return this.servicesProvider.ExecuteInternalService("GetInstanceData", "");
         }
 
         /// <summary>
@@ -2540,7 +2540,7 @@ namespace TechnologicalKernel.DtmCore
         public bool CompareData(String dataToCompare)
         {
             bool ret = false;
-            String value = (String)this.servicesProvider.ExecuteInternalService("CompareInstanceData", dataToCompare);
+            String value = this.servicesProvider.ExecuteInternalService("CompareInstanceData", dataToCompare);
             if (value != null)
                 {
                 Boolean.TryParse(value, out ret);
