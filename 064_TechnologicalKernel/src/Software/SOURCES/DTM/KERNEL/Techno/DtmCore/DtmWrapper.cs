@@ -2589,7 +2589,7 @@ namespace TechnologicalKernel.DtmCore
                 pComResponses = new UiComResponseMessage[responses.Length];
 				for(ushort i=0; i<responses.Length; i++)
 				{
-                    pComResponses[i] = new UiComResponseMessage((ISerializable)responses[i]);
+                    pComResponses[i] = new UiComResponseMessage(responses[i]);
 				}
 			}
 		}
