@@ -136,7 +136,7 @@ namespace TechnologicalKernel.Functions
 			List<string> args = new List<string>(1);
 			args.Add(operationState);
 
-			string functionArgs = this.fdtDtmDataConvertor.FromFdtDtmToPS3(args, (Enum)FunctionsFormatId.GetFunctionsArgs);
+			string functionArgs = this.fdtDtmDataConvertor.FromFdtDtmToPS3(args, FunctionsFormatId.GetFunctionsArgs);
 
 			string functions = string.Empty;
 			if (!string.IsNullOrEmpty(functionArgs))
@@ -146,7 +146,7 @@ namespace TechnologicalKernel.Functions
 				List<string> inputs = new List<string>(1);
 				inputs.Add(ret);
 
-				functions = this.fdtDtmDataConvertor.FromPS3ToFdtDtm(inputs, (Enum)FunctionsFormatId.GetFunctionsRet);
+				functions = this.fdtDtmDataConvertor.FromPS3ToFdtDtm(inputs, FunctionsFormatId.GetFunctionsRet);
 			}
 
 			return functions;
@@ -172,7 +172,7 @@ namespace TechnologicalKernel.Functions
 				}
 
 				//compose the XML input message for the function "InvokeFunctionRequest"
-				string inputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3((Enum)FunctionsFormatId.InvokeFunctionRequestArgs, functionCall);
+				string inputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.InvokeFunctionRequestArgs, functionCall);
 				string outputMsg = this.servicesProvider.ExecuteInternalService("InvokeFunctionRequest", inputMsg);
 
 				if (!string.IsNullOrEmpty(outputMsg))
@@ -239,7 +239,7 @@ namespace TechnologicalKernel.Functions
 
 			string enabledString = enabled.ToString(this.defaultCulture).ToLower(this.defaultCulture);
 
-			string inputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3((Enum)FunctionsFormatId.EnablePrivateDialogArgs, new string[] {enabledString});
+			string inputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.EnablePrivateDialogArgs, new string[] {enabledString});
 			string outputMsg = this.SendInternalService("EnablePrivateDialog", inputMsg);
 
 			XmlReader xr = TechnologicalKernel.Shared.CommonTools.CreateXmlReader(filesManager, outputMsg, true, true, true, new string[] {Path.Combine(filesManager.DataFolderAbsolutePath, "./data/Schemas/DtmFmk/Interface_DD_TL/DDTechnoInt/Services/Internal/App/EnablePrivateDialogRet.xsd")});
@@ -270,7 +270,7 @@ namespace TechnologicalKernel.Functions
 			//Function output:	bool successed
 			this.guiLabel = systemGuiLabel;
 
-			string inputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3((Enum)FunctionsFormatId.SetSystemGuiLabelArgs, this.guiLabel);
+			string inputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.SetSystemGuiLabelArgs, this.guiLabel);
 			string outputMsg = this.SendInternalService("SetSystemGuiLabel", inputMsg);
 
 			XmlReader xr = TechnologicalKernel.Shared.CommonTools.CreateXmlReader(filesManager, outputMsg, true, true, true, new string[] {Path.Combine(filesManager.DataFolderAbsolutePath, "./data/Schemas/DtmFmk/Interface_DD_TL/DDTechnoInt/Services/Internal/App/SetSystemGuiLabelRet.xsd")});
@@ -382,14 +382,14 @@ namespace TechnologicalKernel.Functions
 		{
 			// The first step of openning an embedded window is to convert the function call from the PS3 format into
 			// the FDT format
-			string fdtFunctionCall = this.fdtDtmDataConvertor.FromPS3ToFdtDtm((Enum)FunctionsFormatId.OpenScreenInModalWindowArgs, ps3FunctionCall);
+			string fdtFunctionCall = this.fdtDtmDataConvertor.FromPS3ToFdtDtm(FunctionsFormatId.OpenScreenInModalWindowArgs, ps3FunctionCall);
 			string outputMsg;
 
 			// The second step is to open the window and then to format the answer in the PS3 outut format.
 			if (this.fdtActiveX2 != null)
 			{
 				bool ret = this.fdtActiveX2.OpenDialogActiveXControlRequest(this.systemTag, fdtFunctionCall);
-				outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3((Enum)FunctionsFormatId.OpenScreenInModalWindowRet, ret.ToString());
+				outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenInModalWindowRet, ret.ToString());
 			}
 			else
 			{
@@ -408,11 +408,11 @@ namespace TechnologicalKernel.Functions
 		{
 			// The first step of openning an embedded window is to convert the function call from the PS3 format into
 			// the FDT format
-			string fdtFunctionCall = this.fdtDtmDataConvertor.FromPS3ToFdtDtm((Enum)FunctionsFormatId.OpenScreenInEmbbeddedWindowArgs, ps3FunctionCall);
+			string fdtFunctionCall = this.fdtDtmDataConvertor.FromPS3ToFdtDtm(FunctionsFormatId.OpenScreenInEmbbeddedWindowArgs, ps3FunctionCall);
 
 			// The second step is to open the window and then to format the answer in the PS3 outut format.
 			bool ret = this.fdtActiveX.OpenActiveXControlRequest(this.systemTag, fdtFunctionCall);
-			string outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3((Enum)FunctionsFormatId.OpenScreenInEmbbeddedWindowRet, ret.ToString());
+			string outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenInEmbbeddedWindowRet, ret.ToString());
 
 			return outputMsg;
 		}
@@ -426,12 +426,12 @@ namespace TechnologicalKernel.Functions
 		{
 			// The first step of openning an embedded window is to convert the function call from the PS3 format into
 			// the FDT format
-			string fdtFunctionCall = this.fdtDtmDataConvertor.FromPS3ToFdtDtm((Enum)FunctionsFormatId.OpenScreenMessageInModalWindowArgs, ps3FunctionCall);
+			string fdtFunctionCall = this.fdtDtmDataConvertor.FromPS3ToFdtDtm(FunctionsFormatId.OpenScreenMessageInModalWindowArgs, ps3FunctionCall);
 
 			// The second step is to open the window and then to format the answer in the PS3 outut format.
 
 			string ret = this.fdtDialog.UserDialog(this.systemTag, fdtFunctionCall);
-			string outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3((Enum)FunctionsFormatId.OpenScreenMessageInModalWindowRet, ret);
+			string outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenMessageInModalWindowRet, ret);
 
 			return outputMsg;
 		}
