@@ -716,7 +716,7 @@ namespace TechnologicalKernel.Functions
 			newWindow.Closing += this.newWindow_Closing;
 			
 			HMIActiveX hmiActiveX = new HMIActiveX();
-			hmiActiveX.Init(invokeId, functionCall, (IDtm)this.dtmWrapper);
+			hmiActiveX.Init(invokeId, functionCall, this.dtmWrapper);
 			newWindow.invokeId = invokeId;
 			newWindow.SetEmbeddedHMI(hmiActiveX);
 			newWindow.Show();
