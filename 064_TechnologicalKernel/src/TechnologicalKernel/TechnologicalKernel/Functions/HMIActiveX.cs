@@ -171,7 +171,7 @@ namespace TechnologicalKernel.Functions
 				this.Size = control.Size;
 				this.embeddedScreen = control;
 				SubscribeActiveXPresenterCETProperties(this.hmiFunctionCall.functionId);
-				Control c = (Control)this.embeddedScreen;
+				Control c = this.embeddedScreen;
 				c.Dock = DockStyle.Fill;
 				this.Controls.Add(c);
 				c.SuspendLayout();
