@@ -100,7 +100,7 @@ namespace TechnologicalKernel.Functions
             {
                 object comMessageByte = comReps[i].GetSerialisedData();
                 IDTMUIMessaging.UiComResponseMessage comResponse = new IDTMUIMessaging.UiComResponseMessage((byte[])comMessageByte);
-                reps[i] = (KernelInterfaces.Techno.UiResponseMessage)((IDTMUIMessaging.UIComMessage)comResponse).Deserialize();
+                reps[i] = (KernelInterfaces.Techno.UiResponseMessage)comResponse.Deserialize();
             }
 
             return reps;
@@ -178,7 +178,7 @@ namespace TechnologicalKernel.Functions
             {
                 object comMessageByte = eventComMessages[i].GetSerialisedData();
                 IDTMUIMessaging.UiComResponseMessage comEvent = new IDTMUIMessaging.UiComResponseMessage((byte[])comMessageByte);
-                ev[i] = (KernelInterfaces.Techno.UiEventMessage)((IDTMUIMessaging.UIComMessage)comEvent).Deserialize();
+                ev[i] = (KernelInterfaces.Techno.UiEventMessage)comEvent.Deserialize();
             }
 
             if (DtmSpecificEventOccured != null)
@@ -189,7 +189,7 @@ namespace TechnologicalKernel.Functions
         {
             object comMessageByte = eventComMessages.GetSerialisedData();
             IDTMUIMessaging.UiComResponseMessage comEvent = new IDTMUIMessaging.UiComResponseMessage((byte[])comMessageByte);
-			KernelInterfaces.Techno.UiEventMessage ev = (KernelInterfaces.Techno.UiEventMessage)((IDTMUIMessaging.UIComMessage)comEvent).Deserialize();
+			KernelInterfaces.Techno.UiEventMessage ev = (KernelInterfaces.Techno.UiEventMessage)comEvent.Deserialize();
             if (ev.GetType() == typeof(UIMessagesLibrary.UISpecificMessages.UIDtmAsyncResponseEvent))
             {
                 UIMessagesLibrary.UISpecificMessages.UIDtmAsyncResponseEvent eventSpecific = ev as UIMessagesLibrary.UISpecificMessages.UIDtmAsyncResponseEvent;
