@@ -75,7 +75,7 @@ namespace TechnologicalKernel.Functions
 
             for (ushort i = 0; i < requests.Length; i++)
             {
-                msgs[i] = new IDTMUIMessaging.UiComRequestMessage((System.Runtime.Serialization.ISerializable)requests[i]);
+                msgs[i] = new IDTMUIMessaging.UiComRequestMessage(requests[i]);
             }
 
             return dtm.BeginSendMessages(msgs,
