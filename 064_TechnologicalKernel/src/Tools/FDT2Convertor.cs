@@ -121,7 +121,7 @@ namespace TechnologicalKernel.Functions
 
         public void DtmAsynchronousResponseOccured(KernelInterfaces.Techno.UIDtmNoCOMAsyncResponseEvent eventMessages)
         {
-            var ev = eventMessages as KernelInterfaces.Techno.UIDtmNoCOMAsyncResponseEvent;
+            var ev = eventMessages;
 
             var arguments = new object[] { ev.Responses };
             try
