@@ -244,8 +244,7 @@ namespace TechnologicalKernel.Functions
             if (noComdtm != null)
                 return SendNoComMessages(requests);
             IAsyncResult ar = BeginSendMessages(requests, null, null);
-            KernelInterfaces.Techno.UiResponseMessage[] reps = EndSendMessages(ar);
-            return reps;
+            return EndSendMessages(ar);
         }
 
 		public KernelInterfaces.Techno.UiResponseMessage[] SendNoComMessages(KernelInterfaces.Techno.UiRequestMessage[] requests)
