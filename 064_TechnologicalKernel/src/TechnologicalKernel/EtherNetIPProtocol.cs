@@ -84,8 +84,7 @@ namespace TechnologicalKernel.Communication.Protocols
             if (readerTimeOut.NodeType == XmlNodeType.XmlDeclaration)
                 readerTimeOut.Read();
             string stringOgTimeOut = readerTimeOut.GetAttribute(nameOfTimeOurAttribute);
-            int Timeout = (stringOgTimeOut == null) ? 0 : int.Parse(stringOgTimeOut);
-            return Timeout;
+            return (stringOgTimeOut == null) ? 0 : int.Parse(stringOgTimeOut);
         }
 
         public override int GetRetryNumber(string transactionRequest)
