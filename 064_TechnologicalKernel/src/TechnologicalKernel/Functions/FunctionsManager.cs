@@ -412,9 +412,7 @@ namespace TechnologicalKernel.Functions
 
 			// The second step is to open the window and then to format the answer in the PS3 outut format.
 			bool ret = this.fdtActiveX.OpenActiveXControlRequest(this.systemTag, fdtFunctionCall);
-			string outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenInEmbbeddedWindowRet, ret.ToString());
-
-			return outputMsg;
+			return this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenInEmbbeddedWindowRet, ret.ToString());
 		}
 
 		/// <summary>
@@ -431,9 +429,7 @@ namespace TechnologicalKernel.Functions
 			// The second step is to open the window and then to format the answer in the PS3 outut format.
 
 			string ret = this.fdtDialog.UserDialog(this.systemTag, fdtFunctionCall);
-			string outputMsg = this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenMessageInModalWindowRet, ret);
-
-			return outputMsg;
+			return this.fdtDtmDataConvertor.FromFdtDtmToPS3(FunctionsFormatId.OpenScreenMessageInModalWindowRet, ret);
 		}
 
 		/// <summary>
