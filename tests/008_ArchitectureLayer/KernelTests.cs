@@ -128,7 +128,7 @@ namespace DriveDtm.Tests.ArchitectureLayer
             IArchiLayer archiLayer = kernel;
             Assert.Null(archiLayer.GetServiceProvider());
             Assert.Equal(string.Empty, archiLayer.GetDataToSave());
-            ((MessageExecutor)((IKernel)kernel).MessageExecutor).Stop();
+            ((MessageExecutor)kernel.MessageExecutor).Stop();
 
             IArchiLayer running = StartKernel();
             Assert.False(running.Initialize(technoLayer, technoLayer, appId, new FilesManager(appId)));
