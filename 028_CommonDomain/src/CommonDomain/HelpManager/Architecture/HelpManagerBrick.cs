@@ -134,7 +134,7 @@ namespace CommonDomain.HelpManager.Architecture
 
             string currentLanguage = GetCurrentLanguageSet();
 
-            string controlDisplayID = objHelpAccessor.ChangeSubDeviceIdByLanguage(displayID);
+            string controlDisplayID = objHelpAccessor.GetSubDeviceId(displayID);
 
             ILocalizedInfo localizedInfo = objHelpAccessor.GetSubDeviceHelpPath(this.OwnerID, controlDisplayID, currentLanguage);
             displayID = objHelpAccessor.ChangeSubDeviceIdByLanguage1(displayID, currentLanguage);

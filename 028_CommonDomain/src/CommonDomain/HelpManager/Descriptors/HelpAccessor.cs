@@ -151,7 +151,7 @@ namespace CommonDomain.HelpManager.Descriptors
         /// </summary>
         /// <param name="controlId">Control id</param>
         /// <returns>Sub device id</returns>
-        public string ChangeSubDeviceIdByLanguage(string controlId)
+        public string GetSubDeviceId(string controlId)
         {
             string newCtrlId = controlId;
             string[] ids = controlId.Split(new string[] { Constants._HHID_SPLITTER }, StringSplitOptions.None);
