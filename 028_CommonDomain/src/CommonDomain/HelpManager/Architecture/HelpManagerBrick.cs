@@ -137,7 +137,7 @@ namespace CommonDomain.HelpManager.Architecture
             string controlDisplayID = objHelpAccessor.GetSubDeviceId(displayID);
 
             ILocalizedInfo localizedInfo = objHelpAccessor.GetSubDeviceHelpPath(this.OwnerID, controlDisplayID, currentLanguage);
-            displayID = objHelpAccessor.ChangeSubDeviceIdByLanguage1(displayID, currentLanguage);
+            displayID = objHelpAccessor.ChangeSubDeviceIdByLanguage(displayID, currentLanguage);
             if (localizedInfo != null)
             {
                 string filePath = TreatFilePath(localizedInfo.Path, currentLanguage);
@@ -147,7 +147,7 @@ namespace CommonDomain.HelpManager.Architecture
                     ILocalizedInfo localizedInfoEN = objHelpAccessor.GetSubDeviceHelpPath(this.OwnerID, controlDisplayID, "1033");
                     if (localizedInfoEN != null)
                     {
-                        displayID = objHelpAccessor.ChangeSubDeviceIdByLanguage1(displayID, "1033");
+                        displayID = objHelpAccessor.ChangeSubDeviceIdByLanguage(displayID, "1033");
                         filePath = TreatFilePath(localizedInfoEN.Path, "1033");
                     }
                 }

@@ -169,7 +169,7 @@ namespace CommonDomain.HelpManager.Descriptors
         /// <param name="controlId">Control id</param>
         /// <param name="currentLanguage">Current language</param>
         /// <returns>Control id suffixed with the language</returns>
-        public string ChangeSubDeviceIdByLanguage1(string controlId, string currentLanguage)
+        public string ChangeSubDeviceIdByLanguage(string controlId, string currentLanguage)
         {
             string newCtrlId = controlId;
             string[] ids = controlId.Split(new string[] { Constants._HHID_SPLITTER }, StringSplitOptions.None);
