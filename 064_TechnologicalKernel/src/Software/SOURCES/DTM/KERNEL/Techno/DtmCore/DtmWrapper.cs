@@ -91,7 +91,7 @@ namespace TechnologicalKernel.DtmCore
 		private volatile bool freezeOnParameterChangedEvent;
 		public bool translating;
 		private bool helpFilterSet;
-		private bool load;
+		private bool projectLoadInProgress;
        
 		private Dictionary<DataSetState, String> dataSetStateToString = new Dictionary<DataSetState,string>()
 																			{
@@ -177,7 +177,7 @@ namespace TechnologicalKernel.DtmCore
 		{
 			get
 			{
-				return this.load;
+				return this.projectLoadInProgress;
 			}
 		}
 
@@ -1046,7 +1046,7 @@ namespace TechnologicalKernel.DtmCore
 		/// </summary>
 		public void OnArchitectureUpdated()
 		{
-			if (this.load == false)
+			if (this.projectLoadInProgress == false)
 			{
 				this.CallOnParameterChanged();
 				this.CallOnFunctionListChanged();
@@ -1156,7 +1156,7 @@ namespace TechnologicalKernel.DtmCore
 				bool res = CanLaunchFunction(DtmFunctions.PrepareToRelease);
 				if (res)
 				{
-					this.load = false;
+					this.projectLoadInProgress = false;
 
                     if (this.coreManager.SaveBeforeRelease == true)
 					{
@@ -1321,7 +1321,7 @@ namespace TechnologicalKernel.DtmCore
                     this.archiLayer.SetDataToLoad(dataToLoad);
 				}
 
-				this.load = false;
+				this.projectLoadInProgress = false;
 			}
 
 			return (res);
@@ -1539,7 +1539,7 @@ namespace TechnologicalKernel.DtmCore
 		public void Load(UCOMIPropertyBag pPropBag, UCOMIErrorLog pErrorLog)
 		{
 			this.PrepareToReleaseDone = false;
-			this.load = true;
+			this.projectLoadInProgress = true;
 
 			object systemData = null;
 			string appId = GetAppId();
