@@ -209,16 +209,16 @@ namespace Linker
 
                         if (!objectIdToCustomAttributeMap.ContainsKey(objectId))
                         {
-                            AttributeDetals attributeDetals = new AttributeDetals { Parameter = parameter, AttributeId = attributeId };
+                            AttributeDetals attributeDetails = new AttributeDetals { Parameter = parameter, AttributeId = attributeId };
 
-                            objectIdToCustomAttributeMap.Add(objectId, attributeDetals);
-                            if (!customAttributeToObjectIdMap.ContainsKey(attributeDetals))
+                            objectIdToCustomAttributeMap.Add(objectId, attributeDetails);
+                            if (!customAttributeToObjectIdMap.ContainsKey(attributeDetails))
                             {
-                                customAttributeToObjectIdMap.Add(attributeDetals, new List<object>());
+                                customAttributeToObjectIdMap.Add(attributeDetails, new List<object>());
                             }
                             parameter.AttributeChanged += CustomParameterAttributeChanged;
-                            customAttributeToObjectIdMap[attributeDetals].Add(objectId);
-                            linkerOwner.NotificationLinkedDataHasChanged(objectId, attributeDetals.Parameter.GetAttributeValue(attributeId));
+                            customAttributeToObjectIdMap[attributeDetails].Add(objectId);
+                            linkerOwner.NotificationLinkedDataHasChanged(objectId, attributeDetails.Parameter.GetAttributeValue(attributeId));
                         }
                     }
                 }
@@ -359,12 +359,12 @@ namespace Linker
             T senderObject = sender;
             if (customParameter != null)
             {
-                foreach (var attributeToObjectIdMap in customAttributeToObjectIdMap.Keys)
+                foreach (var attributeDetails in customAttributeToObjectIdMap.Keys)
                 {
-                    if (attributeToObjectIdMap.AttributeId.Equals(e.AttributeName) &&
-                        attributeToObjectIdMap.Parameter.Id.Equals(customParameter.Id))
+                    if (attributeDetails.AttributeId.Equals(e.AttributeName) &&
+                        attributeDetails.Parameter.Id.Equals(customParameter.Id))
                     {
-                        foreach (T objectId in customAttributeToObjectIdMap[attributeToObjectIdMap])
+                        foreach (T objectId in customAttributeToObjectIdMap[attributeDetails])
                         {
                             if (null == sender || null != senderObject)
                             {
