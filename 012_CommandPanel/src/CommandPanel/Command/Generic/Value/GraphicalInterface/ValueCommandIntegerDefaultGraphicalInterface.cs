@@ -66,7 +66,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface {
 		/// <returns>converted value</returns>
 		protected override int ComputeValueFromIntegerValue(int integerValue) {
 			try {
-				return (int) (integerValue);
+				return integerValue;
 			}
 			catch (System.OverflowException exception) {
 				throw exception;
@@ -80,7 +80,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface {
 		/// <param name="value">converted value</param>
 		/// <returns>integer value</returns>
 		protected override int ComputeIntegerValueFromValue(int value) {
-			return (int) (value);
+			return value;
 		}
 		#endregion value
 
