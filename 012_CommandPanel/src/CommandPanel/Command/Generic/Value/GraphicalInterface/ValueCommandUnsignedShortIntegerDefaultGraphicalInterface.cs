@@ -80,7 +80,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value.GraphicalInterface {
 		/// <param name="value">converted value</param>
 		/// <returns>integer value</returns>
 		protected override int ComputeIntegerValueFromValue(ushort value) {
-			return (ushort) (value);
+			return value;
 		}
 		#endregion value
 
