@@ -87,7 +87,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value {
 
 			// the command custom data xml configuration will be read
 			// independently (cf. 'ValueCommandInterfaceComponent' accessor)
-			this.RootXmlReader.UnregisterChildReader((IReaderProvider) this.CustomDataXmlReaderProvider);
+			this.RootXmlReader.UnregisterChildReader(this.CustomDataXmlReaderProvider);
 		}
 
 		#endregion constructor
@@ -968,7 +968,7 @@ namespace DeviceView.CommandPanel.Commands.Generic.Value {
 			// get sender
 			object sender = null;
 			try {
-				sender = (object) arguments[(int) LaunchCommandArgumentIds.Sender];
+				sender = arguments[(int) LaunchCommandArgumentIds.Sender];
 			}
 			catch (System.InvalidCastException) {
 				throw;
