@@ -37,7 +37,7 @@ namespace DeviceView.CommandPanel.Commands.Standard.ActivateCommandPanel
 
             try
             {
-                activateSender = (Object)arguments[(int)LaunchCommandArgumentIds.Sender];
+                activateSender = arguments[(int)LaunchCommandArgumentIds.Sender];
             } // try
             catch (InvalidCastException)
             {
