@@ -294,7 +294,7 @@ namespace DeviceView.CommandPanel.Panels.Generic
         {
             IAttribute attribute = null;
 
-            string parametersManagerId = (string)ElementPath._GetFirstNode(attributeFullPath);
+            string parametersManagerId = ElementPath._GetFirstNode(attributeFullPath);
 
             if (!string.IsNullOrEmpty(parametersManagerId))
             {
