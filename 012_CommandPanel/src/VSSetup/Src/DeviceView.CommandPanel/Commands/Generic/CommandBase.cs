@@ -487,7 +487,7 @@ namespace DeviceView.CommandPanel.Commands.Generic
 			commandInterfaceComponent.SetVisible(this, visible);
 
 			// Applies the configuration the request data state node name to the request data state component root provider.
-			((CustomNodeReader.ReaderProviderBase)CommandRequestStateDataComponent.RootXmlReaderProvider).NodeName = _CommonDataBehaviourDataRequestDataXmlNodeName;
+			CommandRequestStateDataComponent.RootXmlReaderProvider.NodeName = _CommonDataBehaviourDataRequestDataXmlNodeName;
 
 			// Registers the request data state component in the command data component manager.
 			CommandDataComponentManager.Add(_CommandRequestStateComponentId, CommandRequestStateDataComponent);
@@ -496,28 +496,28 @@ namespace DeviceView.CommandPanel.Commands.Generic
 			ExtraDataComponentLoader.ComponentManager = ExtraDataComponentManager;
 
 			// Applies the configuration the extra data list node name to the component loader root provider.
-			((CustomNodeReader.ReaderProviderBase)ExtraDataComponentLoader.RootXmlReaderProvider).NodeName = _CommonDataExtraDataListXmlNodeName;
+			ExtraDataComponentLoader.RootXmlReaderProvider.NodeName = _CommonDataExtraDataListXmlNodeName;
 
 			// Applies the configuration the extra data node name to the component container provider.
-			((CustomNodeReader.ReaderProviderBase)ExtraDataComponentLoader.ComponentContainerXmlReaderProvider).NodeName = _CommonDataExtraDataListExtraDataXmlNodeName;
+			ExtraDataComponentLoader.ComponentContainerXmlReaderProvider.NodeName = _CommonDataExtraDataListExtraDataXmlNodeName;
 
 			// Applies the configuration the extra data attribute that holds the data component to load identifier.
 			ExtraDataComponentLoader.ComponentIdXmlAttributeName = _CommonDataExtraDataListExtraDataComponentIdXmlAttributeName;
 
 			// Applies the configuration the extra data boolean data node name to the corresponding provider.
-			((CustomNodeReader.ReaderProviderBase)ExtraDataComponentLoader.BoolDataComponentDescriptorXmlReaderProvider).NodeName = _CommonDataExtraDataListExtraDataBooleanDataXmlNodeName;
+			ExtraDataComponentLoader.BoolDataComponentDescriptorXmlReaderProvider.NodeName = _CommonDataExtraDataListExtraDataBooleanDataXmlNodeName;
 
 			// Applies the configuration the extra data enslume yes/no data node name to the corresponding provider.
-			((CustomNodeReader.ReaderProviderBase)ExtraDataComponentLoader.EnumYesNoDataComponentDescriptorXmlReaderProvider).NodeName = _CommonDataExtraDataListExtraDataEnumYesNoDataXmlNodeName;
+			ExtraDataComponentLoader.EnumYesNoDataComponentDescriptorXmlReaderProvider.NodeName = _CommonDataExtraDataListExtraDataEnumYesNoDataXmlNodeName;
 
 			// Applies the configuration the extra data string data node name to the corresponding provider.
-			((CustomNodeReader.ReaderProviderBase)ExtraDataComponentLoader.StringDataComponentDescriptorXmlReaderProvider).NodeName = _CommonDataExtraDataListExtraDataStringDataXmlNodeName;
+			ExtraDataComponentLoader.StringDataComponentDescriptorXmlReaderProvider.NodeName = _CommonDataExtraDataListExtraDataStringDataXmlNodeName;
 
 			// Applies the configuration the extra data color string data node name to the corresponding provider.
-			((CustomNodeReader.ReaderProviderBase)ExtraDataComponentLoader.ColorStringDataComponentDescriptorXmlReaderProvider).NodeName = _CommonDataExtraDataListExtraDataColorStringDataXmlNodeName;
+			ExtraDataComponentLoader.ColorStringDataComponentDescriptorXmlReaderProvider.NodeName = _CommonDataExtraDataListExtraDataColorStringDataXmlNodeName;
 
 			// Applies the configuration the extra data unsigned short data node name to the corresponding provider.
-			((CustomNodeReader.ReaderProviderBase)ExtraDataComponentLoader.UnsignedShortDataComponentDescriptorXmlReaderProvider).NodeName = _CommonDataExtraDataListExtraDataUnsignedShortDataXmlNodeName;
+			ExtraDataComponentLoader.UnsignedShortDataComponentDescriptorXmlReaderProvider.NodeName = _CommonDataExtraDataListExtraDataUnsignedShortDataXmlNodeName;
 
 			// Registers the data component skimming the requests state changes.
 			CommandRequestStateDataComponent.ValueChanged += new ComponentValueChangedDelegate(CommandRequestStateChangedHandler);
@@ -1425,7 +1425,7 @@ namespace DeviceView.CommandPanel.Commands.Generic
 			{
 				configurationXmlReader = value;
 
-				((CustomNodeReader.StaticReaderProvider)rootXmlReaderProvider).SetReader(configurationXmlReader);
+				rootXmlReaderProvider.SetReader(configurationXmlReader);
 			}
 		}
 
@@ -1438,11 +1438,11 @@ namespace DeviceView.CommandPanel.Commands.Generic
 		{
 			get
 			{
-				return ((CustomNodeReader.ReaderProviderBase)rootXmlReaderProvider).NodeName;
+				return rootXmlReaderProvider.NodeName;
 			}
 			set
 			{
-				((CustomNodeReader.ReaderProviderBase)rootXmlReaderProvider).NodeName = value;
+				rootXmlReaderProvider.NodeName = value;
 			}
 		}
 
