@@ -42,7 +42,7 @@ namespace DtmCommonShared
         {
             string aladinParameterBrickPath = string.Format(PARAMETER_BRICK_PATH, slotId);
             ParametersManagerBrick parameterBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(aladinParameterBrickPath);
-            IModel deviceModel = parameterBrick?.GetModel("DeviceParameters") as IModel;
+            IModel deviceModel = parameterBrick?.GetModel("DeviceParameters");
             if (deviceModel != null)
             {
                 //PowerModule Information
@@ -55,9 +55,9 @@ namespace DtmCommonShared
                     pmDevicePosition = "CFG#AvatarModules.DeviceModule1|ATB#DevicePosition";
                 }
 
-                IAttribute deviceTag = ((IElement)deviceModel).GetChild(devicePMTag) as IAttribute;
-                IAttribute devicePosition = ((IElement)deviceModel).GetChild(pmDevicePosition) as IAttribute;
-                IAttribute deviceReference = ((IElement)deviceModel).GetChild(devicePMReferenceTag) as IAttribute;
+                IAttribute deviceTag = deviceModel.GetChild(devicePMTag) as IAttribute;
+                IAttribute devicePosition = deviceModel.GetChild(pmDevicePosition) as IAttribute;
+                IAttribute deviceReference = deviceModel.GetChild(devicePMReferenceTag) as IAttribute;
 
                 if (deviceTag != null && deviceReference != null && devicePosition != null)
                 {
@@ -73,19 +73,19 @@ namespace DtmCommonShared
             //DIManager Tags
             if (avatarContext != null && avatarModel != null)
             {
-                IAttribute diTagHost1 = ((IElement)avatarModel).GetChild("CFG#AIMANAGEMENT|PRM#D1067|ATB#Value") as IAttribute;
-                IAttribute diTagHost2 = ((IElement)avatarModel).GetChild("CFG#AIMANAGEMENT|PRM#D1068|ATB#Value") as IAttribute;
-                IAttribute diTagHost3 = ((IElement)avatarModel).GetChild("CFG#AIMANAGEMENT|PRM#D1069|ATB#Value") as IAttribute;
-                IAttribute diTagHost4 = ((IElement)avatarModel).GetChild("CFG#AIMANAGEMENT|PRM#D1070|ATB#Value") as IAttribute;
-                IAttribute diTagHost5 = ((IElement)avatarModel).GetChild("CFG#AIMANAGEMENT|PRM#D1071|ATB#Value") as IAttribute;
+                IAttribute diTagHost1 = avatarModel.GetChild("CFG#AIMANAGEMENT|PRM#D1067|ATB#Value") as IAttribute;
+                IAttribute diTagHost2 = avatarModel.GetChild("CFG#AIMANAGEMENT|PRM#D1068|ATB#Value") as IAttribute;
+                IAttribute diTagHost3 = avatarModel.GetChild("CFG#AIMANAGEMENT|PRM#D1069|ATB#Value") as IAttribute;
+                IAttribute diTagHost4 = avatarModel.GetChild("CFG#AIMANAGEMENT|PRM#D1070|ATB#Value") as IAttribute;
+                IAttribute diTagHost5 = avatarModel.GetChild("CFG#AIMANAGEMENT|PRM#D1071|ATB#Value") as IAttribute;
 
                 List<IAttribute> parametersAI = new List<IAttribute>() {diTagHost1, diTagHost2, diTagHost3, diTagHost4, diTagHost5};
 
-                diTagHost1 = ((IElement)avatarModel).GetChild("CFG#DIMANAGEMENT|PRM#D1078|ATB#Value") as IAttribute;
-                diTagHost2 = ((IElement)avatarModel).GetChild("CFG#DIMANAGEMENT|PRM#D1079|ATB#Value") as IAttribute;
-                diTagHost3 = ((IElement)avatarModel).GetChild("CFG#DIMANAGEMENT|PRM#D1080|ATB#Value") as IAttribute;
-                diTagHost4 = ((IElement)avatarModel).GetChild("CFG#DIMANAGEMENT|PRM#D1081|ATB#Value") as IAttribute;
-                diTagHost5 = ((IElement)avatarModel).GetChild("CFG#DIMANAGEMENT|PRM#D1082|ATB#Value") as IAttribute;
+                diTagHost1 = avatarModel.GetChild("CFG#DIMANAGEMENT|PRM#D1078|ATB#Value") as IAttribute;
+                diTagHost2 = avatarModel.GetChild("CFG#DIMANAGEMENT|PRM#D1079|ATB#Value") as IAttribute;
+                diTagHost3 = avatarModel.GetChild("CFG#DIMANAGEMENT|PRM#D1080|ATB#Value") as IAttribute;
+                diTagHost4 = avatarModel.GetChild("CFG#DIMANAGEMENT|PRM#D1081|ATB#Value") as IAttribute;
+                diTagHost5 = avatarModel.GetChild("CFG#DIMANAGEMENT|PRM#D1082|ATB#Value") as IAttribute;
 
                 List<IAttribute> parametersDI = new List<IAttribute>() {diTagHost1, diTagHost2, diTagHost3, diTagHost4, diTagHost5};
                 int aiCount = 0;
@@ -152,8 +152,8 @@ namespace DtmCommonShared
                 avatarTopology.VimLinkedAvatars.Sort();
                 for (int i = 0; i < avatarTopology.VimLinkedAvatars.Count; i++)
                 {
-                    IAttribute vimEnabled = ((IElement)deviceModel).GetChild("CFG#AvatarModules|ATB#vimEnabled") as IAttribute;
-                    IAttribute vimLinked = ((IElement)deviceModel).GetChild("CFG#AvatarModules|ATB#vimLinked") as IAttribute;
+                    IAttribute vimEnabled = deviceModel.GetChild("CFG#AvatarModules|ATB#vimEnabled") as IAttribute;
+                    IAttribute vimLinked = deviceModel.GetChild("CFG#AvatarModules|ATB#vimLinked") as IAttribute;
                     if (i == 0)
                     {
                         avatarTopology.VimLinkedAvatars[i].VimEnabled = true;
