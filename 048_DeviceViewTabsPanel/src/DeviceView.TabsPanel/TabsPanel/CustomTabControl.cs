@@ -330,7 +330,7 @@ namespace DeviceView.TabsPanel
 				{
 					NotifyToFDTSaveRequest();
 				}
-				base.ContextMenuStrip.Items.Remove((ToolStripItem)(ToolStripMenuItem)sender);
+				base.ContextMenuStrip.Items.Remove((ToolStripMenuItem)sender);
 			}
 		}
 
