@@ -1480,7 +1480,7 @@ namespace DeviceView.TabsPanel
                 {
                     // On construit un identifiant pour l'image
                     var imageId = owner.Id + _ImageIdSeparator + id + _ImageIdSeparator +
-                                  ((IElement)bitmapAttribute).Id;
+                                  bitmapAttribute.Id;
 
                     var relativeFilePath = bitmapAttribute.AsString();
                     if (!string.IsNullOrEmpty(relativeFilePath))
