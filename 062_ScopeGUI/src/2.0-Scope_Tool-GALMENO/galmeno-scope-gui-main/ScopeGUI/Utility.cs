@@ -183,9 +183,9 @@ namespace ScopeGUI
             RateDuration result = null;
             if (rateDuration != null)
             {
-                string title = ((IAttribute)rateDuration.GetAttribute(_AttributeLabel)).AsString();
+                string title = rateDuration.GetAttribute(_AttributeLabel).AsString();
 
-                double value = double.Parse(((IAttribute)rateDuration.GetAttribute(_AttributeValue)).AsString());
+                double value = double.Parse(rateDuration.GetAttribute(_AttributeValue).AsString());
                 result = new RateDuration(title, value);
             }
             return result;
@@ -198,19 +198,19 @@ namespace ScopeGUI
         /// <returns>Preset</returns>
         public static Preset GetPresetFromGroup(IGroup preset)
         {
-            string title = ((IAttribute)preset.GetAttribute(_AttributeLabel)).AsString();
-            bool userSamplingSet = ((IAttribute)preset.GetAttribute(_UserSamplingSet)).AsBoolean();
+            string title = preset.GetAttribute(_AttributeLabel).AsString();
+            bool userSamplingSet = preset.GetAttribute(_UserSamplingSet).AsBoolean();
             double duration = 0;
             double rate = 0;
             foreach (IGroup group in preset.GetSubgroups())
             {
-                if (((IElement)group).Id.Contains(_GroupRate))
+                if (group.Id.Contains(_GroupRate))
                 {
-                    rate = double.Parse(((IAttribute)group.GetAttribute(_AttributeValue)).AsString());
+                    rate = double.Parse(group.GetAttribute(_AttributeValue).AsString());
                 }
                 else
                 {
-                    duration = double.Parse(((IAttribute)group.GetAttribute(_AttributeValue)).AsString());
+                    duration = double.Parse(group.GetAttribute(_AttributeValue).AsString());
                 }
             }
             return new Preset(title, rate, duration, userSamplingSet);
@@ -271,7 +271,7 @@ namespace ScopeGUI
             }
             foreach (IParameter parameter in group.GetParameters())
             {
-                list.Add(_GetParameterInfoFromModel(create(((IElement)parameter).Id, parameter), deviceName, parameter, scopeMapping));
+                list.Add(_GetParameterInfoFromModel(create(parameter.Id, parameter), deviceName, parameter, scopeMapping));
             }
         }
 
