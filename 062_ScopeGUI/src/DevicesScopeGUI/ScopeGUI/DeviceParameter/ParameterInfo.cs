@@ -181,7 +181,7 @@ namespace ScopeGUI
         public string Path
         {            
             get {
-                return ((IElement)parameter).Path;
+                return parameter.Path;
             }          
         }
 
