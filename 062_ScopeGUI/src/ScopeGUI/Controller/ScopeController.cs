@@ -951,7 +951,7 @@ namespace ScopeGUI.Controller
             string imortFile = Utility.GetFileOfTypeDialog(scopeGUIBrick.FunctionManager, kernel, new FileDialogSettings("OpenFileDialog", Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "", Resources.TraceImport_FileFilter, false));
             if (imortFile != null)
             {
-                SendInfoToHMI("ChangeDisplayMode", (object)true);
+                SendInfoToHMI("ChangeDisplayMode", true);
                 try
                 {
                     DialogService.SetResource(kernel);
