@@ -467,7 +467,7 @@ namespace ScopeGUI.Architecture
                     var durations = new List<RateDuration>();
                     foreach (var item in compatibility.GetSubgroups())
                     {
-                        if (((IElement)item).Id.Contains(_Rate))
+                        if (item.Id.Contains(_Rate))
                         {
                             rate = Utility.GetRateDurationFromGroup(item);
                         }
