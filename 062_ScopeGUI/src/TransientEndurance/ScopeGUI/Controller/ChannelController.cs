@@ -203,7 +203,7 @@ namespace ScopeGUI.Controller
                 {
                     channel.DeviceName = paramInfo.DeviceName;
                     channel.ParameterPath = paramInfo.Path;
-                    ChannelParameterInfo newChannelParamInfo = Utility.GetParameterInfoFromDeviceModel<ChannelParameterInfo>(servicesManager.GetService<IDeviceParameterService>().RootDeviceModel as IDeviceModel, iScopeConfiguration.ActiveScopeType, paramInfo.DeviceName, paramInfo.Path) as ChannelParameterInfo;
+                    ChannelParameterInfo newChannelParamInfo = Utility.GetParameterInfoFromDeviceModel<ChannelParameterInfo>(servicesManager.GetService<IDeviceParameterService>().RootDeviceModel, iScopeConfiguration.ActiveScopeType, paramInfo.DeviceName, paramInfo.Path) as ChannelParameterInfo;
                     newChannelParamInfo.ChannelColor = paramInfo.Color;
                     newChannelParamInfo.ChannelEnabled = paramInfo.Enabled;
                     channel.ChannelParamInfo = newChannelParamInfo;
@@ -270,7 +270,7 @@ namespace ScopeGUI.Controller
                         channel.ChannelParamInfo.UnitChanged -= new EventHandler<UnitChangedEventArgs>(channelParamInfo_UnitChanged);
                         channel.DeviceName = newParamInfo.DeviceName;
                         channel.ParameterPath = newParamInfo.Path;
-                        ChannelParameterInfo newChannelParamInfo = Utility.GetParameterInfoFromDeviceModel<ChannelParameterInfo>(servicesManager.GetService<IDeviceParameterService>().RootDeviceModel as IDeviceModel, iScopeConfiguration.ActiveScopeType, newParamInfo.DeviceName, newParamInfo.Path) as ChannelParameterInfo;
+                        ChannelParameterInfo newChannelParamInfo = Utility.GetParameterInfoFromDeviceModel<ChannelParameterInfo>(servicesManager.GetService<IDeviceParameterService>().RootDeviceModel, iScopeConfiguration.ActiveScopeType, newParamInfo.DeviceName, newParamInfo.Path) as ChannelParameterInfo;
                         newChannelParamInfo.UnitChanged += new EventHandler<UnitChangedEventArgs>(channelParamInfo_UnitChanged);
                         newChannelParamInfo.ChannelColor = newParamInfo.Color;
                         newChannelParamInfo.ChannelEnabled = newParamInfo.Enabled;
