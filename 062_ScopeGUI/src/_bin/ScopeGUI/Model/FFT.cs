@@ -46,7 +46,7 @@ namespace ScopeGUI
                   Dictionary<Double, Double> history_data_list,out Dictionary<Double, Double> out_data)
         {
             out_data = new Dictionary<double, double>();
-            iOutSize = (Int32)fftSetting.NumberOfPoints;
+            iOutSize = fftSetting.NumberOfPoints;
             m_logarithm = fftSetting.FftDisplayMode == FftDisplayMode.Log;
             iInSize = history_data_list.Count;
             Double[] double_data = new Double[iInSize];
@@ -59,7 +59,7 @@ namespace ScopeGUI
                 count++;
             }
 
-            Int32 StartingPoint = (Int32)fftSetting.StartingPoint;
+            Int32 StartingPoint = fftSetting.StartingPoint;
             if (StartingPoint >= iInSize || StartingPoint < 0)
             {
                 StartingPoint = 0;
@@ -151,7 +151,7 @@ namespace ScopeGUI
             Double[] windowFunction = new Double[n_FFTSize];
             Double[] dft_Re = new Double[n_FFTSize];
             Double[] dft_Im = new Double[n_FFTSize];
-            Double win_norm = (double)0;
+            Double win_norm = 0;
 
 
             switch (n_TypeWin)
@@ -159,7 +159,7 @@ namespace ScopeGUI
                 case WindowType.Rectangular:
                     for (m = 0; m < n_FFTSize; m++)
                     {
-                        windowFunction[m] = (double)1;
+                        windowFunction[m] = 1;
                         win_norm += windowFunction[m] * windowFunction[m];
                     }
                     break;
