@@ -49,9 +49,8 @@ namespace ScopeGUI
                 {
                    string currentValue = customeParameter.GetAttributeValue(scopeMapping.UnitLabel);
                    this._Unit = currentValue;
-                    ICustomParameter iataCustomParameter = customeParameter;
-                    iataCustomParameter.AttributeChanged -= OnCustomParameter_AttributeChanged;
-                    iataCustomParameter.AttributeChanged += OnCustomParameter_AttributeChanged;
+                    customeParameter.AttributeChanged -= OnCustomParameter_AttributeChanged;
+                    customeParameter.AttributeChanged += OnCustomParameter_AttributeChanged;
                 }
             }
             else
