@@ -513,7 +513,7 @@ namespace ScopeGUI.Controller
             }
         }
 
-        private void AddCondition(string triggerId, XmlNode trigger1, TriggerData trigger, ScopeType scopeType)
+        private void AddCondition(string triggerId, XmlNode conditionNode, TriggerData trigger, ScopeType scopeType)
         {
             TriggerCondition condition;
             condition = GetTriggerCondition(triggerId, trigger);
@@ -521,7 +521,7 @@ namespace ScopeGUI.Controller
             {
                 throw new InvalidScopeConfigFileException();
             }
-            foreach (XmlNode subNode in trigger1)
+            foreach (XmlNode subNode in conditionNode)
             {
                 switch (subNode.Name)
                 {
