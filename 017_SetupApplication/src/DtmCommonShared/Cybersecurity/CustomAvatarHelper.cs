@@ -1141,8 +1141,7 @@ namespace DtmCommonShared
                             switch (reader.Name)
                             {
                                 case "CustomAvatar":
-                                    var avatarIdStr = reader.GetAttribute("id")?.ToString().Trim();
-                                    string avatarId = avatarIdStr;
+                                    string avatarId = reader.GetAttribute("id")?.ToString().Trim();
                                     string customAvatarId = reader.GetAttribute("custom_avatar_id")?.ToString().Trim();
                                     string customAvatarType = reader.GetAttribute("type")?.ToString().Trim();
                                     avatarInfoEx.ID = avatarId;
@@ -1232,8 +1231,7 @@ namespace DtmCommonShared
                                 switch (reader.Name)
                                 {
                                     case "CustomAvatar":
-                                        var avatarIdStr = reader.GetAttribute("custom_avatar_id")?.ToString().Trim();
-                                        string avatarId = avatarIdStr;
+                                        string avatarId = reader.GetAttribute("custom_avatar_id")?.ToString().Trim();
                                         string Id = reader.GetAttribute("id")?.ToString().Trim();
                                         avatar.CustomAvatarID = avatarId;
                                         avatar.id = Id;
