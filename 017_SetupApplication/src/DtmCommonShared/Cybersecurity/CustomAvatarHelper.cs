@@ -1231,9 +1231,9 @@ namespace DtmCommonShared
                                 switch (reader.Name)
                                 {
                                     case "CustomAvatar":
-                                        string avatarId = reader.GetAttribute("custom_avatar_id")?.ToString().Trim();
+                                        string customAvatarId = reader.GetAttribute("custom_avatar_id")?.ToString().Trim();
                                         string Id = reader.GetAttribute("id")?.ToString().Trim();
-                                        avatar.CustomAvatarID = avatarId;
+                                        avatar.CustomAvatarID = customAvatarId;
                                         avatar.id = Id;
                                         customAvatars.Add(avatar);
                                         break;
