@@ -78,8 +78,7 @@ namespace DeviceView.TabsPanel
         {
             get
             {
-                var point = PointToClient(Cursor.Position);
-                return point;
+                return PointToClient(Cursor.Position);
             }
         }
         private TabSettings tabSettings;
