@@ -47,8 +47,7 @@ namespace ScopeGUI
                 ICustomParameter customeParameter = parameter as ICustomParameter;
                 if (customeParameter.HasAttribute(scopeMapping.UnitLabel))
                 {
-                   string currentValue = customeParameter.GetAttributeValue(scopeMapping.UnitLabel);
-                   this._Unit = currentValue;
+                   this._Unit = customeParameter.GetAttributeValue(scopeMapping.UnitLabel);
                     customeParameter.AttributeChanged -= OnCustomParameter_AttributeChanged;
                     customeParameter.AttributeChanged += OnCustomParameter_AttributeChanged;
                 }
