@@ -60,9 +60,9 @@ namespace DeviceView.ControlPanel.ATVZones
                 return;
             }
 
-            float temp = frequency / 10.0f;
-            if (temp < 0) temp = temp * (-1);
-            lblFrequencyValue.Text = temp.ToString(CultureInfo.InvariantCulture) + Resources.UNIT_HZ;
+            float frequencyInHz = frequency / 10.0f;
+            if (frequencyInHz < 0) frequencyInHz = frequencyInHz * (-1);
+            lblFrequencyValue.Text = frequencyInHz.ToString(CultureInfo.InvariantCulture) + Resources.UNIT_HZ;
         }
 
         /// <summary>
