@@ -388,14 +388,14 @@ namespace DeviceView.TabsPanel
 		{
 			base.OnMouseMove(e);
 			isCloseButtonSelected = false;
-			int num = 0;
+			int tabIndex = 0;
 			foreach (TabPage tabPage in TabPages)
 			{
-				if (GetTabHeaderRect(num).Contains(e.Location))
+				if (GetTabHeaderRect(tabIndex).Contains(e.Location))
 				{
-					activeindex = num;
+					activeindex = tabIndex;
 				}
-				num++;
+				tabIndex++;
 			}
 			if (e.Button != MouseButtons.Left)
 			{
