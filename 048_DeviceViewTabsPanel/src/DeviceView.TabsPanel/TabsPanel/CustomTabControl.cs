@@ -448,16 +448,16 @@ namespace DeviceView.TabsPanel
 		{
 			toolStripItem = new ToolStripMenuItem(tabPageName);
 			toolStripItem.Click += toolStripItem_Click;
-			bool flag = true;
+			bool notYetInMenu = true;
 			ToolStripItemCollection items = base.ContextMenuStrip.Items;
 			foreach (ToolStripMenuItem item in items)
 			{
 				if (item.Text.Equals(toolStripItem.Text))
 				{
-					flag = false;
+					notYetInMenu = false;
 				}
 			}
-			if (flag)
+			if (notYetInMenu)
 			{
 				base.ContextMenuStrip.Items.Add(toolStripItem);
 			}
