@@ -479,14 +479,14 @@ namespace DeviceView.TabsPanel
 			isCloseButtonSelected = true;
 			toolStripItem = new ToolStripMenuItem(tabPage.Text);
 			toolStripItem.Click += toolStripItem_Click;
-			bool flag = true;
-			bool flag2 = true;
+			bool notYetInMenu = true;
+			bool pageVisible = true;
 			ToolStripItemCollection items = base.ContextMenuStrip.Items;
 			foreach (ToolStripMenuItem item in items)
 			{
 				if (item.Text.Equals(toolStripItem.Text))
 				{
-					flag = false;
+					notYetInMenu = false;
 				}
 			}
 			if (tabPageInfo != null)
@@ -495,8 +495,8 @@ namespace DeviceView.TabsPanel
 				tabPageInfo.TryGetValue(tabPage.Text, out list);
 				if (list != null)
 				{
-					flag2 = (bool)list[6];
-					if (flag2)
+					pageVisible = (bool)list[6];
+					if (pageVisible)
 					{
 						kernel.ServicesManager.ExecuteInternalService("DeviceView.TabsPanel.RemoveTab", list[0].ToString(), list[1].ToString());
 						if (ClosedTabPageList != null && !ClosedTabPageList.ContainsAsString(tabPage.Text))
@@ -514,7 +514,7 @@ namespace DeviceView.TabsPanel
 					}
 				}
 			}
-			if (flag && flag2)
+			if (notYetInMenu && pageVisible)
 			{
 				base.ContextMenuStrip.Items.Add(toolStripItem);
 			}
