@@ -823,10 +823,10 @@ namespace DeviceView.TabsPanel
 
 		private bool SwapTabPages(TabPage tp1, TabPage tp2)
 		{
-			int num = TabPages.IndexOf(tp1);
-			int num2 = TabPages.IndexOf(tp2);
-			TabPages[num] = tp2;
-			TabPages[num2] = tp1;
+			int index1 = TabPages.IndexOf(tp1);
+			int index2 = TabPages.IndexOf(tp2);
+			TabPages[index1] = tp2;
+			TabPages[index2] = tp1;
 			return true;
 		}
 	}
