@@ -644,20 +644,20 @@ namespace ScopeGUI.Controller
                     DialogService.DisplayMessageDialogBox(new MsgConf(MsgIco.Warning, MsgStyle.ApplicationModal, MsgBt.OK, Resources.Message_Title_Error), kernel, messages);
                     return true;
                 }
-                object[] temp = result[0] as object[];
+                object[] dialogAnswer = result[0] as object[];
 
-                if (temp == null)
+                if (dialogAnswer == null)
                     return true;
 
-                if (temp.Length == 0)
+                if (dialogAnswer.Length == 0)
                     return true;
 
-                string action = temp[0] as string;
+                string action = dialogAnswer[0] as string;
                 if (action != null)
                 {
                     if (action.Equals("OK"))
                     {
-                        traceData.Comments = temp[1] as string;
+                        traceData.Comments = dialogAnswer[1] as string;
                     }
                 }
                 return true;
@@ -682,18 +682,18 @@ namespace ScopeGUI.Controller
                     return;
                 }
 
-                object[] temp = result[0] as object[];
+                object[] dialogAnswer = result[0] as object[];
 
-                if (temp == null)
+                if (dialogAnswer == null)
                     return;
 
-                if (temp.Length == 0)
+                if (dialogAnswer.Length == 0)
                     return;
 
-                string action = temp[0] as string;
+                string action = dialogAnswer[0] as string;
                 if ("OK".Equals(action))
                 {
-                    traceData.Comments = temp[1] as string;
+                    traceData.Comments = dialogAnswer[1] as string;
                 }
             }
         }
