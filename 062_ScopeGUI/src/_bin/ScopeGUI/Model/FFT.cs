@@ -307,13 +307,13 @@ namespace ScopeGUI
             }
         }
 
-        private void Swap(ref double p, ref double p_2)
+        private void Swap(ref double first, ref double second)
         {
             double temp;
 
-            temp = p;
-            p = p_2;
-            p_2 = temp;
+            temp = first;
+            first = second;
+            second = temp;
         }
     }
 }
