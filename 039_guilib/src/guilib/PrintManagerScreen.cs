@@ -105,7 +105,7 @@ namespace SYSATIX.PrintManagerScreen.display
       {
         PrintableDataGroup rootPrintableDatas=printableDataSet.RootPrintableDataElement;
         System.Diagnostics.Debug.Assert(null!=(object)rootPrintableDatas);
-        if(null!=(object)rootPrintableDatas && ((PrintableDataElement)rootPrintableDatas).IsEnabled)
+        if(null!=(object)rootPrintableDatas && rootPrintableDatas.IsEnabled)
         {
           result=_BuildPrintableDataTreeViewNodes(rootPrintableDatas);
         }
