@@ -74,7 +74,7 @@ namespace SYSATIX.PrintManagerScreen.display
     protected void BuildPrintableDatasTreeView()
     {
       PrintableDataSetContext myContext=this.printableDataSetContextManager.ActivatedContext;
-      if(null!=(object)myContext)
+      if(null!=myContext)
       {
         IList<PrintableDataSet> rootPrintableDataSets=myContext.RootPrintableDataSetList;
         int rootCount=rootPrintableDataSets.Count;
@@ -104,8 +104,8 @@ namespace SYSATIX.PrintManagerScreen.display
       if(printableDataSet.IsEnabled && printableDataSet.HasPrintableDatas)
       {
         PrintableDataGroup rootPrintableDatas=printableDataSet.RootPrintableDataElement;
-        System.Diagnostics.Debug.Assert(null!=(object)rootPrintableDatas);
-        if(null!=(object)rootPrintableDatas && rootPrintableDatas.IsEnabled)
+        System.Diagnostics.Debug.Assert(null!=rootPrintableDatas);
+        if(null!=rootPrintableDatas && rootPrintableDatas.IsEnabled)
         {
           result=_BuildPrintableDataTreeViewNodes(rootPrintableDatas);
         }
