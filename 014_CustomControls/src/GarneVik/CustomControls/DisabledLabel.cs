@@ -13,9 +13,7 @@ namespace GarneVik.CustomControls
                 return;
             }
 
-            TextFormatFlags flags = GetTextFormatFlags();
-
-            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, ForeColor, flags);
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, ForeColor, GetTextFormatFlags());
         }
 
         private TextFormatFlags GetTextFormatFlags()
