@@ -45,10 +45,10 @@ namespace GarneVik.CustomControls {
 			if (TabCount <= 0)
 				return;
 
-			var rr = this.ClientRectangle;
+			var clientRect = this.ClientRectangle;
 			var nn = GetTabRect (0).Bottom;
 			using (var b = new SolidBrush (Color.FromKnownColor (KnownColor.Window))) {
-				e.Graphics.FillRectangle (b, new Rectangle (rr.Left, nn, rr.Width, rr.Height - nn));
+				e.Graphics.FillRectangle (b, new Rectangle (clientRect.Left, nn, clientRect.Width, clientRect.Height - nn));
 			}
 
 			for (var k = 0; k < TabCount; k++) {
