@@ -46,9 +46,9 @@ namespace GarneVik.CustomControls {
 				return;
 
 			var clientRect = this.ClientRectangle;
-			var nn = GetTabRect (0).Bottom;
+			var tabsBottom = GetTabRect (0).Bottom;
 			using (var b = new SolidBrush (Color.FromKnownColor (KnownColor.Window))) {
-				e.Graphics.FillRectangle (b, new Rectangle (clientRect.Left, nn, clientRect.Width, clientRect.Height - nn));
+				e.Graphics.FillRectangle (b, new Rectangle (clientRect.Left, tabsBottom, clientRect.Width, clientRect.Height - tabsBottom));
 			}
 
 			for (var k = 0; k < TabCount; k++) {
