@@ -241,8 +241,7 @@ namespace HMIDeviceLibrary.TopologyPanel.TopologyControl
 
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-            PropertyDescriptorCollection propsColl = TypeDescriptor.GetProperties(value, attributes);
-            return propsColl;
+            return TypeDescriptor.GetProperties(value, attributes);
         }
 
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
@@ -278,8 +277,7 @@ namespace HMIDeviceLibrary.TopologyPanel.TopologyControl
 
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-            PropertyDescriptorCollection propsColl = TypeDescriptor.GetProperties(value, attributes);
-            return propsColl;
+            return TypeDescriptor.GetProperties(value, attributes);
         }
     }
 
@@ -306,8 +304,7 @@ namespace HMIDeviceLibrary.TopologyPanel.TopologyControl
 
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-          PropertyDescriptorCollection propsColl = TypeDescriptor.GetProperties(value, attributes);
-          return propsColl;
+          return TypeDescriptor.GetProperties(value, attributes);
         }
     }
 }
