@@ -374,8 +374,7 @@ namespace HMIDeviceLibrary.StatusBar
                 b = int.Parse(colorList[2]);
             }
 
-            var colorConverted = Color.FromArgb(r, g, b);
-            return colorConverted;
+            return Color.FromArgb(r, g, b);
         }
         /// <summary>
         /// Opens an image and builds a copy independing on the file lock.
