@@ -94,9 +94,7 @@ namespace GUIDeviceLibrary.IdentifyInformation2
         /// <returns>parameter value</returns>
         private UiResponseMessage GetInfoIdValue(string infoId)
         {
-            var response = new GetInfoRsp(panelId) {InfoId = infoId};
-
-            return response;
+            return new GetInfoRsp(panelId) {InfoId = infoId};
         }
 
         /// <summary>
