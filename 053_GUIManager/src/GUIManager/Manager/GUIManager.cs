@@ -351,12 +351,10 @@ namespace GUIManager.Manager
             if ((dataPathData != null) && (dataPathData.Length > 0) &&
                 (dataPathData[0] != null))
             {
-                var _intHelpNavigator = ObjectX.ParseNaZ(dataPathData[1]);
-
                 result = new GetHelpDataRsp("")
                              {
                                  FilePath = ObjectX.ParseNaE(dataPathData[0]),
-                                 HelpNavigator = _intHelpNavigator,
+                                 HelpNavigator = ObjectX.ParseNaZ(dataPathData[1]),
                                  HelpContext = ObjectX.ParseNaE(dataPathData[2]),
                                  MimeType = ObjectX.ParseNaE(dataPathData[3])
                              };
