@@ -373,8 +373,7 @@ namespace GUIManager.Manager
 
         public UiResponseMessage GetFromExtraDataPM(UiRequestMessage request)
         {
-            var _attribute = ((GetFromExtraDataPMRqst)request).AttributeFullPath;
-            object _attributeVal = guiManagerBrick.GetFromExtraDataPM(_attribute);
+            object _attributeVal = guiManagerBrick.GetFromExtraDataPM(((GetFromExtraDataPMRqst)request).AttributeFullPath);
             return new GetFromExtraDataPMRsp("")
             {
                 AttributeValue = _attributeVal ?? ""
