@@ -169,13 +169,13 @@ namespace HMIDeviceLibrary.ParameterList
                          new KeyValuePair<ToolStripButton, string>(button, _TOOLTIP_PROPERTY_NAME);
                     if (!_attributesControlsDictionary.ContainsKey(labelAttrValue))
                     {
-                        _attributesControlsDictionary.Add(labelAttrValue, (KeyValuePair<ToolStripButton, string>)dataToolTip);
+                        _attributesControlsDictionary.Add(labelAttrValue, dataToolTip);
                     }
                     KeyValuePair<ToolStripButton, string> dataBitmap =
                    new KeyValuePair<ToolStripButton, string>(button, _BITMAP_PROPERTY_NAME);
                     if (!_attributesControlsDictionary.ContainsKey(iconAttrValue))
                     {
-                        _attributesControlsDictionary.Add(iconAttrValue, (KeyValuePair<ToolStripButton, string>)dataBitmap);
+                        _attributesControlsDictionary.Add(iconAttrValue, dataBitmap);
                     }
 
                     if (!representationButtons.ContainsKey(representationId))
