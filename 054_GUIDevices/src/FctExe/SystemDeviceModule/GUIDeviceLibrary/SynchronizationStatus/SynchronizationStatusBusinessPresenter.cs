@@ -110,24 +110,24 @@ namespace GUIDeviceLibrary.SynchronizationStatus
                 synchronizationInfo[2] = string.Empty;
                 switch (enumAsObject)
                 {
-                    case 0:
+                    case (ushort)DtmSynchronizationState.emNotConnected:
                         if (notConnectedLabelAttr != null)
                             synchronizationInfo[1] = notConnectedLabelAttr.AsString();
                         break;
 
-                    case 1:
+                    case (ushort)DtmSynchronizationState.emNotSynchronized:
                         if (nonSynchronizedLabelAttr != null)
                             synchronizationInfo[1] = nonSynchronizedLabelAttr.AsString();
                         if (nonSynchronizedToolTipAttr != null)
                             synchronizationInfo[2] = nonSynchronizedToolTipAttr.AsString();
                         break;
 
-                    case 2:
+                    case (ushort)DtmSynchronizationState.emSynchronized:
                         if (synchronizedLabelAttr != null)
                             synchronizationInfo[1] = synchronizedLabelAttr.AsString();
                         break;
 
-                    case 3:
+                    case (ushort)DtmSynchronizationState.emSynchronizing:
                         if (synchronizingLabelAttr != null)
                             synchronizationInfo[1] = synchronizingLabelAttr.AsString();
                         break;
