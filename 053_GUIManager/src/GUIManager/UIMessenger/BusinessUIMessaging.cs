@@ -85,7 +85,7 @@ namespace GUIManager.UIMessenger
         public UiResponseMessage[] SendMessages(UiRequestMessage[] requests)
         {
             TreatUiRequestMessageDelegate delegateTreatMessages = TreatUiRequestMessages;
-            return uiMessagesExecutor.Execute((Delegate)delegateTreatMessages, new object[] { requests }) as UiResponseMessage[];
+            return uiMessagesExecutor.Execute(delegateTreatMessages, new object[] { requests }) as UiResponseMessage[];
         }
         #endregion
 
