@@ -177,8 +177,7 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
                 switch (infoId)
                 {
                     case "SetGridConfiguration":
-                        string buffer = "";
-                        SetGridConfiguration(buffer);
+                        SetGridConfiguration("");
 
                         break;
 
