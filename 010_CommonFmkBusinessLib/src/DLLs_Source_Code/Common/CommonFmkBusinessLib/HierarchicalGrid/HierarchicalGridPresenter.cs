@@ -741,9 +741,7 @@ namespace CommonFmkBusinessLib.HierarchicalGrid
 
         private bool HasGroupBar(string parameterPath)
         {
-            bool hasGroupBar = false;
-
-            return hasGroupBar;
+            return false;
 
         }
 
