@@ -56,8 +56,7 @@ namespace GUIDeviceLibrary.SafetyPopup
 
       if (message.Msg == 256 || message.Msg == 260)
       {
-        Keys key = keyData;
-        if (key == (Keys.F | Keys.Alt))
+        if (keyData == (Keys.F | Keys.Alt))
         {
           launchFlashProcess = true;
         }
