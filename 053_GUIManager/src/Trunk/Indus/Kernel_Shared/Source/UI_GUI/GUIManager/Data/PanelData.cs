@@ -158,10 +158,10 @@ namespace GUIManager.Common
                 string propertyName = objectId as string;
                 try
                 {
-                    IWidgetPresenter presenterBrick = (IWidgetPresenter)presenter;
+                    IWidgetPresenter presenterBrick = presenter;
 
                     presenterBrick.SetPropertyValue(Id, propertyName, newValue);
-                    ((ILinkerOwner)presenter).NotificationLinkedDataHasChanged(propertyName, newValue);
+                    presenter.NotificationLinkedDataHasChanged(propertyName, newValue);
                 }
                 catch (System.Exception ex)
                 {
