@@ -158,9 +158,7 @@ namespace GUIManager.Common
                 string propertyName = objectId as string;
                 try
                 {
-                    IWidgetPresenter presenterBrick = presenter;
-
-                    presenterBrick.SetPropertyValue(Id, propertyName, newValue);
+                    presenter.SetPropertyValue(Id, propertyName, newValue);
                     presenter.NotificationLinkedDataHasChanged(propertyName, newValue);
                 }
                 catch (System.Exception ex)
