@@ -233,7 +233,7 @@ namespace HMIDeviceLibrary.TopologyPanel
         private void OnButtonOKClick()
         {
             RequestToUnload(); //unload device dialog box   
-            (((object[])Result)[0]) = new object[] { DialogBoxResult.Ok };
+            Result[0] = new object[] { DialogBoxResult.Ok };
         }
         /// <summary>
         /// Method: clicking button Ok action
@@ -249,7 +249,7 @@ namespace HMIDeviceLibrary.TopologyPanel
         private void OnButtonCancelClick()
         {
             RequestToUnload();  //unload device dialog box
-            ((object[])Result)[0] = new object[] { DialogBoxResult.Cancel };
+            Result[0] = new object[] { DialogBoxResult.Cancel };
         }
         /// <summary>
         /// Method: OnButtonCancelClick action
