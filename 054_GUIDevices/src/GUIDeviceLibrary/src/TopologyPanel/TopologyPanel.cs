@@ -280,7 +280,7 @@ namespace GUIDeviceLibrary.TopologyPanel
         {
             this.RequestToUnload();
             // Filling the Result property value
-            ((object[])this.Result)[0] = new object[] { DialogBox.DialogBoxResult.OK };
+            this.Result[0] = new object[] { DialogBox.DialogBoxResult.OK };
         }
 
         protected virtual void ClickingButtonOK()
@@ -294,7 +294,7 @@ namespace GUIDeviceLibrary.TopologyPanel
         {
             this.RequestToUnload();
             // Filling the Result property value
-            ((object[])this.Result)[0] = new object[] { DialogBox.DialogBoxResult.CANCEL };
+            this.Result[0] = new object[] { DialogBox.DialogBoxResult.CANCEL };
         }
 
         protected virtual void ClickingButtonCancel()
