@@ -82,7 +82,7 @@ namespace GUIDeviceLibrary.SafetyPopup
             bool returnValue = base.ProcessCmdKey(ref message, keyData);
             if (isAltF)
             {
-                ((object[])this.Result)[0] = (int)DialogBoxResult.OK;
+                this.Result[0] = (int)DialogBoxResult.OK;
                 this.CloseDialogBox();
             }
             return returnValue;
@@ -95,7 +95,7 @@ namespace GUIDeviceLibrary.SafetyPopup
             {
                 if (e.KeyData == (Keys.F | Keys.Alt))
                 {
-                    ((object[])this.Result)[0] = (int)DialogBoxResult.OK;
+                    this.Result[0] = (int)DialogBoxResult.OK;
                     this.CloseDialogBox();
                 }
 
@@ -116,7 +116,7 @@ namespace GUIDeviceLibrary.SafetyPopup
                 result = DialogBoxResult.OK;
             }
 
-            ((object[])this.Result)[0] = (int)result;
+            this.Result[0] = (int)result;
             this.CloseDialogBox();
         }
         #endregion
