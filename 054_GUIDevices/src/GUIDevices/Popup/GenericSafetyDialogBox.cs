@@ -220,7 +220,7 @@ namespace GUIDeviceLibrary.SafetyPopup
             bool returnValue = base.ProcessCmdKey(ref message, keyData);
             if (isAltF)
             {
-                ((object[])this.Result)[0] = (int)DialogBoxResult.OK;
+                this.Result[0] = (int)DialogBoxResult.OK;
                 this.CloseDialogBox();
             }
             return returnValue;
@@ -233,7 +233,7 @@ namespace GUIDeviceLibrary.SafetyPopup
             {
                 if (e.KeyData == (Keys.F | Keys.Alt))
                 {
-                    ((object[])this.Result)[0] = (int)DialogBoxResult.OK;
+                    this.Result[0] = (int)DialogBoxResult.OK;
                     this.CloseDialogBox();
                 }
 
@@ -254,7 +254,7 @@ namespace GUIDeviceLibrary.SafetyPopup
                 result = DialogBoxResult.OK;
             }
 
-            ((object[])this.Result)[0] = (int)result;
+            this.Result[0] = (int)result;
             this.CloseDialogBox();
         }
 
