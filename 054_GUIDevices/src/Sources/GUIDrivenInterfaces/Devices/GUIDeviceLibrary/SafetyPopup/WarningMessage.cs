@@ -66,7 +66,7 @@ namespace GUIDeviceLibrary.SafetyPopup
 
       if (launchFlashProcess)
       {
-        object[] res = (object[])this.Result;
+        object[] res = this.Result;
         res[0] = 1;
         this.CloseDialogBox();
       }
@@ -78,7 +78,7 @@ namespace GUIDeviceLibrary.SafetyPopup
     #region BUTTONS-EVENTS HANDLERS
     private void cancelButton_Click(object sender, System.EventArgs eventArguments)
     {
-      object[] res = (object[])this.Result;
+      object[] res = this.Result;
       res[0] = 0;
       this.CloseDialogBox();
     }
