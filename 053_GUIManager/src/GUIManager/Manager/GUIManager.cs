@@ -388,7 +388,7 @@ namespace GUIManager.Manager
         public UiResponseMessage SetDialogResult(SetDialogResultRqst request)
         {
             // A dialog box of a functional presenter (the identify dialog's) has no result to set, as GetDialogBoxResult reads none.
-            (panelsCollection.GetPanelData(request.PanelId).Presenter as PSDialogBoxGenericPresenter)?.SetDialogResult((Object[])request.DialogResult);
+            (panelsCollection.GetPanelData(request.PanelId).Presenter as PSDialogBoxGenericPresenter)?.SetDialogResult(request.DialogResult);
             return new SetDialogResultRsp(request.PanelId);
         }
 
