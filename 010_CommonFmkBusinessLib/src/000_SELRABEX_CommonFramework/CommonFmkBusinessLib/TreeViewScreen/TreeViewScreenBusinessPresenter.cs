@@ -136,7 +136,7 @@ namespace CommonFmkBusinessLib.TreeViewScreen
             if (this.SupportedDevicesAndModules != null)
             {
                 // Link the properties registered by the clients using the panel
-                foreach (KeyValuePair<string, object> registeredItem in (Dictionary<string,object>)this.GetPropertiesValues())
+                foreach (KeyValuePair<string, object> registeredItem in this.GetPropertiesValues())
                 {
                     if (registeredItem.Key.IndexOf("REGISTER_CLIENT#") == 0)
                     {
@@ -360,7 +360,7 @@ namespace CommonFmkBusinessLib.TreeViewScreen
         private UiResponseMessage GetListFunctionnalProperties(UiRequestMessage request)
         {
             UiResponseMessage response = new GetFunctionnalPropertiesResponse(this.panelId);
-            ((GetFunctionnalPropertiesResponse)response).FunctionalProperties = (Dictionary<string, object>)this.GetPropertiesValues();
+            ((GetFunctionnalPropertiesResponse)response).FunctionalProperties = this.GetPropertiesValues();
 
             return response;
         }
