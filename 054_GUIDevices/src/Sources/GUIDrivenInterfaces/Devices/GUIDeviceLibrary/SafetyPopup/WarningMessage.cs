@@ -67,7 +67,7 @@ namespace GUIDeviceLibrary.SafetyPopup
       if (launchFlashProcess)
       {
         object[] res = this.Result;
-        res[0] = 1;
+        res[0] = (int)DialogBoxResult.OK;
         this.CloseDialogBox();
       }
 
@@ -79,7 +79,7 @@ namespace GUIDeviceLibrary.SafetyPopup
     private void cancelButton_Click(object sender, System.EventArgs eventArguments)
     {
       object[] res = this.Result;
-      res[0] = 0;
+      res[0] = (int)DialogBoxResult.CANCEL;
       this.CloseDialogBox();
     }
     #endregion
