@@ -50,7 +50,7 @@ namespace HMIDeviceLibrary.Monitoring
         public MonitoringDynamicPanelChild(string parameterToDisplay, IList<WidgetDescription> allowedWidgets, String captionTitle)
         {
             InitializeComponent();
-            InitializeComponent2(parameterToDisplay, allowedWidgets, captionTitle);  
+            InitializeWidgets(parameterToDisplay, allowedWidgets, captionTitle);  
             InitializeComponent3(parameterToDisplay);          
         }
 
@@ -59,12 +59,12 @@ namespace HMIDeviceLibrary.Monitoring
         #region Private methods
 
         /// <summary>
-        /// InitializeComponent2 
+        /// InitializeWidgets 
         /// </summary>
         /// <param name="parameterToDisplay"></param>
         /// <param name="allowedWidgets"></param>
         /// <param name="captionTitle"></param>
-        private void InitializeComponent2(string parameterToDisplay, IList<WidgetDescription> allowedWidgets, String captionTitle)
+        private void InitializeWidgets(string parameterToDisplay, IList<WidgetDescription> allowedWidgets, String captionTitle)
         {
             CaptionTitle = captionTitle;
 
