@@ -51,7 +51,7 @@ namespace HMIDeviceLibrary.Monitoring
         {
             InitializeComponent();
             InitializeWidgets(parameterToDisplay, allowedWidgets, captionTitle);  
-            InitializeComponent3(parameterToDisplay);          
+            InitializeCurrentParameter(parameterToDisplay);          
         }
 
         #endregion
@@ -102,10 +102,10 @@ namespace HMIDeviceLibrary.Monitoring
         }
 
         /// <summary>
-        /// InitializeComponent3 
+        /// InitializeCurrentParameter 
         /// </summary>
         /// <param name="parameterToDisplay"></param>
-        private void InitializeComponent3(string parameterToDisplay)
+        private void InitializeCurrentParameter(string parameterToDisplay)
         {
            CurrentParameterId = parameterToDisplay;
         }
