@@ -399,7 +399,7 @@ namespace DependenciesEngine.Loading
                         case XML_CONSTANT_ELT:
                             string typeId = inputReader.GetAttribute(XML_CONSTANT_TYPE_ATT);
                             string val = inputReader.GetAttribute(XML_CONSTANT_VALUE_ATT);
-                            attribute = (IAttribute)this.provider.GetConstant(typeId, val);
+                            attribute = this.provider.GetConstant(typeId, val);
                             break;
 
                         default:
