@@ -163,8 +163,7 @@ namespace EthernetIpEdsManager.EdsModel.Classes
                         this.linkPathSize = Converter.StringToInteger(part);
                         break;
                     case 3: //ParamEDS.2  = linkPath
-                        string tmpStr = part.Replace(" ", "");
-                        this.linkPathHexBin = tmpStr;
+                        this.linkPathHexBin = part.Replace(" ", "");
                         break;
                     case 4: //ParamEDS.3  = descriptor
                         this.descriptor = Converter.StringToInteger(part);
