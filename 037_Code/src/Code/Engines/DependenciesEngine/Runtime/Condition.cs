@@ -14,8 +14,7 @@ namespace DependenciesEngine.Runtime
 
         public bool Check()
         {
-            var toTest = internalOperation.Execute();
-            return toTest.AsBoolean();
+            return internalOperation.Execute().AsBoolean();
         }
 
         public IEnumerable<IAttribute> GetInputAttributes()
