@@ -626,7 +626,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel
         }
 
         /// <summary>
-        /// IDCV00INTTCS02191844: Don't show lock if allow modification is disabled
+        /// Don't show lock if allow modification is disabled
         /// </summary>
         /// <param name="allowModification"></param>
         public void UpdateCellReadOnlyElementInfo(bool allowModification)
