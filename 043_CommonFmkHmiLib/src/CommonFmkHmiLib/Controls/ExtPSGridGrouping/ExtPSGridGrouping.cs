@@ -3097,7 +3097,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping
                     e.Style.Font.Facename = style.FontName;
                     e.Style.Font.Bold = style.Bold;
                     e.Style.Font.Italic = style.Italic;
-                    e.Style.Font.Size = (float)style.FontSize;
+                    e.Style.Font.Size = style.FontSize;
                 }
                 else
                 {
@@ -3185,7 +3185,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping
                                 e.Style.Font.Facename = style.FontName;
                                 e.Style.Font.Bold = style.Bold;
                                 e.Style.Font.Italic = style.Italic;
-                                e.Style.Font.Size = (float)style.FontSize;
+                                e.Style.Font.Size = style.FontSize;
                             }
                             else
                             {
