@@ -292,7 +292,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel.CustomCellModels
             
             if (textOrientation != 0)
             {
-                float textAngle         = (float)textOrientation;
+                float textAngle         = textOrientation;
                 RotatePaint.DrawRotatedString(g, displayText, font, brush, textRectangle, format, textAngle);
             }
 
