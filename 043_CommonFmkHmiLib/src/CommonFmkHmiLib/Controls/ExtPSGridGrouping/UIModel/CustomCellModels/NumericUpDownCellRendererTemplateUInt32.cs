@@ -57,24 +57,24 @@ internal class UInt32NumericUpDownCellRenderer : NumericUpDownCellRendererTempla
         m_wrap = nnd.WrapValue;
         long lMin = nnd.Minimum;
         // check for valid ranges for UInt32
-        if (lMin <= (long)uint.MinValue)
-            lMin = (long)uint.MinValue;
+        if (lMin <= uint.MinValue)
+            lMin = uint.MinValue;
         m_minimum = (uint)lMin;
         m_hasMinimum = true;
 
 
         long lMax = nnd.Maximum;
         // check for valid ranges for UInt32
-        if (lMax >= (long)uint.MaxValue)
-            lMax = (long)uint.MaxValue;
+        if (lMax >= uint.MaxValue)
+            lMax = uint.MaxValue;
 
         m_maximum = (uint)lMax;
         m_hasMaximum = true;
 
         long lStart = nnd.StartValue;
         // check for valid ranges for UInt32
-        if (lStart <= (long)uint.MinValue)
-            lStart = (long)uint.MinValue;
+        if (lStart <= uint.MinValue)
+            lStart = uint.MinValue;
         m_initialValue = (uint)lStart;
 
         m_step = (uint)nnd.Step;
@@ -92,7 +92,7 @@ internal class UInt32NumericUpDownCellRenderer : NumericUpDownCellRendererTempla
 
     protected override uint Parse(string strText)
     {
-        return (uint)uint.Parse(strText, System.Globalization.CultureInfo.InvariantCulture);
+        return uint.Parse(strText, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     protected override uint Add(uint val1, uint val2)
