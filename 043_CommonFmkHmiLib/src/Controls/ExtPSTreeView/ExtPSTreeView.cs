@@ -269,7 +269,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSTreeView
                     }
                     if (!_mDataNodes[node].MultiSelection && SelectedNode == node)
                     {
-                        SelectedNode = (TreeNodeAdv)null;
+                        SelectedNode = null;
                     }
                 }
             }
@@ -333,7 +333,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSTreeView
                     }
                     if (!_mDataNodes[node].MultiSelection && SelectedNode == node)
                     {
-                        SelectedNode = (TreeNodeAdv)null;
+                        SelectedNode = null;
                     }
                 }
             }
@@ -386,7 +386,7 @@ namespace CommonFmkHmiLib.Controls.ExtPSTreeView
         {
             if (_mTreeViewNodeOwners.ContainsKey(ownerId))
             {
-                SelectedNode = (TreeNodeAdv)null;
+                SelectedNode = null;
 
                 IList<TreeNodeAdv> collNodes = _mTreeViewNodeOwners[ownerId];
 
