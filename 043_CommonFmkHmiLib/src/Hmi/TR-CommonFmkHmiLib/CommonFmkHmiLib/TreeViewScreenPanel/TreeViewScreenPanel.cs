@@ -882,7 +882,7 @@ namespace CommonFmkHmiLib.TreeViewScreenPanel
             tabPage.Name = tabSet.Id;
             tabPage.Text = tabSet.LabelAttrValue;
             tabPage.ToolTipText = tabSet.TooltipAttrValue;
-            tabPage.TabIndex = (int)tabSet.Order;
+            tabPage.TabIndex = tabSet.Order;
 
             tabPage.Location = new Point(1, 2);
             tabPage.Size = new Size((245), (335));
