@@ -103,7 +103,7 @@ namespace ExtGUILibrary.Controls.Syncfusion.ExtPSGridGrouping.GridSetting
 				}
 			}
             #region ColumnLabel
-            m_attribLabel = columnParam.GetAttribute("Label") as IExtendedAttribute;
+            m_attribLabel = columnParam.GetAttribute("Label");
             if (null != m_attribLabel)
             {
                 m_strLabel = m_attribLabel.AsString();
