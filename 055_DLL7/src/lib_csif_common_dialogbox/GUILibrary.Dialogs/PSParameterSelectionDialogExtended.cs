@@ -266,7 +266,7 @@ namespace GUILibrary.Dialogs
                 }
             }
 
-           (Result as object[])[0] = new object[] { selectedParameters, "OK" };
+           Result[0] = new object[] { selectedParameters, "OK" };
 
         }
 
@@ -275,7 +275,7 @@ namespace GUILibrary.Dialogs
         /// </summary>
         private void CancelDialog()
         {
-            (Result as object[])[0] = new object[] {"Cancel"};
+            Result[0] = new object[] {"Cancel"};
         }
 
         #endregion
