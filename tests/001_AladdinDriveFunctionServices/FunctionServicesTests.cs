@@ -422,7 +422,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.Contains("<Setting id=\"D524\" value=\"16\"", File.ReadAllText(Path.Combine(desktop.Folder, "ContextFiles", "Active", "AvatarSettings_D001_1.xml")));
 
                 // Saved with the project and loaded back: the imported setting is applied, not an edit the device view's Cancel
-                // would revert (issue 72).
+                // would revert.
                 DtmWrapperTests.PropertyBag saved = new DtmWrapperTests.PropertyBag();
                 ((UCOMIPersistPropertyBag)dtm).Save(saved, true, true);
                 Assert.True(dtm.PrepareToRelease());
