@@ -25,7 +25,7 @@ namespace DriveDtm.Tests.Modules
         /// The pump's process variable inputs typed on its description: the analog I/O device they need is placed in the island's
         /// first free slot and loaded with the topology applied, so the pump's description, shown again, lists its devices; with
         /// its switches' digital I/O device too, each I/O panel (015 AnalogIoPanel, their controls named alike) shows its own
-        /// device, not the last one (issue 108).
+        /// device, not the last one.
         /// </summary>
         [Fact]
         public void APumpsProcessVariableInputsAddTheirIoDeviceToTheIsland()
@@ -98,7 +98,7 @@ namespace DriveDtm.Tests.Modules
         /// <summary>
         /// An avatar dragged onto D001 (no device of its own), as the tab sends it on the drop: L003 (none either) from below L006
         /// and its switch, or L006 from below L003: it takes the first place, D001 and the avatar between follow, each avatar's
-        /// position once (2, 3, 1 in slot order), L003 following too though it has no device to renumber (issue 88).
+        /// position once (2, 3, 1 in slot order), L003 following too though it has no device to renumber.
         /// </summary>
         [Theory]
         [InlineData("L003", "D001", "L006", "Switch", "L003")]
@@ -127,8 +127,8 @@ namespace DriveDtm.Tests.Modules
         /// <summary>
         /// The avatar's energy management (D162) turned on once the device view was opened, closed and opened again, L006 shown on
         /// each opening: the avatar is VIM-enabled, as on a first opening, its D162 joined to the presenter once however often the
-        /// presenter started (issue 96); its presenter, released and its panel initialized again, follows its energy management
-        /// (the VIM's panel joins and leaves its Characteristics) and its ratings (its motor current rating D526 computed) (issue 99).
+        /// presenter started; its presenter, released and its panel initialized again, follows its energy management
+        /// (the VIM's panel joins and leaves its Characteristics) and its ratings (its motor current rating D526 computed).
         /// </summary>
         [Fact]
         public void EnergyManagementTurnedOnAfterTheDeviceViewOpenedAgainMakesTheAvatarVimEnabledAndFollowed()
