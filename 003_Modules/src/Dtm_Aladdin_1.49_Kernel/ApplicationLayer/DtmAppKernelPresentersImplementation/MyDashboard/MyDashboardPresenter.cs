@@ -6,8 +6,7 @@ namespace AladdinDtmKernelPresenters.MyDashboard
 	{
 		public override bool InitializePresenter(string id)
 		{
-			var result = base.InitializePresenter(id);
-			return result;
+			return base.InitializePresenter(id);
 		}
 
 		public override bool ReleasePresenter()
