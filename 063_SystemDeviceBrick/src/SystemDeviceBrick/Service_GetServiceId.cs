@@ -56,8 +56,7 @@ namespace RENLAVO.SysDev.System
       string retValue = parameters[0] is int
         ? systemDevice.FunctionManager.GetFunctionService((int)parameters[0])
         : "<GetServiceIdRet serviceId=\"" + parameters[0] + "\"/>";
-      object[] responseParameters = new object[] { retValue };
-      return responseParameters;
+      return new object[] { retValue };
     }
 
     protected override object[] EncodeResult(object[] parameters)
