@@ -671,7 +671,7 @@ namespace AladdinDriveFunctionServices.EDS
                     dataType = new Integer(208);
                     dataSizeOne = new Integer(1);
                     paraAcyclic.minDataValues = new Integer(0);
-                    paraAcyclic.maxDataValues = new Integer64((long)numberOfChar);
+                    paraAcyclic.maxDataValues = new Integer64(numberOfChar);
                     paraAcyclic.defaultDataValues = null;
                     var paramDefaultData = inputOutputGroup?.GetParameter($"{dataId}")?.GetAttribute("Value")?.AsString();
                     if (string.IsNullOrEmpty(paramDefaultData))
