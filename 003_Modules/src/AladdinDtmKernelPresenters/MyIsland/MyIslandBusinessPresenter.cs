@@ -119,7 +119,7 @@ namespace AladdinDtmKernelPresenters.MyIsland
         private void LengthUnitAtb_ValueChanged(object sender, ParametersManager.Valorizations.Attributes.IAttribute attribute)
         {
             ParametersManager.Valorizations.Parameters.IParameter parameter = attribute.Parent as ParametersManager.Valorizations.Parameters.IParameter;
-            ParametersManager.Valorizations.Attributes.IExtendedAttribute param = parameter?.GetAttribute("Value") as ParametersManager.Valorizations.Attributes.IExtendedAttribute;
+            ParametersManager.Valorizations.Attributes.IExtendedAttribute param = parameter?.GetAttribute("Value");
 
             if ((parameter != null) && parameter.Id == "D417")
             {
