@@ -308,9 +308,9 @@ namespace AladdinDtmKernelPresenters.DeviceView
                 if (driveIdentification != null)
                 {
                     var referenceAttr = driveIdentification.GetAttribute("Drive_Reference");
-                    var firmwareVersionAttr = driveIdentification.GetAttribute("Drive_Firmware Version") as IExtendedAttribute;
-                    var idAttr = driveIdentification.GetAttribute("Drive_ID") as IExtendedAttribute;
-                    var typeAttr = driveIdentification.GetAttribute("Drive_Type") as IExtendedAttribute;
+                    var firmwareVersionAttr = driveIdentification.GetAttribute("Drive_Firmware Version");
+                    var idAttr = driveIdentification.GetAttribute("Drive_ID");
+                    var typeAttr = driveIdentification.GetAttribute("Drive_Type");
                     if (firmwareVersionAttr != null)
                     {
                         firmwareVersionAttr.ChangeFrom(this, "V1.0", true);
@@ -336,7 +336,7 @@ namespace AladdinDtmKernelPresenters.DeviceView
             if (sd != null && device != null && device.SynchronousServiceExists("ParametersManagerServices"))
             {
                 var arg = new object[] { PMServicesType.EXTRA_DATA_PARAMETER_MODEL, "UpdateContextFile" };
-                ((DeviceBrick)sd).ExecuteSynchronousDeviceService("ParametersManagerServices", arg);
+                sd.ExecuteSynchronousDeviceService("ParametersManagerServices", arg);
             }
         }
 
@@ -358,7 +358,7 @@ namespace AladdinDtmKernelPresenters.DeviceView
             for (int i = 1; i < 50; i++)
             {
                 var path = $"MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#Slot{i}_Temp|PRM#Slot{i}_Identification|ATB#Slot{i}_ID";
-                var element = (this._systemDevice as SystemDeviceBrick)?.ParametersManager.GetElement(path) as ParametersManager.Valorizations.Attributes.IAttribute;
+                var element = this._systemDevice?.ParametersManager.GetElement(path) as ParametersManager.Valorizations.Attributes.IAttribute;
                 if (element != null && string.IsNullOrEmpty(element.AsString()))
                 {
                     slotId = i;
