@@ -73,10 +73,10 @@ namespace AladdinDtmKernelPresenters.MyAvatar
       bool isInitialized = base.InitializePresenter(id);
       if (AladdinParameterManagerPort != null && aladdinParameterManagerPort != null)
       {
-        islandAvailableSpace = ((IParametersManagerPort)aladdinParameterManagerPort).GetElement(ISLAND_AVAILABLE_SPACE_PATH) as IAttribute;
-        islandAvailableSpaceState = ((IParametersManagerPort)aladdinParameterManagerPort).GetElement(ISLAND_AVAILABLE_SPACE_STATE_PATH) as IAttribute;
-        islandPowerSupplyTypeAttr = ((IParametersManagerPort)aladdinParameterManagerPort).GetElement(ISLAND_POWER_SUPPLY_TYPE_PATH) as IAttribute;
-        islandMainVoltageAttr = ((IParametersManagerPort)aladdinParameterManagerPort).GetElement(ISLAND_MAIN_VOLTAGE_ATTR_PATH) as IAttribute;
+        islandAvailableSpace = aladdinParameterManagerPort.GetElement(ISLAND_AVAILABLE_SPACE_PATH) as IAttribute;
+        islandAvailableSpaceState = aladdinParameterManagerPort.GetElement(ISLAND_AVAILABLE_SPACE_STATE_PATH) as IAttribute;
+        islandPowerSupplyTypeAttr = aladdinParameterManagerPort.GetElement(ISLAND_POWER_SUPPLY_TYPE_PATH) as IAttribute;
+        islandMainVoltageAttr = aladdinParameterManagerPort.GetElement(ISLAND_MAIN_VOLTAGE_ATTR_PATH) as IAttribute;
       }
       updateVimSimOptionalDevicesAttribute = systExtraPMPort.GetAttribute(DTM_UPDATE_VIM_SIM_OPTIONALDEVICE);
       if (updateVimSimOptionalDevicesAttribute != null)
@@ -908,7 +908,7 @@ namespace AladdinDtmKernelPresenters.MyAvatar
 
     private void UpdateScProtectionRange(string slotId)
     {
-      var motorRating = ((IParametersManagerPort)aladdinParameterManagerPort).GetAttribute(MOTOR_RATING_PATH);
+      var motorRating = aladdinParameterManagerPort.GetAttribute(MOTOR_RATING_PATH);
       string paramStr = $"ALADDIN#{slotId}#DeviceModule.CD.ParameterModel";
       var scProtectionParam = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(paramStr)?.GetElement(SC_PROTECTION_PARAMETER_PATH) as IParameter;
       var scProtectionAtr = scProtectionParam?.GetAttribute("Value");
