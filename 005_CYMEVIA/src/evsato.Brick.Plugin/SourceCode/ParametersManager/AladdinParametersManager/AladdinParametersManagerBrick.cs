@@ -317,11 +317,11 @@ namespace AladdinParametersManager
             {
                 if (exceptionAvatars.Contains(avatarId))
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 32);
+                    valueToSet = maxValue = minValue = 32;
                 }
                 else
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 18);
+                    valueToSet = maxValue = minValue = 18;
                 }
                 
                 minValue = 900;
@@ -330,11 +330,11 @@ namespace AladdinParametersManager
             {
                 if (exceptionAvatars.Contains(avatarId))
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 87);
+                    valueToSet = maxValue = minValue = 87;
                 }
                 else
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 50);
+                    valueToSet = maxValue = minValue = 50;
                 }
                 minValue = 2500;
             }
@@ -342,11 +342,11 @@ namespace AladdinParametersManager
             {
                 if (exceptionAvatars.Contains(avatarId))
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 132);
+                    valueToSet = maxValue = minValue = 132;
                 }
                 else
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 76);
+                    valueToSet = maxValue = minValue = 76;
                 }
                 minValue = 3800;
             }
@@ -354,11 +354,11 @@ namespace AladdinParametersManager
             {
                 if (exceptionAvatars.Contains(avatarId))
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 561);
+                    valueToSet = maxValue = minValue = 561;
                 }
                 else
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 325);
+                    valueToSet = maxValue = minValue = 325;
                 }
                 minValue = 6500;
             }
@@ -366,11 +366,11 @@ namespace AladdinParametersManager
             {
                 if (exceptionAvatars.Contains(avatarId))
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 690);
+                    valueToSet = maxValue = minValue = 690;
                 }
                 else
                 {
-                    valueToSet = (ushort)(maxValue = minValue = 400);
+                    valueToSet = maxValue = minValue = 400;
                 }
                 minValue = 8000;
             }
