@@ -27,7 +27,7 @@ namespace BelroRa.Connect
         #endregion
         #region Constructors
         public ContinueDtmServices(IServiceOwner serviceOwner)
-            : base((serviceOwner as IDeviceBrick).ParentDevice as IArchitectureElement)
+            : base((serviceOwner as IDeviceBrick).ParentDevice)
         {
             _currentDevice = serviceOwner as IDeviceBrick;
             if (_currentDevice != null)
