@@ -27,7 +27,7 @@ namespace BelroRa.Connect
 
         #region Constructors
         public PauseDtmServices(IServiceOwner serviceOwner)
-            : base(((serviceOwner as IDeviceBrick).ParentDevice as SystemDeviceBrick) as IArchitectureElement)
+            : base((serviceOwner as IDeviceBrick).ParentDevice as SystemDeviceBrick)
         {
             _currentDevice = serviceOwner as IDeviceBrick;
             if (_currentDevice != null)
