@@ -1294,11 +1294,11 @@ namespace AladdinProtocolServices.Upload
             var deviceBrick = systemDeviceBrick as SystemDeviceBrick;
             if(deviceBrick!=null)
             {
-                deviceBrick.ExecuteAsynchronousDeviceService("Disconnect", this, (object[])null);
+                deviceBrick.ExecuteAsynchronousDeviceService("Disconnect", this, null);
 
                 deviceBrick.functionManager?.ExecuteFunctionId("Disconnect", this);
                 deviceBrick.Kernel?.ServicesManager?.NotifyEvent("OnReadyToReleaseProtocol",
-                    (string)null);
+                    null);
             }
             
         }
