@@ -545,7 +545,7 @@ namespace AladdinProtocolServices.Upload
 				if (this.communicationProvider == null
 							 && kernel.ElementsProvider.ContainsElement("CommunicationProvider"))
 				{
-					this.communicationProvider = kernel.ElementsProvider.GetElement<CommunicationProvider>("CommunicationProvider") as CommunicationProvider;
+					this.communicationProvider = kernel.ElementsProvider.GetElement<CommunicationProvider>("CommunicationProvider");
 				}
 				return this.communicationProvider;
 			}
