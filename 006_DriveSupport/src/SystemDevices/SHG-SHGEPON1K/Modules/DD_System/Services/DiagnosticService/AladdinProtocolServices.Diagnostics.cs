@@ -243,7 +243,7 @@ namespace AladdinProtocolServices.Diagnostics
 			{
 				if (tripPMModel != null)
 				{
-					IAttribute simpmParamAttribute = ((IElement)tripPMModel).GetChild("CFG#CONFIGURATION|PRM#D527|ATB#Value") as IAttribute;
+					IAttribute simpmParamAttribute = tripPMModel.GetChild("CFG#CONFIGURATION|PRM#D527|ATB#Value") as IAttribute;
 					if (simpmParamAttribute != null)
                     {
 						string value = simpmParamAttribute.AsString();
