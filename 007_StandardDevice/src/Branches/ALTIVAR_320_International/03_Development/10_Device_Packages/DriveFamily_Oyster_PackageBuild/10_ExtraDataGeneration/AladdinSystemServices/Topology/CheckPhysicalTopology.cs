@@ -38,8 +38,8 @@ namespace AladdinSystemServices.Topology
         {
             string[] drive = ReadDriveIdentification(this.kernel, this.systemDevice);
             bool same = drive != null
-                && drive[0] == (this.systemDevice.ParametersManager.GetAttribute(string.Format(ReferencePath, "Current")) as IAttribute)?.AsString()
-                && drive[1] == (this.systemDevice.ParametersManager.GetAttribute(string.Format(FirmwareVersionPath, "Current")) as IAttribute)?.AsString();
+                && drive[0] == this.systemDevice.ParametersManager.GetAttribute(string.Format(ReferencePath, "Current"))?.AsString()
+                && drive[1] == this.systemDevice.ParametersManager.GetAttribute(string.Format(FirmwareVersionPath, "Current"))?.AsString();
             return new object[] { drive != null, same };
         }
 
