@@ -697,7 +697,7 @@ namespace AladdinSystemServices.Common
                                     }
                                     else
                                     {
-                                        temp = (double)dataValue * scaleValue;
+                                        temp = dataValue * scaleValue;
                                     }
                                 }
                                 else
@@ -709,7 +709,7 @@ namespace AladdinSystemServices.Common
                             else
                             {
                                 // fw Value * scale
-                                temp = (double)dataValue * scaleValue;
+                                temp = dataValue * scaleValue;
                             }
 
 
@@ -784,7 +784,7 @@ namespace AladdinSystemServices.Common
             int panelResult = (int)DialogBoxResult.Canceled;
             if (functionManager != null)
             {
-                object[] objects = showBorder ? (object[])functionManager.DisplayComplexDialogBox(panelId, userData) : (object[])functionManager.DisplayComplexDialogBoxNoBorder(panelId, userData);
+                object[] objects = showBorder ? functionManager.DisplayComplexDialogBox(panelId, userData) : functionManager.DisplayComplexDialogBoxNoBorder(panelId, userData);
                 panelResult = (int)objects[0];
             }
 
@@ -2505,7 +2505,7 @@ namespace AladdinSystemServices.Common
             {
                 if (fieldBusProtocolAttr == null && AladdinParameterManagerPort != null)
                 {
-                    fieldBusProtocolAttr = (aladdinParameterManagerPort as IDtmCommonParametersManagerPort)?.GetElement(FIELDBUS_PROTOCOL_PATH) as IAttribute;
+                    fieldBusProtocolAttr = aladdinParameterManagerPort?.GetElement(FIELDBUS_PROTOCOL_PATH) as IAttribute;
                 }
                 return fieldBusProtocolAttr;
             }
