@@ -35,7 +35,7 @@ namespace AladdinSystemServices.Download
         private readonly IDeviceBrick systemDevice;
 
         public DownloadProduct(IDeviceBrick serviceOwner)
-            : base(DownloadSystemServiceId, (IServiceOwner)serviceOwner)
+            : base(DownloadSystemServiceId, serviceOwner)
         {
             this.systemDevice = serviceOwner;
         }
