@@ -19,7 +19,7 @@ namespace AladdinSystemServices.Upload
         private bool refreshed;
 
         public RefreshConfigurationProduct(IDeviceBrick serviceOwner)
-            : base(RefreshSystemServiceId, (IServiceOwner)serviceOwner)
+            : base(RefreshSystemServiceId, serviceOwner)
         {
             this.systemDevice = serviceOwner;
         }
