@@ -46,7 +46,7 @@ namespace AladdinSystemServices.Upload
         /// </summary>
         /// <param name="serviceOwner">The service owner.</param>
         public UploadProduct(IDeviceBrick serviceOwner)
-            : base(UploadSystemServiceId, (IServiceOwner)serviceOwner)
+            : base(UploadSystemServiceId, serviceOwner)
         {
             SystemDevice = serviceOwner;
         }
@@ -91,7 +91,7 @@ namespace AladdinSystemServices.Upload
                         && subDevice.InitSynchronousDeviceService(UploadDriveServiceId, null))
                     {
                         // Launches it.
-                        object[] result = (object[])subDevice.ExecuteSynchronousDeviceService(UploadDriveServiceId, null);
+                        object[] result = subDevice.ExecuteSynchronousDeviceService(UploadDriveServiceId, null);
 
                         // Check the result
                         if (result == null || result.Length == 0)
