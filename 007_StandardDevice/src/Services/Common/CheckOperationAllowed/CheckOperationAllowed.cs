@@ -370,7 +370,7 @@ namespace AladdinSystemServices.Common
             if (protocolsManager != null)
             {
                 object[] ipAddressInfo = protocolsManager.GetUserConnectionInfoAsObjects();
-                ParametersManager.Valorizations.IElement deviceParameters = this.kernel.ElementsProvider.GetElement<ParametersManagerBrick>(this.kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel").GetModel("DeviceParameters") as ParametersManager.Valorizations.IElement;
+                ParametersManager.Valorizations.IElement deviceParameters = this.kernel.ElementsProvider.GetElement<ParametersManagerBrick>(this.kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel").GetModel("DeviceParameters");
                 IAttribute ipAttribute = deviceParameters != null ? deviceParameters.GetChild("CFG#COMM.ETHERNET|PRM#D235|ATB#Value") as IAttribute : null;
                 string dtmIp = string.Empty;
                 if (ipAttribute != null)
