@@ -77,7 +77,7 @@ namespace AladdinSystemServices.Common
                 firmwarePackage.PackageCode = package.Product.ProductDescription.PackageCode;
                 firmwarePackage.Description = package.Product.ProductDescription.Content;
                 JaldeMex.InstallationOnDemand.Datatypes.ProductVersion version = package.Product.ProductDescription.ProductVersion;
-                firmwarePackage.ProductVersion = new Version((int)version.Major, (int)version.Minor, (int)version.Revision, (int)version.Build);
+                firmwarePackage.ProductVersion = new Version(version.Major, version.Minor, version.Revision, version.Build);
                 
                 result.Add(firmwarePackage);
             }
