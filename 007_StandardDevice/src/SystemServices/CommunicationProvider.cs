@@ -326,8 +326,8 @@ namespace AladdinSystemServices.Common
                 {
                     if (valuePair != null)
                     {
-                        var mbaddress = (IExtendedAttribute)valuePair.GetAttribute("mbAddress");
-                        var value = (IExtendedAttribute)valuePair.GetAttribute("Value");
+                        var mbaddress = valuePair.GetAttribute("mbAddress");
+                        var value = valuePair.GetAttribute("Value");
                         if (mbaddress != null && value != null)
                         {
                             var modbusAddress = (ushort)mbaddress.AsObject();
@@ -395,7 +395,7 @@ namespace AladdinSystemServices.Common
 
             if (parameters != null && parameters.Count > 0)
             {
-                var mbaddress = (IExtendedAttribute)parameters[0].GetAttribute("mbAddress");
+                var mbaddress = parameters[0].GetAttribute("mbAddress");
                 if (mbaddress != null)
                 {
                     var startAddress = (ushort)mbaddress.AsObject();
@@ -522,8 +522,8 @@ namespace AladdinSystemServices.Common
                 {
                     if (parameter != null)
                     {
-                        var mbaddress = (IExtendedAttribute)parameter.GetAttribute("mbAddress");
-                        var value = (IExtendedAttribute)parameter.GetAttribute("Value");
+                        var mbaddress = parameter.GetAttribute("mbAddress");
+                        var value = parameter.GetAttribute("Value");
                         var size = parameter.GetAttribute("Size")?.AsString();
                         if (mbaddress != null && value != null)
                         {
@@ -983,7 +983,7 @@ namespace AladdinSystemServices.Common
                     }
                     else
                     {
-                        var valueProperty = (IExtendedAttribute)parameter.GetAttribute("Value");
+                        var valueProperty = parameter.GetAttribute("Value");
                         var dataByteSize = GetDataByteSize(valueProperty.DataType);
                         if (dataByteSize == _DataByteSizeUnknown)
                         {
@@ -991,7 +991,7 @@ namespace AladdinSystemServices.Common
                         }
                         index += dataByteSize;
                         //A word (16 bits) = 2 bytes)
-                        ushort hexResult = (ushort)((ushort)(data[index - 1] + (data[index - 2] << 8)));
+                        ushort hexResult = (ushort)(data[index - 1] + (data[index - 2] << 8));
                         if (dataByteSize == _DataByteSizeLong)
                         {
                             uint longResult = (uint)((data[index - 4] << 24) | (data[index - 3] << 16)) | hexResult;
