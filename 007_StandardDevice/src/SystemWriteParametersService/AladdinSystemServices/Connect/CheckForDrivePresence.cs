@@ -19,7 +19,7 @@ namespace AladdinSystemServices.Connect
         private readonly IDeviceBrick systemDevice;
 
         public CheckForDrivePresence(IDeviceBrick serviceOwner)
-            : base(ServiceId, (IServiceOwner)serviceOwner)
+            : base(ServiceId, serviceOwner)
         {
             this.systemDevice = serviceOwner;
             ChangeWaitTime(CheckPeriod);
