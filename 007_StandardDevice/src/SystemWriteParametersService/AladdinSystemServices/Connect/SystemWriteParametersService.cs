@@ -85,7 +85,7 @@ namespace AladdinSystemServices.Connect
                                 if (param != null) failedParameters.AddRange(param);
                                 returnArguments[1] = failedParameters;
                             }
-                            else if ((object)parameters[i] is List<IParameter>)
+                            else if (parameters[i] is List<IParameter>)
                             {
                                 result &= WriteParameters((object)parameters[i] as List<IParameter>, out var param);
                                 returnArguments[0] = result;
