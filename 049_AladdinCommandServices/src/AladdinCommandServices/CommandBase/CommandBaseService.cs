@@ -23,7 +23,7 @@ namespace AladdinCommandServices.Commands
         readonly IProtocolsManagerPort protocolsManager;
 
         protected CommandBaseService(string serviceId, IArchitectureElement serviceOwner)
-            : base(serviceId, (IServiceOwner)serviceOwner)
+            : base(serviceId, serviceOwner)
         {
             DeviceBrick deviceBrick = serviceOwner as DeviceBrick;
             if(deviceBrick != null)
