@@ -20,7 +20,7 @@ namespace AladdinCommandServices.Commands
             if (this.CommunicationProvider != null && !this.CommunicationProvider.IsInTimeout())
             {
                 ushort LocateCmd = 8;
-                bool isSucessWrite = this.CommunicationProvider.WriteParameter((ushort)8503, LocateCmd);
+                bool isSucessWrite = this.CommunicationProvider.WriteParameter(8503, LocateCmd);
                 Trace.WriteLine("YAG:--- Locate Command---writing " + (ushort)8503 + " value " + LocateCmd + " isSucess=" + isSucessWrite);
                 success = isSucessWrite;
                 this.CommunicationProvider.DisconnectAll();
