@@ -143,17 +143,17 @@ namespace AladdinCommandServices.Commands
             if (this.CommunicationProvider != null && !this.CommunicationProvider.IsInTimeout())
             {
                 ushort value;
-                isSucess = this.CommunicationProvider.ReadParameter((ushort)3201, out value);
+                isSucess = this.CommunicationProvider.ReadParameter(3201, out value);
                 Trace.WriteLine("SHG::ForceCommandService::CheckAndSendEnterForceCommand()::ForcedModeSts::UnitId=" + 255 + " Address=" + 3201 + " Value=" + value + " isSucess=" + isSucess);
                 // 0x0004 - bit2 State of forced mode and not in diagnosis mode
                 if (isSucess && (value & 4) != 4)
                 {
-                    isSucess = this.CommunicationProvider.ReadParameter((ushort)8503, out value);
+                    isSucess = this.CommunicationProvider.ReadParameter(8503, out value);
                     if(isSucess)
                     {
                         //0x0040 - bit6 Enter the Force Mode
                         value = (ushort)(value | 64);
-                        isSucess = this.CommunicationProvider.WriteParameter((ushort)8503, value);
+                        isSucess = this.CommunicationProvider.WriteParameter(8503, value);
                         Trace.WriteLine("SHG::ForceCommandService::CheckAndSendEnterForceCommand()::EnterForcedModeCmd::UnitId=" + 255 + " Address=" + 8503 + " Value=" + value + " isSucess=" + isSucess);
                     }
                 }
