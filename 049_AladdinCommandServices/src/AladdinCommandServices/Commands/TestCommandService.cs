@@ -111,17 +111,17 @@ namespace AladdinCommandServices.Commands
             ushort value = 0;
             if (this.CommunicationProvider != null && !this.CommunicationProvider.IsInTimeout())
             {
-                isSucess = this.CommunicationProvider.ReadParameter((ushort)3201, out value);
+                isSucess = this.CommunicationProvider.ReadParameter(3201, out value);
                 Trace.WriteLine("SHG::TestCommandService::CheckAndSendEnterTestCommand()::TestModeSts::UnitId=" + 255 + " Address=" + 3201 + " Value=" + value + " isSucess=" + isSucess);
                 // bit6 - State of the test mode (0x0040)
                 if (isSucess && (value & 64) != 64)
                 {
-                    isSucess = this.CommunicationProvider.ReadParameter((ushort)8503, out value);
+                    isSucess = this.CommunicationProvider.ReadParameter(8503, out value);
                     if(isSucess)
                     {
                         //bit4 - Enter the Test mode (0x0010)
                         value = (ushort)(value | 16);
-                        isSucess = this.CommunicationProvider.WriteParameter((ushort)8503, value);
+                        isSucess = this.CommunicationProvider.WriteParameter(8503, value);
                         Trace.WriteLine("SHG::TestCommandService::CheckAndSendEnterTestCommand()::EnterTestModeCmd::UnitId=" + 255 + " Address=" + 8503 + " Value=" + value + " isSucess=" + isSucess);                        
                     }
                 }
