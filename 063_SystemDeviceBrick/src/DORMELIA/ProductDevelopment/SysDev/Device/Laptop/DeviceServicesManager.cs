@@ -300,7 +300,7 @@ namespace RENLAVO.SysDev.DeviceServices
             {
                 foreach (AsynchronousService service in currentServices.asyncServices)
                 {
-                    servicesManager.UnregisterAsynchronousService(service.Id, (IServiceOwner)associatedDevice);
+                    servicesManager.UnregisterAsynchronousService(service.Id, associatedDevice);
                 }
                 currentServices.asyncServices.Clear();
             }
@@ -308,7 +308,7 @@ namespace RENLAVO.SysDev.DeviceServices
             {
                 foreach (SynchronousService service in currentServices.syncServices)
                 {
-                    servicesManager.UnregisterSynchronousService(service.Id, (IServiceOwner)associatedDevice);
+                    servicesManager.UnregisterSynchronousService(service.Id, associatedDevice);
                 }
                 currentServices.syncServices.Clear();
             }
