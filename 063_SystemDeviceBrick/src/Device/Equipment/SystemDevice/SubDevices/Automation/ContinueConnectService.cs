@@ -18,7 +18,7 @@ namespace RENLAVO.SysDev.System
         private const string CHECK_FOR_DRIVE_PRESENCE_SERVICE_ID = @"CheckForDrivePresence";
 
         public ContinueConnectService(IArchitectureElement serviceOwner)
-            : base("ContinueConnect", (IServiceOwner)serviceOwner)
+            : base("ContinueConnect", serviceOwner)
         {
             deviceBrick = (IDeviceBrick)serviceOwner;
         }
