@@ -49,7 +49,7 @@ namespace RENLAVO.SysDev.System
 
         private string GetProfileDesciption()
         {
-            string integrationInfoFileName = kernel.GetFullAbsoluteDataPath((IArchitectureElement)this.serviceOwner, "GetUnityIntegrationInfo.xml");
+            string integrationInfoFileName = kernel.GetFullAbsoluteDataPath(this.serviceOwner, "GetUnityIntegrationInfo.xml");
 
             XmlReader integrationInfoReader = Tools.Xml.Reading.CreateXmlReaderFromFile(this.kernel.FilesManager, integrationInfoFileName, true, true);
             
@@ -86,7 +86,7 @@ namespace RENLAVO.SysDev.System
 
         private String GetControlInterfaceDescription()
         {
-            string integrationInfoFileName = kernel.GetFullAbsoluteDataPath((IArchitectureElement)this.serviceOwner, "GetUnityIntegrationInfo.xml");
+            string integrationInfoFileName = kernel.GetFullAbsoluteDataPath(this.serviceOwner, "GetUnityIntegrationInfo.xml");
 
             XmlReader integrationInfoReader =
                 Tools.Xml.Reading.CreateXmlReaderFromFile(this.kernel.FilesManager,integrationInfoFileName, true, true);
