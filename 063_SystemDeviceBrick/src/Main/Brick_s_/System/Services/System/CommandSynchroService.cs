@@ -24,7 +24,7 @@ namespace RENLAVO.SysDev.System
         private readonly IDeviceBrick systemDevice;
 
         public CommandSynchroService(IDeviceBrick serviceOwner)
-            : base("CommandSynchroService", (IServiceOwner)serviceOwner)
+            : base("CommandSynchroService", serviceOwner)
         {
             this.systemDevice = serviceOwner;
         }
