@@ -14,7 +14,7 @@ namespace RENLAVO.SysDev.System
         private readonly IDeviceBrick systemDevice;
 
         public StatesSynchro(IDeviceBrick serviceOwner)
-            : base("StatesSynchro", (IServiceOwner)serviceOwner)
+            : base("StatesSynchro", serviceOwner)
         {
             this.systemDevice = serviceOwner;
         }
