@@ -22,7 +22,7 @@ namespace RENLAVO.SysDev.Device
 		}
 
 		protected FunctionService(string myFunctionModelId, string serviceId, IArchitectureElement serviceOwner)
-			: base(serviceId, (IServiceOwner)serviceOwner)
+			: base(serviceId, serviceOwner)
 		{
 			functionModelId = myFunctionModelId;
 		}
