@@ -41,7 +41,7 @@ namespace RENLAVO.SysDev.Device
 
 		private IDeviceBrick deviceBrick;
 		public ExportDeviceLoaderData(IArchitectureElement serviceOwner)
-			: base(_ServiceId, (IServiceOwner)serviceOwner)
+			: base(_ServiceId, serviceOwner)
 		{
 			deviceBrick = (IDeviceBrick)serviceOwner;
 		}
