@@ -42,7 +42,7 @@ namespace RENLAVO.SysDev.Device
 
 		private IDeviceBrick deviceBrick;
 
-		public ImportDeviceLoaderData(IArchitectureElement serviceOwner) : base(_ServiceId, (IServiceOwner)serviceOwner)
+		public ImportDeviceLoaderData(IArchitectureElement serviceOwner) : base(_ServiceId, serviceOwner)
 		{
 			deviceBrick = (IDeviceBrick)serviceOwner;
 		}
