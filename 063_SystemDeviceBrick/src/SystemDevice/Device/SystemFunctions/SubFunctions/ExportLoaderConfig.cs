@@ -101,7 +101,7 @@ namespace RENLAVO.SysDev.System
         /// serviceName => should be the class name
         /// </summary>
         public ExportLoaderData(IArchitectureElement serviceOwner)
-            : base(_ServiceID, (IServiceOwner)serviceOwner)
+            : base(_ServiceID, serviceOwner)
         {
             systemDevice = (IDeviceBrick)serviceOwner;
         }
