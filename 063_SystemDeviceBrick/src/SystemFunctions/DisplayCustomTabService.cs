@@ -11,7 +11,7 @@ namespace RENLAVO.SysDev.System
         protected readonly DeviceBrick systemDevice;
 
         public DisplayCustomTabService(IArchitectureElement serviceOwner)
-            : base(_ServiceID, serviceOwner as IServiceOwner)
+            : base(_ServiceID, serviceOwner)
         {
             systemDevice = serviceOwner as DeviceBrick;
         }
