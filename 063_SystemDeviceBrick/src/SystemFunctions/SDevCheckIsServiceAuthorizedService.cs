@@ -88,7 +88,7 @@ namespace RENLAVO.SysDev.System
         private Dictionary<string, AddCustomizedServiceAutorization> authorizationsServicesTable = new Dictionary<string, AddCustomizedServiceAutorization>();
 
         public CheckIsServiceAuthorized(IArchitectureElement serviceOwner)
-            :base(_ServiceID, serviceOwner as IServiceOwner)
+            :base(_ServiceID, serviceOwner)
         {
             systemDevice = serviceOwner as RENLAVO.SysDev.Architecture.SystemDeviceBrick;
         }
