@@ -15,7 +15,7 @@ namespace RENLAVO.SysDev.System
         private readonly IDeviceBrick systemDevice;
 
         public ExportGraphicalTerminalData(IArchitectureElement serviceOwner)
-            : base(_ServiceID, serviceOwner as IServiceOwner)
+            : base(_ServiceID, serviceOwner)
         {
             systemDevice = (IDeviceBrick)serviceOwner;            
         }
