@@ -13,7 +13,7 @@ namespace RENLAVO.SysDev.System
     public class CompareCurrentInstanceData : SynchronousService
     {
         public CompareCurrentInstanceData(IDeviceBrick serviceOwner)
-            : base("CompareCurrentInstanceData", (IServiceOwner)serviceOwner)
+            : base("CompareCurrentInstanceData", serviceOwner)
         {
         }
 
