@@ -9,7 +9,7 @@ namespace RENLAVO.SysDev.System
     public class GetCurrentInstanceData : SynchronousService
     {
         public GetCurrentInstanceData(IDeviceBrick serviceOwner)
-            : base("GetCurrentInstanceData", (IServiceOwner)serviceOwner)
+            : base("GetCurrentInstanceData", serviceOwner)
         {
         }
 
