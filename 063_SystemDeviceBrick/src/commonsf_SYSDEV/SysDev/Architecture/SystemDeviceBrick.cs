@@ -1335,7 +1335,7 @@ namespace RENLAVO.SysDev.Architecture
                 }
 
                 // User Level
-                this.userLevelAtt = (IAttribute)this.extraDataParametersManager.GetAttribute(
+                this.userLevelAtt = this.extraDataParametersManager.GetAttribute(
                     "MDL#Environment|CFG#ProjectInformation|PRM#UserInformation|ATB#UserLevel");
                 
                 if(this.userLevelAtt == null)
@@ -1348,7 +1348,7 @@ namespace RENLAVO.SysDev.Architecture
                 this.userLevelAtt_ValueChanged(null, this.userLevelAtt);
    
                 //Allow Modification
-                this.allowModificationAttr = (IAttribute)this.extraDataParametersManager.GetAttribute(
+                this.allowModificationAttr = this.extraDataParametersManager.GetAttribute(
                     "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#AllowModification");
 
                 if (this.allowModificationAttr == null)
@@ -1363,7 +1363,7 @@ namespace RENLAVO.SysDev.Architecture
                 }
 
                 // DTM Mode
-                IAttribute attrib = (IAttribute)this.extraDataParametersManager.GetAttribute(
+                IAttribute attrib = this.extraDataParametersManager.GetAttribute(
                     "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#DtmMode");
                 if (attrib == null)
                 {
@@ -1602,14 +1602,14 @@ namespace RENLAVO.SysDev.Architecture
                 {
                     foreach (IExtendedAttribute attribute in attributes.Values)
                     {
-                        ((IAttribute)attribute).ChangeFromString(this, "", true);
+                        attribute.ChangeFromString(this, "", true);
                     }
                 }
             }
 
             // Clear temporary topology informations don't change the order (cf update topology).
-            ((IAttribute)configuration.GetAttribute("DeviceModuleToLoad")).ChangeFromString(this, "{}", true);
-            ((IAttribute)configuration.GetAttribute("AdditionalModulesToLoad")).ChangeFromString(this, "{}", true);
+            configuration.GetAttribute("DeviceModuleToLoad").ChangeFromString(this, "{}", true);
+            configuration.GetAttribute("AdditionalModulesToLoad").ChangeFromString(this, "{}", true);
             
             // Recursive operations.
             IList<IConfiguration> subConfigurations = configuration.GetSubConfigurations();
@@ -2194,7 +2194,7 @@ namespace RENLAVO.SysDev.Architecture
             this.extraDataParametersManager.GetAttribute(_SynchronizedAttributeParametersManagerPath).
                 ValueChanged += SwitchSynchronization;
 
-            IAttribute FdtCurrentSyncDtmAttr = (IAttribute)this.extraDataParametersManager.
+            IAttribute FdtCurrentSyncDtmAttr = this.extraDataParametersManager.
                 GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#FDTSynchronizedDTM");
 
             if (FdtCurrentSyncDtmAttr != null)
