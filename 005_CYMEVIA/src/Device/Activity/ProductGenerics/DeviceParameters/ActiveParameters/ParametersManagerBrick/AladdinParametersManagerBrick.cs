@@ -342,18 +342,18 @@ namespace AladdinParametersManager
             if (Utilities.IsApplicationAvatar(avatarId) || Utilities.IsStandardLoadAvatar(avatarId))
             {
                 // PA messages: MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1135 - PRM#D1141 - PRM#D1147 - PRM#D1153 - PRM#D1159 - PRM#D1165 - PRM#D1171 - PRM#D1177 - PRM#D1183 - PRM#D1189
-                IAttribute faconyMessage1 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1135|ATB#Value") as IAttribute;
-                IAttribute faconyMessage2 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1141|ATB#Value") as IAttribute;
-                IAttribute faconyMessage3 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1147|ATB#Value") as IAttribute;
-                IAttribute faconyMessage4 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1153|ATB#Value") as IAttribute;
-                IAttribute faconyMessage5 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1159|ATB#Value") as IAttribute;
-                IAttribute faconyMessage6 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1165|ATB#Value") as IAttribute;
-                IAttribute faconyMessage7 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1171|ATB#Value") as IAttribute;
-                IAttribute faconyMessage8 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1177|ATB#Value") as IAttribute;
-                IAttribute faconyMessage9 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1183|ATB#Value") as IAttribute;
-                IAttribute faconyMessage10 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1189|ATB#Value") as IAttribute;
+                IAttribute paMessage1 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1135|ATB#Value") as IAttribute;
+                IAttribute paMessage2 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1141|ATB#Value") as IAttribute;
+                IAttribute paMessage3 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1147|ATB#Value") as IAttribute;
+                IAttribute paMessage4 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1153|ATB#Value") as IAttribute;
+                IAttribute paMessage5 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1159|ATB#Value") as IAttribute;
+                IAttribute paMessage6 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1165|ATB#Value") as IAttribute;
+                IAttribute paMessage7 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1171|ATB#Value") as IAttribute;
+                IAttribute paMessage8 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1177|ATB#Value") as IAttribute;
+                IAttribute paMessage9 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1183|ATB#Value") as IAttribute;
+                IAttribute paMessage10 = GetElement("MDL#DeviceParameters|CFG#CONFIGURATION|PRM#D1189|ATB#Value") as IAttribute;
 
-                PAMessageParameters = new List<IAttribute>() { faconyMessage1, faconyMessage2, faconyMessage3, faconyMessage4, faconyMessage5, faconyMessage6, faconyMessage7, faconyMessage8, faconyMessage9, faconyMessage10 };
+                PAMessageParameters = new List<IAttribute>() { paMessage1, paMessage2, paMessage3, paMessage4, paMessage5, paMessage6, paMessage7, paMessage8, paMessage9, paMessage10 };
                 for (int i = 0; i < PAMessageParameters.Count; i++)
                 {
                     IAttribute paParam = PAMessageParameters[i];
