@@ -48,8 +48,8 @@ namespace DriveDtm.Tests.AladdinCommandServices
 
                 Assert.Equal(new object[] { true }, result);
                 ushort[] status, command, forced;
-                Assert.True(registers.Read(this, 3201, 1, out status));
-                Assert.True(registers.Read(this, 8503, 1, out command));
+                Assert.True(registers.Read(this, RegisterTable.StatusWord, 1, out status));
+                Assert.True(registers.Read(this, RegisterTable.CommandWord, 1, out command));
                 Assert.True(registers.Read(this, 18501, 1, out forced));
                 Assert.Equal(0x40, command[0] & 0x40);
                 Assert.Equal(0x04, status[0] & 0x04);
