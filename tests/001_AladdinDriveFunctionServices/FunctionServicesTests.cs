@@ -171,7 +171,7 @@ namespace DriveDtm.Tests.AladdinDriveFunctionServices
                 Assert.True(frame.FinishedFunctions.TryTake(out success, 10000));
                 Assert.True(success);
                 ushort[] command;
-                Assert.True(registers.Read(this, 8503, 1, out command));
+                Assert.True(registers.Read(this, RegisterTable.CommandWord, 1, out command));
                 Assert.Equal(32768, command[0]);
 
                 DtmWrapperTests.ReleaseOnline(dtm, frame.Offline);
