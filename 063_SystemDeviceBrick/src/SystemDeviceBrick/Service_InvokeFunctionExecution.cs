@@ -99,9 +99,7 @@ namespace RENLAVO.SysDev.System
         operationPhase = (String)parameters[1];
       }
       string retValue = systemDevice.functionManager.RequestFunctionExecution(functionId, operationPhase);
-      object[] responseParameters = new object[] { retValue };
-
-      return responseParameters;
+      return new object[] { retValue };
     }
 
     protected override object[] EncodeResult(object[] parameters)
