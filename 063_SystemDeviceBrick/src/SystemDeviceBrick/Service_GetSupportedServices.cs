@@ -56,9 +56,7 @@ namespace RENLAVO.SysDev.System
         protected override object[] ExecuteService(object[] parameters)
         {
             string retValue = systemDevice.functionManager.GetFunctionsList((string)parameters[0]);
-            object[] responseParameters = new object[] { retValue };
-            
-            return responseParameters;
+            return new object[] { retValue };
         }
 
         protected override object[] EncodeResult(object[] parameters)
