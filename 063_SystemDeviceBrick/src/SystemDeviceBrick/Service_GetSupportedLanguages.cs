@@ -36,10 +36,7 @@ namespace RENLAVO.SysDev.System
     protected override object[] ExecuteService(object[] parameters)
     {
       IEnumerable<int> retValue = systemDevice.languagesManager.GetSupportedLanguages();
-      object[] responseParameters = new object[] { retValue };
-
-      
-      return responseParameters;
+      return new object[] { retValue };
     }
 
     /// <summary>
