@@ -15,7 +15,7 @@ namespace DriveDtm.Tests.DtmCommonPanels
 {
     /// <summary>
     /// What the drive's and the avatars' screens show offline, the island's avatars D001 and L003 with the switch in the
-    /// topology (issue 49). Needs the patches h49-Drive.PM.xml.diff and h49-Avatar.PM.xml.diff of the drive and avatar models.
+    /// topology.
     /// </summary>
     public sealed class DriveAndAvatarScreensOfflineTests : IDisposable
     {
