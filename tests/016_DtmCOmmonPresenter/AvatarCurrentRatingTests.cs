@@ -15,7 +15,7 @@ namespace DriveDtm.Tests.CommonPresenters
     /// <summary>
     /// The avatars picked one after the other on My Avatars: 016 DtmCommonBusinessPresenter drops what the avatar info presenter
     /// linked for the avatar shown (its rating handlers, its avatar) when another avatar is handed, so the next one's description
-    /// computes its motor current rating D526 (issue 77).
+    /// computes its motor current rating D526.
     /// </summary>
     public class AvatarCurrentRatingTests
     {
