@@ -16,8 +16,8 @@ namespace DriveDtm.Tests.CommonPresenters
     /// <summary>
     /// A device reference typed on an avatar's description on My Avatars, as the device view joins it: 016 AvatarInfoPresenter
     /// takes the value written (the control's RawValue) for the oversizing check and the accessories, which it reads in the
-    /// avatar's model (its motor rating a power of the rating tables; L006's Accessories and AccessoryWidth) (issue 71); the ratings
-    /// changed give its switch the reference they ask (issue 103).
+    /// avatar's model (its motor rating a power of the rating tables; L006's Accessories and AccessoryWidth); the ratings
+    /// changed give its switch the reference they ask.
     /// </summary>
     public class AvatarReferenceTests
     {
@@ -51,7 +51,7 @@ namespace DriveDtm.Tests.CommonPresenters
             Assert.Equal("Yes 20", accessories());
 
             // A 7.50 kW motor at 500 V, coordination type 1, asks a 25 A reference, which the ratings give the switch (its D11 of the
-            // type EDT_SREFERENCE, issue 103) with the oversizing message; a 38 A one typed is recorded as its override, with the
+            // type EDT_SREFERENCE) with the oversizing message; a 38 A one typed is recorded as its override, with the
             // information message, and clears the accessories.
             DtmWrapperTests.AnswerTheMessage("OK");
             foreach (var setting in new[] { "D425:Coordination Type 1", "D414:500", "D524:7.50" })
