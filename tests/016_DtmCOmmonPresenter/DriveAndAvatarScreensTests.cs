@@ -19,8 +19,7 @@ namespace DriveDtm.Tests.CommonPresenters
 {
     /// <summary>
     /// What the drive's and the avatars' screens show, online with the device stand-in (seeded with the register table of the
-    /// device models) and the island's avatars D001 and L003 with the switch (issue 49). Needs the patches
-    /// h49-Drive.PM.xml.diff and h49-Avatar.PM.xml.diff of the drive and avatar models.
+    /// device models) and the island's avatars D001 and L003 with the switch.
     /// </summary>
     public sealed class DriveAndAvatarScreensTests : OnlineDeviceViewTests
     {
@@ -83,7 +82,7 @@ namespace DriveDtm.Tests.CommonPresenters
         [Fact]
         public void TheDrivesSystemStatusFollowsTheDeviceOnceControlHasOpened()
         {
-            // Control opened once, then the status screen: the device's status bits change while it is shown (issue 58).
+            // Control opened once, then the status screen: the device's status bits change while it is shown.
             ShowFunction<global::DtmCommonPanels.ControlPanel.ControlPanel>("Drive", "Control");
             global::DtmCommonPanels.Common.DtmParameterUserControl status = Find<global::DtmCommonPanels.Common.DtmParameterUserControl>(
                 ShowFunction<global::DtmCommonPanels.Diagnostics.SystemAvatarStatus>("Drive", "Status")).Single(control => control.LinkedParameterName == "D_SystemStatus");
