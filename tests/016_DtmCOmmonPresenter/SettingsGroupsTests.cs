@@ -95,7 +95,7 @@ namespace DriveDtm.Tests.CommonPresenters
             // The second input: the source written is the input's.
             Assert.Equal("PVInput1", pick("Level", "PVInput1"));
 
-            // Then the switch: the source written is the first switch's, PVSwitch0 (value 6; issue 107).
+            // Then the switch: the source written is the first switch's, PVSwitch0 (value 6).
             string taken = pick("Float", "PVSwitch0"); // asserted once the screen is closed
             DtmWrapperTests.AnswerTheMessage("No");
             Form window = screen.FindForm();
