@@ -221,7 +221,7 @@ namespace DtmCommonPanels.Diagnostics
         private void tbCompareView_SelectedIndexChanged(object sender, EventArgs e)
         {
             string activesubtab = this.tbCompareView.SelectedIndex == 0 ? "AvatarView" : this.tbCompareView.SelectedIndex == 1 ? "DeviceView" : "";
-            this.hmiPresenter.SetInfo("SetActiveCompareSubTab", (object)activesubtab);
+            this.hmiPresenter.SetInfo("SetActiveCompareSubTab", activesubtab);
         }
 
         /// <summary>
