@@ -130,10 +130,10 @@ namespace DtmCommonPanels.Diagnostics
 
             if (hmiPresenter != null)
             {
-                motorOverheatEnable = (ushort)((HMIPresenter)hmiPresenter).GetInfo("MotorOverheat");
-                motorThermalCapcityEnable = (ushort)(((HMIPresenter)hmiPresenter).GetInfo("MotorThermalCapacity"));
+                motorOverheatEnable = (ushort)hmiPresenter.GetInfo("MotorOverheat");
+                motorThermalCapcityEnable = (ushort)(hmiPresenter.GetInfo("MotorThermalCapacity"));
 
-                AvatarStatus status = ((HMIPresenter)hmiPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                AvatarStatus status = hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
 
                 if (status != null)
                 {
