@@ -67,9 +67,9 @@ namespace DtmCommonPanels.Diagnostics
             tableLayoutPanel1.Controls.Clear();
             tableLayoutPanel2.Controls.Clear();
             tableLayoutPanel3.Controls.Clear();
-            var tripCountersParameters = ((HMIPresenter)hmiPresenter).GetInfo("GetTripCountersInfo") as IList<ParameterControlInfo>;
-            var warningCountersParameters = ((HMIPresenter)hmiPresenter).GetInfo("GetWarningCountersInfo") as IList<ParameterControlInfo>;
-            var autoResetCountersParameters = ((HMIPresenter)hmiPresenter).GetInfo("GetAutoResetCountersInfo") as IList<ParameterControlInfo>;
+            var tripCountersParameters = hmiPresenter.GetInfo("GetTripCountersInfo") as IList<ParameterControlInfo>;
+            var warningCountersParameters = hmiPresenter.GetInfo("GetWarningCountersInfo") as IList<ParameterControlInfo>;
+            var autoResetCountersParameters = hmiPresenter.GetInfo("GetAutoResetCountersInfo") as IList<ParameterControlInfo>;
             int controlCount = 0;
             int row = 0;
             if (tripCountersParameters != null)
