@@ -64,7 +64,7 @@ namespace DtmCommonPanels.Diagnostics
             if (hmiPresenter != null)
             {
                 //Get the initial states from the HMIPresenter.
-                var info = ((HMIPresenter)hmiPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                var info = hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
                 if (info != null)
                 {
                     powerStatusImageFilePath = info.AvatarImageFilePath;
