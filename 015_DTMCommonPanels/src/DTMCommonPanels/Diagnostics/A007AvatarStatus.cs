@@ -90,9 +90,9 @@ namespace DtmCommonPanels.Diagnostics
 
             if (this.hmiPresenter != null)
             {
-                this.motorOverheatEnable = (ushort)((HMIPresenter)this.hmiPresenter).GetInfo("MotorOverheat");
-                this.motorThermalCapcityEnable = (ushort)((HMIPresenter)this.hmiPresenter).GetInfo("MotorThermalCapacity");
-                var status = ((HMIPresenter)this.hmiPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                this.motorOverheatEnable = (ushort)this.hmiPresenter.GetInfo("MotorOverheat");
+                this.motorThermalCapcityEnable = (ushort)this.hmiPresenter.GetInfo("MotorThermalCapacity");
+                var status = this.hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
                 if (status != null)
                 {
                     this.powerStatusImageFilePath = status.AvatarImageFilePath;
