@@ -32,7 +32,7 @@ namespace DtmCommonPanels.Diagnostics
 
             if (hmiPresenter != null)
             {
-                var avatarDiagStatus = ((HMIPresenter)hmiPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                var avatarDiagStatus = hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
 
                 if (avatarDiagStatus != null)
                 {
