@@ -44,7 +44,7 @@ namespace DtmCommonPanels.Diagnostics
 
             if (hmiPresenter != null)
             {
-                AvatarStatus avatarStatus = (hmiPresenter as HMIPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                AvatarStatus avatarStatus = hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
                 
                 if (avatarStatus != null )
                 {
