@@ -23,12 +23,12 @@ namespace DtmCommonPanels.Diagnostics
 
         public override void BuildLayout(string context)
         {
-            object statusInfo = ((HMIPresenter)this.hmiPresenter).GetInfo("GET_STATUS_INFO");
+            object statusInfo = this.hmiPresenter.GetInfo("GET_STATUS_INFO");
             UpdateStatusInfo(statusInfo);
 
             base.BuildLayout(context);
 
-            Dictionary<string, bool> outputCmds = ((HMIPresenter)this.hmiPresenter).GetInfo("OutputCmds") as Dictionary<string, bool>;
+            Dictionary<string, bool> outputCmds = this.hmiPresenter.GetInfo("OutputCmds") as Dictionary<string, bool>;
             if (outputCmds != null && outputCmds.ContainsKey("Output00") && outputCmds.ContainsKey("Output01"))
             {
                 this.output00_CmdStatus = outputCmds["Output00"];
