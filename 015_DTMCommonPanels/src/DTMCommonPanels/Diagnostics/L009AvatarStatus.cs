@@ -75,7 +75,7 @@ namespace DtmCommonPanels.Diagnostics {
         public override void BuildLayout(string context) {
             base.BuildLayout(context);
             if (hmiPresenter != null) {
-                GUILibraryInterfaces.UIPresenter.HMIPresenter presenter = (GUILibraryInterfaces.UIPresenter.HMIPresenter)hmiPresenter;
+                GUILibraryInterfaces.UIPresenter.HMIPresenter presenter = hmiPresenter;
                 motorOverheatEnable = (ushort)presenter.GetInfo("MotorOverheat");
                 motorThermalCapcityEnable = (ushort)presenter.GetInfo("MotorThermalCapacity");
                 DtmCommonShared.Diagnostics.AvatarStatus avatarStatus = presenter.GetInfo("AvatarDiagnosticStatus") as DtmCommonShared.Diagnostics.AvatarStatus;
