@@ -43,7 +43,7 @@ namespace DtmCommonPanels.Diagnostics
         public override void BuildLayout(String context)
         {
             base.BuildLayout(context);
-            DiagInfo diagInfo = ((HMIPresenter)hmiPresenter).GetInfo("AVATAR_INFORMATION") as DiagInfo;
+            DiagInfo diagInfo = hmiPresenter.GetInfo("AVATAR_INFORMATION") as DiagInfo;
             if (diagInfo != null)
             {
                 SetAvatarName(diagInfo.Name);
@@ -67,7 +67,7 @@ namespace DtmCommonPanels.Diagnostics
 
             SelectFirstControl();
 
-            var vimEnabled = ((HMIPresenter)hmiPresenter).GetInfo("VIM_ENABLED");
+            var vimEnabled = hmiPresenter.GetInfo("VIM_ENABLED");
             if (vimEnabled != null)
             {
                 ShowHidePowerVoltageTab(vimEnabled);
