@@ -46,7 +46,7 @@ namespace DtmCommonPanels.Diagnostics
         /// <param name="context"></param>
         public override void BuildLayout(string context)
         {
-            projectPhysicalViewList = ((HMIPresenter)hmiPresenter).GetInfo("GET_PHYSCALVIEW_MAP") as List<PhysicalViewInfo>;
+            projectPhysicalViewList = hmiPresenter.GetInfo("GET_PHYSCALVIEW_MAP") as List<PhysicalViewInfo>;
 
             UpdateProjectDeviceView();
             base.BuildLayout(context);
@@ -290,7 +290,7 @@ namespace DtmCommonPanels.Diagnostics
         /// </summary>
         private void UpdateIslandDeviceView()
         {
-            islandPhysicalViewList = ((HMIPresenter)hmiPresenter).GetInfo("GET_ISLAND_PHYSCAL_DEVICE_VIEW_MAP") as List<PhysicalViewInfo>;
+            islandPhysicalViewList = hmiPresenter.GetInfo("GET_ISLAND_PHYSCAL_DEVICE_VIEW_MAP") as List<PhysicalViewInfo>;
             if (islandPhysicalViewList != null && islandPhysicalViewList.Count > 0)
             {
                 var islandPhysicalView = islandPhysicalViewList?.OrderBy(o => int.Parse(o.Position)).ToList();
