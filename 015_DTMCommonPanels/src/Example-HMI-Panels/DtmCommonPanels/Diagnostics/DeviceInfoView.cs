@@ -29,7 +29,7 @@ namespace DtmCommonPanels.Diagnostics
             base.BuildLayout(context);
             ////fill in the panels
 
-            HMIPresenter devInfoPresenter = (HMIPresenter)hmiPresenter;
+            HMIPresenter devInfoPresenter = hmiPresenter;
             DiagInfo devInfo = devInfoPresenter.GetInfo("DEVICE_INFORMATION") as DiagInfo;
             foreach (var dg in devInfo.DiagGroupInfoList)
             {
