@@ -64,7 +64,7 @@ namespace DtmCommonPanels.Diagnostics
             base.BuildLayout(context);
             if (hmiPresenter != null)
             {
-                AvatarStatus avatarStatus = ((HMIPresenter)hmiPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                AvatarStatus avatarStatus = hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
                 if (avatarStatus != null && avatarStatus.Devices.Count >=1)
                 {
                      labelDeviceNameTag.Text = avatarStatus.Devices[0].NameTag;
