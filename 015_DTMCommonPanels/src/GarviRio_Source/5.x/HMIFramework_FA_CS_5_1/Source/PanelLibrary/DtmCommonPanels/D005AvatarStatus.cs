@@ -31,7 +31,7 @@ namespace DtmCommonPanels.Diagnostics
 
         public override void BuildLayout(string context)
         {
-            List<ParameterControlInfo> parameterList = hmiPresenter != null ? ((HMIPresenter)hmiPresenter).GetInfo("Parameters") as List<ParameterControlInfo> : null;
+            List<ParameterControlInfo> parameterList = hmiPresenter != null ? hmiPresenter.GetInfo("Parameters") as List<ParameterControlInfo> : null;
             if (parameterList != null)
             {
                 foreach(ParameterControlInfo info in parameterList)
@@ -49,7 +49,7 @@ namespace DtmCommonPanels.Diagnostics
 
             if (hmiPresenter != null)
             {
-                AvatarStatus avatarState = ((HMIPresenter)hmiPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                AvatarStatus avatarState = hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
                 if(avatarState!=null)
                 {
                     if(avatarState.Devices.Count>=1)
