@@ -190,7 +190,7 @@ namespace DtmCommonPanels
             GetAllAvatarList();
             GetFavAvatarList();
             GetCustomAvatarsList();
-            LoadSelectedAvatarType((TabPage)avatarTabControl.SelectedTab); //Set default selected tab as fav  
+            LoadSelectedAvatarType(avatarTabControl.SelectedTab); //Set default selected tab as fav  
 
         }
 
@@ -668,7 +668,7 @@ namespace DtmCommonPanels
                     ushort.TryParse(avatarInformation.InputByteCount, out avatarInputBytes);
                     if ("SIM".Equals(avatarInformation.avatarType) && !isTPRBC)
                     {
-                        avatarDev = (ushort)(avatarDev + (ushort)1);
+                        avatarDev = (ushort)(avatarDev + 1);
                     }
                     if (
                         (availableSpace - avatarDev) < 0 ||
@@ -693,14 +693,14 @@ namespace DtmCommonPanels
 
                     if (avatarInformation != null && Convert.ToBoolean(avatarInformation.isEnabled))
                     {
-                        var docPresenter = GetHMIPresenter(panelId) as HMIPresenter;
+                        var docPresenter = GetHMIPresenter(panelId);
                         if (docPresenter != null)
                         {
                             docPresenter.UpdateModifiedDataType(TypeOfDatasetChange.AvatarData);
                             if (docPresenter.ValidateModification())
                             {
                                 //Return the selected avatar as the dialog result and exit
-                                var result = (object[])this.Result;
+                                var result = this.Result;
                                 result[0] = avatarInformation;
                                 CloseDialogBox();
                             }
