@@ -50,7 +50,7 @@ namespace DtmCommonPanels.Diagnostics
 
 		public override void BuildLayout(string context)
 		{
-			var parameterInfo = ((HMIPresenter)this.hmiPresenter).GetInfo("Parameters") as List<ParameterControlInfo>;
+			var parameterInfo = this.hmiPresenter.GetInfo("Parameters") as List<ParameterControlInfo>;
 			if (parameterInfo != null)
 			{
 				foreach (var info in parameterInfo)
