@@ -17,7 +17,7 @@ namespace DtmCommonPanels.Diagnostics
 
         public override void BuildLayout(string context)
         {
-            Object obj = ((HMIPresenter)(this.hmiPresenter)).GetInfo("GET_STATUS_INFO");
+            Object obj = this.hmiPresenter.GetInfo("GET_STATUS_INFO");
             UpdateStatusInfo(obj);
 
             base.BuildLayout(context);
