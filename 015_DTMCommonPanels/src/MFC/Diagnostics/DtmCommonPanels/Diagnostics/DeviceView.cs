@@ -27,7 +27,7 @@ namespace DtmCommonPanels.Diagnostics
 
         public override void BuildLayout(string context)
         {
-            this.physicalViewList = ((HMIPresenter)(this.hmiPresenter)).GetInfo("GET_PHYSCALVIEW_MAP") as List<PhysicalViewInfo>;
+            this.physicalViewList = this.hmiPresenter.GetInfo("GET_PHYSCALVIEW_MAP") as List<PhysicalViewInfo>;
             
             base.BuildLayout(context);
             UpdateRegisterClient();
@@ -197,7 +197,7 @@ namespace DtmCommonPanels.Diagnostics
                             panel.Dock = System.Windows.Forms.DockStyle.Fill;
                             this.splt_DeviceView.Panel2.Controls.Add(panel);
                             panel.BuildLayout("");
-                            HMIPresenter presenter = ((HMIPresenter)(this.hmiPresenter));
+                            HMIPresenter presenter = this.hmiPresenter;
                             presenter?.SetInfo("ActiveDeviceNode", physicalViewInfo?.SlotId);
                            
                         }
