@@ -29,7 +29,7 @@ namespace DtmCommonPanels.Diagnostics
         {
             showParameterAlways = true;
 
-            var linkedParameterList = ((HMIPresenter)hmiPresenter).GetInfo("Parameters") as List<ParameterControlInfo>;
+            var linkedParameterList = hmiPresenter.GetInfo("Parameters") as List<ParameterControlInfo>;
             if (linkedParameterList != null)
             {
                 foreach (var item in linkedParameterList)
