@@ -80,7 +80,7 @@ namespace DtmCommonPanels.Dialogs
             this.dtmCommonDialogPresenter.SendPerformActionRequest("ReadAndUpdateParameters", null);
 
             /// Important!!! Устанавливаю признак успешного завершения операции
-            ((object[])this.Result)[0] = string.Empty;
+            this.Result[0] = string.Empty;
         }
 
         /// <summary>
