@@ -383,7 +383,7 @@ namespace DtmCommonPanels
 				}
 				if (!compareTabExist && this.avatarControls != null && this.avatarControls.Count > 0)
 				{
-					var activeAvatarNode = ((HMIPresenter)this.hmiPresenter).GetInfo("ActiveAvatarNode") as string;
+					var activeAvatarNode = this.hmiPresenter.GetInfo("ActiveAvatarNode") as string;
 					this.SelectActiveAvatarNode(activeAvatarNode);
 				}
 			}
