@@ -79,9 +79,9 @@ namespace DtmCommonPanels.Diagnostics
             base.BuildLayout(context);
             if (hmiPresenter != null)
             {
-                this.motorOverheatEnable = (ushort)((HMIPresenter)hmiPresenter).GetInfo("MotorOverheat");
-                this.motorThermalCapcityEnable = (ushort)((HMIPresenter)hmiPresenter).GetInfo("MotorThermalCapacity");
-                var deviceCollection = ((HMIPresenter)hmiPresenter).GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
+                this.motorOverheatEnable = (ushort)hmiPresenter.GetInfo("MotorOverheat");
+                this.motorThermalCapcityEnable = (ushort)hmiPresenter.GetInfo("MotorThermalCapacity");
+                var deviceCollection = hmiPresenter.GetInfo("AvatarDiagnosticStatus") as AvatarStatus;
                 if (deviceCollection != null)
                 {
                     this.powerStatusImageFilePath = deviceCollection.AvatarImageFilePath;
