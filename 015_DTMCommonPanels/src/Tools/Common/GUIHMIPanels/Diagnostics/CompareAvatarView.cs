@@ -52,7 +52,7 @@ namespace DtmCommonPanels.Diagnostics
                 this.avatarViewPanelTableLayout.Width = this.avatarListViewLayoutPanel.Width;
             }
 
-            var avatarInfo = ((HMIPresenter)this.hmiPresenter).GetInfo("UpdateIslandAvatarInfo") as List<AvatarNode>;
+            var avatarInfo = this.hmiPresenter.GetInfo("UpdateIslandAvatarInfo") as List<AvatarNode>;
             if (avatarInfo != null && avatarInfo.Count > 0)
             {
                 // get island info before handle created for projectAvatarList.
