@@ -135,42 +135,42 @@ namespace DtmCommonPresenter.Diagnostics
                     ushort data1 = (ushort)(force == ToggleState.Off ? 0x0000 :
                                            (force == ToggleState.On)  ? 0x0100 : 0x0200);
                     var ownerId = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerId, ServiceId = "ForceCommandService", Address = (ushort)18501, Value = data1, StartingBit = 8, ForceCommand = force });
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerId, ServiceId = "ForceCommandService", Address = 18501, Value = data1, StartingBit = 8, ForceCommand = force });
                     break;
                 case "ExecuteForceForwardCommandSW1Status":
                     response = new PerformActionRspExt(panelId);
                     ushort data2 = (ushort)(force == ToggleState.Off ? 0x0000 :
                                            (force == ToggleState.On)  ? 0x0100 : 0x0200);
                     var ownerId13201 = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerId13201, ServiceId = "ForceCommandService", Address = (ushort)13201, Value = data2, StartingBit = 8, ForceCommand = force });
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerId13201, ServiceId = "ForceCommandService", Address = 13201, Value = data2, StartingBit = 8, ForceCommand = force });
                     break;
                 case "ExecuteForceLowSpeedCommand":
                     response = new PerformActionRspExt(panelId);
                     ushort data3 = (ushort)(force == ToggleState.Off ? 0x0000 :
                                            (force == ToggleState.On)  ? 0x0010 : 0x0020);
                     var ownerIdLowSpeedCommand = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdLowSpeedCommand, ServiceId = "ForceCommandService", Address = (ushort)18501, Value = data3, StartingBit = 4, ForceCommand = force });
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdLowSpeedCommand, ServiceId = "ForceCommandService", Address = 18501, Value = data3, StartingBit = 4, ForceCommand = force });
                     break;
                 case "ExecuteForceLowSpeedStatus":
                     response = new PerformActionRspExt(panelId);
                     ushort data4 = (ushort)(force == ToggleState.Off ? 0x0000 :
                                            (force == ToggleState.On)  ? 0x0010 : 0x0020);
                     var ownerIdLowSpeedStatus = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdLowSpeedStatus, ServiceId = "ForceCommandService", Address = (ushort)13201, Value = data4, StartingBit = 4, ForceCommand = force });
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdLowSpeedStatus, ServiceId = "ForceCommandService", Address = 13201, Value = data4, StartingBit = 4, ForceCommand = force });
                     break;
                 case "ExecuteForceHighSpeedCommand":
                     response = new PerformActionRspExt(panelId);
                     ushort data5 = (ushort)(force == ToggleState.Off ? 0x0000 :
                                            (force == ToggleState.On)  ? 0x0001 : 0x0002);
                     var ownerIdHighSpeedCommand = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdHighSpeedCommand, ServiceId = "ForceCommandService", Address = (ushort)18501, Value = data5, StartingBit = 0, ForceCommand = force });
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdHighSpeedCommand, ServiceId = "ForceCommandService", Address = 18501, Value = data5, StartingBit = 0, ForceCommand = force });
                     break;
                 case "ExecuteForceHighSpeedStatus":
                     response = new PerformActionRspExt(panelId);
                     ushort data6 = (ushort)(force == ToggleState.Off ? 0x0000 :
                                            (force == ToggleState.On)  ? 0x0040 : 0x0080);
                     var ownerIdHighSpeedStatus = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdHighSpeedStatus, ServiceId = "ForceCommandService", Address = (ushort)13201, Value = data6, StartingBit = 6, ForceCommand = force });
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = ownerIdHighSpeedStatus, ServiceId = "ForceCommandService", Address = 13201, Value = data6, StartingBit = 6, ForceCommand = force });
                     break;
                 default:
                     response = base.PerformAction(actionId, arguments);
