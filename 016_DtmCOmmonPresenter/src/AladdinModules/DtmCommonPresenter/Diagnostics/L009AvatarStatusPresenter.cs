@@ -309,7 +309,7 @@ namespace DtmCommonPresenter.Diagnostics
         {
             forceCmdAttributeIdMappings.ForEach(id =>
             {
-                IAttribute attribute = (avatarDeviceModel as IElement)
+                IAttribute attribute = avatarDeviceModel
                 .GetChild(string.Format(ConfigPrefix, ForcedMode, id)) as IAttribute;
 
                 if (attribute != null)
@@ -321,11 +321,11 @@ namespace DtmCommonPresenter.Diagnostics
                 }
             });
 
-            attribute18501 = (avatarDeviceModel as IElement).GetChild(
+            attribute18501 = avatarDeviceModel.GetChild(
                 "CFG#RegParamConfig|PRM#Parameter_18501|ATB#Value"
             ) as IAttribute;
 
-            attribute13201 = (avatarDeviceModel as IElement).GetChild(
+            attribute13201 = avatarDeviceModel.GetChild(
                 "CFG#RegParamConfig|PRM#Parameter_13201|ATB#Value"
             ) as IAttribute;
 
@@ -372,7 +372,7 @@ namespace DtmCommonPresenter.Diagnostics
             bitAttributeIdMappings.ToList().ForEach(bitAttribute =>
             {
                 string path = string.Format(ConfigPrefix, bitAttribute.Value, bitAttribute.Key);
-                IAttribute attribute = (avatarDeviceModel as IElement).GetChild(path) as IAttribute;
+                IAttribute attribute = avatarDeviceModel.GetChild(path) as IAttribute;
 
                 if (attribute != null)
                 {
