@@ -346,7 +346,7 @@ namespace DtmCommonPresenter.Common
                     this.UnlinkLinkedParameters();
                     break;
                 case MessageIds.PerformAction.GetDecrementedEditModeValue:
-                    response.Result = this.GetDecrementedEditModeValue(controlInfo?.FullPath, controlInfo?.Value as string);
+                    response.Result = this.GetDecrementedEditModeValue(controlInfo?.FullPath, controlInfo?.Value);
                     break;
                 case MessageIds.PerformAction.WriteEditModeValue:
                     response.Result = this.WriteEditModeValue(controlInfo, false, true);
@@ -649,7 +649,7 @@ namespace DtmCommonPresenter.Common
             object result = null;
             IAttribute valueAttribute = this.GetParameterByPath(controlInfo?.FullPath)?.GetAttribute("Value");
             if (valueAttribute != null && (isWritable || forceWrite)
-                && (forceWrite || !string.Equals(this.GetDisplayModeValue(valueAttribute), controlInfo.Value as string)))
+                && (forceWrite || !string.Equals(this.GetDisplayModeValue(valueAttribute), controlInfo.Value)))
             {
                 result = (IsConvertedByServices(valueAttribute) ? this.kernel?.ServicesManager.ExecuteInternalService("ParametersManagerServices",
                     PMServicesType.WriteEditModeValueToAttribute, valueAttribute, Convert.ToString(controlInfo.Value), this)?.FirstOrDefault() : null)
