@@ -201,7 +201,7 @@ namespace DtmCommonPresenter.Diagnostics
                     ushort ffValue = (ushort)(toggleState == ToggleState.Off ? 0 : toggleState == ToggleState.On ? 1 : 2);
                     string ffOwnerId = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
                     ExecuteService(
-                        new ExecuteServiceArgs { OwnerId = ffOwnerId, ServiceId = "ForceCommandService", Address = (ushort)18501, Value = ffValue, StartingBit = 0, ForceCommand = toggleState });
+                        new ExecuteServiceArgs { OwnerId = ffOwnerId, ServiceId = "ForceCommandService", Address = 18501, Value = ffValue, StartingBit = 0, ForceCommand = toggleState });
 
                     return rspExt;
                 case "ExecuteForceReverseCommand":
@@ -209,7 +209,7 @@ namespace DtmCommonPresenter.Diagnostics
                     ushort frValue = (ushort)(toggleState == ToggleState.Off ? 0 : toggleState == ToggleState.On ? 4 : 8);
                     string frOwnerId = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
                     ExecuteService(
-                        new ExecuteServiceArgs { OwnerId = frOwnerId, ServiceId = "ForceCommandService", Address = (ushort)18501, Value = frValue, StartingBit = 2, ForceCommand = toggleState });
+                        new ExecuteServiceArgs { OwnerId = frOwnerId, ServiceId = "ForceCommandService", Address = 18501, Value = frValue, StartingBit = 2, ForceCommand = toggleState });
 
                     return rspExt;
                 case "ExecuteForceForwardStatus":
@@ -217,14 +217,14 @@ namespace DtmCommonPresenter.Diagnostics
                     ushort ffsValue = (ushort)(toggleState == ToggleState.Off ? 0 : toggleState == ToggleState.On ? 1 : 2);
                     string ffsOwnerId = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
                     ExecuteService(
-                        new ExecuteServiceArgs { OwnerId = ffsOwnerId, ServiceId = "ForceCommandService", Address = (ushort)13201, Value = ffsValue, StartingBit = 0, ForceCommand = toggleState });
+                        new ExecuteServiceArgs { OwnerId = ffsOwnerId, ServiceId = "ForceCommandService", Address = 13201, Value = ffsValue, StartingBit = 0, ForceCommand = toggleState });
                     return rspExt;
                 case "ExecuteForceReverseStatus":
                     rspExt = new PerformActionRspExt(panelId);
                     ushort frsValue = (ushort)(toggleState == ToggleState.Off ? 0 : toggleState == ToggleState.On ? 1 : 2);
                     string frsOwnerId = this.GetPropertyValue("CLIENT_OWNER_ID") as string;
                     ExecuteService(
-                        new ExecuteServiceArgs { OwnerId = frsOwnerId, ServiceId = "ForceCommandService", Address = (ushort)13202, Value = frsValue, StartingBit = 0, ForceCommand = toggleState });
+                        new ExecuteServiceArgs { OwnerId = frsOwnerId, ServiceId = "ForceCommandService", Address = 13202, Value = frsValue, StartingBit = 0, ForceCommand = toggleState });
                     return rspExt;
                 default:
                     return base.PerformAction(actionId, arguments);
