@@ -78,7 +78,7 @@ namespace DtmCommonPresenter.EnergyMonitor
                         foreach (KeyValuePair<string, IParameter> item in parameters)
                         {
                             // Update parameters list
-                            if (((IAttribute)item.Value.GetAttribute("Value")).Modified)
+                            if (item.Value.GetAttribute("Value").Modified)
                             {
                                 identifiedToUpdateParameters.Add(item.Value.Id, item.Value);
                             }
@@ -281,13 +281,13 @@ namespace DtmCommonPresenter.EnergyMonitor
                     if (CommunicationProvider.ReadParameter(address, 713, out value))
                     {
                         // short address 324
-                        ((IAttribute)settingBitParameters["D324"].GetAttribute("Value")).ChangeFrom(this, value.IsBitSet(2), true);
+                        settingBitParameters["D324"].GetAttribute("Value").ChangeFrom(this, value.IsBitSet(2), true);
                         // short address 325
-                        ((IAttribute)settingBitParameters["D325"].GetAttribute("Value")).ChangeFrom(this, value.IsBitSet(3), true);
+                        settingBitParameters["D325"].GetAttribute("Value").ChangeFrom(this, value.IsBitSet(3), true);
                         // short address 232
-                        ((IAttribute)settingBitParameters["D232"].GetAttribute("Value")).ChangeFrom(this, value.IsBitSet(4), true);
+                        settingBitParameters["D232"].GetAttribute("Value").ChangeFrom(this, value.IsBitSet(4), true);
                         // short address 233
-                        ((IAttribute)settingBitParameters["D233"].GetAttribute("Value")).ChangeFrom(this, value.IsBitSet(5), true);
+                        settingBitParameters["D233"].GetAttribute("Value").ChangeFrom(this, value.IsBitSet(5), true);
                     }
                 }
 
