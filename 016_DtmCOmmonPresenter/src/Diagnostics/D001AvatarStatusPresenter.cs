@@ -110,13 +110,13 @@ namespace DtmCommonPresenter.Diagnostics {
                     response = new PerformActionRspExt(panelId);
                     ushort value = toggleState == ToggleState.High ? (ushort)1 : toggleState == ToggleState.None ? (ushort)0 : (ushort)2;
                     var clientOwnerId = GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = clientOwnerId, ServiceId = "ForceCommandService", Address = (ushort)18501, Value = (ushort)value});
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = clientOwnerId, ServiceId = "ForceCommandService", Address = 18501, Value = value});
                     break;
                 case "ExecuteForceForwardStatus":
                     response = new PerformActionRspExt(panelId);
                     value = toggleState == ToggleState.High ? (ushort)1 : toggleState == ToggleState.None ? (ushort)0 : (ushort)2;
                     clientOwnerId = GetPropertyValue("CLIENT_OWNER_ID") as string;
-                    ExecuteService(new ExecuteServiceArgs() { OwnerId = clientOwnerId, ServiceId = "ForceCommandService", Address = (ushort)13201, Value = (ushort)value});
+                    ExecuteService(new ExecuteServiceArgs() { OwnerId = clientOwnerId, ServiceId = "ForceCommandService", Address = 13201, Value = value});
                     break;
                 default:
                     response = base.PerformAction(actionId, arguments);
