@@ -45,8 +45,8 @@ namespace DtmCommonPresenter
             pvControlInput1SourceParameter = AIMANAGEMENT?.GetParameter("D1086");
             combinedPvControlParameter = CONFIGURATION?.GetParameter("D1094");
 
-            pvInputNumberAttr = AIMANAGEMENT?.GetParameter("D1072")?.GetAttribute("Value") as IAttribute;
-            pvSwitchNumberAttr = DIMANAGEMENT?.GetParameter("D1083")?.GetAttribute("Value") as IAttribute;
+            pvInputNumberAttr = AIMANAGEMENT?.GetParameter("D1072")?.GetAttribute("Value");
+            pvSwitchNumberAttr = DIMANAGEMENT?.GetParameter("D1083")?.GetAttribute("Value");
             return result;
         }
 
