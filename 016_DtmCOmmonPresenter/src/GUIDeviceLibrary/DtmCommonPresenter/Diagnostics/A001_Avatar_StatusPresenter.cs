@@ -308,7 +308,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)13205,
+                            Address = 13205,
                             Value = data,
                             StartingBit = 10,
                             ForceCommand = value
@@ -328,7 +328,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)13205,
+                            Address = 13205,
                             Value = dataToSend,
                             StartingBit = 12,
                             ForceCommand = value
