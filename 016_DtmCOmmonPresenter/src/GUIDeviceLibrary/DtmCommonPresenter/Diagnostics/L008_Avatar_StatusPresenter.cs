@@ -147,7 +147,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)18501,
+                            Address = 18501,
                             Value = data,
                             StartingBit = 8,
                             ForceCommand = value
@@ -167,7 +167,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)13201,
+                            Address = 13201,
                             Value = data,
                             StartingBit = 8,
                             ForceCommand = value
@@ -187,7 +187,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)18501,
+                            Address = 18501,
                             Value = data,
                             StartingBit = 0,
                             ForceCommand = value
@@ -208,7 +208,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)18501,
+                            Address = 18501,
                             Value = data,
                             StartingBit = 2,
                             ForceCommand = value
@@ -229,7 +229,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)13201,
+                            Address = 13201,
                             Value = data,
                             StartingBit = 0,
                             ForceCommand = value
@@ -250,7 +250,7 @@ namespace DtmCommonPresenter.Diagnostics
                         {
                             OwnerId = ownerId,
                             ServiceId = "ForceCommandService",
-                            Address = (ushort)13202,
+                            Address = 13202,
                             Value = data,
                             StartingBit = 0,
                             ForceCommand = value
