@@ -357,7 +357,7 @@ namespace DtmCommonPresenter.Diagnostics
                     if (refAttr != null)
                     {
                         // store to internal view
-                        pvMapping.PhyscialViewInternal.Add(((IElement) refAttr).Path, physicalViewInfo);
+                        pvMapping.PhyscialViewInternal.Add(refAttr.Path, physicalViewInfo);
                         // get designation by ref
                         designationOrReference = refAttr?.AsDisplayedValue();
                         designation = Resources.ResourceManager.GetString(designationOrReference);
@@ -375,7 +375,7 @@ namespace DtmCommonPresenter.Diagnostics
                 if (positionAttr != null)
                 {
                     // store to internal view
-                    pvMapping.PhyscialViewInternal.Add(((IElement)positionAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(positionAttr.Path, physicalViewInfo);
                     position = positionAttr.AsString();
                     if (!isContextFileExists)
                     {
@@ -388,7 +388,7 @@ namespace DtmCommonPresenter.Diagnostics
                 IExtendedAttribute deviceStatusAttr = avatarModule?.GetAttribute(DEVICE_STATUS);
                 if (deviceStatusAttr != null)
                 {
-                    pvMapping.PhyscialViewInternal.Add(((IElement)deviceStatusAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(deviceStatusAttr.Path, physicalViewInfo);
                     deviceStatus = deviceStatusAttr.AsString();
                     if (!isContextFileExists)
                     {
@@ -402,7 +402,7 @@ namespace DtmCommonPresenter.Diagnostics
                 IExtendedAttribute imageFilePathAttr = avatarModule?.GetAttribute(IMAGEFILEPATH);
                 if (imageFilePathAttr != null)
                 {
-                    pvMapping.PhyscialViewInternal.Add(((IElement)imageFilePathAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(imageFilePathAttr.Path, physicalViewInfo);
                     imagePath = imageFilePathAttr.AsString();
 
                     // complete path
@@ -418,7 +418,7 @@ namespace DtmCommonPresenter.Diagnostics
                     if (infoMessageAttr != null)
                     {
                         // store to internal view
-                        pvMapping.PhyscialViewInternal.Add(((IElement)infoMessageAttr).Path, physicalViewInfo);
+                        pvMapping.PhyscialViewInternal.Add(infoMessageAttr.Path, physicalViewInfo);
                         infoMessageAttr.ValueChanged += OnPhysicalViewAttributeChanged;
                         pvMapping.Attributes.Add(infoMessageAttr);
                     }
@@ -465,7 +465,7 @@ namespace DtmCommonPresenter.Diagnostics
                 if (positionAttr != null)
                 {
                     // store to internal view
-                    pvMapping.PhyscialViewInternal.Add(((IElement)positionAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(positionAttr.Path, physicalViewInfo);
                     position = positionAttr.AsString();
                     positionAttr.ValueChanged += OnPhysicalViewAttributeChanged;
                     pvMapping.Attributes.Add(positionAttr);
@@ -476,7 +476,7 @@ namespace DtmCommonPresenter.Diagnostics
                 IExtendedAttribute deviceStatusAttr = avatarModule?.GetAttribute(DEVICE_STATUS);
                 if (deviceStatusAttr != null)
                 {
-                    pvMapping.PhyscialViewInternal.Add(((IElement)deviceStatusAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(deviceStatusAttr.Path, physicalViewInfo);
                     deviceStatus = deviceStatusAttr.AsString();
                     deviceStatusAttr.ValueChanged += OnPhysicalViewAttributeChanged;
                     pvMapping.Attributes.Add(deviceStatusAttr);
@@ -487,7 +487,7 @@ namespace DtmCommonPresenter.Diagnostics
                 IExtendedAttribute imageFilePathAttr = avatarModule?.GetAttribute(IMAGEFILEPATH);
                 if (imageFilePathAttr != null)
                 {
-                    pvMapping.PhyscialViewInternal.Add(((IElement)imageFilePathAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(imageFilePathAttr.Path, physicalViewInfo);
                     imagePath = imageFilePathAttr.AsString();
 
                     // complete path
@@ -503,7 +503,7 @@ namespace DtmCommonPresenter.Diagnostics
                     if (infoMessageAttr != null)
                     {
                         // store to internal view
-                        pvMapping.PhyscialViewInternal.Add(((IElement)infoMessageAttr).Path, physicalViewInfo);
+                        pvMapping.PhyscialViewInternal.Add(infoMessageAttr.Path, physicalViewInfo);
                         infoMessageAttr.ValueChanged += OnPhysicalViewAttributeChanged;
                         pvMapping.Attributes.Add(infoMessageAttr);
                     }
@@ -515,7 +515,7 @@ namespace DtmCommonPresenter.Diagnostics
                     if (refAttr != null)
                     {
                         // store to internal view
-                        pvMapping.PhyscialViewInternal.Add(((IElement)refAttr).Path, physicalViewInfo);
+                        pvMapping.PhyscialViewInternal.Add(refAttr.Path, physicalViewInfo);
                         // get designation by ref
                         reference = refAttr?.AsDisplayedValue();
                         designation = Resources.ResourceManager.GetString(reference);
@@ -542,7 +542,7 @@ namespace DtmCommonPresenter.Diagnostics
         /// <param name="deviceInfo"></param>
         private void UpdateAttribute(IExtendedAttribute referenceAttr, AvatarDevice deviceInfo)
         {
-            string attrId = ((IElement)referenceAttr).Id;
+            string attrId = referenceAttr.Id;
             switch (attrId)
             {
                 
@@ -593,7 +593,7 @@ namespace DtmCommonPresenter.Diagnostics
                 IExtendedAttribute positionAttr = avatarModule.GetAttribute(DEVICEPOSITION);
                 if (positionAttr != null)
                 {
-                    pvMapping.PhyscialViewInternal.Add(((IElement)positionAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(positionAttr.Path, physicalViewInfo);
                     position = positionAttr.AsString();
                     if (!isContextFileExists)
                     {
@@ -606,7 +606,7 @@ namespace DtmCommonPresenter.Diagnostics
                 IExtendedAttribute deviceStatusAttr = avatarModule.GetAttribute(DEVICE_STATUS);
                 if (deviceStatusAttr != null)
                 {
-                    pvMapping.PhyscialViewInternal.Add(((IElement)deviceStatusAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(deviceStatusAttr.Path, physicalViewInfo);
                     deviceStatus = deviceStatusAttr.AsString();
                     if (!isContextFileExists)
                     {
@@ -619,7 +619,7 @@ namespace DtmCommonPresenter.Diagnostics
                 IExtendedAttribute imageFilePathAttr = avatarModule.GetAttribute(IMAGEFILEPATH);
                 if (imageFilePathAttr != null)
                 {
-                    pvMapping.PhyscialViewInternal.Add(((IElement)imageFilePathAttr).Path, physicalViewInfo);
+                    pvMapping.PhyscialViewInternal.Add(imageFilePathAttr.Path, physicalViewInfo);
                     imagePath = avatarModule.GetAttribute(IMAGEFILEPATH)?.AsString();
                     imagePath = kernel.FilesManager.BitmapsFolderAbsolutePath + imagePath;
                     imageFilePathAttr.ValueChanged += OnPhysicalViewAttributeChanged;
@@ -633,7 +633,7 @@ namespace DtmCommonPresenter.Diagnostics
                     if (refAttr != null)
                     {
                         // store to internal view
-                        pvMapping.PhyscialViewInternal.Add(((IElement)refAttr).Path, physicalViewInfo);
+                        pvMapping.PhyscialViewInternal.Add(refAttr.Path, physicalViewInfo);
                         // get designation by ref
                         reference = refAttr?.AsDisplayedValue();
                         if (!isContextFileExists && deviceInfo != null)
@@ -666,7 +666,7 @@ namespace DtmCommonPresenter.Diagnostics
 
         private void OnPhysicalViewAttributeChanged(object sender, IAttribute attribute)
         {
-            string pmId = ((IElement)attribute).PMId;
+            string pmId = attribute.PMId;
             int lastIndex = pmId.LastIndexOf("#DeviceModule.CD.ParameterModel", StringComparison.Ordinal);
             int beginIndex = "ALADDIN#".Length;
             if (lastIndex != -1)
@@ -676,8 +676,8 @@ namespace DtmCommonPresenter.Diagnostics
                 if (physicalViewMappings != null && physicalViewMappings.ContainsKey(avatarId))
                 {
                     var pvMapping = physicalViewMappings[avatarId];
-                    string attrId = ((IElement)attribute).Id;
-                    string path = ((IElement)attribute).Path;
+                    string attrId = attribute.Id;
+                    string path = attribute.Path;
                     // get physical view property which bound with attribute
                     PhysicalViewInfo physicalViewInfo;
                     if (pvMapping.PhyscialViewInternal.TryGetValue(path, out physicalViewInfo) && physicalViewInfo != null)
@@ -698,7 +698,7 @@ namespace DtmCommonPresenter.Diagnostics
                                 }
                                 break;
                             case REFERENCE:
-                                string parentAttrId = ((IElement)attribute).Parent.Id;
+                                string parentAttrId = attribute.Parent.Id;
                                 if (parentAttrId == "D11")
                                 {
                                     physicalViewInfo.Reference = attribute.AsDisplayedValue();
