@@ -247,7 +247,7 @@ namespace DtmCommonPresenter.Diagnostics
                     if (parameter != null)
                     {
                         paramId = parameter.Id;
-                        var fieldValue = this.GetDisplayModeValue(parameter as IParameter, "Value");
+                        var fieldValue = this.GetDisplayModeValue(parameter, "Value");
 
                         updatedRegister = recordRegisters.FirstOrDefault(x => x.Type == recordType && ((x.VoltStartDateTimeRecord != null && x.VoltStartDateTimeRecord.VoltDateParameterId.Equals(paramId)) ||
                         (x.VoltStopDateTimeRecord != null && x.VoltStopDateTimeRecord.VoltDateParameterId.Equals(paramId))));
