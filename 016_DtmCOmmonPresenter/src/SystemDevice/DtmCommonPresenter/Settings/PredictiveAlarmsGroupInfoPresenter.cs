@@ -65,9 +65,9 @@ namespace DtmCommonPresenter.Settings
             {
                 this.initialize();
                 this.initializePreditiveAlarmThresholdParameters();
-                messageRsp = (UiResponseMessage)new GetInfoRsp(this.panelId)
+                messageRsp = new GetInfoRsp(this.panelId)
                 {
-                    Value = (object)this.GetSubGroupParameterControlInfoList()
+                    Value = this.GetSubGroupParameterControlInfoList()
                 };
             }
             else
@@ -220,7 +220,7 @@ namespace DtmCommonPresenter.Settings
                 IExtendedAttribute attribute1 = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter(pvInputSensorParameter)?.
                     GetAttribute("Value");
                 if (attribute1 != null)
-                    this.OnPVInputSensorValueChange((object)null, attribute1);
+                    this.OnPVInputSensorValueChange(null, attribute1);
             }
         }
 
@@ -311,10 +311,10 @@ namespace DtmCommonPresenter.Settings
 
         private IModel GetDeviceModel()
         {
-            IModel model = (IModel)null;
+            IModel model = null;
             if (this.GetPropertyValue("CLIENT_OWNER_ID") is string propertyValue && !string.IsNullOrEmpty(propertyValue))
             {
-                string id = string.Format(PARAMETER_BRICK_PATH, (object)propertyValue);
+                string id = string.Format(PARAMETER_BRICK_PATH, propertyValue);
                 if (this.kernel?.ElementsProvider?.ContainsElement(id) == true)
                 {
                     ParametersManagerBrick element = this.kernel?.ElementsProvider?.GetElement<ParametersManagerBrick>(id);
@@ -327,7 +327,7 @@ namespace DtmCommonPresenter.Settings
 
         private IList<ParameterControlInfo> GetSubGroupParameterControlInfoList()
         {
-            IList<ParameterControlInfo> parameterControlInfoList = (IList<ParameterControlInfo>)null;
+            IList<ParameterControlInfo> parameterControlInfoList = null;
             string str = this.GetPropertyValue("DATA_SOURCE_ID") as string;
             IModel deviceModel = this.GetDeviceModel();
             if (deviceModel != null && !string.IsNullOrEmpty(str))
@@ -344,7 +344,7 @@ namespace DtmCommonPresenter.Settings
 
         private IList<IParameter> GetSubGroupParameterList()
         {
-            IList<IParameter> parameterList = (IList<IParameter>)null;
+            IList<IParameter> parameterList = null;
             string str = this.GetPropertyValue("DATA_SOURCE_ID") as string;
             IModel deviceModel = this.GetDeviceModel();
             if (deviceModel != null && !string.IsNullOrEmpty(str))
@@ -387,7 +387,7 @@ namespace DtmCommonPresenter.Settings
                 {
                     attribute.ValueChanged -= new IAttributeValueChangedHandler(this.OnPVInputSensorValueChange);
                     attribute.ValueChanged += new IAttributeValueChangedHandler(this.OnPVInputSensorValueChange);
-                    this.OnPVInputSensorValueChange((object)null, attribute);
+                    this.OnPVInputSensorValueChange(null, attribute);
                 }
             }
         }
