@@ -126,13 +126,13 @@ namespace DtmCommonPresenter.Settings
             this.triggerModififedValues[0] = Resources.No_Trigger_Selected_Value;
             for (int index = 0; index < this.pvInputNamesAtrrs.Length; ++index)
             {
-                string str = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter(this.alarmInputParameters[index])?.GetAttribute("Value")?.
+                string alarmInput = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter(this.alarmInputParameters[index])?.GetAttribute("Value")?.
                     AsDisplayedValue() ?? string.Empty;
                 if (this.pvInputNamesAtrrs[index] != null)
                 {
-                    this.triggerModififedValues[index * 3 + 1] = this.pvInputNamesAtrrs[index].AsString() + " - " + str + " - " + Resources.Low_Text;
-                    this.triggerModififedValues[index * 3 + 2] = this.pvInputNamesAtrrs[index].AsString() + " - " + str + " - " + Resources.Nominal_Text;
-                    this.triggerModififedValues[index * 3 + 3] = this.pvInputNamesAtrrs[index].AsString() + " - " + str + " - " + Resources.High_Text;
+                    this.triggerModififedValues[index * 3 + 1] = this.pvInputNamesAtrrs[index].AsString() + " - " + alarmInput + " - " + Resources.Low_Text;
+                    this.triggerModififedValues[index * 3 + 2] = this.pvInputNamesAtrrs[index].AsString() + " - " + alarmInput + " - " + Resources.Nominal_Text;
+                    this.triggerModififedValues[index * 3 + 3] = this.pvInputNamesAtrrs[index].AsString() + " - " + alarmInput + " - " + Resources.High_Text;
                 }
             }
         }
