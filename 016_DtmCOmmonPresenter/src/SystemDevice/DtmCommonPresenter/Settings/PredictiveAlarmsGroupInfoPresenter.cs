@@ -144,10 +144,10 @@ namespace DtmCommonPresenter.Settings
                 IExtendedAttribute attribute = this.GetDeviceModel()?.GetConfiguration("CONFIGURATION")?.GetParameter(inputTriggerParameter)?.
                     GetAttribute("Value");
                 if (this.GetDeviceModel()?.GetConfiguration("CONFIGURATION")?.GetParameter(inputTriggerParameter)?.
-                    GetAttribute("RangeChanged") is BooleanAttribute attribute1 && attribute != null)
+                    GetAttribute("RangeChanged") is BooleanAttribute rangeChanged && attribute != null)
                 {
-                    bool flag = attribute1.AsBoolean();
-                    attribute1.ChangeFrom(this, !flag, true);
+                    bool flag = rangeChanged.AsBoolean();
+                    rangeChanged.ChangeFrom(this, !flag, true);
                     int num = Array.IndexOf<string>(this.triggerDefaultValues, attribute.AsString());
                     int int32 = 0;
                     int.TryParse(this.pvInputNumberAttr?.AsString(), out int32);
