@@ -148,10 +148,10 @@ namespace DtmCommonPresenter.Settings
                 {
                     bool flag = rangeChanged.AsBoolean();
                     rangeChanged.ChangeFrom(this, !flag, true);
-                    int num = Array.IndexOf<string>(this.triggerDefaultValues, attribute.AsString());
+                    int triggerIndex = Array.IndexOf<string>(this.triggerDefaultValues, attribute.AsString());
                     int int32 = 0;
                     int.TryParse(this.pvInputNumberAttr?.AsString(), out int32);
-                    if (num < 0 || num >= int32 * 3 + 1)
+                    if (triggerIndex < 0 || triggerIndex >= int32 * 3 + 1)
                         attribute.ChangeFrom(this, 0);
                 }
             }
