@@ -149,9 +149,9 @@ namespace DtmCommonPresenter.Settings
                     bool flag = rangeChanged.AsBoolean();
                     rangeChanged.ChangeFrom(this, !flag, true);
                     int triggerIndex = Array.IndexOf<string>(this.triggerDefaultValues, attribute.AsString());
-                    int int32 = 0;
-                    int.TryParse(this.pvInputNumberAttr?.AsString(), out int32);
-                    if (triggerIndex < 0 || triggerIndex >= int32 * 3 + 1)
+                    int pvInputNumber = 0;
+                    int.TryParse(this.pvInputNumberAttr?.AsString(), out pvInputNumber);
+                    if (triggerIndex < 0 || triggerIndex >= pvInputNumber * 3 + 1)
                         attribute.ChangeFrom(this, 0);
                 }
             }
