@@ -402,14 +402,14 @@ namespace DtmCommonPresenter.Settings
             Collection<string> possibleValuesOfEditionAttribute = base.GetPossibleValuesOfEditionAttribute(editAttribute);
             if ("EDT_PAPVCONDITIONTRIGGER".Equals(editAttribute?.DataType?.Id))
             {
-                int int32 = 0;
-                int.TryParse(this.pvInputNumberAttr?.AsString(), out int32);
+                int pvInputNumber = 0;
+                int.TryParse(this.pvInputNumberAttr?.AsString(), out pvInputNumber);
                 this.updateModifiedValues();
                 possibleValuesOfEditionAttribute = new Collection<string>()
                 {
                     Resources.No_Trigger_Selected_Value
                 };
-                for (int index = 0; index < int32; ++index)
+                for (int index = 0; index < pvInputNumber; ++index)
                 {
                     if (this.triggerModififedValues.Length > index * 3 + 3)
                     {
