@@ -217,10 +217,10 @@ namespace DtmCommonPresenter.Settings
         {
             foreach (string pvInputSensorParameter in this.pvInputSensorParameters)
             {
-                IExtendedAttribute attribute1 = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter(pvInputSensorParameter)?.
+                IExtendedAttribute sensorAttribute = this.GetDeviceModel()?.GetConfiguration("AIMANAGEMENT")?.GetParameter(pvInputSensorParameter)?.
                     GetAttribute("Value");
-                if (attribute1 != null)
-                    this.OnPVInputSensorValueChange(null, attribute1);
+                if (sensorAttribute != null)
+                    this.OnPVInputSensorValueChange(null, sensorAttribute);
             }
         }
 
