@@ -328,11 +328,11 @@ namespace DtmCommonPresenter.Settings
         private IList<ParameterControlInfo> GetSubGroupParameterControlInfoList()
         {
             IList<ParameterControlInfo> parameterControlInfoList = null;
-            string str = this.GetPropertyValue("DATA_SOURCE_ID") as string;
+            string groupId = this.GetPropertyValue("DATA_SOURCE_ID") as string;
             IModel deviceModel = this.GetDeviceModel();
-            if (deviceModel != null && !string.IsNullOrEmpty(str))
+            if (deviceModel != null && !string.IsNullOrEmpty(groupId))
             {
-                IGroup group = deviceModel.GetGroup(str);
+                IGroup group = deviceModel.GetGroup(groupId);
                 if (group != null)
                 {
                     IList<IParameter> parameters = group.GetParameters();
@@ -345,11 +345,11 @@ namespace DtmCommonPresenter.Settings
         private IList<IParameter> GetSubGroupParameterList()
         {
             IList<IParameter> parameterList = null;
-            string str = this.GetPropertyValue("DATA_SOURCE_ID") as string;
+            string groupId = this.GetPropertyValue("DATA_SOURCE_ID") as string;
             IModel deviceModel = this.GetDeviceModel();
-            if (deviceModel != null && !string.IsNullOrEmpty(str))
+            if (deviceModel != null && !string.IsNullOrEmpty(groupId))
             {
-                IGroup group = deviceModel.GetGroup(str);
+                IGroup group = deviceModel.GetGroup(groupId);
                 if (group != null)
                     parameterList = group.GetParameters();
             }
