@@ -181,18 +181,18 @@ namespace DtmCommonPresenter.Settings
                     string min;
                     string max;
                     this.GetScaleAndUnit(attribute.AsString(), out scale, out unit, out min, out max);
-                    IParameter thresholdParameter1 = this.pvInputLowThresholdParameters[index];
-                    IExtendedAttribute attribute1 = thresholdParameter1.GetAttribute("Scale");
-                    IExtendedAttribute attribute2 = thresholdParameter1.GetAttribute("Unit");
-                    IExtendedAttribute attribute3 = thresholdParameter1.GetAttribute("MinValue");
-                    IExtendedAttribute attribute4 = thresholdParameter1.GetAttribute("MaxValue");
+                    IParameter lowThresholdParameter = this.pvInputLowThresholdParameters[index];
+                    IExtendedAttribute attribute1 = lowThresholdParameter.GetAttribute("Scale");
+                    IExtendedAttribute attribute2 = lowThresholdParameter.GetAttribute("Unit");
+                    IExtendedAttribute attribute3 = lowThresholdParameter.GetAttribute("MinValue");
+                    IExtendedAttribute attribute4 = lowThresholdParameter.GetAttribute("MaxValue");
                     attribute1?.ChangeFrom(this, scale, true);
                     attribute2?.ChangeFrom(this, unit, true);
                     attribute3?.ChangeFrom(this, min, true);
                     attribute4?.ChangeFrom(this, max, true);
-                    int? nullable1 = thresholdParameter1.GetAttribute("Value")?.AsString()?.ToInt();
+                    int? nullable1 = lowThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
                     if (nullable1 < min.ToInt() || nullable1 > max.ToInt())
-                        thresholdParameter1.GetAttribute("Value")?.ChangeFrom(this, min);
+                        lowThresholdParameter.GetAttribute("Value")?.ChangeFrom(this, min);
 
                     IParameter thresholdParameter2 = this.pvInputHighThresholdParameter[index];
                     IExtendedAttribute attribute5 = thresholdParameter2.GetAttribute("Scale");
