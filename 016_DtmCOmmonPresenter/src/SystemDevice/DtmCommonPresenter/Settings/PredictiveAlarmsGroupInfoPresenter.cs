@@ -194,19 +194,19 @@ namespace DtmCommonPresenter.Settings
                     if (nullable1 < min.ToInt() || nullable1 > max.ToInt())
                         lowThresholdParameter.GetAttribute("Value")?.ChangeFrom(this, min);
 
-                    IParameter thresholdParameter2 = this.pvInputHighThresholdParameter[index];
-                    IExtendedAttribute attribute5 = thresholdParameter2.GetAttribute("Scale");
-                    IExtendedAttribute attribute6 = thresholdParameter2.GetAttribute("Unit");
-                    IExtendedAttribute attribute7 = thresholdParameter2.GetAttribute("MinValue");
-                    IExtendedAttribute attribute8 = thresholdParameter2.GetAttribute("MaxValue");
+                    IParameter highThresholdParameter = this.pvInputHighThresholdParameter[index];
+                    IExtendedAttribute attribute5 = highThresholdParameter.GetAttribute("Scale");
+                    IExtendedAttribute attribute6 = highThresholdParameter.GetAttribute("Unit");
+                    IExtendedAttribute attribute7 = highThresholdParameter.GetAttribute("MinValue");
+                    IExtendedAttribute attribute8 = highThresholdParameter.GetAttribute("MaxValue");
                     attribute5?.ChangeFrom(this, scale, true);
                     attribute6?.ChangeFrom(this, unit, true);
                     attribute7?.ChangeFrom(this, min, true);
                     attribute8?.ChangeFrom(this, max, true);
-                    int? nullable3 = thresholdParameter2.GetAttribute("Value")?.AsString()?.ToInt();
+                    int? nullable3 = highThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
                     if (nullable3 < min.ToInt() || nullable3 > max.ToInt())
                     {
-                        IExtendedAttribute attribute9 = thresholdParameter2.GetAttribute("Value");
+                        IExtendedAttribute attribute9 = highThresholdParameter.GetAttribute("Value");
                         attribute9?.ChangeFrom(this, min);
                     }
                 }
