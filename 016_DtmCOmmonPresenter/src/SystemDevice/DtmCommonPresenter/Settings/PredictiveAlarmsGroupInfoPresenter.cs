@@ -190,8 +190,8 @@ namespace DtmCommonPresenter.Settings
                     attribute2?.ChangeFrom(this, unit, true);
                     attribute3?.ChangeFrom(this, min, true);
                     attribute4?.ChangeFrom(this, max, true);
-                    int? nullable1 = lowThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
-                    if (nullable1 < min.ToInt() || nullable1 > max.ToInt())
+                    int? lowThreshold = lowThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
+                    if (lowThreshold < min.ToInt() || lowThreshold > max.ToInt())
                         lowThresholdParameter.GetAttribute("Value")?.ChangeFrom(this, min);
 
                     IParameter highThresholdParameter = this.pvInputHighThresholdParameter[index];
