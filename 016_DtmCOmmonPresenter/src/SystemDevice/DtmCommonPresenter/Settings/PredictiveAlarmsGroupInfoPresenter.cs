@@ -203,8 +203,8 @@ namespace DtmCommonPresenter.Settings
                     attribute6?.ChangeFrom(this, unit, true);
                     attribute7?.ChangeFrom(this, min, true);
                     attribute8?.ChangeFrom(this, max, true);
-                    int? nullable3 = highThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
-                    if (nullable3 < min.ToInt() || nullable3 > max.ToInt())
+                    int? highThreshold = highThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
+                    if (highThreshold < min.ToInt() || highThreshold > max.ToInt())
                     {
                         IExtendedAttribute attribute9 = highThresholdParameter.GetAttribute("Value");
                         attribute9?.ChangeFrom(this, min);
