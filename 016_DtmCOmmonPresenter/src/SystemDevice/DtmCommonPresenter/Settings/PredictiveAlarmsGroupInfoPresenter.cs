@@ -182,11 +182,11 @@ namespace DtmCommonPresenter.Settings
                     string max;
                     this.GetScaleAndUnit(attribute.AsString(), out scale, out unit, out min, out max);
                     IParameter lowThresholdParameter = this.pvInputLowThresholdParameters[index];
-                    IExtendedAttribute attribute1 = lowThresholdParameter.GetAttribute("Scale");
+                    IExtendedAttribute lowScale = lowThresholdParameter.GetAttribute("Scale");
                     IExtendedAttribute attribute2 = lowThresholdParameter.GetAttribute("Unit");
                     IExtendedAttribute attribute3 = lowThresholdParameter.GetAttribute("MinValue");
                     IExtendedAttribute attribute4 = lowThresholdParameter.GetAttribute("MaxValue");
-                    attribute1?.ChangeFrom(this, scale, true);
+                    lowScale?.ChangeFrom(this, scale, true);
                     attribute2?.ChangeFrom(this, unit, true);
                     attribute3?.ChangeFrom(this, min, true);
                     attribute4?.ChangeFrom(this, max, true);
