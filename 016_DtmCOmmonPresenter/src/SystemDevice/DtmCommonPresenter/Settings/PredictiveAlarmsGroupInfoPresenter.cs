@@ -183,11 +183,11 @@ namespace DtmCommonPresenter.Settings
                     this.GetScaleAndUnit(attribute.AsString(), out scale, out unit, out min, out max);
                     IParameter lowThresholdParameter = this.pvInputLowThresholdParameters[index];
                     IExtendedAttribute lowScale = lowThresholdParameter.GetAttribute("Scale");
-                    IExtendedAttribute attribute2 = lowThresholdParameter.GetAttribute("Unit");
+                    IExtendedAttribute lowUnit = lowThresholdParameter.GetAttribute("Unit");
                     IExtendedAttribute attribute3 = lowThresholdParameter.GetAttribute("MinValue");
                     IExtendedAttribute attribute4 = lowThresholdParameter.GetAttribute("MaxValue");
                     lowScale?.ChangeFrom(this, scale, true);
-                    attribute2?.ChangeFrom(this, unit, true);
+                    lowUnit?.ChangeFrom(this, unit, true);
                     attribute3?.ChangeFrom(this, min, true);
                     attribute4?.ChangeFrom(this, max, true);
                     int? lowThreshold = lowThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
