@@ -184,11 +184,11 @@ namespace DtmCommonPresenter.Settings
                     IParameter lowThresholdParameter = this.pvInputLowThresholdParameters[index];
                     IExtendedAttribute lowScale = lowThresholdParameter.GetAttribute("Scale");
                     IExtendedAttribute lowUnit = lowThresholdParameter.GetAttribute("Unit");
-                    IExtendedAttribute attribute3 = lowThresholdParameter.GetAttribute("MinValue");
+                    IExtendedAttribute lowMinValue = lowThresholdParameter.GetAttribute("MinValue");
                     IExtendedAttribute attribute4 = lowThresholdParameter.GetAttribute("MaxValue");
                     lowScale?.ChangeFrom(this, scale, true);
                     lowUnit?.ChangeFrom(this, unit, true);
-                    attribute3?.ChangeFrom(this, min, true);
+                    lowMinValue?.ChangeFrom(this, min, true);
                     attribute4?.ChangeFrom(this, max, true);
                     int? lowThreshold = lowThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
                     if (lowThreshold < min.ToInt() || lowThreshold > max.ToInt())
