@@ -185,11 +185,11 @@ namespace DtmCommonPresenter.Settings
                     IExtendedAttribute lowScale = lowThresholdParameter.GetAttribute("Scale");
                     IExtendedAttribute lowUnit = lowThresholdParameter.GetAttribute("Unit");
                     IExtendedAttribute lowMinValue = lowThresholdParameter.GetAttribute("MinValue");
-                    IExtendedAttribute attribute4 = lowThresholdParameter.GetAttribute("MaxValue");
+                    IExtendedAttribute lowMaxValue = lowThresholdParameter.GetAttribute("MaxValue");
                     lowScale?.ChangeFrom(this, scale, true);
                     lowUnit?.ChangeFrom(this, unit, true);
                     lowMinValue?.ChangeFrom(this, min, true);
-                    attribute4?.ChangeFrom(this, max, true);
+                    lowMaxValue?.ChangeFrom(this, max, true);
                     int? lowThreshold = lowThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
                     if (lowThreshold < min.ToInt() || lowThreshold > max.ToInt())
                         lowThresholdParameter.GetAttribute("Value")?.ChangeFrom(this, min);
