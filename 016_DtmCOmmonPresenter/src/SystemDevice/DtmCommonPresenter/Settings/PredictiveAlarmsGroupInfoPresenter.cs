@@ -195,11 +195,11 @@ namespace DtmCommonPresenter.Settings
                         lowThresholdParameter.GetAttribute("Value")?.ChangeFrom(this, min);
 
                     IParameter highThresholdParameter = this.pvInputHighThresholdParameter[index];
-                    IExtendedAttribute attribute5 = highThresholdParameter.GetAttribute("Scale");
+                    IExtendedAttribute highScale = highThresholdParameter.GetAttribute("Scale");
                     IExtendedAttribute attribute6 = highThresholdParameter.GetAttribute("Unit");
                     IExtendedAttribute attribute7 = highThresholdParameter.GetAttribute("MinValue");
                     IExtendedAttribute attribute8 = highThresholdParameter.GetAttribute("MaxValue");
-                    attribute5?.ChangeFrom(this, scale, true);
+                    highScale?.ChangeFrom(this, scale, true);
                     attribute6?.ChangeFrom(this, unit, true);
                     attribute7?.ChangeFrom(this, min, true);
                     attribute8?.ChangeFrom(this, max, true);
