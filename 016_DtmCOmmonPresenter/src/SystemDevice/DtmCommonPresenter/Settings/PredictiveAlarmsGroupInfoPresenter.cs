@@ -196,11 +196,11 @@ namespace DtmCommonPresenter.Settings
 
                     IParameter highThresholdParameter = this.pvInputHighThresholdParameter[index];
                     IExtendedAttribute highScale = highThresholdParameter.GetAttribute("Scale");
-                    IExtendedAttribute attribute6 = highThresholdParameter.GetAttribute("Unit");
+                    IExtendedAttribute highUnit = highThresholdParameter.GetAttribute("Unit");
                     IExtendedAttribute attribute7 = highThresholdParameter.GetAttribute("MinValue");
                     IExtendedAttribute attribute8 = highThresholdParameter.GetAttribute("MaxValue");
                     highScale?.ChangeFrom(this, scale, true);
-                    attribute6?.ChangeFrom(this, unit, true);
+                    highUnit?.ChangeFrom(this, unit, true);
                     attribute7?.ChangeFrom(this, min, true);
                     attribute8?.ChangeFrom(this, max, true);
                     int? highThreshold = highThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
