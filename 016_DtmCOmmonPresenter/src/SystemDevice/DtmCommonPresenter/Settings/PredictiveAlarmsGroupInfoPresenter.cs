@@ -197,11 +197,11 @@ namespace DtmCommonPresenter.Settings
                     IParameter highThresholdParameter = this.pvInputHighThresholdParameter[index];
                     IExtendedAttribute highScale = highThresholdParameter.GetAttribute("Scale");
                     IExtendedAttribute highUnit = highThresholdParameter.GetAttribute("Unit");
-                    IExtendedAttribute attribute7 = highThresholdParameter.GetAttribute("MinValue");
+                    IExtendedAttribute highMinValue = highThresholdParameter.GetAttribute("MinValue");
                     IExtendedAttribute attribute8 = highThresholdParameter.GetAttribute("MaxValue");
                     highScale?.ChangeFrom(this, scale, true);
                     highUnit?.ChangeFrom(this, unit, true);
-                    attribute7?.ChangeFrom(this, min, true);
+                    highMinValue?.ChangeFrom(this, min, true);
                     attribute8?.ChangeFrom(this, max, true);
                     int? highThreshold = highThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
                     if (highThreshold < min.ToInt() || highThreshold > max.ToInt())
