@@ -198,11 +198,11 @@ namespace DtmCommonPresenter.Settings
                     IExtendedAttribute highScale = highThresholdParameter.GetAttribute("Scale");
                     IExtendedAttribute highUnit = highThresholdParameter.GetAttribute("Unit");
                     IExtendedAttribute highMinValue = highThresholdParameter.GetAttribute("MinValue");
-                    IExtendedAttribute attribute8 = highThresholdParameter.GetAttribute("MaxValue");
+                    IExtendedAttribute highMaxValue = highThresholdParameter.GetAttribute("MaxValue");
                     highScale?.ChangeFrom(this, scale, true);
                     highUnit?.ChangeFrom(this, unit, true);
                     highMinValue?.ChangeFrom(this, min, true);
-                    attribute8?.ChangeFrom(this, max, true);
+                    highMaxValue?.ChangeFrom(this, max, true);
                     int? highThreshold = highThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
                     if (highThreshold < min.ToInt() || highThreshold > max.ToInt())
                     {
