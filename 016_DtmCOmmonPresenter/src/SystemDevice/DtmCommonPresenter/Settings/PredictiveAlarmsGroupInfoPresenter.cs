@@ -206,8 +206,7 @@ namespace DtmCommonPresenter.Settings
                     int? highThreshold = highThresholdParameter.GetAttribute("Value")?.AsString()?.ToInt();
                     if (highThreshold < min.ToInt() || highThreshold > max.ToInt())
                     {
-                        IExtendedAttribute attribute9 = highThresholdParameter.GetAttribute("Value");
-                        attribute9?.ChangeFrom(this, min);
+                        highThresholdParameter.GetAttribute("Value")?.ChangeFrom(this, min);
                     }
                 }
             }
