@@ -146,8 +146,7 @@ namespace DtmCommonPresenter.Settings
                 if (this.GetDeviceModel()?.GetConfiguration("CONFIGURATION")?.GetParameter(inputTriggerParameter)?.
                     GetAttribute("RangeChanged") is BooleanAttribute rangeChanged && attribute != null)
                 {
-                    bool flag = rangeChanged.AsBoolean();
-                    rangeChanged.ChangeFrom(this, !flag, true);
+                    rangeChanged.ChangeFrom(this, !rangeChanged.AsBoolean(), true);
                     int triggerIndex = Array.IndexOf<string>(this.triggerDefaultValues, attribute.AsString());
                     int pvInputNumber = 0;
                     int.TryParse(this.pvInputNumberAttr?.AsString(), out pvInputNumber);
