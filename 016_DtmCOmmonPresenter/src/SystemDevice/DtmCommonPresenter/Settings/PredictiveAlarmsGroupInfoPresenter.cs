@@ -428,8 +428,7 @@ namespace DtmCommonPresenter.Settings
             if (controlInfo != null && this.inputTriggerParameters.Contains(controlInfo.ParameterCode))
             {
                 string str1 = Resources.No_Trigger_Selected_Value;
-                string str2 = controlInfo.Value.ToString();
-                int index = Array.IndexOf<string>(this.triggerModififedValues, str2);
+                int index = Array.IndexOf<string>(this.triggerModififedValues, controlInfo.Value.ToString());
                 if (index > -1)
                     str1 = this.triggerDefaultValues[index];
                 controlInfo.Value = str1;
