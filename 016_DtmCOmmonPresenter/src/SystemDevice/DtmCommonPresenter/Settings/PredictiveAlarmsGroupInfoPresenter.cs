@@ -427,11 +427,11 @@ namespace DtmCommonPresenter.Settings
         {
             if (controlInfo != null && this.inputTriggerParameters.Contains(controlInfo.ParameterCode))
             {
-                string str1 = Resources.No_Trigger_Selected_Value;
+                string triggerValue = Resources.No_Trigger_Selected_Value;
                 int index = Array.IndexOf<string>(this.triggerModififedValues, controlInfo.Value.ToString());
                 if (index > -1)
-                    str1 = this.triggerDefaultValues[index];
-                controlInfo.Value = str1;
+                    triggerValue = this.triggerDefaultValues[index];
+                controlInfo.Value = triggerValue;
             }
             return base.WriteEditModeValue(controlInfo, forceWrite, isWritable);
         }
