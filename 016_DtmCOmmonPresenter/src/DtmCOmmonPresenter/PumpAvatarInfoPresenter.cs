@@ -80,21 +80,18 @@ namespace DtmCommonPresenter
                 BooleanAttribute rangeChanged = pvControlInput0SourceParameter?.GetAttribute("RangeChanged") as BooleanAttribute;
                 if (rangeChanged != null)
                 {
-                    bool flag = rangeChanged.AsBoolean();
-                    rangeChanged.ChangeFrom(this, !flag, true);
+                    rangeChanged.ChangeFrom(this, !rangeChanged.AsBoolean(), true);
                 }
                 rangeChanged = pvControlInput1SourceParameter?.GetAttribute("RangeChanged") as BooleanAttribute;
                 if (rangeChanged != null)
                 {
-                    bool flag = rangeChanged.AsBoolean();
-                    rangeChanged.ChangeFrom(this, !flag, true);
+                    rangeChanged.ChangeFrom(this, !rangeChanged.AsBoolean(), true);
                 }
 
                 rangeChanged = combinedPvControlParameter?.GetAttribute("RangeChanged") as BooleanAttribute;
                 if (rangeChanged != null)
                 {
-                    bool flag = rangeChanged.AsBoolean();
-                    rangeChanged.ChangeFrom(this, !flag, true);
+                    rangeChanged.ChangeFrom(this, !rangeChanged.AsBoolean(), true);
                 }
             }          
             return success;
