@@ -97,9 +97,9 @@ namespace DtmCommonPresenter
                             break;
                         }
 
-                        bool flag = ExportEventLogsToCSV(folder);
+                        bool exported = ExportEventLogsToCSV(folder);
 
-                        if (flag)
+                        if (exported)
                         {
                             DisplayInformationMessageBox(Resources.Message_Title_ExportEventLog,
                                             new List<String> { String.Format(Resources.Message_ExportedEventLog, folder) },
@@ -115,7 +115,7 @@ namespace DtmCommonPresenter
                         result = new PerformActionRspExt(panelId)
                         {
                             ActionId = actionId,
-                            Result = flag
+                            Result = exported
                         };
                         break;
 
