@@ -8,7 +8,6 @@ using DtmCommonShared;
 using DtmCommonShared.Common;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
-using ParametersManager.Valorizations.Attributes;
 using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
 
@@ -98,7 +97,7 @@ namespace DriveDtm.Tests.CommonPresenters
                 };
 
                 var response = presenter.TreatCurrentRequest(new PerformActionRqst(PanelId) { ActionId = MessageIds.PerformAction.Initialize, Arguments = controls });
-                ((IAttribute)kernel.ParametersManager.GetAttribute(parameterPath + "|ATB#Value")).ChangeFrom(this, false);
+                kernel.ParametersManager.GetAttribute(parameterPath + "|ATB#Value").ChangeFrom(this, false);
 
                 Assert.True(Assert.IsType<PerformActionRspExt>(response).Success);
                 Assert.Equal(new object[] { true, false }, sentValues);
