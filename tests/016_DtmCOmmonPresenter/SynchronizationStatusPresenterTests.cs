@@ -3,7 +3,6 @@ using System.Linq;
 using AladdinDtmKernelPresenters.SynchronizationStatus;
 using ArchitectureLayer.Architecture;
 using DriveDtm.Tests.HelpManager;
-using ParametersManager.Valorizations.Attributes;
 using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
 
@@ -36,7 +35,7 @@ namespace DriveDtm.Tests.CommonPresenters
                     .Where(e => e.InfoId == "OnSynchronizationChanged").Select(e => (object[])e.Value));
 
                 presenter.InitializePresenter("SynchroBar");
-                ((IAttribute)kernel.ParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#DtmSynchronized|ATB#value"))
+                kernel.ParametersManager.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#DtmSynchronized|ATB#value")
                     .ChangeFromString(this, "SYNCING");
 
                 Assert.Equal(new object[] { (ushort)1, "Non synchronized", "Non synchronized" }, shown[0]);
