@@ -1,150 +1,86 @@
 using System;
-using KernelInterfaces.Techno;
-using GUIManager.Common;
-using ArchitectureLayer.Architecture;
 using System.Collections.Generic;
-using CommonDomain.HelpManager.Architecture;
+using System.Globalization;
+using System.Windows.Forms;
+using ArchitectureLayer.Architecture;
+using GUIManager.Architecture;
+using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
+using CommonDomain.HelpManager.Architecture;
+using GUIManager.Common;
 
 namespace GUIManager.Architecture
 {
-    public class GUIManagerPort : FunctionalPort, IGUIManagerPort
+    public interface IGUICulturePort : IFunctionalPort
     {
-        public GUIManagerPort(IArchitectureElement owner)
-            : base(owner)
-        {
-            guiManagerBrick = (GUIManagerBrick)owner;
-        }
-        protected override void DoRelease()
-        {
-        }
+        void SupendUI();
+        void ResumeUI();
+        void ChangeUICulture(CultureInfo newCulture);
+    }
 
-        #region IFunctionalPort Membres
 
-        public bool LoadGraphicalViews(OwnerUI uiOwner, string xmlViewsBuffer)
-        {
-            return guiManagerBrick.LoadGraphicalViews(uiOwner, xmlViewsBuffer);
-        }
+    public interface IGUIManagerPort : IFunctionalPort
+    {
+        IAKUIMessaging GetBusinessUiMessaging();
+        bool LoadGraphicalViews(OwnerUI uiOwner, String xmlViewsBuffer);
 
-        public bool LoadGraphicalViews(string moduleId, OwnerUI uiOwner, string xmlViewsFilePath)
-        {
-            return guiManagerBrick.LoadGraphicalViews(moduleId, uiOwner, xmlViewsFilePath);
-        }
-        public bool UnLoadGraphicalViews(OwnerUI uiOwner)
-        {
-            return guiManagerBrick.UnLoadGraphicalViews(uiOwner);
-        }
+        /// <summary>
+        /// Load the graphical views for the archtecture element owner given in parameter
+        /// </summary>
+        /// <param name="moduleId">The module in charge of managing the owner of the view (businesspresenter for example)</param>
+        /// <param name="uiOwner">The owner of the views</param>
+        /// <param name="xmlViewsBufferFilePath">The UI xml file path</param>
+        bool LoadGraphicalViews(string moduleId, OwnerUI uiOwner, string xmlViewsBufferFilePath);
 
-        [Obsolete]
-        public void SetFunctionalProperty(OwnerUI ownerUI, string panelId, string propertyName, object propertyValue)
-        {
-            guiManagerBrick.SetFunctionalProperty(ownerUI, panelId, propertyName, propertyValue);
-        }
+        bool UnLoadGraphicalViews(OwnerUI uiOwner);
 
-        public void SetFunctionalProperty(string panelId, string propertyName, object propertyValue)
-        {
-            guiManagerBrick.SetFunctionalProperty(panelId, propertyName, propertyValue);            
-        }
+        void SetFunctionalProperty(OwnerUI ownerUI, String panelId, String propertyName, object propertyValue);
 
-        public void SetFunctionalProperty(string propertyName, object propertyValue)
-        {
-            guiManagerBrick.SetFunctionalProperty(propertyName, propertyValue);
-        }
+        void SetFunctionalProperty(String panelId, String propertyName, object propertyValue);
 
-        public object[] GetDialogBoxResult(string panelId)
-        {
-            return guiManagerBrick.GetDialogBoxResult(panelId);
-        }
+        void SetFunctionalProperty(String propertyName, object propertyValue);
 
-        public void SetUserDataToDialogBox(string dialogBoxId, object[] userData)
-        {
-            guiManagerBrick.SetUserDataToDialogBox(dialogBoxId, userData);
-        }
+        void ChangePanelVisibility(String panelId, bool visible);
 
-        [Obsolete]
-        public string GetDialogBoxTitle(string panelId)
-        {
-            return guiManagerBrick.GetDialogBoxTitle(panelId);
-        }
+        void ChangePanelEnableState(String panelId, bool enable);
 
-        public void ChangePanelVisibility(string panelId, bool visible)
-        {
-            guiManagerBrick.ChangePanelVisibility(panelId, visible);
-        }
-        public void ChangePanelEnableState(string panelId, bool enable)
-        {
-            guiManagerBrick.ChangePanelEnableState(panelId, enable);
-        }
+        void ChangeAllPanelsState(bool enable);
 
-        public void ChangeAllPanelsState(bool enable)
-        {
-            guiManagerBrick.ChangeAllPanelsState(enable);
-        }
+        void ChangeAllPanelsModificationState(bool allowModification);
 
-        public void ChangeAllPanelsModificationState(bool allowModification)
-        {
-            guiManagerBrick.ChangeAllPanelsModificationState(allowModification);
-        }
+        void DisablePanelsLoading();
 
-        public void DisablePanelsLoading()
-        {
-            guiManagerBrick.DisablePanelsLoading();
-        }
+        Object[] GetDialogBoxResult(String panelId);
 
-        public void ChangeCanBeClosedStatus(string panelId, bool canBeClosed)
-        {
-            guiManagerBrick.ChangeCanBeClosedStatus(panelId, canBeClosed);
-        }
+        String GetDialogBoxTitle(String panelId);
 
-        public bool GetCanBeClosedStatus(string panelId)
-        {
-            return guiManagerBrick.GetCanBeClosedStatus(panelId);
-        }
+        bool IsDialogBox(string panelId);
 
-        public void ChangeDisplayWarningBeforeClosingStatus(string panelId, bool displayWarningBeforeClosing)
-        {
-            guiManagerBrick.ChangeDisplayWarningBeforeClosingStatus(panelId,displayWarningBeforeClosing);
-        }
+        void ChangeCanBeClosedStatus(string panelId, bool canBeClosed);
 
-        public bool GetDisplayWarningBeforeClosingStatus(string panelId)
-        {
-            return guiManagerBrick.GetDisplayWarningBeforeClosingStatus(panelId);
-        }
-        public bool IsDialogBox(string panelId)
-        {
-            return guiManagerBrick.IsDialogBox(panelId);
-        }
-        public List<string> GetDialogBoxList(OwnerUI ownerUI)
-        {
-            return guiManagerBrick.GetDialogBoxList(ownerUI);
-        }
+        bool GetCanBeClosedStatus(string panelId);
 
-        public IAKUIMessaging GetBusinessUiMessaging()
-        {
-            return guiManagerBrick.GetBusinessUiMessaging();
-        }
 
-        public PanelData GetPanelData(string panelId)
-        {
-            return guiManagerBrick.GetPanelData(panelId);
-        }
+        void ChangeDisplayWarningBeforeClosingStatus(string panelId, bool displayWarningBeforeClosing);
 
-        public object[] GetHelpData(string deviceID)
-        {
-            return guiManagerBrick.GetHelpData(deviceID);
-        }
+        bool GetDisplayWarningBeforeClosingStatus(string panelId);
 
-        public void SetHelpManagerPort(IHelpManagerPort helpManagerPort)
-        {
-            guiManagerBrick.SetHelpManagerPort(helpManagerPort);
-        }
+        /// <summary>
+        /// Get the list of dialog boxes which invoked
+        /// </summary>
+        /// <param name="ownerUI"></param>
+        /// <returns>
+        /// List of panel Ids
+        /// </returns>
+        List<string> GetDialogBoxList(OwnerUI ownerUI);
 
-        public void SetExtraDataParametersManager(IParametersManagerPort extraDataPM)
-        {
-            guiManagerBrick.SetExtraDataParametersManager(extraDataPM);
-        }
-        #endregion
+        void SetUserDataToDialogBox(string dialogBoxId, Object[] userData);
 
-        private readonly GUIManagerBrick guiManagerBrick;
+        PanelData GetPanelData(string panelId);
+
+        Object[] GetHelpData(string deviceID);
+        void SetHelpManagerPort(IHelpManagerPort helpManagerPort);
+
+        void SetExtraDataParametersManager(IParametersManagerPort extraDataPM);
     }
 }
