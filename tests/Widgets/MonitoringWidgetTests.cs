@@ -6,7 +6,7 @@ using GUILibrary.Controls.Monitoring.DigitalDisplay.Context;
 using GUILibrary.Controls.Monitoring.DigitalDisplay.Strategy;
 using Xunit;
 
-namespace DriveDtm.Tests.DLL7
+namespace DriveDtm.Tests.Widgets
 {
     /// <summary>
     /// The monitoring widgets receive parameter values from the PM link (IWidgetControl.SetPropertyValue)

@@ -6,7 +6,7 @@ using ParametersManager.Valorizations.Attributes;
 using TechnologicalKernel.DtmCore;
 using Xunit;
 
-namespace DriveDtm.Tests.CYMEVIA
+namespace DriveDtm.Tests.AladdinParametersManager
 {
     /// <summary>The avatar topology of the island (005 AladdinParametersManagerBrick) made again when function 2 applies a topology.</summary>
     public class AvatarPositionTests
