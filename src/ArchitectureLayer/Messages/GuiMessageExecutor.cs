@@ -79,7 +79,7 @@ namespace ArchitectureLayer.Messages
             customAsyncResult = asyncResults[customAsyncResult.Id];
             if (customAsyncResult != null)
             {
-                asyncResult.AsyncWaitHandle.WaitOne();
+                WaitHandle.WaitAny(new WaitHandle[] { asyncResult.AsyncWaitHandle, stopRequested });
                 result = customAsyncResult.Result;
                 RemoveAsyncResult(customAsyncResult.Id);
             }
