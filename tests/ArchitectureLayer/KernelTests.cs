@@ -122,6 +122,26 @@ namespace DriveDtm.Tests.ArchitectureLayer
         }
 
         [Fact]
+        public void DataSavedInAnOlderFormatIsConvertedToTheBricksFormat()
+        {
+            string assembly = "../" + Path.GetFileName(typeof(ProviderTestBrick).Assembly.Location);
+            Write("TestModule/provider.config",
+                "<BrickDefinition savedFormatVersion='2.0.0.0' savedElementVersion='1.0.0.0'>" +
+                "<LoadedFrom type='" + typeof(ProviderTestBrick).FullName + "' assemblyPath='" + assembly + "'/>" +
+                "<Converters><Converter type='" + typeof(CounterConverter).FullName + "' assemblyPath='" + assembly + "' fromVersion='1.0.0.0'/></Converters></BrickDefinition>");
+            IArchiLayer kernel = StartKernel();
+            kernel.GetServiceProvider().ExecuteInternalService("Count", 42);
+            string saved = kernel.GetDataToSave().Replace("compatibilityVersion=\"2.0.0.0\"", "compatibilityVersion=\"1.0.0.0\"");
+            kernel.PrepareToRelease();
+
+            IArchiLayer other = StartKernel();
+            Assert.True(other.SetDataToLoad(saved));
+            Assert.Equal(42, Brick<ProviderTestBrick>(other, "Provider").counterPort.Value);
+            Assert.Equal("2.0.0.0", Brick<ProviderTestBrick>(other, "Provider").LoadedDataVersion);
+            other.PrepareToRelease();
+        }
+
+        [Fact]
         public void TheStatesRefuseWhatTheyDoNotAllow()
         {
             Kernel kernel = new Kernel();

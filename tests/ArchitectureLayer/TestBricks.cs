@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
+using ArchitectureLayer.Architecture.Serialization;
 using ArchitectureLayer.Services;
 using KernelInterfaces.Architecture;
 
@@ -46,6 +47,8 @@ namespace DriveDtm.Tests.ArchitectureLayer
         [ProvidedPort("Counter")]
         public CounterPort counterPort;
 
+        public string LoadedDataVersion;
+
         [ProvidedService]
         private CountService countService;
 
@@ -85,6 +88,7 @@ namespace DriveDtm.Tests.ArchitectureLayer
         protected override void LoadingData(XmlElement dataElement)
         {
             counterPort.Value = int.Parse(dataElement.GetAttribute("counter"));
+            LoadedDataVersion = dataElement.GetAttribute("version");
         }
 
         private class CountService : SynchronousService
@@ -113,6 +117,16 @@ namespace DriveDtm.Tests.ArchitectureLayer
             {
                 return new object[] { true };
             }
+        }
+    }
+
+    /// <summary>Converts the provider's saved data of an older format: keeps the counter.</summary>
+    public class CounterConverter : ISerializationConverter
+    {
+        public bool Convert(XmlElement sourceData, XmlElement targetData)
+        {
+            targetData.SetAttribute("counter", sourceData.GetAttribute("counter"));
+            return true;
         }
     }
 

@@ -124,8 +124,8 @@ namespace ArchitectureLayer.Architecture
             this.kernel = kernelInstance;
             this.dataFolderRelativePath = dtFolderRelativePath;
 
-            this.LoadConverterInformations(architectureElementConfiguration.DocumentElement);
             this.LoadElementInformations(architectureElementConfiguration.DocumentElement);
+            this.LoadConverterInformations(architectureElementConfiguration.DocumentElement);
             OnLoad(architectureElementConfiguration);
         }
 
