@@ -46,6 +46,17 @@ namespace DriveDtm.Tests.ParametersManager
         }
 
         [Fact]
+        public void RemovingAPositionFromAListTakesOutTheItemThere()
+        {
+            IOperation removeAt = GetOperation("RemoveAtList", new ListOfInt32Type(), new Int32Type());
+            ListOfInt32Attribute list = new ListOfInt32Attribute(new ListOfInt32Type(), "list", false, "{10\u00a720\u00a730}");
+
+            removeAt.Execute(list, new Int32Attribute(new Int32Type(), "position", false, "1"));
+
+            Assert.Equal("{10\u00a730}", list.AsString());
+        }
+
+        [Fact]
         public void AValueOutOfTheRangeIsRefusedAndTheValueKept()
         {
             Int16Attribute attribute = new Int16Attribute(new Int16Type(), "Value", false, "10");

@@ -8,6 +8,7 @@ namespace ParametersManager.Operations.List
             AddSignatures(new InsertIntoListOperation());
             AddSignatures(new ContainedIntoListOperation());
             AddSignatures(new RemoveItemFromListOperation());
+            AddSignatures(new RemovePositionFromListOperation());
         }
     }
 }
