@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ArchitectureLayer.Architecture;
+using CommonFmkHmiLib.Controls.ExtPSGridGrouping.UIModel;
 using CommonFmkHmiLib.HierarchicalGridPanel;
 using DriveDtm.Tests.ArchitectureLayer;
 using DriveDtm.Tests.GUIManager;
+using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
 using GUILibraryInterfaces.DataObjects.TreeViewScreenPanel;
 using GUILibraryInterfaces.LinkerWidgetToPM;
 using GUILibraryInterfaces.UIPresenter;
@@ -112,6 +114,22 @@ namespace DriveDtm.Tests.CommonFmkHmiLib
                 Assert.Equal(new[] { "Settings", "30|0.1 s" }, ShownRows(panel));
                 form.Controls.Clear();
             }
+        }
+
+        [Fact]
+        public void ACellAsksForTheValueOfTheModeItReads()
+        {
+            var presenter = (GridPanelHMIPresenter)new GridPanel().CreateHMIPresenter("ParameterGrid");
+            // The grid's business presenter, answering each value request with the value of the mode it names
+            var values = new Dictionary<string, string> { { "GetEditModeValueOfEditionAttribute", "1500" }, { "GetDisplayModeValueOfEditionAttribute", "1500 rpm" }, { "GetDisplayModeValueOfDisplayAttribute", "rpm" } };
+            presenter.SendSyncUIRequestHandler += (sender, requests) =>
+                new UiResponseMessage[] { new PerformActionRspExt("ParameterGrid") { Result = values[((PerformActionRqst)requests[0]).ActionId] } };
+            var columns = new ListOfColumnSettingsInfo { new ColumnSettingsInfo { Id = "Value", EditParamAttributeName = "Value", DisplayParamAttributeName = "Unit" } };
+            var cell = new CellElement(presenter, new GridSettingInfo { ColumnSettingsInfo = columns }) { Info = new CellElementInfo { RowId = "NominalSpeed", ColumnId = "Value" } };
+
+            Assert.Equal("1500", cell.GetEditModeValueOfEditionAttribute());
+            Assert.Equal("1500 rpm", cell.GetDisplayModeValueOfEditionAttribute());
+            Assert.Equal("rpm", cell.GetDisplayModeValueOfDisplayAttribute());
         }
     }
 }

@@ -173,14 +173,14 @@ namespace CommonFmkHmiLib.HierarchicalGridPanel
 
         internal string GetEditModeValueOfEditionAttribute(string attributePath, string attributeName)
         {
-            return GetAttributeValue(attributePath,attributeName);
+            return GetAttributeValue(attributePath,attributeName, "GetEditModeValueOfEditionAttribute");
         }
 
-        private string GetAttributeValue(string attributePath, string attributeName)
+        private string GetAttributeValue(string attributePath, string attributeName, string actionId)
         {
             string attributeValue = "";
             PerformActionRqst performAction = new PerformActionRqst(panelId);
-            performAction.ActionId = "GetEditModeValueOfEditionAttribute";
+            performAction.ActionId = actionId;
             performAction.Arguments = new object[] { attributePath, attributeName };
             UiRequestMessage[] request = new UiRequestMessage[] { performAction };
 
@@ -194,11 +194,11 @@ namespace CommonFmkHmiLib.HierarchicalGridPanel
 
         internal string GetDisplayModeValueOfEditionAttribute(string attributePath, string attributeName)
         {
-            return GetAttributeValue(attributePath, attributeName);
+            return GetAttributeValue(attributePath, attributeName, "GetDisplayModeValueOfEditionAttribute");
         }
         internal string GetDisplayModeValueOfDisplayAttribute(string attributePath, string attributeName)
         {
-            return GetAttributeValue(attributePath, attributeName);
+            return GetAttributeValue(attributePath, attributeName, "GetDisplayModeValueOfDisplayAttribute");
         }
 
         internal string GetEditModeIncrementedValueOfEditionAttribute(string attributePath, string attributeName, string oldValue)
