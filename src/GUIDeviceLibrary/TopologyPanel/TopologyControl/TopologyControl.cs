@@ -404,7 +404,7 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
 
                 this.Refresh();
 
-
+                controlBuilt = true;
             }
             else
             {
