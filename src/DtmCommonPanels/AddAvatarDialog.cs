@@ -633,6 +633,7 @@ namespace DtmCommonPanels
             if(selectedAvatar.IsCustomAvatar)
             {
                 var customAvatar = CustomAvatarsList.FirstOrDefault(x => x.CustomAvatarID == selectedAvatar.CustomAvatarID);
+                avatarInformation = avatarInformation.CreateObjectCopy() as Avatar;
                 avatarInformation.IsCustomAvatar = selectedAvatar.IsCustomAvatar;
                 avatarInformation.CustomAvatarID = customAvatar?.CustomAvatarID;
                 avatarInformation.CustomAvatarLocation = customAvatar?.CustomAvatarLocation;

@@ -11,6 +11,7 @@ using Jigfdt.COMInterop;
 using Jigfdt.Fdt100;
 using TechnologicalKernel.DtmCore;
 using TechnologicalKernel.Functions;
+using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
 using static DriveDtm.Tests.DeviceViewTabsPanel.DeviceViewTabsTests;
 
@@ -93,6 +94,50 @@ namespace DriveDtm.Tests.CommonPresenters
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void TheListedAvatarAddedAfterItsCustomOneWasRefusedIsTheListedOne()
+        {
+            // The island has room for one device: the custom L003 (three devices) is refused, the listed L003 (one) fits.
+            var listed = new Avatar { id = "L003", Name = "Pump", type = "Device", isEnabled = "true", ImagePath = string.Empty, Devices = { new Devices() } };
+            var custom = new Avatar { id = "L003", Name = "Pump", type = "Device", isEnabled = "true", ImagePath = string.Empty, IsCustomAvatar = true, CustomAvatarID = "PumpA", CustomAvatarLocation = "PumpA.xml", Devices = { new Devices(), new Devices(), new Devices() } };
+            var dialog = new global::DtmCommonPanels.AddAvatarDialog();
+            int warnings = 0;
+            dialog.CreateHMIPresenter("AddAvatarDialog").SendSyncUIRequestHandler += (sender, requests) =>
+            {
+                var getInfo = requests[0] as GetInfoRqst;
+                object value = null;
+                if (getInfo?.InfoId == "GET_AVATAR_LIST")
+                    value = new object[] { new AvatarInformationCollection { AvatarInformation = { listed } }, string.Empty };
+                else if (getInfo?.InfoId == "GET_CUSTOM_AVATAR_LIST")
+                    value = new AvatarInformationCollection { AvatarInformation = { custom } };
+                else if (getInfo?.InfoId == "GET_AVAILABLE_SPACE_DETAILS")
+                    value = new object[] { 1, 100, 100, false, 0 };
+                else if ((requests[0] as SetInfoRqst)?.InfoId == "ShowAvailableSpace_Warning")
+                    warnings++;
+                return new KernelInterfaces.Techno.UiResponseMessage[] { new GetInfoRsp(requests[0].PanelId) { Value = value } };
+            };
+            using (Form window = new Form())
+            {
+                window.Controls.Add(dialog);
+                window.Show();
+                dialog.BuildLayout(string.Empty);
+                TabControl tabs = (TabControl)dialog.Controls.Find("avatarTabControl", true)[0];
+                Button add = (Button)dialog.Controls.Find("addAvatarButton", true)[0];
+
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(tab => "CUSTOM".Equals(tab.Tag));
+                Find<GarneVik.CustomControls.AvatarInfoTile>(tabs.SelectedTab).Single().SelectAvatar();
+                add.PerformClick();
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(tab => "Device".Equals(tab.Tag));
+                Find<GarneVik.CustomControls.AvatarInfoTile>(tabs.SelectedTab).Single().SelectAvatar();
+                add.PerformClick();
+
+                Assert.Equal(1, warnings);
+                Avatar picked = Assert.IsType<Avatar>(dialog.Result[0]);
+                Assert.False(picked.IsCustomAvatar);
+                Assert.Single(picked.Devices);
             }
         }
     }
