@@ -314,7 +314,7 @@ namespace DtmCommonPresenter
                 {
                     if (!String.IsNullOrEmpty(dateTimeString))
                     {
-                        dt = Convert.ToDateTime(dateTimeString);
+                        dt = Convert.ToDateTime(dateTimeString, System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 catch (Exception e)

@@ -99,6 +99,31 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void TheEventLogsDatesAreTheDevicesOnAHostOfAnotherCalendar()
+        {
+            Directory.CreateDirectory(Path.Combine(files, "usr/active/log"));
+            File.WriteAllText(Path.Combine(files, "usr/active/log/EventLog.csv"),
+                "2026-12-01 10:00:00;Pump 1;Switch;Trip;Overload\n2026-12-02 11:00:00;Pump 1;Switch;Warning;Phase loss\n");
+            TopologyTests.System(dtm).SubDevices["DEV#Drive"].SubDevices["DEV#Drive$DEV#Slot2"].ParametersManager
+                .GetAttribute("MDL#DeviceParameters|CFG#IDENTIFICATION|PRM#D67|ATB#Value").ChangeFromString(null, "Pump 1", true);
+            global::DtmCommonPanels.Diagnostics.EventLogPanel log = ShowFunction<global::DtmCommonPanels.Diagnostics.EventLogPanel>("D001", "Event log");
+            DataGridView events = (DataGridView)log.Controls.Find("eventLogs", true).Single();
+
+            System.Globalization.CultureInfo hostCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try
+            {
+                ((Button)log.Controls.Find("refresh", true).Single()).PerformClick();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = hostCulture;
+            }
+            Assert.Equal(new object[] { new DateTime(2026, 12, 2, 11, 0, 0), new DateTime(2026, 12, 1, 10, 0, 0) },
+                events.Rows.Cast<DataGridViewRow>().Select(row => row.Cells["DateTimeInfo"].Value));
+        }
+
+        [Fact]
         public void TheCompareListsTheAvatarOfTheSlotTheDevicesTopologyHoldsOtherwise()
         {
             // The island's second avatar, of another kind (L003), added online; the device's context file: the project's, its
