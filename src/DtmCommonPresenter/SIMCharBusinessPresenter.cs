@@ -71,16 +71,16 @@ namespace DtmCommonPresenter
                         // SIM panel info is received in SetinfoRqst in this case  update the panel info to get Which SIM is opened
                         case "PANEL_INFO":
                             panelInfo = setinfo.Value as string;
+                            response = new SetInfoRsp(setinfo.PanelId)
+                            {
+                                Success = true
+                            };
                             break;
                         default:
                             response = base.TreatCurrentRequest(request);
                             break;
 
                     }
-                    response = new SetInfoRsp(setinfo.PanelId)
-                    {
-                        Success = true
-                    };
                     break;
                 default:
                     response = base.TreatCurrentRequest(request);

@@ -66,6 +66,17 @@ namespace DriveDtm.Tests.CommonPresenters
         }
 
         [Fact]
+        public void AnInfoTheSimPanelsPresenterDoesNotTreatIsAnsweredByTheCommonPresenter()
+        {
+            var presenter = new SIMCharBusinessPresenter();
+            Assert.True(presenter.InitializePresenter("SIMCharacterisiticPanel"));
+
+            var response = presenter.TreatCurrentRequest(new SetInfoRqst("SIMCharacterisiticPanel") { InfoId = "CLIENT_OWNER_ID", Value = "DEV#Drive$DEV#Slot3" });
+
+            Assert.Equal("CLIENT_OWNER_ID", Assert.IsType<SetInfoRsp>(response).InfoId);
+        }
+
+        [Fact]
         public void AnActionThePresenterDoesNotKnowIsRefused()
         {
             using (var kernel = new PmTestKernel(null, null, null))
