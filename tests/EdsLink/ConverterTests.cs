@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using EdsL5XConverter.EdsLink;
 using EdsL5XConverter.RockwellLink;
 using Xunit;
 
@@ -167,6 +168,21 @@ namespace DriveDtm.Tests.EdsLink
             // One BOOL a bit of the byte; the value past its eight bits gets none.
             Assert.Equal(new[] { "XIC(TeSys1_Input.Data[2].0)OTE(Ready);", "XIC(TeSys1_Input.Data[2].1)OTE(Running);", "XIC(TeSys1_Input.Data[2].3)OTE(Fault);" },
                 data.Aoi.Descendants("Rung").Select(r => r.Element("Text").Value).Where(text => text.StartsWith("XIC")));
+        }
+
+        [Fact]
+        public void UnsignedDintMaximumWithTheTopBitSetIsReadWhole()
+        {
+            string path = Path.Combine(folder, "udint.eds");
+            File.WriteAllText(path, Eds.Replace("{0}", "0xC8").Replace("0x7FFFFFFF", "0xFFFFFFFF"));
+            EdsData data;
+            using (FileStream eds = new FileInfo(path).OpenRead())
+            {
+                data = ParsingTool.GetEdsData(eds);
+            }
+
+            Parameter tripClass = (Parameter)data.ExplicitData.Single().Assembly.Members.Single();
+            Assert.Equal(0xFFFFFFFFL, tripClass.MaxValue);
         }
 
         [Fact]

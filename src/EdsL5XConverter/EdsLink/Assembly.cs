@@ -119,7 +119,7 @@ namespace EdsL5XConverter.EdsLink
                 }
                 else
                 {
-                    longVal = Convert.ToInt32(value, 16);                  
+                    longVal = Convert.ToInt64(value, 16);                  
                 }
             }
 
