@@ -179,7 +179,7 @@ namespace RENLAVO.EtherNetIPProtocol
         /// <returns></returns>
         public static int _GetWord(UInt16 firstUShort, UInt16 secondUShort)
         {
-            return firstUShort << 8 | secondUShort;
+            return firstUShort << 16 | secondUShort;
         }
 
         /// <summary>
