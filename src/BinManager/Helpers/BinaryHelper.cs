@@ -52,7 +52,7 @@ namespace BinManager.Helpers
 
             data[0] = (byte)DateTime.Now.Day;
             data[1] = (byte)DateTime.Now.Month;
-            data[2] = (byte)DateTime.Now.Year;
+            data[2] = (byte)(DateTime.Now.Year % 100);
             data[3] = 0;
 
             return data;
