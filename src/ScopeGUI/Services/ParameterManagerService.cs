@@ -470,28 +470,34 @@ namespace ScopeGUI.Services
             if (!m_isInWriteEditModeValueOfEditionAttribute)
             {
                 m_isInWriteEditModeValueOfEditionAttribute = true;
-                if (ExecuteInternalService != null)
+                try
                 {
-                    object[] resultObj;
-                    try
+                    if (ExecuteInternalService != null)
                     {
-                        resultObj = ExecuteInternalService(PARAMETERS_MANAGER_SERVICES_ID,
-                                                        new object[] { PMServicesType.SET_STATIC_EDITED_VALUE, editAttrib, newValue, this });
+                        object[] resultObj;
+                        try
+                        {
+                            resultObj = ExecuteInternalService(PARAMETERS_MANAGER_SERVICES_ID,
+                                                            new object[] { PMServicesType.SET_STATIC_EDITED_VALUE, editAttrib, newValue, this });
+                        }
+                        catch
+                        {
+                            resultObj = null;
+                        }
+                        if ((resultObj != null) && (resultObj.Length > 0))
+                        {
+                            result = (bool)resultObj[0];
+                        }
                     }
-                    catch
+                    else
                     {
-                        resultObj = null;
-                    }
-                    if ((resultObj != null) && (resultObj.Length > 0))
-                    {
-                        result = (bool)resultObj[0];
+                        result = editAttrib.ChangeFromDisplayedString(this, newValue);
                     }
                 }
-                else
+                finally
                 {
-                    result = editAttrib.ChangeFromDisplayedString(this, newValue);
+                    m_isInWriteEditModeValueOfEditionAttribute = false;
                 }
-                m_isInWriteEditModeValueOfEditionAttribute = false;
             }
             return result;
         }
