@@ -553,18 +553,18 @@ namespace ScopeGUI.Controller
                 {
                     iScopeConfiguration.ChannelLinkList[index].ActiveTrace = 1;
 
-                    if(iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                    if(iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                         iScopeConfiguration.ChannelLinkList[index].AddTraceData(1, tmpChannel.ChannelParamInfo, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
                     
                     if (iScopeConfiguration.Acquisition.KeepTrace)
                     {
-                        if (iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                        if (iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                             iScopeConfiguration.ChannelLinkList[index].AddTraceData(2, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
 
-                        if (iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                        if (iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                             iScopeConfiguration.ChannelLinkList[index].AddTraceData(3, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
 
-                        if (iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                        if (iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                             iScopeConfiguration.ChannelLinkList[index].AddTraceData(4, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
                     }
 
@@ -583,18 +583,18 @@ namespace ScopeGUI.Controller
                 {
                     iScopeConfiguration.ChannelLinkList[index].ActiveTrace = 1;
 
-                    if (iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                    if (iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                         iScopeConfiguration.ChannelLinkList[index].AddTraceData(1, tmpChannel.ChannelParamInfo, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
 
                     if (iScopeConfiguration.Acquisition.KeepTrace)
                     {
-                        if (iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                        if (iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                             iScopeConfiguration.ChannelLinkList[index].AddTraceData(2, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
 
-                        if (iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                        if (iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                             iScopeConfiguration.ChannelLinkList[index].AddTraceData(3, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
 
-                        if (iScopeConfiguration.TraceDataList[index].Type != TraceType.Modulate)
+                        if (iScopeConfiguration.ChannelLinkList[index].ActiveTraceData == null || iScopeConfiguration.ChannelLinkList[index].ActiveTraceData.Type != TraceType.Modulate)
                             iScopeConfiguration.ChannelLinkList[index].AddTraceData(4, iScopeConfiguration.GetFreeTrace(), iScopeConfiguration);
                     }
 
