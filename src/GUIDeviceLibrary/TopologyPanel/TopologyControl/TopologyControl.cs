@@ -406,10 +406,6 @@ namespace GUIDeviceLibrary.TopologyPanel.TopologyControl
 
                 controlBuilt = true;
             }
-            else
-            {
-                controlBuilt = true;
-            }
 
         }
 
